@@ -1,0 +1,184 @@
+using System.Collections.Generic;
+
+namespace Evmenia.DranoNo.Windows.Reports.KS
+{
+    using Evmenia.DranoNo;
+    using Evmenia.DranoNo.DataProviders;
+    using Evmenia.DranoNo.DataProviders.Entities;
+    using Evmenia.DranoNo.Interface.Entities;
+    using Evmenia.DranoNo.Invoices;
+    using Evmenia.DranoNo.Subscriber;
+    using Evmenia.DranoNo.Windows;
+    using Evmenia.DranoNo.Windows.Documents;
+    using Evmenia.DranoNo.Windows.Entities;
+    using Evmenia.DranoNo.Windows.Interface;
+    using Evmenia.DranoNo.Windows.LogisticsPrinter;
+    using Evmenia.DranoNo.Windows.Models;
+    using Evmenia.DranoNo.Windows.Printer;
+    using Evmenia.DranoNo.Invoices.MeiTuan;
+    using Evmenia.DranoNo.Windows.JPush;
+    using System.Windows.Forms;
+    using System.Data.SQLite;
+    using FastReport;
+    using Top.Api;
+    using Top.Api.Response;
+    using Top.Api.Domain;
+    using JdSdk.Jd.Api.Response;
+    using Evmenia.DranoNo.Windows.LogisticsPrinter.XHS;
+    using Evmenia.DranoNo.Windows.LogisticsPrinter.PDD;
+    using Evmenia.DranoNo.Windows.LogisticsPrinter.KS;
+    using Evmenia.DranoNo.Windows.LogisticsPrinter.JDAlpha;
+    using DataProviders.XHS.Entities;
+    using Evmenia.DranoNo.Windows.LogisticsPrinter.BatchJobs;
+
+    /// <summary>
+    /// Carrier entry for 邮政电商标快 on KS. Code and CpCode are both EYB but are written separately, and
+    /// WpCode is POST_DSBK.
+    /// </summary>
+    public class KSEYB : KSBase
+    {
+      private Dictionary<string, string> types;
+        private Dictionary<string, string> payMethods;
+
+        public override string Code
+        {
+            get
+            {
+                return "EYB";
+            }
+        }
+
+        public override string Name
+        {
+            get
+            {
+                return "邮政电商标快";
+            }
+        }
+
+        public override string WpCode
+        {
+            get
+            {
+                return "POST_DSBK";
+            }
+        }
+
+        public override string CpCode
+        {
+            get
+            {
+                return "EYB";
+            }
+        }
+
+        public override string GetReportFile()
+        {
+          return "rptExpressKs.xml";
+        }
+
+        /// <summary>
+        /// Created lazily, cached and always empty. All callers share the same dictionary.
+        /// </summary>
+        public override Dictionary<string, string> ServiceTypes
+        {
+            get
+            {
+              if (types == null)
+              {
+                types = new Dictionary<string, string>();
+              }
+              return types;
+            }
+        }
+
+        /// <summary>
+        /// Same pattern as ServiceTypes, and also empty.
+        /// </summary>
+        public override Dictionary<string, string> PayMethods
+        {
+            get
+            {
+              if (payMethods == null)
+              {
+                payMethods = new Dictionary<string, string>();
+              }
+              return payMethods;
+            }
+        }
+
+        /// <summary>
+        /// Builds a fresh list on each read with three optional services in this order: cash on
+        /// delivery, freight collect, insurance. Each has one required numeric attribute named
+        /// value that must be at least 0.
+        /// </summary>
+        public override List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain> ServiceInfos
+        {
+            get
+            {
+                List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain> list = new List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain>();
+
+                CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain serviceInfo = new CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain();
+
+                //代收货款
+                /*{"min":0,"required":true,"type":"number"}*/
+                serviceInfo.Required = false;
+                // KSDN and KSJTSD use the same COD code, but DYDBKD uses SVC-COD.
+                serviceInfo.ServiceCode = "COD";
+                serviceInfo.ServiceName = "代收货款";
+                serviceInfo.ServiceAttributes = new List<CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain>();
+                CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain serviceAttr = new CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain();
+                serviceAttr.AttributeCode = "value";
+                // Amounts are in fen: collecting 120.50 yuan means entering 12050.
+                serviceAttr.AttributeName = "代收金额(单位:分)";
+                serviceAttr.AttributeType = "number";
+                serviceAttr.TypeDesc = "{\"min\":0,\"required\":true,\"type\":\"number\"}";
+                serviceInfo.ServiceAttributes.Add(serviceAttr);
+                list.Add(serviceInfo);
+
+                //运费到付
+                serviceInfo = new CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain();
+                serviceInfo.Required = false;
+                serviceInfo.ServiceCode = "toPayment";
+                serviceInfo.ServiceName = "运费到付";
+                serviceInfo.ServiceAttributes = new List<CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain>();
+                serviceAttr = new CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain();
+                serviceAttr.AttributeCode = "value";
+                // Also in fen: a freight charge of 8 yuan is entered as 800.
+                serviceAttr.AttributeName = "运费金额(单位:分)";
+                serviceAttr.AttributeType = "number";
+                serviceAttr.TypeDesc = "{\"min\":0,\"required\":true,\"type\":\"number\"}";
+                serviceInfo.ServiceAttributes.Add(serviceAttr);
+                list.Add(serviceInfo);
+
+                // 保价
+                /*{"min":0,"required":true,"type":"number"}*/
+                serviceInfo = new CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain();
+                serviceInfo.Required = false;
+                // The insurance code differs per carrier: SVC-INSURE here, in KSJTSD and in
+                // DYDBKD, and VALUE_INSURED in KSDN.
+                serviceInfo.ServiceCode = "SVC-INSURE";
+                serviceInfo.ServiceName = "保价";
+                serviceInfo.ServiceAttributes = new List<CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain>();
+                serviceAttr = new CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain();
+                serviceAttr.AttributeCode = "value";
+                serviceAttr.AttributeName = "保价金额(单位:分)";
+                serviceAttr.AttributeType = "number";
+                serviceAttr.TypeDesc = "{\"min\":0,\"required\":true,\"type\":\"number\"}";
+                serviceInfo.ServiceAttributes.Add(serviceAttr);
+                list.Add(serviceInfo);
+
+                return list;
+            }
+        }
+
+        /// <summary>
+        /// Pass-through: label data prints unchanged.
+        /// </summary>
+        public override ExpressMessage ReBuildForm(ExpressMessage form)
+        {
+
+          return form;
+        }
+    }
+}

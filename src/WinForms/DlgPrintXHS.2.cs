@@ -1,0 +1,703 @@
+namespace Evmenia.DranoNo.Windows.WinForms
+{
+    using Evmenia.DranoNo.DataProviders.Entities;
+    using Evmenia.DranoNo.Windows.Entities;
+    using Evmenia.DranoNo.Windows.Reports.XHS;
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Windows.Forms;
+
+    public partial class DlgPrintXHS : BasicForm
+    {
+        /// <summary>
+        /// A null result means the branch search found no service. A list holds the branches, and a
+        /// string carries an error message. Any error message closes the dialog with Cancel.
+        /// </summary>
+        private void wlbWaybillSearchWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            string str2;
+            if (!this.IsDisposed)
+            {
+                if (e.Result == null)
+                {
+                    this.waybillSearchError = "抱歉，" + this.sellerNick + " 尚未开通" + this.XhsServer.Name + "小红书电子面单服务。";
+                }
+                else if (e.Result is List<XiaoHongShuUtil.XhsBranchAccount>)
+                {
+                    List<XiaoHongShuUtil.XhsBranchAccount> list = e.Result as List<XiaoHongShuUtil.XhsBranchAccount>;
+                    if ((list == null) || (list.Count <= 0))
+                    {
+                        this.waybillSearchError = "抱歉，" + this.sellerNick + " 尚未开通" + this.XhsServer.Name + "小红书电子面单服务。";
+                    }
+                    else
+                    {
+                        this.cmbSite.Items.Clear();
+                        this.cmbSite.ValueMember = "BranchAddress";
+                        this.cmbSite.DisplayMember = "BranchAddress";
+                        // The CpType of the first branch is taken for all branches.
+                        this.cpType = list[0].CpType;
+                        foreach (XiaoHongShuUtil.XhsBranchAccount account in list)
+                        {
+                            this.cmbSite.Items.Add(account);
+                        }
+                        // The saved branch is stored per server code under "H-" plus the code.
+                        // Without it, the general default branch setting is tried.
+                        if (UserSetting.DefaultELogisticsBranch.ContainsKey("H-" + this.XhsServer.Code))
+                        {
+                            this.SelectedWLSite(this.cmbSite, UserSetting.DefaultELogisticsBranch["H-" + this.XhsServer.Code]);
+                        }
+                        else
+                        {
+                            this.SelectedWLSite(this.cmbSite, UserSetting.DefaultPddBranchCode);
+                        }
+                    }
+                }
+                else
+                {
+                    str2 = e.Result as string;
+                    this.waybillSearchError = "检测电子面单服务时出错：" + str2;
+                }
+                if (!string.IsNullOrEmpty(this.waybillSearchError))
+                {
+                    MessageBox.Show(this.waybillSearchError);
+                    base.DialogResult = DialogResult.Cancel;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Selects the branch whose BranchAddress equals value, falling back to the first item.
+        /// Callers fill the list with at least one branch before calling.
+        /// </summary>
+        private void SelectedWLSite(ComboBox cmb, string value)
+        {
+            for (int i = 0; i < cmb.Items.Count; i++)
+            {
+                XiaoHongShuUtil.XhsBranchAccount account = cmb.Items[i] as XiaoHongShuUtil.XhsBranchAccount;
+                if (value.Equals(account.BranchAddress))
+                {
+                    cmb.SelectedIndex = i;
+                    return;
+                }
+            }
+            cmb.SelectedIndex = 0;
+        }
+
+        private void BindProductType()
+        {
+            int num;
+            this.pnlServiceType.Visible = true;
+            List<Option> dataSource = new List<Option>();
+            foreach (string str in this.XhsServer.ServiceTypes.Keys)
+            {
+                dataSource.Add(new Option(str, this.XhsServer.ServiceTypes[str]));
+            }
+            this.cmbServiceType.DisplayMember = "Text";
+            this.cmbServiceType.ValueMember = "Value";
+            this.cmbServiceType.DataSource = dataSource;
+            // Index 0 needs at least one service type. The server default applies unless the
+            // "H-PT" setting exists. A value that matches nothing leaves the first entry selected.
+            this.cmbServiceType.SelectedIndex = 0;
+            string defaultServiceType = this.XhsServer.DefaultServiceType;
+            if (UserSetting.ExpressTemplate.ContainsKey("H-PT"))
+            {
+                defaultServiceType = UserSetting.ExpressTemplate["H-PT"];
+            }
+            if (defaultServiceType != null)
+            {
+                num = 0;
+                while (true)
+                {
+                    if (num >= this.cmbServiceType.Items.Count)
+                    {
+                        break;
+                    }
+                    if (((Option) this.cmbServiceType.Items[num]).Value.Equals(defaultServiceType))
+                    {
+                        this.cmbServiceType.SelectedIndex = num;
+                        break;
+                    }
+                    num++;
+                }
+            }
+        }
+
+        private void BindPayMethod()
+        {
+            this.pnlPayMethod.Visible = true;
+            List<Option> dataSource = new List<Option>();
+            foreach (string str in this.XhsServer.PayMethods.Keys)
+            {
+                dataSource.Add(new Option(str, this.XhsServer.PayMethods[str]));
+            }
+            this.cmbPayMethod.DataSource = dataSource;
+            this.cmbPayMethod.DisplayMember = "Text";
+            this.cmbPayMethod.ValueMember = "Value";
+            this.cmbPayMethod.SelectedIndex = 0;
+            // The saved payment method is kept per server code. A value that matches nothing
+            // leaves the first entry selected.
+            if (UserSetting.ExpressTemplate.ContainsKey("H-PM-" + this.XhsServer.Code))
+            {
+                string str2 = UserSetting.ExpressTemplate["H-PM-" + this.XhsServer.Code];
+                int num = 0;
+                while (true)
+                {
+                    if (num >= this.cmbPayMethod.Items.Count)
+                    {
+                        break;
+                    }
+                    if (((Option) this.cmbPayMethod.Items[num]).Value.Equals(str2))
+                    {
+                        this.cmbPayMethod.SelectedIndex = num;
+                        break;
+                    }
+                    num++;
+                }
+            }
+        }
+
+        private void RequestTemplate()
+        {
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += new DoWorkEventHandler(this.requestXhsTemplateWorker_DoWork);
+            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.requestXhsTemplateWorker_RunWorkerCompleted);
+            worker.RunWorkerAsync();
+        }
+
+        private void requestXhsTemplateWorker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            int num;
+            string errorMsg = null;
+            List<DlgPrintWLB.CainiaoTemplate> list = new List<DlgPrintWLB.CainiaoTemplate>();
+            string taobaoNick = null;
+            // This instance is used only for its identity settings. They decide whose TOP session
+            // key fetches the templates: the other shop if it is configured and known, otherwise
+            // the main nick.
+            Evmenia.DranoNo.Windows.Reports.WLB.WlbBase base2 = Evmenia.DranoNo.Windows.Reports.WLB.WlbBase.CreateInstance("YTO");
+            if (!base2.UniformIdentity)
+            {
+                taobaoNick = Utility.TaobaoMainNick;
+            }
+            else if (!string.IsNullOrEmpty(base2.UniformIdentityOtherShop) && (AppCache.FindTaobaoStatus(base2.UniformIdentityOtherShop) != null))
+            {
+                taobaoNick = base2.UniformIdentityOtherShop;
+            }
+            else
+            {
+                taobaoNick = Utility.TaobaoMainNick;
+            }
+            List<DlgPrintWLB.CainiaoTemplate> list2 = new List<DlgPrintWLB.CainiaoTemplate>();
+            Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus status = AppCache.FindTaobaoStatus(taobaoNick);
+            // Without a usable session key the TOP lookup is skipped and only the marketplace's
+            // own templates are loaded.
+            if ((status != null) && (status.SessionKey.Length > 10))
+            {
+                string cpCode = this.XhsServer.CpCode;
+                // TOP lists templates under a different code for this server, so the code is
+                // swapped before matching CpCode below.
+                if ("JDKD".Equals(cpCode))
+                {
+                    cpCode = "CP449455";
+                }
+                Evmenia.DranoNo.Windows.Trans.TopClient client = new Evmenia.DranoNo.Windows.Trans.TopClient(Evmenia.DranoNo.Windows.Properties.Settings.Default.TopAppkey, Utility.TOP_APPSECRET, Utility.GetSessionKey(taobaoNick));
+                Top.Api.Request.CainiaoCloudprintMystdtemplatesGetRequest request = new Top.Api.Request.CainiaoCloudprintMystdtemplatesGetRequest();
+                Top.Api.Response.CainiaoCloudprintMystdtemplatesGetResponse response = client.Request<Top.Api.Response.CainiaoCloudprintMystdtemplatesGetResponse>(request);
+                if (((response != null) && !response.IsError) && ((response.Result != null) && (response.Result.Datas != null)))
+                {
+                    num = 0;
+                    while (num < response.Result.Datas.Count)
+                    {
+                        if (cpCode.Equals(response.Result.Datas[num].CpCode))
+                        {
+                            foreach (Top.Api.Response.CainiaoCloudprintMystdtemplatesGetResponse.UserTemplateDoDomain userTemplateDoDomain in response.Result.Datas[num].UserStdTemplates)
+                            {
+                                Top.Api.Request.CainiaoCloudprintCustomaresGetRequest request2 = new Top.Api.Request.CainiaoCloudprintCustomaresGetRequest {
+                                    TemplateId = new long?(userTemplateDoDomain.UserStdTemplateId)
+                                };
+                                Top.Api.Response.CainiaoCloudprintCustomaresGetResponse response2 = client.Request<Top.Api.Response.CainiaoCloudprintCustomaresGetResponse>(request2);
+                                // A template is kept only when its custom area lookup returns at
+                                // least one entry. Only the first entry's URL and keys are used.
+                                if ((((response2 != null) && !response2.IsError) && ((response2.Result != null) && (response2.Result.Datas != null))) && (response2.Result.Datas.Count > 0))
+                                {
+                                    DlgPrintWLB.CainiaoTemplate item = new DlgPrintWLB.CainiaoTemplate {
+                                        TemplateId = userTemplateDoDomain.UserStdTemplateId,
+                                        TemplateName = userTemplateDoDomain.UserStdTemplateName,
+                                        TemplateUrl = userTemplateDoDomain.UserStdTemplateUrl,
+                                        CustomAreaUrl = response2.Result.Datas[0].CustomAreaUrl,
+                                        Type = 2,
+                                        WareExplain = "OrderWareExplain"
+                                    };
+                                    if (response2.Result.Datas[0].Keys != null)
+                                    {
+                                        foreach (Top.Api.Response.CainiaoCloudprintCustomaresGetResponse.KeyResultDomain domain3 in response2.Result.Datas[0].Keys)
+                                        {
+                                            if (domain3.KeyName.StartsWith("_data.CP_OrderWareExplain_"))
+                                            {
+                                                // "_data.CP_" is 9 characters, so Substring(9) keeps
+                                                // only the field name. For example,
+                                                // "_data.CP_OrderWareExplain_X" becomes
+                                                // "_data.CP_OrderWareExplainX" after Replace, then
+                                                // "OrderWareExplainX". This check must come before
+                                                // the one below, because the shorter prefix also
+                                                // matches these keys.
+                                                item.WareExplain = domain3.KeyName.Replace("CP_OrderWareExplain_", "CP_OrderWareExplain").Substring(9);
+                                                break;
+                                            }
+                                            if (domain3.KeyName.StartsWith("_data.CP_OrderWareExplain"))
+                                            {
+                                                item.WareExplain = domain3.KeyName.Substring(9);
+                                                break;
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        item.WareExplain = "OrderWareExplain";
+                                    }
+                                    list2.Add(item);
+                                }
+                            }
+                        }
+                        num++;
+                    }
+                }
+            }
+            if (list2.Count > 0)
+            {
+                list.AddRange(list2);
+                // hasCnTemplate is set only when the TOP lookup produced at least one template.
+                this.hasCnTemplate = true;
+            }
+            List<DlgPrintWLB.CainiaoTemplate> collection = XiaoHongShuUtil.RequestStandardTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg);
+            if (collection != null)
+            {
+                List<DlgPrintWLB.CainiaoTemplate> list4 = XiaoHongShuUtil.RequestCustomTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg);
+                if ((list4 != null) && (list4.Count > 0))
+                {
+                    foreach (DlgPrintWLB.CainiaoTemplate template in list4)
+                    {
+                        // A custom template whose id equals a standard one is skipped, so the
+                        // standard copy is kept. The list ends up ordered TOP templates, then
+                        // custom templates, then standard templates.
+                        if (!this.ExistOverlayTemplate(collection, template.TemplateId))
+                        {
+                            list.Add(template);
+                        }
+                    }
+                }
+                list.AddRange(collection);
+                foreach (DlgPrintWLB.CainiaoTemplate template2 in collection)
+                {
+                    // The first standard template with Type below 1 supplies stdtemplateId and
+                    // stdtemplateUrl. Update requests use that id, and the local template uses
+                    // that URL. The null check keeps later matches from replacing it.
+                    if ((this.stdtemplateUrl == null) && (template2.Type < 1))
+                    {
+                        this.stdtemplateId = template2.TemplateId;
+                        this.stdtemplateUrl = template2.TemplateUrl;
+                    }
+                }
+            }
+            // errorMsg comes only from the last template call, which overwrites the first one.
+            // When it is set, the whole result is null, dropping any TOP templates gathered above.
+            if (errorMsg == null)
+            {
+                e.Result = list;
+            }
+            else
+            {
+                e.Result = null;
+            }
+        }
+
+        private bool ExistOverlayTemplate(List<DlgPrintWLB.CainiaoTemplate> templates, long id)
+        {
+            foreach (DlgPrintWLB.CainiaoTemplate template in templates)
+            {
+                if (template.TemplateId == id)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private void requestXhsTemplateWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // The worker can finish after the dialog has closed. Touching the disposed combo box
+            // would throw.
+            if (!this.IsDisposed)
+            {
+                List<DlgPrintWLB.CainiaoTemplate> result = e.Result as List<DlgPrintWLB.CainiaoTemplate>;
+                if ((result != null) && (result.Count > 0))
+                {
+                    this.cmbTemplate.Items.Clear();
+                    this.cmbTemplate.DisplayMember = "TemplateName";
+                    // If the local report file exists, a local entry with id 0 is put first. It
+                    // uses the standard template URL with the local file as its custom area.
+                    string path = Application.StartupPath + "/Reports/" + this.XhsServer.GetReportFile();
+                    if (System.IO.File.Exists(path))
+                    {
+                        DlgPrintWLB.CainiaoTemplate item = new DlgPrintWLB.CainiaoTemplate {
+                            TemplateName = "银狐本地临时模板",
+                            TemplateId = 0L,
+                            TemplateUrl = this.stdtemplateUrl,
+                            CustomAreaUrl = "file:///" + path,
+                            Type = 2
+                        };
+                        this.cmbTemplate.Items.Add(item);
+                    }
+                    foreach (DlgPrintWLB.CainiaoTemplate template2 in result)
+                    {
+                        this.cmbTemplate.Items.Add(template2);
+                    }
+                    // A trailing entry with id -1 and Type 40 stands for designing a cloud
+                    // template rather than printing with one.
+                    DlgPrintWLB.CainiaoTemplate template3 = new DlgPrintWLB.CainiaoTemplate {
+                        TemplateId = -1L,
+                        TemplateName = "[设计小红书云模板]",
+                        Type = 40
+                    };
+                    this.cmbTemplate.Items.Add(template3);
+                    // The saved setting may hold either a template id or a name, and
+                    // SelectedTemplate accepts both. With no match, or no saved setting, the first
+                    // entry is chosen.
+                    if (UserSetting.ExpressTemplate.ContainsKey("H-" + this.XhsServer.Code))
+                    {
+                        int num = this.SelectedTemplate(UserSetting.ExpressTemplate["H-" + this.XhsServer.Code]);
+                        if (num < 0)
+                        {
+                            this.cmbTemplate.SelectedIndex = 0;
+                        }
+                    }
+                    else
+                    {
+                        this.cmbTemplate.SelectedIndex = 0;
+                    }
+                }
+            }
+        }
+
+        private int SelectedTemplate(string templateId)
+        {
+            for (int i = 0; i < this.cmbTemplate.Items.Count; i++)
+            {
+                DlgPrintWLB.CainiaoTemplate template = this.cmbTemplate.Items[i] as DlgPrintWLB.CainiaoTemplate;
+                // An id or a name matches, so settings saved in either form still select the
+                // template.
+                if (templateId.Equals(template.TemplateId.ToString()) || templateId.Equals(template.TemplateName))
+                {
+                    this.cmbTemplate.SelectedIndex = i;
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        private bool checkData()
+        {
+            bool flag = false;
+            List<DataGridViewRow> checkedRows = this.GetCheckedRows(this.grdTrades);
+            // Each row stops at its first failing field but the loop continues. All faulty rows
+            // show their ErrorText together, and the method returns false if any failed.
+            for (int i = 0; i < checkedRows.Count; i++)
+            {
+                if (this.IsEmptyCell(checkedRows[i].Cells["colOrderId"]))
+                {
+                    checkedRows[i].ErrorText = "订单编号为空";
+                    flag = true;
+                    continue;
+                }
+                if (this.IsEmptyCell(checkedRows[i].Cells["colName"]))
+                {
+                    checkedRows[i].ErrorText = "收件人为空";
+                    flag = true;
+                    continue;
+                }
+                if (this.IsEmptyCell(checkedRows[i].Cells["colState"]))
+                {
+                    checkedRows[i].ErrorText = "省份/直辖市为空";
+                    flag = true;
+                    continue;
+                }
+                if (this.IsEmptyCell(checkedRows[i].Cells["colCity"]))
+                {
+                    checkedRows[i].ErrorText = "城市为空";
+                    flag = true;
+                    continue;
+                }
+                if (this.IsEmptyCell(checkedRows[i].Cells["colDistrict"]))
+                {
+                    if (!this.IsEmptyCell(checkedRows[i].Cells["colCity"]))
+                    {
+                        // The city was checked just above, so an empty district is filled with "-"
+                        // rather than rejected.
+                        checkedRows[i].Cells["colDistrict"].Value = "-";
+                    }
+                    else
+                    {
+                        checkedRows[i].ErrorText = "城区/县为空";
+                        flag = true;
+                        continue;
+                    }
+                }
+                if (this.IsEmptyCell(checkedRows[i].Cells["colAddress"]))
+                {
+                    checkedRows[i].ErrorText = "街道地址为空";
+                    flag = true;
+                    continue;
+                }
+                if (this.IsEmptyCell(checkedRows[i].Cells["colPhone"]) && this.IsEmptyCell(checkedRows[i].Cells["colMobile"]))
+                {
+                    checkedRows[i].ErrorText = "电话和手机号需提供一项";
+                    flag = true;
+                    continue;
+                }
+                ExpressMessage tag = checkedRows[i].Tag as ExpressMessage;
+                Top.Api.Domain.Trade trade = tag.Trade;
+                // A mobile number that contains "**" is masked. It is accepted only when the
+                // trade's Sid is encrypted data or the buyer nick starts with "hs:". Otherwise the
+                // check returns at once and later rows are not examined.
+                if ((!this.IsEmptyCell(checkedRows[i].Cells["colMobile"]) && (checkedRows[i].Cells["colMobile"].Value.ToString().IndexOf("**") >= 0)) && (((trade == null) || (trade.BuyerNick == null)) || (!XiaoHongShuUtil.IsEncryptData(trade.Sid) && !trade.BuyerNick.StartsWith("hs:"))))
+                {
+                    checkedRows[i].ErrorText = Utility.AlterEncryptError(trade);
+                    flag = true;
+                    return !flag;
+                }
+            }
+            return !flag;
+        }
+
+        private bool IsEmptyCell(DataGridViewCell cell)
+        {
+            // The value is not trimmed here, so a cell holding only spaces counts as filled.
+            // GetCellValue does trim it later.
+            return ((cell.Value == null) || string.IsNullOrEmpty(cell.Value.ToString()));
+        }
+
+        private string GetCellValue(DataGridViewCell cell)
+        {
+            if (cell.Value == null)
+            {
+                return null;
+            }
+            return cell.Value.ToString().Trim();
+        }
+
+        private void OrderCreate()
+        {
+            List<DataGridViewRow> checkedRows = this.GetCheckedRows(this.grdTrades);
+            if (checkedRows.Count <= 0)
+            {
+                MessageBox.Show("请先选择订单");
+            }
+            else
+            {
+                XiaoHongShuUtil.XhsBranchAccount selectedItem = this.cmbSite.SelectedItem as XiaoHongShuUtil.XhsBranchAccount;
+                if (selectedItem == null)
+                {
+                    MessageBox.Show("请先选择物流网点");
+                }
+                else
+                {
+                    Dictionary<string, List<ExpressMessage>> dictionary2 = new Dictionary<string, List<ExpressMessage>>();
+                    for (int i = 0; i < checkedRows.Count; i++)
+                    {
+                        ExpressMessage tag = checkedRows[i].Tag as ExpressMessage;
+                        string orderId = this.GetCellValue(checkedRows[i].Cells["colOrderId"]);
+                        string expressCode = this.GetCellValue(checkedRows[i].Cells["colMainNo"]);
+                        tag.OrderId = orderId;
+                        tag.ExpressCode = expressCode;
+                        tag.PackageId = this.PackageIdFilter(this.GetCellValue(checkedRows[i].Cells["colPackageId"]));
+                        this.PushRowDataToForm(checkedRows[i], tag);
+                        // Orders are grouped by seller nick and sender name, mobile and phone, so
+                        // only orders with identical sender data share a new request. The trailing
+                        // "-" is part of the key.
+                        string key = tag.SellerNick + "-" + tag.SenderName + "-" + tag.SenderMobile + "-" + tag.SenderTel + "-";
+                        if (!dictionary2.ContainsKey(key))
+                        {
+                            dictionary2[key] = new List<ExpressMessage>();
+                        }
+                        dictionary2[key].Add(tag);
+                    }
+                    List<Jayrock.Json.JsonObject> list = new List<Jayrock.Json.JsonObject>();
+                    List<Jayrock.Json.JsonObject> list2 = new List<Jayrock.Json.JsonObject>();
+                    foreach (string str3 in dictionary2.Keys)
+                    {
+                        list.Add(new Jayrock.Json.JsonObject());
+                        foreach (ExpressMessage message2 in dictionary2[str3])
+                        {
+                            // An empty or null package id becomes "", so keys and results never
+                            // carry null.
+                            string str4 = message2.ExpressCode;
+                            string str5 = string.IsNullOrEmpty(message2.PackageId) ? string.Empty : message2.PackageId;
+                            Jayrock.Json.JsonObject obj2 = this.BuildOrderData(selectedItem, message2);
+                            // A main number longer than 2 characters means the order already has a
+                            // waybill. It goes out alone as an update request; every other order
+                            // is batched into a new request.
+                            if ((str4 != null) && (str4.Length > 2))
+                            {
+                                Jayrock.Json.JsonObject item = new Jayrock.Json.JsonObject();
+                                item.Put("objectId", this.BuildWaybillKey(message2.OrderId, str5));
+                                item.Put("cpCode", this.XhsServer.WpCode);
+                                item.Put("order_id", message2.OrderId);
+                                item.Put("waybillCode", str4);
+                                if (this.XhsServer.BrandCode != null)
+                                {
+                                    item.Put("brandCode", this.XhsServer.BrandCode);
+                                }
+                                string productTypeCode = this.GetProductTypeCode();
+                                if (!string.IsNullOrEmpty(productTypeCode))
+                                {
+                                    item.Put("productCode", productTypeCode);
+                                }
+                                string customerCode = selectedItem.CustomerCode;
+                                if (!string.IsNullOrEmpty(customerCode))
+                                {
+                                    item.Put("customerCode", customerCode);
+                                }
+                                string sellerNick = message2.SellerNick;
+                                // Seller names that begin with this prefix followed by "(" are
+                                // sent as the bare prefix without the bracketed part.
+                                if (sellerNick.StartsWith("EX:微商打单助手("))
+                                {
+                                    sellerNick = "EX:微商打单助手";
+                                }
+                                item.Put("sellerName", sellerNick);
+                                // The "hs:" prefix is removed only in the request. The stored
+                                // result keeps the full BranchCode.
+                                item.Put("branchCode", selectedItem.BranchCode.Replace("hs:", string.Empty));
+                                item.Put("sender", this.BuildSender(selectedItem, message2));
+                                item.Put("recipient", obj2["recipient"]);
+                                item.Put("orderInfo", obj2["orderInfo"]);
+                                item.Put("packageInfo", obj2["packageInfo"]);
+                                if (obj2.Contains("logisticsServices"))
+                                {
+                                    item.Put("logisticsServices", obj2["logisticsServices"]);
+                                }
+                                item.Put("templateId", this.stdtemplateId);
+                                list2.Add(item);
+                            }
+                            else
+                            {
+                                Jayrock.Json.JsonArray array = null;
+                                // Each sender group starts with an empty placeholder object added
+                                // above, so the last element always exists. The placeholder has no
+                                // "tradeOrderInfoList", so the group's first new order always
+                                // opens a fresh request. Placeholders never reach Submit, because
+                                // the loop below keeps only objects with that list.
+                                Jayrock.Json.JsonObject obj3 = list[list.Count - 1];
+                                if (obj3.Contains("tradeOrderInfoList"))
+                                {
+                                    array = obj3["tradeOrderInfoList"] as Jayrock.Json.JsonArray;
+                                }
+                                // A new request holds at most 10 orders. Once the current batch
+                                // reaches 10, the next order starts another request. For the "SF"
+                                // server code or that CpCode, every order gets a request of its
+                                // own.
+                                if (((array == null) || (array.Count >= 10)) || ("SF".Equals(this.XhsServer.Code) || "CP570969".Equals(this.XhsServer.CpCode)))
+                                {
+                                    Jayrock.Json.JsonObject obj4 = new Jayrock.Json.JsonObject();
+                                    obj4.Put("cpCode", this.XhsServer.WpCode);
+                                    if (this.XhsServer.BrandCode != null)
+                                    {
+                                        obj4.Put("brandCode", this.XhsServer.BrandCode);
+                                    }
+                                    string str9 = this.GetProductTypeCode();
+                                    if (!string.IsNullOrEmpty(str9))
+                                    {
+                                        obj4.Put("productCode", str9);
+                                    }
+                                    string str10 = selectedItem.CustomerCode;
+                                    if (!string.IsNullOrEmpty(str10))
+                                    {
+                                        obj4.Put("customerCode", str10);
+                                    }
+                                    string str11 = message2.SellerNick;
+                                    if (str11.StartsWith("EX:微商打单助手("))
+                                    {
+                                        str11 = "EX:微商打单助手";
+                                    }
+                                    obj4.Put("sellerName", str11);
+                                    obj4.Put("branchCode", selectedItem.BranchCode.Replace("hs:", string.Empty));
+                                    obj4.Put("sender", this.BuildSender(selectedItem, message2));
+                                    array = new Jayrock.Json.JsonArray();
+                                    array.Add(obj2);
+                                    obj4.Put("tradeOrderInfoList", array);
+                                    list.Add(obj4);
+                                }
+                                else
+                                {
+                                    array.Add(obj2);
+                                }
+                            }
+                            // This is the same key used as objectId in update requests, so results
+                            // can be matched back to orders. A later row with the same order and
+                            // package id overwrites the earlier entry.
+                            string str12 = this.BuildWaybillKey(message2.OrderId, str5);
+                            WlbWaybillCodeV2 result = new WlbWaybillCodeV2 {
+                                Branch = selectedItem.BranchCode,
+                                ProductType = this.GetProductTypeName(),
+                                SellerNick = message2.SellerNick,
+                                OrderId = message2.OrderId,
+                                PackageId = str5,
+                                CP = this.XhsServer.CpCode,
+                                Province = message2.ReceiverProvince,
+                                City = message2.ReceiverCity,
+                                Town = message2.ReceiverTown,
+                                Address = message2.ReceiverAddress,
+                                Mobile = message2.ReceiverMobile
+                            };
+                            // When the receiver mobile is empty, the phone number is stored in
+                            // Mobile instead.
+                            if (string.IsNullOrEmpty(result.Mobile))
+                            {
+                                result.Mobile = message2.ReceiverTel;
+                            }
+                            result.Name = message2.ReceiverName;
+                            if (!string.IsNullOrEmpty(message2.Weight))
+                            {
+                                // A unit suffix is stripped before parsing, so "1.5KG" becomes
+                                // 1.5.
+                                result.Weight = Utility.ParseDecimal(message2.Weight.Replace("KG", string.Empty).Trim());
+                            }
+                            result.PrintConfig = message2[this.wareExplainFormat].ToString();
+                            result.Memo = message2.OrderNote;
+                            this.wlbWaybillCodeV2Result[str12] = result;
+                        }
+                    }
+                    // New requests are queued before update requests. If neither kind exists,
+                    // nothing is submitted.
+                    List<Jayrock.Json.JsonObject> args = new List<Jayrock.Json.JsonObject>();
+                    foreach (Jayrock.Json.JsonObject obj6 in list)
+                    {
+                        if (obj6.Contains("tradeOrderInfoList"))
+                        {
+                            Jayrock.Json.JsonObject item = new Jayrock.Json.JsonObject();
+                            item.Put("newRequest", obj6);
+                            args.Add(item);
+                            Jayrock.Json.JsonArray array2 = obj6["tradeOrderInfoList"] as Jayrock.Json.JsonArray;
+                            Utility.WriteLine("group " + args.Count + " new,order count=" + array2.Count);
+                        }
+                    }
+                    foreach (Jayrock.Json.JsonObject obj7 in list2)
+                    {
+                        Jayrock.Json.JsonObject obj8 = new Jayrock.Json.JsonObject();
+                        obj8.Put("updateRequest", obj7);
+                        args.Add(obj8);
+                        Utility.WriteLine("group " + args.Count + "update,waybillCode=" + obj7["waybillCode"]);
+                    }
+                    if (args.Count <= 0)
+                    {
+                        MessageBox.Show("没有可打印的订单数据");
+                    }
+                    else
+                    {
+                        this.Submit(args);
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace Evmenia.DranoNo.Windows.WinForms
+{
+    partial class FrmListBasic
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Icon = global::Evmenia.DranoNo.Windows.Properties.Resources.app;
+            this.Text = "FrmListBasic";
+        }
+    }
+}
