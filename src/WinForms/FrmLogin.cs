@@ -18,7 +18,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         public FrmLogin()
         {
             InitializeComponent();
-            Utility.HttpServerAddress = "https://www.service-main.example/do.aspx";
+            Utility.HttpServerAddress = Properties.Settings.Default.HttpServerAddress;
         }
 
         private String defaultUserName;

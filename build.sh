@@ -1,0 +1,58 @@
+#!/usr/bin/env bash
+# build.sh build | test | run
+#   build  restore and build stubs/*, src and tests
+#   test   build, then run the xunit tests under Mono and Xvfb
+#   run    build, start the stand-ins under stubs/ on 127.0.0.1, then the program under Mono
+set -euo pipefail
+cd "$(dirname "$0")"
+root=$(pwd)
+export DOTNET_NOLOGO=1 DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_SKIP_FIRST_TIME_EXPERIENCE=1
+
+exe=src/bin/Debug/银狐库存管理.exe
+runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+
+build() {
+    for proj in stubs/*/*.csproj; do
+        [ -e "$proj" ] || continue
+        dotnet build "$proj" -nologo -v q -clp:NoSummary
+    done
+    dotnet build src/Program.csproj -nologo -v q -clp:NoSummary
+    dotnet build tests/Tests.csproj -nologo -v q -clp:NoSummary
+}
+
+under_x() {
+    if [ -n "${DISPLAY:-}" ]; then "$@"; else xvfb-run -a "$@"; fi
+}
+
+run_tests() {
+    build
+    under_x mono "$runner" tests/bin/Debug/Tests.dll -noshadow -parallel none
+}
+
+run_program() {
+    build
+    if grep -q '<HeldOut Include="Program.cs" />' src/Program.csproj; then
+        echo "src/Program.cs is not in the build yet (see README.md): there is no program to start." >&2
+        exit 1
+    fi
+    pids=()
+    trap 'for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done' EXIT
+    state="$root/.run"
+    mkdir -p "$state"
+    port="${SERVER_PORT:-18080}"
+    if [ -f stubs/Server/bin/Debug/Server.exe ]; then
+        mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" &
+        pids+=($!)
+    fi
+    # The program reads its backend address from its .config beside the exe.
+    sed -i "s#<value>[^<]*do.aspx</value>#<value>http://127.0.0.1:$port/do.aspx</value>#" "$exe.config"
+    cd "$(dirname "$exe")"
+    MONO_IOMAP=all under_x mono "$(basename "$exe")"
+}
+
+case "${1:-}" in
+    build) build ;;
+    test) run_tests ;;
+    run) run_program ;;
+    *) echo "usage: $0 build|test|run" >&2; exit 2 ;;
+esac
