@@ -1,6 +1,5 @@
 using Jayrock.Json.Conversion;
 using Jayrock.Json;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Text;

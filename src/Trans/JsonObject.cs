@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-namespace Evmenia.DranoNo.Windows.Trans
+// Outside the Trans namespace, so files that import both Trans and Jayrock.Json bind JsonObject to Jayrock's.
+namespace Evmenia.DranoNo.Windows.Trans.Json
 {
     /// <summary>
     /// Json对象。

@@ -32,7 +32,7 @@ namespace Jayrock.Json.Conversion.Converters
         public ComponentImporter(Type type, ICustomTypeDescriptor typeDescriptor) : base(type)
         {
             if (typeDescriptor == null)
-                typeDescriptor = new CustomTypeDescriptor(type);
+                typeDescriptor = new Conversion.CustomTypeDescriptor(type);
 
             _properties = typeDescriptor.GetProperties();
         }
