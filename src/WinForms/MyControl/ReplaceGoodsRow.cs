@@ -269,7 +269,7 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
             dlg.Order.OuterIid = RefundItem.Code;
             dlg.Order.OuterSkuId = RefundItem.SkuCode;
             dlg.Order.SkuPropertiesName = RefundItem.SkuName;
-            dlg.Order.Num = RefundItem.Num;
+            dlg.Order.Num = (long)RefundItem.Num;
             dlg.Order.Price = RefundItem.Price.ToString();
             dlg.Order.TotalFee = RefundItem.DiscountMoney.ToString();
 
