@@ -40,6 +40,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
         private ListViewItem lastMouseHoverRow;
         private string refrainOversold = string.Empty;
         private Dictionary<string,double> ratioMap = new Dictionary<string,double>();
+        private static bool autoOnsale;
+        private static MessageIdCache requestTooFastCache;
+        private static MessageIdCache promotionIdCache;
 
         private IContainer components;
         private TreeListView treeListView1;
