@@ -342,7 +342,7 @@ namespace Evmenia.DranoNo.Windows
             set { AppCache.systemSettingList = value; }
         }
 
-        public static String GetSystemSettingValue(String key, String defaultValue)
+        public static String GetSystemSettingValue(String key, String defaultValue = null)
         {
             if (SystemSettingList != null)
             {

@@ -12,7 +12,7 @@ namespace Evmenia.DranoNo.Windows
     class JDPrinterManager
     {
         public static List<string> printers = new List<string>();
-        private static Dictionary<string, WaybillCodeGroup> waybillCodeMap = new Dictionary<string, WaybillCodeGroup>();
+        private static Dictionary<string, JDWaybillCodeGroup> waybillCodeMap = new Dictionary<string, JDWaybillCodeGroup>();
 
         private static object lockObj = new object();
         /// <summary>
@@ -282,7 +282,7 @@ namespace Evmenia.DranoNo.Windows
     /// <summary>
     /// Completed is true while no waybill code is held.
     /// </summary>
-    class WaybillCodeGroup
+    class JDWaybillCodeGroup
     {
         private List<string> waybillCodeList = new List<string>();
 

@@ -10,6 +10,10 @@ namespace Evmenia.DranoNo.Windows
 {
     internal sealed class UserSetting
     {
+        // One server-side setting as Utility.GetUserSettings reads it.
+        public string SettingKey;
+        public string SettingValue;
+
         private static string UserSettingFile
         {
             get

@@ -11,7 +11,7 @@ namespace Evmenia.DranoNo.Windows
     /// <summary>
     /// 抖音API帮助器
     /// </summary>
-    static partial class DouYinUtil
+    partial class DouYinUtil
     {
         /// <summary>
         /// Returns the trace as one line per node, "yyyy-MM-dd HH:mm:ss content", each ending in

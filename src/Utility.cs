@@ -115,7 +115,7 @@ namespace Evmenia.DranoNo.Windows
         public static extern void SwitchToThisWindow(IntPtr hWnd, bool fAltTab);
 
         //封装等待界面
-        public static void ShowWait(Control form, string message)
+        public static void ShowWait(Control form, string message = null)
         {
             OpaqueMaskLayer mask = null;
             if (!form.Controls.ContainsKey("waitPanel"))
@@ -2342,7 +2342,16 @@ namespace Evmenia.DranoNo.Windows
         #region 过时资源数据存于本地文件的方式
         public static bool SaveResourceToFile(byte[] data, string fileName)
         {
-            return true;
+            try
+            {
+                File.WriteAllBytes(fileName, data);
+                return true;
+            }
+            catch (Exception e)
+            {
+                Utility.WriteLine(e.ToString());
+                return false;
+            }
         }
         #endregion
 

@@ -20,14 +20,6 @@ namespace Evmenia.DranoNo.Windows.Reports
 	/// </summary>
 	internal class CustomPrintYTOExtend180 : CustomPrintYTO
 	{
-		private bool preview=false;
-
-		public bool Preview
-		{
-			get { return preview; }
-			set { preview = value; }
-		}
-
 		public CustomPrintYTOExtend180(List<ExpressMessage> contentList)
 			: base(contentList)
 		{

@@ -18,6 +18,16 @@ namespace Evmenia.DranoNo.Windows.Reports
     /// </summary>
     class CustomPrintYTO
     {
+        private bool preview = false;
+
+        /// <summary>
+        /// The FastReport forms show the report instead of printing it.
+        /// </summary>
+        public bool Preview
+        {
+            get { return preview; }
+            set { preview = value; }
+        }
 
         #region 单据尺寸与边距
         /// <summary>

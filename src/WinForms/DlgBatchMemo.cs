@@ -516,10 +516,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 request.Reset = false;
 
-                Evmenia.DranoNo.Windows.Trans.TopClient client = new Evmenia.DranoNo.Windows.Trans.TopClient(Utility.GetTaobaoAppKey(TradeIds[i].Nick), Utility.GetTaoBaoAppSecret(TradeIds[i].Nick), Utility.GetSessionKey(TradeIds[i].Nick));
-                Top.Api.Response.TradeMemoUpdateResponse rsp = client.Request(request);
+                Evmenia.DranoNo.Windows.Trans.TopClient tbClient = new Evmenia.DranoNo.Windows.Trans.TopClient(Utility.GetTaobaoAppKey(TradeIds[i].Nick), Utility.GetTaoBaoAppSecret(TradeIds[i].Nick), Utility.GetSessionKey(TradeIds[i].Nick));
+                Top.Api.Response.TradeMemoUpdateResponse tbRsp = tbClient.Request(request);
 
-                string error_msg = GetErrorMessage(rsp);
+                string error_msg = GetErrorMessage(tbRsp);
                 if (error_msg != null)
                 {
                     if (!lstErrors.Contains(error_msg))

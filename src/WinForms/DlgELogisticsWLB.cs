@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Evmenia.DranoNo.Windows.Utility;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
 using System.Net;

@@ -255,7 +255,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     // The stored value is applied before the handler is attached, so setting it
                     // does not trigger a save.
-                    chkAutoFill.Checked = UserSetting.AutoFill;
+                    chkAutoFill.Checked = WSHelper.UserSetting.AutoFill;
                     chkAutoFill.CheckedChanged += new EventHandler(chkAutoFill_CheckedChanged);
                 }
                 else
@@ -281,43 +281,43 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void InitDefaultSender()
         {
             // Shop mail details are used only when no sender has been saved yet.
-            if (UserSetting.Sender.IsEmpty())
+            if (WSHelper.UserSetting.Sender.IsEmpty())
             {
                 ShopMail mail = AppCache.GetShopMail(Utility.TaobaoMainNick);
                 if (mail != null)
                 {
-                    UserSetting.Sender.Name = mail.ContactMan;
-                    UserSetting.Sender.Company = mail.Name;
+                    WSHelper.UserSetting.Sender.Name = mail.ContactMan;
+                    WSHelper.UserSetting.Sender.Company = mail.Name;
                     // The address is split on '|' into province, city, town and street. "A|B" sets
                     // only province and city and leaves town and street unchanged.
                     string[] items = mail.Address.Split('|');
                     if (items.Length >= 1)
                     {
-                        UserSetting.Sender.Province = items[0];
+                        WSHelper.UserSetting.Sender.Province = items[0];
                     }
                     if (items.Length >= 2)
                     {
-                        UserSetting.Sender.City = items[1];
+                        WSHelper.UserSetting.Sender.City = items[1];
                     }
                     if (items.Length >= 3)
                     {
-                        UserSetting.Sender.Town = items[2];
+                        WSHelper.UserSetting.Sender.Town = items[2];
                     }
                     if (items.Length >= 4)
                     {
-                        UserSetting.Sender.Address = items[3];
+                        WSHelper.UserSetting.Sender.Address = items[3];
                     }
-                    UserSetting.Sender.PostCode = mail.Postcode;
-                    UserSetting.Sender.Tel = mail.Tel;
-                    UserSetting.Sender.Mobile = mail.ContactTel;
+                    WSHelper.UserSetting.Sender.PostCode = mail.Postcode;
+                    WSHelper.UserSetting.Sender.Tel = mail.Tel;
+                    WSHelper.UserSetting.Sender.Mobile = mail.ContactTel;
                 }
             }
-            txtSenderName.Text = UserSetting.Sender.Name;
-            txtSenderMobile.Text = UserSetting.Sender.Mobile;
-            txtSenderProvince.Text = UserSetting.Sender.Province;
-            txtSenderCity.Text = UserSetting.Sender.City;
-            txtSenderTown.Text = UserSetting.Sender.Town;
-            txtSenderAddress.Text = UserSetting.Sender.Address;
+            txtSenderName.Text = WSHelper.UserSetting.Sender.Name;
+            txtSenderMobile.Text = WSHelper.UserSetting.Sender.Mobile;
+            txtSenderProvince.Text = WSHelper.UserSetting.Sender.Province;
+            txtSenderCity.Text = WSHelper.UserSetting.Sender.City;
+            txtSenderTown.Text = WSHelper.UserSetting.Sender.Town;
+            txtSenderAddress.Text = WSHelper.UserSetting.Sender.Address;
         }
 
         private void btnAnalyze_Click_1(object sender, EventArgs e)
@@ -530,7 +530,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (dlg.ShowDialog(this).Equals(DialogResult.OK))
             {
                 // Keywords are reloaded only when the settings dialog is confirmed.
-                WareParser.Keywords = UserSetting.WareKeywords.Split(',');
+                WareParser.Keywords = WSHelper.UserSetting.WareKeywords.Split(',');
             }
         }
 
@@ -772,8 +772,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void chkAutoFill_CheckedChanged(object sender, EventArgs e)
         {
-            UserSetting.AutoFill = chkAutoFill.Checked;
-            UserSetting.SaveSettingValue("AutoFill", UserSetting.AutoFill);
+            WSHelper.UserSetting.AutoFill = chkAutoFill.Checked;
+            UserSetting.SaveSettingValue("AutoFill", WSHelper.UserSetting.AutoFill);
             // Other listeners are told about the change after it has been saved.
             if (onAutoFillChangedEvent != null)
             {

@@ -348,16 +348,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 ShopMail mail = AppCache.GetShopMail(Utility.TaobaoMainNick);
                 if (mail != null)
                 {
-                    UserSetting.Sender.Name = mail.ContactMan;
-                    UserSetting.Sender.Company = mail.Name;
+                    WSHelper.UserSetting.Sender.Name = mail.ContactMan;
+                    WSHelper.UserSetting.Sender.Company = mail.Name;
                     string[] siteNames = mail.Address.Split('|');
-                    if (siteNames.Length >= 1) UserSetting.Sender.Province = siteNames[0];
-                    if (siteNames.Length >= 2) UserSetting.Sender.City = siteNames[1];
-                    if (siteNames.Length >= 3) UserSetting.Sender.Town = siteNames[2];
-                    if (siteNames.Length >= 4) UserSetting.Sender.Address = siteNames[3];
-                    UserSetting.Sender.PostCode = mail.Postcode;
-                    UserSetting.Sender.Tel = mail.Tel;
-                    UserSetting.Sender.Mobile = mail.ContactTel;
+                    if (siteNames.Length >= 1) WSHelper.UserSetting.Sender.Province = siteNames[0];
+                    if (siteNames.Length >= 2) WSHelper.UserSetting.Sender.City = siteNames[1];
+                    if (siteNames.Length >= 3) WSHelper.UserSetting.Sender.Town = siteNames[2];
+                    if (siteNames.Length >= 4) WSHelper.UserSetting.Sender.Address = siteNames[3];
+                    WSHelper.UserSetting.Sender.PostCode = mail.Postcode;
+                    WSHelper.UserSetting.Sender.Tel = mail.Tel;
+                    WSHelper.UserSetting.Sender.Mobile = mail.ContactTel;
                 }
             }
             txtSenderName.Text = WSHelper.UserSetting.Sender.Name;
@@ -815,7 +815,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 // Ware keywords are stored comma-separated and are reloaded only when the settings
                 // dialog closes with OK.
-                WareParser.Keywords = UserSetting.WareKeywords.Split(',');
+                WareParser.Keywords = WSHelper.UserSetting.WareKeywords.Split(',');
             }
         }
 

@@ -425,7 +425,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                     // Results are keyed by order and package. A repeated key overwrites the
                     // earlier entry.
-                    string key = this.BuildWaybillKey(str3, packageId);
+                    string key = BuildWaybillKey(str3, packageId);
                     WlbWaybillCodeV2 v2 = new WlbWaybillCodeV2();
                     v2.Branch = selectedItem.BranchCode;
                     v2.ProductType = this.GetProductTypeName();

@@ -513,7 +513,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
         /// </summary>
         private void requestPrintWorker_ProgressChanged(object sender, ProgressChangedEventArgs e) {
             object[] obj = e.UserState as object[];
-            string[] key = this.ParseWaybillKey(obj[0] as string);
+            string[] key = ParseWaybillKey(obj[0] as string);
             string orderId = key[0];
             string packageId = key[1];
             string mainCode = obj[1] as string;

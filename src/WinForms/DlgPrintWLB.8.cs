@@ -358,7 +358,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     // Checked is set before the handler is attached, so loading the saved value
                     // does not write it back or fire the callback.
-                    chkAutoFill.Checked = UserSetting.AutoFill;
+                    chkAutoFill.Checked = WSHelper.UserSetting.AutoFill;
                     chkAutoFill.CheckedChanged += new EventHandler(chkAutoFill_CheckedChanged);
                 }
                 else
@@ -389,44 +389,44 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         private void InitDefaultSender()
         {
-            if (UserSetting.Sender.IsEmpty())
+            if (WSHelper.UserSetting.Sender.IsEmpty())
             {
                 ShopMail mail = AppCache.GetShopMail(Utility.TaobaoMainNick);
                 if (mail != null)
                 {
-                    UserSetting.Sender.Name = mail.ContactMan;
-                    UserSetting.Sender.Company = mail.Name;
+                    WSHelper.UserSetting.Sender.Name = mail.ContactMan;
+                    WSHelper.UserSetting.Sender.Company = mail.Name;
                     // The address is split on '|' as province|city|town|street. A part that is
                     // missing leaves that field as it was, and parts after the fourth are ignored.
                     string[] areas = mail.Address.Split('|');
                     if (areas.Length >= 1)
                     {
-                        UserSetting.Sender.Province = areas[0];
+                        WSHelper.UserSetting.Sender.Province = areas[0];
                     }
                     if (areas.Length >= 2)
                     {
-                        UserSetting.Sender.City = areas[1];
+                        WSHelper.UserSetting.Sender.City = areas[1];
                     }
                     if (areas.Length >= 3)
                     {
-                        UserSetting.Sender.Town = areas[2];
+                        WSHelper.UserSetting.Sender.Town = areas[2];
                     }
                     if (areas.Length >= 4)
                     {
-                        UserSetting.Sender.Address = areas[3];
+                        WSHelper.UserSetting.Sender.Address = areas[3];
                     }
-                    UserSetting.Sender.PostCode = mail.Postcode;
-                    UserSetting.Sender.Tel = mail.Tel;
-                    UserSetting.Sender.Mobile = mail.ContactTel;
+                    WSHelper.UserSetting.Sender.PostCode = mail.Postcode;
+                    WSHelper.UserSetting.Sender.Tel = mail.Tel;
+                    WSHelper.UserSetting.Sender.Mobile = mail.ContactTel;
                 }
             }
-            txtSenderName.Text = UserSetting.Sender.Name;
-            txtSenderMobile.Text = UserSetting.Sender.Mobile;
+            txtSenderName.Text = WSHelper.UserSetting.Sender.Name;
+            txtSenderMobile.Text = WSHelper.UserSetting.Sender.Mobile;
 
-            txtSenderProvince.Text = UserSetting.Sender.Province;
-            txtSenderCity.Text = UserSetting.Sender.City;
-            txtSenderTown.Text = UserSetting.Sender.Town;
-            txtSenderAddress.Text = UserSetting.Sender.Address;
+            txtSenderProvince.Text = WSHelper.UserSetting.Sender.Province;
+            txtSenderCity.Text = WSHelper.UserSetting.Sender.City;
+            txtSenderTown.Text = WSHelper.UserSetting.Sender.Town;
+            txtSenderAddress.Text = WSHelper.UserSetting.Sender.Address;
         }
 
         private void btnAnalyze_Click_1(object sender, EventArgs e)
@@ -629,7 +629,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 // The keywords are reloaded only when the settings dialog returns OK. The
                 // comma-separated setting becomes the parser's keyword list.
-                WareParser.Keywords = UserSetting.WareKeywords.Split(',');
+                WareParser.Keywords = WSHelper.UserSetting.WareKeywords.Split(',');
             }
         }
         private void btnQuickPrint_Click(object sender, EventArgs e)
@@ -870,8 +870,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void chkAutoFill_CheckedChanged(object sender, EventArgs e)
         {
-            UserSetting.AutoFill = chkAutoFill.Checked;
-            UserSetting.SaveSettingValue("AutoFill", UserSetting.AutoFill);
+            WSHelper.UserSetting.AutoFill = chkAutoFill.Checked;
+            UserSetting.SaveSettingValue("AutoFill", WSHelper.UserSetting.AutoFill);
             if (onAutoFillChangedEvent != null)
             {
                 onAutoFillChangedEvent(chkAutoFill, chkAutoFill.Checked);

@@ -539,7 +539,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             if ((str4 != null) && (str4.Length > 2))
                             {
                                 Jayrock.Json.JsonObject item = new Jayrock.Json.JsonObject();
-                                item.Put("objectId", this.BuildWaybillKey(message2.OrderId, str5));
+                                item.Put("objectId", BuildWaybillKey(message2.OrderId, str5));
                                 item.Put("cpCode", this.XhsServer.WpCode);
                                 item.Put("order_id", message2.OrderId);
                                 item.Put("waybillCode", str4);
@@ -568,7 +568,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 // The "hs:" prefix is removed only in the request. The stored
                                 // result keeps the full BranchCode.
                                 item.Put("branchCode", selectedItem.BranchCode.Replace("hs:", string.Empty));
-                                item.Put("sender", this.BuildSender(selectedItem, message2));
+                                item.Put("sender", BuildSender(selectedItem, message2));
                                 item.Put("recipient", obj2["recipient"]);
                                 item.Put("orderInfo", obj2["orderInfo"]);
                                 item.Put("packageInfo", obj2["packageInfo"]);
@@ -621,7 +621,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     }
                                     obj4.Put("sellerName", str11);
                                     obj4.Put("branchCode", selectedItem.BranchCode.Replace("hs:", string.Empty));
-                                    obj4.Put("sender", this.BuildSender(selectedItem, message2));
+                                    obj4.Put("sender", BuildSender(selectedItem, message2));
                                     array = new Jayrock.Json.JsonArray();
                                     array.Add(obj2);
                                     obj4.Put("tradeOrderInfoList", array);
@@ -635,7 +635,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // This is the same key used as objectId in update requests, so results
                             // can be matched back to orders. A later row with the same order and
                             // package id overwrites the earlier entry.
-                            string str12 = this.BuildWaybillKey(message2.OrderId, str5);
+                            string str12 = BuildWaybillKey(message2.OrderId, str5);
                             WlbWaybillCodeV2 result = new WlbWaybillCodeV2 {
                                 Branch = selectedItem.BranchCode,
                                 ProductType = this.GetProductTypeName(),

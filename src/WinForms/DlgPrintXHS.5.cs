@@ -345,7 +345,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             if (cmbTemplate.SelectedItem != null)
             {
-                Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate;
+                Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate;
                 // TemplateId -1 marks an entry that opens the template management page instead of
                 // selecting a template. Which page opens depends on hasCnTemplate.
                 if (template.TemplateId == -1) {
@@ -387,7 +387,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
 
-            Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate;
+            Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate;
             templateSetting.TemplateName = template.TemplateName;
             DlgXhsTemplateSetting dlg = new DlgXhsTemplateSetting();
             dlg.CpCode = xhsServer.CpCode;

@@ -953,7 +953,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                             , this.txtDate.Value.ToString("yyyy-MM-dd HH:mm:ss")
                             , this.txtDate.Value.ToString("yyyy-MM-dd HH:mm:ss"));
                         }
-                        TradeStatusManager.SetTakedOut(tid, true);
+                        TradeStatusManager.SetTakedOut(tid, true, 0);
                     }
                 }
             }

@@ -1709,7 +1709,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 extra = company;
                                 company = "OTHER";
                             }
-                            string result = Top.Api.Util.AlibabaUtil.LogisticsOfflineSendV2(Utility.GetSessionKey(trade.SellerNick), tradeId, FrmImportTaobaoOrder.GetSubTid(trade), company, extra, outSid);
+                            string result = Evmenia.DranoNo.Windows.AlibabaUtil.LogisticsOfflineSendV2(Utility.GetSessionKey(trade.SellerNick), tradeId, FrmImportTaobaoOrder.GetSubTid(trade), company, extra, outSid);
                             if (result == null)
                             {
                                 Dbase.TBTradeManager.SaveStatus(tradeId, "WAIT_BUYER_CONFIRM_GOODS");
@@ -1718,7 +1718,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                         else if ("AS".Equals(trade.TradeFrom))
                         {
-                            string result = Top.Api.Util.AlibabaASCPUtil.LogisticsOfflineSend(Utility.GetSessionKey(trade.SellerNick), tradeId, FrmImportTaobaoOrder.GetSubTid(trade), company, outSid);
+                            string result = Evmenia.DranoNo.Windows.AlibabaASCPUtil.LogisticsOfflineSend(Utility.GetSessionKey(trade.SellerNick), tradeId, FrmImportTaobaoOrder.GetSubTid(trade), company, outSid);
                             requestSendWorker.ReportProgress(0, new object[] { tradeId, result });
                         }
                         else if ("WD".Equals(trade.TradeFrom))
@@ -2015,7 +2015,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 req.SubTid = subTid;
             }
 
-            Trans.TopClient client = Evmenia.DranoNo.Windows.Dbase.AppCache.GetTopClient(sellerNick);
+            Trans.TopClient client = Evmenia.DranoNo.Windows.AppCache.GetTopClient(sellerNick);
             Top.Api.Response.LogisticsOnlineSendResponse response = client.Request(req);
             if (response != null && !response.IsError)
             {
@@ -2103,7 +2103,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             req.ConsignPkgs_ = pkgs;
 
-            Trans.TopClient client = Evmenia.DranoNo.Windows.Dbase.AppCache.GetTopClient(sellerNick);
+            Trans.TopClient client = Evmenia.DranoNo.Windows.AppCache.GetTopClient(sellerNick);
             Top.Api.Response.AlibabaAscpLogisticsOfflineSendResponse response = client.Request(req);
             if (response != null && !response.IsError)
             {

@@ -1068,7 +1068,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// Starts a day in the past so the one-second guard in grdProducts_CellEnter lets the
         /// search overlay open unless setupTime is moved forward.
         /// </summary>
-        private DateTime setupTime = Evmenia.DranoNo.Windows.WinForms.AppCache.SystemTime.AddDays(-1);
+        private DateTime setupTime = Evmenia.DranoNo.Windows.AppCache.SystemTime.AddDays(-1);
 
         //为了判断在执行txtKeyword.leave事件时候是否已经执行了txtKeyword.enter事件
         //如果已经执行了，则不在隐藏商品补全框，因为说明是回车导致txt的焦点被拿走了。

@@ -293,7 +293,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             ResponseResult result = new ResponseResult();
             // This runs on the worker thread, so it touches no controls. The reply is handed back
             // through e.Result.
-            result.Text = client.Post(Evmenia.DranoNo.Windows.Utils.Utility.GetHttpServerAddress(), nvc);
+            result.Text = client.Post(Evmenia.DranoNo.Windows.Utility.GetHttpServerAddress(), nvc);
             result.Status = client.StatusCode;
             client = null;
 
@@ -309,13 +309,13 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             ResponseResult result = e.Result as ResponseResult;
             // The wait indicator is cleared before any error dialog, on every path past the
             // disposed check.
-            Evmenia.DranoNo.Windows.Utils.Utility.CancelWait(this);
+            Evmenia.DranoNo.Windows.Utility.CancelWait(this);
 
             ResponseError error = null;
             // A non-OK status is reported from the status code. An OK reply can still carry an
             // error body, which is checked before parsing.
             if (result.Status.Equals(HttpStatusCode.OK)) {
-                error = Evmenia.DranoNo.Windows.Utils.Utility.ParseError(result.Text);
+                error = Evmenia.DranoNo.Windows.Utility.ParseError(result.Text);
                 if (error == null) {
                     // The cache is replaced before BindList because BindList reads its rows from
                     // AppCache, not from the response.
@@ -323,10 +323,10 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                     BindList();
                     return;
                 }
-                Evmenia.DranoNo.Windows.Utils.Utility.ShowError(error);
+                Evmenia.DranoNo.Windows.Utility.ShowError(error);
                 return;
             }
-            Evmenia.DranoNo.Windows.Utils.Utility.ShowError(Evmenia.DranoNo.Windows.Utils.Utility.ParseError(result.Status));
+            Evmenia.DranoNo.Windows.Utility.ShowError(Evmenia.DranoNo.Windows.Utility.ParseError(result.Status));
         }
 
         private void BindList() {
@@ -383,7 +383,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 
         private void listview1_SelectedIndexChanged(object sender, EventArgs e) {
             if (listview1.SelectedIndices.Count > 0) {
-                Evmenia.DranoNo.Windows.Utils.Utility.WriteLine("listview1_SelectedIndexChanged:" + listview1.SelectedIndices[0]);
+                Evmenia.DranoNo.Windows.Utility.WriteLine("listview1_SelectedIndexChanged:" + listview1.SelectedIndices[0]);
                 btnEdit.Enabled = true;
                 btnDelete.Enabled = true;
                 // MultiSelect is off, so index 0 is the only selected row.
@@ -449,8 +449,8 @@ namespace Evmenia.DranoNo.Windows.WinForms {
         private void btnDelete_Click(object sender, EventArgs e) {
             if (currentIndex >= 0) {
                 DeliveryTemplate _template = listview1.Items[currentIndex].Tag as DeliveryTemplate;
-                if (Evmenia.DranoNo.Windows.Utils.Utility.ShowConfirmDialog(string.Format("确定要删除模板“{0}”吗？\n", _template.Name))) {
-                    Evmenia.DranoNo.Windows.Utils.Utility.ShowWait(this);
+                if (Evmenia.DranoNo.Windows.Utility.ShowConfirmDialog(string.Format("确定要删除模板“{0}”吗？\n", _template.Name))) {
+                    Evmenia.DranoNo.Windows.Utility.ShowWait(this);
                     BackgroundWorker worker = new BackgroundWorker();
                     worker.DoWork += requestDeleteWorker_DoWork;
                     worker.RunWorkerCompleted += requestDeleteWorker_RunWorkerCompleted;
@@ -470,7 +470,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             nvc.Add("param1", e.Argument.ToString());
 
             ResponseResult result = new ResponseResult();
-            result.Text = client.Post(Evmenia.DranoNo.Windows.Utils.Utility.GetHttpServerAddress(), nvc);
+            result.Text = client.Post(Evmenia.DranoNo.Windows.Utility.GetHttpServerAddress(), nvc);
             result.Status = client.StatusCode;
             client = null;
 
@@ -484,25 +484,25 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             if (this.IsDisposed) return;
 
             ResponseResult result = e.Result as ResponseResult;
-            Evmenia.DranoNo.Windows.Utils.Utility.CancelWait(this);
+            Evmenia.DranoNo.Windows.Utility.CancelWait(this);
 
             ResponseError error = null;
             if (result.Status.Equals(HttpStatusCode.OK)) {
-                error = Evmenia.DranoNo.Windows.Utils.Utility.ParseError(result.Text);
+                error = Evmenia.DranoNo.Windows.Utility.ParseError(result.Text);
                 if (error == null) {
                     // After a delete the whole list is fetched again rather than removing the row
                     // locally.
                     LoadData();
                     return;
                 }
-                Evmenia.DranoNo.Windows.Utils.Utility.ShowError(error);
+                Evmenia.DranoNo.Windows.Utility.ShowError(error);
                 return;
             }
-            Evmenia.DranoNo.Windows.Utils.Utility.ShowError(Evmenia.DranoNo.Windows.Utils.Utility.ParseError(result.Status));
+            Evmenia.DranoNo.Windows.Utility.ShowError(Evmenia.DranoNo.Windows.Utility.ParseError(result.Status));
         }
 
         private void btnHelp_Click(object sender, EventArgs e) {
-            Evmenia.DranoNo.Windows.Utils.Utility.OpenWebUrl("http://www.help-site.example/help/order.htm#TakeOut");
+            Evmenia.DranoNo.Windows.Utility.OpenWebUrl("http://www.help-site.example/help/order.htm#TakeOut");
         }
     }
 }

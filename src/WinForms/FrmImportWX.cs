@@ -1039,7 +1039,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 if (!this.cmbShop.SelectedItem.ToString().Equals(CurrentNick))
                 {
                     CurrentNick = this.cmbShop.SelectedItem.ToString();
-                    Evmenia.DranoNo.Windows.WinForms.Utility.WriteLine("cmbShop_SelectedIndexChanged:" + CurrentNick);
+                    Evmenia.DranoNo.Windows.Utility.WriteLine("cmbShop_SelectedIndexChanged:" + CurrentNick);
                     btnSearch_Click(this.btnSearch, e);
                 }
             }

@@ -11,6 +11,7 @@ using System.Net;
 using System.ComponentModel;
 using System.IO;
 using ZedGraph;
+using Label = System.Windows.Forms.Label;
 using System.Drawing;
 using FastReport.Data;
 using System.Text;

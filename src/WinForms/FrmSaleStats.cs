@@ -11,6 +11,7 @@ using System.Data.OleDb;
 using Evmenia.DranoNo.DataProviders.Entities;
 using System.IO;
 using ZedGraph;
+using Label = System.Windows.Forms.Label;
 using Evmenia.DranoNo.Windows.Entities;
 using System.Web;
 using Evmenia.DranoNo.Windows.Trans;
@@ -392,6 +393,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SetSize();
             this.zg1.AxisChange();
             this.zg1.Invalidate();
+        }
+
+        /// <summary>
+        /// Tooltip of a chart point: its date label, the curve name and the value.
+        /// </summary>
+        string MyPointValueHandler(ZedGraphControl control, GraphPane pane, CurveItem curve, int iPt)
+        {
+            string[] labels = pane.Tag as string[];
+            string label = labels != null && iPt < labels.Length ? labels[iPt] : string.Empty;
+            return label + " " + curve.Label.Text + "：" + curve[iPt].Y.ToString("0.##");
         }
 
         string XAxis_ScaleFormatEvent(GraphPane pane, Axis axis, double val, int index)

@@ -74,7 +74,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             labToMode.Text = string.Format(labToMode.Text, currentMode, toMode);
 
             grdProductRows.Rows.Clear();
-            foreach( Product product in Evmenia.DranoNo.Windows.WinForms.AppCache.ProductList)
+            foreach( Product product in Evmenia.DranoNo.Windows.AppCache.ProductList)
             {
                 grdProductRows.Rows.Add(buildListItem(product));
             }
@@ -602,12 +602,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     // entries are joined with ";". Two SKUs with 5 and 3 in stock
                                     // give "W,p1,5;W,p2,3", where W is the first warehouse id.
                                     // WareHouseList must not be empty.
-                                    sb.AppendFormat("{0},{1},{2}", Evmenia.DranoNo.Windows.WinForms.AppCache.WareHouseList[0].WareHouseId
+                                    sb.AppendFormat("{0},{1},{2}", Evmenia.DranoNo.Windows.AppCache.WareHouseList[0].WareHouseId
                                         , FrmImportJD.ParseStockProps(ParseToJDSku(sku)), sku.Quantity);
                                 }
                                 else
                                 {
-                                    sb.AppendFormat("{0},{1},{2}", Evmenia.DranoNo.Windows.WinForms.AppCache.WareHouseList[0].WareHouseId
+                                    sb.AppendFormat("{0},{1},{2}", Evmenia.DranoNo.Windows.AppCache.WareHouseList[0].WareHouseId
                                            , FrmImportTaobao.ParseStockProps(item.PropsName, item.PropertyAlias, sku), sku.Quantity);
                                 }
 
@@ -650,7 +650,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 }
                                 si.Stock = (double)sku.Quantity;
                                 si.Cost = product.Cost;
-                                product.TaobaoId = Evmenia.DranoNo.Windows.WinForms.AppCache.WareHouseList[0].WareHouseId;
+                                product.TaobaoId = Evmenia.DranoNo.Windows.AppCache.WareHouseList[0].WareHouseId;
                                 product.SkuItems.Add(si);
                             }
                         }
@@ -658,7 +658,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     else
                     {
                         // A listing without SKUs leaves the props slot empty, giving "W,,<num>".
-                        product.Note += ":" + string.Format("{0},,{1}", Evmenia.DranoNo.Windows.WinForms.AppCache.WareHouseList[0].WareHouseId, item.Num);
+                        product.Note += ":" + string.Format("{0},,{1}", Evmenia.DranoNo.Windows.AppCache.WareHouseList[0].WareHouseId, item.Num);
                     }
                 }
                 else

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Evmenia.DranoNo.DataProviders.Models;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders;
-using Evmenia.DranoNo.Utility;
 using Evmenia.DranoNo.DataProviders.Entities;
 using ZedGraph;
 using Jayrock.Json.Conversion;

@@ -8,7 +8,6 @@ using Top.Api.Request;
 using Top.Api.Response;
 using Top.Api.Util;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.Utility;
 
 namespace Evmenia.DranoNo.Windows.Reports.WLB
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Evmenia.DranoNo.DataProviders.Models;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders;
-using Evmenia.DranoNo.Utility;
 using Evmenia.DranoNo.DataProviders.Entities;
 using ZedGraph;
 using Jayrock.Json.Conversion;
@@ -17,7 +16,6 @@ using PartCode.TopSdkHelper.SfService.Request;
 
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders.Entities.ShoppingPlatform;
-using Evmenia.DranoNo.Utility;
 using Evmenia.DranoNo.Windows.Entities;
 using PartCode.TopSdkHelper.MemberService;
 using PartCode.UI;
