@@ -5,7 +5,6 @@ using Evmenia.DranoNo.DataProviders.BMPFramework;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
-using BarCode.Code128;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -12,7 +12,6 @@ using Top.Api.Domain;
 using Top.Api.Response;
 using WSHelper.Entities;
 using WSHelper.XmlElements;
-using BarcodeLib;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.OnlineServices;
 using Evmenia.DranoNo.Windows.Reports.WLB;

@@ -28,7 +28,6 @@ using Evmenia.DranoNo.Windows.WinForms.Services;
 using System.Management;
 using Jayrock.Json;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 using Evmenia.DranoNo.Windows.Properties;
 
 namespace Evmenia.DranoNo.Windows.WinForms

@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using Evmenia.DranoNo.Windows.Entities;
-using BarcodeLib;
 using Evmenia.DranoNo.DataProviders.Entities;
 using JDCloudSDK.Request;
 using JDCloudSDK.Response;

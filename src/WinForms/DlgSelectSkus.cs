@@ -21,7 +21,6 @@ using Evmenia.DranoNo.Windows.WinForms;
 using Evmenia.DranoNo.Components.Framework.Print;
 using System.Text.RegularExpressions;
 using System.Drawing.Drawing2D;
-using com.evmenia.tool.barcode;
 using Evmenia.DranoNo.Windows.ProductExport;
 using Evmenia.DranoNo.Windows.DeviceCenter;
 using Evmenia.DranoNo.Windows.Scan;

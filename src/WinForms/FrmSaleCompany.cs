@@ -15,8 +15,6 @@ using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Trans;
 using FastReport;
 using FastReport.Data;
-using FastReport.Dialog;
-using FastReport.Barcode;
 using ZedGraph;
 using Evmenia.DranoNo.DataProviders.Entities;
 

@@ -7,7 +7,6 @@ using XPTable.Editors;
 using Evmenia.DranoNo.PluginContract;
 using Evmenia.DranoNo.PluginContract.Util;
 using FastReport;
-using FastReport.Utils;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.WinForms.FilterForm;
 using Evmenia.DranoNo.Print;

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 using System.Drawing.Printing;
 using MySkin.Controller;
 using System.Text.RegularExpressions;

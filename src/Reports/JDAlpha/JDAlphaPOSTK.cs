@@ -3,7 +3,6 @@ using System.Text;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Jayrock.Json;
-using BarCode;
 using ThoughtWorks.QRCode.Codec;
 using System.Drawing.Imaging;
 using System.Drawing;

@@ -1,9 +1,6 @@
 using System.Xml.Serialization;
 
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.FastReport;
-using Evmenia.FastReport.Utils;
-using Evmenia.FastReport.Data;
 using System.Data.SQLite;
 using System.Windows.Forms;
 using System.Drawing.Design;

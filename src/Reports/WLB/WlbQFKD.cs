@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
 using FastReport;
-using ThoughtWorks.QRCode;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders;

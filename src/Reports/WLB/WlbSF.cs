@@ -6,7 +6,6 @@ using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.DataProviders;
 using Evmenia.DranoNo.DataProviders.Entities;
-using FastReport.Export.Image;
 
 namespace Evmenia.DranoNo.Windows.Reports.WLB
 {
