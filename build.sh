@@ -20,12 +20,22 @@ build() {
     dotnet build tests/Tests.csproj -nologo -v q -clp:NoSummary
 }
 
+# Labels printed through System.Drawing go to the cups-pdf queue "PDF" (files in ~/PDF) when
+# printer-driver-cups-pdf is installed: start cupsd and add the queue if need be, and make it the default (PRINTER).
+pdf_printer() {
+    [ -x /usr/lib/cups/backend/cups-pdf ] || return 0
+    lpstat -r 2>/dev/null | grep -q 'is running' || cupsd || return 0
+    lpstat -v PDF >/dev/null 2>&1 || lpadmin -p PDF -E -v cups-pdf:/ -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd || return 0
+    export PRINTER=PDF
+}
+
 under_x() {
     if [ -n "${DISPLAY:-}" ]; then "$@"; else xvfb-run -a "$@"; fi
 }
 
 run_tests() {
     build
+    pdf_printer
     under_x mono "$runner" tests/bin/Debug/Tests.dll -noshadow -parallel none
 }
 
@@ -44,8 +54,20 @@ run_program() {
         mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" &
         pids+=($!)
     fi
+    # The print components and the Yunda print service, on their fixed ports.
+    mono stubs/PrintHost/bin/Debug/PrintHost.exe "$state/printed" &
+    pids+=($!)
+    couriers="${COURIERS_PORT:-18090}"
+    mono stubs/Couriers/bin/Debug/Couriers.exe "$couriers" "$state/couriers" &
+    pids+=($!)
     # The program reads its backend address from its .config beside the exe.
     sed -i "s#<value>[^<]*do.aspx</value>#<value>http://127.0.0.1:$port/do.aspx</value>#" "$exe.config"
+    # The couriers' addresses are settings there too: keep each path, point its host at the stand-in.
+    for name in YTOServerUrl YTOCancelServerUrl YTOTransferCenterUrl ZTOServerUrl ZTOMarkUrl STOServerUrl \
+        YundaServerUrl TTKDServerUrl HTKYServerUrl 银狐库存管理_UCExpressService_OrderInfService; do
+        sed -i "/<setting name=\"$name\"/{n;s#<value>https\?://[^/<]*#<value>http://127.0.0.1:$couriers#}" "$exe.config"
+    done
+    pdf_printer
     cd "$(dirname "$exe")"
     MONO_IOMAP=all under_x mono "$(basename "$exe")"
 }

@@ -14,7 +14,7 @@ namespace Evmenia.DranoNo.Windows {
     class HTKYApi {
         #region 旧电子面单
         public const string DEV_SERVER_URL = "http://183.129.172.49/ems/api/process";
-        public const string SERVER_URL = "http://ebill.ns.800best.com/ems/api/process";
+        public static readonly string SERVER_URL = Properties.Settings.Default.HTKYServerUrl;
 
         /// <summary>
         /// Sends one sample print request under partner "TESTXML", which goes to the test server,

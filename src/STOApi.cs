@@ -22,7 +22,7 @@ namespace Evmenia.DranoNo.Windows
         /// <summary>
         /// 服务器地址
         /// </summary>
-        public const string SERVER_URL = "http://vip.sto.cn/";
+        public static readonly string SERVER_URL = Properties.Settings.Default.STOServerUrl;
         /// <summary>
         /// 保存下来的快递单
         /// </summary>

@@ -19,7 +19,7 @@ namespace Evmenia.DranoNo.Windows
     {
         public const string APPKEY = "YOUR_APP_KEY";
         public const string APPSECRET = "YOUR_APP_SECRET";
-        public const string SERVER_URL = "http://api.ttk.cn:22220/InterfacePlatform/ApiService";
+        public static readonly string SERVER_URL = Properties.Settings.Default.TTKDServerUrl;
 
         /*
          分配天天快递的材料.

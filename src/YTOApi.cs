@@ -20,7 +20,7 @@ namespace Evmenia.DranoNo.Windows
         /// <summary>
         /// 圆通服务地址
         /// </summary>
-        public const string SERVER_URL = "http://customerewms.yto.net.cn/";
+        public static readonly string SERVER_URL = Properties.Settings.Default.YTOServerUrl;
 
         /// <summary>
         /// 圆通测试客户标识
@@ -103,7 +103,7 @@ namespace Evmenia.DranoNo.Windows
 
             ResponseResult r = new ResponseResult();
             // Outside the dev client id, cancellations go to a different host than orders.
-            r.Text = client.Post((DEV_CLIENT_ID.Equals(clientId) ? DEV_SERVER_URL : "http://service.yto56.net.cn/") + "CommonOrderModeBPlusServlet.action", parameters);
+            r.Text = client.Post((DEV_CLIENT_ID.Equals(clientId) ? DEV_SERVER_URL : Properties.Settings.Default.YTOCancelServerUrl) + "CommonOrderModeBPlusServlet.action", parameters);
             r.Status = client.StatusCode;
             client = null;
 
@@ -200,7 +200,7 @@ namespace Evmenia.DranoNo.Windows
             parameters.Add("param", "[{\"Province\":\"" + province + "\",\"City\":\"" + city + "\",\"District\":\"" + district + "\"}]");
 
             ResponseResult r = new ResponseResult();
-            r.Text = client.Post("http://58.32.246.70:8001/BaseDataManagent", parameters);
+            r.Text = client.Post(Properties.Settings.Default.YTOTransferCenterUrl, parameters);
             r.Status = client.StatusCode;
             client = null;
 

@@ -21,7 +21,7 @@ namespace Evmenia.DranoNo.Windows
         /// The test URL is used only when the partner id equals DEV_USER exactly. Any other id,
         /// including a wrong or empty one, goes to the production URL.
         /// </summary>
-        public const string SERVER_URL = "http://order.yundasys.com:10235/cus_order/";
+        public static readonly string SERVER_URL = Properties.Settings.Default.YundaServerUrl;
         public const string DEV_SERVER_URL = "http://orderdev.yundasys.com:10209/cus_order/";
 
         // 测试环境

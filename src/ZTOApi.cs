@@ -26,7 +26,7 @@ namespace Evmenia.DranoNo.Windows
         /// <summary>
         /// 中通上门取件API-OrderInterface服务器地址
         /// </summary>
-        public const string SERVER_URL = "http://partner.zto.cn/client/interface.php";
+        public static readonly string SERVER_URL = Properties.Settings.Default.ZTOServerUrl;
 
         /// <summary>
         /// Holds the partner credentials and the server URL. CreateToken picks the URL from the
@@ -417,7 +417,7 @@ namespace Evmenia.DranoNo.Windows
             myNameValueCollection.Add("msg_type", msg_type);
             myNameValueCollection.Add("company_id", "YOUR_COMPANY_ID");
             ResponseResult responseResult = new ResponseResult();
-            responseResult.Text = webClient.Post("http://japi.zto.cn/zto/api_utf8/mark", myNameValueCollection);
+            responseResult.Text = webClient.Post(Properties.Settings.Default.ZTOMarkUrl, myNameValueCollection);
             responseResult.Status = webClient.StatusCode;
             webClient = null;
 

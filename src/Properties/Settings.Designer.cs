@@ -188,5 +188,86 @@ namespace Evmenia.DranoNo.Windows.Properties
                 return ((string)(this["银狐库存管理_com_sf_express_sit_bspoisp_test_CommonServiceService"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://customerewms.yto.net.cn/")]
+        public string YTOServerUrl {
+            get {
+                return ((string)(this["YTOServerUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://service.yto56.net.cn/")]
+        public string YTOCancelServerUrl {
+            get {
+                return ((string)(this["YTOCancelServerUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://58.32.246.70:8001/BaseDataManagent")]
+        public string YTOTransferCenterUrl {
+            get {
+                return ((string)(this["YTOTransferCenterUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://partner.zto.cn/client/interface.php")]
+        public string ZTOServerUrl {
+            get {
+                return ((string)(this["ZTOServerUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://japi.zto.cn/zto/api_utf8/mark")]
+        public string ZTOMarkUrl {
+            get {
+                return ((string)(this["ZTOMarkUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://vip.sto.cn/")]
+        public string STOServerUrl {
+            get {
+                return ((string)(this["STOServerUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://order.yundasys.com:10235/cus_order/")]
+        public string YundaServerUrl {
+            get {
+                return ((string)(this["YundaServerUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://api.ttk.cn:22220/InterfacePlatform/ApiService")]
+        public string TTKDServerUrl {
+            get {
+                return ((string)(this["TTKDServerUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://ebill.ns.800best.com/ems/api/process")]
+        public string HTKYServerUrl {
+            get {
+                return ((string)(this["HTKYServerUrl"]));
+            }
+        }
     }
 }
