@@ -4,9 +4,9 @@ using System.ComponentModel;
 using System.Net;
 using System.Text;
 using System.Windows.Forms;
+using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.Enumerations;
 using Evmenia.DranoNo.Windows.Trans;
 
 namespace Evmenia.DranoNo.Windows.WinForms
@@ -79,7 +79,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             lstUsers.Items.Clear();
             foreach (Users user in AppCache.UserList)
             {
-                ListViewItem item = new ListViewItem(new string[] { user.UserName, user.NickName, user.RegEmail, EnumCollection.GetEnumDescription(user.Status), user.Note });
+                ListViewItem item = new ListViewItem(new string[] { user.UserName, user.NickName, user.RegEmail, user.Status.Equals(UserStatus.Normal) ? "正常" : "停用", user.Note });
                 item.Tag = user;
                 lstUsers.Items.Add(item);
             }

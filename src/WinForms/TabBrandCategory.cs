@@ -12,10 +12,16 @@ using Evmenia.DranoNo.Windows.Trans;
 namespace Evmenia.DranoNo.Windows.WinForms
 {
     /// <summary>
-    /// 产品品牌页：品牌是 ParentId 为 (int)CategoryType.Product 的类别（与 DlgSelectCategory 选择品牌时一致）
+    /// 产品品牌页：品牌是挂在品牌根节点下的类别
     /// </summary>
     public partial class TabBrandCategory : UserControl
     {
+        /// <summary>
+        /// 品牌根节点编号（产品类别的根为 1；FrmProductAdd 不接受 2 及以下的类别编号）。
+        /// DlgSelectCategory 以 (int)Type 为一级节点的 ParentId，品牌的 CategoryType 即为此值。
+        /// </summary>
+        private const int BrandRootId = 2;
+
         private Main parent;
 
         public TabBrandCategory(Main parent)
@@ -98,9 +104,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void btnAdd_Click(object sender, EventArgs e)
         {
             ProductCategory brand = new ProductCategory();
-            brand.ParentId = (int)CategoryType.Product;
+            brand.ParentId = BrandRootId;
             brand.ParentName = "产品品牌";
-            FrmBrandCategoryAdd dlg = new FrmBrandCategoryAdd(this, CategoryType.Product, "产品品牌 - 新增", "上级", "品牌名称", brand);
+            FrmBrandCategoryAdd dlg = new FrmBrandCategoryAdd(this, (CategoryType)BrandRootId, "产品品牌 - 新增", "上级", "品牌名称", brand);
             dlg.ShowDialog(this);
         }
 
