@@ -21,7 +21,6 @@ using JdSdk.Api.Entity;
 
 using ScreenlabPrinter;
 using XPTable.Models;
-using XPTable.Renderers;
 using AlipayEbillApp.Model;
 using ZedGraph;
 using com.jd.open.api.sdk.domain.ECLP.PrintWaybillOpenService.request;

@@ -13,8 +13,6 @@ using System.Text.RegularExpressions;
 using XPTable;
 using XPTable.Editors;
 using XPTable.Models;
-using XPTable.Renderers;
-using XPTable.RowHeaderRenderers;
 using System.Net;
 using Jayrock.Json;
 using Evmenia.DranoNo.Windows.Entities;

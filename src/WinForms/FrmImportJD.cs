@@ -13,7 +13,6 @@ using Jayrock.Json;
 using Evmenia.DranoNo.Windows.Trans;
 using XPTable.Models;
 using XPTable.Editors;
-using XPTable.Renderers;
 using Evmenia.DranoNo.DataProviders.Entities;
 
 namespace Evmenia.DranoNo.Windows.WinForms

@@ -9,7 +9,6 @@ using Evmenia.DranoNo.DataProviders.DAO;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Top.Api.Request;
 using Top.Api.Domain;
-using System.Windows.Forms.TreeListView;
 using Top.Api.Response;
 using Evmenia.DranoNo.ThirdParty.BufferedHttp;
 using Evmenia.DranoNo.ThirdParty.BufferedHttp.v1;

@@ -8,7 +8,6 @@ using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Print;
-using System.Windows.Forms.TreeListView;
 using LORLARA.MMS.Components.Enumerations;
 using Evmenia.DranoNo.Windows.WinForms.Print;
 using LORLARA.MMS.Components.UserControls;
