@@ -12,6 +12,8 @@ exe=src/bin/Debug/银狐库存管理.exe
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 
 build() {
+    mkdir -p stubs/Native/bin
+    for c in stubs/Native/*.c; do gcc -shared -fPIC -O2 -o "stubs/Native/bin/lib$(basename "$c" .c).so" "$c"; done
     for proj in stubs/*/*.csproj; do
         [ -e "$proj" ] || continue
         dotnet build "$proj" -nologo -v q -clp:NoSummary

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Jayrock.Json;
 using Top.Api;
 using WebSocketSharp;
-using EsUtils;
 using Evmenia.DranoNo.Windows.Dbase;
 
 namespace Evmenia.DranoNo.Windows

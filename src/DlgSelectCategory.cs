@@ -1,7 +1,3 @@
-using JdSdk;
-using JdSdk.Api.Domain;
-using JdSdk.Api.Request;
-using JdSdk.Api.Response;
 using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Control;

@@ -35,7 +35,6 @@ using System.Runtime.InteropServices;
 using ZedGraph;
 using Top.Api.Response;
 using Jd.Api;
-using Jd.Api.Util;
 using Jd.Api.Request;
 using Jd.Api.Response;
 using Evmenia.DranoNo.Windows.Children;

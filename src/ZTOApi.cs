@@ -179,7 +179,7 @@ namespace Evmenia.DranoNo.Windows
             // and the "datetime" field.
             String data_time = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss");
             // Signature input order is partner id, datetime, content, password.
-            String data_md5 = PostDateFunc.GetMd5(token.PartnerId + data_time + data_Content + token.Password, "urf-8");
+            String data_md5 = PostDateFunc.GetMd5(token.PartnerId + data_time + data_Content + token.Password, "utf-8");
 
             MyWebClient webClient = new MyWebClient();
             webClient.Encoding = System.Text.Encoding.UTF8;
@@ -261,7 +261,7 @@ namespace Evmenia.DranoNo.Windows
             // Cancel uses the same signing scheme as PostOrder. Only the content and func differ.
             String data_Content = PostDateFunc.Strtobase("{\"id\": \"" + orderId + "\"}");
             String data_time = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss");
-            String data_md5 = PostDateFunc.GetMd5(token.PartnerId + data_time + data_Content + token.Password, "urf-8");
+            String data_md5 = PostDateFunc.GetMd5(token.PartnerId + data_time + data_Content + token.Password, "utf-8");
 
             MyWebClient webClient = new MyWebClient();
             webClient.Encoding = System.Text.Encoding.UTF8;

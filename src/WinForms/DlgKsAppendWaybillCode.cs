@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ExpressLib;
-using op_trade;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

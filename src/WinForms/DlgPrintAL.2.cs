@@ -1,4 +1,3 @@
-using ExpressBill;
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Evmenia.DranoNo.DataProviders.BMPFramework;

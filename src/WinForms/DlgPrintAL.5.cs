@@ -7,8 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Web;
 
-using IWshRuntimeLibrary;
-using JdSdk.InvokePoints.JosTrade.Response;
 using Top.Api.Response;
 
 using Evmenia.DranoNo.Windows.Reports;
@@ -22,16 +20,7 @@ using Evmenia.DranoNo.Windows.Extend;
 using Jayrock.Json;
 
 using AlibabaUtil;
-using KdSdk.BusinessApi.Request;
-using KdSdk.BusinessApi.Response;
-using KdSdk.Core;
-using JOS = JdSdk.InvokePoints.JosTrade.Response;
 using AliTrade;
-using ShanHai.WT.Request;
-using ShanHai.WT.Response;
-using JDCloudSDK.Epresswaybill.Apis;
-using JDCloudSDK.Core.Http;
-using JDCloudSDK.Epresswaybill.Models;
 using AliExpress.Open.Api.Dto;
 using System.Linq.Expressions;
 

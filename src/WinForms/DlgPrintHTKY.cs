@@ -15,6 +15,7 @@ using EbillSdk.BizData.Request;
 using Jayrock.Json;
 using EbillSdk.Request;
 using EbillSdk.Client;
+using EbillSdk.Response;
 using Evmenia.DranoNo.Windows.Dbase;
 
 namespace Evmenia.DranoNo.Windows.WinForms

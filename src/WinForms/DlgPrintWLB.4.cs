@@ -1,9 +1,5 @@
 namespace Evmenia.DranoNo.Windows.WinForms
 {
-    using JdSdk;
-    using JdSdk.Domain.App;
-    using JdSdk.Request;
-    using JdSdk.Response;
     using Jayrock.Json;
     using Evmenia.DranoNo.DataProviders;
     using Evmenia.DranoNo.DataProviders.Entities;

@@ -21,7 +21,6 @@ using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 
 using FastReport;
-using EbillSdk.response;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Concurrent;

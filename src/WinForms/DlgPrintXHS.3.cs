@@ -15,24 +15,13 @@ using Evmenia.DranoNo.Windows.Dbase;
 using Top.Api;
 using Top.Api.Domain;
 
-using JD.Api.Domain.WayBill;
-using JD.Api.Util;
-using JD.Api;
-using JD.Api.Response.Ldop;
 using System.Collections.Generic;
-using com.ebillsdk.domain;
-using com.ebillsdk;
 
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using SplitButtonDemo;
 using ThoughtWorks.QRCode.Codec;
 
-using JDCloudSDK.Evmenia.Service;
-using JDCloudSDK.Evmenia.DomainModel;
-using JDCloudSDK.Evmenia.APIRequest;
-using JDCloudSDK.Evmenia;
-using JDCloudSDK.Event;
 using Evmenia.DranoNo.DataProviders.Caching;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 

@@ -10,22 +10,14 @@ using System.Text;
 using Evmenia.DranoNo.Windows.Entities;
 using BarcodeLib;
 using Evmenia.DranoNo.DataProviders.Entities;
-using JDCloudSDK.Request;
-using JDCloudSDK.Response;
-using JDCloudSDK.Engine;
 using System.Linq;
 using Jayrock.Json;
 using Evmenia.DranoNo.Windows.Dbase;
 using Jayrock.JsonRpc;
-using JdSdk.Api.Entity;
 
-using ScreenlabPrinter;
 using XPTable.Models;
 using XPTable.Renderers;
-using AlipayEbillApp.Model;
 using ZedGraph;
-using com.jd.open.api.sdk.domain.ECLP.PrintWaybillOpenService.request;
-using com.jd.open.api.sdk.request;
 using Newtonsoft.Json.Linq;
 
 namespace Evmenia.DranoNo.Windows.WinForms

@@ -8,11 +8,9 @@ using Evmenia.DranoNo.Windows.Trans;
 using System.Collections.Specialized;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 using Jayrock.Json;
-using XiaoHongShuFinance;
 using Newtonsoft.Json.Linq;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using Evmenia.DranoNo.Windows.WinForms.Properties;
-using XiaoHongShuFinance.Model;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

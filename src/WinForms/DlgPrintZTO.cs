@@ -17,7 +17,7 @@ using Top.Api.Request;
 using Top.Api.Response;
 using Top.Api.Domain;
 using Jayrock.Json;
-using ZTOApi;
+using static Evmenia.DranoNo.Windows.ZTOApi;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {
@@ -127,7 +127,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     ztoOption.Import(new JsonTextReader(new StringReader(UserSetting.ZTOELogisticsOption)));
                     string partnerId = ztoOption["PartnerId"].ToString();
                     string password = ztoOption["Password"].ToString();
-                    token = ZTOApi.ZTOApi.CreateToken(partnerId, password);
+                    token = ZTOApi.CreateToken(partnerId, password);
                     // Only the exact text "190" keeps the 190 layout. Any other Height value
                     // selects 180, and a missing Height selects 190.
                     if (ztoOption.Contains("Height"))
@@ -886,7 +886,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             for (int c = 0; c < data.Count; c++)
             {
-                ZTOOrderResponse result = ZTOApi.ZTOApi.PostOrder(data[c], token);
+                ZTOOrderResponse result = ZTOApi.PostOrder(data[c], token);
                 // The response is matched back to its grid row by orderid. When the courier omits
                 // it, the request's id (the grid order number) is used instead.
                 if (result.orderid == null)
@@ -1109,7 +1109,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             List<string> cancelOderNos = new List<string>();
             for (int c = 0; c < data.Count; c++)
             {
-                ZTOCancelResponse result = ZTOApi.ZTOApi.CancelOrder(data[c][0], token);
+                ZTOCancelResponse result = ZTOApi.CancelOrder(data[c][0], token);
                 if (result.orderid == null)
                 {
                     result.orderid = data[c][0];

@@ -18,15 +18,11 @@ using System.Linq;
 using Top.Api.Domain;
 using Evmenia.DranoNo.Windows.Reports;
 using Evmenia.DranoNo.Windows.Dbase;
-using ZTOApi;
-using XingYinApi;
+using static Evmenia.DranoNo.Windows.ZTOApi;
 using EBSApi;
 using System.Web.Services.Description;
-using EbillSdk.Apis.OrderService;
 using EbillSdk;
-using EbillSdk.Apis;
 using Evmenia.DranoNo.Windows.WinForms.MyControl;
-using JdSdk.Request;
 
 namespace Evmenia.DranoNo.Windows.WinForms {
     public partial class FrmExpressInput : Form {

@@ -12,7 +12,6 @@ using System.ComponentModel;
 using System.Net;
 using System.IO;
 using Evmenia.DranoNo.Windows.Trans;
-using JdSdk.Util;
 using XPTable.Models;
 
 

@@ -22,7 +22,6 @@ using System.Data;
 using Evmenia.DranoNo.Windows.Properties;
 
 
-using Jd.Api.Util;
 using Jd.Api.Request;
 using Jd.Api.Response;
 

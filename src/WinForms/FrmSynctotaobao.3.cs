@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Text;
 using System.Web;
 using System.Collections.Generic;
-using mshtml;
 using Owf.Controls;
 using Evmenia.DranoNo.DataProviders;
 using Evmenia.DranoNo.Windows.Entities;

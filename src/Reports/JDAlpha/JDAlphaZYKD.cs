@@ -23,7 +23,6 @@ namespace Evmenia.DranoNo.Windows.Reports.JDAlpha
     using Top.Api;
     using Top.Api.Response;
     using Top.Api.Domain;
-    using JdSdk.Jd.Api.Response;
     using Evmenia.DranoNo.Windows.LogisticsPrinter.XHS;
     using Evmenia.DranoNo.Windows.LogisticsPrinter.PDD;
     using Evmenia.DranoNo.Windows.LogisticsPrinter.KS;

@@ -8,18 +8,11 @@ using ZedGraph;
 using Jayrock.Json.Conversion;
 using System.Web;
 using Evmenia.DranoNo.Windows.MainForm;
-using PartCode.TopSdkHelper;
-using PartCode.TopSdkHelper.PddService.Client;
-using PartCode.TopSdkHelper.PddService.Request;
-using PartCode.TopSdkHelper.SfService.Client;
-using PartCode.TopSdkHelper.SfService.Request;
 
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders.Entities.ShoppingPlatform;
 using Evmenia.DranoNo.Utility;
 using Evmenia.DranoNo.Windows.Entities;
-using PartCode.TopSdkHelper.MemberService;
-using PartCode.UI;
 using Top.Api.Domain;
 using Top.Api.Response;
 using Top.Api.Request;
