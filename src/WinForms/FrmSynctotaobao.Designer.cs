@@ -304,7 +304,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.menuSetVirtualNum.Name = "menuSetVirtualNum";
             this.menuSetVirtualNum.Text = "设置选中行的虚拟底数";
             this.menuSetVirtualNum.Click += new System.EventHandler(this.menuSetVirtualNum_Click);
-            this.toolTip1.Name = "toolTip1";
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1000, 640);

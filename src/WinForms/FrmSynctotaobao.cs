@@ -8,7 +8,6 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.Exchange;
 using Evmenia.DranoNo.Windows.Properties;
 using System.Collections.Specialized;
 using Jayrock.Json;
