@@ -12,7 +12,7 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Threading;
 using Evmenia.DranoNo.Windows.Dbase;
-using Evmenia.DranoNo.Transfers.Entities;
+using Evmenia.DranoNo.DataProviders.Entities;
 using Top.Api.Util;
 using Evmenia.DranoNo.Windows.Trans;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Evmenia.DranoNo.Windows.WinForms;
-using Evmenia.DranoNo.DataProviders;
 
 namespace Evmenia.DranoNo.Windows.Entities
 {

@@ -9,7 +9,6 @@ using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Properties;
 using Top.Api.Domain;
-using GYIP.MMS.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders.Providers;
 

@@ -18,7 +18,7 @@ using Evmenia.DranoNo.Windows.WinForms.MyControl;
 using Evmenia.DranoNo.Windows.Properties;
 using Top.Api.Domain;
 using FastReport;
-using GYIP.MMS.Components.Enumerations;
+using LORLARA.MMS.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders.Providers;
 using Evmenia.DranoNo.Windows.Reports.JY;
@@ -452,7 +452,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 // when the picked date lies in another month.
                 form0.Code = "SR" + AppCache.SystemTime.ToString("yyyyMM");
                 form0.SBCID = 4; // 退货入库
-                form0.SBCName = EnumCollection.GetFormTypeName(FormType.SellIn);
+                form0.SBCName = EnumCollection.GetFormTypeName(FormType.SR);
                 form0.OrganId = Utility.Ticket.OrganId;
                 form0.TradeType = 1; // 默认类别
                 form0.IOType = 1; // 入库
@@ -534,7 +534,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 form.Code = "IU" + AppCache.SystemTime.ToString("yyyyMM");
                 form.IOType = 2;
                 form.SBCID = 7; // 坏品登记
-                form.SBCName = EnumCollection.GetFormTypeName(FormType.Replace);
+                form.SBCName = EnumCollection.GetFormTypeName(FormType.IU);
                 form.OrganId = Utility.Ticket.OrganId;
                 form.TradeType = 1; // 默认类别
                 form.IOType = 1; // 入库
@@ -612,7 +612,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 form2.Code = "RE" + AppCache.SystemTime.ToString("yyyyMM");
                 form2.IOType = 2;
                 form2.SBCID = 10; // 售后换货
-                form2.SBCName = EnumCollection.GetFormTypeName(FormType.SellOut);
+                form2.SBCName = EnumCollection.GetFormTypeName(FormType.RE);
                 form2.OrganId = Utility.Ticket.OrganId;
                 form2.TradeType = 1; // 默认类别
                 form2.IOType = 2; // 出库

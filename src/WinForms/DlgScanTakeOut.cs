@@ -419,9 +419,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private StockForm BuildStockForm()
         {
             StockForm m = new StockForm();
-            m.Code = FormType.OutStock.ToString() + AppCache.SystemTime.ToString("yyyyMM");
-            m.SBCID = (int)FormType.OutStock;
-            m.SBCName = EnumCollection.GetFormTypeName(FormType.OutStock);
+            m.Code = FormType.SO.ToString() + AppCache.SystemTime.ToString("yyyyMM");
+            m.SBCID = (int)FormType.SO;
+            m.SBCName = EnumCollection.GetFormTypeName(FormType.SO);
             m.OrganId = Utility.Ticket.OrganId;
             m.TradeType = 1;
             m.IOType = 2;

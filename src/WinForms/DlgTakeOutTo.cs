@@ -986,9 +986,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // No items and no error means every order was skipped as closed or refunded.
                 if (stockForm.Items != null && stockForm.Items.Count > 0)
                 {
-                    stockForm.Code = LORLARA.MMS.Components.Enumerations.FormType.SellBill.ToString() + AppCache.SystemTime.ToString("yyyyMM");
+                    stockForm.Code = LORLARA.MMS.Components.Enumerations.FormType.SO.ToString() + AppCache.SystemTime.ToString("yyyyMM");
                     stockForm.SBCID = 3;
-                    stockForm.SBCName = EnumCollection.GetFormTypeName(LORLARA.MMS.Components.Enumerations.FormType.SellBill);
+                    stockForm.SBCName = EnumCollection.GetFormTypeName(LORLARA.MMS.Components.Enumerations.FormType.SO);
                     stockForm.OrganId = Utility.Ticket.OrganId;
                     stockForm.TradeType = 1;
                     stockForm.IOType = 2;
@@ -1925,7 +1925,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 if (error == null)
                 {
                     StockForm stockForm = StockForm.ParseJSON(result.Text);
-                    FrmTakeOut frmTakeOut = new FrmTakeOut(LORLARA.MMS.Components.Enumerations.FormType.SellBill, stockForm, true);
+                    FrmTakeOut frmTakeOut = new FrmTakeOut(LORLARA.MMS.Components.Enumerations.FormType.SO, stockForm, true);
                     frmTakeOut.ShowDialog(this);
                 }
                 else

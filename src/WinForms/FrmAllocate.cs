@@ -1049,7 +1049,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             dialog.HiddenPrice = Utility.CheckOperation(1901);
             // The dialog is given the source warehouse and the direction OUT.
             dialog.WareHouseId = (int)cmbFromWH.SelectedValue;
-            dialog.IoType = StorageIO.OUT;
+            dialog.IoType = StorageIO.Out;
             DialogResult result = dialog.ShowDialog(this);
             if (result.Equals(DialogResult.OK))
             {
@@ -1103,7 +1103,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             dialog.PriceType = 0;
             dialog.HiddenPrice = Utility.CheckOperation(1901);
             dialog.WareHouseId = (int)cmbFromWH.SelectedValue;
-            dialog.IoType = StorageIO.OUT;
+            dialog.IoType = StorageIO.Out;
             DialogResult result = dialog.ShowDialog(this);
             if (result.Equals(DialogResult.OK))
             {

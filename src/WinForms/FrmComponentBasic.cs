@@ -1631,7 +1631,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             dlg.Price = product.Cost;
             dlg.HiddenPrice = Utility.CheckOperation(SystemOperation.CostPriceView);
             dlg.WareHouseId = 0;
-            dlg.IoType = StorageIO.Output;
+            dlg.IoType = StorageIO.Out;
             if (dlg.ShowDialog(this) == DialogResult.OK) {
                 grdProducts.CellValueChanged -= new DataGridViewCellEventHandler(grdProducts_CellValueChanged);
 
@@ -1676,7 +1676,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             dlg.TotalNum = usedQty;
             dlg.WareHouseId = 0;
-            dlg.IoType = StorageIO.Output;
+            dlg.IoType = StorageIO.Out;
 			dlg.PriceType = 0;
 			dlg.HiddenPrice = Utility.CheckOperation(SystemOperation.CostPriceView);
             if (dlg.ShowDialog(this) == DialogResult.OK) {

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.DataProviders.Entities;
 using System.Xml.XPath;
-using Evmenia.DranoNo.DataProviders;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

@@ -187,7 +187,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 LoadCompanyData();
             }
 
-            if (type.Equals(FormType.SUSR))
+            if (type.Equals(FormType.SR))
             {
                 labNode.Text = "退货原由";
                 // Sales returns default to index 1: the first online shop when any exist,
@@ -304,7 +304,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 txtDate.Value = stockForm.CreateDate;
                 cmbCompany.Text = stockForm.Company;
                 txtMaster.Text = stockForm.Master;
-                if (formType.Equals(FormType.SUSR))
+                if (formType.Equals(FormType.SR))
                 {
                     txtNode.Text = stockForm.Reason;
                 }
@@ -844,7 +844,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             Dictionary<string, double> props = new Dictionary<string, double>();
                             props[sku.SkuCode] = 1;
                             double price = 0;
-                            if (formType == FormType.SUSR)
+                            if (formType == FormType.SR)
                             {
                                 price = sku.Price1;
                             }
@@ -1056,7 +1056,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     stockForm.TargetWAID = (int)cmbWareHouse.SelectedValue;
                     stockForm.Company = cmbCompany.Text;
                     stockForm.Master = txtMaster.Text;
-                    if (formType.Equals(FormType.SUSR))
+                    if (formType.Equals(FormType.SR))
                     {
                         stockForm.Reason = txtNode.Text;
                     }
@@ -1106,7 +1106,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     stockForm.TargetWAID = (int)cmbWareHouse.SelectedValue;
                     stockForm.Company = cmbCompany.Text;
                     stockForm.Master = txtMaster.Text;
-                    if (formType.Equals(FormType.SUSR))
+                    if (formType.Equals(FormType.SR))
                     {
                         stockForm.Reason = txtNode.Text;
                     }
@@ -1179,7 +1179,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             frm.TargetWAID = cmbWareHouse.SelectedValue == null ? 0 : (int)cmbWareHouse.SelectedValue;
             frm.Company = cmbCompany.Text;
             frm.Master = txtMaster.Text;
-            if (formType.Equals(FormType.SUSR))
+            if (formType.Equals(FormType.SR))
             {
                 frm.Reason = txtNode.Text;
             }
@@ -1231,7 +1231,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             frmPrint.Freight = frm.Freight;
             frmPrint.Discount = frm.Discount;
             frmPrint.CreateDate = frm.CreateDate.ToString("yyyy-MM-dd");
-            frmPrint.Note = frm.SBCID.Equals((int)FormType.SUSR) ? frm.Reason : frm.Note;
+            frmPrint.Note = frm.SBCID.Equals((int)FormType.SR) ? frm.Reason : frm.Note;
             frmPrint.TaxRate = frm.TaxRate;
             frmPrint.Items = new List<StockFormDetailPlus>();
             double totalNum = 0;
@@ -1462,7 +1462,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 double defaultPrice = 0;
                 // Default price: sales returns use Price1; otherwise cost is used when the SeeCost
                 // check returns false, and 0 when it returns true.
-                if (formType == FormType.SUSR)
+                if (formType == FormType.SR)
                 {
                     defaultPrice = product.Price1;
                 }
@@ -1544,7 +1544,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // when the SeeCost check returns false.
             if (pb.Price <= 0)
             {
-                if (formType == FormType.SUSR)
+                if (formType == FormType.SR)
                 {
                     pb.Price = product.Price1;
                 }
@@ -1605,7 +1605,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // dialog hides prices. Product cost is used only when the SKU list is empty.
             if (price <= 0)
             {
-                if (formType == FormType.SUSR)
+                if (formType == FormType.SR)
                 {
                     price = product.Price1;
                     pb.PriceType = 1;
@@ -2112,7 +2112,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // Price type 1 for sales returns, 0 otherwise. Imported lines go after the existing
             // filled rows.
             FrmTakeOut.ImportFromExcel(ref importItems,
-                formType == FormType.SUSR ? 1 : 0);
+                formType == FormType.SR ? 1 : 0);
             if (importItems != null)
             {
                 BindGridViewItems(importItems);
@@ -2397,7 +2397,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     if (rowNum.Length > 0) item.Num = Utility.ParseDouble(rowNum);
 
                     string rowPrice = DlgImportExcel.GetCellData(e.DataRow, "Price");
-                    int priceType = ( formType == FormType.SUSR ? 1 : 0 );
+                    int priceType = ( formType == FormType.SR ? 1 : 0 );
                     // An empty price falls back by type: 1 takes Price1, and 0 takes cost unless
                     // the SeeCost check returns true, in which case it stays 0. A matched SKU uses
                     // its own prices.

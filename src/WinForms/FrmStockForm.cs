@@ -823,15 +823,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void ShowModifyDialog(StockForm sf)
         {
             DialogResult dr = DialogResult.Cancel;
-            // IOType picks the editor. Any value other than PutIn or TakeOut opens the transfer
+            // IOType picks the editor. Any value other than In or Out opens the transfer
             // editor.
             switch ((StorageIO)sf.IOType)
             {
-                case StorageIO.PutIn:
+                case StorageIO.In:
                     FrmPutInBasic fpi = new FrmPutInBasic((FormType)sf.SBCID, sf, false);
                     dr = fpi.ShowDialog(this);
                     break;
-                case StorageIO.TakeOut:
+                case StorageIO.Out:
                     FrmTakeOut fto = new FrmTakeOut((FormType)sf.SBCID, sf, false);
                     dr = fto.ShowDialog(this);
                     break;
@@ -865,8 +865,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             switch ((StorageIO)sf.IOType)
             {
-                case StorageIO.PutIn:
-                    // Stocktake forms are stored with the PutIn type but have their own viewer.
+                case StorageIO.In:
+                    // Stocktake forms are stored with the In type but have their own viewer.
                     if (sf.SBCID == 6)
                     {
                         FrmStocktakeForm fst = new FrmStocktakeForm((FormType)sf.SBCID, sf);
@@ -878,7 +878,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         fpi.ShowDialog(this);
                     }
                     break;
-                case StorageIO.TakeOut:
+                case StorageIO.Out:
                     FrmTakeOut fto = new FrmTakeOut((FormType)sf.SBCID, sf, true);
                     fto.ShowDialog(this);
                     break;
@@ -2350,14 +2350,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 lastStockForm = new StockForm();
                 lastStockForm.Items = new List<StockFormDetail>();
                 lastStockFormRowId = e.RowIndex;
-                // The code is TakeOutBasic plus the yyyyMM of the system time, the same for every
+                // The code is SO plus the yyyyMM of the system time, the same for every
                 // form imported in a month.
-                lastStockForm.Code = FormType.TakeOutBasic.ToString() + AppCache.SystemTime.ToString("yyyyMM");
-                lastStockForm.SBCID = (int)FormType.TakeOutBasic;
-                lastStockForm.SBCName = EnumCollection.GetFormTypeName(FormType.TakeOutBasic);
+                lastStockForm.Code = FormType.SO.ToString() + AppCache.SystemTime.ToString("yyyyMM");
+                lastStockForm.SBCID = (int)FormType.SO;
+                lastStockForm.SBCName = EnumCollection.GetFormTypeName(FormType.SO);
                 lastStockForm.OrganId = Utility.Ticket.OrganId;
                 lastStockForm.TradeType = 1;
-                lastStockForm.IOType = (int)StorageIO.TakeOut;
+                lastStockForm.IOType = (int)StorageIO.Out;
                 lastStockForm.Month = int.Parse(AppCache.SystemTime.ToString("yyyyMM"));
                 lastStockForm.TargetWAID = importToWareHouseId;
                 lastStockForm.Note1 = "其他网店";

@@ -12,6 +12,7 @@ using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Components.Enumerations;
+using LORLARA.MMS.Components.Enumerations;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {
@@ -945,13 +946,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // selected warehouse. Moving 5 out of warehouse 3 shows -5 when warehouse 3 is
             // selected. With the placeholder "0" selected, it shows 5.
             double num = data.Num;
-            if (data.IOType == (int)StorageIO.Export)
+            if (data.IOType == (int)StorageIO.Out)
             {
                 num = -num;
             }
             else
             {
-                if (data.SBCID == (int)FormType.Allocate && data.OldWAID == int.Parse(warehouseId))
+                if (data.SBCID == (int)FormType.AllocateForm && data.OldWAID == int.Parse(warehouseId))
                 {
                     num = -num;
                 }
@@ -964,16 +965,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
             item2.Tag = data;
 
             // Stocktake entries are not coloured as imports even when their IOType is Import.
-            if (data.IOType == (int)StorageIO.Import && data.SBCID != (int)FormType.Stocktake)
+            if (data.IOType == (int)StorageIO.In && data.SBCID != (int)FormType.IA)
             {
                 item2.BackColor = Color.FromArgb(218, 255, 212);
             }
-            else if (data.IOType == (int)StorageIO.Export)
+            else if (data.IOType == (int)StorageIO.Out)
             {
                 item2.BackColor = Color.FromArgb(255, 255, 195);
             }
             // Stocktake entries whose OrganId starts with "DEL" are shown struck through.
-            if (data.SBCID == (int)FormType.Stocktake && data.OrganId.StartsWith("DEL"))
+            if (data.SBCID == (int)FormType.IA && data.OrganId.StartsWith("DEL"))
             {
                 item2.Font = new Font("宋体", 9F, FontStyle.Strikeout, GraphicsUnit.Point, ((byte)(134)));
             }
@@ -1249,9 +1250,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // take-out view. Any other IOType is treated as an allocation.
             switch ((StorageIO)sf.IOType)
             {
-                case StorageIO.Import:
+                case StorageIO.In:
                     {
-                        if (sf.SBCID == (int)LORLARA.MMS.Components.Enumerations.FormType.Stocktake)
+                        if (sf.SBCID == (int)LORLARA.MMS.Components.Enumerations.FormType.IA)
                         {
                             var stockTakeForm = new FrmStocktakeForm(
                                 (LORLARA.MMS.Components.Enumerations.FormType)sf.SBCID,
@@ -1269,7 +1270,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                     }
                     break;
-                case StorageIO.Export:
+                case StorageIO.Out:
                     {
                         var takeOutForm = new FrmTakeOut(
                             (LORLARA.MMS.Components.Enumerations.FormType)sf.SBCID,

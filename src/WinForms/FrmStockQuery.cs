@@ -8,6 +8,7 @@ using System.Net;
 using System.Text;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
+using Component = Evmenia.DranoNo.DataProviders.Entities.Component;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Properties;

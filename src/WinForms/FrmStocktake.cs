@@ -1340,9 +1340,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 StockForm stockForm = new StockForm();
                 // The code is the form-type name followed by the year and month of
                 // AppCache.SystemTime as six digits.
-                stockForm.Code = FormType.FORM_TYPE_SP.ToString() + AppCache.SystemTime.ToString("yyyyMM");
-                stockForm.SBCID = (int)FormType.FORM_TYPE_SP;
-                stockForm.SBCName = EnumCollection.GetFormTypeName(FormType.FORM_TYPE_SP);
+                stockForm.Code = FormType.IA.ToString() + AppCache.SystemTime.ToString("yyyyMM");
+                stockForm.SBCID = (int)FormType.IA;
+                stockForm.SBCName = EnumCollection.GetFormTypeName(FormType.IA);
                 stockForm.OrganId = Utility.Ticket.OrganId;
                 stockForm.TradeType = 1;
                 stockForm.IOType = 1;

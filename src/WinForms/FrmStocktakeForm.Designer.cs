@@ -18,7 +18,7 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
-using GYIP.MMS.Components.Enumerations;
+using LORLARA.MMS.Components.Enumerations;
 
 #endregion
 
@@ -351,7 +351,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             List<StockFormForPrint> stockForms = new List<StockFormForPrint>();
             StockFormForPrint stockPrint = new StockFormForPrint();
 
-            stockPrint.IOType = (int)Evmenia.DranoNo.DataProviders.Entities.Type.StockTaking;
+            stockPrint.IOType = stockForm.IOType;
 
             stockPrint.Title = stockForm.SBCName;
             stockPrint.Code = stockForm.Code;

@@ -894,7 +894,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 dlgSearch.DialogTitle = "查找产品";
                 dlgSearch.FindLabel = "产品关键字";
                 CustomProperty prop = new CustomProperty();
-                prop.InputMode = Components.Enumerations.InputMode.Selection;
+                prop.InputMode = Components.Enumerations.InputMode.选择框组;
                 prop.Options = new List<Option>();
                 prop.Options.Add(new Option("1", "库存大于0的SKU"));
                 dlgSearch.Property = prop;

@@ -435,10 +435,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         if (!isUpdated)
                         {//新增的行
                             bool isReadCost = false;
-                            // For STOCK_LOSS and OPERATION_PROFIT, the SKU cost replaces the price
+                            // For IU (库存报废), the SKU cost replaces the price
                             // when CheckOperation for STOCKFROM_PRICE returns false. Otherwise
                             // Price2 is used for wholesale and Price1 for the rest.
-                            if (formType.Equals(FormType.STOCK_LOSS) || formType.Equals(FormType.OPERATION_PROFIT))
+                            if (formType.Equals(FormType.IU))
                             {
                                 isReadCost = !Utility.CheckOperation((int)EnumOperation.STOCKFROM_PRICE);
                             }
@@ -712,7 +712,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 stockForm.TargetWAID = (int)cmbWareHouse.SelectedValue;
                 stockForm.Company = cmbCompany.Text;
                 stockForm.Master = txtMaster.Text;
-                if (formType.Equals(FormType.STOCK_LOSS))
+                if (formType.Equals(FormType.PR))
                 {
                     stockForm.Reason = txtNode.Text;
                 }
@@ -771,7 +771,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 stockForm.Company = cmbCompany.Text;
                 stockForm.Master = txtMaster.Text;
-                if (formType.Equals(FormType.STOCK_LOSS))
+                if (formType.Equals(FormType.PR))
                 {
                     stockForm.Reason = txtNode.Text;
                 }

@@ -53,7 +53,7 @@ public partial class FrmTakeOut : BasicForm
         }
         form.Company = this.cmbCompany.Text;
         form.Master = this.txtMaster.Text;
-        if (this.formType.Equals(FormType.元器件报损))
+        if (this.formType.Equals(FormType.PR))
         {
             form.Reason = this.txtNode.Text;
         }
@@ -335,7 +335,7 @@ public partial class FrmTakeOut : BasicForm
             double num2 = 0.0;
             // Scrapping and disassembly are priced at cost. When CheckOperation(1901) holds, the
             // price stays 0. Other types use the wholesale or retail price.
-            if (this.formType.Equals(FormType.元器件报损) || this.formType.Equals(FormType.元器件拆卸))
+            if (this.formType.Equals(FormType.IU))
             {
                 if (!Utility.CheckOperation(1901))
                 {
@@ -447,7 +447,7 @@ public partial class FrmTakeOut : BasicForm
         {
             // Same rule as in PushProudctToRow. HiddenPrice follows CheckOperation(1901), and the
             // dialog receives it.
-            if (this.formType.Equals(FormType.元器件报损) || this.formType.Equals(FormType.元器件拆卸))
+            if (this.formType.Equals(FormType.IU))
             {
                 if (!Utility.CheckOperation(1901))
                 {
@@ -496,7 +496,7 @@ public partial class FrmTakeOut : BasicForm
         {
             num = Utility.ParseDouble(this.grdProducts.CurrentRow.Cells[4].Value.ToString());
         }
-        if (this.formType.Equals(FormType.元器件报损) || this.formType.Equals(FormType.元器件拆卸))
+        if (this.formType.Equals(FormType.IU))
         {
             if (!Utility.CheckOperation(1901) && (num <= 0.0))
             {

@@ -207,7 +207,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             int priceType = 0;
             // Price used for rows that leave the price blank. 0 means stock cost (stock-out and
             // allocation), 2 means Price2 when wholesale is ticked, and 1 means Price1 otherwise.
-            if (formType.Equals(FormType.StockOut) || formType.Equals(FormType.Allocate))
+            if (formType.Equals(FormType.IU) || formType.Equals(FormType.AllocateForm))
             {
                 // 采用库存成本
                 priceType = 0;

@@ -71,11 +71,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbCompany.KeyDown += new KeyEventHandler(Utility.Combobox_KeyDown);
             this.Text = EnumCollection.GetFormTypeName(type);
 
-			if (type == FormType.PurchaseRefund)
+			if (type == FormType.PR)
             {
                 labNode.Text = "退货原由";
             }
-			if (type == FormType.Requisition || type == FormType.ConsignOut || type == FormType.SaleSquare)
+			if (type == FormType.SO)
             {
                 chkWholesale.Visible = true;
             }
@@ -84,8 +84,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             txtDate.Value = AppCache.SystemTime;
             //绑定仓库
             List<WareHouse> whList = new List<WareHouse>();
-			// Requisition and SaleSquare forms list only warehouses that allow outbound stock.
-			if (type == FormType.Requisition || type == FormType.SaleSquare)
+			// SO forms list only warehouses that allow outbound stock.
+			if (type == FormType.SO)
             {
                 whList.AddRange(AppCache.WareHouseListAlowOut);
             }
@@ -248,9 +248,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             //绑定增票
-            if (type == FormType.Requisition || type == FormType.ConsignOut)
+            if (type == FormType.SO)
             {
-                // Requisition and ConsignOut forms take their default rate from the VATRate
+                // SO forms take their default rate from the VATRate
                 // setting, or "0" when it is unset.
                 this.txtTaxRate.Text = AppCache.GetSystemSettingValue("VATRate", "0");
             }
@@ -289,7 +289,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 txtDate.Value = stockForm.CreateDate;
                 cmbCompany.Text = stockForm.Company;
                 this.txtMaster.Text = stockForm.Master;
-                if (formType.Equals(FormType.PurchaseRefund))
+                if (formType.Equals(FormType.PR))
                     txtNode.Text = stockForm.Reason;
                 else
                     txtNode.Text = stockForm.Note;
@@ -516,12 +516,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 money = Math.Round(num * sfd.Price, 2);
             }
             double price = sfd.Price;
-            // For PurchaseRefund and Refund forms owned by another operator, price, money and the
+            // For PR forms owned by another operator, price, money and the
             // running discount total are shown as 0 when this operation check passes. Because
             // totalDisMoney is by ref, the group total stays 0 for the rest of the group as well.
             if (Utility.CheckOperation(Operation.查看出库入库记录))
             {
-                if (formType.Equals(FormType.PurchaseRefund) || formType.Equals(FormType.Refund))
+                if (formType.Equals(FormType.PR))
                 {
                     if (stockForm != null && stockForm.OperatorId != Utility.Ticket.UserId)
                     {

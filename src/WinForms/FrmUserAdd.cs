@@ -39,7 +39,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 user.Password = Utility.EncryptString(txtPassword.Text, "MD5");
                 user.RegEmail = txtEmail.Text;
                 user.Note = txtNote.Text;
-                user.Status = chkEnable.Checked ? Components.Enumerations.UserStatus.Enable : Components.Enumerations.UserStatus.Disable;
+                user.Status = chkEnable.Checked ? Components.Enumerations.UserStatus.Normal : Components.Enumerations.UserStatus.Deleted;
 
                 user.OperationIds = GetOperationIds();
                 #endregion

@@ -1738,7 +1738,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void prBarToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmPutInBasic frm = new FrmPutInBasic(FormType.RuK, null, false);
+            FrmPutInBasic frm = new FrmPutInBasic(FormType.PI, null, false);
 
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
@@ -1758,7 +1758,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void soToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmTakeOut frm = new FrmTakeOut(FormType.ChuK, null, false);
+            FrmTakeOut frm = new FrmTakeOut(FormType.SO, null, false);
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
             {
@@ -1791,7 +1791,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void srBarToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmPutInBasic frm = new FrmPutInBasic(FormType.THRK, null, false);
+            FrmPutInBasic frm = new FrmPutInBasic(FormType.SR, null, false);
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
             {
@@ -1808,7 +1808,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void prToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmTakeOut frm = new FrmTakeOut(FormType.THCK, null, false);
+            FrmTakeOut frm = new FrmTakeOut(FormType.PR, null, false);
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
             {
@@ -1826,7 +1826,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void iuToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmTakeOut frm = new FrmTakeOut(FormType.BFCK, null, false);
+            FrmTakeOut frm = new FrmTakeOut(FormType.IU, null, false);
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
             {
@@ -1861,7 +1861,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void iiToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmPutInBasic frm = new FrmPutInBasic(FormType.QTRK, null, false);
+            FrmPutInBasic frm = new FrmPutInBasic(FormType.II, null, false);
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
             {
@@ -1878,7 +1878,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void ioToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmTakeOut frm = new FrmTakeOut(FormType.QTCK, null, false);
+            FrmTakeOut frm = new FrmTakeOut(FormType.IO, null, false);
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
             {
@@ -1896,7 +1896,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void reToolScripMenuItem_Click(object sender, EventArgs e)
         {
-            FrmTakeOut frm = new FrmTakeOut(FormType.HHCK, null, false);
+            FrmTakeOut frm = new FrmTakeOut(FormType.RE, null, false);
             DialogResult dr = frm.ShowDialog(this);
             if (dr.Equals(DialogResult.OK))
             {

@@ -1640,7 +1640,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 dlgSearch.DialogTitle = "查找产品";
                 dlgSearch.FindLabel = "产品关键字";
                 Evmenia.DranoNo.DataProviders.Entities.CustomProperty cp = new CustomProperty();
-                cp.InputMode = InputMode.CheckList;
+                cp.InputMode = InputMode.选择框组;
                 cp.Options = new List<Evmenia.DranoNo.DataProviders.Entities.Option>();
                 cp.Options.Add(new Evmenia.DranoNo.DataProviders.Entities.Option("", "只查找启用的产品"));
                 dlgSearch.Property = cp;

@@ -270,7 +270,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         category.ParentName = treeView1.SelectedNode.Parent.Text;
                         Utility.WriteLine("edit:" + category.CategoryName);
 
-                        FrmProductCategoryEdit dlg = new FrmProductCategoryEdit(this, CategoryType.Product, "产品类别 - 编辑", null, null, category);
+                        FrmProductCategoryEdit dlg = new FrmProductCategoryEdit(this, CategoryType.Category, "产品类别 - 编辑", null, null, category);
                         dlg.ShowDialog(this);
                     }
                 }
@@ -398,7 +398,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             Utility.WriteLine("Add child from " + parent.ParentName);
 
-            FrmProductCategoryAdd dlg = new FrmProductCategoryAdd(this, CategoryType.Product, "产品类别 - 新增", null, null, parent);
+            FrmProductCategoryAdd dlg = new FrmProductCategoryAdd(this, CategoryType.Category, "产品类别 - 新增", null, null, parent);
             dlg.ShowDialog(this);
         }
 

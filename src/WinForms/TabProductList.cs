@@ -1213,7 +1213,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 dlgSearch.DialogTitle = "查找产品";
                 dlgSearch.FindLabel = "产品关键字";
                 CustomProperty prop = new CustomProperty();
-                prop.InputMode = InputMode.CHECK_BOX;
+                prop.InputMode = InputMode.选择框组;
                 prop.Options = new List<Option>();
                 prop.Options.Add(new Option("", "只查找启用的产品"));
                 dlgSearch.Property = prop;
