@@ -47,6 +47,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Text = "基础数据";
             this.Controls.Add(this.tabHolder);
             this.Name = "FrmBasicDataTabHolder";
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FrmBasicDataTabHolder_FormClosed);
             this.tabBrand.ResumeLayout(false);
             this.tabBrand.PerformLayout();
             this.tabCategory.ResumeLayout(false);

@@ -7,8 +7,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
     /// </summary>
     public partial class FrmBasicDataTabHolder : Form
     {
+        private Main parent;
+
         public FrmBasicDataTabHolder(Main parent)
         {
+            this.parent = parent;
             InitializeComponent();
             AddPage(tabProduct, new TabProductList(parent), "ctlProduct");
             AddPage(tabComponent, new TabComponentList(parent), "ctlComponent");
@@ -29,6 +32,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
         public void SelectTab(string pageName)
         {
             tabHolder.SelectedTab = tabHolder.TabPages[pageName];
+        }
+
+        private void FrmBasicDataTabHolder_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            parent.ShowLastForm();
         }
     }
 }

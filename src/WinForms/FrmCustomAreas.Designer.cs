@@ -88,6 +88,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Controls.Add(this.toolStrip1);
             this.Name = "FrmCustomAreas";
             this.Load += new System.EventHandler(this.FrmCustomAreas_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FrmCustomAreas_FormClosed);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             this.ResumeLayout(false);

@@ -75,5 +75,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             this.Close();
         }
+
+        private void FrmCustomAreas_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            parent.ShowLastForm();
+        }
     }
 }

@@ -121,6 +121,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Controls.Add(this.toolStrip1);
             this.Name = "FrmUserLog";
             this.Load += new System.EventHandler(this.FrmUserLog_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FrmUserLog_FormClosed);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             this.pnlFilter.ResumeLayout(false);

@@ -99,5 +99,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             this.Close();
         }
+
+        private void FrmUserLog_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            parent.ShowLastForm();
+        }
     }
 }

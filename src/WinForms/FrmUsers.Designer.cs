@@ -96,6 +96,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Controls.Add(this.toolStrip1);
             this.Name = "FrmUsers";
             this.Load += new System.EventHandler(this.FrmUsers_Load);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FrmUsers_FormClosed);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             this.ResumeLayout(false);

@@ -117,5 +117,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             this.Close();
         }
+
+        private void FrmUsers_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            parent.ShowLastForm();
+        }
     }
 }
