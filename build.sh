@@ -40,8 +40,13 @@ run_program() {
     state="$root/.run"
     mkdir -p "$state"
     port="${SERVER_PORT:-18080}"
+    pport="${PLATFORMS_PORT:-18081}"
+    # The shopping platforms' stand-in; the backend serves the settings that point the program at it.
+    mono stubs/Platforms/bin/Debug/Platforms.exe --settings "$pport" > "$state/settings.json"
+    mono stubs/Platforms/bin/Debug/Platforms.exe "$pport" "$state/platforms" ${PLATFORMS_SEED:+"$PLATFORMS_SEED"} &
+    pids+=($!)
     if [ -f stubs/Server/bin/Debug/Server.exe ]; then
-        mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" &
+        mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" "$state/settings.json" &
         pids+=($!)
     fi
     # The program reads its backend address from its .config beside the exe.

@@ -237,7 +237,7 @@ namespace Evmenia.DranoNo.Windows
                 // Token requests are signed with the single-collection MD5 overload and always go
                 // to the fixed gateway token URL, whatever API_URL_PORTAL holds.
                 paras["_aop_signature"] = AlibabaASCPUtil.SignRequest(paras);
-                return "https://gw.open.1688.com/openapi/http/1/system.oauth2/getToken/" + AppKey;
+                return API_URL_PORTAL + "http/1/system.oauth2/getToken/" + AppKey;
             }
 
             string result;

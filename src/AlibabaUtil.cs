@@ -272,7 +272,7 @@ namespace Evmenia.DranoNo.Windows {
             // parameters alone, with no URL path in front, and always go to the fixed token path.
             if (api.Equals("getToken")) {
                 paras["_aop_signature"] = SignRequest(paras);
-                return "https://gw.open.1688.com/openapi/http/1/system.oauth2/getToken/YOUR_APP_KEY";
+                return API_URL_PORTAL + "http/1/system.oauth2/getToken/YOUR_APP_KEY";
             }
             // A name with no namespace gets "cn.alibaba.open/" in front. IndexOf <= 0 also catches
             // a slash in the first position. Example: "member.get" with version "1" becomes

@@ -166,7 +166,7 @@ namespace Evmenia.DranoNo.Windows
             body.Add("secret", SECRET);
             body.Add("code", code);
             MyWebClient myClient = new MyWebClient();
-            string responseBody = myClient.Post("https://api.vdian.com/oauth2/access_token", body);
+            string responseBody = myClient.Post(ApiUrl.Substring(0, ApiUrl.LastIndexOf('/')) + "/oauth2/access_token", body);
             HttpStatusCode responseCode = myClient.StatusCode;
             myClient = null;
             if (responseCode.Equals(HttpStatusCode.OK))
@@ -220,7 +220,7 @@ namespace Evmenia.DranoNo.Windows
             body.Add("appkey", APPKEY);
             body.Add("refresh_token", refresh_token);
             MyWebClient myClient = new MyWebClient();
-            string responseBody = myClient.Post("https://api.vdian.com/oauth2/refresh_token", body);
+            string responseBody = myClient.Post(ApiUrl.Substring(0, ApiUrl.LastIndexOf('/')) + "/oauth2/refresh_token", body);
             HttpStatusCode responseCode = myClient.StatusCode;
             myClient = null;
             if (responseCode.Equals(HttpStatusCode.OK) && !string.IsNullOrEmpty(responseBody))

@@ -354,7 +354,7 @@ namespace Evmenia.DranoNo.Windows
             ResponseResult result = new ResponseResult();
             MyWebClient wc = new MyWebClient();
             wc.Encoding = Encoding.UTF8;
-            result.Text = wc.Post(API_URL, wc.Encoding.GetBytes(paras.ToString()), "application/json");
+            result.Text = wc.Post(ApiUrl, wc.Encoding.GetBytes(paras.ToString()), "application/json");
             result.Status = wc.StatusCode;
             // Empty or null bodies keep the real transport status, and ParseError is never called
             // with null.
@@ -1528,9 +1528,9 @@ namespace Evmenia.DranoNo.Windows
                 {
                     JsonObject data = new JsonObject();
                     data.Put("accessToken", accessToken);
-                    data.Put("startTime", Utility.ParseTimeStamp(from_updated) / 100);
+                    data.Put("startTime", Utility.ParseTimeStamp(from_updated) / 1000);
                     DateTime dt2 = from_updated.AddMinutes(segmentUnit);
-                    data.Put("endTime", Utility.ParseTimeStamp(dt2) / 100);
+                    data.Put("endTime", Utility.ParseTimeStamp(dt2) / 1000);
                     Utility.WriteLine(from_updated.ToString() + "至" + dt2.ToString());
                     data.Put("timeType", firstLoad ? 1 : 2);//订单筛选时间类型: 1订单下单时间 2订单更新时间
                     data.Put("orderType", 0);//订单类型: 0普通订单 1全球购自营订单 2全球购一盘货业务 3指定商家发货订单 4小时达订单 5换补订单 6预售订单 7已选上订单

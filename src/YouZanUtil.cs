@@ -151,7 +151,7 @@ namespace Evmenia.DranoNo.Windows
             ResponseResult result = new ResponseResult();
             // This goes to the fixed auth address, not API_URL_PREFIX, so the configured proxy
             // does not change token refresh. Any failure leaves token null.
-            result.Text = client.Post("https://open.youzanyun.com/auth/token", client.Encoding.GetBytes(requestObj.ToString()), "application/json");
+            result.Text = client.Post(API_URL_PREFIX.Substring(0, API_URL_PREFIX.LastIndexOf('/')) + "/auth/token", client.Encoding.GetBytes(requestObj.ToString()), "application/json");
             result.Status = client.StatusCode;
             client = null;
             if (result.Status.Equals(HttpStatusCode.OK))

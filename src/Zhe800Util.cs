@@ -116,7 +116,7 @@ namespace Evmenia.DranoNo.Windows
             // added last.
             paras.Add("sign", SignRequest(paras));
 
-            ResponseResult result = RequestApi("https://openapi.zhe800.com/api/erp/v2/sellers/seller_info.json", paras);
+            ResponseResult result = RequestApi(API_URL + "/api/erp/v2/sellers/seller_info.json", paras);
             ResponseError err = null;
             if (result.Status.Equals(HttpStatusCode.OK))
             {
@@ -165,7 +165,7 @@ namespace Evmenia.DranoNo.Windows
                 paras.Add("sort_rule", "11"); //排序规则，1：创建时间升序，11：创建时间降序
                 paras.Add("sign", SignRequest(paras));
 
-                ResponseResult result = RequestApi("https://openapi.zhe800.com/api/erp/v2/orders.json", paras);
+                ResponseResult result = RequestApi(API_URL + "/api/erp/v2/orders.json", paras);
                 if (result.Status.Equals(HttpStatusCode.OK))
                 {
                     JsonObject json = new JsonObject();
@@ -273,7 +273,7 @@ namespace Evmenia.DranoNo.Windows
             paras.Add("sign", SignRequest(paras));
 
             ResponseResult result = new ResponseResult();
-            result.Text = proxy.GetHtml(BuildUrl("https://openapi.zhe800.com/api/erp/v2/orders/" + tid + ".json", paras));
+            result.Text = proxy.GetHtml(BuildUrl(API_URL + "/api/erp/v2/orders/" + tid + ".json", paras));
             result.Status = proxy.StatusCode;
             proxy = null;
 
@@ -569,7 +569,7 @@ namespace Evmenia.DranoNo.Windows
             proxy.Encoding = Encoding.UTF8;
 
             ResponseResult result = new ResponseResult();
-            result.Text = proxy.Post("https://openapi.zhe800.com/api/erp/v2/orders/" + tid + "/deliver.json", paras);
+            result.Text = proxy.Post(API_URL + "/api/erp/v2/orders/" + tid + "/deliver.json", paras);
             result.Status = proxy.StatusCode;
             proxy = null;
 

@@ -1,6 +1,6 @@
 // Stands in for the program's own backend (do.aspx): answers the services and actions the client posts
 // (form fields service, action, param1..n) from one SQLite file in a data folder. Run as
-// "mono Server.exe <port> <dataDir>"; it listens on http://127.0.0.1:<port>/.
+// "mono Server.exe <port> <dataDir> [settings.json]"; it listens on http://127.0.0.1:<port>/.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -40,11 +40,18 @@ namespace Server
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: Server.exe <port> <dataDir>");
+                Console.Error.WriteLine("usage: Server.exe <port> <dataDir> [settings.json]");
                 Environment.Exit(2);
             }
             Api.DataDir = args[1];
             Db.Open(args[1]);
+            if (args.Length > 2)
+            {
+                // System settings given at start (a JSON object of key: value), e.g. the platform stand-ins' addresses.
+                Db.Begin();
+                foreach (JProperty p in Api.Parse(File.ReadAllText(args[2])).Properties()) Api.PutSetting(p.Name, (string)p.Value);
+                Db.Commit();
+            }
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
             listener.Start();

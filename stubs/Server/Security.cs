@@ -94,10 +94,10 @@ namespace Server
 
         public string SecurityService_GetTime() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
 
-        // Lines: client IP, API host, RDS host (both this server), the user's shops.
+        // Lines: client IP, API host, RDS host (settings ApiHost and RdsHost, else this server), the user's shops.
         public string SecurityService_KeepSessionV3()
         {
-            return string.Join("\n", Client, Host, Host, Text(Shops()));
+            return string.Join("\n", Client, Setting("ApiHost", Host), Setting("RdsHost", Host), Text(Shops()));
         }
 
         // No notice to show.
@@ -138,11 +138,15 @@ namespace Server
         // Settings are the organisation's SystemSetting list {SettingKey, SettingValue}.
         public string SecurityService_SetSettingValue()
         {
-            string key = Need(1);
+            return Text(PutSetting(Need(1), P(2)));
+        }
+
+        public static JObject PutSetting(string key, string value)
+        {
             JObject s = Db.All("Setting").FirstOrDefault(x => (string)x["SettingKey"] == key) ?? new JObject { ["SettingKey"] = key };
-            s["SettingValue"] = P(2) ?? string.Empty;
+            s["SettingValue"] = value ?? string.Empty;
             Save("Setting", s, "SettingId");
-            return Text(s);
+            return s;
         }
 
         static string Setting(string key, string def)
