@@ -23,7 +23,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(14, 16);
-            this.label1.Name = "label1";
             this.label1.Text = "备注";
             this.txtMemo.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.txtMemo.Multiline = true;

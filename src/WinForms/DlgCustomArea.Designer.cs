@@ -25,7 +25,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(14, 18);
-            this.label1.Name = "label1";
             this.label1.Text = "地区名称";
             this.txtTitle.MaxLength = 32;
             this.txtTitle.Location = new System.Drawing.Point(80, 14);
@@ -34,7 +33,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtTitle.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(14, 46);
-            this.label2.Name = "label2";
             this.label2.Text = "包含地区";
             this.txtAreaNames.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.txtAreaNames.Multiline = true;
@@ -45,7 +43,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtAreaNames.TabIndex = 1;
             this.label3.AutoSize = true;
             this.label3.Location = new System.Drawing.Point(80, 150);
-            this.label3.Name = "label3";
             this.label3.Text = "多个地区用逗号分隔，如：北京,天津,河北省";
             this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnOK.Location = new System.Drawing.Point(204, 172);

@@ -26,7 +26,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(20, 22);
-            this.label1.Name = "label1";
             this.label1.Text = "导入到仓库";
             this.cmbWareHouse.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbWareHouse.Location = new System.Drawing.Point(96, 18);

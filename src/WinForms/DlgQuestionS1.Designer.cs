@@ -20,7 +20,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnTow = new System.Windows.Forms.Button();
             this.SuspendLayout();
             this.labMessage.Location = new System.Drawing.Point(20, 20);
-            this.labMessage.Name = "labMessage";
             this.labMessage.Size = new System.Drawing.Size(320, 60);
             this.btnOne.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnOne.DialogResult = System.Windows.Forms.DialogResult.Yes;

@@ -24,7 +24,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.labFind.AutoSize = true;
             this.labFind.Location = new System.Drawing.Point(14, 20);
-            this.labFind.Name = "labFind";
             this.labFind.Text = "关键字";
             this.txtKeyword.Location = new System.Drawing.Point(100, 16);
             this.txtKeyword.Name = "txtKeyword";

@@ -24,7 +24,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(20, 22);
-            this.label1.Name = "label1";
             this.label1.Text = "开始日期";
             this.txtDateBegin.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.txtDateBegin.CustomFormat = "yyyy-MM-dd";
@@ -34,7 +33,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtDateBegin.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(20, 52);
-            this.label2.Name = "label2";
             this.label2.Text = "结束日期";
             this.txtDateEnd.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.txtDateEnd.CustomFormat = "yyyy-MM-dd";

@@ -21,7 +21,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnCancel = new System.Windows.Forms.Button();
             this.SuspendLayout();
             this.labTip.Location = new System.Drawing.Point(12, 12);
-            this.labTip.Name = "labTip";
             this.labTip.Size = new System.Drawing.Size(330, 16);
             this.treeView1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.treeView1.CheckBoxes = true;

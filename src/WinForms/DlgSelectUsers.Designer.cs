@@ -22,7 +22,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.labTip.AutoSize = true;
             this.labTip.Location = new System.Drawing.Point(12, 12);
-            this.labTip.Name = "labTip";
             this.labTip.Text = "选择用户：";
             this.chkUsers.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.chkUsers.CheckOnClick = true;

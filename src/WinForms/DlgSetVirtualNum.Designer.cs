@@ -23,7 +23,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(20, 22);
-            this.label1.Name = "label1";
             this.label1.Text = "虚拟底数";
             this.numVirtual.Minimum = -99999;
             this.numVirtual.Maximum = 99999;
@@ -33,7 +32,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.numVirtual.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(20, 50);
-            this.label2.Name = "label2";
             this.label2.Text = "同步库存时在实际库存上加上此数量";
             this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;

@@ -43,7 +43,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.colRatio.HeaderText = "比例(%)";
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(12, 222);
-            this.label1.Name = "label1";
             this.label1.Text = "比例全为0时每个店铺都同步全部库存";
             this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnOK.Location = new System.Drawing.Point(192, 244);

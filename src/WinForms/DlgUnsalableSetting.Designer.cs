@@ -23,7 +23,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(20, 22);
-            this.label1.Name = "label1";
             this.label1.Text = "日均销量低于";
             this.numDay.DecimalPlaces = 2;
             this.numDay.Maximum = 100000;
@@ -33,7 +32,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.numDay.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(186, 22);
-            this.label2.Name = "label2";
             this.label2.Text = "件的产品标为滞销";
             this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnOK.Location = new System.Drawing.Point(104, 60);

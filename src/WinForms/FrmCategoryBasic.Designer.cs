@@ -26,7 +26,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.labParent.AutoSize = true;
             this.labParent.Location = new System.Drawing.Point(16, 20);
-            this.labParent.Name = "labParent";
             this.labParent.Text = "上级类别";
             this.txtParent.ReadOnly = true;
             this.txtParent.TabStop = false;
@@ -35,7 +34,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtParent.Size = new System.Drawing.Size(190, 21);
             this.labName.AutoSize = true;
             this.labName.Location = new System.Drawing.Point(16, 50);
-            this.labName.Name = "labName";
             this.labName.Text = "类别名称";
             this.txtName.MaxLength = 64;
             this.txtName.Location = new System.Drawing.Point(84, 46);
@@ -44,7 +42,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtName.TabIndex = 0;
             this.labTemplate.AutoSize = true;
             this.labTemplate.Location = new System.Drawing.Point(16, 80);
-            this.labTemplate.Name = "labTemplate";
             this.labTemplate.Text = "产品模板";
             this.cmbTemplate.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbTemplate.Location = new System.Drawing.Point(84, 76);

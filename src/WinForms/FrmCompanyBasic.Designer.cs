@@ -46,7 +46,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(16, 18);
-            this.label1.Name = "label1";
             this.label1.Text = "名　　称";
             this.txtFullName.Location = new System.Drawing.Point(84, 14);
             this.txtFullName.Name = "txtFullName";
@@ -54,7 +53,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtFullName.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(16, 46);
-            this.label2.Name = "label2";
             this.label2.Text = "联 系 人";
             this.txtContact.Location = new System.Drawing.Point(84, 42);
             this.txtContact.Name = "txtContact";
@@ -62,7 +60,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtContact.TabIndex = 2;
             this.label6.AutoSize = true;
             this.label6.Location = new System.Drawing.Point(16, 158);
-            this.label6.Name = "label6";
             this.label6.Text = "详细地址";
             this.txtAddress.Location = new System.Drawing.Point(84, 154);
             this.txtAddress.Name = "txtAddress";
@@ -70,7 +67,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtAddress.TabIndex = 10;
             this.label7.AutoSize = true;
             this.label7.Location = new System.Drawing.Point(16, 186);
-            this.label7.Name = "label7";
             this.label7.Text = "开户银行";
             this.cmbBank.Items.AddRange(new object[] {"中国工商银行", "中国农业银行", "中国银行", "中国建设银行", "交通银行", "招商银行", "中国邮政储蓄银行"});
             this.cmbBank.Location = new System.Drawing.Point(84, 182);
@@ -79,7 +75,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbBank.TabIndex = 12;
             this.label8.AutoSize = true;
             this.label8.Location = new System.Drawing.Point(16, 214);
-            this.label8.Name = "label8";
             this.label8.Text = "银行账号";
             this.txtBankAccount.Location = new System.Drawing.Point(84, 210);
             this.txtBankAccount.Name = "txtBankAccount";
@@ -87,7 +82,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtBankAccount.TabIndex = 14;
             this.label9.AutoSize = true;
             this.label9.Location = new System.Drawing.Point(16, 242);
-            this.label9.Name = "label9";
             this.label9.Text = "电子邮箱";
             this.txtEmail.Location = new System.Drawing.Point(84, 238);
             this.txtEmail.Name = "txtEmail";
@@ -95,7 +89,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtEmail.TabIndex = 16;
             this.label10.AutoSize = true;
             this.label10.Location = new System.Drawing.Point(16, 270);
-            this.label10.Name = "label10";
             this.label10.Text = "备　　注";
             this.txtNote.Location = new System.Drawing.Point(84, 266);
             this.txtNote.Name = "txtNote";
@@ -103,7 +96,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtNote.TabIndex = 18;
             this.label3.AutoSize = true;
             this.label3.Location = new System.Drawing.Point(16, 74);
-            this.label3.Name = "label3";
             this.label3.Text = "固定电话";
             this.txtTelephone.Location = new System.Drawing.Point(84, 70);
             this.txtTelephone.Name = "txtTelephone";
@@ -111,7 +103,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtTelephone.TabIndex = 4;
             this.label11.AutoSize = true;
             this.label11.Location = new System.Drawing.Point(196, 74);
-            this.label11.Name = "label11";
             this.label11.Text = "手机";
             this.txtMobile.Location = new System.Drawing.Point(230, 70);
             this.txtMobile.Name = "txtMobile";
@@ -119,7 +110,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtMobile.TabIndex = 5;
             this.label4.AutoSize = true;
             this.label4.Location = new System.Drawing.Point(16, 102);
-            this.label4.Name = "label4";
             this.label4.Text = "传　　真";
             this.txtFax.Location = new System.Drawing.Point(84, 98);
             this.txtFax.Name = "txtFax";
@@ -127,7 +117,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtFax.TabIndex = 6;
             this.label12.AutoSize = true;
             this.label12.Location = new System.Drawing.Point(196, 102);
-            this.label12.Name = "label12";
             this.label12.Text = "邮编";
             this.txtZipCode.Location = new System.Drawing.Point(230, 98);
             this.txtZipCode.Name = "txtZipCode";
@@ -135,7 +124,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtZipCode.TabIndex = 7;
             this.label5.AutoSize = true;
             this.label5.Location = new System.Drawing.Point(16, 130);
-            this.label5.Name = "label5";
             this.label5.Text = "省/市/区";
             this.txtProvince.Location = new System.Drawing.Point(84, 126);
             this.txtProvince.Name = "txtProvince";

@@ -170,7 +170,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.pnlFields.Size = new System.Drawing.Size(560, 236);
             this.labcmbCatetory.AutoSize = true;
             this.labcmbCatetory.Location = new System.Drawing.Point(12, 12);
-            this.labcmbCatetory.Name = "labcmbCatetory";
             this.labcmbCatetory.Text = "所属类别";
             this.cmbCatetory.Location = new System.Drawing.Point(72, 8);
             this.cmbCatetory.Name = "cmbCatetory";
@@ -186,7 +185,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.chkEnable.Text = "正常启用";
             this.labtxtName.AutoSize = true;
             this.labtxtName.Location = new System.Drawing.Point(12, 40);
-            this.labtxtName.Name = "labtxtName";
             this.labtxtName.Text = "产品名称";
             this.txtName.MustInput = true;
             this.txtName.NoInputMessage = "请输入产品名称";
@@ -197,7 +195,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtName.TabIndex = 2;
             this.labtxtCode.AutoSize = true;
             this.labtxtCode.Location = new System.Drawing.Point(284, 40);
-            this.labtxtCode.Name = "labtxtCode";
             this.labtxtCode.Text = "产品编码";
             this.txtCode.MustInput = true;
             this.txtCode.NoInputMessage = "请输入产品编码";
@@ -208,7 +205,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtCode.TabIndex = 3;
             this.labcmbBrand.AutoSize = true;
             this.labcmbBrand.Location = new System.Drawing.Point(12, 68);
-            this.labcmbBrand.Name = "labcmbBrand";
             this.labcmbBrand.Text = "品　　牌";
             this.cmbBrand.Location = new System.Drawing.Point(72, 64);
             this.cmbBrand.Name = "cmbBrand";
@@ -216,7 +212,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbBrand.TabIndex = 4;
             this.labtxtModel.AutoSize = true;
             this.labtxtModel.Location = new System.Drawing.Point(284, 68);
-            this.labtxtModel.Name = "labtxtModel";
             this.labtxtModel.Text = "型　　号";
             this.txtModel.MaxLength = 128;
             this.txtModel.Location = new System.Drawing.Point(344, 64);
@@ -225,7 +220,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtModel.TabIndex = 5;
             this.labcmbUnit.AutoSize = true;
             this.labcmbUnit.Location = new System.Drawing.Point(12, 96);
-            this.labcmbUnit.Name = "labcmbUnit";
             this.labcmbUnit.Text = "单　　位";
             this.cmbUnit.Items.AddRange(new object[] {"件", "个", "只", "套", "双", "盒", "箱", "包", "瓶", "台"});
             this.cmbUnit.Location = new System.Drawing.Point(72, 92);
@@ -234,7 +228,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbUnit.TabIndex = 6;
             this.labtxtBarcode.AutoSize = true;
             this.labtxtBarcode.Location = new System.Drawing.Point(284, 96);
-            this.labtxtBarcode.Name = "labtxtBarcode";
             this.labtxtBarcode.Text = "条 形 码";
             this.txtBarcode.MaxLength = 128;
             this.txtBarcode.Location = new System.Drawing.Point(344, 92);
@@ -243,7 +236,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtBarcode.TabIndex = 7;
             this.labcmbMinStock.AutoSize = true;
             this.labcmbMinStock.Location = new System.Drawing.Point(12, 124);
-            this.labcmbMinStock.Name = "labcmbMinStock";
             this.labcmbMinStock.Text = "库存下限";
             this.cmbMinStock.Items.AddRange(new object[] {"0", "不限"});
             this.cmbMinStock.Location = new System.Drawing.Point(72, 120);
@@ -253,7 +245,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbMinStock.Text = "0";
             this.labtxtCost.AutoSize = true;
             this.labtxtCost.Location = new System.Drawing.Point(284, 124);
-            this.labtxtCost.Name = "labtxtCost";
             this.labtxtCost.Text = "成 本 价";
             this.txtCost.Match = "num";
             this.txtCost.MatchMessage = "请输入数字";
@@ -263,7 +254,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtCost.TabIndex = 9;
             this.labcmbMaxStock.AutoSize = true;
             this.labcmbMaxStock.Location = new System.Drawing.Point(158, 124);
-            this.labcmbMaxStock.Name = "labcmbMaxStock";
             this.labcmbMaxStock.Text = "上限";
             this.cmbMaxStock.Items.AddRange(new object[] {"不限"});
             this.cmbMaxStock.Location = new System.Drawing.Point(188, 120);
@@ -273,7 +263,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbMaxStock.Text = "不限";
             this.labtxtPrice1.AutoSize = true;
             this.labtxtPrice1.Location = new System.Drawing.Point(12, 152);
-            this.labtxtPrice1.Name = "labtxtPrice1";
             this.labtxtPrice1.Text = "零 售 价";
             this.txtPrice1.Match = "num";
             this.txtPrice1.MatchMessage = "请输入数字";
@@ -283,7 +272,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtPrice1.TabIndex = 10;
             this.labtxtPrice2.AutoSize = true;
             this.labtxtPrice2.Location = new System.Drawing.Point(284, 152);
-            this.labtxtPrice2.Name = "labtxtPrice2";
             this.labtxtPrice2.Text = "批 发 价";
             this.txtPrice2.Match = "num";
             this.txtPrice2.MatchMessage = "请输入数字";
@@ -293,7 +281,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtPrice2.TabIndex = 11;
             this.labtxtWeight.AutoSize = true;
             this.labtxtWeight.Location = new System.Drawing.Point(12, 180);
-            this.labtxtWeight.Name = "labtxtWeight";
             this.labtxtWeight.Text = "重　　量";
             this.txtWeight.Match = "num";
             this.txtWeight.MatchMessage = "请输入数字";
@@ -303,7 +290,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtWeight.TabIndex = 12;
             this.labtxtShelf.AutoSize = true;
             this.labtxtShelf.Location = new System.Drawing.Point(284, 180);
-            this.labtxtShelf.Name = "labtxtShelf";
             this.labtxtShelf.Text = "货　　位";
             this.txtShelf.MaxLength = 64;
             this.txtShelf.Location = new System.Drawing.Point(344, 176);
@@ -312,7 +298,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtShelf.TabIndex = 13;
             this.labtxtNote.AutoSize = true;
             this.labtxtNote.Location = new System.Drawing.Point(12, 208);
-            this.labtxtNote.Name = "labtxtNote";
             this.labtxtNote.Text = "备　　注";
             this.txtNote.MaxLength = 256;
             this.txtNote.Location = new System.Drawing.Point(72, 204);

@@ -77,7 +77,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.pnlFilter.Size = new System.Drawing.Size(900, 36);
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(10, 12);
-            this.label1.Name = "label1";
             this.label1.Text = "日期范围：从";
             this.txtDateBeign.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.txtDateBeign.Location = new System.Drawing.Point(88, 8);
@@ -86,7 +85,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtDateBeign.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(204, 12);
-            this.label2.Name = "label2";
             this.label2.Text = "至";
             this.txtDateEnd.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.txtDateEnd.Location = new System.Drawing.Point(224, 8);
@@ -95,7 +93,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtDateEnd.TabIndex = 1;
             this.label3.AutoSize = true;
             this.label3.Location = new System.Drawing.Point(346, 12);
-            this.label3.Name = "label3";
             this.label3.Text = "产品";
             this.cmbProduct.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbProduct.Location = new System.Drawing.Point(376, 8);
@@ -104,7 +101,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbProduct.TabIndex = 2;
             this.label4.AutoSize = true;
             this.label4.Location = new System.Drawing.Point(546, 12);
-            this.label4.Name = "label4";
             this.label4.Text = "仓库";
             this.cmbWareHouse.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbWareHouse.Location = new System.Drawing.Point(576, 8);
@@ -137,7 +133,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnExportToExcel.Name = "btnExportToExcel";
             this.btnExportToExcel.Text = "导出(&O)";
             this.btnExportToExcel.Click += new System.EventHandler(this.btnExportToExcel_Click);
-            this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.btnBack.Image = Evmenia.DranoNo.Windows.Properties.Resources.icon_Previous;
             this.btnBack.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.btnBack.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;

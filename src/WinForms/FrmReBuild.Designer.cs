@@ -24,12 +24,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.labWarning.ForeColor = System.Drawing.Color.Red;
             this.labWarning.Location = new System.Drawing.Point(16, 16);
-            this.labWarning.Name = "labWarning";
             this.labWarning.Size = new System.Drawing.Size(400, 48);
             this.labWarning.Text = "系统重建将清空本账号的全部业务数据（产品资料、出入库单据、库存、客户/供应商等），\r\n重建后数据不能恢复。请先导出需要保留的数据。";
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(16, 80);
-            this.label1.Name = "label1";
             this.label1.Text = "登录密码";
             this.txtPassword.PasswordChar = '*';
             this.txtPassword.Location = new System.Drawing.Point(80, 76);

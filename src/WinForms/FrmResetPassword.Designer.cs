@@ -28,14 +28,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(20, 20);
-            this.label1.Name = "label1";
             this.label1.Text = "用户账号";
             this.labUserName.AutoSize = true;
             this.labUserName.Location = new System.Drawing.Point(96, 20);
-            this.labUserName.Name = "labUserName";
             this.labOldPassword.AutoSize = true;
             this.labOldPassword.Location = new System.Drawing.Point(20, 48);
-            this.labOldPassword.Name = "labOldPassword";
             this.labOldPassword.Text = "原 密 码";
             this.txtOldPassword.PasswordChar = '*';
             this.txtOldPassword.MaxLength = 32;
@@ -45,7 +42,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtOldPassword.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(20, 76);
-            this.label2.Name = "label2";
             this.label2.Text = "新 密 码";
             this.txtPassword.PasswordChar = '*';
             this.txtPassword.MaxLength = 32;
@@ -55,7 +51,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtPassword.TabIndex = 1;
             this.label3.AutoSize = true;
             this.label3.Location = new System.Drawing.Point(20, 104);
-            this.label3.Name = "label3";
             this.label3.Text = "确认密码";
             this.txtConfirm.PasswordChar = '*';
             this.txtConfirm.MaxLength = 32;

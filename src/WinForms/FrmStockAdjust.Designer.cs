@@ -70,7 +70,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.pnlBottom.Size = new System.Drawing.Size(640, 70);
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(12, 14);
-            this.label1.Name = "label1";
             this.label1.Text = "经手人";
             this.txtMaster.Location = new System.Drawing.Point(60, 10);
             this.txtMaster.Name = "txtMaster";
@@ -78,7 +77,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtMaster.TabIndex = 1;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(196, 14);
-            this.label2.Name = "label2";
             this.label2.Text = "备注";
             this.txtNote.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.txtNote.Text = "盘点调整";

@@ -207,7 +207,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.groupBox2.Text = "同步数量";
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(10, 24);
-            this.label1.Name = "label1";
             this.label1.Text = "同步数量按";
             this.cmbExpress.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbExpress.Location = new System.Drawing.Point(10, 44);
@@ -239,7 +238,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnStop.Name = "btnStop";
             this.btnStop.Text = "停止(&T)";
             this.btnStop.Click += new System.EventHandler(this.btnStop_Click);
-            this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.btnSearch.Image = Evmenia.DranoNo.Windows.Properties.Resources.icon_edit_notes;
             this.btnSearch.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.btnSearch.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
@@ -300,7 +298,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.menuUnChecked.Name = "menuUnChecked";
             this.menuUnChecked.Text = "取消勾选";
             this.menuUnChecked.Click += new System.EventHandler(this.menuUnChecked_Click);
-            this.toolStripSeparator2.Name = "toolStripSeparator2";
             this.menuSetVirtualNum.Name = "menuSetVirtualNum";
             this.menuSetVirtualNum.Text = "设置选中行的虚拟底数";
             this.menuSetVirtualNum.Click += new System.EventHandler(this.menuSetVirtualNum_Click);

@@ -59,7 +59,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.colStock.Text = "本地库存";
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(12, 16);
-            this.label1.Name = "label1";
             this.label1.Text = "店铺";
             this.cmbShop.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbShop.Location = new System.Drawing.Point(46, 12);
@@ -68,7 +67,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbShop.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(240, 16);
-            this.label2.Name = "label2";
             this.label2.Text = "关键字";
             this.txtKeyword.Location = new System.Drawing.Point(286, 12);
             this.txtKeyword.Name = "txtKeyword";
@@ -83,7 +81,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.labCount.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.labCount.AutoSize = true;
             this.labCount.Location = new System.Drawing.Point(12, 396);
-            this.labCount.Name = "labCount";
             this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.btnCancel.Location = new System.Drawing.Point(613, 392);

@@ -35,7 +35,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.SuspendLayout();
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(24, 20);
-            this.label1.Name = "label1";
             this.label1.Text = "用户账号";
             this.txtName.MustInput = true;
             this.txtName.NoInputMessage = "请输入用户账号";
@@ -46,7 +45,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtName.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(300, 20);
-            this.label2.Name = "label2";
             this.label2.Text = "用户昵称";
             this.txtNickname.MaxLength = 30;
             this.txtNickname.Location = new System.Drawing.Point(366, 16);
@@ -55,7 +53,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtNickname.TabIndex = 1;
             this.label3.AutoSize = true;
             this.label3.Location = new System.Drawing.Point(24, 50);
-            this.label3.Name = "label3";
             this.label3.Text = "登录密码";
             this.txtPassword.MustInput = true;
             this.txtPassword.NoInputMessage = "请输入登录密码";
@@ -73,7 +70,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnRePWD.Click += new System.EventHandler(this.btnRePWD_Click);
             this.label4.AutoSize = true;
             this.label4.Location = new System.Drawing.Point(24, 80);
-            this.label4.Name = "label4";
             this.label4.Text = "电子邮箱";
             this.txtEmail.Match = "email";
             this.txtEmail.MatchMessage = "邮箱格式不正确";
@@ -91,7 +87,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.chkEnable.Text = "启用";
             this.label5.AutoSize = true;
             this.label5.Location = new System.Drawing.Point(24, 110);
-            this.label5.Name = "label5";
             this.label5.Text = "备　　注";
             this.txtNote.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.txtNote.MaxLength = 128;
@@ -101,7 +96,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtNote.TabIndex = 6;
             this.label6.AutoSize = true;
             this.label6.Location = new System.Drawing.Point(24, 140);
-            this.label6.Name = "label6";
             this.label6.Text = "操作权限";
             this.pnlProps.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right)));
             this.pnlProps.AutoScroll = true;

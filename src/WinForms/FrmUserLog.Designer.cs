@@ -70,7 +70,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.pnlFilter.Size = new System.Drawing.Size(900, 36);
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(10, 12);
-            this.label1.Name = "label1";
             this.label1.Text = "日期：从";
             this.txtDateBegin.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.txtDateBegin.Location = new System.Drawing.Point(64, 8);
@@ -79,7 +78,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtDateBegin.TabIndex = 0;
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(180, 12);
-            this.label2.Name = "label2";
             this.label2.Text = "至";
             this.txtDateEnd.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.txtDateEnd.Location = new System.Drawing.Point(200, 8);
@@ -88,7 +86,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.txtDateEnd.TabIndex = 1;
             this.label3.AutoSize = true;
             this.label3.Location = new System.Drawing.Point(324, 12);
-            this.label3.Name = "label3";
             this.label3.Text = "用户";
             this.cmbUser.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbUser.Location = new System.Drawing.Point(356, 8);

@@ -75,7 +75,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnEdit.Name = "btnEdit";
             this.btnEdit.Text = "编辑(&E)";
             this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
-            this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.btnBack.Image = Evmenia.DranoNo.Windows.Properties.Resources.icon_Previous;
             this.btnBack.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.btnBack.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;

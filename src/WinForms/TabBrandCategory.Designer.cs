@@ -60,7 +60,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnDelete.Name = "btnDelete";
             this.btnDelete.Text = "删除(&D)";
             this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
-            this.toolStripSeparator1.Name = "toolStripSeparator1";
             this.btnBack.Image = Evmenia.DranoNo.Windows.Properties.Resources.icon_Previous;
             this.btnBack.ImageScaling = System.Windows.Forms.ToolStripItemImageScaling.None;
             this.btnBack.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;

@@ -26,7 +26,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.labTitle.AutoSize = true;
             this.labTitle.Font = new System.Drawing.Font("宋体", 18F, System.Drawing.FontStyle.Bold);
             this.labTitle.Location = new System.Drawing.Point(40, 30);
-            this.labTitle.Name = "labTitle";
             this.labTitle.Text = "银狐库存管家";
             this.linkProducts.AutoSize = true;
             this.linkProducts.Font = new System.Drawing.Font("宋体", 12F);
