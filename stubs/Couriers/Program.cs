@@ -444,7 +444,7 @@ namespace Couriers
                     string id = (string)d["txLogisticID"];
                     if (Book.Cancelled(b[id]))
                     {
-                        return Json(new JObject { ["result"] = false, ["errorCode"] = "B11", ["errorDescription"] = "订单已取消:" + id });
+                        return Json(new JObject { ["result"] = "FAILURE", ["errorCode"] = "B11", ["errorDescription"] = "订单已取消:" + id });
                     }
                     JObject o = b.Take(id, null, (string)d["receiveProvince"], (string)d["receiveCity"], (string)d["receiveCounty"], d.ToString());
                     details.Add(new JObject
@@ -458,7 +458,7 @@ namespace Couriers
                         ["billProvideSiteName"] = o["siteName"]
                     });
                 }
-                return Json(new JObject { ["result"] = true, ["EDIPrintDetailList"] = details });
+                return Json(new JObject { ["result"] = "SUCCESS", ["EDIPrintDetailList"] = details });
             }
             if (biz["createPrintFeedbackList"] is JArray back)
             {
@@ -467,12 +467,12 @@ namespace Couriers
                     JObject o = b[(string)d["txLogisticID"]];
                     if (o == null || (string)o["mailNo"] != (string)d["mailNo"] || !b.Cancel(o))
                     {
-                        return Json(new JObject { ["result"] = false, ["errorCode"] = "B11", ["errorDescription"] = "运单号不存在或已取消:" + d["mailNo"] });
+                        return Json(new JObject { ["result"] = "FAILURE", ["errorCode"] = "B11", ["errorDescription"] = "运单号不存在或已取消:" + d["mailNo"] });
                     }
                 }
-                return Json(new JObject { ["result"] = true });
+                return Json(new JObject { ["result"] = "SUCCESS" });
             }
-            return Json(new JObject { ["result"] = false, ["errorCode"] = "S03", ["errorDescription"] = "无法识别的ServiceType" });
+            return Json(new JObject { ["result"] = "FAILURE", ["errorCode"] = "S03", ["errorDescription"] = "无法识别的ServiceType" });
         }
     }
 }
