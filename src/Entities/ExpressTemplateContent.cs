@@ -82,7 +82,7 @@ namespace Evmenia.DranoNo.Windows.Entities
             {
                 // Name, Text and Value are required on every Label. The other attributes are
                 // optional, and when one is absent the label keeps its own value.
-                ExpressLabel l = new ExpressLabel(n.Attributes["Name"].Value, n.Attributes["Text"].Value, n.Attributes["Value"].Value);
+                ExpressLabel l = new ExpressLabel(n.Attributes["Name"].Value, n.Attributes["Value"].Value, n.Attributes["Text"].Value);
                 if (n.Attributes["X"] != null)
                 {
                     l.X = float.Parse(n.Attributes["X"].Value);

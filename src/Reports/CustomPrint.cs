@@ -47,6 +47,12 @@ namespace Evmenia.DranoNo.Windows.Reports
 			}
 		}
 
+		// 报表文件（130 面单换用自己的文件）
+		protected virtual string ReportFile
+		{
+			get { return "rptExpressYtoOfficial180.frx"; }
+		}
+
 		#region 打印
 		/// <summary>
 		/// 打印
@@ -58,7 +64,7 @@ namespace Evmenia.DranoNo.Windows.Reports
 			{
 				return false;
 			}
-			string reportFile1 = "rptExpressYtoOfficial180.frx";
+			string reportFile1 = ReportFile;
 			// An organisation's own template wins when it exists. For OrganId 12 the name is
 			// rptExpressYtoOfficial180_12.frx, otherwise the shared file is used.
 			string reportFile = reportFile1.Replace(".frx", "_" + Utility.Ticket.OrganId + ".frx");

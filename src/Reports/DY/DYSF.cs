@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using Top.Api.Response;
+using Evmenia.DranoNo.Windows.Entities;
+
+namespace Evmenia.DranoNo.Windows.Reports.DY
+{
+    /// <summary>
+    /// 抖音电子面单：顺丰速运，产品类型取 SFApi.productMap
+    /// </summary>
+    public class DYSF : DYBase
+    {
+        public override string Code
+        {
+            get { return "SF"; }
+        }
+
+        public override string Name
+        {
+            get { return "顺丰速运"; }
+        }
+
+        public override string WpCode
+        {
+            get { return "shunfeng"; }
+        }
+
+        public override string CpCode
+        {
+            get { return Code; }
+        }
+
+        public override string GetReportFile()
+        {
+            return "rptExpressDy.xml";
+        }
+
+        private Dictionary<string, string> types;
+        public override Dictionary<string, string> ServiceTypes
+        {
+            get
+            {
+                if (types == null)
+                {
+                    types = SFApi.productMap;
+                }
+                return types;
+            }
+        }
+
+        public override List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain> ServiceInfos
+        {
+            get
+            {
+                List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain> infos = new List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain>();
+                CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain insure = new CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain();
+                insure.Required = false;
+                insure.ServiceCode = "SVC-INSURE";
+                insure.ServiceName = "保价服务";
+                insure.ServiceAttributes = new List<CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain>();
+                CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain attribute = new CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain();
+                attribute.AttributeCode = "value";
+                attribute.AttributeName = "保价金额(单位:分)";
+                attribute.AttributeType = "number";
+                attribute.TypeDesc = "{\"min\":0,\"required\":true,\"type\":\"number\"}";
+                insure.ServiceAttributes.Add(attribute);
+                infos.Add(insure);
+                return infos;
+            }
+        }
+
+        public override ExpressMessage ReBuildForm(ExpressMessage form)
+        {
+            return form;
+        }
+    }
+}

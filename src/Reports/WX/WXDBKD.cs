@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using Top.Api.Response;
+using Evmenia.DranoNo.Windows.Entities;
+
+namespace Evmenia.DranoNo.Windows.Reports.WX
+{
+    /// <summary>
+    /// 微信小店电子面单：德邦快递，产品类型同菜鸟德邦
+    /// </summary>
+    public class WXDBKD : WXBase
+    {
+        public override string Code
+        {
+            get { return "DBKD"; }
+        }
+
+        public override string Name
+        {
+            get { return "德邦快递"; }
+        }
+
+        public override string WpCode
+        {
+            get { return "DBKD"; }
+        }
+
+        public override string CpCode
+        {
+            get { return Code; }
+        }
+
+        public override string GetReportFile()
+        {
+            return "rptExpressWx.xml";
+        }
+
+        private Dictionary<string, string> types;
+        public override Dictionary<string, string> ServiceTypes
+        {
+            get
+            {
+                if (types == null)
+                {
+                    types = WLB.WlbDBKD.productMap;
+                }
+                return types;
+            }
+        }
+
+        private Dictionary<string, string> payMethods;
+        public override Dictionary<string, string> PayMethods
+        {
+            get
+            {
+                if (payMethods == null)
+                {
+                    payMethods = new Dictionary<string, string>();
+                }
+                return payMethods;
+            }
+        }
+
+        public override List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain> ServiceInfos
+        {
+            get
+            {
+                List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain> infos = new List<CainiaoWaybillIiSearchResponse.ServiceInfoDtoDomain>();
+                return infos;
+            }
+        }
+
+        public override ExpressMessage ReBuildForm(ExpressMessage form)
+        {
+            return form;
+        }
+    }
+}
