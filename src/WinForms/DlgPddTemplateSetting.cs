@@ -16,7 +16,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
     public class DlgPddTemplateSetting : System.Windows.Forms.Form
     {
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Button btnSave;
+        protected System.Windows.Forms.Button btnSave;
         private System.Windows.Forms.CheckBox chkOrderWareExplainBreak;
         private System.Windows.Forms.GroupBox groupBox3;
         private System.Windows.Forms.Button btnConfing;
@@ -308,7 +308,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         #endregion
 
         #region 打印控件
-        private void btnSave_Click(object sender, EventArgs e)
+        protected virtual void btnSave_Click(object sender, EventArgs e)
         {
             Utility.OpenWebUrl(String.Format("https://mms.pinduoduo.com/waybill/?identity=seller&appKey={0}", "YOUR_PDD_APP_KEY"));
             // Setting DialogResult closes a modal dialog, which runs FormClosing and saves the
@@ -365,7 +365,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             UserSetting.SaveSettingValue("GoodsDescription", UserSetting.GoodsDescription);
         }
 
-        private void btnConfing_Click(object sender, EventArgs e)
+        protected virtual void btnConfing_Click(object sender, EventArgs e)
         {
             MessageBox.Show("请打开拼多多打印组件,点菜单:打印机--》打印选项 进行设置.");
         }
