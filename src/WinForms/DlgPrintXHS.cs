@@ -892,6 +892,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void LoadPublishBranchApplyList()
         {
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += new DoWorkEventHandler(requestPublishBranchApplyListWorker_DoWork);
+            worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(requestPublishBranchApplyListWorker_RunWorkerCompleted);
+            worker.RunWorkerAsync();
         }
 
         private void requestPublishBranchApplyListWorker_DoWork(object sender, DoWorkEventArgs e)

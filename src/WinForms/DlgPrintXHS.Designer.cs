@@ -1,0 +1,604 @@
+namespace Evmenia.DranoNo.Windows.WinForms
+{
+    partial class DlgPrintXHS
+    {
+        private System.Windows.Forms.Button btnBack;
+
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
+            this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.menuCheckAll = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuInversion = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuUnCheck = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuDelRow = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopyCode = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopyOrderId = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopyCodeAndName = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopyCodeNameArea = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopyCodeNameWare = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopys = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.menuCopy2 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy3 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy4 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy5 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy6 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy7 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy8 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy9 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy10 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy11 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy12 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy13 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy14 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy15 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy16 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy17 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy18 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy19 = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuCopy20 = new System.Windows.Forms.ToolStripMenuItem();
+            this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            this.menuCopyMore = new System.Windows.Forms.ToolStripMenuItem();
+            this.tabControl1 = new System.Windows.Forms.TabControl();
+            this.tabPage1 = new System.Windows.Forms.TabPage();
+            this.panel2 = new System.Windows.Forms.Panel();
+            this.btnCreate = new SplitButtonDemo.SplitButton();
+            this.btnCancel = new System.Windows.Forms.Button();
+            this.btnPrint = new System.Windows.Forms.Button();
+            this.label5 = new System.Windows.Forms.Label();
+            this.lstPrinter = new System.Windows.Forms.ComboBox();
+            this.pnlCainiao = new System.Windows.Forms.Panel();
+            this.label3 = new System.Windows.Forms.Label();
+            this.cmbTemplate = new System.Windows.Forms.ComboBox();
+            this.btnSetting = new System.Windows.Forms.Button();
+            this.btnPreview = new System.Windows.Forms.Button();
+            this.panel3 = new System.Windows.Forms.Panel();
+            this.label2 = new System.Windows.Forms.Label();
+            this.cmbSite = new System.Windows.Forms.ComboBox();
+            this.pnlServiceType = new System.Windows.Forms.Panel();
+            this.label1 = new System.Windows.Forms.Label();
+            this.cmbServiceType = new System.Windows.Forms.ComboBox();
+            this.pnlPayMethod = new System.Windows.Forms.Panel();
+            this.label23 = new System.Windows.Forms.Label();
+            this.cmbPayMethod = new System.Windows.Forms.ComboBox();
+            this.labRemain = new System.Windows.Forms.Label();
+            this.btnNewVer = new System.Windows.Forms.Button();
+            this.btnBack = new System.Windows.Forms.Button();
+            this.grdTrades = new System.Windows.Forms.DataGridView();
+            this.colId = new System.Windows.Forms.DataGridViewCheckBoxColumn();
+            this.colResult = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colMainNo = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colOrderId = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colPackageId = new System.Windows.Forms.DataGridViewComboBoxColumn();
+            this.colExplain1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colNum = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colWeight = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colPhone = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colMobile = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colState = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colCity = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colDistrict = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colAddress = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colZipcode = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colBuyerMessage = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colMemo = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colService = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colSenderName = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.colSenderMobil = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.chkHeader1 = new System.Windows.Forms.CheckBox();
+            this.contextMenuStrip1.SuspendLayout();
+            this.menuCopys.SuspendLayout();
+            this.tabControl1.SuspendLayout();
+            this.tabPage1.SuspendLayout();
+            this.panel2.SuspendLayout();
+            this.pnlCainiao.SuspendLayout();
+            this.panel3.SuspendLayout();
+            this.pnlServiceType.SuspendLayout();
+            this.pnlPayMethod.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.grdTrades)).BeginInit();
+            this.SuspendLayout();
+            // toolTip1
+            // contextMenuStrip1
+            this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.menuCheckAll,
+            this.menuInversion,
+            this.menuUnCheck,
+            this.menuDelRow,
+            this.menuCopyCode,
+            this.menuCopyOrderId,
+            this.menuCopyCodeAndName,
+            this.menuCopyCodeNameArea,
+            this.menuCopyCodeNameWare});
+            this.contextMenuStrip1.Name = "contextMenuStrip1";
+            // menuCheckAll
+            this.menuCheckAll.Text = "全选(&A)";
+            this.menuCheckAll.Name = "menuCheckAll";
+            this.menuCheckAll.Click += new System.EventHandler(this.menuCheckAll_Click);
+            // menuInversion
+            this.menuInversion.Text = "钩选选中行";
+            this.menuInversion.Name = "menuInversion";
+            this.menuInversion.Click += new System.EventHandler(this.menuInversion_Click);
+            // menuUnCheck
+            this.menuUnCheck.Text = "取消钩选";
+            this.menuUnCheck.Name = "menuUnCheck";
+            this.menuUnCheck.Click += new System.EventHandler(this.menuUnCheck_Click);
+            // menuDelRow
+            this.menuDelRow.Text = "删除选中行";
+            this.menuDelRow.Name = "menuDelRow";
+            this.menuDelRow.Click += new System.EventHandler(this.menuDelRow_Click);
+            // menuCopyCode
+            this.menuCopyCode.Text = "复制运单号(&C)";
+            this.menuCopyCode.Name = "menuCopyCode";
+            this.menuCopyCode.Click += new System.EventHandler(this.menuCopyCode_Click);
+            // menuCopyOrderId
+            this.menuCopyOrderId.Text = "复制订单编号(&O)";
+            this.menuCopyOrderId.Name = "menuCopyOrderId";
+            this.menuCopyOrderId.Click += new System.EventHandler(this.menuCopyOrderId_Click);
+            // menuCopyCodeAndName
+            this.menuCopyCodeAndName.Text = "复制运单号+姓名(&N)";
+            this.menuCopyCodeAndName.Name = "menuCopyCodeAndName";
+            this.menuCopyCodeAndName.Click += new System.EventHandler(this.menuCopyCodeAndName_Click);
+            // menuCopyCodeNameArea
+            this.menuCopyCodeNameArea.Text = "复制运单号+姓名+地区(&A)";
+            this.menuCopyCodeNameArea.Name = "menuCopyCodeNameArea";
+            this.menuCopyCodeNameArea.Click += new System.EventHandler(this.menuCopyCodeNameArea_Click);
+            // menuCopyCodeNameWare
+            this.menuCopyCodeNameWare.Text = "复制运单号+姓名+物品(&W)";
+            this.menuCopyCodeNameWare.Name = "menuCopyCodeNameWare";
+            this.menuCopyCodeNameWare.Click += new System.EventHandler(this.menuCopyCodeNameWare_Click);
+            // menuCopys
+            this.menuCopys.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.menuCopy2,
+            this.menuCopy3,
+            this.menuCopy4,
+            this.menuCopy5,
+            this.menuCopy6,
+            this.menuCopy7,
+            this.menuCopy8,
+            this.menuCopy9,
+            this.menuCopy10,
+            this.menuCopy11,
+            this.menuCopy12,
+            this.menuCopy13,
+            this.menuCopy14,
+            this.menuCopy15,
+            this.menuCopy16,
+            this.menuCopy17,
+            this.menuCopy18,
+            this.menuCopy19,
+            this.menuCopy20,
+            this.toolStripSeparator1,
+            this.menuCopyMore});
+            this.menuCopys.Name = "menuCopys";
+            // menuCopy2
+            this.menuCopy2.Text = "生成 2 份";
+            this.menuCopy2.Name = "menuCopy2";
+            this.menuCopy2.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy3
+            this.menuCopy3.Text = "生成 3 份";
+            this.menuCopy3.Name = "menuCopy3";
+            this.menuCopy3.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy4
+            this.menuCopy4.Text = "生成 4 份";
+            this.menuCopy4.Name = "menuCopy4";
+            this.menuCopy4.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy5
+            this.menuCopy5.Text = "生成 5 份";
+            this.menuCopy5.Name = "menuCopy5";
+            this.menuCopy5.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy6
+            this.menuCopy6.Text = "生成 6 份";
+            this.menuCopy6.Name = "menuCopy6";
+            this.menuCopy6.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy7
+            this.menuCopy7.Text = "生成 7 份";
+            this.menuCopy7.Name = "menuCopy7";
+            this.menuCopy7.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy8
+            this.menuCopy8.Text = "生成 8 份";
+            this.menuCopy8.Name = "menuCopy8";
+            this.menuCopy8.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy9
+            this.menuCopy9.Text = "生成 9 份";
+            this.menuCopy9.Name = "menuCopy9";
+            this.menuCopy9.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy10
+            this.menuCopy10.Text = "生成 10 份";
+            this.menuCopy10.Name = "menuCopy10";
+            this.menuCopy10.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy11
+            this.menuCopy11.Text = "生成 11 份";
+            this.menuCopy11.Name = "menuCopy11";
+            this.menuCopy11.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy12
+            this.menuCopy12.Text = "生成 12 份";
+            this.menuCopy12.Name = "menuCopy12";
+            this.menuCopy12.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy13
+            this.menuCopy13.Text = "生成 13 份";
+            this.menuCopy13.Name = "menuCopy13";
+            this.menuCopy13.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy14
+            this.menuCopy14.Text = "生成 14 份";
+            this.menuCopy14.Name = "menuCopy14";
+            this.menuCopy14.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy15
+            this.menuCopy15.Text = "生成 15 份";
+            this.menuCopy15.Name = "menuCopy15";
+            this.menuCopy15.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy16
+            this.menuCopy16.Text = "生成 16 份";
+            this.menuCopy16.Name = "menuCopy16";
+            this.menuCopy16.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy17
+            this.menuCopy17.Text = "生成 17 份";
+            this.menuCopy17.Name = "menuCopy17";
+            this.menuCopy17.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy18
+            this.menuCopy18.Text = "生成 18 份";
+            this.menuCopy18.Name = "menuCopy18";
+            this.menuCopy18.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy19
+            this.menuCopy19.Text = "生成 19 份";
+            this.menuCopy19.Name = "menuCopy19";
+            this.menuCopy19.Click += new System.EventHandler(this.menuCopy2_Click);
+            // menuCopy20
+            this.menuCopy20.Text = "生成 20 份";
+            this.menuCopy20.Name = "menuCopy20";
+            this.menuCopy20.Click += new System.EventHandler(this.menuCopy2_Click);
+            // toolStripSeparator1
+            this.toolStripSeparator1.Name = "toolStripSeparator1";
+            // menuCopyMore
+            this.menuCopyMore.Text = "生成更多...";
+            this.menuCopyMore.Name = "menuCopyMore";
+            this.menuCopyMore.Click += new System.EventHandler(this.menuCopyMore_Click);
+            // tabControl1
+            this.tabControl1.Controls.Add(this.tabPage1);
+            this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tabControl1.Name = "tabControl1";
+            // tabPage1
+            this.tabPage1.Controls.Add(this.chkHeader1);
+            this.tabPage1.Controls.Add(this.panel2);
+            this.tabPage1.Text = "小红书电子面单";
+            this.tabPage1.Padding = new System.Windows.Forms.Padding(3);
+            this.tabPage1.UseVisualStyleBackColor = true;
+            this.tabPage1.Name = "tabPage1";
+            // panel2
+            this.panel2.Controls.Add(this.btnBack);
+            this.panel2.Controls.Add(this.btnNewVer);
+            this.panel2.Controls.Add(this.labRemain);
+            this.panel2.Controls.Add(this.pnlPayMethod);
+            this.panel2.Controls.Add(this.pnlServiceType);
+            this.panel2.Controls.Add(this.panel3);
+            this.panel2.Controls.Add(this.pnlCainiao);
+            this.panel2.Controls.Add(this.lstPrinter);
+            this.panel2.Controls.Add(this.label5);
+            this.panel2.Controls.Add(this.btnPrint);
+            this.panel2.Controls.Add(this.btnCancel);
+            this.panel2.Controls.Add(this.btnCreate);
+            this.panel2.Dock = System.Windows.Forms.DockStyle.Top;
+            this.panel2.Size = new System.Drawing.Size(975, 100);
+            this.panel2.Name = "panel2";
+            // btnCreate
+            this.btnCreate.Text = "生成面单(&E)";
+            this.btnCreate.Location = new System.Drawing.Point(2, 4);
+            this.btnCreate.Size = new System.Drawing.Size(113, 34);
+            this.btnCreate.ContextMenuStrip = this.menuCopys;
+            this.btnCreate.NormalImage = "SplitButtonImage.gif";
+            this.btnCreate.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
+            this.btnCreate.Name = "btnCreate";
+            this.btnCreate.ButtonClick += new System.EventHandler(this.btnCreate_Click);
+            // btnCancel
+            this.btnCancel.Text = "取消电子面单(&C)";
+            this.btnCancel.Location = new System.Drawing.Point(122, 4);
+            this.btnCancel.Size = new System.Drawing.Size(111, 34);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
+            // btnPrint
+            this.btnPrint.Text = "打印面单(&P)";
+            this.btnPrint.Location = new System.Drawing.Point(239, 4);
+            this.btnPrint.Size = new System.Drawing.Size(113, 34);
+            this.btnPrint.Name = "btnPrint";
+            this.btnPrint.Click += new System.EventHandler(this.btnPrint_Click);
+            // label5
+            this.label5.AutoSize = true;
+            this.label5.Text = "打印机";
+            this.label5.Location = new System.Drawing.Point(372, 16);
+            this.label5.Name = "label5";
+            // lstPrinter
+            this.lstPrinter.Location = new System.Drawing.Point(415, 12);
+            this.lstPrinter.Size = new System.Drawing.Size(129, 20);
+            this.lstPrinter.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.lstPrinter.Name = "lstPrinter";
+            // pnlCainiao
+            this.pnlCainiao.Controls.Add(this.btnPreview);
+            this.pnlCainiao.Controls.Add(this.btnSetting);
+            this.pnlCainiao.Controls.Add(this.cmbTemplate);
+            this.pnlCainiao.Controls.Add(this.label3);
+            this.pnlCainiao.Location = new System.Drawing.Point(552, 0);
+            this.pnlCainiao.Size = new System.Drawing.Size(420, 42);
+            this.pnlCainiao.Name = "pnlCainiao";
+            // label3
+            this.label3.AutoSize = true;
+            this.label3.Text = "模板";
+            this.label3.Location = new System.Drawing.Point(3, 15);
+            this.label3.Name = "label3";
+            // cmbTemplate
+            this.cmbTemplate.Location = new System.Drawing.Point(34, 11);
+            this.cmbTemplate.Size = new System.Drawing.Size(152, 20);
+            this.cmbTemplate.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbTemplate.Name = "cmbTemplate";
+            this.cmbTemplate.SelectedIndexChanged += new System.EventHandler(this.cmbTemplate_SelectedIndexChanged);
+            // btnSetting
+            this.btnSetting.Text = "高级设置(&D)";
+            this.btnSetting.Location = new System.Drawing.Point(201, 4);
+            this.btnSetting.Size = new System.Drawing.Size(90, 34);
+            this.btnSetting.Name = "btnSetting";
+            this.btnSetting.Click += new System.EventHandler(this.btnSetting_Click);
+            // btnPreview
+            this.btnPreview.Text = "打印预览(&V)";
+            this.btnPreview.Location = new System.Drawing.Point(298, 4);
+            this.btnPreview.Size = new System.Drawing.Size(90, 34);
+            this.btnPreview.Name = "btnPreview";
+            this.btnPreview.Click += new System.EventHandler(this.btnPreview_Click);
+            // panel3
+            this.panel3.Controls.Add(this.cmbSite);
+            this.panel3.Controls.Add(this.label2);
+            this.panel3.Location = new System.Drawing.Point(4, 44);
+            this.panel3.Size = new System.Drawing.Size(357, 26);
+            this.panel3.Name = "panel3";
+            // label2
+            this.label2.AutoSize = true;
+            this.label2.Text = "物流网点";
+            this.label2.Location = new System.Drawing.Point(1, 6);
+            this.label2.Name = "label2";
+            // cmbSite
+            this.cmbSite.Location = new System.Drawing.Point(57, 2);
+            this.cmbSite.Size = new System.Drawing.Size(291, 20);
+            this.cmbSite.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbSite.Name = "cmbSite";
+            this.cmbSite.SelectedIndexChanged += new System.EventHandler(this.cmbSite_SelectedIndexChanged);
+            // pnlServiceType
+            this.pnlServiceType.Controls.Add(this.cmbServiceType);
+            this.pnlServiceType.Controls.Add(this.label1);
+            this.pnlServiceType.Location = new System.Drawing.Point(362, 44);
+            this.pnlServiceType.Size = new System.Drawing.Size(190, 26);
+            this.pnlServiceType.Name = "pnlServiceType";
+            // label1
+            this.label1.AutoSize = true;
+            this.label1.Text = "服务类型";
+            this.label1.Location = new System.Drawing.Point(3, 6);
+            this.label1.Name = "label1";
+            // cmbServiceType
+            this.cmbServiceType.Location = new System.Drawing.Point(59, 2);
+            this.cmbServiceType.Size = new System.Drawing.Size(127, 20);
+            this.cmbServiceType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbServiceType.Name = "cmbServiceType";
+            // pnlPayMethod
+            this.pnlPayMethod.Controls.Add(this.cmbPayMethod);
+            this.pnlPayMethod.Controls.Add(this.label23);
+            this.pnlPayMethod.Location = new System.Drawing.Point(556, 44);
+            this.pnlPayMethod.Size = new System.Drawing.Size(190, 26);
+            this.pnlPayMethod.Name = "pnlPayMethod";
+            // label23
+            this.label23.AutoSize = true;
+            this.label23.Text = "付款方式";
+            this.label23.Location = new System.Drawing.Point(3, 6);
+            this.label23.Name = "label23";
+            // cmbPayMethod
+            this.cmbPayMethod.Location = new System.Drawing.Point(59, 2);
+            this.cmbPayMethod.Size = new System.Drawing.Size(127, 20);
+            this.cmbPayMethod.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbPayMethod.Name = "cmbPayMethod";
+            // labRemain
+            this.labRemain.AutoSize = true;
+            this.labRemain.Text = "电子面单余额：...";
+            this.labRemain.Location = new System.Drawing.Point(756, 50);
+            this.labRemain.Name = "labRemain";
+            // btnNewVer
+            this.btnNewVer.Text = "切换到新版小红书面单";
+            this.btnNewVer.Location = new System.Drawing.Point(200, 73);
+            this.btnNewVer.Size = new System.Drawing.Size(150, 24);
+            this.btnNewVer.Name = "btnNewVer";
+            this.btnNewVer.Click += new System.EventHandler(this.btnNewVer_Click);
+            // btnBack
+            this.btnBack.Text = "关闭(&X)";
+            this.btnBack.Location = new System.Drawing.Point(890, 70);
+            this.btnBack.Size = new System.Drawing.Size(80, 26);
+            this.btnBack.Name = "btnBack";
+            this.btnBack.Click += new System.EventHandler(this.btnBack_Click);
+            // grdTrades
+            this.grdTrades.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+            this.colId,
+            this.colResult,
+            this.colMainNo,
+            this.colOrderId,
+            this.colPackageId,
+            this.colExplain1,
+            this.colNum,
+            this.colWeight,
+            this.colName,
+            this.colPhone,
+            this.colMobile,
+            this.colState,
+            this.colCity,
+            this.colDistrict,
+            this.colAddress,
+            this.colZipcode,
+            this.colBuyerMessage,
+            this.colMemo,
+            this.colService,
+            this.colSenderName,
+            this.colSenderMobil});
+            this.grdTrades.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.grdTrades.AllowUserToAddRows = false;
+            this.grdTrades.AllowUserToDeleteRows = false;
+            this.grdTrades.AllowUserToOrderColumns = true;
+            this.grdTrades.BackgroundColor = System.Drawing.Color.White;
+            this.grdTrades.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            this.grdTrades.ContextMenuStrip = this.contextMenuStrip1;
+            this.grdTrades.EditMode = System.Windows.Forms.DataGridViewEditMode.EditOnEnter;
+            this.grdTrades.RowHeadersWidth = 45;
+            this.grdTrades.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
+            this.grdTrades.Name = "grdTrades";
+            this.grdTrades.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.grdTrades_CellClick);
+            this.grdTrades.CurrentCellDirtyStateChanged += new System.EventHandler(this.grdTrades_CurrentCellDirtyStateChanged);
+            this.grdTrades.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.grdTrades_DataError);
+            this.grdTrades.RowPostPaint += new System.Windows.Forms.DataGridViewRowPostPaintEventHandler(this.grdTrades_RowPostPaint);
+            // colId
+            this.colId.HeaderText = "";
+            this.colId.Width = 25;
+            this.colId.FalseValue = "False";
+            this.colId.TrueValue = "True";
+            this.colId.Frozen = true;
+            this.colId.MinimumWidth = 25;
+            this.colId.Name = "colId";
+            // colResult
+            this.colResult.HeaderText = "处理结果";
+            this.colResult.Width = 61;
+            this.colResult.Frozen = true;
+            this.colResult.ReadOnly = true;
+            this.colResult.Name = "colResult";
+            // colMainNo
+            this.colMainNo.HeaderText = "运单号";
+            this.colMainNo.Width = 61;
+            this.colMainNo.Frozen = true;
+            this.colMainNo.ReadOnly = true;
+            this.colMainNo.Name = "colMainNo";
+            // colOrderId
+            this.colOrderId.HeaderText = "订单编号";
+            this.colOrderId.Width = 125;
+            this.colOrderId.ReadOnly = true;
+            this.colOrderId.Name = "colOrderId";
+            // colPackageId
+            this.colPackageId.HeaderText = "包裹号";
+            this.colPackageId.Width = 65;
+            this.colPackageId.ToolTipText = "点击编辑";
+            this.colPackageId.Items.AddRange(new object[] {
+            "包裹1",
+            "包裹2",
+            "包裹3",
+            "包裹4",
+            "包裹5",
+            "包裹6",
+            "包裹7",
+            "包裹8",
+            "包裹9",
+            "包裹10",
+            "换货1",
+            "换货2",
+            "补发1",
+            "补发2",
+            "其他1",
+            "其他2",
+            "自定义"});
+            this.colPackageId.Name = "colPackageId";
+            // colExplain1
+            this.colExplain1.HeaderText = "商品清单";
+            this.colExplain1.Width = 150;
+            this.colExplain1.ReadOnly = true;
+            this.colExplain1.Name = "colExplain1";
+            // colNum
+            this.colNum.HeaderText = "数量";
+            this.colNum.Width = 55;
+            this.colNum.Name = "colNum";
+            // colWeight
+            this.colWeight.HeaderText = "重量";
+            this.colWeight.Width = 55;
+            this.colWeight.Name = "colWeight";
+            // colName
+            this.colName.HeaderText = "收货人";
+            this.colName.Width = 70;
+            this.colName.Name = "colName";
+            // colPhone
+            this.colPhone.HeaderText = "固定电话";
+            this.colPhone.Width = 80;
+            this.colPhone.Name = "colPhone";
+            // colMobile
+            this.colMobile.HeaderText = "手机号码";
+            this.colMobile.Width = 80;
+            this.colMobile.Name = "colMobile";
+            // colState
+            this.colState.HeaderText = "省份/直辖市";
+            this.colState.Width = 100;
+            this.colState.Name = "colState";
+            // colCity
+            this.colCity.HeaderText = "城市";
+            this.colCity.Width = 80;
+            this.colCity.Name = "colCity";
+            // colDistrict
+            this.colDistrict.HeaderText = "城区/县";
+            this.colDistrict.Width = 80;
+            this.colDistrict.Name = "colDistrict";
+            // colAddress
+            this.colAddress.HeaderText = "街道地址";
+            this.colAddress.Width = 150;
+            this.colAddress.Name = "colAddress";
+            // colZipcode
+            this.colZipcode.HeaderText = "邮编";
+            this.colZipcode.Width = 60;
+            this.colZipcode.Name = "colZipcode";
+            // colBuyerMessage
+            this.colBuyerMessage.HeaderText = "买家留言";
+            this.colBuyerMessage.Width = 100;
+            this.colBuyerMessage.Name = "colBuyerMessage";
+            // colMemo
+            this.colMemo.HeaderText = "卖家备注";
+            this.colMemo.Width = 100;
+            this.colMemo.Name = "colMemo";
+            // colService
+            this.colService.HeaderText = "物流服务";
+            this.colService.Width = 61;
+            this.colService.ReadOnly = true;
+            this.colService.Name = "colService";
+            // colSenderName
+            this.colSenderName.HeaderText = "寄件人姓名";
+            this.colSenderName.Width = 100;
+            this.colSenderName.Name = "colSenderName";
+            // colSenderMobil
+            this.colSenderMobil.HeaderText = "寄件人手机号";
+            this.colSenderMobil.Width = 120;
+            this.colSenderMobil.Name = "colSenderMobil";
+            // chkHeader1
+            this.chkHeader1.AutoSize = true;
+            this.chkHeader1.Location = new System.Drawing.Point(54, 107);
+            this.chkHeader1.Size = new System.Drawing.Size(15, 14);
+            this.chkHeader1.Name = "chkHeader1";
+            this.chkHeader1.CheckedChanged += new System.EventHandler(this.chkHeader1_CheckedChanged);
+            // DlgPrintXHS
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(1000, 560);
+            this.Controls.Add(this.tabControl1);
+            this.Padding = new System.Windows.Forms.Padding(10);
+            this.MinimizeBox = false;
+            this.ShowInTaskbar = false;
+            this.Name = "DlgPrintXHS";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "打印小红书电子面单";
+            this.Load += new System.EventHandler(this.DlgPrintXHS_Load);
+            this.Shown += new System.EventHandler(this.DlgPrintXHS_Shown);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.DlgPrintXHS_FormClosed);
+            ((System.ComponentModel.ISupportInitialize)(this.grdTrades)).EndInit();
+            this.pnlPayMethod.ResumeLayout(false);
+            this.pnlPayMethod.PerformLayout();
+            this.pnlServiceType.ResumeLayout(false);
+            this.pnlServiceType.PerformLayout();
+            this.panel3.ResumeLayout(false);
+            this.panel3.PerformLayout();
+            this.pnlCainiao.ResumeLayout(false);
+            this.pnlCainiao.PerformLayout();
+            this.panel2.ResumeLayout(false);
+            this.panel2.PerformLayout();
+            this.tabPage1.ResumeLayout(false);
+            this.tabPage1.PerformLayout();
+            this.tabControl1.ResumeLayout(false);
+            this.menuCopys.ResumeLayout(false);
+            this.contextMenuStrip1.ResumeLayout(false);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+    }
+}
