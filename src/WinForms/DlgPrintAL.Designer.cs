@@ -308,12 +308,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.menuCopyMore.Name = "menuCopyMore";
             this.menuCopyMore.Click += new System.EventHandler(this.menuCopyMore_Click);
             // tabControl1
-            this.tabControl1.Controls.Add(this.tabPage2);
             this.tabControl1.Controls.Add(this.tabPage1);
+            this.tabControl1.Controls.Add(this.tabPage2);
             this.tabControl1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tabControl1.Name = "tabControl1";
             // tabPage1
             this.tabPage1.Controls.Add(this.chkHeader1);
+            this.tabPage1.Controls.Add(this.grdTrades);
             this.tabPage1.Controls.Add(this.panel2);
             this.tabPage1.Text = "阿里电子面单";
             this.tabPage1.Padding = new System.Windows.Forms.Padding(3);

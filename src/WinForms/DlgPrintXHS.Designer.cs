@@ -260,6 +260,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.tabControl1.Name = "tabControl1";
             // tabPage1
             this.tabPage1.Controls.Add(this.chkHeader1);
+            this.tabPage1.Controls.Add(this.grdTrades);
             this.tabPage1.Controls.Add(this.panel2);
             this.tabPage1.Text = "小红书电子面单";
             this.tabPage1.Padding = new System.Windows.Forms.Padding(3);
