@@ -1,7 +1,7 @@
 namespace Evmenia.DranoNo.Windows.Entities
 {
     /// <summary>
-    /// 发货单明细行（ReceiptForm.Items，打印发货单时作数据源）
+    /// 销售小票的一行商品
     /// </summary>
     public class ReceiptFormDetail
     {

@@ -20,15 +20,11 @@ using Top.Api;
 using Top.Api.Request;
 using Top.Api.Response;
 using Top.Api.Domain;
-using JdSdk.Api.Request;
-using JdSdk.Api.Response;
-using JdSdk.Api.Domain;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using Evmenia.DranoNo.Windows.WinForms.Services;
 using System.Management;
 using Jayrock.Json;
 using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 using Evmenia.DranoNo.Windows.Properties;
 
 namespace Evmenia.DranoNo.Windows.WinForms

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using FastReport;
 using FastReport.Design;
@@ -6,56 +8,60 @@ using FastReport.Design;
 namespace Evmenia.DranoNo.Windows.WinForms
 {
     /// <summary>
-    /// FastReport 模板设计窗口（发货单、标签、库存单据、快递面单模板），保存写回原文件
+    /// Edits a report template (.frx): its objects can be dragged to a new place and their text changed by a
+    /// double click; 保存 writes the template back to the file it was opened from.
     /// </summary>
-    public partial class FrmCustomDesigner : Form
+    public class FrmCustomDesigner : Form
     {
         private readonly string reportFile;
         private readonly Report report = new Report();
-        private DesignerControl designer;
+        private readonly DesignerControl designer;
 
         public FrmCustomDesigner(string reportFile)
         {
-            InitializeComponent();
             this.reportFile = reportFile;
             report.Load(reportFile);
-            designer = new DesignerControl(report);
-            designer.Dock = DockStyle.Fill;
+            designer = new DesignerControl(report) { Dock = DockStyle.Fill };
+
+            ToolStrip toolStrip = new ToolStrip();
+            toolStrip.Items.Add("保存", null, (s, e) => SaveTemplate());
+            toolStrip.Items.Add(new ToolStripLabel("拖动对象调整位置，双击对象修改文字"));
+
+            Text = "报表模板设计 - " + Path.GetFileName(reportFile);
+            Size = new Size(1000, 750);
+            StartPosition = FormStartPosition.CenterParent;
             Controls.Add(designer);
-            designer.BringToFront();
-            Text = "模板设计 - " + System.IO.Path.GetFileName(reportFile);
+            Controls.Add(toolStrip);
         }
 
-        private void btnSave_Click(object sender, EventArgs e)
+        private void SaveTemplate()
         {
             report.Save(reportFile);
             designer.Modified = false;
+            MessageBox.Show("保存成功！");
         }
 
-        private void btnClose_Click(object sender, EventArgs e)
+        protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            Close();
-        }
-
-        private void FrmCustomDesigner_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            if (designer.Modified)
+            base.OnFormClosing(e);
+            if (designer.Modified && !e.Cancel)
             {
-                DialogResult r = MessageBox.Show("模板已修改，是否保存？", "模板设计", MessageBoxButtons.YesNoCancel);
-                if (r == DialogResult.Yes)
+                DialogResult result = MessageBox.Show("模板已修改，是否保存？", "提示", MessageBoxButtons.YesNoCancel);
+                if (result == DialogResult.Yes)
                 {
                     report.Save(reportFile);
                 }
-                else if (r == DialogResult.Cancel)
-                {
-                    e.Cancel = true;
-                }
+                e.Cancel = result == DialogResult.Cancel;
             }
         }
 
-        private void FrmCustomDesigner_FormClosed(object sender, FormClosedEventArgs e)
+        protected override void Dispose(bool disposing)
         {
-            report.Dispose();
+            if (disposing)
+            {
+                report.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }
