@@ -19,7 +19,7 @@ using Evmenia.DranoNo.Windows.Extend;
 
 using Jayrock.Json;
 
-using AlibabaUtil;
+using static Evmenia.DranoNo.Windows.AlibabaUtil;
 using AliTrade;
 using AliExpress.Open.Api.Dto;
 using System.Linq.Expressions;

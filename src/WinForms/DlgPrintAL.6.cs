@@ -11,7 +11,7 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Reports.WLB;
-using Evmenia.DranoNo.Windows.WinForms.AlibabaUtil;
+using static Evmenia.DranoNo.Windows.AlibabaUtil;
 using Top.Api.Domain;
 using WSHelper;
 using WSHelper.Entities;

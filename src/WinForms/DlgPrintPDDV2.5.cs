@@ -164,7 +164,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 					dlg.CpName = PddServer.Name;
 					ExpressMessage msg = grdTrades.Rows[e.RowIndex].Tag as ExpressMessage;
 					dlg.Money = Utility.ParseDouble(msg.OrderPayment);
-					dlg.IsLogisticsService = false;
+					dlg.IsLogisticsService = PddServer.IsLogistics;
                     if (dlg.ShowDialog(this).Equals(DialogResult.OK)) {
                         JsonObject obj = new JsonObject();
                         obj.Put("data", dlg.ServiceConfig);

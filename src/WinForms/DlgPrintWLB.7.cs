@@ -181,7 +181,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     frmService.CpName = WlbServer.Name;
                     ExpressMessage item = grdTrades.Rows[e.RowIndex].Tag as ExpressMessage;
                     frmService.Money = Utility.ParseDouble(item.OrderPayment);
-                    frmService.IsLogisticsService = false;
+                    frmService.IsLogisticsService = WlbServer.IsLogistics;
                     if (frmService.ShowDialog(this).Equals(DialogResult.OK))
                     {
                         JsonObject obj = new JsonObject();

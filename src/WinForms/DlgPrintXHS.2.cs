@@ -269,10 +269,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // hasCnTemplate is set only when the TOP lookup produced at least one template.
                 this.hasCnTemplate = true;
             }
-            List<DlgPrintWLB.CainiaoTemplate> collection = XiaoHongShuUtil.RequestStandardTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg);
+            List<DlgPrintWLB.CainiaoTemplate> collection = XiaoHongShuUtil.RequestStandardTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, BillVersion, out errorMsg);
             if (collection != null)
             {
-                List<DlgPrintWLB.CainiaoTemplate> list4 = XiaoHongShuUtil.RequestCustomTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg);
+                List<DlgPrintWLB.CainiaoTemplate> list4 = (BillVersion == 2 ? XiaoHongShuUtil.RequestCustomTemplatesV2(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg) : XiaoHongShuUtil.RequestCustomTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg));
                 if ((list4 != null) && (list4.Count > 0))
                 {
                     foreach (DlgPrintWLB.CainiaoTemplate template in list4)

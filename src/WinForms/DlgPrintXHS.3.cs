@@ -496,7 +496,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         string key = up["objectId"].ToString();
                         string error = null;
-                        Jayrock.Json.JsonObject retObj = XiaoHongShuUtil.WaybillUpdate(accessToken, up, extend, out error);
+                        Jayrock.Json.JsonObject retObj = XiaoHongShuUtil.WaybillUpdate(accessToken, up, BillVersion, extend, out error);
                         if (error == null && retObj != null)
                         { 
                             waybillResponses[key] = retObj;
@@ -540,7 +540,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                     Jayrock.Json.JsonObject newReq = item["newRequest"] as Jayrock.Json.JsonObject;
 
-                    Jayrock.Json.JsonArray retAry = XiaoHongShuUtil.WaybillCreate(accessToken, newReq, extend, out error);
+                    Jayrock.Json.JsonArray retAry = (BillVersion == 2 ? XiaoHongShuUtil.WaybillCreateV2(accessToken, newReq, extend, out error) : XiaoHongShuUtil.WaybillCreate(accessToken, newReq, extend, out error));
 
                     if (error == null && retAry != null && retAry.Count > 0)
                     {
@@ -959,7 +959,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 waybill = orders[key];
                 // Each label is cancelled on its own. Only the successful ones are marked as
                 // cancelled locally, in one call after the loop.
-                error = XiaoHongShuUtil.WaybillCancel(accessToken, XhsServer.WpCode, waybill, extend);
+                error = XiaoHongShuUtil.WaybillCancel(accessToken, XhsServer.WpCode, waybill, BillVersion, extend);
                 if (null == error)
                 {
                     newResult.Add(waybill);

@@ -363,7 +363,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                     string code = msg.ExpressCode;
                     string error;
-                    JsonObject result = XiaoHongShuUtil.WaybillQuery(accessToken, XhsServer.WpCode, code, out error);
+                    JsonObject result = XiaoHongShuUtil.WaybillQuery(accessToken, XhsServer.WpCode, code, BillVersion, out error);
                     // A query with no error but no "waybillCode" in the result gets no progress
                     // report and no cache entry. The row keeps its old result text and is skipped
                     // when printing.

@@ -19,12 +19,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void CheckXHSPrinter()
         {
             
-            HSPrinterManager.InitLibrary();
+            PrinterInitLibrary();
             // If Connect fails, the install dialog is offered. Answering No cancels this print
             // dialog.
-            if (HSPrinterManager.Connect())
+            if (BillVersion == 2 ? HSPrinterManagerV2.Connect() : HSPrinterManager.Connect())
             {
-                if (!HSPrinterManager.TestConnect())
+                if (!PrinterTestConnect())
                 {
                     MessageBox.Show("无法连接打印服务，请检查小红书打印组件是否已开启.");
                 }
@@ -38,6 +38,31 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     this.DialogResult = DialogResult.Cancel;
                 }
             }
+        }
+
+        /// <summary>
+        /// 面单版本：1 旧版（本窗口），2 新版（DlgPrintXHSV2，接口和打印组件都换成新版）
+        /// </summary>
+        protected virtual int BillVersion
+        {
+            get { return 1; }
+        }
+
+        private void PrinterInitLibrary()
+        {
+            if (BillVersion == 2)
+            {
+                HSPrinterManagerV2.InitLibrary();
+            }
+            else
+            {
+                HSPrinterManager.InitLibrary();
+            }
+        }
+
+        private bool PrinterTestConnect()
+        {
+            return BillVersion == 2 ? HSPrinterManagerV2.TestConnect() : HSPrinterManager.TestConnect();
         }
 
         private void PrintWithXhsPrinter(List<ExpressMessage> ds, string printer, bool preview)
@@ -114,6 +139,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     JsonObject doc = new JsonObject();
                     doc.Put("documentID", row.ExpressCode);
+                    // 新版打印组件按面单（documentID）回报打印结果
+                    if (!preview && BillVersion == 2)
+                    {
+                        HSPrinterManagerV2.RegisterPrintTask(row.ExpressCode, XhsServer.CpCode, pageNo, row.Trade != null && row.Trade.Tid > 0 ? new List<string> { row.Trade.Tid.ToString() } : null);
+                    }
                     exOrderCodes.Add(row.ExpressCode);
                     if(row.Trade != null && row.Trade.Tid > 0) {
                         originalOrderIds.Add(row.Trade.Tid.ToString());
@@ -225,7 +255,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 // Preview jobs register no task. Only real prints register the waybill codes and
                 // original order IDs and record the task ID.
-                if (!preview && exOrderCodes.Count > 0) {
+                if (!preview && exOrderCodes.Count > 0 && BillVersion != 2) {
                     HSPrinterManager.RegisterPrintTask(task["taskID"].ToString(), XhsServer.CpCode, exOrderCodes, originalOrderIds);
                     printTaskIdList.Add(task["taskID"].ToString());
                 }
@@ -236,8 +266,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // latest component is offered.
             try
             {
-                HSPrinterManager.InitLibrary();
-                if (HSPrinterManager.TestConnect())
+                PrinterInitLibrary();
+                if (PrinterTestConnect())
                 {
                     Utility.ShowWait(this);
                     BackgroundWorker req = new BackgroundWorker();
@@ -325,7 +355,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // A command that still fails is dropped and the next one is sent, so batch order
                 // is kept.
                 for (int attempt = 0; attempt < 3; attempt++ ) {
-                    bool success = HSPrinterManager.Send(item.ToString());
+                    bool success = BillVersion == 2 ? HSPrinterManagerV2.Send(item.ToString()) : HSPrinterManager.Send(item.ToString());
                     if (success) {
                         break;
                     }

@@ -320,6 +320,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Disposed += DlgPrintXHS_Disposed;
             XhsServer = xhsServer;
             this.Text = string.Format("{0}小红书电子面单", XhsServer.Name);
+            btnNewVer.Visible = BillVersion == 1;
             ExpressList = ds;
             this.bindPrinterList();
             if (XhsServer.ServiceTypes != null && XhsServer.ServiceTypes.Count > 0)
@@ -957,7 +958,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             string errorText = null;
             // The subscription search uses the access token resolved in the constructor, so it
             // must run after that resolution.
-            List<XiaoHongShuUtil.XhsBranchAccount> list = XiaoHongShuUtil.RequestWaybillSubscribe(accessToken, XhsServer.WpCode, XhsServer.BrandCode, out errorText);
+            List<XiaoHongShuUtil.XhsBranchAccount> list = XiaoHongShuUtil.RequestWaybillSubscribe(accessToken, XhsServer.WpCode, XhsServer.BrandCode, BillVersion, out errorText);
             // Result holds either the account list or the error text, so the completion side has
             // to test which type arrived.
             if (errorText == null)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Printing;
 using System.Windows.Forms;
-using DlgPrintWLB;
+using static Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB;
 using Jayrock.Json;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Reports.WLB;
