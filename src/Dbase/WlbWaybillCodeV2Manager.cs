@@ -775,6 +775,30 @@ namespace Evmenia.DranoNo.Windows.Dbase
             }
         }
 
+        /// <summary>
+        /// 从分享网点取的面单号：applyId 大于 0 时只取该申请的，否则取所有申请的；取号时间在 [startTime, endTime) 内，新的在前
+        /// </summary>
+        public static List<WlbWaybillCodeV2> FindCodesByApplyId(long applyId, long startTime, long endTime)
+        {
+            SQLiteCommand cmd = new SQLiteCommand();
+            lock (SqliteHelper.locker)
+            {
+                using (SQLiteConnection connection = SqliteHelper.GetSQLiteConnection())
+                {
+                    string sql = "SELECT * FROM WlbWaybillCodeV2 WHERE " + (applyId > 0 ? "ApplyId=?" : "ApplyId>?") + " AND Created>=? AND Created<? ORDER BY RecordId DESC";
+                    SqliteHelper.PrepareCommand(cmd, connection, sql, new object[] { applyId, startTime, endTime });
+                    SQLiteDataReader dr = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+                    List<WlbWaybillCodeV2> list = new List<WlbWaybillCodeV2>();
+                    while (dr.Read())
+                    {
+                        list.Add(PopWlbWaybillCodeFromReader(dr));
+                    }
+                    dr.Close();
+                    return list;
+                }
+            }
+        }
+
 		public static WlbWaybillCodeV2 FindCodeByCode(string cp, string code)
 		{
 			SQLiteCommand cmd = new SQLiteCommand();
