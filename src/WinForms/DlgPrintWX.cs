@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Reports.WX;
 using Jayrock.Json;
