@@ -205,12 +205,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         jsonObj.Put("data", dialog.ServiceConfig);
                         jsonObj.Put("text", dialog.ServiceText);
                         string displayTxt = string.IsNullOrEmpty(dialog.ServiceText) ? "(点击添加)" : dialog.ServiceText;
-                        // "Apply to all" stores the choice per company code and branch address,
+                        // "Apply to all" stores the choice under "AL:" + company code + branch address (as read back on a branch change),
                         // then overwrites the service cell of every row, including rows set one by
                         // one.
                         if (dialog.ApplyToAllLine)
                         {
-                            UserSetting.WLBLogisticsService[WlbServer.CpCode + abc.BranchAddress] = jsonObj.ToString();
+                            UserSetting.WLBLogisticsService["AL:" + WlbServer.CompanyCode + abc.BranchAddress] = jsonObj.ToString();
                             UserSetting.SaveSettingValue("WLBLogisticsService", UserSetting.WLBLogisticsServiceToString());
                             for (int i = 0; i < this.grdTrades.Rows.Count; i++)
                             {

@@ -771,7 +771,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 noneBranch.ShippAddressCols.Add(shippAddress);
 
                 this.cmbSite.Items.Add(noneBranch);
-                if (this.waybillSearchError != null)
+                if (!string.IsNullOrEmpty(this.waybillSearchError))
                 {
                     MessageBox.Show(waybillSearchError);
                 }

@@ -71,7 +71,7 @@ namespace Evmenia.DranoNo.Windows.Reports.WLB
             obj.Put("DataTags", this.DataTags);
             obj.Put("ProgramData", this.ProgramData);
             System.IO.FileInfo fileInfo = new FileInfo(path);
-            using (FileStream fs = fileInfo.OpenWrite())
+            using (FileStream fs = fileInfo.Create())
             {
                 TextWriter tw = new StreamWriter(fs, Encoding.UTF8);
                 tw.Write(obj.ToString());
