@@ -3,12 +3,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
     partial class DlgQuestionS1
     {
         private System.ComponentModel.IContainer components = null;
-<<<<<<< HEAD
-=======
         private System.Windows.Forms.Label labMessage;
         private System.Windows.Forms.Button btnOne;
         private System.Windows.Forms.Button btnTow;
->>>>>>> main
 
         protected override void Dispose(bool disposing)
         {
@@ -25,45 +22,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnOne = new System.Windows.Forms.Button();
             this.btnTow = new System.Windows.Forms.Button();
             this.SuspendLayout();
-<<<<<<< HEAD
-            this.labMessage.Location = new System.Drawing.Point(20, 20);
-            this.labMessage.Size = new System.Drawing.Size(320, 60);
-            this.btnOne.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnOne.DialogResult = System.Windows.Forms.DialogResult.Yes;
-            this.btnOne.Location = new System.Drawing.Point(104, 92);
-            this.btnOne.Name = "btnOne";
-            this.btnOne.Size = new System.Drawing.Size(110, 25);
-            this.btnOne.TabIndex = 0;
-            this.btnOne.Text = "是";
-            this.btnTow.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnTow.DialogResult = System.Windows.Forms.DialogResult.No;
-            this.btnTow.Location = new System.Drawing.Point(230, 92);
-            this.btnTow.Name = "btnTow";
-            this.btnTow.Size = new System.Drawing.Size(110, 25);
-            this.btnTow.TabIndex = 1;
-            this.btnTow.Text = "否";
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(360, 130);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Text = "提示";
-            this.AcceptButton = this.btnOne;
-            this.Controls.Add(this.labMessage);
-            this.Controls.Add(this.btnOne);
-            this.Controls.Add(this.btnTow);
-            this.Name = "DlgQuestionS1";
-            this.ResumeLayout(false);
-            this.PerformLayout();
-        }
-
-        private System.Windows.Forms.Label labMessage;
-        private System.Windows.Forms.Button btnOne;
-        private System.Windows.Forms.Button btnTow;
-=======
             // 
             // labMessage
             // 
@@ -108,6 +66,5 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Text = "提示";
             this.ResumeLayout(false);
         }
->>>>>>> main
     }
 }
