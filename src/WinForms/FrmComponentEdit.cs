@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.FormTemplates;
 using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Trans;
 

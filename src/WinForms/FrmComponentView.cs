@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Properties;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

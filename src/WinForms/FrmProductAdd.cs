@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Xml;
 using Evmenia.DranoNo.DataProviders;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.Config;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
 

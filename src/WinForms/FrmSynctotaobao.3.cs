@@ -4,14 +4,11 @@ using System.Windows.Forms;
 using System.Text;
 using System.Web;
 using System.Collections.Generic;
-using Owf.Controls;
 using Evmenia.DranoNo.DataProviders;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Jayrock.Json;
-using Evmenia.DranoNo.Windows.Forms;
-using GoodDic = System.Collections.Generic.Dictionary<System.Tuple<long, string>, GoodInfo>;
 namespace Evmenia.DranoNo.Windows.WinForms
 {
     public partial class FrmSynctotaobao : Form

@@ -5,17 +5,12 @@ using System.Text;
 
 
 using Evmenia.DranoNo.Windows.Trans;
-using Evmenia.DranoNo.DataProviders.DAO;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Top.Api.Request;
 using Top.Api.Domain;
 using Top.Api.Response;
-using Evmenia.DranoNo.ThirdParty.BufferedHttp;
-using Evmenia.DranoNo.ThirdParty.BufferedHttp.v1;
-using Evmenia.DranoNo.Cloud;
 using Top.Api.Util;
 
-using Evmenia.DranoNo.Utilities;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

@@ -10,15 +10,8 @@ using topsdk = Top.Api;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Utilities;
 using Evmenia.DranoNo.Components;
-using Evmenia.DranoNo.Windows.Businesses;
-using Evmenia.DranoNo.Windows.Orders;
 using Evmenia.DranoNo.Windows.Properties;
-using Evmenia.DranoNo.Components.Menus;
-using J = Evmenia.DranoNo.Components.LanguageResource;
-using M = Evmenia.DranoNo.Windows.Properties.Message;
-using Evmenia.DranoNo.Utilities.Pdd;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

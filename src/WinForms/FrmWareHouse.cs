@@ -10,8 +10,6 @@ using System.ComponentModel;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.InterfaceData.ITransact;
-using Evmenia.DranoNo.BusinessEntity.CTransact;
 using Evmenia.DranoNo.Windows.Properties;
 using System.Drawing;
 using System.Text.RegularExpressions;

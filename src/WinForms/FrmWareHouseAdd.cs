@@ -9,7 +9,6 @@ using System.Net;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
-using Evmenia.DranoNo.Windows.DataGridViews;
 using Evmenia.DranoNo.Windows.Properties;
 
 namespace Evmenia.DranoNo.Windows.WinForms
