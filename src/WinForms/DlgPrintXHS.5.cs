@@ -8,11 +8,9 @@ using Evmenia.DranoNo.Windows.Trans;
 using System.Collections.Specialized;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 using Jayrock.Json;
-using XiaoHongShuFinance;
 using Newtonsoft.Json.Linq;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using Evmenia.DranoNo.Windows.WinForms.Properties;
-using XiaoHongShuFinance.Model;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {
@@ -345,7 +343,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             if (cmbTemplate.SelectedItem != null)
             {
-                Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate;
+                Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate;
                 // TemplateId -1 marks an entry that opens the template management page instead of
                 // selecting a template. Which page opens depends on hasCnTemplate.
                 if (template.TemplateId == -1) {
@@ -387,7 +385,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
 
-            Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.Reports.WLB.DlgPrintWLB.CainiaoTemplate;
+            Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate template = cmbTemplate.SelectedItem as Evmenia.DranoNo.Windows.WinForms.DlgPrintWLB.CainiaoTemplate;
             templateSetting.TemplateName = template.TemplateName;
             DlgXhsTemplateSetting dlg = new DlgXhsTemplateSetting();
             dlg.CpCode = xhsServer.CpCode;
