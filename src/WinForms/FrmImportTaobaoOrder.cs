@@ -621,10 +621,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void btnScanSend_Click(object sender, EventArgs e)
         {
-            using (DlgScanSendGoods dlg = new DlgScanSendGoods(this))
-            {
-                dlg.ShowDialog(this);
-            }
+            new DlgScanSendGoods(this).ShowDialog(this);
             RefreshGrid(lvWaitSended);
         }
 
