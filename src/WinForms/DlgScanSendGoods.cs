@@ -134,6 +134,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnOK.Text = "发货(&S)";
             this.btnOK.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.btnOK.UseVisualStyleBackColor = true;
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // btnCancel
             // 
@@ -425,6 +426,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "扫描发货";
             this.Load += new System.EventHandler(this.DlgScanSendGoods_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.DlgScanSendGoods_FormClosing);
             this.pnlButtonBar.ResumeLayout(false);
             this.pnlButtonBar.PerformLayout();
             this.flowLayoutPanel1.ResumeLayout(false);

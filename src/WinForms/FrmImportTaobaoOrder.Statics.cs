@@ -333,23 +333,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         public static IEnumerable<Trade> MergeSameBuyerAndReceiverTrades(List<Trade> trades)
         {
-            Dictionary<string, List<Trade>> groups = new Dictionary<string, List<Trade>>();
-            List<string> keys = new List<string>();
-            foreach (Trade trade in trades)
-            {
-                string key = string.Join("|", new string[] { trade.SellerNick, trade.BuyerNick, trade.ReceiverName, trade.ReceiverMobile, trade.ReceiverPhone,
-                    trade.ReceiverState, trade.ReceiverCity, trade.ReceiverDistrict, trade.ReceiverAddress });
-                if (!groups.ContainsKey(key))
-                {
-                    groups[key] = new List<Trade>();
-                    keys.Add(key);
-                }
-                groups[key].Add(trade);
-            }
             List<Trade> result = new List<Trade>();
-            foreach (string key in keys)
+            foreach (List<Trade> group in GroupByBuyer(trades))
             {
-                result.Add(MergeAllTrades(groups[key]));
+                result.Add(MergeAllTrades(group));
             }
             return result;
         }

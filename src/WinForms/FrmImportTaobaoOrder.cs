@@ -47,7 +47,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private Dictionary<long, bool> multiTrades = new Dictionary<long, bool>();
         private Trade detailTrade;
 
-        public FrmImportTaobaoOrder()
+        /// <summary>
+        /// Welcome 打开，作为 Main 的 MDI 子窗口。
+        /// </summary>
+        public FrmImportTaobaoOrder(Main main)
         {
             InitializeComponent();
             InitGrid(lvWaitSended);
@@ -241,20 +244,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             List<Trade> trades = result[0] as List<Trade>;
             multiTrades.Clear();
-            Dictionary<string, List<Trade>> groups = new Dictionary<string, List<Trade>>();
             foreach (Trade trade in trades)
             {
                 if (trade.Orders == null) trade.Orders = new List<Order>();
-                string key = trade.SellerNick + "|" + trade.BuyerNick + "|" + trade.ReceiverName + "|" + trade.ReceiverMobile + "|" + trade.ReceiverAddress;
-                if (!groups.ContainsKey(key)) groups[key] = new List<Trade>();
-                groups[key].Add(trade);
+            }
+            foreach (List<Trade> group in GroupByBuyer(trades.FindAll(t => "WAIT_SELLER_SEND_GOODS".Equals(t.Status))))
+            {
+                if (group.Count > 1) group.ForEach(t => multiTrades[t.Tid] = true);
             }
             List<Trade> waits = new List<Trade>(), sendeds = new List<Trade>();
             foreach (Trade trade in trades)
             {
-                string key = trade.SellerNick + "|" + trade.BuyerNick + "|" + trade.ReceiverName + "|" + trade.ReceiverMobile + "|" + trade.ReceiverAddress;
                 bool wait = "WAIT_SELLER_SEND_GOODS".Equals(trade.Status) || "SELLER_CONSIGNED_PART".Equals(trade.Status);
-                if (wait && groups[key].FindAll(t => "WAIT_SELLER_SEND_GOODS".Equals(t.Status)).Count > 1) multiTrades[trade.Tid] = true;
                 trade.Title = BuildTitle(trade);
                 if (!MatchSearch(trade, txtSearch.Text.Trim()) || !MatchArea(trade, btnArea.Tag as string))
                 {
@@ -275,6 +276,29 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (trade.Orders.Count > 1) return "【多样】" + title;
             if (trade.Num > 1) return "【多件】" + title;
             return title;
+        }
+
+        /// <summary>
+        /// 同一店铺、同一买家、同一收货人和地址的交易分为一组，按首次出现的顺序。
+        /// </summary>
+        private static List<List<Trade>> GroupByBuyer(List<Trade> trades)
+        {
+            Dictionary<string, List<Trade>> index = new Dictionary<string, List<Trade>>();
+            List<List<Trade>> groups = new List<List<Trade>>();
+            foreach (Trade trade in trades)
+            {
+                string key = string.Join("|", new string[] { trade.SellerNick, trade.BuyerNick, trade.ReceiverName, trade.ReceiverMobile, trade.ReceiverPhone,
+                    trade.ReceiverState, trade.ReceiverCity, trade.ReceiverDistrict, trade.ReceiverAddress });
+                List<Trade> group;
+                if (!index.TryGetValue(key, out group))
+                {
+                    group = new List<Trade>();
+                    index[key] = group;
+                    groups.Add(group);
+                }
+                group.Add(trade);
+            }
+            return groups;
         }
 
         private bool MatchSearch(Trade trade, string keyword)
@@ -300,19 +324,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             if (string.IsNullOrEmpty(areaNames)) return true;
             string[] parts = areaNames.Split(';');
-            bool matched = parts[0].Length > 0 && !string.IsNullOrEmpty(trade.ReceiverState) && parts[0].IndexOf(trade.ReceiverState) >= 0;
-            if (parts.Length > 1)
+            bool inProvince = parts[0].Length > 0 && !string.IsNullOrEmpty(trade.ReceiverState) && parts[0].IndexOf(trade.ReceiverState) >= 0;
+            if (parts.Length < 2)
             {
-                Match m = Regex.Match(parts[1], @"\((.+)?\)");
-                bool hit = false;
-                string addr = trade.ReceiverCity + "." + trade.ReceiverDistrict + "." + Utility.OutputReceiverAddress(trade);
-                foreach (string word in m.Groups[1].Value.Split(','))
-                {
-                    if (word.Length > 0 && addr.IndexOf(word) >= 0) hit = true;
-                }
-                matched = parts[1].StartsWith("包含") ? matched || hit : matched && !hit;
+                return inProvince;
             }
-            return matched;
+            bool hit = false;
+            string addr = trade.ReceiverCity + "." + trade.ReceiverDistrict + "." + Utility.OutputReceiverAddress(trade);
+            foreach (string word in Regex.Match(parts[1], @"\((.+)?\)").Groups[1].Value.Split(','))
+            {
+                if (word.Length > 0 && addr.IndexOf(word) >= 0) hit = true;
+            }
+            return parts[1].StartsWith("包含") ? inProvince || hit : (inProvince || parts[0].Length == 0) && !hit;
         }
 
         private void ShowTrades(DataGridView grid, List<Trade> trades)
@@ -724,21 +747,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return new List<Trade>(MergeSameBuyerAndReceiverTrades(valid));
             }
             List<Trade> result = new List<Trade>();
-            Dictionary<string, List<Trade>> groups = new Dictionary<string, List<Trade>>();
-            List<string> keys = new List<string>();
-            foreach (Trade trade in valid)
+            foreach (List<Trade> group in GroupByBuyer(valid))
             {
-                string key = trade.SellerNick + "|" + trade.BuyerNick + "|" + trade.ReceiverName + "|" + trade.ReceiverMobile + "|" + trade.ReceiverAddress;
-                if (!groups.ContainsKey(key))
-                {
-                    groups[key] = new List<Trade>();
-                    keys.Add(key);
-                }
-                groups[key].Add(trade);
-            }
-            foreach (string key in keys)
-            {
-                List<Trade> group = groups[key];
                 if (group.Count > 1)
                 {
                     DlgMergeTrade dlg = new DlgMergeTrade();

@@ -20,7 +20,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private static readonly string AreaMapFile = Application.StartupPath + "\\Data\\WsAreaMap.dat";
         private int orderNo;
 
-        public FrmWSHelper()
+        /// <summary>
+        /// Welcome 打开，作为 Main 的 MDI 子窗口。
+        /// </summary>
+        public FrmWSHelper(Main main)
         {
             InitializeComponent();
         }
