@@ -31,17 +31,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         public static object RequestFenxiaoAsTrade(long tid, string nick)
         {
-            TqlClient client = new TqlClient(Utility.GetTaobaoAppKey(nick), Utility.GetTaoBaoAppSecret(nick), Utility.GetSessionKey(nick));
-            TqlResponse response = client.Request(string.Format("select * from fenxiao.orders where purchase_order_id={0}", tid));
-            if (response == null)
+            Top.Api.Request.FenxiaoOrdersGetRequest request = new Top.Api.Request.FenxiaoOrdersGetRequest();
+            request.PurchaseOrderId = tid;
+            FenxiaoOrdersGetResponse rsp = new TopClient(Utility.GetTaobaoAppKey(nick), Utility.GetTaoBaoAppSecret(nick), Utility.GetSessionKey(nick)).Request(request);
+            if (rsp == null)
             {
                 return null;
             }
-            if (response.IsError)
+            if (rsp.IsError)
             {
-                return new ResponseError() { Error = response.SubErrCode, Message = response.SubErrMsg ?? response.ErrMsg };
+                return new ResponseError() { Error = rsp.SubErrCode, Message = rsp.SubErrMsg ?? rsp.ErrMsg };
             }
-            FenxiaoOrdersGetResponse rsp = TopUtils.ParseResponse<FenxiaoOrdersGetResponse>(response.Result);
             if (rsp.PurchaseOrders == null || rsp.PurchaseOrders.Count == 0)
             {
                 return new ResponseError() { Message = "订单不存在：" + tid };

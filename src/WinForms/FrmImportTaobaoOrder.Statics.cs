@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
 using Top.Api.Request;
 using Top.Api.Response;
@@ -55,31 +54,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         public static List<LogisticsCompany> LoadLogisticsCompanys()
         {
-            TqlClient client = new TqlClient(Utility.TaoBaoMainAppkey, Utility.TaoBaoMainAppSecret);
-            TqlResponse response = client.Request("select id,code,name,reg_mail_no from logistics.companies");
-            if (response == null || response.IsError || string.IsNullOrEmpty(response.Result))
+            LogisticsCompaniesGetRequest request = new LogisticsCompaniesGetRequest();
+            request.Fields = "id,code,name,reg_mail_no";
+            LogisticsCompaniesGetResponse response = new TopClient(Utility.TaoBaoMainAppkey, Utility.TaoBaoMainAppSecret).Request(request);
+            if (response == null || response.IsError || response.LogisticsCompanies == null)
             {
                 return null;
             }
-            List<LogisticsCompany> list = new List<LogisticsCompany>();
-            try
-            {
-                foreach (JToken item in JToken.Parse(response.Result).SelectTokens("$..logistics_company[*]"))
-                {
-                    LogisticsCompany company = new LogisticsCompany();
-                    company.Id = (long?)item["id"] ?? 0;
-                    company.Code = (string)item["code"];
-                    company.Name = (string)item["name"];
-                    company.RegMailNo = (string)item["reg_mail_no"];
-                    list.Add(company);
-                }
-            }
-            catch (Exception ex)
-            {
-                Utility.WriteLine(ex);
-                return null;
-            }
-            return list;
+            return response.LogisticsCompanies;
         }
 
         private static string ELogisticsCodes(string key, string userValue)
@@ -223,10 +205,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return false;
             }
-            TqlClient client = new TqlClient(Properties.Settings.Default.TopAppkey, Utility.TOP_APPSECRET);
-            TqlResponse response = client.Request(string.Format("select partner from logistics.partners where service_type=online and target_id={0}", areaId));
-            return response != null && !response.IsError && response.Result != null
-                && Regex.IsMatch(response.Result, "\"company_code\"\\s*:\\s*\"" + Regex.Escape(companyCode) + "\"");
+            LogisticsPartnersGetRequest request = new LogisticsPartnersGetRequest();
+            request.ServiceType = "online";
+            request.TargetId = areaId;
+            LogisticsPartnersGetResponse response = new TopClient(Properties.Settings.Default.TopAppkey, Utility.TOP_APPSECRET).Request(request);
+            return response != null && !response.IsError && response.LogisticsPartners != null
+                && response.LogisticsPartners.Exists(p => p.Partner != null && companyCode.Equals(p.Partner.CompanyCode));
         }
 
         /// <summary>

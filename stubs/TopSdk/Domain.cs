@@ -270,6 +270,7 @@ namespace Top.Api.Domain
 
     public class LogisticsPartner
     {
+        public PartnerDetail Partner { get; set; }
     }
 
     public class LogisticsCompany
