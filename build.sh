@@ -52,8 +52,13 @@ run_program() {
     state="$root/.run"
     mkdir -p "$state"
     port="${SERVER_PORT:-18080}"
+    pport="${PLATFORMS_PORT:-18081}"
+    # The shopping platforms' stand-in; the backend serves the settings that point the program at it.
+    mono stubs/Platforms/bin/Debug/Platforms.exe --settings "$pport" > "$state/settings.json"
+    mono stubs/Platforms/bin/Debug/Platforms.exe "$pport" "$state/platforms" ${PLATFORMS_SEED:+"$PLATFORMS_SEED"} &
+    pids+=($!)
     if [ -f stubs/Server/bin/Debug/Server.exe ]; then
-        mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" &
+        mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" "$state/settings.json" &
         pids+=($!)
     fi
     # The print components and the Yunda print service, on their fixed ports.
@@ -64,6 +69,7 @@ run_program() {
     pids+=($!)
     # The program reads its backend address from its .config beside the exe.
     sed -i "s#<value>[^<]*do.aspx</value>#<value>http://127.0.0.1:$port/do.aspx</value>#" "$exe.config"
+    sed -i "s#value=\"[^\"]*/jd/hufu_out.aspx\"#value=\"http://127.0.0.1:$port/jd/hufu_out.aspx\"#" "$exe.config"
     # The couriers' addresses are settings there too: keep each path, point its host at the stand-in.
     for name in YTOServerUrl YTOCancelServerUrl YTOTransferCenterUrl ZTOServerUrl ZTOMarkUrl STOServerUrl \
         YundaServerUrl TTKDServerUrl HTKYServerUrl 银狐库存管理_UCExpressService_OrderInfService; do
