@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.ClassData;
 using Evmenia.DranoNo.Windows.Trans;
-using Evmenia.DranoNo.Windows.WinForms.CustomControls;
 using Evmenia.DranoNo.Windows.Properties;
 
 namespace Evmenia.DranoNo.Windows.WinForms

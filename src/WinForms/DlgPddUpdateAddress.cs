@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Properties;
 using Evmenia.DranoNo.Windows.Properties;
-using Evmenia.DranoNo.DataAccess;
 using Jayrock.Json;
 using System.ComponentModel;
 namespace Evmenia.DranoNo.Windows.WinForms

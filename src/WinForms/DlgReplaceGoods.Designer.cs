@@ -10,7 +10,6 @@ using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Properties;
 using Top.Api.Domain;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.Providers;
 
 namespace Evmenia.DranoNo.Windows.WinForms {
     partial class DlgReplaceGoods {

@@ -20,8 +20,6 @@ using Top.Api.Domain;
 using FastReport;
 using LORLARA.MMS.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.Providers;
-using Evmenia.DranoNo.Windows.Reports.JY;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using Evmenia.DranoNo.Windows.Reports.JDAlpha;
 using Evmenia.DranoNo.Windows.Reports.PDD;
@@ -29,7 +27,6 @@ using Evmenia.DranoNo.Windows.Reports.DY;
 using Evmenia.DranoNo.Windows.Reports.KS;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 using Evmenia.DranoNo.Windows.Reports.WX;
-using Evmenia.DranoNo.Windows.Reports.NormalExpress;
 
 namespace Evmenia.DranoNo.Windows.WinForms {
     public partial class DlgReplaceGoods : BasicForm {

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using Evmenia.DranoNo.Windows.Dbase;
 using Top.Api.Request;
 using Top.Api.Response;
-using Evmenia.DranoNo.Windows.Forms;
 using Evmenia.DranoNo.Windows.Entities;
 using System.Net;
 using Evmenia.DranoNo.Windows.Trans;
@@ -24,7 +23,6 @@ using Evmenia.DranoNo.Windows.Reports.DY;
 using System.Threading;
 using System.Security.Cryptography;
 using Evmenia.DranoNo.Windows.Reports;
-using Evmenia.DranoNo.Windows.PrinterLib;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {
