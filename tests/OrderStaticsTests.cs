@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Top.Api.Domain;
 using Xunit;
@@ -54,7 +53,9 @@ namespace Tests
         [Fact]
         public void WaybillNumbersFollowTheCarrierRule()
         {
-            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递", RegMailNo = "^YT[0-9]{10}$" } };
+            // AppCache is internal: the carrier list the program downloads is set through reflection.
+            typeof(FrmImportTaobaoOrder).Assembly.GetType("Evmenia.DranoNo.Windows.AppCache").GetProperty("LogisticsCompanyList")
+                .SetValue(null, new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递", RegMailNo = "^YT[0-9]{10}$" } });
 
             Assert.True(FrmImportTaobaoOrder.CheckExpressCode("YTO", "YT1234567890"));
             Assert.True(FrmImportTaobaoOrder.CheckExpressCode("YTO", "YT1234567890,YT0987654321"));

@@ -494,7 +494,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         void grid_SelectionChanged(object sender, EventArgs e)
         {
             DataGridView grid = sender as DataGridView;
-            if (grid != CurrentGrid) return;
+            if (grid != CurrentGrid || Disposing || grid.Parent == null) return;
             List<Trade> selected = GetSelectedTrades();
             grid.Parent.Controls[0].Text = string.Format("已选 {0} 单（右键可修改备注、拆分发货、修改物流等）", selected.Count);
             if (grid.CurrentRow != null && grid.CurrentRow.Tag is Trade && grid.CurrentRow.Tag != detailTrade)
