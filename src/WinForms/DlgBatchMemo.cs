@@ -433,7 +433,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         success++;
                         TradeIds[i].Success = true;
-                        Evmenia.DranoNo.Windows.Dbase.TBTradeManager.SaveMemo(long.Parse(TradeIds[i].Tid.Substring(5)), flag, Memo);
+                        Evmenia.DranoNo.Windows.Dbase.TBTradeManager.SaveMemo(long.Parse(TradeIds[i].Tid), flag, Memo);
                         requestMemoWorker.ReportProgress(i + 1, true);
                     }
                     continue;

@@ -220,7 +220,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     grdOrders.Rows[n].DefaultCellStyle.ForeColor = Color.Red;
                 }
-                grdOrders.Rows[n].Cells[10].ToolTipText = "点击查库存";
+                grdOrders.Rows[n].Cells[11].ToolTipText = "点击查库存";
                 if (!"WAIT_SELLER_SEND_GOODS".Equals(order.Status))
                 {
                     grdOrders.Rows[n].DefaultCellStyle.ForeColor = Color.Blue;
@@ -392,8 +392,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             string outSid = workArgs[2];
             // 倾向于走在线物流
             ResponseError errorInfo;
-            // DY and WX pass the raw list from btnOK_Click, while every other branch, and the
-            // status update below, uses this cleaned list.
+            // DY and WX pass the raw list from btnOK_Click, while every other branch uses this
+            // cleaned list. The status update below matches the raw entries, as MatchOrder expects.
             string oidStr2 = Utility.ClearOrderIdNum(oidStr);
 
             if ("YZ".Equals(trade.TradeFrom))
@@ -540,7 +540,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
             // 改变子订单的状态
-            string[] oidArray = oidStr2.Split(new char[] { ',' });
+            string[] oidArray = oidStr.Split(new char[] { ',' });
             // Empty pieces, such as the one Split returns for an empty string, are skipped. Each
             // entry updates only the first order it matches.
             foreach (string oidStr1 in oidArray)

@@ -1218,8 +1218,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 count++;
                 // The progress value is the running count, not a percentage. The bar was created
                 // with trades.Count as its range. UserState carries error, trade and form id for
-                // SetResult.
-                this.requestImportWorker.ReportProgress(count, new object[] { error, trade, stockFormId });                
+                // SetResult, and the success count for the progress text.
+                this.requestImportWorker.ReportProgress(count, new object[] { error, trade, stockFormId, successCount });                
             }
 
             // 批量出库，修改淘宝订单状态
@@ -1302,7 +1302,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             SetResult(trade.Tid, error, stockFormId);
 
-            Utility.SetProgressBar(this, e.ProgressPercentage, "正在出库，已成功 " + data[0] + " 个...");
+            Utility.SetProgressBar(this, e.ProgressPercentage, "正在出库，已成功 " + data[3] + " 个...");
         }
 
         private void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
