@@ -89,7 +89,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             grdItems.Rows.Clear();
             txtWaybill.Enabled = false;
             StringBuilder nicks = new StringBuilder();
-            foreach (TaobaoStatus status in AppCache.TaobaoStatusList)
+            foreach (TaobaoStatus status in AppCache.TaobaoStatusList ?? new List<TaobaoStatus>())
             {
                 nicks.Append(nicks.Length > 0 ? "," : string.Empty).Append(status.Nick);
             }

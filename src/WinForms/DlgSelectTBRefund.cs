@@ -22,7 +22,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void DlgSelectTBRefund_Load(object sender, EventArgs e)
         {
             cmbShop.Items.Add("全部店铺");
-            foreach (TaobaoStatus ts in AppCache.EnableTaobaoStatusList)
+            foreach (TaobaoStatus ts in AppCache.EnableTaobaoStatusList ?? new List<TaobaoStatus>())
             {
                 cmbShop.Items.Add(ts.Nick);
             }
