@@ -26,7 +26,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             values.Add("client_id", appKey);
             values.Add("client_secret", appSecret);
             values.Add("redirect_uri", "urn:ietf:wg:oauth:2.0:oob");
-            return Post("https://oauth.taobao.com/token", values);
+            return Post(AppCache.GetSystemSettingValue("TopOAuthUrl", "https://oauth.taobao.com/token"), values);
         }
 
         protected override ResponseResult RequestToken(string code)
