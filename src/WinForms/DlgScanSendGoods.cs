@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using Evmenia.DranoNo.Windows.Dbase;
 using Top.Api.Request;
 using Top.Api.Response;
-using Evmenia.DranoNo.Windows.Forms;
 using Evmenia.DranoNo.Windows.Entities;
 using System.Net;
 using Evmenia.DranoNo.Windows.Trans;
@@ -24,7 +23,6 @@ using Evmenia.DranoNo.Windows.Reports.DY;
 using System.Threading;
 using System.Security.Cryptography;
 using Evmenia.DranoNo.Windows.Reports;
-using Evmenia.DranoNo.Windows.PrinterLib;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {
@@ -134,6 +132,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnOK.Text = "发货(&S)";
             this.btnOK.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.btnOK.UseVisualStyleBackColor = true;
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // btnCancel
             // 
@@ -425,6 +424,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "扫描发货";
             this.Load += new System.EventHandler(this.DlgScanSendGoods_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.DlgScanSendGoods_FormClosing);
             this.pnlButtonBar.ResumeLayout(false);
             this.pnlButtonBar.PerformLayout();
             this.flowLayoutPanel1.ResumeLayout(false);
