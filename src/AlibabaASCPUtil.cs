@@ -20,7 +20,6 @@ using System.Collections.Specialized;
 using System.Security.Cryptography;
 
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.Managers;
 
 namespace Evmenia.DranoNo.Windows
 {

@@ -1,6 +1,5 @@
 using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.Control;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Enumerations;
 using Evmenia.DranoNo.Windows.Properties;
@@ -13,9 +12,6 @@ using System.Drawing;
 using System.Net;
 using System.Text;
 using System.Windows.Forms;
-using TopSdk.Api.Domain;
-using TopSdk.Api.Request;
-using TopSdk.Api.Response;
 
 namespace Evmenia.DranoNo.Windows
 {

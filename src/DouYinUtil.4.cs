@@ -6,7 +6,6 @@ using System.IO;
 using Top.Api.Domain;
 using Top.Api.Request;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Interfaces;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Top.Api;
 

@@ -8,7 +8,6 @@ using Top.Api.Domain;
 using System.Collections.Generic;
 using Top.Api;
 using Jayrock.Json;
-using Jayrock.JsonRpc;
 using Evmenia.DranoNo.Windows.Entities;
 using Jayrock.Json.Conversion;
 using System.Runtime.Serialization.Json;

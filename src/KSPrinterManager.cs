@@ -1,6 +1,5 @@
 using Jayrock.Json;
 using Evmenia.DranoNo.Windows.Dbase;
-using Evmenia.DranoNo.Windows.DbEntity;
 using Evmenia.DranoNo.Windows.Entities;
 using System;
 using System.Collections.Generic;

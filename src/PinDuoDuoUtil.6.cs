@@ -12,7 +12,6 @@ using Evmenia.DranoNo.Windows.Dbase;
 using System.Linq;
 using Evmenia.DranoNo.Windows.Entities;
 using Top.Api.Domain;
-using Evmenia.DranoNo.Windows.Dialog;
 using Evmenia.DranoNo.DataProviders;
 
 namespace Evmenia.DranoNo.Windows

@@ -12,7 +12,6 @@ using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Entities;
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
-using Evmenia.DranoNo.Windows.Services;
 
 namespace Evmenia.DranoNo.Windows
 {

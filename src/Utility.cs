@@ -23,13 +23,9 @@ using Jayrock.Json;
 
 using Jayrock.Json.Conversion;
 using Top.Api.Domain;
-using Evmenia.DranoNo.Windows.WinForms.Print;
 using Evmenia.DranoNo.Windows.Trans;
 
 using Evmenia.DranoNo.Windows.Properties;
-using Evmenia.DranoNo.Windows.Alibaba.Domain;
-using Evmenia.DranoNo.Windows.Top.top.api;
-using Evmenia.DranoNo.Windows.Top.top.api.response;
 using Evmenia.DranoNo.Components.Enumerations;
 using System.Runtime.InteropServices;
 using ZedGraph;
@@ -37,7 +33,6 @@ using Top.Api.Response;
 using Jd.Api;
 using Jd.Api.Request;
 using Jd.Api.Response;
-using Evmenia.DranoNo.Windows.Children;
 using System.Security.Authentication;
 using System.Linq;
 using Top.Api.Util;

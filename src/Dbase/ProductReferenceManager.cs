@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.Utilities;
 
 namespace Evmenia.DranoNo.Windows.Dbase
 {

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data.SQLite;
-using Evmenia.DranoNo.Windows.Dao;
 using Top.Api.Domain;
 using System.Data;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.Setting;
 using System.Text.RegularExpressions;
 
 

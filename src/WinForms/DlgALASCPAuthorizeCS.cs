@@ -10,7 +10,6 @@ using Top.Api.Util;
 using Evmenia.DranoNo;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.Interfaces;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

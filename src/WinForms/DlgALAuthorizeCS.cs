@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Data.DataBus;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Trans;

@@ -3,11 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using System.Web.Services;
-using TopSdk.Top;
-using TopSdk.Top.Api.Request;
-using TopSdk.Top.Api.Response;
 using Jayrock.Json;
-using Evmenia.DranoNo.DataProviders.Services;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders;
 using System.IO;
@@ -15,10 +11,6 @@ using Newtonsoft.Json.Linq;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
-using TopSdk.Top.Api.Request.AliexpressLogistics;
-using TopSdk.Top.Api.Response.AliexpressLogistics;
-using TopSdk.Top.Api.Request.TopatsLogistics;
-using TopSdk.Top.Api.Response.TopatsLogistics;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.Messages;
 using System.Net;
 using System.Collections.Specialized;
 using Evmenia.DranoNo.Windows.Trans;

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Evmenia.DranoNo.DataAccessLayer;
-using Evmenia.DranoNo.BusinessLogicLayer;
 using Evmenia.DranoNo.Windows;
-using Evmenia.DranoNo.Windows.Pages;
 using Evmenia.DranoNo.DataProviders.Entities;
 using System.Windows.Forms;
 using System.IO;

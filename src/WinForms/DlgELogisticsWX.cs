@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Text;
 using System.Collections.Generic;
-using Evmenia.DranoNo.DataProviders.SqlServer;
 using Evmenia.DranoNo.DataProviders.Entities;
 using System.ComponentModel;
 using Jayrock.Json;

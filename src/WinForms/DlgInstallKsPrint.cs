@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Evmenia.DranoNo.Entity;
 using Newtonsoft.Json;
 
 namespace Evmenia.DranoNo.Windows.WinForms

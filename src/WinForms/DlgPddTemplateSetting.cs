@@ -3,9 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using Evmenia.DranoNo.Windows.Reports.WLB;
-using Evmenia.DranoNo.Windows.WLB;
-using Evmenia.DranoNo.Windows.Net;
-using Evmenia.DranoNo.Windows.WLB.VD;
 using Newtonsoft.Json;
 
 namespace Evmenia.DranoNo.Windows.WinForms

@@ -1,6 +1,5 @@
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
-using Evmenia.DranoNo.DataProviders.BMPFramework;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;

@@ -8,16 +8,11 @@ using System.Drawing;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Reports.WLB;
-using Evmenia.DranoNo.Windows.RestRequest;
-using Evmenia.DranoNo.Windows.Specifications;
 using Evmenia.DranoNo.Windows.Entities;
 using Top.Api.Request;
 using Top.Api.Response;
 using Top.Api.Domain;
 using Jayrock.Json;
-using PddUtil;
-using JDUtil;
-using Evmenia.DranoNo.Windows.Entities.QIMEN;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

@@ -5,8 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
 using Jayrock.Json;
-using Evmenia.DranoNo.Windows.Forms.Dlg;
-using Evmenia.DranoNo.Windows.Air;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.DataProviders.Entities;

@@ -12,16 +12,11 @@ using Top.Api.Response;
 using Evmenia.DranoNo.Windows.Reports;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.Entities.Purchase;
-using Evmenia.DranoNo.Windows.Entities.Visual;
 using Evmenia.DranoNo.Windows.Dbase;
-using Evmenia.DranoNo.Windows.Extend;
 
 using Jayrock.Json;
 
 using static Evmenia.DranoNo.Windows.AlibabaUtil;
-using AliTrade;
-using AliExpress.Open.Api.Dto;
 using System.Linq.Expressions;
 
 namespace Evmenia.DranoNo.Windows.WinForms

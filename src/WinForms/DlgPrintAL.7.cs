@@ -3,7 +3,6 @@ using System.Net.Sockets;
 using System.Web;
 using System.Security.Cryptography;
 using Jayrock.Json;
-using Evmenia.DranoNo.Windows.WinForms.Print;
 using Evmenia.DranoNo.Windows.Entities;
 
 

@@ -11,11 +11,8 @@ using Evmenia.DranoNo.Windows.Entities;
 using Top.Api.Domain;
 using Top.Api.Response;
 using WSHelper.Entities;
-using WSHelper.XmlElements;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.OnlineServices;
 using Evmenia.DranoNo.Windows.Reports.WLB;
-using GoodsLibrary = Evmenia.DranoNo.DataProviders.Entities.GoodsLibrary;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

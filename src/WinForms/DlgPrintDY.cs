@@ -14,9 +14,7 @@ using Evmenia.DranoNo.Windows.Reports.DY;
 using Evmenia.DranoNo.Windows.Reports.KS;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Trans;
-using Evmenia.DranoNo.Windows.Xml;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.DataProviders;
 
 using System.Threading;
 using System.Management;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Drawing.Printing;
 
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.Datas;
 using Evmenia.DranoNo.Windows.Entities;
 using System.IO;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using Evmenia.DranoNo.Windows.Library;
 using Evmenia.DranoNo.Windows.Entities;
 using Jayrock.Json;
 using Evmenia.DranoNo.Windows.Dbase;

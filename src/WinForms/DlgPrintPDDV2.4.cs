@@ -7,8 +7,6 @@ using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Reports.PDD;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Dbase;
-using Evmenia.DranoNo.Windows.Cache;
-using Evmenia.DranoNo.Windows.Util;
 using Evmenia.DranoNo.DataProviders;
 using Jayrock.Json;
 

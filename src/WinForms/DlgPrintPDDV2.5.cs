@@ -10,7 +10,6 @@ using Evmenia.DranoNo.Windows.Dbase;
 using Top.Api.Domain;
 using Jayrock.Json;
 using System.IO.Ports;
-using Jason;
 using Top.Api.Response;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using System.Text;
@@ -21,7 +20,6 @@ using System.IO;
 using Evmenia.DranoNo.Windows.Properties;
 using System.Threading;
 using Newtonsoft.Json.Linq;
-using Evmenia.DranoNo.Windows.FastPrints;
 using System.Web;
 
 namespace Evmenia.DranoNo.Windows.WinForms {

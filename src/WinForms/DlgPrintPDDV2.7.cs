@@ -1,18 +1,13 @@
 using System;
 using System.Windows.Forms;
 
-using Evmenia.DranoNo.BizProvider;
-using Evmenia.DranoNo.Entities;
 
-using Evmenia.DranoNo.Entity;
-using Evmenia.DranoNo.Windows.Printer;
 using Evmenia.DranoNo.Windows.Reports.PDD;
 using System.Drawing.Printing;
 using Evmenia.DranoNo.Windows.Entities;
 using Newtonsoft.Json;
 using Evmenia.DranoNo.Windows.Reports;
 using FastReport;
-using Evmenia.DranoNo.Windows.Print.VHTJ.Sdk;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

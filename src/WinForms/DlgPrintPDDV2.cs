@@ -7,16 +7,13 @@ using System.Windows.Forms;
 using Top.Api.Domain;
 
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.SqliteAssistant;
 using Evmenia.DranoNo.Windows.Reports;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using Evmenia.DranoNo.Windows.Reports.PDD;
 using Evmenia.DranoNo.Windows.Reports.KS;
 using Evmenia.DranoNo.Windows.Reports.DY;
 using Evmenia.DranoNo.Windows.Reports.XHS;
-using Evmenia.DranoNo.Windows.Reports.JD;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.DataProviders.SqliteAssistant.JxcDAO;
 
 
 using Newtonsoft.Json;
@@ -25,7 +22,6 @@ using Jayrock.Json.Conversion;
 
 
 using WSHelper;
-using WSHelper.WSHelper2;
 using WSHelper.Entities;
 
 namespace Evmenia.DranoNo.Windows.WinForms

@@ -10,7 +10,6 @@ using Top.Api.Domain;
 using Top.Api.Response;
 using Jayrock.Json;
 using Evmenia.DranoNo.Windows.Dbase;
-using Evmenia.DranoNo.Windows.Repository;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 

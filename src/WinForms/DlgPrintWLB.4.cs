@@ -4,7 +4,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
     using Evmenia.DranoNo.DataProviders;
     using Evmenia.DranoNo.DataProviders.Entities;
     using Evmenia.DranoNo.Windows.Entities;
-    using Evmenia.DranoNo.Windows.Forms;
     using Evmenia.DranoNo.Windows.Reports.WLB;
     using System;
     using System.Collections.Generic;
@@ -21,7 +20,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
     using Top.Api.Request;
     using Top.Api.Response;
     using Top.Api.Util;
-    using TopUrlPoster;
     using WaybillRequest = Top.Api.Request.CainiaoWaybillIiGetRequest;
 
     public partial class DlgPrintWLB : BasicForm

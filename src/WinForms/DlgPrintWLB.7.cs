@@ -1,12 +1,10 @@
 using Jayrock.Json;
-using Evmenia.DranoNo.Base;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Reports;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using Evmenia.DranoNo.Windows.Trans;
-using Evmenia.TrdSynData.DbAccess;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,19 +2,11 @@ using System.ComponentModel;
 using System.Data.SQLite;
 using System.Drawing.Printing;
 using System.Windows.Forms;
-using Com.Alibaba.Openapi.Client;
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
-using Evmenia.DranoNo.DataProviders.SqLite;
-using Evmenia.DranoNo.Marketplaces.JD;
-using Evmenia.DranoNo.Marketplaces.QuanMin;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Reports.WLB;
 using SplitButtonDemo;
-using TopSdk.Request;
-using TopSdk.Response;
-using Evmenia.DranoNo.Datas;
-using Evmenia.DranoNo.Datas.Enums;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

@@ -6,9 +6,7 @@ using System.IO;
 using Evmenia.DranoNo.DataProviders.Entities;
 using System.Text;
 using System.Windows.Forms;
-using Evmenia.DranoNo.DataProviders.Caching;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.WinForms.Utils;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 using Evmenia.DranoNo.Windows.Dbase;
 
@@ -22,7 +20,6 @@ using Jayrock.Json.Conversion;
 using SplitButtonDemo;
 using ThoughtWorks.QRCode.Codec;
 
-using Evmenia.DranoNo.DataProviders.Caching;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 
 

@@ -12,7 +12,6 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using System.Linq;
 using Jayrock.Json;
 using Evmenia.DranoNo.Windows.Dbase;
-using Jayrock.JsonRpc;
 
 using XPTable.Models;
 using ZedGraph;

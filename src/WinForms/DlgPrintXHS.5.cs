@@ -10,7 +10,6 @@ using Evmenia.DranoNo.Windows.Reports.XHS;
 using Jayrock.Json;
 using Newtonsoft.Json.Linq;
 using Evmenia.DranoNo.Windows.Reports.WLB;
-using Evmenia.DranoNo.Windows.WinForms.Properties;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

@@ -14,7 +14,6 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 using System.IO;
 using Evmenia.DranoNo.Windows.Reports;
-using Evmenia.WebCore.Helper;
 using Evmenia.DranoNo.Windows.Reports.DY;
 using Evmenia.DranoNo.Windows.Reports.KS;
 using System.Collections.Specialized;

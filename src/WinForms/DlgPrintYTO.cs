@@ -12,9 +12,7 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Reports;
-using Evmenia.DranoNo.Windows.WinForms.reportUI;
 using Top.Api.Domain;
-using Util;
 
 namespace Evmenia.DranoNo.Windows.WinForms {
     public partial class DlgPrintYTO : BasicForm {

@@ -9,7 +9,6 @@ using FastReport;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.Printing;
 using System.Drawing.Printing;
 using WSHelper;
 using Top.Api;

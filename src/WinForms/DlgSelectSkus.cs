@@ -11,21 +11,12 @@ using System.Xml.Serialization;
 using System.Web;
 using Newtonsoft.Json;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.DbUtility;
-using Evmenia.DranoNo.Windows.Print;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Components.Enumerations;
-using Evmenia.DranoNo.Windows.Exports;
 using Evmenia.DranoNo.Windows.WinForms;
-using Evmenia.DranoNo.Components.Framework.Print;
 using System.Text.RegularExpressions;
 using System.Drawing.Drawing2D;
-using Evmenia.DranoNo.Windows.ProductExport;
-using Evmenia.DranoNo.Windows.DeviceCenter;
-using Evmenia.DranoNo.Windows.Scan;
-using Evmenia.DranoNo.Windows.MessageBus;
-using Evmenia.DranoNo.Windows.SignalRs;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

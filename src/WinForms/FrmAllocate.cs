@@ -13,7 +13,6 @@ using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Enumerations;
 using Evmenia.DranoNo.Windows.Properties;
-using Evmenia.DranoNo.Windows.Security;
 using Evmenia.DranoNo.Windows.Trans;
 
 #endregion

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Top.Api.Response;
 using Top.Api.Request;
 using Top.Api.Domain;
-using Evmenia.Utility.Common;
 
 using Evmenia.DranoNo.Windows.Properties;
 

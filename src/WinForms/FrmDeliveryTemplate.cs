@@ -11,7 +11,6 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Trans;
-using Evmenia.DranoNo.Windows.Utils;
 
 #endregion
 

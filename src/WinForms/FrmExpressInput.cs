@@ -19,7 +19,6 @@ using Top.Api.Domain;
 using Evmenia.DranoNo.Windows.Reports;
 using Evmenia.DranoNo.Windows.Dbase;
 using static Evmenia.DranoNo.Windows.ZTOApi;
-using EBSApi;
 using System.Web.Services.Description;
 using EbillSdk;
 using Evmenia.DranoNo.Windows.WinForms.MyControl;

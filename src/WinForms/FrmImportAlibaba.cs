@@ -20,7 +20,6 @@ using Top.Api.Domain;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders;
-using Evmenia.DranoNo.DataProviders.DataOperations;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

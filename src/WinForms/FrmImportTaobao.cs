@@ -14,7 +14,6 @@ using System.Text.RegularExpressions;
 using Top.Api.Util;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.Forms;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Properties;
 

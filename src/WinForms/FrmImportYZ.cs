@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.DataProviders;
-using Evmenia.DranoNo.Windows.DataProviders.DataAccess;
 using Evmenia.DranoNo.Windows.Entities;
 using System.ComponentModel;
 using System.Net;

@@ -13,7 +13,6 @@ using Top.Api.Domain;
 using Jd.Api;
 
 using Evmenia.DranoNo.Windows.Dbase;
-using Evmenia.DranoNo.ThridParty;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.WinForms;

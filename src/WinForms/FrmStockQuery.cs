@@ -13,7 +13,6 @@ using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Properties;
 using XPTable.Models;
-using Component = Evmenia.DranoNo.DataProviders.Entities.Component;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

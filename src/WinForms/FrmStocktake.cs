@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using LORLARA.MMS.Components.Enumerations;
 using Newtonsoft.Json;
 using Evmenia.DranoNo.Components.Enumerations;
-using Evmenia.DranoNo.Components.Security;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Enumerations;

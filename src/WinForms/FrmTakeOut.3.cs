@@ -469,7 +469,7 @@ public partial class FrmTakeOut : BasicForm
         DialogResult result = props.ShowDialog(this);
         if (result.Equals(DialogResult.OK))
         {
-            this.PushStockFormItem(product, props.Total, props.Price, props.Money, props.Result, this.BuildSalePropsText(props.Result, product.Unit));
+            this.PushStockFormItem(product, props.Total, props.Price, props.Money, props.Result, BuildSalePropsText(props.Result, product.Unit));
             return true;
         }
         return false;
@@ -554,7 +554,7 @@ public partial class FrmTakeOut : BasicForm
                 tag[text] = skus.Result[text][0];
                 if (Math.Abs(tag[text]) > 1E-06)
                 {
-                    this.PushStockFormItem(product, skus.Result[text][0], skus.Result[text][1], Math.Round((double)(skus.Result[text][0] * skus.Result[text][1]), 2), tag, this.BuildSalePropsText(product.SkuItems, tag, product.Unit));
+                    this.PushStockFormItem(product, skus.Result[text][0], skus.Result[text][1], Math.Round((double)(skus.Result[text][0] * skus.Result[text][1]), 2), tag, BuildSalePropsText(product.SkuItems, tag, product.Unit));
                 }
             }
             return true;

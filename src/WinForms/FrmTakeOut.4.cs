@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.ExpressRule;
 using Newtonsoft.Json;
 using Evmenia.DranoNo.Windows.Properties;
 using System.Text.RegularExpressions;

@@ -3,14 +3,10 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.ParamEntities;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.Dbase;
-using Evmenia.DranoNo.Windows.Print;
 using LORLARA.MMS.Components.Enumerations;
-using Evmenia.DranoNo.Windows.WinForms.Print;
-using LORLARA.MMS.Components.UserControls;
 using System.Text.RegularExpressions;
 
 namespace Evmenia.DranoNo.Windows.WinForms

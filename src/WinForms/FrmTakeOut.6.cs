@@ -4,12 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using XPTable.Models;
 using XPTable.Editors;
-using Evmenia.DranoNo.PluginContract;
-using Evmenia.DranoNo.PluginContract.Util;
 using FastReport;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.WinForms.FilterForm;
-using Evmenia.DranoNo.Print;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {

@@ -1,17 +1,14 @@
 using System;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.DataAccess;
 using Evmenia.DranoNo.Windows.Enumerations;
 using Evmenia.DranoNo.Windows.WinForms.MyControl;
 using LORLARA.MMS.Components;
-using LORLARA.MMS.Components.Data;
 using System.Collections.Generic;
 using System.Text;
 using System.Linq;
 using ThoughtWorks.QRCode.Codec;
 using System.Drawing.Printing;
-using MySkin.Controller;
 using System.Text.RegularExpressions;
 using FormType = LORLARA.MMS.Components.Enumerations.FormType;
 

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using XPTable.Events;
 using XPTable.Models;
-using Evmenia.DranoNo.Components.Helpers;
 using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Trans;

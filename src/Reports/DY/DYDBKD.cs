@@ -5,30 +5,14 @@ namespace Evmenia.DranoNo.Windows.Reports.DY
   using Evmenia.DranoNo;
   using Evmenia.DranoNo.DataProviders;
   using Evmenia.DranoNo.DataProviders.Entities;
-  using Evmenia.DranoNo.Interface.Entities;
-  using Evmenia.DranoNo.Invoices;
-  using Evmenia.DranoNo.Subscriber;
   using Evmenia.DranoNo.Windows;
-  using Evmenia.DranoNo.Windows.Documents;
   using Evmenia.DranoNo.Windows.Entities;
-  using Evmenia.DranoNo.Windows.Interface;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter;
-  using Evmenia.DranoNo.Windows.Models;
-  using Evmenia.DranoNo.Windows.Printer;
-  using Evmenia.DranoNo.Invoices.MeiTuan;
-  using Evmenia.DranoNo.Windows.JPush;
   using System.Windows.Forms;
   using System.Data.SQLite;
   using FastReport;
   using Top.Api;
   using Top.Api.Response;
   using Top.Api.Domain;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.XHS;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.PDD;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.KS;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.JDAlpha;
-  using DataProviders.XHS.Entities;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.BatchJobs;
 
   /// <summary>
   /// Carrier entry for 德邦快递 on DY. It shares codes and service types with XHSDBKD, but it offers

@@ -1,6 +1,5 @@
 using System.Text;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.DataProviders.CloudData.ApiObject;
 using ThoughtWorks.QRCode.Codec;
 
 namespace Evmenia.DranoNo.Windows.Reports.JDAlpha

@@ -5,18 +5,8 @@ namespace Evmenia.DranoNo.Windows.Reports.JDAlpha
   using Evmenia.DranoNo;
   using Evmenia.DranoNo.DataProviders;
   using Evmenia.DranoNo.DataProviders.Entities;
-  using Evmenia.DranoNo.Interface.Entities;
-  using Evmenia.DranoNo.Invoices;
-  using Evmenia.DranoNo.Subscriber;
   using Evmenia.DranoNo.Windows;
-  using Evmenia.DranoNo.Windows.Documents;
   using Evmenia.DranoNo.Windows.Entities;
-  using Evmenia.DranoNo.Windows.Interface;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter;
-  using Evmenia.DranoNo.Windows.Models;
-  using Evmenia.DranoNo.Windows.Printer;
-  using Evmenia.DranoNo.Invoices.MeiTuan;
-  using Evmenia.DranoNo.Windows.JPush;
   using System.Windows.Forms;
   using System.Data.SQLite;
   using System.Drawing;
@@ -24,12 +14,6 @@ namespace Evmenia.DranoNo.Windows.Reports.JDAlpha
   using Top.Api;
   using Top.Api.Response;
   using Top.Api.Domain;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.XHS;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.PDD;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.KS;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.JDAlpha;
-  using DataProviders.XHS.Entities;
-  using Evmenia.DranoNo.Windows.LogisticsPrinter.BatchJobs;
 
   /// <summary>
   /// Carrier entry for 中通快递 on JD Alpha. It picks one of two templates and adds a QR code of the

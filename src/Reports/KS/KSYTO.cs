@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Evmenia.DranoNo.Data.DataBus;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 using Top.Api.Response;

@@ -1,17 +1,14 @@
 #region using
 using System.Collections.Generic;
-using Evmenia.DranoNo.DataProviders.Models;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders;
 using Evmenia.DranoNo.DataProviders.Entities;
 using ZedGraph;
 using Jayrock.Json.Conversion;
 using System.Web;
-using Evmenia.DranoNo.Windows.MainForm;
 using Top.Api.Domain;
 using Top.Api.Response;
 using Top.Api.Request;
-using Top.Api.Request.Udesk;
 using System.Data.OleDb;
 #endregion
 

@@ -1,20 +1,16 @@
 #region using
-using Evmenia.DranoNo.DataProviders.Models;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders;
 using Evmenia.DranoNo.DataProviders.Entities;
 using ZedGraph;
 using Jayrock.Json.Conversion;
 using System.Web;
-using Evmenia.DranoNo.Windows.MainForm;
 
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.DataProviders.Entities.ShoppingPlatform;
 using Evmenia.DranoNo.Windows.Entities;
 using Top.Api.Domain;
 using Top.Api.Response;
 using Top.Api.Request;
-using Top.Api.Request.Udesk;
 using System.Data.OleDb; 
 #endregion
 

@@ -1,4 +1,3 @@
-using Evmenia.DranoNo.Data.DataBus;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows.Entities;
 

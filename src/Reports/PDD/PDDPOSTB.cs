@@ -1,19 +1,11 @@
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.Caching;
-using Evmenia.DranoNo.Windows.Reports.XHS.Model;
-using Evmenia.DranoNo.DataProviders.BizProviders;
-using Evmenia.DranoNo.Windows.Helpers;
 using Evmenia.DranoNo.DataProviders;
 using System.Web.Script.Serialization;
 using ThoughtWorks.QRCode.Codec;
 using System.Data.SqlClient;
-using Evmenia.DranoNo.Windows.Logging;
 using FastReport;
-using Evmenia.DranoNo.DataProviders.CloudData.ApiObject;
-using Evmenia.DranoNo.Windows.CloudData;
 using System.Windows.Forms;
-using Evmenia.DranoNo.Windows.InvokeHttps;
 
 namespace Evmenia.DranoNo.Windows.Reports.PDD
 {

@@ -1,9 +1,7 @@
 using Evmenia.DranoNo.DataProviders;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.ClassData;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.WinForms;
-using Evmenia.DranoNo.Windows.WinForms.CustomControls;
 using Top.Api.Request;
 using Top.Api.Response;
 using Top.Api.Util;

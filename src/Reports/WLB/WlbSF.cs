@@ -4,7 +4,6 @@ using System.Management;
 using Top.Api.Util;
 using Evmenia.DranoNo.Windows.Properties;
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.DataProviders;
 using Evmenia.DranoNo.DataProviders.Entities;
 
 namespace Evmenia.DranoNo.Windows.Reports.WLB

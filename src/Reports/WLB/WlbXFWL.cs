@@ -1,5 +1,4 @@
 using Evmenia.DranoNo.Windows.Entities;
-using Evmenia.DranoNo.Windows.Reports.WLB.Model;
 
 namespace Evmenia.DranoNo.Windows.Reports.WLB
 {

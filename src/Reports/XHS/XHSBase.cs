@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using Evmenia.DranoNo;
-using Evmenia.DranoNo.Windows.Interfaces;
 
 namespace Evmenia.DranoNo.Windows.Reports.XHS
 {

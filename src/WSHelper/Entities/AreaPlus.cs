@@ -1,7 +1,4 @@
 using System;
-using Evmenia.DranoNo.Utilities;
-using Evmenia.DranoNo.Interfaces;
-using Evmenia.DranoNo.Interfaces.Data.Pdd;
 
 namespace WSHelper.Entities {
     /// <summary>

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using Top.Api.Domain;
 using Top.Api.Request;
 using Top.Api.Response;
-using Evmenia.DranoNo.Windows.Dialogs;
 
 namespace Evmenia.DranoNo.Windows.WinForms.MyControl
 {

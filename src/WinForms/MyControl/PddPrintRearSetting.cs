@@ -7,7 +7,6 @@ using Evmenia.DranoNo.Windows.Reports.PDD;
 using XPTable.Models;
 using XPTable.Editors;
 using Evmenia.DranoNo.Windows.WinForms;
-using Evmenia.DranoNo.Windows.Processors;
 using Jayrock.Json;
 
 namespace Evmenia.DranoNo.Windows.WinForms.MyControl

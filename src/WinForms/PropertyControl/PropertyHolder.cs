@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
-using Evmenia.DranoNo.Windows.WinForms.Controls;
 
 #endregion
 
