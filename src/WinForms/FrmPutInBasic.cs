@@ -1505,8 +1505,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private int AddRow()
         {
             // Placeholder values in column order. The rate is 1, so a price entered later gives a
-            // discounted amount equal to the amount.
-            return grdProducts.Rows.Add(null, null, null, 0d, 0d, 0d, 1d, 0d, 0d, "删除");
+            // discounted amount equal to the amount. The row is filled before it is added, so no
+            // CellValueChanged fires for the placeholders (Mono's Rows.Add(values) would raise it).
+            DataGridViewRow row = (DataGridViewRow)grdProducts.RowTemplate.Clone();
+            row.CreateCells(grdProducts, null, null, null, 0d, 0d, 0d, 1d, 0d, 0d, "删除");
+            return grdProducts.Rows.Add(row);
         }
 
         //显示货物的规格小窗口

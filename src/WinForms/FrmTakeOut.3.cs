@@ -416,8 +416,11 @@ public partial class FrmTakeOut : BasicForm
     private int AddRow()
     {
         // Columns in order: name, spec, unit, quantity, price, amount, discount rate (1.0 = none),
-        // discounted amount, tax, and the delete button text.
-        return this.grdProducts.Rows.Add(new object[] { null, null, null, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, "删除" });
+        // discounted amount, tax, and the delete button text. The row is filled before it is added, so no
+        // CellValueChanged fires for the placeholders (Mono's Rows.Add(values) would raise it).
+        DataGridViewRow row = (DataGridViewRow)this.grdProducts.RowTemplate.Clone();
+        row.CreateCells(this.grdProducts, new object[] { null, null, null, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, "删除" });
+        return this.grdProducts.Rows.Add(row);
     }
 
     private bool ShowPropsDialog(Product product)
