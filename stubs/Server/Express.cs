@@ -122,8 +122,17 @@ namespace Server
             return string.Empty;
         }
 
-        // Default logistics per area: the program posts none, so the list is empty.
-        public string ExpressService_GetAreaLogisticsList() { return "[]"; }
+        // Preferred logistics per area, as dlgAreaLogisticsMap saves them (the whole list each time).
+        public JArray ExpressService_GetAreaLogisticsList() { return new JArray(Db.All("AreaLogistics")); }
+
+        public string ExpressService_SaveAreaLogisticsList()
+        {
+            JArray list = JsonConvert.DeserializeObject<JArray>(Need(1));
+            Db.Clear("AreaLogistics");
+            long id = 1;
+            foreach (JObject a in list.Children<JObject>()) Db.Put("AreaLogistics", id++, a);
+            return string.Empty;
+        }
 
         // Order memos pushed by DouDian: none reach this stand-in.
         public string ExpressService_GetDouDianTradeMemoList() { return "[]"; }

@@ -319,6 +319,17 @@ namespace Server
             return S(sku["SkuId"]);
         }
 
+        // ResetCost(itemId, cost): the product's unit cost from now on.
+        public string ProductService_ResetCost()
+        {
+            JObject p = GetProduct(L(1));
+            double cost;
+            if (!double.TryParse(Need(2), NumberStyles.Float, CultureInfo.InvariantCulture, out cost)) throw new Fail("51", "无效的成本价：" + P(2));
+            p["Cost"] = cost;
+            Db.Put("Product", Id(p["ItemId"]), p);
+            return string.Empty;
+        }
+
         static readonly string[] batchFields = { "Brand", "Cost", "MaxStock", "MinStock", "Note", "Price1", "Price2", "Shelf", "TbVirtualNum", "Weight" };
 
         JToken BatchValue(string field, string value)

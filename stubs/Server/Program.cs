@@ -134,7 +134,7 @@ namespace Server
                 {
                     api.User = Db.Get("User", long.Parse(userId));
                 }
-                if (api.User == null && name != "SecurityService_Login" && name != "SecurityService_GetTime")
+                if (api.User == null && name != "SecurityService_Login" && name != "SecurityService_GetTime" && name != "SecurityService_SendErrorReport")
                 {
                     throw new Fail("11", "用户未登录或登录已超时，请重新登录");
                 }
@@ -247,6 +247,11 @@ namespace Server
         public static void Put(string kind, long id, JObject o)
         {
             Exec("INSERT OR REPLACE INTO ent(kind, id, json) VALUES(@p0, @p1, @p2)", kind, id, o.ToString(Formatting.None));
+        }
+
+        public static void Clear(string kind)
+        {
+            Exec("DELETE FROM ent WHERE kind=@p0", kind);
         }
 
         public static void Del(string kind, long id)

@@ -19,6 +19,26 @@ namespace Server
         static readonly int[] KeeperOperations = { 1004, 1101, 1102, 1103, 1104, 1105, 1201, 1202, 1203, 1204, 1205, 1206, 1207, 1301, 1304 };
         static readonly int[] ServiceOperations = { 1004, 1201, 1205, 1401, 1402, 1403, 1404, 1405, 1901, 1903, 1904 };
 
+        // The operation groups the user screens list (Login line 7), named from the menus and checks they gate.
+        static readonly string[] Modules =
+        {
+            "系统管理|1001 系统设置|1002 用户管理|1003 系统重建|1004 修改密码|1005 多店铺管理",
+            "基础数据|1101 仓库资料|1102 产品类别|1103 品牌目录|1104 产品资料|1105 客户/供应商资料",
+            "库存管理|1201 出入库|1202 审核单据|1203 删除单据|1204 库存盘点|1205 库存查询|1206 手动同步库存|1207 修改单据",
+            "统计报表|1301 库存统计|1302 销售利润|1303 员工业绩统计|1304 采购统计",
+            "订单管理|1401 订单管理|1402 扫描验货|1403 快递单打印|1404 快递单模板设计|1405 修改订单信息",
+            "权限限制|1901 隐藏成本价|1902 不能查看单据管理|1903 不能修改、删除他人的单据|1904 经办人不可修改"
+        };
+
+        static JArray ModuleList()
+        {
+            return new JArray(Modules.Select(m => m.Split('|')).Select(m => new JObject
+            {
+                ["ModuleName"] = m[0],
+                ["Operations"] = new JArray(m.Skip(1).Select(o => new JObject { ["Value"] = o.Substring(0, 4), ["Text"] = o.Substring(5) }))
+            }));
+        }
+
         public static string Md5(string s)
         {
             using (MD5 md5 = MD5.Create())
@@ -82,7 +102,7 @@ namespace Server
                 Text(WareHouseList(false)),
                 "[]",
                 Text(new JArray(Db.All("User").Select(Public))),
-                "[]",
+                Text(ModuleList()),
                 Text(operations),
                 Text(CategoryList(false)),
                 Text(Db.All("Setting")),
@@ -110,6 +130,64 @@ namespace Server
                 ["UserId"] = User["UserId"], ["ModuleId"] = P(1), ["ModuleName"] = P(2), ["OperationId"] = P(3),
                 ["OperationName"] = P(4), ["Content"] = P(5), ["CreateDate"] = Now()
             }, "LogId");
+            return string.Empty;
+        }
+
+        public JArray SecurityService_GetUserList() { return new JArray(Db.All("User").Select(Public)); }
+
+        // GetUserLogList(from, to, user name or ""): newest first, with the user's name and the time as text.
+        public JArray SecurityService_GetUserLogList()
+        {
+            DateTime begin = Date(Need(1)), end = Date(Need(2), true);
+            string name = P(3);
+            Dictionary<string, string> names = Db.All("User").ToDictionary(u => (string)u["UserId"], u => (string)u["UserName"]);
+            JArray list = new JArray();
+            foreach (JObject l in Db.All("UserLog").OrderByDescending(l => Id(l["LogId"])))
+            {
+                DateTime date = Date(S(l["CreateDate"]));
+                string user;
+                names.TryGetValue(S(l["UserId"]) ?? "", out user);
+                if (date < begin || date > end || (!string.IsNullOrEmpty(name) && user != name)) continue;
+                l["UserName"] = user;
+                l["CreateDate"] = date.ToString("yyyy-MM-dd HH:mm:ss");
+                list.Add(l);
+            }
+            return list;
+        }
+
+        // ModifyPassword(userId, old MD5, new MD5): one's own with the old password; an empty one is a reset by a
+        // user manager (1002).
+        public string SecurityService_ModifyPassword()
+        {
+            JObject u = Db.Get("User", L(1)) ?? throw new Fail("51", "用户不存在");
+            string old = P(2);
+            if (string.IsNullOrEmpty(old))
+            {
+                if (!Can(1002)) throw new Fail("14", "缺少权限，请与管理员联系");
+            }
+            else if ((string)u["UserId"] != (string)User["UserId"] || !string.Equals(old, (string)u["Password"], StringComparison.OrdinalIgnoreCase))
+            {
+                throw new Fail("10", "原密码错误");
+            }
+            u["Password"] = Need(3);
+            Db.Put("User", L(1), u);
+            return string.Empty;
+        }
+
+        // ReBuild(MD5 of the user's password): clears the business data FrmReBuild names (products, stock forms,
+        // stock, customers/suppliers); users, shops, settings and warehouses stay.
+        public string SecurityService_ReBuild()
+        {
+            if (!Can(1003)) throw new Fail("14", "缺少权限，请与管理员联系");
+            if (!string.Equals(Need(1), (string)User["Password"], StringComparison.OrdinalIgnoreCase)) throw new Fail("10", "密码错误");
+            foreach (string kind in new[] { "Product", "Form", "Stock", "Log", "Company" }) Db.Clear(kind);
+            return string.Empty;
+        }
+
+        // Sent by FrmErrorReport, also before sign-in.
+        public string SecurityService_SendErrorReport()
+        {
+            Save("ErrorReport", new JObject { ["UserId"] = User == null ? null : User["UserId"], ["Client"] = Client, ["Content"] = Need(1), ["CreateDate"] = Now() }, "ReportId");
             return string.Empty;
         }
 
@@ -264,5 +342,23 @@ namespace Server
         public string SecurityService_UpdatePDSession() { return UpdateSession("PD:"); }
         public string SecurityService_UpdateWDSession() { return UpdateSession("WD:"); }
         public string SecurityService_UpdateYZSession() { return UpdateSession("YZ:"); }
+        public string SecurityService_UpdateZHSession() { return UpdateSession("ZH:"); }
+        public string SecurityService_UpdateWXSession() { return UpdateSession("WX:"); }
+        public string SecurityService_UpdateTBSession() { return UpdateSession(""); }
+
+        // QueryWXAuth(code): the WeChat shops' sign-in service. As on the platforms' stand-in, the code is the
+        // name of the shop that signs in; the reply is the token WXUtil.WXToken reads, its expiry times as dates.
+        public JObject SecurityService_QueryWXAuth()
+        {
+            string code = Need(1);
+            JObject shop = Db.All("Shop").FirstOrDefault(s => (S(s["Nick"]) ?? "").StartsWith("WX:") && S(s["Nick"]).Substring(3).Split('|')[0] == code);
+            if (shop == null) return new JObject { ["errcode"] = 40029, ["errmsg"] = "invalid code" };
+            return new JObject
+            {
+                ["shop_id"] = S(shop["UserId"]), ["shop_name"] = code, ["authorizer_appid"] = S(shop["AppKey"]) ?? "",
+                ["access_token"] = "wx" + Guid.NewGuid().ToString("N"), ["refresh_token"] = "wxr" + Guid.NewGuid().ToString("N"),
+                ["expires_in"] = DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss"), ["refresh_expires_in"] = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss")
+            };
+        }
     }
 }

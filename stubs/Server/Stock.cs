@@ -142,7 +142,7 @@ namespace Server
                         return new JObject
                         {
                             ["StockFormCode"] = form["Code"], ["Message"] = "库存不足", ["ProductName"] = line.Name + (line.Sku == null ? "" : "(" + line.Sku + ")"),
-                            ["MinStock"] = 0, ["MaxStock"] = null, ["CurrSock"] = before, ["Request"] = num
+                            ["MinStock"] = 0, ["MaxStock"] = 0, ["CurrSock"] = before, ["Request"] = num
                         };
                     }
                     s["EndNum"] = before - num;
@@ -666,6 +666,40 @@ namespace Server
         {
             string wh = P(3), master = P(4);
             return ByProduct(Report(1, Date(Need(1)), Date(Need(2), true), P(6) == "1", f => InWareHouse(f, wh) && Like(f["Master"], master)), false, false);
+        }
+
+        // Purchases (采购入库) of PurchaseStatsReport(from, to, itemId, warehouse, 1 by day | 30 by month),
+        // PurchasePersonReport and PurchaseCompanyReport (the first four): DateRate is the day, month, handler or supplier.
+        JArray Purchases(Func<Sold, string> key)
+        {
+            long item = L(3);
+            string wh = P(4);
+            return Group(Report(1, Date(Need(1)), Date(Need(2), true), false, f => InWareHouse(f, wh)).Where(x => item <= 0 || x.Item == item), key, "DateRate");
+        }
+
+        public JArray StockService_PurchaseStatsReport()
+        {
+            string format = P(5) == "30" ? "yyyyMM" : "yyyy-MM-dd";
+            return Purchases(x => Date(S(x.Form["CreateDate"])).ToString(format));
+        }
+
+        public JArray StockService_PurchasePersonReport() { return Purchases(x => S(x.Form["Master"]) ?? ""); }
+
+        public JArray StockService_PurchaseCompanyReport() { return Purchases(x => S(x.Form["Company"]) ?? ""); }
+
+        // BatchUpdateNote(SBIDs, memo, "1" append / "0" replace): replies the SBIDs changed.
+        public string StockService_BatchUpdateNote()
+        {
+            string memo = P(2) ?? "";
+            List<string> done = new List<string>();
+            foreach (long sbid in Ids(Need(1)))
+            {
+                JObject form = GetForm(sbid);
+                form["Note"] = (P(3) == "1" ? S(form["Note"]) : "") + memo;
+                Db.Put("Form", sbid, form);
+                done.Add(sbid.ToString());
+            }
+            return string.Join(",", done);
         }
 
         // FreightStatsReport(from, to, warehouse, handler, source): sales per logistics company.

@@ -1,0 +1,39 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Evmenia.DranoNo.Windows;
+
+namespace Tests
+{
+    // Starts the backend stand-in (stubs/Server) on a free port with a data folder of its own and points the
+    // program at it (Utility.HttpServerAddress); disposing stops it and removes the folder.
+    public sealed class TestServer : IDisposable
+    {
+        readonly Process process;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
+
+        public TestServer()
+        {
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Server/bin/Debug/Server.exe"));
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            // Its one line on stdout says it listens.
+            process.StandardOutput.ReadLine();
+            Utility.HttpServerAddress = "http://127.0.0.1:" + port + "/do.aspx";
+        }
+
+        public void Dispose()
+        {
+            Utility.Ticket = null;
+            Utility.HttpServerAddress = null;
+            process.Kill();
+            process.WaitForExit();
+            Directory.Delete(dir, true);
+        }
+    }
+}
