@@ -397,7 +397,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 int num = 0;
                 num = Convert.ToInt32(s) + 1;
                 string str2 = num.ToString();
-                e.Graphics.DrawString(str2, e.InheritedRowStyle.Font, brush, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
+                e.Graphics.DrawString(str2, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
             }
         }
 

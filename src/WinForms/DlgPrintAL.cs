@@ -603,7 +603,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // and 5 px down from the row's corner.
                 i = Convert.ToInt32(rows) + 1;
                 String s = i.ToString();
-                e.Graphics.DrawString(s, e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(s, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
 

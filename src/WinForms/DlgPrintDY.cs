@@ -594,7 +594,7 @@ public partial class DlgPrintDY : BasicForm
 			order = System.Convert.ToInt32(RowIndex) + 1;
 			string mystr = order.ToString();
 
-			e.Graphics.DrawString(mystr, e.InheritedRowStyle.Font, b, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
+			e.Graphics.DrawString(mystr, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
 		}
 	}
 

@@ -1262,7 +1262,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // header.
                 addressStart = Convert.ToInt32(strRowNumber) + 1;
                 String address = addressStart.ToString();
-                e.Graphics.DrawString(address, e.InheritedRowStyle.Font, br, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(address, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, br, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
     }

@@ -1499,7 +1499,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			{
 				string rowNo = (e.RowIndex + 1).ToString();
 				// Draws the 1-based row number in the row header.
-				e.Graphics.DrawString(rowNo, e.InheritedRowStyle.Font, brush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+				e.Graphics.DrawString(rowNo, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
 			}
 		}
 

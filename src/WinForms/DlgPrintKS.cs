@@ -440,7 +440,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 				// Rows are numbered from 1.
 				id = Convert.ToInt32(strRowNumber) + 1;
 				strRowNumber = id.ToString();
-				e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font,
+				e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font,
 					b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
 			}
 		}

@@ -786,7 +786,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 int newNo = 0;
                 newNo = Convert.ToInt32(strRowNumber) + 1;
                 string LAX = newNo.ToString();
-                e.Graphics.DrawString(LAX, e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(LAX, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
     }

@@ -1018,7 +1018,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // Row numbers are drawn 1-based in the row header.
                 i = System.Convert.ToInt32(RowNumber) + 1;
                 string RowNumber_end = i.ToString();
-                e.Graphics.DrawString(RowNumber_end, e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(RowNumber_end, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
 

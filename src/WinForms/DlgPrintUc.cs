@@ -1591,7 +1591,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // as "1", offset 12 px right and 5 px down.
                 RowNumber = Convert.ToInt32((strRowNumber)) + 1;
                 string strRN = RowNumber.ToString();
-                e.Graphics.DrawString(strRN, e.InheritedRowStyle.Font, drawBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(strRN, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, drawBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             } 
         }
 

@@ -531,7 +531,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // Row numbers are shown 1-based.
                 iRow = Convert.ToInt32(strRowNumber) + 1;
                 strRowNumber = iRow.ToString();
-                e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font, sb, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, sb, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
                 System.Drawing.SolidBrush sbr = new System.Drawing.SolidBrush(System.Drawing.Color.Red);
             }
         }

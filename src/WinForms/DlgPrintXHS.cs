@@ -784,7 +784,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 string s = num.ToString();
                 // The number is drawn 12 pixels right of and 5 pixels below the row's top-left
                 // corner.
-                e.Graphics.DrawString(s, e.InheritedRowStyle.Font, brush, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
+                e.Graphics.DrawString(s, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
             }
         }
 

@@ -983,7 +983,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 // The row header shows 1-based row numbers.
                 str2 = System.Convert.ToInt32(str1) + 1;
                 string str = str2.ToString();
-                e.Graphics.DrawString(str, e.InheritedRowStyle.Font, v_SolidBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(str, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, v_SolidBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
     }

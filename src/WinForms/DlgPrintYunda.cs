@@ -1159,7 +1159,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // Row headers show 1-based numbers, e.g. row index 0 draws "1".
                 j = Convert.ToInt32(sRowIdx) + 1;//让rowindex+1再赋值给string类型的j再利用DrawString()方法在rowheader中画行号
                 string jj = j.ToString();
-                e.Graphics.DrawString((jj), e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString((jj), e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
 

@@ -1634,7 +1634,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 intRowIdx = Convert.ToInt32(rowIdx) + 1;
                 String strRowIdx = intRowIdx.ToString();
 
-                e.Graphics.DrawString(strRowIdx, e.InheritedRowStyle.Font, solidBrush,
+                e.Graphics.DrawString(strRowIdx, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, solidBrush,
                     e.RowBounds.Location.X + 12,
                     e.RowBounds.Location.Y + 5);
             }

@@ -219,7 +219,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
 
 
-                e.Graphics.DrawString(realRowIndex, e.InheritedRowStyle.Font, b,
+                e.Graphics.DrawString(realRowIndex, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b,
             e.RowBounds.Location.X + 12,
             e.RowBounds.Location.Y + 5);
 

@@ -3081,7 +3081,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 string no = e.RowIndex.ToString();
                 int strNum = Convert.ToInt32(no) + 1;    //行记数加1，让起始行不从“0”开始。
                 string rowNumber = strNum.ToString();
-                e.Graphics.DrawString(rowNumber, e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(rowNumber, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
 

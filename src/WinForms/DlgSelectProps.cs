@@ -639,7 +639,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 num = Convert.ToInt32(strRowNumber) + 1;
                 string sNum = num.ToString();
                 e.Graphics.DrawString(sNum,
-                    e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 12,
+                    e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12,
                       e.RowBounds.Location.Y + 5);
             }
         }

@@ -510,7 +510,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 int row = Convert.ToInt32(index) + 1;
                 string showIndex = String.Format("{0}", row);
                 //显示的值
-                e.Graphics.DrawString(showIndex, e.InheritedRowStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(showIndex, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
 

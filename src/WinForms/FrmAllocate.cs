@@ -889,7 +889,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 int row_no = 0;
                 row_no = Convert.ToInt32(strRowNumber) + 1;
                 strRowNumber = row_no.ToString();
-                e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font, solidbrush, e.RowBounds.Location.X + 12,
+                e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, solidbrush, e.RowBounds.Location.X + 12,
                                       e.RowBounds.Location.Y + 5);
                 new SolidBrush(Color.Red);
             }

@@ -457,7 +457,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // The default range is the whole previous calendar month: begin is the first of last
             // month, end is the day before the first of this month. For a system time in March,
             // that is all of February.
-            txtDateBeign.Text = AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01");
+            txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01"));
             txtDateEnd.Value = Utility.ParseDateTime(AppCache.SystemTime.ToString("yyyy-MM-01")).AddDays(-1);
 
             cmbWareHouse.DataSource = GetWareHouses(AppCache.WareHouseList);

@@ -37,7 +37,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // Default range is the whole previous calendar month: the first day of last month
             // through the day before the first of this month, so a January system time yields
             // December of the prior year.
-            this.txtDateBeign.Text = AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01");
+            this.txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01"));
             this.txtDateEnd.Value = Utility.ParseDateTime(AppCache.SystemTime.ToString("yyyy-MM-01")).AddDays(-1);
 
             this.cmbWareHouse.DataSource = GetWareHouses(AppCache.WareHouseList);

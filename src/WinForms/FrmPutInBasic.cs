@@ -1334,7 +1334,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 strRowNumber = iint.ToString();
                 int param = e.RowBounds.Location.X + 12;
 
-                e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font, b, param, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(strRowNumber, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, param, e.RowBounds.Location.Y + 5);
             }
 
         }

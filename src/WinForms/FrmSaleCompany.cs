@@ -42,7 +42,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             // The default period is the previous full calendar month. Begin is day 1 of the month
             // before the system time's month.
-            txtDateBeign.Text = AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01");
+            txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01"));
             // End is the day before day 1 of the current month, which is the last day of the
             // previous month whatever its length.
             txtDateEnd.Value = Utility.ParseDateTime(AppCache.SystemTime.ToString("yyyy-MM-01")).AddDays(-1);

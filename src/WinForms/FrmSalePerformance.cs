@@ -470,7 +470,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             parent = parentForm;
             InitializeComponent();
             //加载查询控件的默认值
-            txtDateBeign.Text = AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01");
+            txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01"));
             txtDateEnd.Value = Utility.ParseDateTime(AppCache.SystemTime.ToString("yyyy-MM-01")).AddDays(-1);
             cmbProduct.DataSource = GetProducts(AppCache.ProductList);
             cmbProduct.DisplayMember = "Name";

@@ -511,7 +511,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             //加载界面内容
             InitializeComponent();
             //初始化
-            txtDateBeign.Text = AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01");
+            txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-01"));
             // The default range is the whole previous month: the begin date is the 1st of last
             // month, and the end date is the day before the 1st of this month.
             txtDateEnd.Value = Utility.ParseDateTime(AppCache.SystemTime.ToString("yyyy-MM-01")).AddDays(-1);

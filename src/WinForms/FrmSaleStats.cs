@@ -97,7 +97,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (dateRate == 30)
             {
                 //月
-                txtDateBeign.Text = AppCache.SystemTime.ToString("yyyy-01-01");
+                txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.ToString("yyyy-01-01"));
                 this.Text += " - 按月";
                 listview1.Columns[0].Text = "月份";
             }
@@ -106,7 +106,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 //日
                 this.Text += " - 按日";
                 listview1.Columns[0].Text = "日期";
-                txtDateBeign.Text = AppCache.SystemTime.ToString("yyyy-MM-01");
+                txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.ToString("yyyy-MM-01"));
             }
 
             // The end is pushed to 23:59:59 so today counts in full; only the date part is sent to

@@ -548,8 +548,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             cmbWareHouse.SelectedIndex = 0;
 
             // The default range is the last month up to the cached system time.
-            txtDateBeign.Text = AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-dd");
-            txtDateEnd.Text = AppCache.SystemTime.ToString("yyyy-MM-dd");
+            txtDateBeign.Value = DateTime.Parse(AppCache.SystemTime.AddMonths(-1).ToString("yyyy-MM-dd"));
+            txtDateEnd.Value = DateTime.Parse(AppCache.SystemTime.ToString("yyyy-MM-dd"));
 
             // skuMode is captured once here. Row text and stock totals use it, while
             // btnSearch_Click reads Utility.EnableSkuMode directly.

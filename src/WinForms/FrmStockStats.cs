@@ -699,7 +699,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 num = Convert.ToInt32(strRowNumber) + 1;
                 string showNumber = num.ToString();
                 
-                e.Graphics.DrawString(showNumber, e.InheritedRowStyle.Font, solidBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(showNumber, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, solidBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
 

@@ -758,7 +758,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 int RowNumInt = 0;
                 RowNumInt = Convert.ToInt32(RowNum) + 1;
                 RowNum = RowNumInt.ToString();
-                e.Graphics.DrawString(RowNum, e.InheritedRowStyle.Font, rowIndexPen, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(RowNum, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, rowIndexPen, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
 

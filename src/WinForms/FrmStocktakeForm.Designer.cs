@@ -202,7 +202,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 idx = Convert.ToInt32(rowIdx) + 1;
                 string strId = idx.ToString();
 
-                e.Graphics.DrawString(strId, e.InheritedRowStyle.Font, brush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                e.Graphics.DrawString(strId, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
 
                 new System.Drawing.SolidBrush(System.Drawing.Color.Red);
             }

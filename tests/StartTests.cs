@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.WinForms;
+using Xunit;
+
+namespace Tests
+{
+    // Start-up as Program runs it: FrmLogin against the backend stand-in, then Main with its Welcome page.
+    public class StartTests : IClassFixture<TestServer>
+    {
+        // Types the administrator's name and the password into FrmLogin and clicks OK. An error box
+        // (Utility.ShowError's "操作失败") is noted and closed, then the login window is closed.
+        static DialogResult SignIn(string password, out string error)
+        {
+            Utility.Ticket = null;
+            string address = Utility.HttpServerAddress;
+            FrmLogin login = new FrmLogin();
+            // The constructor reads the setting; the test server's address stays.
+            Utility.HttpServerAddress = address;
+            string shown = null;
+            int ticks = 0;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != login && f.Text == "操作失败");
+                if (box != null)
+                {
+                    shown = box.Text;
+                    box.Close();
+                }
+                else if (shown != null || ++ticks > 150)
+                {
+                    login.Close();
+                }
+            };
+            login.Shown += delegate
+            {
+                login.Controls.Find("txtUserName", true)[0].Text = "admin";
+                login.Controls.Find("txtPassword", true)[0].Text = password;
+                ((Button)login.Controls.Find("btnOK", true)[0]).PerformClick();
+                timer.Start();
+            };
+            DialogResult result = login.ShowDialog();
+            timer.Dispose();
+            error = shown;
+            return result;
+        }
+
+        [Fact]
+        public void RightPasswordSignsIn()
+        {
+            string error;
+            Assert.Equal(DialogResult.OK, SignIn("Admin@123", out error));
+            Assert.Null(error);
+            Assert.Equal("admin", Utility.Ticket.UserName);
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefused()
+        {
+            string error;
+            Assert.NotEqual(DialogResult.OK, SignIn("Admin@124", out error));
+            Assert.Equal("操作失败", error);
+        }
+
+        // Main as Program opens it after FrmLogin: Welcome is shown and the background load ends (Main enabled);
+        // closing it signs out on a worker that then ends the application.
+        [Fact]
+        public void MainOpensWithWelcomeAfterSignIn()
+        {
+            string error;
+            Assert.Equal(DialogResult.OK, SignIn("Admin@123", out error));
+            Utility.MainWindow = new Main();
+            Main main = Utility.MainWindow;
+            bool welcome = false;
+            int ticks = 0;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                if (main.Enabled || ++ticks > 150)
+                {
+                    timer.Stop();
+                    welcome = main.Enabled && main.MdiChildren.OfType<Welcome>().Any(f => f.Visible);
+                    main.Close();
+                }
+            };
+            ManualResetEvent exited = new ManualResetEvent(false);
+            EventHandler onExit = delegate { exited.Set(); };
+            Application.ApplicationExit += onExit;
+            timer.Start();
+            Application.Run(main);
+            timer.Dispose();
+            bool ended = exited.WaitOne(10000);
+            Application.ApplicationExit -= onExit;
+            // The quit message the exit posts is taken here, not by the next test's window.
+            Application.DoEvents();
+            Assert.True(welcome);
+            Assert.True(ended);
+        }
+    }
+}
