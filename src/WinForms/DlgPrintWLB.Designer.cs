@@ -587,6 +587,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.pnlPayMethod.Location = new System.Drawing.Point(556, 44);
             this.pnlPayMethod.Size = new System.Drawing.Size(190, 26);
             this.pnlPayMethod.Name = "pnlPayMethod";
+            this.pnlPayMethod.Visible = false;
             // label23
             this.label23.AutoSize = true;
             this.label23.Text = "付款方式";
@@ -1054,6 +1055,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Name = "DlgPrintWLB";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "打印菜鸟电子面单";
+            this.Load += new System.EventHandler(this.DlgPrintWLB_Load);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.DlgPrintWLB_FormClosed);
             this.groupBox3.ResumeLayout(false);
             this.groupBox3.PerformLayout();

@@ -179,7 +179,8 @@ namespace Platforms
             }),
             ["pdd.logistics.online.send"] = (q, s) =>
             {
-                Trades.Ship(Trades.Get(Shop(s), (string)q["order_sn"]), (string)q["logistics_id"], (string)q["tracking_number"], (string)q["redelivery_type"] == "1");
+                // redelivery_type 1 ships (after the pre-check), 2 changes the waybill of a shipped order.
+                Trades.Ship(Trades.Get(Shop(s), (string)q["order_sn"]), (string)q["logistics_id"], (string)q["tracking_number"], (string)q["redelivery_type"] == "2");
                 return Ok("logistics_online_send_response", new JObject { ["is_success"] = true });
             },
             // A waybill number may be used once: allowed unless another order carries it.

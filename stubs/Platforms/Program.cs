@@ -568,7 +568,8 @@ namespace Platforms
 
     // POST /admin/<platform>/<shop> with {"trades":[...],"refunds":[...],"items":[...],"waybill_accounts":[...]} puts
     // data in (platform TB, PD, DY, KS, HS, AL, AS, YZ, WD, DW, ZH); POST /admin/<platform>/<shop>/token issues a
-    // token as the sign-in service would; POST /admin/<platform> with {...} sets platform-wide data (TB "areas");
+    // token as the sign-in service would; POST /admin/<platform> with {...} sets platform-wide data (TB "areas",
+    // "logistics_companies" [{id, code, name, reg_mail_no}]);
     // GET /admin/<platform>/<shop> shows the shop (trade states, waybills recorded).
     public static class Admin
     {

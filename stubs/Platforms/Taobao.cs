@@ -74,6 +74,12 @@ namespace Platforms
             }
         }
 
+        // The ascp calls' packages (consign_pkgs [{company_code, out_sid}]): one field of each, comma-joined.
+        static string Pkgs(Call c, string field)
+        {
+            return string.Join(",", c.Json("consign_pkgs").Children().OfType<JObject>().Select(p => (string)p[field]).Distinct());
+        }
+
         // TQL: one or more "{select ... from trade.fullinfo where tid=N}", answered {"trade":{...}} each, orders first.
         static Reply Tql(Call c)
         {
@@ -259,12 +265,12 @@ namespace Platforms
             },
             ["alibaba.ascp.logistics.offline.send"] = c =>
             {
-                Trades.Ship(c.Trade(), c["company_code"], c["out_sid"], false, string.IsNullOrEmpty(c["sub_tid"]) ? null : c["sub_tid"].Split(','));
+                Trades.Ship(c.Trade(), Pkgs(c, "company_code"), Pkgs(c, "out_sid"), false, string.IsNullOrEmpty(c["sub_tid"]) ? null : c["sub_tid"].Split(','));
                 return new JObject { ["result"] = new JObject { ["success"] = true } };
             },
             ["alibaba.ascp.logistics.consign.resend"] = c =>
             {
-                Trades.Ship(c.Trade(), c["company_code"], c["out_sid"], true);
+                Trades.Ship(c.Trade(), Pkgs(c, "company_code"), Pkgs(c, "out_sid"), true);
                 return new JObject { ["result"] = new JObject { ["success"] = true } };
             },
             ["taobao.logistics.address.search"] = c => new JObject { ["addresses"] = c.Shop["addresses"] ?? new JArray() },
@@ -273,6 +279,7 @@ namespace Platforms
                 ["reachable_result_list"] = new JArray((c["partner_ids"] ?? "").Split(',').Select(id => new JObject { ["partner_id"] = id, ["reachable"] = 1 }))
             },
             ["taobao.areas.get"] = c => new JObject { ["areas"] = Store.Platform(P)["areas"] ?? new JArray() },
+            ["taobao.logistics.companies.get"] = c => new JObject { ["logistics_companies"] = Store.Platform(P)["logistics_companies"] ?? new JArray() },
             ["taobao.refund.messages.get"] = c =>
             {
                 JObject refund = c.Shop["refunds"][c["refund_id"] ?? ""] as JObject ?? throw new Fail("refund-not-exist", "退款不存在");
@@ -323,7 +330,7 @@ namespace Platforms
             ["cainiao.waybill.ii.query.by.tradecode"] = c => new JObject
             {
                 ["modules"] = new JArray(c.Json("param_list").SelectMany(q => ((JObject)c.Shop["waybills"]).Properties().Select(p => (JObject)p.Value)
-                    .Where(w => (string)w["status"] == "issued" && q["trade_order_list"].Any(x => (string)x == (string)w["tid"]))
+                    .Where(w => (string)w["status"] == "issued" && (string)q["biz_sub_code"] == (string)w["tid"])
                     .Select(w => new JObject { ["waybill_cloud_print_response"] = Waybill(w) })))
             },
             ["cainiao.waybill.ii.query.by.waybillcode"] = c => new JObject
