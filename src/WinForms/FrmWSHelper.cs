@@ -67,14 +67,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     if (IsDisposed) return;
                     btnParse.Enabled = true;
-                    if (args.Result != null) MessageBox.Show("下载地址库失败：" + args.Result);
+                    if (!string.IsNullOrEmpty(args.Result as string)) MessageBox.Show("下载地址库失败：" + args.Result);
                 };
                 worker.RunWorkerAsync();
             }
         }
 
         /// <summary>
-        /// 地址库：服务端给出文件地址（ExpressService.WSAreaMap），下载到 Data\WsAreaMap.dat。
+        /// 地址库：服务端给出文件地址（ExpressService.WSAreaMap，空为没有地址库），下载到 Data\WsAreaMap.dat。
         /// </summary>
         void areaMapWorker_DoWork(object sender, DoWorkEventArgs e)
         {
