@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using Evmenia.DranoNo.DataProviders.Entities;
+using Evmenia.DranoNo.Windows;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Tests
+{
+    // Starts the platforms' stand-in (stubs/Platforms) on a free port with a data folder of its own and gives the
+    // program the system settings that point its platform gateways at it, as the backend serves them at sign-in
+    // (`Platforms.exe --settings <port>`). The gateways read these settings once, when first used, so every test
+    // of them shares this one fixture. Shops are put in through the stand-in's admin calls and made known to the
+    // program as login fills AppCache.TaobaoStatusList; disposing stops it and puts back what it changed.
+    public sealed class TestPlatforms : IDisposable
+    {
+        readonly Process process;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "platforms-" + Guid.NewGuid().ToString("N"));
+        readonly List<SystemSetting> settings = AppCache.SystemSettingList;
+        readonly List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+        readonly string address = Utility.HttpServerAddress;
+        readonly List<string> nicks = new List<string>();
+        public readonly string Base;
+
+        public TestPlatforms()
+        {
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Platforms/bin/Debug/Platforms.exe"));
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Base = "http://127.0.0.1:" + port;
+            Process p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" --settings " + port) { UseShellExecute = false, RedirectStandardOutput = true });
+            string json = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            // The backend's reply lists {SettingKey, SettingValue}; the program reads it with SystemSetting's parser.
+            JArray list = new JArray(JObject.Parse(json).Properties().Select(x => new JObject { ["SettingKey"] = x.Name, ["SettingValue"] = x.Value }));
+            AppCache.SystemSettingList = SystemSetting.ParseJSONArray(list.ToString());
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            // Calls that also report to the backend go to a closed port here.
+            Utility.HttpServerAddress = Base + "/do.aspx";
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            // Its one line on stdout says it listens.
+            process.StandardOutput.ReadLine();
+        }
+
+        string Send(string path, string body)
+        {
+            using (WebClient web = new WebClient { Encoding = Encoding.UTF8 })
+            {
+                return body == null ? web.DownloadString(Base + path) : web.UploadString(Base + path, body);
+            }
+        }
+
+        // POST /admin/<P>/<shop>: the shop's trades, refunds, items (Taobao's field names).
+        public void Put(string platform, string shop, object data)
+        {
+            Send("/admin/" + platform + "/" + Uri.EscapeDataString(shop), JsonConvert.SerializeObject(data));
+        }
+
+        // GET /admin/<P>/<shop>: the shop as the platform now holds it.
+        public JObject Get(string platform, string shop)
+        {
+            return JObject.Parse(Send("/admin/" + platform + "/" + Uri.EscapeDataString(shop), null));
+        }
+
+        // A token issued to the shop and the shop record "<P>:<shop>" the program keeps for it, read through the
+        // program's parser of the backend's shop list.
+        public TaobaoStatus Shop(string platform, string shop, int code)
+        {
+            JObject t = JObject.Parse(Send("/admin/" + platform + "/" + Uri.EscapeDataString(shop) + "/token", string.Empty));
+            string record = new JArray(new JObject
+            {
+                ["Nick"] = platform + ":" + shop, ["SessionKey"] = t["access_token"], ["RefreshToken"] = t["refresh_token"], ["UserId"] = t["shop_id"],
+                ["Platform"] = code, ["R2Expires"] = DateTime.Now.AddDays(1), ["RefreshExpires"] = DateTime.Now.AddDays(30), ["InvalidateDate"] = DateTime.Now.AddDays(30)
+            }).ToString();
+            TaobaoStatus status = TaobaoStatus.ParseJSONArray(record)[0];
+            AppCache.TaobaoStatusList.Add(status);
+            return status;
+        }
+
+        public void Dispose()
+        {
+            AppCache.SystemSettingList = settings;
+            AppCache.TaobaoStatusList = shops;
+            Utility.HttpServerAddress = address;
+            process.Kill();
+            process.WaitForExit();
+            Directory.Delete(dir, true);
+        }
+    }
+}
