@@ -22,7 +22,7 @@ namespace Tests
         }
 
         // A paid trade of one line, in the stand-in's (Taobao's) field names.
-        static object Trade(long tid, string receiver = "张三")
+        static object Trade(string tid, string receiver = "张三")
         {
             return new
             {
@@ -30,9 +30,9 @@ namespace Tests
                 {
                     new
                     {
-                        tid = tid.ToString(), buyer_nick = "buyer" + tid, receiver_name = receiver, receiver_mobile = "13800138000", receiver_state = "浙江省",
+                        tid, buyer_nick = "buyer" + tid, receiver_name = receiver, receiver_mobile = "13800138000", receiver_state = "浙江省",
                         receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号",
-                        orders = new[] { new { num_iid = "501", sku_id = "601", title = "T恤", sku_properties_name = "颜色:红", outer_iid = "TX", outer_sku_id = "TX-R", num = 2, price = "10.00" } }
+                        orders = new[] { new { oid = "8" + tid.Substring(tid.Length - 4), num_iid = "501", sku_id = "601", title = "T恤", sku_properties_name = "颜色:红", outer_iid = "TX", outer_sku_id = "TX-R", num = 2, price = "10.00" } }
                     }
                 }
             };
@@ -42,15 +42,15 @@ namespace Tests
 
         static string Now { get { return DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss"); } }
 
-        string State(string platform, string shop, long tid)
+        JToken Held(string platform, string shop, object tid)
         {
-            return (string)platforms.Get(platform, shop)["trades"][tid.ToString()]["status"];
+            return platforms.Get(platform, shop)["trades"][tid.ToString()];
         }
 
         [Fact]
         public void Alibaba1688OrdersDownloadAndShip()
         {
-            platforms.Put("AL", "al1", Trade(7001));
+            platforms.Put("AL", "al1", Trade("7001"));
             TaobaoStatus shop = platforms.Shop("AL", "al1", 8);
             string error;
             List<Trade> trades = AlibabaUtil.RequestTradesV3(shop.Nick, shop.SessionKey, Since, Now, null, out error);
@@ -63,7 +63,154 @@ namespace Tests
 
             trade = AlibabaUtil.GetTradeDetailV3(shop.Nick, shop.SessionKey, 7001);
             Assert.Null(AlibabaUtil.LogisticsOfflineSendV2(shop.SessionKey, 7001, FrmImportTaobaoOrder.GetSubTid(trade), "YTO", null, "YT100"));
-            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", State("AL", "al1", 7001));
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)Held("AL", "al1", 7001)["status"]);
+        }
+
+        [Fact]
+        public void AscpTokenExchangeOrdersAndShip()
+        {
+            // J87: the pasted code is exchanged for a token, read as DlgAddShop reads it.
+            platforms.Put("AS", "as1", Trade("7101"));
+            TBOauthResult token = AlibabaASCPUtil.ParseOAuthJson(AlibabaASCPUtil.RequestToken("as1").Text.Trim());
+            Assert.StartsWith("as1", token.taobao_user_nick);
+            string error;
+            Trade trade = Assert.Single(AlibabaASCPUtil.RequestTradesV2("AS:as1", token.access_token, Since, Now, null, out error));
+            Assert.Null(error);
+            Assert.Equal(7101, trade.Tid);
+            Assert.Equal("张三", trade.ReceiverName);
+            trade = AlibabaASCPUtil.GetTradeDetail("AS:as1", token.access_token, 7101);
+            Assert.Null(AlibabaASCPUtil.LogisticsOfflineSend(token.access_token, 7101, FrmImportTaobaoOrder.GetSubTid(trade), "YTO", "YT200"));
+            Assert.Equal("YT200", (string)Held("AS", "as1", 7101)["out_sid"]);
+        }
+
+        [Fact]
+        public void DouyinOrdersShipChangeWaybillAndMemo()
+        {
+            platforms.Put("DY", "dy1", Trade("7201"));
+            TaobaoStatus shop = platforms.Shop("DY", "dy1", 11);
+            string error, status;
+            Trade trade = Assert.Single(DouYinUtil.RequestTradesV2(shop.Nick, shop.SessionKey, Since, Now, null, out error));
+            Assert.Null(error);
+            Assert.Equal(7201, trade.Tid);
+            Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
+            Assert.Equal(2, Assert.Single(trade.Orders).Num);
+            Assert.Equal(7201, DouYinUtil.RequestTradeV2(shop.Nick, shop.SessionKey, 7201, out error).Tid);
+            Assert.False(DouYinUtil.HasWaitProcessRefundV2(shop.Nick, shop.SessionKey, 7201, out status, out error));
+            Assert.Equal("WAIT_SELLER_SEND_GOODS", status);
+            Assert.Null(DouYinUtil.PostLogisticsAdd(shop.SessionKey, 7201, "YTO", "YT300"));
+            Assert.Null(DouYinUtil.PostLogisticsEdit(shop.SessionKey, 7201, "ZTO", "ZT300"));
+            Assert.Null(DouYinUtil.PostOrderRemarkAdd(shop.SessionKey, 7201, 2, "加急"));
+            JToken held = Held("DY", "dy1", 7201);
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("ZT300", (string)held["out_sid"]);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+        }
+
+        [Fact]
+        public void KuaishouOrdersShipChangeWaybillAndMemo()
+        {
+            platforms.Put("KS", "ks1", Trade("7301"));
+            TaobaoStatus shop = platforms.Shop("KS", "ks1", 12);
+            string error;
+            Trade trade = Assert.Single(KuaiShouUtil.RequestTradesV2(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), null, out error));
+            Assert.Null(error);
+            Assert.Equal(7301, trade.Tid);
+            Assert.Equal("张三", KuaiShouUtil.RequestTradeV2(shop.Nick, shop.SessionKey, 7301, out error).ReceiverName);
+            Assert.Null(KuaiShouUtil.GoodsDeliver(shop.Nick, shop.SessionKey, 7301, "YTO", "YT400"));
+            Assert.Null(KuaiShouUtil.LogisticsUpdate(shop.Nick, shop.SessionKey, 7301, "ZTO", "ZT400"));
+            Assert.Null(KuaiShouUtil.AddNote(shop.Nick, shop.SessionKey, 7301, 1, "加急"));
+            JToken held = Held("KS", "ks1", 7301);
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("ZT400", (string)held["out_sid"]);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+        }
+
+        [Fact]
+        public void XiaohongshuOrdersShipChangeWaybillAndMemo()
+        {
+            platforms.Put("HS", "hs1", Trade("P7401"));
+            TaobaoStatus shop = platforms.Shop("HS", "hs1", 13);
+            string error;
+            Trade trade = Assert.Single(XiaoHongShuUtil.RequestTrades(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), true, null, out error));
+            Assert.Null(error);
+            Assert.Equal("P7401", trade.TradeMemo);
+            trade = XiaoHongShuUtil.RequestTrade(shop.Nick, shop.SessionKey, "P7401", out error);
+            Assert.Null(XiaoHongShuUtil.PostDeliver(shop.SessionKey, trade.TradeMemo, null, "YTO", "YT500"));
+            Assert.Null(XiaoHongShuUtil.ModifyExpressInfo(shop.SessionKey, trade.TradeMemo, "ZTO", "ZT500"));
+            Assert.Null(XiaoHongShuUtil.ModifySellerMarkInfo(shop.SessionKey, trade.TradeMemo, 2, "加急"));
+            JToken held = Held("HS", "hs1", "P7401");
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("ZT500", (string)held["out_sid"]);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+        }
+
+        [Fact]
+        public void YouzanOrdersShipAndMemo()
+        {
+            string tid = "E" + DateTime.Now.Year + "0000000000000007501";
+            platforms.Put("YZ", "yz1", Trade(tid));
+            TaobaoStatus shop = platforms.Shop("YZ", "yz1", 6);
+            string error;
+            Trade trade = Assert.Single(YouZanUtil.RequestTradesV4(shop.Nick, shop.SessionKey, Since, Now, null, out error));
+            Assert.Null(error);
+            Assert.Equal(7501, trade.Tid);
+            Assert.Equal(tid, trade.AlipayNo);
+            trade = YouZanUtil.RequestTradeV4(shop.Nick, shop.SessionKey, tid, out error);
+            Assert.Null(YouZanUtil.PostDeliver(shop.SessionKey, trade.AlipayNo, null, "YTO", "YT600"));
+            Assert.Null(YouZanUtil.UpdateMemo(tid, shop.SessionKey, 1, "加急"));
+            JToken held = Held("YZ", "yz1", tid);
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+        }
+
+        [Fact]
+        public void WeidianOrdersShipChangeWaybillAndMemo()
+        {
+            platforms.Put("WD", "wd1", Trade("7601"));
+            TaobaoStatus shop = platforms.Shop("WD", "wd1", 5);
+            string error;
+            Dictionary<long, string> ids = WeiDianUtil.RequestTradeIds(shop.SessionKey, Since, null, out error);
+            Assert.Null(error);
+            Trade trade = Assert.Single(WeiDianUtil.RequestTrades(shop.Nick, shop.SessionKey, ids, null, out error));
+            Assert.Equal(7601, trade.Tid);
+            Assert.Equal("张三", trade.ReceiverName);
+            Assert.Null(WeiDianUtil.PostDeliver(shop.SessionKey, "7601", WeiDianUtil.GetLogisticsId("YTO").ToString(), "YT700", null));
+            Assert.Null(WeiDianUtil.ModifyDeliver(shop.SessionKey, "7601", WeiDianUtil.GetLogisticsId("ZTO").ToString(), "ZT700", null));
+            Assert.Null(WeiDianUtil.ModifyNote(shop.SessionKey, "7601", 1, "加急"));
+            JToken held = Held("WD", "wd1", 7601);
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("ZT700", (string)held["out_sid"]);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+        }
+
+        [Fact]
+        public void Zhe800OrdersAndShip()
+        {
+            platforms.Put("ZH", "zh1", Trade("7701"));
+            TaobaoStatus shop = platforms.Shop("ZH", "zh1", 7);
+            string error;
+            Trade trade = Assert.Single(Zhe800Util.RequestTrades(shop.Nick, shop.SessionKey, Since, Now, null, out error));
+            Assert.Null(error);
+            Assert.Equal(7701, trade.Tid);
+            Assert.Equal("张三", Zhe800Util.RequestTrade(shop.Nick, shop.SessionKey, 7701, out error).ReceiverName);
+            Assert.Null(Zhe800Util.PostDeliver(shop.SessionKey, "7701", Zhe800Util.GetLogisticsName("YTO"), "YT800"));
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)Held("ZH", "zh1", 7701)["status"]);
+        }
+
+        [Fact]
+        public void DewuOrdersAndMemo()
+        {
+            platforms.Put("DW", "dw1", Trade("7801"));
+            TaobaoStatus shop = platforms.Shop("DW", "dw1", 15);
+            string error;
+            Trade trade = Assert.Single(DeWuUtil.RequestTrades(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), true, null, out error));
+            Assert.Null(error);
+            Assert.Equal(7801, trade.Tid);
+            Assert.Null(DeWuUtil.PostOrderTag(shop.Nick, shop.SessionKey, "7801", 1));
+            Assert.Null(DeWuUtil.PostOrderRemark(shop.Nick, shop.SessionKey, "7801", "加急"));
+            JToken held = Held("DW", "dw1", 7801);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+            Assert.NotEqual(0, (int)held["seller_flag"]);
         }
     }
 }

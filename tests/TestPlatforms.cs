@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Text;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Dbase;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -25,6 +26,7 @@ namespace Tests
         readonly List<SystemSetting> settings = AppCache.SystemSettingList;
         readonly List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
         readonly string address = Utility.HttpServerAddress;
+        readonly Users user = Utility.Ticket;
         readonly List<string> nicks = new List<string>();
         public readonly string Base;
 
@@ -43,6 +45,10 @@ namespace Tests
             JArray list = new JArray(JObject.Parse(json).Properties().Select(x => new JObject { ["SettingKey"] = x.Name, ["SettingValue"] = x.Value }));
             AppCache.SystemSettingList = SystemSetting.ParseJSONArray(list.ToString());
             AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            // The local database the program opens at start-up (J1): shipping records the new state there.
+            new SqliteHelper();
+            // The signed-in user, as FrmLogin reads the first line of the login reply (memos name the operator).
+            Utility.Ticket = Users.ParseJSON("{\"UserId\":\"1\",\"UserName\":\"admin\"}");
             // Calls that also report to the backend go to a closed port here.
             Utility.HttpServerAddress = Base + "/do.aspx";
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
@@ -90,6 +96,7 @@ namespace Tests
             AppCache.SystemSettingList = settings;
             AppCache.TaobaoStatusList = shops;
             Utility.HttpServerAddress = address;
+            Utility.Ticket = user;
             process.Kill();
             process.WaitForExit();
             Directory.Delete(dir, true);

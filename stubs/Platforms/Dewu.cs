@@ -70,7 +70,8 @@ namespace Platforms
             return new JObject
             {
                 ["order_no"] = t["tid"], ["order_status"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))], ["create_time"] = t["created"], ["modify_time"] = t["modified"],
-                ["pay_time"] = t["pay_time"], ["buyer_address"] = addr, ["remark_content"] = t["seller_memo"], ["tag"] = t["seller_flag"],
+                ["pay_time"] = t["pay_time"], ["buyer_address"] = addr,
+                ["buyer_only_address_id"] = (string)t["oaid"] ?? Util.Md5((string)t["receiver_name"] + "|" + t["receiver_mobile"] + "|" + t["receiver_address"], false), ["remark_content"] = t["seller_memo"], ["tag"] = t["seller_flag"],
                 ["express_to_platform"] = t["out_sid"] == null ? null : new JObject { ["carrier"] = t["company_code"], ["express_no"] = t["out_sid"], ["delivery_time"] = t["consign_time"] },
                 ["spu_id"] = o["num_iid"], ["sku_id"] = o["sku_id"], ["title"] = o["title"], ["qty"] = o["num"], ["sku_price"] = Util.Fen(o["price"]), ["logo_url"] = o["pic_path"],
                 ["article_number"] = o["outer_iid"], ["merchant_sku_code"] = o["outer_sku_id"], ["properties"] = o["sku_properties_name"],

@@ -39,6 +39,9 @@ namespace Platforms
             }
         }
 
+        // A seller flag 1..5 as its tag code (red, yellow, green, blue, purple); none otherwise.
+        static string Flag(long f) { return f >= 1 && f <= 5 ? new[] { "red", "yellow", "green", "blue", "purple" }[f - 1] + "_flag_tag_order" : string.Empty; }
+
         static JObject Error(int code, string msg) { return new JObject { ["result"] = code, ["error_msg"] = msg }; }
 
         static long Ms(string s) { return string.IsNullOrEmpty(s) ? 0 : Util.Seconds(s) * 1000; }
@@ -56,7 +59,7 @@ namespace Platforms
                     ["remark"] = t["buyer_message"], ["status"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))], ["totalFee"] = Util.Fen(t["payment"]),
                     ["expressFee"] = Util.Fen(t["post_fee"])
                 },
-                ["orderNote"] = new JObject { ["orderNoteInfo"] = new JArray(new JObject { ["note"] = t["seller_memo"], ["flagTagCode"] = t["seller_flag"] }) },
+                ["orderNote"] = new JObject { ["orderNoteInfo"] = new JArray(new JObject { ["note"] = t["seller_memo"], ["flagTagCode"] = Flag((long)Util.N(t["seller_flag"])) }) },
                 ["orderAddress"] = new JObject
                 {
                     ["consignee"] = t["receiver_name"], ["desensitiseConsignee"] = Trades.Mask((string)t["receiver_name"], "name"), ["mobile"] = t["receiver_mobile"],
