@@ -5,7 +5,10 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Newtonsoft.Json.Linq;
+using Evmenia.DranoNo.Windows.Trans;
 using Top.Api.Domain;
+using Top.Api.Request;
+using Top.Api.Response;
 using Xunit;
 
 namespace Tests
@@ -22,7 +25,7 @@ namespace Tests
         }
 
         // A paid trade of one line, in the stand-in's (Taobao's) field names.
-        static object Trade(string tid, string receiver = "张三")
+        static object Trade(string tid, string status = "WAIT_SELLER_SEND_GOODS")
         {
             return new
             {
@@ -30,7 +33,7 @@ namespace Tests
                 {
                     new
                     {
-                        tid, buyer_nick = "buyer" + tid, receiver_name = receiver, receiver_mobile = "13800138000", receiver_state = "浙江省",
+                        tid, status, buyer_nick = "buyer" + tid, receiver_name = "张三", receiver_mobile = "13800138000", receiver_state = "浙江省",
                         receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号",
                         orders = new[] { new { oid = "8" + tid.Substring(tid.Length - 4), num_iid = "501", sku_id = "601", title = "T恤", sku_properties_name = "颜色:红", outer_iid = "TX", outer_sku_id = "TX-R", num = 2, price = "10.00" } }
                     }
@@ -48,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Alibaba1688OrdersDownloadAndShip()
+        public void Alibaba1688OrdersShipAndMemo()
         {
             platforms.Put("AL", "al1", Trade("7001"));
             TaobaoStatus shop = platforms.Shop("AL", "al1", 8);
@@ -63,7 +66,12 @@ namespace Tests
 
             trade = AlibabaUtil.GetTradeDetailV3(shop.Nick, shop.SessionKey, 7001);
             Assert.Null(AlibabaUtil.LogisticsOfflineSendV2(shop.SessionKey, 7001, FrmImportTaobaoOrder.GetSubTid(trade), "YTO", null, "YT100"));
-            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)Held("AL", "al1", 7001)["status"]);
+            // J70: DlgMemo's flag 2 is the 1688 icon 4.
+            Assert.Null(AlibabaUtil.UpdateMemo(shop.SessionKey, 7001, 4, "加急"));
+            JToken held = Held("AL", "al1", 7001);
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+            Assert.Equal(4, (int)held["seller_flag"]);
         }
 
         [Fact]
@@ -211,6 +219,66 @@ namespace Tests
             JToken held = Held("DW", "dw1", 7801);
             Assert.Equal("加急", (string)held["seller_memo"]);
             Assert.NotEqual(0, (int)held["seller_flag"]);
+        }
+
+        // J70 memo, J75 waybill change (redelivery 2) and J77 address change of a shipped PDD order.
+        [Fact]
+        public void PinduoduoMemoWaybillChangeAndAddress()
+        {
+            platforms.Put("PD", "pd1", Trade("231213-0000007901", "WAIT_BUYER_CONFIRM_GOODS"));
+            TaobaoStatus shop = platforms.Shop("PD", "pd1", 8);
+            Assert.Null(PinDuoDuoUtil.UpdateNote(shop.SessionKey, "231213-0000007901", 1, "加急"));
+            Assert.Null(PinDuoDuoUtil.LogisticsOnlineSend(shop.SessionKey, "231213-0000007901", "ZTO", "ZT900", 2));
+            Assert.Null(PinDuoDuoUtil.UpdateAddress(shop.SessionKey, "231213-0000007901", "浙江省", 330000, "杭州市", 330100, "滨江区", 330108, "江南大道1号", "李四", "13900139000"));
+            JToken held = Held("PD", "pd1", "231213-0000007901");
+            Assert.Equal("加急", (string)held["seller_memo"]);
+            Assert.Equal("ZT900", (string)held["out_sid"]);
+            Assert.Equal("李四", (string)held["receiver_name"]);
+            Assert.Equal("滨江区", (string)held["receiver_district"]);
+        }
+
+        // J81: DlgRefundMessage's list and post requests through the program's TOP client.
+        [Fact]
+        public void TaobaoRefundMessagesListAndPost()
+        {
+            platforms.Put("TB", "tb1", new { refunds = new[] { new { refund_id = "9101", tid = "9100", status = "WAIT_SELLER_AGREE", messages = new[] { new { id = 1, content = "请退款", owner_nick = "买家", owner_role = 1, message_type = "TEXT", created = "2026-12-01 10:00:00" } } } } });
+            TaobaoStatus shop = platforms.Shop("TB", "tb1", 0);
+            TopClient client = new TopClient(Utility.GetTaobaoAppKey(shop.Nick), Utility.GetTaoBaoAppSecret(shop.Nick), Utility.GetSessionKey(shop.Nick));
+            RefundMessagesGetResponse list = client.Request(new RefundMessagesGetRequest { Fields = "owner_role,owner_nick,message_type,content,picture_urls,created", RefundId = 9101, RefundPhase = "onsale", PageNo = 1, PageSize = 100 });
+            Assert.False(list.IsError, list.ErrMsg);
+            Assert.Equal("请退款", Assert.Single(list.RefundMessages).Content);
+            Assert.False(client.Request(new RefundMessageAddRequest { RefundId = 9101, Content = "已同意" }).IsError);
+            Assert.Equal("已同意", (string)platforms.Get("TB", "tb1")["refunds"]["9101"]["messages"][1]["content"]);
+        }
+
+        // J87: the pasted code exchanged as DlgAddShop does, the token read with its parser, the shop checked by name.
+        [Fact]
+        public void AddShopExchangesTheCodeForTheShopsToken()
+        {
+            string error;
+            Assert.Equal("tb9", TBOauthResult.ParseJson(DlgTaobaoAuthorizeCS.CheckAuthCode("tb9", Utility.GetTaobaoAppKey("tb9"), Utility.TOP_APPSECRET).Text.Trim()).taobao_user_nick);
+            Assert.StartsWith("al9", AlibabaUtil.ParseOAuthJson(AlibabaUtil.RequestToken("al9").Text.Trim()).taobao_user_nick);
+            Assert.Equal("dy9", DouYinUtil.DYToken.Parse(DlgDYAuthorizeCS.CheckAuthCode("dy9").Text.Trim(), out error).shop_name);
+            Assert.Equal("ks9", KuaiShouUtil.RequestShopInfo(null, KSToken.Parse(DlgKSAuthorizeCS.CheckAuthCode("ks9").Text.Trim(), out error).access_token).Title);
+            Assert.Equal("yz9", YouZanUtil.RequestShopInfo(null, YouZanToken.Parse(DlgYZAuthorizeCS.CheckAuthCode("yz9").Text.Trim(), out error).access_token).Title);
+            Assert.Equal("pd9", PinDuoDuoUtil.RequestShopInfo(null, PddToken.Parse(DlgPDAuthorizeCS.CheckAuthCode("pd9").Text.Trim(), out error).access_token).Title);
+            Assert.Equal("zh9", Zhe800Token.Parse(DlgZHAuthorizeCS.CheckAuthCode("zh9").Text.Trim(), out error).user_nick);
+            Assert.Equal("hs9", XiaoHongShuUtil.XhsToken.Parse(DlgHSAuthorizeCS.CheckAuthCode("hs9").Text.Trim(), out error).sellerName);
+            Assert.Equal("wd9", WeiDianToken.Parse(DlgWDAuthorizeCS.CheckAuthCode("wd9").Text.Trim(), out error).shop_name);
+        }
+
+        // J67/J88: the session test before a download tells a live token from a dead one on each platform.
+        [Fact]
+        public void SessionTestTellsLiveTokensFromDeadOnes()
+        {
+            foreach (string p in new[] { "AL", "AS", "DY", "KS", "HS", "YZ", "WD", "ZH", "DW" })
+            {
+                TaobaoStatus live = platforms.Shop(p, "live", 0), dead = platforms.Shop(p, "dead", 0);
+                // A lapsed authorization: no refresh token left to renew it with.
+                dead.RefreshToken = null;
+                Assert.True(Utility.TestTopAppSessionKey(live.Nick, live.SessionKey), p);
+                Assert.False(Utility.TestTopAppSessionKey(dead.Nick, "expired-token"), p);
+            }
         }
     }
 }

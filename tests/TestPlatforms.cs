@@ -51,6 +51,8 @@ namespace Tests
             Utility.Ticket = Users.ParseJSON("{\"UserId\":\"1\",\"UserName\":\"admin\"}");
             // Calls that also report to the backend go to a closed port here.
             Utility.HttpServerAddress = Base + "/do.aspx";
+            // The TOP proxy, as the keep-alive reply's ApiHost sets it.
+            Utility.ApiServerAddress = Base + "/apiproxy.aspx";
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             // Its one line on stdout says it listens.
             process.StandardOutput.ReadLine();
@@ -76,15 +78,15 @@ namespace Tests
             return JObject.Parse(Send("/admin/" + platform + "/" + Uri.EscapeDataString(shop), null));
         }
 
-        // A token issued to the shop and the shop record "<P>:<shop>" the program keeps for it, read through the
+        // A token issued to the shop and the shop record ("<P>:<shop>", a Taobao shop by its bare nick) the program keeps for it, read through the
         // program's parser of the backend's shop list.
         public TaobaoStatus Shop(string platform, string shop, int code)
         {
             JObject t = JObject.Parse(Send("/admin/" + platform + "/" + Uri.EscapeDataString(shop) + "/token", string.Empty));
             string record = new JArray(new JObject
             {
-                ["Nick"] = platform + ":" + shop, ["SessionKey"] = t["access_token"], ["RefreshToken"] = t["refresh_token"], ["UserId"] = t["shop_id"],
-                ["Platform"] = code, ["R2Expires"] = DateTime.Now.AddDays(1), ["RefreshExpires"] = DateTime.Now.AddDays(30), ["InvalidateDate"] = DateTime.Now.AddDays(30)
+                ["Nick"] = platform == "TB" ? shop : platform + ":" + shop, ["SessionKey"] = t["access_token"], ["RefreshToken"] = t["refresh_token"], ["UserId"] = t["shop_id"],
+                ["Platform"] = code, ["AppKey"] = "", ["AppSecret"] = "", ["Permission"] = "", ["R2Expires"] = DateTime.Now.AddDays(1), ["RefreshExpires"] = DateTime.Now.AddDays(30), ["InvalidateDate"] = DateTime.Now.AddDays(30)
             }).ToString();
             TaobaoStatus status = TaobaoStatus.ParseJSONArray(record)[0];
             AppCache.TaobaoStatusList.Add(status);
@@ -97,6 +99,7 @@ namespace Tests
             AppCache.TaobaoStatusList = shops;
             Utility.HttpServerAddress = address;
             Utility.Ticket = user;
+            Utility.ApiServerAddress = null;
             process.Kill();
             process.WaitForExit();
             Directory.Delete(dir, true);

@@ -85,7 +85,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             postValues.Add("code", authCode);
             MyWebClient myClient = new MyWebClient();
             ResponseResult result = new ResponseResult();
-            result.Text = myClient.Post("https://api.vdian.com/oauth2/access_token", postValues);
+            result.Text = myClient.Post(WeiDianUtil.ApiUrl.Substring(0, WeiDianUtil.ApiUrl.LastIndexOf('/')) + "/oauth2/access_token", postValues);
             result.Status = myClient.StatusCode;
         	myClient = null;
             Utility.WriteLine(result.Status);

@@ -28,7 +28,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             MyWebClient client = new MyWebClient();
             client.Encoding = System.Text.Encoding.UTF8;
             ResponseResult result = new ResponseResult();
-            result.Text = client.Post("https://open.youzanyun.com/auth/token", client.Encoding.GetBytes(request.ToString()), "application/json");
+            result.Text = client.Post(YouZanUtil.API_URL_PREFIX.Substring(0, YouZanUtil.API_URL_PREFIX.LastIndexOf('/')) + "/auth/token", client.Encoding.GetBytes(request.ToString()), "application/json");
             result.Status = client.StatusCode;
             return result;
         }

@@ -32,12 +32,13 @@ namespace Platforms
                 pairs.Sort();
                 sign = Util.Hex(h.ComputeHash(Encoding.UTF8.GetBytes(path + string.Concat(pairs))), true);
             }
-            if (sign != r.Form["_aop_signature"]) return Error("gw.SignatureInvalid", "签名错误");
+            // The gateway's own refusals come with HTTP 400, as the callers expect them.
+            if (sign != r.Form["_aop_signature"]) return new Reply(Error("gw.SignatureInvalid", "签名错误").ToString(), 400);
             string api = parts.Length > 3 ? parts[2] + "/" + parts[3] : string.Empty;
             Func<Req, JObject, JObject> m;
-            if (!methods.TryGetValue(api, out m)) return Error("gw.APINotFound", "API不存在：" + api);
+            if (!methods.TryGetValue(api, out m)) return new Reply(Error("gw.APINotFound", "API不存在：" + api).ToString(), 400);
             JObject shop = Store.ByToken(p, r.Form["access_token"]);
-            if (shop == null && api != "cn.alibaba.open/app.order.get") return Error("401", "Request need user authorized");
+            if (shop == null && api != "cn.alibaba.open/app.order.get") return new Reply(Error("401", "Request need user authorized").ToString(), 400);
             try
             {
                 return m(r, shop);
@@ -139,6 +140,7 @@ namespace Platforms
         {
             // Subscriptions: no paid order.
             ["cn.alibaba.open/app.order.get"] = (r, s) => new JObject { ["returnValue"] = new JArray() },
+            ["com.alibaba.trade/alibaba.trade.addresscode.get"] = (r, s) => new JObject { ["result"] = new JObject { ["code"] = r.Form["areaCode"] } },
             ["com.alibaba.trade/alibaba.trade.ec.getOrderList.sellerView"] = (r, s) => List(r, s, false),
             ["com.alibaba.trade/alibaba.trade.ec.getOrder.sellerView"] = (r, s) => new JObject { ["result"] = Order(Trades.Get(s, r.Form["orderId"]), false) },
             ["com.alibaba.trade/alibaba.trade.get.sellerView"] = (r, s) => new JObject { ["result"] = Order(Trades.Get(s, r.Form["orderId"]), false) },
@@ -226,6 +228,7 @@ namespace Platforms
 
         static readonly Dictionary<string, Func<Req, JObject, JObject>> ascp = new Dictionary<string, Func<Req, JObject, JObject>>
         {
+            ["com.alibaba.product/alibaba.ascp.product.getList"] = (r, s) => new JObject { ["result"] = new JObject { ["totalNum"] = Items(s).Count(), ["data"] = new JArray(Trades.Page(Items(s), Util.L(r.Form["pageIndex"], 1), Util.L(r.Form["pageSize"], 20)).Select(Product)) } },
             ["com.alibaba.trade/alibaba.ascp.trade.sellerView.getList"] = (r, s) => List(r, s, true),
             ["com.alibaba.trade/alibaba.ascp.trade.sellerView.get"] = (r, s) => new JObject { ["result"] = Order(Trades.Get(s, r.Form["orderId"]), true) },
             ["com.alibaba.trade/alibaba.ascp.delivery.offline"] = (r, s) => Ship(r, s, r.Form["sourceId"], r.Form["sendGoodEntries"], r.Form["cpCode"], r.Form["mailNo"]),

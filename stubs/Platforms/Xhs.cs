@@ -89,6 +89,11 @@ namespace Platforms
             ["oauth.getAccessToken"] = (q, s) => Token(Store.Token(P, (string)q["code"] ?? throw new Fail("code", "code无效"))),
             ["oauth.refreshToken"] = (q, s) => Token(Store.Token(P, (string)(Store.ByToken(P, (string)q["refreshToken"], true) ?? throw new Fail("token", "refreshToken expired"))["name"])),
             // Times in seconds; timeType 1 by creation, 2 by update.
+            ["product.getDetailSkuList"] = (q, s) =>
+            {
+                List<JObject> items = ((JObject)s["items"]).Properties().Select(x => (JObject)x.Value).ToList();
+                return new JObject { ["total"] = items.Count, ["data"] = new JArray(Trades.Page(items, (long)Util.N(q["pageNo"] ?? 1), (long)Util.N(q["pageSize"] ?? 20)).Select(i => new JObject { ["id"] = i["num_iid"], ["name"] = i["title"] })) };
+            },
             ["order.getOrderList"] = (q, s) =>
             {
                 List<JObject> list = Trades.Between(s, (long)Util.N(q["timeType"]) == 1 ? "created" : "modified", Util.Unix((long)Util.N(q["startTime"])), q["endTime"] == null ? DateTime.MaxValue : Util.Unix((long)Util.N(q["endTime"])));

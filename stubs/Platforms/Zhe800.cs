@@ -1,6 +1,7 @@
 // Stands in for Zhe800's ERP open API (setting Zhe800ApiProxyUrl): /api/erp/v2/sellers/seller_info.json,
 // orders.json (update window, pages), orders/<tid>.json and orders/<tid>/deliver.json with app_key, access_token and
-// an md5 sign keyed by the access token; an unknown token is answered HTTP 401.
+// an md5 sign keyed by the access token; an unknown token is answered HTTP 401. Its OAuth service .../oauth/token takes
+// grant_type authorization_code (the code being the shop's name) or refresh_token.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,7 @@ namespace Platforms
 
         public static Reply Handle(Req r)
         {
+            if (r.Path.EndsWith("/oauth/token")) return Token(r);
             string token = r.Form["access_token"];
             if (Util.Md5(token + Util.Joined(Util.Pairs(r.Form), Comparer<string>.Default, "sign") + token) != r.Form["sign"]) return new Reply("{\"error\":\"400\",\"error_description\":\"签名错误\"}", 400);
             JObject s = Store.ByToken(P, token);
@@ -42,6 +44,19 @@ namespace Platforms
             {
                 return new JObject { ["is_success"] = 0, ["error"] = f.Code, ["error_description"] = f.Message };
             }
+        }
+
+        static Reply Token(Req r)
+        {
+            if (r.Form["client_secret"] != "YOUR_ZHE800_CLIENT_SECRET") return new Reply("{\"error\":\"invalid_client\",\"error_description\":\"client_secret错误\"}", 400);
+            string name = r.Form["grant_type"] == "refresh_token" ? (string)Store.ByToken(P, r.Form["refresh_token"], true)?["name"] : r.Form["code"];
+            if (string.IsNullOrEmpty(name)) return new Reply("{\"error\":\"invalid_grant\",\"error_description\":\"code或refresh_token无效\"}", 400);
+            JObject t = Store.Token(P, name);
+            return new JObject
+            {
+                ["access_token"] = t["access_token"], ["token_type"] = "bearer", ["expires_in"] = t["expires_in"], ["refresh_token"] = t["refresh_token"],
+                ["re_expires_in"] = t["refresh_expires_in"], ["user_id"] = t["shop_id"], ["user_nick"] = name
+            };
         }
 
         static JObject Order(JObject t)
