@@ -15,7 +15,8 @@ namespace Tests
 {
     // The platform gateways as the order jobs call them (download J66/J67, single order and ship J73/J72, memo J70,
     // waybill change J75, PDD address J77, token exchange J87), against the platforms' stand-in.
-    public class PlatformTests : IClassFixture<TestPlatforms>
+    [Collection("Platforms")]
+    public class PlatformTests
     {
         readonly TestPlatforms platforms;
 
@@ -24,8 +25,8 @@ namespace Tests
             this.platforms = platforms;
         }
 
-        // A paid trade of one line, in the stand-in's (Taobao's) field names.
-        static object Trade(string tid, string status = "WAIT_SELLER_SEND_GOODS")
+        // A paid trade of one line (or more: sku 601, 602 ...), in the stand-in's (Taobao's) field names.
+        static object Trade(string tid, string status = "WAIT_SELLER_SEND_GOODS", int lines = 1)
         {
             return new
             {
@@ -35,7 +36,7 @@ namespace Tests
                     {
                         tid, status, buyer_nick = "buyer" + tid, receiver_name = "张三", receiver_mobile = "13800138000", receiver_state = "浙江省",
                         receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号",
-                        orders = new[] { new { oid = "8" + tid.Substring(tid.Length - 4), num_iid = "501", sku_id = "601", title = "T恤", sku_properties_name = "颜色:红", outer_iid = "TX", outer_sku_id = "TX-R", num = 2, price = "10.00" } }
+                        orders = Enumerable.Range(1, lines).Select(i => new { oid = "8" + tid.Substring(tid.Length - 4) + i, num_iid = "501", sku_id = "60" + i, title = "T恤", sku_properties_name = "颜色:红", outer_iid = "TX", outer_sku_id = "TX-R", num = 2, price = "10.00" })
                     }
                 }
             };
@@ -278,6 +279,24 @@ namespace Tests
                 dead.RefreshToken = null;
                 Assert.True(Utility.TestTopAppSessionKey(live.Nick, live.SessionKey), p);
                 Assert.False(Utility.TestTopAppSessionKey(dead.Nick, "expired-token"), p);
+            }
+        }
+
+        // J72: a split shipment sends only the chosen lines (as DlgSplitSendWare passes them); the trade waits on the rest.
+        [Fact]
+        public void SplitShippingShipsOnlyTheChosenLines()
+        {
+            platforms.Put("AL", "al2", Trade("7002", lines: 2));
+            Assert.Null(AlibabaUtil.LogisticsOfflineSendV2(platforms.Shop("AL", "al2", 3).SessionKey, 7002, "870021", "YTO", null, "YT102"));
+            platforms.Put("DY", "dy2", Trade("7202", lines: 2));
+            Assert.Null(DouYinUtil.PostlogisticsAddMultiPack(platforms.Shop("DY", "dy2", 11).SessionKey, 7202, "872021:2", "YTO", "YT302"));
+            platforms.Put("WD", "wd2", Trade("7602", lines: 2));
+            List<WeiDianUtil.SplitdeliverItem> items = new List<WeiDianUtil.SplitdeliverItem> { new WeiDianUtil.SplitdeliverItem { item_id = "501", item_sku_id = "601" } };
+            Assert.Null(WeiDianUtil.PostSplitDeliver(platforms.Shop("WD", "wd2", 5).SessionKey, "7602", items, WeiDianUtil.GetLogisticsId("YTO").ToString(), "YT702", null));
+            foreach (JToken trade in new[] { Held("AL", "al2", 7002), Held("DY", "dy2", 7202), Held("WD", "wd2", 7602) })
+            {
+                Assert.Equal("WAIT_SELLER_SEND_GOODS", (string)trade["status"]);
+                Assert.Equal(new[] { "WAIT_BUYER_CONFIRM_GOODS", "WAIT_SELLER_SEND_GOODS" }, trade["orders"].Select(o => (string)o["status"]));
             }
         }
     }

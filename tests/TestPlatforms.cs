@@ -11,14 +11,21 @@ using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Dbase;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Xunit;
 
 namespace Tests
 {
     // Starts the platforms' stand-in (stubs/Platforms) on a free port with a data folder of its own and gives the
     // program the system settings that point its platform gateways at it, as the backend serves them at sign-in
     // (`Platforms.exe --settings <port>`). The gateways read these settings once, when first used, so every test
-    // of them shares this one fixture. Shops are put in through the stand-in's admin calls and made known to the
-    // program as login fills AppCache.TaobaoStatusList; disposing stops it and puts back what it changed.
+    // class of them joins the collection "Platforms" and shares this fixture. Shops are put in through the stand-in's
+    // admin calls and made known to the program as login fills AppCache.TaobaoStatusList; disposing stops it and puts
+    // back what it changed.
+    [CollectionDefinition("Platforms")]
+    public class PlatformsCollection : ICollectionFixture<TestPlatforms>
+    {
+    }
+
     public sealed class TestPlatforms : IDisposable
     {
         readonly Process process;
@@ -27,7 +34,6 @@ namespace Tests
         readonly List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
         readonly string address = Utility.HttpServerAddress;
         readonly Users user = Utility.Ticket;
-        readonly List<string> nicks = new List<string>();
         public readonly string Base;
 
         public TestPlatforms()
@@ -49,7 +55,7 @@ namespace Tests
             new SqliteHelper();
             // The signed-in user, as FrmLogin reads the first line of the login reply (memos name the operator).
             Utility.Ticket = Users.ParseJSON("{\"UserId\":\"1\",\"UserName\":\"admin\"}");
-            // Calls that also report to the backend go to a closed port here.
+            // The backend address the RDS host follows; no backend runs here, so the reports some calls post to it fail.
             Utility.HttpServerAddress = Base + "/do.aspx";
             // The TOP proxy, as the keep-alive reply's ApiHost sets it.
             Utility.ApiServerAddress = Base + "/apiproxy.aspx";
@@ -78,8 +84,8 @@ namespace Tests
             return JObject.Parse(Send("/admin/" + platform + "/" + Uri.EscapeDataString(shop), null));
         }
 
-        // A token issued to the shop and the shop record ("<P>:<shop>", a Taobao shop by its bare nick) the program keeps for it, read through the
-        // program's parser of the backend's shop list.
+        // A token issued to the shop and the shop record the program keeps for it ("<P>:<shop>", a Taobao shop by its
+        // bare nick), read through the program's parser of the backend's shop list.
         public TaobaoStatus Shop(string platform, string shop, int code)
         {
             JObject t = JObject.Parse(Send("/admin/" + platform + "/" + Uri.EscapeDataString(shop) + "/token", string.Empty));

@@ -67,6 +67,13 @@ namespace Platforms
             },
             ["vdian.order.get"] = (q, s) => Order(Trades.Get(s, (string)q["order_id"])),
             ["vdian.order.deliver"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["order_id"]), (string)q["express_type"], (string)q["express_no"]); return new JObject(); },
+            ["vdian.order.deliver.split"] = (q, s) =>
+            {
+                JObject t = Trades.Get(s, (string)q["order_id"]);
+                IEnumerable<string> oids = ((JArray)t["orders"]).Where(o => (q["items"] ?? new JArray()).Any(i => (string)i["item_id"] == (string)o["num_iid"] && (i["item_sku_id"] == null || (string)i["item_sku_id"] == (string)o["sku_id"]))).Select(o => (string)o["oid"]);
+                Trades.Ship(t, (string)q["express_type"], (string)q["express_no"], false, oids.DefaultIfEmpty("-"));
+                return new JObject();
+            },
             ["vdian.order.express.modify"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["order_id"]), (string)q["express_type"], (string)q["express_no"], true); return new JObject(); },
             ["vdian.order.note.modify"] = (q, s) => { Trades.Memo(Trades.Get(s, (string)q["order_id"]), (string)q["note"], null); return new JObject(); },
             ["vdian.item.list.get"] = (q, s) =>
