@@ -107,6 +107,9 @@ namespace Tests
             Assert.False(DouYinUtil.HasWaitProcessRefundV2(shop.Nick, shop.SessionKey, 7201, out status, out error));
             Assert.Equal("WAIT_SELLER_SEND_GOODS", status);
             Assert.Null(DouYinUtil.PostLogisticsAdd(shop.SessionKey, 7201, "YTO", "YT300"));
+            // J73 holds back an order with an after-sale open.
+            platforms.Put("DY", "dy1", new { trades = new[] { new { tid = "7203", orders = new[] { new { oid = "872031", num_iid = "501", refund_status = "WAIT_SELLER_AGREE" } } } } });
+            Assert.True(DouYinUtil.HasWaitProcessRefundV2(shop.Nick, shop.SessionKey, 7203, out status, out error));
             Assert.Null(DouYinUtil.PostLogisticsEdit(shop.SessionKey, 7201, "ZTO", "ZT300"));
             Assert.Null(DouYinUtil.PostOrderRemarkAdd(shop.SessionKey, 7201, 2, "加急"));
             JToken held = Held("DY", "dy1", 7201);
@@ -298,6 +301,25 @@ namespace Tests
                 Assert.Equal("WAIT_SELLER_SEND_GOODS", (string)trade["status"]);
                 Assert.Equal(new[] { "WAIT_BUYER_CONFIRM_GOODS", "WAIT_SELLER_SEND_GOODS" }, trade["orders"].Select(o => (string)o["status"]));
             }
+        }
+
+        // J66/J67: a download refused for a lapsed token reports an error (so the shop's download mark stays), no trades.
+        [Fact]
+        public void DownloadWithALapsedTokenReportsAnError()
+        {
+            const string key = "lapsed-token";
+            DateTime since = DateTime.Now.AddHours(-1);
+            string[] errors = new string[9];
+            Assert.Empty(AlibabaUtil.RequestTradesV3("AL:x", key, Since, Now, null, out errors[0]));
+            Assert.Empty(AlibabaASCPUtil.RequestTradesV2("AS:x", key, Since, Now, null, out errors[1]));
+            Assert.Empty(DouYinUtil.RequestTradesV2("DY:x", key, Since, Now, null, out errors[2]));
+            Assert.Empty(KuaiShouUtil.RequestTradesV2("KS:x", key, since, null, out errors[3]));
+            Assert.Empty(XiaoHongShuUtil.RequestTrades("HS:x", key, since, true, null, out errors[4]));
+            Assert.Empty(YouZanUtil.RequestTradesV4("YZ:x", key, Since, Now, null, out errors[5]));
+            Assert.Empty(WeiDianUtil.RequestTradeIds(key, Since, null, out errors[6]));
+            Assert.Empty(Zhe800Util.RequestTrades("ZH:x", key, Since, Now, null, out errors[7]));
+            Assert.Empty(DeWuUtil.RequestTrades("DW:x", key, since, true, null, out errors[8]));
+            Assert.All(errors, Assert.NotNull);
         }
     }
 }
