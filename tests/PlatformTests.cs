@@ -25,7 +25,8 @@ namespace Tests
             this.platforms = platforms;
         }
 
-        // A paid trade of one line (or more: sku 601, 602 ...), in the stand-in's (Taobao's) field names.
+        // A paid trade of one line or more (sku 601, 602 ...), 2 × 10.00 each plus 5.00 post, in the stand-in's
+        // (Taobao's) field names.
         static object Trade(string tid, string status = "WAIT_SELLER_SEND_GOODS", int lines = 1)
         {
             return new
@@ -35,7 +36,7 @@ namespace Tests
                     new
                     {
                         tid, status, buyer_nick = "buyer" + tid, receiver_name = "张三", receiver_mobile = "13800138000", receiver_state = "浙江省",
-                        receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号",
+                        receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号", post_fee = "5.00",
                         orders = Enumerable.Range(1, lines).Select(i => new { oid = "8" + tid.Substring(tid.Length - 4) + i, num_iid = "501", sku_id = "60" + i, title = "T恤", sku_properties_name = "颜色:红", outer_iid = "TX", outer_sku_id = "TX-R", num = 2, price = "10.00" })
                     }
                 }
@@ -60,6 +61,7 @@ namespace Tests
             List<Trade> trades = AlibabaUtil.RequestTradesV3(shop.Nick, shop.SessionKey, Since, Now, null, out error);
             Assert.Null(error);
             Trade trade = Assert.Single(trades);
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Equal(7001, trade.Tid);
             Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
             Assert.Equal("张三", trade.ReceiverName);
@@ -84,6 +86,7 @@ namespace Tests
             Assert.StartsWith("as1", token.taobao_user_nick);
             string error;
             Trade trade = Assert.Single(AlibabaASCPUtil.RequestTradesV2("AS:as1", token.access_token, Since, Now, null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Null(error);
             Assert.Equal(7101, trade.Tid);
             Assert.Equal("张三", trade.ReceiverName);
@@ -99,6 +102,7 @@ namespace Tests
             TaobaoStatus shop = platforms.Shop("DY", "dy1", 11);
             string error, status;
             Trade trade = Assert.Single(DouYinUtil.RequestTradesV2(shop.Nick, shop.SessionKey, Since, Now, null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Null(error);
             Assert.Equal(7201, trade.Tid);
             Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
@@ -125,6 +129,7 @@ namespace Tests
             TaobaoStatus shop = platforms.Shop("KS", "ks1", 12);
             string error;
             Trade trade = Assert.Single(KuaiShouUtil.RequestTradesV2(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Null(error);
             Assert.Equal(7301, trade.Tid);
             Assert.Equal("张三", KuaiShouUtil.RequestTradeV2(shop.Nick, shop.SessionKey, 7301, out error).ReceiverName);
@@ -144,6 +149,7 @@ namespace Tests
             TaobaoStatus shop = platforms.Shop("HS", "hs1", 13);
             string error;
             Trade trade = Assert.Single(XiaoHongShuUtil.RequestTrades(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), true, null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Null(error);
             Assert.Equal("P7401", trade.TradeMemo);
             trade = XiaoHongShuUtil.RequestTrade(shop.Nick, shop.SessionKey, "P7401", out error);
@@ -164,6 +170,7 @@ namespace Tests
             TaobaoStatus shop = platforms.Shop("YZ", "yz1", 6);
             string error;
             Trade trade = Assert.Single(YouZanUtil.RequestTradesV4(shop.Nick, shop.SessionKey, Since, Now, null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Null(error);
             Assert.Equal(7501, trade.Tid);
             Assert.Equal(tid, trade.AlipayNo);
@@ -184,6 +191,7 @@ namespace Tests
             Dictionary<long, string> ids = WeiDianUtil.RequestTradeIds(shop.SessionKey, Since, null, out error);
             Assert.Null(error);
             Trade trade = Assert.Single(WeiDianUtil.RequestTrades(shop.Nick, shop.SessionKey, ids, null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Equal(7601, trade.Tid);
             Assert.Equal("张三", trade.ReceiverName);
             Assert.Null(WeiDianUtil.PostDeliver(shop.SessionKey, "7601", WeiDianUtil.GetLogisticsId("YTO").ToString(), "YT700", null));
@@ -202,6 +210,7 @@ namespace Tests
             TaobaoStatus shop = platforms.Shop("ZH", "zh1", 7);
             string error;
             Trade trade = Assert.Single(Zhe800Util.RequestTrades(shop.Nick, shop.SessionKey, Since, Now, null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Null(error);
             Assert.Equal(7701, trade.Tid);
             Assert.Equal("张三", Zhe800Util.RequestTrade(shop.Nick, shop.SessionKey, 7701, out error).ReceiverName);
@@ -216,6 +225,7 @@ namespace Tests
             TaobaoStatus shop = platforms.Shop("DW", "dw1", 15);
             string error;
             Trade trade = Assert.Single(DeWuUtil.RequestTrades(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), true, null, out error));
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
             Assert.Null(error);
             Assert.Equal(7801, trade.Tid);
             Assert.Null(DeWuUtil.PostOrderTag(shop.Nick, shop.SessionKey, "7801", 1));

@@ -87,6 +87,14 @@ namespace Platforms
             };
             if (ascp)
             {
+                // ASCP gives money in fen, the goods' total without the shipping fee.
+                o["baseInfo"]["shippingFee"] = Util.Fen(t["post_fee"]);
+                o["baseInfo"]["totalAmount"] = Util.Fen(t["payment"]) - Util.Fen(t["post_fee"]);
+                foreach (JObject x in o["productItems"].Cast<JObject>())
+                {
+                    x["itemAmount"] = Util.Fen(x["itemAmount"]);
+                    x["price"] = Util.Fen(x["price"]);
+                }
                 contact["name"] = t["receiver_name"];
                 contact["phone"] = t["receiver_phone"];
                 ((JObject)o["baseInfo"])["buyerContact"] = contact;

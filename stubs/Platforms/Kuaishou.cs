@@ -56,7 +56,7 @@ namespace Platforms
                 {
                     ["oid"] = t["tid"], ["buyerNick"] = t["buyer_nick"], ["buyerOpenId"] = t["buyer_nick"], ["createTime"] = Ms((string)t["created"]),
                     ["updateTime"] = Ms((string)t["modified"]), ["payTime"] = Ms((string)t["pay_time"]), ["sendTime"] = Ms((string)t["consign_time"]),
-                    ["remark"] = t["buyer_message"], ["status"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))], ["totalFee"] = Util.Fen(t["payment"]),
+                    ["remark"] = t["buyer_message"], ["status"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))], ["totalFee"] = Util.Fen(t["payment"]) - Util.Fen(t["post_fee"]),
                     ["expressFee"] = Util.Fen(t["post_fee"])
                 },
                 ["orderNote"] = new JObject { ["orderNoteInfo"] = new JArray(new JObject { ["note"] = t["seller_memo"], ["flagTagCode"] = Flag((long)Util.N(t["seller_flag"])) }) },

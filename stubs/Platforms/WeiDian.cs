@@ -41,7 +41,7 @@ namespace Platforms
             {
                 ["order_id"] = t["tid"], ["status_ori"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))], ["add_time"] = t["created"], ["pay_time"] = t["pay_time"],
                 ["update_time"] = t["modified"], ["send_time"] = t["consign_time"], ["express"] = t["company_code"], ["express_type"] = t["company_code"], ["express_no"] = t["out_sid"],
-                ["express_fee"] = t["post_fee"], ["total_fee"] = t["total_fee"], ["price"] = t["payment"], ["total"] = t["total_fee"], ["quantity"] = t["orders"].Sum(o => (long)Util.N(o["num"])).ToString(),
+                ["express_fee"] = t["post_fee"], ["total_fee"] = t["total_fee"], ["price"] = t["total_fee"], ["total"] = t["payment"], ["quantity"] = t["orders"].Sum(o => (long)Util.N(o["num"])).ToString(),
                 ["note"] = t["buyer_message"], ["express_note"] = t["seller_memo"], ["user_phone"] = t["receiver_mobile"], ["discount_amount"] = t["discount_fee"],
                 ["buyer_info"] = new JObject
                 {

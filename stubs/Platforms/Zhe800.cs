@@ -74,7 +74,7 @@ namespace Platforms
                 ["express_company"] = t["company_code"], ["status"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))],
                 ["products"] = new JArray(t["orders"].Select(o => new JObject
                 {
-                    ["id"] = o["num_iid"], ["sku_id"] = o["sku_id"], ["num"] = o["num"], ["count"] = o["num"], ["seller_no"] = o["outer_sku_id"] ?? o["outer_iid"], ["name"] = o["title"], ["price"] = o["price"],
+                    ["id"] = o["num_iid"], ["sku_id"] = o["sku_id"], ["num"] = o["outer_iid"], ["count"] = o["num"], ["seller_no"] = o["outer_sku_id"] ?? o["outer_iid"], ["name"] = o["title"], ["price"] = o["price"],
                     ["sku"] = new JArray(((string)o["sku_properties_name"] ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(v => new JObject { ["name"] = v.Split(':')[0], ["value"] = v.Substring(v.IndexOf(':') + 1) })),
                     ["refund_status"] = (string)o["refund_status"] == "NO_REFUND" ? "0" : (string)o["refund_status"] == "SUCCESS" ? "2" : "1", ["image"] = o["pic_path"]
                 }))
