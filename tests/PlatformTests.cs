@@ -331,5 +331,25 @@ namespace Tests
             Assert.Empty(DeWuUtil.RequestTrades("DW:x", key, since, true, null, out errors[8]));
             Assert.All(errors, Assert.NotNull);
         }
+
+        // J72/J73: shipping a closed trade is refused with the platform's message, so the order isn't marked shipped.
+        [Fact]
+        public void ShippingAClosedTradeIsRefused()
+        {
+            string yz = "E" + DateTime.Now.Year + "0000000000000007902";
+            foreach (string p in new[] { "AL", "AS", "DY", "KS", "HS", "YZ", "WD", "ZH" })
+            {
+                platforms.Put(p, "closed", Trade(p == "HS" ? "P7902" : p == "YZ" ? yz : "7902", "TRADE_CLOSED"));
+            }
+            Assert.NotNull(AlibabaUtil.LogisticsOfflineSendV2(platforms.Shop("AL", "closed", 3).SessionKey, 7902, null, "YTO", null, "YT1"));
+            Assert.NotNull(AlibabaASCPUtil.LogisticsOfflineSend(platforms.Shop("AS", "closed", 10).SessionKey, 7902, null, "YTO", "YT1"));
+            Assert.NotNull(DouYinUtil.PostLogisticsAdd(platforms.Shop("DY", "closed", 11).SessionKey, 7902, "YTO", "YT1"));
+            TaobaoStatus ks = platforms.Shop("KS", "closed", 12);
+            Assert.NotNull(KuaiShouUtil.GoodsDeliver(ks.Nick, ks.SessionKey, 7902, "YTO", "YT1"));
+            Assert.NotNull(XiaoHongShuUtil.PostDeliver(platforms.Shop("HS", "closed", 13).SessionKey, "P7902", null, "YTO", "YT1"));
+            Assert.NotNull(YouZanUtil.PostDeliver(platforms.Shop("YZ", "closed", 6).SessionKey, yz, null, "YTO", "YT1"));
+            Assert.NotNull(WeiDianUtil.PostDeliver(platforms.Shop("WD", "closed", 5).SessionKey, "7902", WeiDianUtil.GetLogisticsId("YTO").ToString(), "YT1", null));
+            Assert.NotNull(Zhe800Util.PostDeliver(platforms.Shop("ZH", "closed", 7).SessionKey, "7902", Zhe800Util.GetLogisticsName("YTO"), "YT1"));
+        }
     }
 }
