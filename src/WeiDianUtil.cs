@@ -152,8 +152,8 @@ namespace Evmenia.DranoNo.Windows
             return 0;
         }
         /// <summary>
-        /// Exchanges an authorization code for a token at the oauth2 address beside ApiUrl. Returns null with errorMsg set when the service refuses or the body cannot
-        /// be parsed. A non-OK HTTP status returns null with errorMsg left null.
+        /// Exchanges an authorization code for a token at the oauth2 address beside ApiUrl. Returns
+        /// null with errorMsg set when the service refuses or the body cannot be parsed. A non-OK HTTP status returns null with errorMsg left null.
         /// </summary>
         public static WeiDianToken RequestToken(string code, out string errorMsg)
         {
