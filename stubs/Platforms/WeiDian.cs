@@ -41,7 +41,7 @@ namespace Platforms
             {
                 ["order_id"] = t["tid"], ["status_ori"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))], ["add_time"] = t["created"], ["pay_time"] = t["pay_time"],
                 ["update_time"] = t["modified"], ["send_time"] = t["consign_time"], ["express"] = t["company_code"], ["express_type"] = t["company_code"], ["express_no"] = t["out_sid"],
-                ["express_fee"] = t["post_fee"], ["total_fee"] = t["total_fee"], ["price"] = t["payment"], ["total"] = t["total_fee"], ["quantity"] = t["orders"].Sum(o => (long)Util.N(o["num"])).ToString(),
+                ["express_fee"] = t["post_fee"], ["total_fee"] = t["total_fee"], ["price"] = t["total_fee"], ["total"] = t["payment"], ["quantity"] = t["orders"].Sum(o => (long)Util.N(o["num"])).ToString(),
                 ["note"] = t["buyer_message"], ["express_note"] = t["seller_memo"], ["user_phone"] = t["receiver_mobile"], ["discount_amount"] = t["discount_fee"],
                 ["buyer_info"] = new JObject
                 {
@@ -67,6 +67,13 @@ namespace Platforms
             },
             ["vdian.order.get"] = (q, s) => Order(Trades.Get(s, (string)q["order_id"])),
             ["vdian.order.deliver"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["order_id"]), (string)q["express_type"], (string)q["express_no"]); return new JObject(); },
+            ["vdian.order.deliver.split"] = (q, s) =>
+            {
+                JObject t = Trades.Get(s, (string)q["order_id"]);
+                IEnumerable<string> oids = ((JArray)t["orders"]).Where(o => (q["items"] ?? new JArray()).Any(i => (string)i["item_id"] == (string)o["num_iid"] && (i["item_sku_id"] == null || (string)i["item_sku_id"] == (string)o["sku_id"]))).Select(o => (string)o["oid"]);
+                Trades.Ship(t, (string)q["express_type"], (string)q["express_no"], false, oids.DefaultIfEmpty("-"));
+                return new JObject();
+            },
             ["vdian.order.express.modify"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["order_id"]), (string)q["express_type"], (string)q["express_no"], true); return new JObject(); },
             ["vdian.order.note.modify"] = (q, s) => { Trades.Memo(Trades.Get(s, (string)q["order_id"]), (string)q["note"], null); return new JObject(); },
             ["vdian.item.list.get"] = (q, s) =>
