@@ -179,9 +179,16 @@ namespace Evmenia.DranoNo.Windows
             Process[] processes = Process.GetProcesses();
             foreach (Process p in processes)
             {
-                if ("银狐库存管理.exe".Equals(p.ProcessName.ToLower() + ".exe"))
+                // Mono reads the name only now: a process that has exited since the listing throws.
+                try
                 {
-                    count++;
+                    if ("银狐库存管理.exe".Equals(p.ProcessName.ToLower() + ".exe"))
+                    {
+                        count++;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
                 }
             }
             return count;
