@@ -416,6 +416,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
             this.chkHeader1.Checked = true;
+            // Mono starts editing the current check box cell with a "True" string read as unchecked: drop that edit.
+            this.grdTrades.CancelEdit();
 
             this.grdTrades.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.grdTrades_CellValueChanged);
 

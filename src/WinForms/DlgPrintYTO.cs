@@ -136,6 +136,8 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             }
 
             this.chkHeader1.Checked = true;
+            // Mono starts editing the current check box cell with a "True" string read as unchecked: drop that edit.
+            this.grdTrades.CancelEdit();
         }
         private object[] BuildListItem(ExpressMessage form) {
             // The value order must match the grid's column order in the designer. "True" matches
