@@ -1,3 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Reports.DY;
 using Evmenia.DranoNo.Windows.Reports.JDAlpha;
@@ -60,6 +69,85 @@ namespace Tests
             Assert.Equal("ReceiverName", read.Name);
             Assert.Equal("姓名", read.Value);
             Assert.Equal("[姓名]", read.Text);
+        }
+
+        // 菜鸟电子面单: a print task sent to the Cainiao print component (stubs/PrintHost on its fixed port) marks its
+        // waybill printed in the local database once the component reports it printed.
+        [Fact]
+        public void CainiaoPrintTaskMarksItsWaybillPrinted()
+        {
+            new SqliteHelper();
+            string code = "ZTO" + DateTime.Now.Ticks;
+            WlbWaybillCodeV2Manager.SaveWlbWaybillCode(new List<WlbWaybillCodeV2> { new WlbWaybillCodeV2 { CP = "ZTO", WaybillCode = code, OrderId = "1" } });
+            string dir = Path.Combine(Path.GetTempPath(), "printed-" + Guid.NewGuid().ToString("N"));
+            using (Process host = StartStub("PrintHost", "\"" + dir + "\""))
+            {
+                try
+                {
+                    string taskID = DateTime.Now.ToString("yyyyMMddHHmmssfff") + ":1-1";
+                    CainiaoPrinterManager.InitLibrary();
+                    CainiaoPrinterManager.RegisterPrintTask(taskID, "ZTO", new List<string> { code }, null);
+                    Assert.True(CainiaoPrinterManager.Send("{\"cmd\":\"print\",\"requestID\":\"1\",\"version\":\"1.0\",\"task\":{\"taskID\":\"" + taskID +
+                        "\",\"preview\":false,\"printer\":\"PDF\",\"documents\":[{\"documentID\":\"" + code + "\",\"contents\":[]}]}}"));
+                    for (int i = 0; i < 100 && WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", code).Status != 1; i++)
+                    {
+                        Thread.Sleep(100);
+                    }
+                    Assert.Equal(1, WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", code).PrintCount);
+                }
+                finally
+                {
+                    CainiaoPrinterManager.Dispose();
+                    host.Kill();
+                    Directory.Delete(dir, true);
+                }
+            }
+        }
+
+        // 圆通电子面单: the order the YTO dialog posts gets a waybill number from the courier's service (stubs/Couriers).
+        [Fact]
+        public void YtoOrderGetsAWaybillNumber()
+        {
+            int port = FreePort();
+            string dir = Path.Combine(Path.GetTempPath(), "couriers-" + Guid.NewGuid().ToString("N"));
+            using (Process couriers = StartStub("Couriers", port + " \"" + dir + "\""))
+            {
+                try
+                {
+                    Evmenia.DranoNo.Windows.Properties.Settings.Default["YTOServerUrl"] = "http://127.0.0.1:" + port + "/";
+                    YTOOrderRequest order = new YTOOrderRequest { clientID = "K21000119", tradeNo = "3901", txLogisticID = "LP3901", items = new List<YtoItem> { new YtoItem { itemName = "普通货品" } } };
+                    order.sender = new YtoMember { name = "张三", prov = "浙江省", city = "杭州市", district = "余杭区", address = "仓前街道1号" };
+                    order.receiver = new YtoMember { name = "王五", mobile = "13800000002", prov = "上海", city = "上海市", district = "浦东新区", address = "世纪大道1号" };
+
+                    YTOOrderResponse response = YTOApi.PostOrder(order, "K21000119", "u2Z1F7Fh");
+
+                    Assert.False(response.IsError, response.ErrorMessage);
+                    Assert.StartsWith("YT", response.Mailno);
+                }
+                finally
+                {
+                    couriers.Kill();
+                    Directory.Delete(dir, true);
+                }
+            }
+        }
+
+        static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        // Starts stubs/<name> and waits for its first line on stdout, which says it listens.
+        static Process StartStub(string name, string args)
+        {
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/" + name + "/bin/Debug/" + name + ".exe"));
+            Process process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true });
+            process.StandardOutput.ReadLine();
+            return process;
         }
     }
 }
