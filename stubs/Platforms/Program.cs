@@ -427,9 +427,19 @@ namespace Platforms
 
         public static string PrintData(JObject w)
         {
+            JObject to = (w["recipient"] as JObject)?["address"] as JObject;
             return new JObject
             {
-                ["data"] = new JObject { ["waybillCode"] = w["waybill_code"], ["cpCode"] = w["cp_code"], ["recipient"] = w["recipient"], ["sender"] = w["sender"] },
+                ["data"] = new JObject
+                {
+                    ["waybillCode"] = w["waybill_code"], ["cpCode"] = w["cp_code"], ["recipient"] = w["recipient"], ["sender"] = w["sender"],
+                    // Routing: the sorting mark from the receiver's city and district, the branch that sends.
+                    ["routingInfo"] = new JObject
+                    {
+                        ["sortation"] = new JObject { ["name"] = (string)to?["city"] + (string)to?["district"] },
+                        ["origin"] = new JObject { ["code"] = w["branch_code"] }
+                    }
+                },
                 ["templateURL"] = Program.Base + "/template/" + w["cp_code"]
             }.ToString(Formatting.None);
         }
