@@ -296,6 +296,7 @@ namespace Platforms
                 o["refund_status"] = o["refund_status"] ?? "NO_REFUND";
                 total += Util.N(o["payment"]);
             }
+            t["num"] = t["num"] ?? orders.Sum(o => (long)Util.N(o["num"]));
             t["post_fee"] = t["post_fee"] ?? "0.00";
             t["total_fee"] = t["total_fee"] ?? Util.Money(total);
             t["payment"] = t["payment"] ?? Util.Money(total + Util.N(t["post_fee"]));
