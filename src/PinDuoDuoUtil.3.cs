@@ -295,6 +295,7 @@ namespace Evmenia.DranoNo.Windows
 					}
 					num2 += Utility.ParseDouble(order.TotalFee);
 					trade.Orders.Add(order);
+					trade.Num += order.Num;
 					// The first item also supplies the trade's summary fields: item id, price,
 					// title and picture.
 					if (trade.Orders.Count == 1)
