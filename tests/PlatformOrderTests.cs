@@ -1,10 +1,4 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Entities;
@@ -19,53 +13,21 @@ namespace Tests
     // The order jobs against the shopping platforms' stand-in (stubs/Platforms): a shop signs in as DlgAddShop
     // exchanges its code, a Taobao trade comes down through the program's TOP client, a Pinduoduo trade ships
     // through PinDuoDuoUtil, and the platform then shows it shipped.
-    public class PlatformOrderTests : IDisposable
+    [Collection("Platforms")]
+    public class PlatformOrderTests
     {
-        readonly Process process;
-        readonly string dir = Path.Combine(Path.GetTempPath(), "platforms-" + Guid.NewGuid().ToString("N"));
-        readonly string url;
+        readonly TestPlatforms platforms;
 
-        public PlatformOrderTests()
+        public PlatformOrderTests(TestPlatforms platforms)
         {
-            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Platforms/bin/Debug/Platforms.exe"));
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            url = "http://127.0.0.1:" + port;
-            Process settings = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" --settings " + port) { UseShellExecute = false, RedirectStandardOutput = true });
-            // The backend serves these as system settings; the keep-alive gives the TOP proxy address.
-            AppCache.SystemSettingList = JObject.Parse(settings.StandardOutput.ReadToEnd()).Properties().Select(p => new SystemSetting { SettingKey = p.Name, SettingValue = (string)p.Value }).ToList();
-            Utility.ApiServerAddress = url + "/apiproxy.aspx";
-            Utility.Ticket = new Users { UserId = "1", UserName = "admin" }; // signed in
-            PinDuoDuoUtil.API_URL = AppCache.GetSystemSettingValue("PddApiProxyUrl"); // read once per process
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            process.StandardOutput.ReadLine();
-        }
-
-        public void Dispose()
-        {
-            AppCache.SystemSettingList = null;
-            Utility.Ticket = null;
-            Utility.ApiServerAddress = null;
-            process.Kill();
-            process.WaitForExit();
-            Directory.Delete(dir, true);
-        }
-
-        JObject Admin(string path, string body = null)
-        {
-            using (WebClient client = new WebClient { Encoding = Encoding.UTF8 })
-            {
-                return JObject.Parse(body == null ? client.DownloadString(url + "/admin/" + path) : client.UploadString(url + "/admin/" + path, body));
-            }
+            this.platforms = platforms;
         }
 
         [Fact]
         public void TaobaoTradeComesDownAndPinduoduoTradeShips()
         {
-            Admin("TB/淘宝店", "{\"trades\":[{\"tid\":\"3300000000000001\",\"receiver_name\":\"张三\",\"orders\":[{\"num_iid\":\"600001\",\"title\":\"纯棉T恤\",\"outer_sku_id\":\"T001-RED\",\"num\":1,\"price\":\"39.00\"}]}]}");
-            Admin("PD/拼多多店", "{\"trades\":[{\"tid\":\"231213-000000000000001\",\"receiver_name\":\"李四\",\"orders\":[{\"num_iid\":\"800001\",\"title\":\"保温杯\",\"num\":2,\"price\":\"25.00\"}]}]}");
+            platforms.Put("TB", "淘宝店", JObject.Parse("{\"trades\":[{\"tid\":\"3300000000000001\",\"receiver_name\":\"张三\",\"orders\":[{\"num_iid\":\"600001\",\"title\":\"纯棉T恤\",\"outer_sku_id\":\"T001-RED\",\"num\":1,\"price\":\"39.00\"}]}]}"));
+            platforms.Put("PD", "拼多多店", JObject.Parse("{\"trades\":[{\"tid\":\"231213-000000000000001\",\"receiver_name\":\"李四\",\"orders\":[{\"num_iid\":\"800001\",\"title\":\"保温杯\",\"num\":2,\"price\":\"25.00\"}]}]}"));
 
             TBOauthResult tb = TBOauthResult.ParseJson(DlgTaobaoAuthorizeCS.CheckAuthCode("淘宝店", Evmenia.DranoNo.Windows.Properties.Settings.Default.TopAppkey, Utility.TOP_APPSECRET).Text);
             TopClient top = new TopClient(Evmenia.DranoNo.Windows.Properties.Settings.Default.TopAppkey, Utility.TOP_APPSECRET, tb.access_token);
@@ -78,7 +40,7 @@ namespace Tests
             PddToken pd = PddToken.Parse(DlgPDAuthorizeCS.CheckAuthCode("拼多多店").Text, out error);
             Assert.Null(error);
             Assert.Null(PinDuoDuoUtil.LogisticsOnlineSend(pd.access_token, "231213-000000000000001", "YTO", "YT2234567890", 1));
-            JObject shipped = (JObject)Admin("PD/拼多多店")["trades"]["231213-000000000000001"];
+            JObject shipped = (JObject)platforms.Get("PD", "拼多多店")["trades"]["231213-000000000000001"];
             Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)shipped["status"]);
             Assert.Equal("YT2234567890", (string)shipped["out_sid"]);
         }

@@ -92,7 +92,7 @@ namespace Tests
             string record = new JArray(new JObject
             {
                 ["Nick"] = platform == "TB" ? shop : platform + ":" + shop, ["SessionKey"] = t["access_token"], ["RefreshToken"] = t["refresh_token"], ["UserId"] = t["shop_id"],
-                ["Platform"] = code, ["AppKey"] = "", ["AppSecret"] = "", ["Permission"] = "", ["R2Expires"] = DateTime.Now.AddDays(1), ["RefreshExpires"] = DateTime.Now.AddDays(30), ["InvalidateDate"] = DateTime.Now.AddDays(30)
+                ["Platform"] = code, ["AppKey"] = "", ["AppSecret"] = "", ["Permission"] = "", ["R2Expires"] = DateTime.Now.AddDays(1), ["RefreshExpires"] = DateTime.Now.AddDays(30), ["InvalidateDate"] = DateTime.Today
             }).ToString();
             TaobaoStatus status = TaobaoStatus.ParseJSONArray(record)[0];
             AppCache.TaobaoStatusList.Add(status);
