@@ -47,13 +47,15 @@ namespace Server
             }
         }
 
-        // First start: one organisation, its administrator and the two demo users FrmLogin lists.
+        // First start: one organisation, its administrator, the two demo users FrmLogin lists and one warehouse
+        // (the program takes an organisation's first warehouse as given, e.g. DlgScanTakeOut, the shop importers).
         public static void Seed()
         {
             if (Db.All("User").Count > 0) return;
             AddUser("admin", "管理员", "Admin@123", AllOperations);
             AddUser("演示用户(仓管)", "仓管", "123", KeeperOperations);
             AddUser("演示用户(客服)", "客服", "123", ServiceOperations);
+            Save("WareHouse", new JObject { ["WareHouseId"] = 0, ["Code"] = "01", ["Name"] = "默认仓库", ["OrganId"] = OrganId }, "WareHouseId");
         }
 
         static void AddUser(string name, string nick, string password, int[] operations)
