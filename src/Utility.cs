@@ -2926,8 +2926,6 @@ namespace Evmenia.DranoNo.Windows
             try
             {
                 System.Media.SoundPlayer sp = new System.Media.SoundPlayer(System.Windows.Forms.Application.StartupPath + "/warning.wav");
-                // Mono plays on a pool thread, where a missing file is not caught here: load it first.
-                sp.Load();
                 sp.Play();
             }
             catch (Exception e)
@@ -2941,7 +2939,6 @@ namespace Evmenia.DranoNo.Windows
             try
             {
                 System.Media.SoundPlayer sp = new System.Media.SoundPlayer(System.Windows.Forms.Application.StartupPath + "/notify.wav");
-                sp.Load();
                 sp.Play();
             }
             catch (Exception e)
@@ -2955,7 +2952,6 @@ namespace Evmenia.DranoNo.Windows
             try
             {
                 var sp = new System.Media.SoundPlayer(System.Windows.Forms.Application.StartupPath + "/weight.wav");
-                sp.Load();
                 sp.Play();
             }
             catch (Exception e)
@@ -2967,7 +2963,6 @@ namespace Evmenia.DranoNo.Windows
         public static void PlaySuccessSound() {
             try {
                 System.Media.SoundPlayer sp = new System.Media.SoundPlayer(System.Windows.Forms.Application.StartupPath + "/success.wav");
-                sp.Load();
                 sp.Play();
             } catch (Exception e) {
                 Utility.WriteLine(e.ToString());
