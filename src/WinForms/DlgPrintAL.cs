@@ -479,6 +479,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
             this.chkHeader1.Checked = true;
+            this.grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
             // The handler is attached after the rows are added and the header box is checked, so
             // those initial changes do not raise it.
             grdTrades.CellValueChanged += new DataGridViewCellEventHandler(grdTrades_CellValueChanged);

@@ -455,6 +455,7 @@ public partial class DlgPrintDY : BasicForm
 		}
 		// Checking the header box runs chkHeader1_CheckedChanged, which ticks every row.
 		this.chkHeader1.Checked = true;
+		this.grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
 		// The handler is attached after the rows are added, so filling the grid does not trigger
 		// the package lookup.
 		grdTrades.CellValueChanged += new DataGridViewCellEventHandler(grdTrades_CellValueChanged);

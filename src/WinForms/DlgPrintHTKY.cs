@@ -222,6 +222,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             chkHeader1.Checked = true;
+            grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
         }
 
         private object[] BuildListItem(ExpressMessage form)

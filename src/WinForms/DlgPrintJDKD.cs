@@ -261,6 +261,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				grdTrades.Rows[rowIndex].Tag = msg;
 			}
 			chkHeader1.Checked = true;
+			grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
 		}
 
 		private object[] BuildListItem(ExpressMessage form)

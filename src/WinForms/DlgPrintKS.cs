@@ -366,6 +366,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 			}
 
 			chkHeader1.Checked = true;
+			grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
 			// Hooked after the rows are filled so populating the package column does not run the
 			// package handler. BindTrades runs once per dialog, so the handler is attached once.
 			grdTrades.CellValueChanged += new DataGridViewCellEventHandler(grdTrades_CellValueChanged);

@@ -669,6 +669,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             this.chkHeader1.Checked = true;
+            this.grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
             this.grdTrades.CellValueChanged += new DataGridViewCellEventHandler(grdTrades_CellValueChanged);
             if (tbCount + dyCount + ksCount + xlhCount > 0)
             {

@@ -654,6 +654,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
           // The rows already start checked. Setting this only fires CheckedChanged when the box
           // was unchecked.
           chkHeader1.Checked = true;
+          grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
 	    }
 
         /// <summary>

@@ -676,6 +676,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
             chkHeader1.Checked = true;
+            grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
             // The handler is attached only after the rows are filled and the header box is set, so
             // changes made while filling do not reach the package handler.
             grdTrades.CellValueChanged += grdTrades_CellValueChanged;

@@ -110,6 +110,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 grdTrades.Rows[rowIndex].Tag = form;
             }
             chkHeader1.Checked = true;
+            grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
         }
 
         /// <summary>

@@ -240,6 +240,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // Setting this to true fires chkHeader1_CheckedChanged only if it was false before,
             // and that writes "True" into every row.
             chkHeader1.Checked = true;
+            grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
         }
 
         protected override void Dispose(bool disposing)
