@@ -1,0 +1,41 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+namespace Tests
+{
+    // Starts the couriers' stand-in (stubs/Couriers) on a free port with a data folder of its own and points the
+    // courier address settings at it, each keeping its path as run does with the exe's .config. The *Api classes read
+    // their address once, so only one class uses this fixture. Disposing stops it and removes the folder.
+    public sealed class TestCouriers : IDisposable
+    {
+        readonly Process process;
+        readonly string dir = Path.Combine(Path.GetTempPath(), "couriers-" + Guid.NewGuid().ToString("N"));
+
+        public TestCouriers()
+        {
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Couriers/bin/Debug/Couriers.exe"));
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            process.StandardOutput.ReadLine();
+            var settings = Evmenia.DranoNo.Windows.Properties.Settings.Default;
+            foreach (string name in new[] { "YTOServerUrl", "YTOCancelServerUrl", "YTOTransferCenterUrl", "ZTOServerUrl", "ZTOMarkUrl", "STOServerUrl",
+                "YundaServerUrl", "TTKDServerUrl", "HTKYServerUrl", "银狐库存管理_UCExpressService_OrderInfService" })
+            {
+                settings[name] = new UriBuilder((string)settings[name]) { Scheme = "http", Host = "127.0.0.1", Port = port }.Uri.ToString();
+            }
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+            Directory.Delete(dir, true);
+        }
+    }
+}
