@@ -1,15 +1,113 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Dbase;
+using Evmenia.DranoNo.Windows.Entities;
+using Evmenia.DranoNo.Windows.WinForms;
 using EbillSdk.BizData.Request;
 using EbillSdk.Request;
 using Xunit;
 
 namespace Tests
 {
-    // The direct e-waybill couriers (J114-J121) through the program's own *Api classes, against the couriers' stand-in,
-    // with requests built the way the print dialogs build them.
-    public class CourierTests : IClassFixture<TestCouriers>
+    // The direct e-waybill couriers (J114-J121) through the program's own *Api classes against the couriers' stand-in,
+    // with requests built the way the print dialogs build them, and the local print components (J127).
+    public class CourierTests : IClassFixture<TestServer>, IClassFixture<TestCouriers>
     {
+        readonly TestCouriers couriers;
+
+        public CourierTests(TestCouriers couriers)
+        {
+            this.couriers = couriers;
+        }
+
+        // Pumps the window messages (workers report through them) until the condition holds, for at most 10 s.
+        static bool Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return done();
+        }
+
+        // DlgPrintYTO as FrmTakeOut opens it: 生成 posts the checked rows, shows the number on the row and keeps it with
+        // its sorting mark and transfer centre in the local waybill table.
+        [Fact]
+        public void YtoDialogCreatesTheWaybillOfACheckedRow()
+        {
+            new SqliteHelper();
+            string option = UserSetting.YTOELogisticsOption;
+            UserSetting.YTOELogisticsOption = "{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":false,\"WareExplain\":\"OrderWareExplain\"}";
+            string orderId = DateTime.Now.Ticks.ToString();
+            ExpressMessage msg = new ExpressMessage
+            {
+                OrderId = orderId, SellerNick = "测试店", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市", SenderCity = "上海市",
+                SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000", ReceiverProvince = "浙江省",
+                ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号"
+            };
+            DlgPrintYTO dlg = new DlgPrintYTO(new List<ExpressMessage> { msg });
+            try
+            {
+                dlg.Show();
+                DataGridView grid = (DataGridView)dlg.Controls.Find("grdTrades", true)[0];
+                DataGridViewRow row = grid.Rows[0];
+                // Mono clears the current check box cell when the grid (EditOnEnter) starts editing it: the user leaves
+                // it and ticks the header box again.
+                grid.CurrentCell = row.Cells["colOrderId"];
+                CheckBox all = (CheckBox)dlg.Controls.Find("chkHeader1", true)[0];
+                all.Checked = false;
+                all.Checked = true;
+                ((Button)dlg.Controls.Find("btnCreate", true)[0]).PerformClick();
+
+                Assert.True(Wait(() => "下单成功".Equals(row.Cells["colResult"].Value)), row.Cells["colResult"].Value as string);
+                Assert.StartsWith("YT", msg.ExpressCode);
+                Assert.Equal(msg.ExpressCode, row.Cells["colMainNo"].Value);
+                WlbWaybillCodeV2 kept = null;
+                Assert.True(Wait(() => (kept = WlbWaybillCodeV2Manager.FindCodeByCode("YTO", msg.ExpressCode)) != null));
+                Assert.Equal(orderId, kept.OrderId);
+                Assert.Equal("浙江-杭州-西湖", kept.ShortAddress);
+                Assert.Equal("浙江转运中心", kept.PackageCenterName);
+            }
+            finally
+            {
+                dlg.Close();
+                UserSetting.YTOELogisticsOption = option;
+            }
+        }
+
+        // The PDD print component (DlgPrintPDDV2, scan-to-ship): it reports its version (below 1.2.31 the print data goes
+        // unencrypted), and a registered task's waybill is marked printed in the local table when its notice comes.
+        [Fact]
+        public void PddComponentNoticeMarksTheWaybillPrinted()
+        {
+            new SqliteHelper();
+            string code = "PDD" + DateTime.Now.Ticks;
+            WlbWaybillCodeV2Manager.SaveWlbWaybillCode(new List<WlbWaybillCodeV2> { new WlbWaybillCodeV2 { CP = "ZTO", WaybillCode = code, OrderId = code, SellerNick = "PD:测试店" } });
+            PDDPrinterManager.InitLibrary();
+            try
+            {
+                Assert.True(PDDPrinterManager.TestConnect());
+                Assert.True(Wait(() => PDDPrinterManager.Version == "1.2.30"));
+                Assert.False(PDDPrinterManager.IsEncryptVersion);
+
+                PDDPrinterManager.RegisterPrintTask("T" + code, "ZTO", new List<string> { code }, null);
+                Assert.True(PDDPrinterManager.Send("{\"cmd\":\"print\",\"requestID\":\"r1\",\"version\":\"1.0\",\"task\":{\"taskID\":\"T" + code
+                    + "\",\"printer\":\"PDF\",\"preview\":false,\"documents\":[{\"documentID\":\"" + code + "\",\"contents\":[]}]}}"));
+
+                Assert.True(Wait(() => WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", code).PrintCount == 1));
+                Assert.True(File.Exists(Path.Combine(couriers.Printed, "pdd", "T" + code + ".json")));
+            }
+            finally
+            {
+                PDDPrinterManager.Dispose();
+                PDDPrinterManager.Version = "0.1.0.0";
+            }
+        }
         // DlgPrintYTO: an order gets a waybill number and sorting mark, its transfer centre is looked up, a cancel
         // succeeds once; a second cancel and a new order on the cancelled id are refused with YTO's notice.
         [Fact]
@@ -89,8 +187,8 @@ namespace Tests
             Assert.Equal("运单编号未发放,不允许录单", STOApi.PostOrders(token, order).ErrorMessage);
         }
 
-        // DlgPrintYunda: each order of a batch gets its number and label data back; a cancel succeeds once and the
-        // query of a cancelled order says so.
+        // DlgPrintYunda: each order of a batch gets its number and label data back, the label prints through the Yunda
+        // print service; a cancel succeeds once and the query of a cancelled order says so.
         [Fact]
         public void YundaOrdersAreNumberedAndCancelledOnce()
         {
@@ -110,7 +208,9 @@ namespace Tests
             Assert.Equal(1, created["Y9001"].Status);
             Assert.Equal(1, created["Y9002"].Status);
             Assert.NotEqual(created["Y9001"].MailNo, created["Y9002"].MailNo);
-            Assert.False(string.IsNullOrEmpty(created["Y9002"].PdfInfo));
+            // The stored label goes to the Yunda print service on this machine.
+            Assert.Null(YundaApi.Print(created["Y9002"].PdfInfo, 9090));
+            Assert.Contains(Directory.GetFiles(Path.Combine(couriers.Printed, "yunda")), f => File.ReadAllText(f).Contains(created["Y9002"].MailNo));
 
             Assert.Equal(1, YundaApi.CancelOrders(new List<string> { "Y9001" }, "partner", "secret")["Y9001"].Status);
             YundaOrderResponse again = YundaApi.CancelOrders(new List<string> { "Y9001" }, "partner", "secret")["Y9001"];

@@ -8,10 +8,12 @@ namespace Tests
 {
     // Starts the couriers' stand-in (stubs/Couriers) on a free port with a data folder of its own and points the
     // courier address settings at it, each keeping its path as run does with the exe's .config. The *Api classes read
-    // their address once, so only one class uses this fixture. Disposing stops it and removes the folder.
+    // their address once, so only one class uses this fixture. It also starts the local print components and the
+    // Yunda print service (stubs/PrintHost, on their fixed ports). Disposing stops both and removes the folder.
     public sealed class TestCouriers : IDisposable
     {
-        readonly Process process;
+        readonly Process process, printHost;
+        public readonly string Printed;
         readonly string dir = Path.Combine(Path.GetTempPath(), "couriers-" + Guid.NewGuid().ToString("N"));
 
         public TestCouriers()
@@ -23,6 +25,13 @@ namespace Tests
             probe.Stop();
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             process.StandardOutput.ReadLine();
+            Printed = Path.Combine(dir, "printed");
+            exe = Path.Combine(Path.GetDirectoryName(exe), "../../../PrintHost/bin/Debug/PrintHost.exe");
+            printHost = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + Printed + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            // Its last line at start says the Yunda print service listens.
+            while (!printHost.StandardOutput.ReadLine().StartsWith("PrintHost yunda"))
+            {
+            }
             var settings = Evmenia.DranoNo.Windows.Properties.Settings.Default;
             foreach (string name in new[] { "YTOServerUrl", "YTOCancelServerUrl", "YTOTransferCenterUrl", "ZTOServerUrl", "ZTOMarkUrl", "STOServerUrl",
                 "YundaServerUrl", "TTKDServerUrl", "HTKYServerUrl", "银狐库存管理_UCExpressService_OrderInfService" })
@@ -33,8 +42,11 @@ namespace Tests
 
         public void Dispose()
         {
-            process.Kill();
-            process.WaitForExit();
+            foreach (Process p in new[] { process, printHost })
+            {
+                p.Kill();
+                p.WaitForExit();
+            }
             Directory.Delete(dir, true);
         }
     }
