@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Web;
 using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
@@ -62,6 +66,49 @@ namespace Tests
                     program.GetMethod("CurrentDomain_UnhandledException", BindingFlags.NonPublic | BindingFlags.Static));
             }
             Assert.Equal("admin", signedIn);
+        }
+
+        // UserSetting keeps each user's preferences in Data\<user>.user.confing, every value DES-encrypted: what Save
+        // writes, Load reads back (printer offsets, the courier account options, a printer per template), and one value
+        // set and saved alone, as the forms do with SaveSettingValue, reads back with the rest.
+        [Fact]
+        public void UserSettingsReadBackFromTheirEncryptedFile()
+        {
+            Users ticket = Utility.Ticket;
+            Utility.Ticket = new Users { UserName = "设置" + Guid.NewGuid().ToString("N") };
+            string file = Application.StartupPath + @"\Data\" + Utility.Ticket.UserName + ".user.confing";
+            try
+            {
+                UserSetting.DefaultPrinter = "PDF";
+                UserSetting.ExpressExcursionSet = new Dictionary<string, PointF> { ["PDF"] = new PointF(1.5f, -2f) };
+                UserSetting.YTOELogisticsOption = "{\"ClientId\":\"K10101\"}";
+                UserSetting.ExpressTemplatePrinter = new Dictionary<string, string> { ["E-YTO"] = "Preview" };
+                UserSetting.Save();
+                Assert.DoesNotContain("K10101", File.ReadAllText(file));
+                UserSetting.DefaultPrinter = "";
+                UserSetting.ExpressExcursionSet = new Dictionary<string, PointF>();
+
+                UserSetting.Load();
+                Assert.Equal("PDF", UserSetting.DefaultPrinter);
+                Assert.Equal(1.5f, UserSetting.ExpressExcursionLeft("PDF"));
+                Assert.Equal(-2f, UserSetting.ExpressExcursionTop("PDF"));
+                Assert.Equal("{\"ClientId\":\"K10101\"}", UserSetting.YTOELogisticsOption);
+                Assert.Equal("Preview", UserSetting.ExpressTemplatePrinter["E-YTO"]);
+
+                UserSetting.DefaultPrinter = "Preview";
+                UserSetting.SaveSettingValue("DefaultPrinter", UserSetting.DefaultPrinter);
+                UserSetting.DefaultPrinter = "";
+                UserSetting.Load();
+                Assert.Equal("Preview", UserSetting.DefaultPrinter);
+                Assert.Equal("Preview", UserSetting.ExpressTemplatePrinter["E-YTO"]);
+            }
+            finally
+            {
+                File.Delete(file);
+                UserSetting.Load();
+                UserSetting.ExpressExcursionSet = new Dictionary<string, PointF>();
+                Utility.Ticket = ticket;
+            }
         }
     }
 }
