@@ -9,6 +9,7 @@ using System.Web;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
 
@@ -108,6 +109,41 @@ namespace Tests
                 UserSetting.Load();
                 UserSetting.ExpressExcursionSet = new Dictionary<string, PointF>();
                 Utility.Ticket = ticket;
+            }
+        }
+
+        // 微商打单助手: the area map is built from the platform's area list (BuildAreasMap), then pasted chat text is
+        // parsed into an order with the receiver's name, mobile, province, city, district and street, the sender and
+        // the goods line found by a keyword.
+        [Fact]
+        public void PastedChatTextBecomesAnOrder()
+        {
+            string data = Application.StartupPath + @"\Data\";
+            File.WriteAllText(data + "areas.json", "{\"area\":[{\"id\":1,\"name\":\"中国\",\"parent_id\":0,\"type\":1},"
+                + "{\"id\":330000,\"name\":\"浙江省\",\"parent_id\":1,\"type\":2},{\"id\":330100,\"name\":\"杭州市\",\"parent_id\":330000,\"type\":3},"
+                + "{\"id\":330106,\"name\":\"西湖区\",\"parent_id\":330100,\"type\":4},{\"id\":330108,\"name\":\"滨江区\",\"parent_id\":330100,\"type\":4}]}");
+            File.WriteAllText(data + "WsAreaMap.dat", WSHelper.BuildAreasMap.BuildJson());
+            FrmWSHelper form = new FrmWSHelper(null);
+            try
+            {
+                form.Show();
+                form.Controls.Find("txtContent", true)[0].Text = "收货人：李四 13900000000\r\n浙江省杭州市西湖区文三路1号\r\n贵妃芒5斤\r\n发件人：王五 13700000000";
+                ((Button)form.Controls.Find("btnParse", true)[0]).PerformClick();
+
+                ExpressMessage order = (ExpressMessage)((DataGridView)form.Controls.Find("grdOrders", true)[0]).Rows[0].Tag;
+                Assert.Equal("李四", order.ReceiverName);
+                Assert.Equal("13900000000", order.ReceiverMobile);
+                Assert.Equal(new[] { "浙江省", "杭州市", "西湖区" }, new[] { order.ReceiverProvince, order.ReceiverCity, order.ReceiverTown });
+                Assert.Equal("文三路1号", order.ReceiverAddress);
+                Assert.Equal("贵妃芒5斤", order.OrderWareExplain);
+                Assert.Equal("王五", order.SenderName);
+                Assert.Equal("13700000000", order.SenderMobile);
+            }
+            finally
+            {
+                form.Close();
+                File.Delete(data + "areas.json");
+                File.Delete(data + "WsAreaMap.dat");
             }
         }
     }
