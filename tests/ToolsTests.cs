@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -145,6 +146,70 @@ namespace Tests
                 File.Delete(data + "areas.json");
                 File.Delete(data + "WsAreaMap.dat");
             }
+        }
+
+        // Excel export and the import wizard: a table exported as .xls (and as CSV, text cells kept as text) is read
+        // back by DlgImportExcel; its columns map to the fields by caption, and each row goes to the caller's import
+        // handler, whose failure shows on the row.
+        [Fact]
+        public void ExportedWorkbookImportsThroughTheWizard()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "excel-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            DataTable table = new DataTable("客户");
+            table.Columns.Add("名称", typeof(string));
+            table.Columns.Add("电话", typeof(string));
+            table.Columns.Add("数量", typeof(double));
+            table.Rows.Add("张三", "0571-88888888", 2d);
+            table.Rows.Add("李四", "13800000000", 1.5d);
+            table.Rows.Add("王五", "13900000000", 3d);
+            DataSet ds = new DataSet();
+            ds.Tables.Add(table);
+            ExcelManager.ExportExcelWithMyXls(ds, Path.Combine(dir, "客户.xls"));
+            ExcelManager.ExportToCSV(table, Path.Combine(dir, "客户.csv"));
+            Assert.Equal(new[] { "\"名称\",\"电话\",\"数量\"", "\"\t张三\",\"\t0571-88888888\",2" }, File.ReadAllLines(Path.Combine(dir, "客户.csv")).Take(2));
+
+            List<string> imported = new List<string>();
+            ImportCompletedEventArgs done = null;
+            DlgImportExcel dlg = new DlgImportExcel();
+            dlg.DestFields = new List<ImportField> { new ImportField("Name", "名称", true), new ImportField("Mobile", "电话"), new ImportField("Num", "数量") };
+            dlg.OnImport += (sender, e) =>
+            {
+                imported.Add(string.Join("|", e.DataRow.ItemArray));
+                e.IsError = "王五".Equals(e.DataRow["Name"]);
+                e.ErrorMsg = e.IsError ? "重名" : null;
+            };
+            dlg.OnImportCompleted += (sender, e) => done = e;
+            try
+            {
+                dlg.Show();
+                dlg.Controls.Find("txtFile", true)[0].Text = Path.Combine(dir, "客户.xls");
+                foreach (string button in new[] { "btnNext1", "btnNext2", "btnNext3" })
+                {
+                    ((Button)dlg.Controls.Find(button, true)[0]).PerformClick();
+                }
+                Assert.True(Wait(() => done != null));
+
+                Assert.Equal(new[] { "0|张三|0571-88888888|2", "0|李四|13800000000|1.5", "0|王五|13900000000|3" }, imported);
+                Assert.Equal(3, done.Total);
+                Assert.Equal(2, done.Success);
+                Assert.Equal("失败:重名", ((DataGridView)dlg.Controls.Find("grdPreview", true)[0]).Rows[2].Cells[0].Value);
+            }
+            finally
+            {
+                dlg.Close();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        static bool Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return done();
         }
     }
 }

@@ -105,8 +105,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						// A header row that cannot be read skips the whole sheet.
 						continue;
 					}
-					// Data comes from sheet row j + 1; with Rows.Count = 5 this reads rows 2 to 4.
-					for (ushort j = 1; j < sheet.Rows.Count - 1; j++)
+					// Data comes from sheet row j + 1; with Rows.Count = 5 this reads rows 2 to 5.
+					for (ushort j = 1; j < sheet.Rows.Count; j++)
 					{
 						DataRow dr = dt.NewRow();
 						for (ushort t = 0; t < dt.Columns.Count; t++)
