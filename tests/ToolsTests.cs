@@ -1,16 +1,21 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
-using System.Web;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Entities;
+using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
 
@@ -199,6 +204,70 @@ namespace Tests
             {
                 dlg.Close();
                 Directory.Delete(dir, true);
+            }
+        }
+
+        // The transport of every backend call (MyWebClient.Post): a url-encoded form, a User-Agent naming the client
+        // version, this machine's id and the signed-in user, gzip asked for and a gzip reply decoded; an HTTP error
+        // reply shows as BadRequest, which the callers turn into their own error.
+        [Fact]
+        public void PostSendsTheFormAndReadsAGzipReply()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            string agent = null, accept = null, form = null;
+            Thread serve = new Thread(() =>
+            {
+                while (listener.IsListening)
+                {
+                    HttpListenerContext ctx;
+                    try { ctx = listener.GetContext(); } catch { return; }
+                    agent = ctx.Request.UserAgent;
+                    accept = ctx.Request.Headers["Accept-Encoding"];
+                    form = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                    if (ctx.Request.Url.AbsolutePath == "/missing")
+                    {
+                        ctx.Response.StatusCode = 404;
+                    }
+                    else
+                    {
+                        ctx.Response.AddHeader("Content-Encoding", "gzip");
+                        using (GZipStream gzip = new GZipStream(ctx.Response.OutputStream, CompressionMode.Compress))
+                        {
+                            byte[] bytes = Encoding.UTF8.GetBytes("{\"订单\":\"已发货\"}");
+                            gzip.Write(bytes, 0, bytes.Length);
+                        }
+                    }
+                    ctx.Response.Close();
+                }
+            }) { IsBackground = true };
+            serve.Start();
+            Users ticket = Utility.Ticket;
+            Utility.Ticket = new Users { UserId = "7", UserName = "admin" };
+            try
+            {
+                MyWebClient client = new MyWebClient { Encoding = Encoding.UTF8 };
+                string text = client.Post("http://127.0.0.1:" + port + "/do.aspx", new NameValueCollection { { "service", "TradeService" }, { "param1", "订单 1&2=3" }, { "param2", null } });
+
+                Assert.Equal(HttpStatusCode.OK, client.StatusCode);
+                Assert.Equal("{\"订单\":\"已发货\"}", text);
+                Assert.Contains("gzip", accept);
+                Assert.Matches("^DranoNo/[^/]+/" + HardwareInfo.GetSID() + "/7$", agent);
+                Assert.Equal(new[] { "service=TradeService", "param1=订单 1&2=3" }, form.Split('&').Select(WebUtility.UrlDecode));
+
+                MyWebClient failing = new MyWebClient();
+                failing.Post("http://127.0.0.1:" + port + "/missing", new NameValueCollection { { "a", "1" } });
+                Assert.Equal(HttpStatusCode.BadRequest, failing.StatusCode);
+            }
+            finally
+            {
+                Utility.Ticket = ticket;
+                listener.Stop();
             }
         }
 
