@@ -187,6 +187,32 @@ namespace Tests
             Assert.Equal("运单编号未发放,不允许录单", STOApi.PostOrders(token, order).ErrorMessage);
         }
 
+        // The Kuaishou print component (DlgPrintKS, on /ks/printer): it lists this machine's printers, and the printed
+        // notice of a registered task marks its trades printed in the local trade flags.
+        [Fact]
+        public void KuaishouComponentListsPrintersAndMarksTradesPrinted()
+        {
+            new SqliteHelper();
+            long tid = DateTime.Now.Ticks / 10000;
+            TradeStatusManager.CreateTrade("KS:测试店", tid, "买家", "2024-05-06 07:08:09", null);
+            KSPrinterManager.InitLibrary();
+            try
+            {
+                Assert.True(KSPrinterManager.Send("{\"cmd\":\"getPrinters\",\"requestID\":\"r1\",\"version\":\"1.0\"}"));
+                Assert.True(Wait(() => KSPrinterManager.printers.Count == System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count));
+
+                KSPrinterManager.RegisterPrintTask("K" + tid, "ZTO", new List<string> { "KS" + tid }, new List<string> { tid.ToString() });
+                Assert.True(KSPrinterManager.Send("{\"cmd\":\"print\",\"requestID\":\"r2\",\"version\":\"1.0\",\"task\":{\"taskID\":\"K" + tid
+                    + "\",\"printer\":\"PDF\",\"documents\":[{\"documentID\":\"KS" + tid + "\",\"contents\":[]}]}}"));
+
+                Assert.True(Wait(() => TradeStatusManager.GetTrade(tid).IsExpress == 1));
+            }
+            finally
+            {
+                KSPrinterManager.Dispose();
+            }
+        }
+
         // DlgPrintYunda: each order of a batch gets its number and label data back, the label prints through the Yunda
         // print service; a cancel succeeds once and the query of a cancelled order says so.
         [Fact]
