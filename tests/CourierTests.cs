@@ -51,6 +51,9 @@ namespace Tests
                 ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号"
             };
             DlgPrintYTO dlg = new DlgPrintYTO(new List<ExpressMessage> { msg });
+            // The dialog's workers report on the window thread, as under Application.Run.
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
                 dlg.Show();
@@ -77,6 +80,7 @@ namespace Tests
             {
                 dlg.Close();
                 UserSetting.YTOELogisticsOption = option;
+                SynchronizationContext.SetSynchronizationContext(context);
             }
         }
 

@@ -185,6 +185,9 @@ namespace Tests
                 e.ErrorMsg = e.IsError ? "重名" : null;
             };
             dlg.OnImportCompleted += (sender, e) => done = e;
+            // The dialog's workers report on the window thread, as under Application.Run.
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
                 dlg.Show();
@@ -204,6 +207,7 @@ namespace Tests
             {
                 dlg.Close();
                 Directory.Delete(dir, true);
+                SynchronizationContext.SetSynchronizationContext(context);
             }
         }
 
