@@ -275,6 +275,41 @@ namespace Tests
             }
         }
 
+        // The shared prompts: the one-value dialog of the bulk edits keeps the caller's value until a value passing its
+        // check (a cost: "num+", no sign) is confirmed; the import question hands back "same for the rest" with either
+        // answer.
+        [Fact]
+        public void PromptsHandBackOnlyConfirmedAnswers()
+        {
+            DlgSetProductValue value = new DlgSetProductValue { FieldName = "成本价", Value = "0", RegexMatch = "num+" };
+            DlgQuestion question = new DlgQuestion("编码为“T001”的产品资料已经存在，是否覆盖？");
+            try
+            {
+                value.Show();
+                Control box = value.Controls.Find("txtValue", true)[0];
+                Button ok = (Button)value.Controls.Find("btnOK", true)[0];
+                box.Text = "-5";
+                ok.PerformClick();
+                Assert.Equal("0", value.Value);
+                Assert.NotEqual(DialogResult.OK, value.DialogResult);
+                box.Text = "12.5";
+                ok.PerformClick();
+                Assert.Equal(DialogResult.OK, value.DialogResult);
+                Assert.Equal("12.5", value.Value);
+
+                question.Show();
+                ((CheckBox)question.Controls.Find("chkSoOn", true)[0]).Checked = true;
+                ((Button)question.Controls.Find("btnNo", true)[0]).PerformClick();
+                Assert.Equal(DialogResult.No, question.DialogResult);
+                Assert.True(question.SoOn);
+            }
+            finally
+            {
+                value.Close();
+                question.Close();
+            }
+        }
+
         static bool Wait(Func<bool> done)
         {
             for (int i = 0; i < 200 && !done(); i++)
