@@ -310,6 +310,55 @@ namespace Tests
             }
         }
 
+        // 发货单模板设计 (Main.ShowReceiptDesigner): the shared template of the chosen paper type is copied once for the
+        // company and the designer opens on that copy; a later call keeps the company's edits.
+        [Fact]
+        public void ReceiptDesignerEditsTheCompanysCopyOfThePaperTypesTemplate()
+        {
+            Users ticket = Utility.Ticket;
+            string paper = UserSetting.ReceiptPaperType;
+            Utility.Ticket = new Users { UserName = "admin", OrganId = Guid.NewGuid().ToString("N") };
+            UserSetting.ReceiptPaperType = "Thermal130";
+            // The templates are installed beside the exe.
+            string reports = Application.StartupPath + "/Reports/", shared = reports + "rptReceiptThermal130.frx";
+            string copy = reports + "rptReceiptThermal130_" + Utility.Ticket.OrganId + ".frx";
+            bool installed = File.Exists(shared);
+            Directory.CreateDirectory(reports);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", "rptReceiptThermal130.frx"), shared, true);
+            List<string> opened = new List<string>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                foreach (FrmCustomDesigner designer in Application.OpenForms.OfType<FrmCustomDesigner>().ToList())
+                {
+                    opened.Add(designer.Text);
+                    designer.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                Main.ShowReceiptDesigner(null);
+                Assert.Equal(File.ReadAllText(shared), File.ReadAllText(copy));
+                File.AppendAllText(copy, "<!-- 已修改 -->");
+                Main.ShowReceiptDesigner(null);
+
+                Assert.EndsWith("<!-- 已修改 -->", File.ReadAllText(copy));
+                Assert.Equal(new[] { "报表模板设计 - " + Path.GetFileName(copy), "报表模板设计 - " + Path.GetFileName(copy) }, opened);
+            }
+            finally
+            {
+                timer.Dispose();
+                File.Delete(copy);
+                if (!installed)
+                {
+                    File.Delete(shared);
+                }
+                UserSetting.ReceiptPaperType = paper;
+                Utility.Ticket = ticket;
+            }
+        }
+
         static bool Wait(Func<bool> done)
         {
             for (int i = 0; i < 200 && !done(); i++)
