@@ -359,6 +359,69 @@ namespace Tests
             }
         }
 
+        // 配货单 (FrmExpressInput ▸ 配货单): N orders a sheet, printed through the picking-list template on the chosen
+        // printer; the dialog closes only once printing went through, and its options are kept for the next time.
+        [Fact]
+        public void PickingListPrintsAndItsOptionsAreKept()
+        {
+            Users ticket = Utility.Ticket;
+            string option = UserSetting.DistributionOption;
+            Utility.Ticket = new Users { UserName = "admin", OrganId = Guid.NewGuid().ToString("N") };
+            UserSetting.DistributionOption = string.Empty;
+            string reports = Application.StartupPath + "/Reports/", template = reports + "rptDistribution.frx";
+            bool installed = File.Exists(template);
+            Directory.CreateDirectory(reports);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", "rptDistribution.frx"), template, true);
+            List<ExpressMessage> list = new List<ExpressMessage>();
+            foreach (long tid in new long[] { 501, 502 })
+            {
+                list.Add(new ExpressMessage
+                {
+                    Trade = new Top.Api.Domain.Trade
+                    {
+                        Tid = tid, BuyerNick = "买家" + tid, ReceiverName = "收件人", ReceiverCity = "杭州市", Status = "WAIT_SELLER_SEND_GOODS",
+                        Orders = new List<Top.Api.Domain.Order> { new Top.Api.Domain.Order { NumIid = 9, OuterIid = "T001", OuterSkuId = "T001-R", Title = "纯棉T恤", Num = tid - 500, SkuPropertiesName = "颜色:红色", Status = "WAIT_SELLER_SEND_GOODS" } }
+                    }
+                });
+            }
+            DlgDistributionOption dlg = new DlgDistributionOption { ExpressList = list };
+            string printer = null;
+            int ticks = 0;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            // A failed print shows an error box and leaves the dialog open: both are closed.
+            timer.Tick += delegate
+            {
+                if (++ticks > 50)
+                {
+                    Application.OpenForms.Cast<Form>().Where(f => f != dlg).ToList().ForEach(f => f.Close());
+                    dlg.Close();
+                }
+            };
+            dlg.Shown += delegate
+            {
+                dlg.Controls.Find("cmbSize", true)[0].Text = "1";
+                printer = ((ComboBox)dlg.Controls.Find("lstPrinter", true)[0]).Text;
+                ((Button)dlg.Controls.Find("btnOK", true)[0]).PerformClick();
+                timer.Start();
+            };
+            try
+            {
+                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+                Assert.Equal("{\"Size\":1,\"TitleFormat\":\"{OuterId} {SpecProp}\",\"ShowMemo\":true,\"Explode\":true,\"Printer\":\"" + printer + "\"}",
+                    UserSetting.DistributionOption);
+            }
+            finally
+            {
+                timer.Dispose();
+                if (!installed)
+                {
+                    File.Delete(template);
+                }
+                UserSetting.DistributionOption = option;
+                Utility.Ticket = ticket;
+            }
+        }
+
         static bool Wait(Func<bool> done)
         {
             for (int i = 0; i < 200 && !done(); i++)
