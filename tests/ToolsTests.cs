@@ -364,6 +364,11 @@ namespace Tests
         [Fact]
         public void PickingListPrintsAndItsOptionsAreKept()
         {
+            // Printing needs a printer queue (CUPS, see README); without one there is nothing to print to.
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                return;
+            }
             Users ticket = Utility.Ticket;
             string option = UserSetting.DistributionOption;
             Utility.Ticket = new Users { UserName = "admin", OrganId = Guid.NewGuid().ToString("N") };
