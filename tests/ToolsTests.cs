@@ -15,6 +15,7 @@ using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Entities;
+using ShopMail = Evmenia.DranoNo.DataProviders.Entities.ShopMail;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
@@ -391,39 +392,93 @@ namespace Tests
             }
             DlgDistributionOption dlg = new DlgDistributionOption { ExpressList = list };
             string printer = null;
-            int ticks = 0;
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
-            // A failed print shows an error box and leaves the dialog open: both are closed.
-            timer.Tick += delegate
-            {
-                if (++ticks > 50)
-                {
-                    Application.OpenForms.Cast<Form>().Where(f => f != dlg).ToList().ForEach(f => f.Close());
-                    dlg.Close();
-                }
-            };
             dlg.Shown += delegate
             {
                 dlg.Controls.Find("cmbSize", true)[0].Text = "1";
                 printer = ((ComboBox)dlg.Controls.Find("lstPrinter", true)[0]).Text;
                 ((Button)dlg.Controls.Find("btnOK", true)[0]).PerformClick();
-                timer.Start();
             };
             try
             {
-                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+                // A failed print shows an error box and leaves the dialog open.
+                Assert.Equal(DialogResult.OK, RunModal(dlg));
                 Assert.Equal("{\"Size\":1,\"TitleFormat\":\"{OuterId} {SpecProp}\",\"ShowMemo\":true,\"Explode\":true,\"Printer\":\"" + printer + "\"}",
                     UserSetting.DistributionOption);
             }
             finally
             {
-                timer.Dispose();
                 if (!installed)
                 {
                     File.Delete(template);
                 }
                 UserSetting.DistributionOption = option;
                 Utility.Ticket = ticket;
+            }
+        }
+
+        // 寄件方资料 (DlgOrganInfo): a shop's sender is saved to the backend with its address in four parts; the backend's
+        // list and the dialog opened again show it as saved.
+        [Fact]
+        public void SenderProfileIsSavedAndShownAgain()
+        {
+            MyWebClient client = new MyWebClient { Encoding = Encoding.UTF8 };
+            string login = client.Post(Utility.GetHttpServerAddress(), new NameValueCollection { { "service", "SecurityService" }, { "action", "Login" }, { "param1", "admin" }, { "param2", Utility.EncryptString("Admin@123", "MD5") } });
+            Utility.Ticket = Users.ParseJSON(login.Split('\n')[0]);
+            List<ShopMail> cached = AppCache.ShopMailList;
+            string shop = "PD:店" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string[] boxes = { "txtContactMan", "txtMobile", "txtProvince", "txtCity", "txtTown", "txtAddress" };
+            string[] typed = { "张三", "13800000000", "浙江省", "杭州市", "西湖区", "文三路1号" };
+            try
+            {
+                DlgOrganInfo first = new DlgOrganInfo { Shop = shop };
+                first.Shown += delegate
+                {
+                    for (int i = 0; i < boxes.Length; i++)
+                    {
+                        first.Controls.Find(boxes[i], true)[0].Text = typed[i];
+                    }
+                    ((Button)first.Controls.Find("btnOK", true)[0]).PerformClick();
+                };
+                Assert.Equal(DialogResult.OK, RunModal(first));
+
+                string list = client.Post(Utility.GetHttpServerAddress(), new NameValueCollection { { "service", "ExpressService" }, { "action", "GetShopMailList" } });
+                ShopMail saved = ShopMail.ParseJSONArray(list).Single(m => m.Shop == shop);
+                Assert.Equal("浙江省|杭州市|西湖区|文三路1号", saved.Address);
+                Assert.Equal("13800000000", saved.ContactTel);
+
+                DlgOrganInfo again = new DlgOrganInfo { Shop = shop };
+                string[] shown = null;
+                again.Shown += delegate
+                {
+                    shown = boxes.Select(b => again.Controls.Find(b, true)[0].Text).ToArray();
+                    again.Close();
+                };
+                RunModal(again);
+                Assert.Equal(typed, shown);
+            }
+            finally
+            {
+                AppCache.ShopMailList = cached;
+                Utility.Ticket = null;
+            }
+        }
+
+        // Shows a dialog modally; a message box it opens is closed, and so is the dialog after 10 s.
+        static DialogResult RunModal(Form dialog)
+        {
+            int ticks = 0;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += delegate
+                {
+                    Application.OpenForms.Cast<Form>().Where(f => f != dialog && f.Modal).ToList().ForEach(f => f.Close());
+                    if (++ticks > 50)
+                    {
+                        dialog.Close();
+                    }
+                };
+                timer.Start();
+                return dialog.ShowDialog();
             }
         }
 
