@@ -84,6 +84,64 @@ namespace Tests
             }
         }
 
+        // 针式快递单 (FrmExpressInput, a tab per order): printing a ZTO sheet on the chosen template fetches its routing
+        // mark first, then prints, remembers the template's printer and marks the trade printed in the local flags.
+        [Fact]
+        public void DotMatrixSheetPrintsAndMarksTheTradePrinted()
+        {
+            // Printing needs a printer queue (CUPS, see README); without one there is nothing to print to.
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                return;
+            }
+            new SqliteHelper();
+            List<Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate> templates = AppCache.ExpressTemplateList;
+            int defaultExpress = UserSetting.DefaultExpress;
+            // The buyers' online status would be asked of Taobao's host: the preference is off here.
+            bool wangWang = UserSetting.ShowWangWangStatus;
+            UserSetting.ShowWangWangStatus = false;
+            ExpressTemplateContent content = new ExpressTemplateContent { Width = 23f, Height = 12.7f, LabelSet = new List<ExpressLabel>() };
+            content.LabelSet.Add(new ExpressLabel("ReceiverSite", "大头笔", "[大头笔]") { Font = new System.Drawing.Font("宋体", 12) });
+            AppCache.ExpressTemplateList = new List<Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate>
+            {
+                new Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate { TemplateId = 9901, Name = "中通", OrganId = "", ApplyTo = "", Content = content.ToXmlString() }
+            };
+            UserSetting.DefaultExpress = 9901;
+            long tid = DateTime.Now.Ticks / 10000;
+            ExpressMessage msg = new ExpressMessage
+            {
+                OrderId = tid.ToString(), LogisticsCompany = "ZTO", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市",
+                SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000",
+                ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号",
+                Trade = new Top.Api.Domain.Trade { Tid = tid, SellerNick = "PD:测试店", BuyerNick = "买家", Status = "WAIT_SELLER_SEND_GOODS", Created = "2024-05-06 07:08:09" }
+            };
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
+            FrmExpressInput form = new FrmExpressInput(new List<ExpressMessage> { msg });
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                form.Show();
+                TabControl tabs = (TabControl)form.Controls.Find("tabContainer", true)[0];
+                Assert.True(Wait(() => tabs.TabCount == 1 && tabs.TabPages[0].Controls.Count == 1));
+                ((Button)form.Controls.Find("btnPrint", true)[0]).PerformClick();
+
+                Assert.True(Wait(() => UserSetting.ExpressTemplatePrinter.ContainsKey("9901")));
+                Assert.Equal(1, TradeStatusManager.GetTrade(tid).IsExpress);
+            }
+            finally
+            {
+                form.Close();
+                SynchronizationContext.SetSynchronizationContext(context);
+                UserSetting.ExpressTemplatePrinter.Remove("9901");
+                Utility.Ticket = ticket;
+                UserSetting.DefaultExpress = defaultExpress;
+                UserSetting.ShowWangWangStatus = wangWang;
+                AppCache.ExpressTemplateList = templates;
+            }
+        }
+
         // The PDD print component (DlgPrintPDDV2, scan-to-ship): it reports its version (below 1.2.31 the print data goes
         // unencrypted), and a registered task's waybill is marked printed in the local table when its notice comes.
         [Fact]
