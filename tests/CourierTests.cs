@@ -275,6 +275,28 @@ namespace Tests
             }
         }
 
+        // The WeChat shop print component (DlgPrintWX): its protocol names the command "command" and answers a task list;
+        // a task printed as page 3 (":P3") keeps that page number with its waybill.
+        [Fact]
+        public void WeChatComponentKeepsThePageOfAPrintedWaybill()
+        {
+            new SqliteHelper();
+            string code = "WX" + DateTime.Now.Ticks;
+            WlbWaybillCodeV2Manager.SaveWlbWaybillCode(new List<WlbWaybillCodeV2> { new WlbWaybillCodeV2 { CP = "YTO", WaybillCode = code, OrderId = code, SellerNick = "WX:测试店" } });
+            WXPrinterManager.InitLibrary();
+            try
+            {
+                WXPrinterManager.RegisterPrintTask(code + ":P3", "YTO", new List<string> { code }, null);
+                Assert.True(WXPrinterManager.Send("{\"command\":\"print\",\"version\":\"2.0\",\"requestID\":\"r3\",\"taskList\":[{\"taskID\":\"" + code + ":P3\",\"printInfo\":\"\"}]}"));
+
+                Assert.True(Wait(() => WlbWaybillCodeV2Manager.FindCodeByCode("YTO", code).PageNo == "3"));
+            }
+            finally
+            {
+                WXPrinterManager.Dispose();
+            }
+        }
+
         // DlgPrintYunda: each order of a batch gets its number and label data back, the label prints through the Yunda
         // print service; a cancel succeeds once and the query of a cancelled order says so.
         [Fact]
