@@ -15,15 +15,16 @@ using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Entities;
-using ShopMail = Evmenia.DranoNo.DataProviders.Entities.ShopMail;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
+using ShopMail = Evmenia.DranoNo.DataProviders.Entities.ShopMail;
 
 namespace Tests
 {
-    // The program's start from a link, its per-user settings, the 微商 helper's parsers, Excel files, the HTTP
-    // transport and the shared helpers (J1, J16, J135, J139, J141, J144).
+    // The program's start from a link (J1), per-user settings (J16), the picking list, receipt template and sender
+    // profile (J122, J124, J129), the 微商 helper's parser (J135), Excel files (J139), the shared prompts (J140) and
+    // the HTTP transport (J141).
     public class ToolsTests : IClassFixture<TestServer>
     {
         // Program.Main started from a dranono:// link (the shop's web page hands over user and MD5 password, DES-encrypted
@@ -45,7 +46,10 @@ namespace Tests
                 Main main = Application.OpenForms.OfType<Main>().FirstOrDefault();
                 // Another copy of the program running on this machine makes Main ask first: run this one too.
                 Form ask = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "系统提示");
-                ask?.Controls.OfType<Button>().First(b => b.DialogResult == DialogResult.Yes).PerformClick();
+                if (ask != null)
+                {
+                    ask.DialogResult = DialogResult.Yes;
+                }
                 if (main != null && main.Enabled || ++ticks > 150)
                 {
                     timer.Stop();
