@@ -1,0 +1,394 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Dbase;
+using Evmenia.DranoNo.Windows.Entities;
+using Evmenia.DranoNo.Windows.WinForms;
+using EbillSdk.BizData.Request;
+using EbillSdk.Request;
+using Xunit;
+
+namespace Tests
+{
+    // The direct e-waybill couriers (J114-J121) through the program's own *Api classes against the couriers' stand-in,
+    // with requests built the way the print dialogs build them, and the local print components (J127).
+    public class CourierTests : IClassFixture<TestServer>, IClassFixture<TestCouriers>
+    {
+        readonly TestCouriers couriers;
+
+        public CourierTests(TestCouriers couriers)
+        {
+            this.couriers = couriers;
+        }
+
+        // Pumps the window messages (workers report through them) until the condition holds, for at most 10 s.
+        static bool Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return done();
+        }
+
+        // DlgPrintYTO as FrmTakeOut opens it: 生成 posts the checked rows, shows the number on the row and keeps it with
+        // its sorting mark and transfer centre in the local waybill table.
+        [Fact]
+        public void YtoDialogCreatesTheWaybillOfACheckedRow()
+        {
+            new SqliteHelper();
+            string option = UserSetting.YTOELogisticsOption;
+            UserSetting.YTOELogisticsOption = "{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":false,\"WareExplain\":\"OrderWareExplain\"}";
+            string orderId = DateTime.Now.Ticks.ToString();
+            ExpressMessage msg = new ExpressMessage
+            {
+                OrderId = orderId, SellerNick = "测试店", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市", SenderCity = "上海市",
+                SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000", ReceiverProvince = "浙江省",
+                ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号"
+            };
+            DlgPrintYTO dlg = new DlgPrintYTO(new List<ExpressMessage> { msg });
+            // The dialog's workers report on the window thread, as under Application.Run.
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                dlg.Show();
+                DataGridView grid = (DataGridView)dlg.Controls.Find("grdTrades", true)[0];
+                DataGridViewRow row = grid.Rows[0];
+                // Mono clears the current check box cell when the grid (EditOnEnter) starts editing it: the user leaves
+                // it and ticks the header box again.
+                grid.CurrentCell = row.Cells["colOrderId"];
+                CheckBox all = (CheckBox)dlg.Controls.Find("chkHeader1", true)[0];
+                all.Checked = false;
+                all.Checked = true;
+                ((Button)dlg.Controls.Find("btnCreate", true)[0]).PerformClick();
+
+                Assert.True(Wait(() => "下单成功".Equals(row.Cells["colResult"].Value)), row.Cells["colResult"].Value as string);
+                Assert.StartsWith("YT", msg.ExpressCode);
+                Assert.Equal(msg.ExpressCode, row.Cells["colMainNo"].Value);
+                WlbWaybillCodeV2 kept = null;
+                Assert.True(Wait(() => (kept = WlbWaybillCodeV2Manager.FindCodeByCode("YTO", msg.ExpressCode)) != null));
+                Assert.Equal(orderId, kept.OrderId);
+                Assert.Equal("浙江-杭州-西湖", kept.ShortAddress);
+                Assert.Equal("浙江转运中心", kept.PackageCenterName);
+            }
+            finally
+            {
+                dlg.Close();
+                UserSetting.YTOELogisticsOption = option;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
+        // 针式快递单 (FrmExpressInput, a tab per order): printing a ZTO sheet on the chosen template fetches its routing
+        // mark first, then prints, remembers the template's printer and marks the trade printed in the local flags.
+        [Fact]
+        public void DotMatrixSheetPrintsAndMarksTheTradePrinted()
+        {
+            // Printing needs a printer queue (CUPS, see README); without one there is nothing to print to.
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                return;
+            }
+            new SqliteHelper();
+            List<Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate> templates = AppCache.ExpressTemplateList;
+            int defaultExpress = UserSetting.DefaultExpress;
+            // The buyers' online status would be asked of Taobao's host: the preference is off here.
+            bool wangWang = UserSetting.ShowWangWangStatus;
+            UserSetting.ShowWangWangStatus = false;
+            ExpressTemplateContent content = new ExpressTemplateContent { Width = 23f, Height = 12.7f, LabelSet = new List<ExpressLabel>() };
+            content.LabelSet.Add(new ExpressLabel("ReceiverSite", "大头笔", "[大头笔]") { Font = new System.Drawing.Font("宋体", 12) });
+            AppCache.ExpressTemplateList = new List<Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate>
+            {
+                new Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate { TemplateId = 9901, Name = "中通", OrganId = "", ApplyTo = "", Content = content.ToXmlString() }
+            };
+            UserSetting.DefaultExpress = 9901;
+            long tid = DateTime.Now.Ticks / 10000;
+            ExpressMessage msg = new ExpressMessage
+            {
+                OrderId = tid.ToString(), LogisticsCompany = "ZTO", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市",
+                SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000",
+                ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号",
+                Trade = new Top.Api.Domain.Trade { Tid = tid, SellerNick = "PD:测试店", BuyerNick = "买家", Status = "WAIT_SELLER_SEND_GOODS", Created = "2024-05-06 07:08:09" }
+            };
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
+            FrmExpressInput form = new FrmExpressInput(new List<ExpressMessage> { msg });
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                form.Show();
+                TabControl tabs = (TabControl)form.Controls.Find("tabContainer", true)[0];
+                Assert.True(Wait(() => tabs.TabCount == 1 && tabs.TabPages[0].Controls.Count == 1));
+                ((Button)form.Controls.Find("btnPrint", true)[0]).PerformClick();
+
+                Assert.True(Wait(() => UserSetting.ExpressTemplatePrinter.ContainsKey("9901")));
+                Assert.Equal(1, TradeStatusManager.GetTrade(tid).IsExpress);
+            }
+            finally
+            {
+                form.Close();
+                SynchronizationContext.SetSynchronizationContext(context);
+                UserSetting.ExpressTemplatePrinter.Remove("9901");
+                Utility.Ticket = ticket;
+                UserSetting.DefaultExpress = defaultExpress;
+                UserSetting.ShowWangWangStatus = wangWang;
+                AppCache.ExpressTemplateList = templates;
+            }
+        }
+
+        // The PDD print component (DlgPrintPDDV2, scan-to-ship): it reports its version (below 1.2.31 the print data goes
+        // unencrypted), and a registered task's waybill is marked printed in the local table when its notice comes.
+        [Fact]
+        public void PddComponentNoticeMarksTheWaybillPrinted()
+        {
+            new SqliteHelper();
+            string code = "PDD" + DateTime.Now.Ticks;
+            WlbWaybillCodeV2Manager.SaveWlbWaybillCode(new List<WlbWaybillCodeV2> { new WlbWaybillCodeV2 { CP = "ZTO", WaybillCode = code, OrderId = code, SellerNick = "PD:测试店" } });
+            PDDPrinterManager.InitLibrary();
+            try
+            {
+                Assert.True(PDDPrinterManager.TestConnect());
+                Assert.True(Wait(() => PDDPrinterManager.Version == "1.2.30"));
+                Assert.False(PDDPrinterManager.IsEncryptVersion);
+
+                PDDPrinterManager.RegisterPrintTask("T" + code, "ZTO", new List<string> { code }, null);
+                Assert.True(PDDPrinterManager.Send("{\"cmd\":\"print\",\"requestID\":\"r1\",\"version\":\"1.0\",\"task\":{\"taskID\":\"T" + code
+                    + "\",\"printer\":\"PDF\",\"preview\":false,\"documents\":[{\"documentID\":\"" + code + "\",\"contents\":[]}]}}"));
+
+                Assert.True(Wait(() => WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", code).PrintCount == 1));
+                Assert.True(File.Exists(Path.Combine(couriers.Printed, "pdd", "T" + code + ".json")));
+            }
+            finally
+            {
+                PDDPrinterManager.Dispose();
+                PDDPrinterManager.Version = "0.1.0.0";
+            }
+        }
+        // DlgPrintYTO: an order gets a waybill number and sorting mark, its transfer centre is looked up, a cancel
+        // succeeds once; a second cancel and a new order on the cancelled id are refused with YTO's notice.
+        [Fact]
+        public void YtoOrderIsNumberedAndCancelledOnce()
+        {
+            YTOOrderRequest order = new YTOOrderRequest { clientID = "C1", tradeNo = "9001", txLogisticID = "LP9001", orderType = 1, serviceType = 1 };
+            order.sender = new YtoMember { name = "张三", mobile = "13800000000", prov = "上海市", city = "上海市", district = "青浦区", address = "示例路1号" };
+            order.receiver = new YtoMember { name = "李四", mobile = "13900000000", prov = "浙江省", city = "杭州市", district = "西湖区", address = "文三路1号" };
+            order.items = new List<YtoItem> { new YtoItem { itemName = "普通货品" } };
+
+            YTOOrderResponse created = YTOApi.PostOrder(order, "C1", "P1");
+            Assert.False(created.IsError, created.ErrorMessage);
+            Assert.StartsWith("YT", created.Mailno);
+            Assert.Equal("浙江-杭州-西湖", created.DestSite);
+            YTOTransferCenterResponse center = YTOApi.RequestTransferCenter("浙江省", "杭州市", "西湖区");
+            Assert.Equal("浙江转运中心", center.TransferCenterName);
+            Assert.Equal(created.TransferCenterCode, center.TransferCenterCode);
+
+            Assert.False(YTOApi.CancelOrder("9001", created.Mailno, "C1", "P1").IsError);
+            YTOOrderResponse again = YTOApi.CancelOrder("9001", created.Mailno, "C1", "P1");
+            Assert.True(again.IsError);
+            Assert.Equal("订单已取消", again.ErrorMessage);
+            Assert.True(YTOApi.PostOrder(order, "C1", "P1").IsError);
+        }
+
+        // DlgPrintZTO: order.submit gives number, mark and site; the cancel's s05 and a resubmit's s60 get the
+        // program's own messages.
+        [Fact]
+        public void ZtoOrderIsNumberedAndCancelledOnce()
+        {
+            ZTOApi.ZTOToken token = ZTOApi.CreateToken("partner", "secret");
+            ZTOApi.ZTOOrder order = new ZTOApi.ZTOOrder { id = "Z9001", tradeid = "Z9001", weight = "0.5", quantity = "1" };
+            order.sender.name = "张三";
+            order.sender.mobile = "13800000000";
+            order.sender.city = "上海市,上海市,青浦区";
+            order.sender.address = "示例路1号";
+            order.receiver.name = "李四";
+            order.receiver.mobile = "13900000000";
+            order.receiver.city = "浙江省,杭州市,西湖区";
+            order.receiver.address = "文三路1号";
+            order.items.Add(new ZTOApi.ZTOItem { name = "迷你风扇", quantity = "1" });
+
+            ZTOApi.ZTOOrderResponse created = ZTOApi.PostOrder(order, token);
+            Assert.False(created.IsError, created.ErrorMessage);
+            Assert.Equal("Z9001", created.orderid);
+            Assert.Equal("浙江-杭州-西湖", created.mark);
+            Assert.False(string.IsNullOrEmpty(created.mailno));
+
+            Assert.False(ZTOApi.CancelOrder("Z9001", token).IsError);
+            Assert.Equal("面单已取消，请勿重复操作", ZTOApi.CancelOrder("Z9001", token).ErrorMessage);
+            Assert.Equal("订单已取消，不能再下单", ZTOApi.PostOrder(order, token).ErrorMessage);
+        }
+
+        // DlgPrintSTO: a number is drawn from the pool and the order posted on it; posting on it again, or on a number
+        // never handed out, is refused with STO's codes read into the program's messages.
+        [Fact]
+        public void StoOrderIsPostedOnAPoolNumber()
+        {
+            STOApi.STOToken token = STOApi.CreateToken("客户", "pwd", "杭州网点");
+            StoExpnosResponse pool = STOApi.RequestExpnos(token, 1);
+            Assert.False(pool.IsError, pool.ErrorMessage);
+            StoOrderPostData order = new StoOrderPostData
+            {
+                orderno = "S9001", billno = pool.Expnos[0], sendperson = "张三", sendtel = "13800000000", sendprovince = "上海市", sendcity = "上海市",
+                sendarea = "青浦区", sendaddress = "示例路1号", receiveperson = "李四", receivetel = "13900000000", receiveprovince = "浙江省",
+                receivecity = "杭州市", receivearea = "西湖区", receiveaddress = "文三路1号"
+            };
+
+            StoPostOrderResponse posted = STOApi.PostOrders(token, order);
+            Assert.False(posted.IsError, posted.ErrorMessage);
+            Assert.Equal(pool.Expnos[0], posted.expno);
+            Assert.Equal("S9001", posted.orderno);
+            Assert.Equal("浙江-杭州-西湖", posted.bigchar);
+
+            Assert.Equal("运单编号已录单,不允许重复录入", STOApi.PostOrders(token, order).ErrorMessage);
+            order.billno = "0";
+            Assert.Equal("运单编号未发放,不允许录单", STOApi.PostOrders(token, order).ErrorMessage);
+        }
+
+        // The Kuaishou print component (DlgPrintKS, on /ks/printer): it lists this machine's printers, and the printed
+        // notice of a registered task marks its trades printed in the local trade flags.
+        [Fact]
+        public void KuaishouComponentListsPrintersAndMarksTradesPrinted()
+        {
+            new SqliteHelper();
+            long tid = DateTime.Now.Ticks / 10000;
+            TradeStatusManager.CreateTrade("KS:测试店", tid, "买家", "2024-05-06 07:08:09", null);
+            KSPrinterManager.InitLibrary();
+            try
+            {
+                Assert.True(KSPrinterManager.Send("{\"cmd\":\"getPrinters\",\"requestID\":\"r1\",\"version\":\"1.0\"}"));
+                Assert.True(Wait(() => KSPrinterManager.printers.Count == System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count));
+
+                KSPrinterManager.RegisterPrintTask("K" + tid, "ZTO", new List<string> { "KS" + tid }, new List<string> { tid.ToString() });
+                Assert.True(KSPrinterManager.Send("{\"cmd\":\"print\",\"requestID\":\"r2\",\"version\":\"1.0\",\"task\":{\"taskID\":\"K" + tid
+                    + "\",\"printer\":\"PDF\",\"documents\":[{\"documentID\":\"KS" + tid + "\",\"contents\":[]}]}}"));
+
+                Assert.True(Wait(() => TradeStatusManager.GetTrade(tid).IsExpress == 1));
+            }
+            finally
+            {
+                KSPrinterManager.Dispose();
+            }
+        }
+
+        // The WeChat shop print component (DlgPrintWX): its protocol names the command "command" and answers a task list;
+        // a task printed as page 3 (":P3") keeps that page number with its waybill.
+        [Fact]
+        public void WeChatComponentKeepsThePageOfAPrintedWaybill()
+        {
+            new SqliteHelper();
+            string code = "WX" + DateTime.Now.Ticks;
+            WlbWaybillCodeV2Manager.SaveWlbWaybillCode(new List<WlbWaybillCodeV2> { new WlbWaybillCodeV2 { CP = "YTO", WaybillCode = code, OrderId = code, SellerNick = "WX:测试店" } });
+            WXPrinterManager.InitLibrary();
+            try
+            {
+                WXPrinterManager.RegisterPrintTask(code + ":P3", "YTO", new List<string> { code }, null);
+                Assert.True(WXPrinterManager.Send("{\"command\":\"print\",\"version\":\"2.0\",\"requestID\":\"r3\",\"taskList\":[{\"taskID\":\"" + code + ":P3\",\"printInfo\":\"\"}]}"));
+
+                Assert.True(Wait(() => WlbWaybillCodeV2Manager.FindCodeByCode("YTO", code).PageNo == "3"));
+            }
+            finally
+            {
+                WXPrinterManager.Dispose();
+            }
+        }
+
+        // DlgPrintYunda: each order of a batch gets its number and label data back, the label prints through the Yunda
+        // print service; a cancel succeeds once and the query of a cancelled order says so.
+        [Fact]
+        public void YundaOrdersAreNumberedAndCancelledOnce()
+        {
+            List<YundaOrder> orders = new List<YundaOrder>();
+            foreach (string id in new[] { "Y9001", "Y9002" })
+            {
+                orders.Add(new YundaOrder
+                {
+                    order_serial_no = id, khddh = id, weight = 0.5,
+                    sender = new YundaOrderSender { name = "张三", city = "上海市,上海市,青浦区", address = "示例路1号", mobile = "13800000000" },
+                    receiver = new YundaOrderReceiver { name = "李四", city = "浙江省,杭州市,西湖区", address = "文三路1号", mobile = "13900000000" },
+                    items = new List<YundaOrderItem> { new YundaOrderItem { name = "书", number = 1 } }
+                });
+            }
+
+            Dictionary<string, YundaOrderResponse> created = YundaApi.PostOrders(orders, "partner", "secret");
+            Assert.Equal(1, created["Y9001"].Status);
+            Assert.Equal(1, created["Y9002"].Status);
+            Assert.NotEqual(created["Y9001"].MailNo, created["Y9002"].MailNo);
+            // The stored label goes to the Yunda print service on this machine.
+            Assert.Null(YundaApi.Print(created["Y9002"].PdfInfo, 9090));
+            Assert.Contains(Directory.GetFiles(Path.Combine(couriers.Printed, "yunda")), f => File.ReadAllText(f).Contains(created["Y9002"].MailNo));
+
+            Assert.Equal(1, YundaApi.CancelOrders(new List<string> { "Y9001" }, "partner", "secret")["Y9001"].Status);
+            YundaOrderResponse again = YundaApi.CancelOrders(new List<string> { "Y9001" }, "partner", "secret")["Y9001"];
+            Assert.Equal(0, again.Status);
+            Assert.Equal("订单已取消", again.Message);
+            Assert.Equal("订单已取消", YundaApi.RequestOrders(new List<string> { "Y9001" }, "partner", "secret")["Y9001"].Message);
+        }
+
+        // DlgPrintHTKY: the BEST print request gives the number; its feedback cancel succeeds once.
+        [Fact]
+        public void HtkyOrderIsNumberedAndCancelledOnce()
+        {
+            EbillSdk.Client.IEbillClient client = HTKYApi.GetClient("partner", "secret");
+            PrintDetail detail = new PrintDetail
+            {
+                txLogisticID = "H9001", sendMan = "张三", sendManPhone = "13800000000", sendProvince = "上海市", sendCity = "上海市", sendManAddress = "示例路1号",
+                receiveMan = "李四", receiveManPhone = "13900000000", receiveProvince = "浙江省", receiveCity = "杭州市", receiveCounty = "西湖区",
+                receiveManAddress = "文三路1号", itemName = "书", itemWeight = 0.5, itemCount = 1
+            };
+            IEbillRequest print = new EbillPrintRequest();
+            print.SetBizDataObject(new PrintRequest { deliveryConfirm = "FALSE", EDIPrintDetailList = new List<PrintDetail> { detail } });
+
+            HTKYApi.HTKYOrderResponse created = new HTKYApi.HTKYOrderResponse(client.DoExecute(print), "H9001");
+            Assert.False(created.IsError, created.ErrorMessage);
+            Assert.Equal("浙江-杭州-西湖", created.Data.markDestination);
+
+            detail.mailNo = created.MailNo;
+            IEbillRequest cancel = new PrintDeliveryCancelRequest();
+            cancel.SetBizDataObject(new BillCodeFeedbackRequest { createPrintFeedbackList = new List<PrintDetail> { detail } });
+            Assert.False(new HTKYApi.HTKYFeedbackResponse(client.DoExecute(cancel), "H9001", detail.mailNo).IsError);
+            Assert.True(new HTKYApi.HTKYFeedbackResponse(client.DoExecute(cancel), "H9001", detail.mailNo).IsError);
+        }
+
+        // DlgPrintUC: the SOAP push gives number and destination; a cancel succeeds once, the second is refused.
+        [Fact]
+        public void UcOrderIsPushedAndCancelledOnce()
+        {
+            UCExpressApi.UCExpressOrderInfoPushRequest order = new UCExpressApi.UCExpressOrderInfoPushRequest
+            {
+                orderCode = "U9001", senderName = "张三", senderMobile = "13800000000", senderProvince = "上海市", senderCity = "上海市", senderCounty = "青浦区",
+                senderAddress = "示例路1号", receiverName = "李四", receiverMobile = "13900000000", receiverProvince = "浙江省", receiverCity = "杭州市",
+                receiverCounty = "西湖区", receiverAddress = "文三路1号", goodsWeight = 0.5
+            };
+
+            UCExpressApi.UCExpressOrderInfoPushResponse pushed = UCExpressApi.OrderInfoPush("customer", "code", order);
+            Assert.False(pushed.IsError, pushed.ErrorMessage);
+            Assert.Equal("浙江-杭州-西湖", pushed.destination);
+            Assert.False(string.IsNullOrEmpty(pushed.billCode));
+
+            Assert.Equal(pushed.billCode, UCExpressApi.OrderCancel("customer", "code", "U9001").billCode);
+            UCExpressApi.UCExpressOrderCancelResponse again = UCExpressApi.OrderCancel("customer", "code", "U9001");
+            Assert.True(again.IsError);
+            Assert.Equal("S0013", again.ErrorCode);
+        }
+
+        // FrmExpressInput's routing marks on multi-copy sheets: TTKD's big mark per order and ZTO's mark.
+        [Fact]
+        public void SheetsGetTheCouriersRoutingMarks()
+        {
+            TTKDBigMarkRequest request = new TTKDBigMarkRequest();
+            request.Address.Add(new TTKDAddress { OrderId = "T1", Province = "广东省", City = "广州市", Area = "天河区" });
+            request.Address.Add(new TTKDAddress { OrderId = "T2", Province = "北京", City = "北京市", Area = "海淀区" });
+
+            TTKDBigMarkResponse marks = TTKDApi.RequestBigMark(request);
+
+            Assert.Equal("广东-广州-天河", marks.Data.Find(m => m.OrderId == "T1").BigMark);
+            Assert.Equal("北京-北京-海淀", marks.Data.Find(m => m.OrderId == "T2").BigMark);
+            Assert.Equal("浙江-杭州-西湖", ZTOApi.RequestMark("上海市", "上海市", "青浦区", "示例路1号", "浙江省", "杭州市", "西湖区", "文三路1号"));
+        }
+    }
+}
