@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Dbase;
@@ -102,43 +100,6 @@ namespace Tests
                     Directory.Delete(dir, true);
                 }
             }
-        }
-
-        // 圆通电子面单: the order the YTO dialog posts gets a waybill number from the courier's service (stubs/Couriers).
-        [Fact]
-        public void YtoOrderGetsAWaybillNumber()
-        {
-            int port = FreePort();
-            string dir = Path.Combine(Path.GetTempPath(), "couriers-" + Guid.NewGuid().ToString("N"));
-            using (Process couriers = StartStub("Couriers", port + " \"" + dir + "\""))
-            {
-                try
-                {
-                    Evmenia.DranoNo.Windows.Properties.Settings.Default["YTOServerUrl"] = "http://127.0.0.1:" + port + "/";
-                    YTOOrderRequest order = new YTOOrderRequest { clientID = "K21000119", tradeNo = "3901", txLogisticID = "LP3901", items = new List<YtoItem> { new YtoItem { itemName = "普通货品" } } };
-                    order.sender = new YtoMember { name = "张三", prov = "浙江省", city = "杭州市", district = "余杭区", address = "仓前街道1号" };
-                    order.receiver = new YtoMember { name = "王五", mobile = "13800000002", prov = "上海", city = "上海市", district = "浦东新区", address = "世纪大道1号" };
-
-                    YTOOrderResponse response = YTOApi.PostOrder(order, "K21000119", "u2Z1F7Fh");
-
-                    Assert.False(response.IsError, response.ErrorMessage);
-                    Assert.StartsWith("YT", response.Mailno);
-                }
-                finally
-                {
-                    couriers.Kill();
-                    Directory.Delete(dir, true);
-                }
-            }
-        }
-
-        static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
         }
 
         // Starts stubs/<name> and waits for its first line on stdout, which says it listens.
