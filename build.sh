@@ -69,7 +69,7 @@ run_program() {
     pids+=($!)
     # The program reads its backend address from its .config beside the exe.
     sed -i "s#<value>[^<]*do.aspx</value>#<value>http://127.0.0.1:$port/do.aspx</value>#" "$exe.config"
-    sed -i "s#value=\"[^\"]*/jd/hufu_out.aspx\"#value=\"http://127.0.0.1:$port/jd/hufu_out.aspx\"#" "$exe.config"
+    sed -i "s#value=\"[^\"]*/jd/hufu_out.aspx\"#value=\"http://127.0.0.1:$pport/jd/hufu_out.aspx\"#" "$exe.config"
     # The couriers' addresses are settings there too: keep each path, point its host at the stand-in.
     for name in YTOServerUrl YTOCancelServerUrl YTOTransferCenterUrl ZTOServerUrl ZTOMarkUrl STOServerUrl \
         YundaServerUrl TTKDServerUrl HTKYServerUrl 银狐库存管理_UCExpressService_OrderInfService; do

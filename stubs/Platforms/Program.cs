@@ -1,5 +1,6 @@
 // Stands in for the shopping platforms' open APIs the program calls (Taobao TOP with its RDS order files, PDD with its
-// RDS order feed, Douyin, Kuaishou, Xiaohongshu, 1688 and 1688 ASCP, YouZan, WeiDian, Dewu, Zhe800), one process on
+// RDS order feed, JD with its HuFu gateway, Douyin, Kuaishou, Xiaohongshu, 1688 and 1688 ASCP, YouZan, WeiDian, Dewu,
+// Zhe800, WeChat shop), one process on
 // 127.0.0.1 with one store per shop kept in <dataDir>/platforms.json. Run as "mono Platforms.exe <port> <dataDir>
 // [seed.json]"; "Platforms.exe --settings <port>" prints the backend system settings that point the program here.
 // Data a buyer or the platform makes is put in with POST /admin/<platform>/<shop> (see Admin below).
@@ -53,7 +54,7 @@ namespace Platforms
         {
             ["admin"] = Admin.Handle, ["pdd"] = Pdd.Handle, ["dy"] = Douyin.Handle, ["ks"] = Kuaishou.Handle,
             ["xhs"] = Xhs.Handle, ["al"] = Alibaba.Handle, ["as"] = Alibaba.HandleAscp, ["yz"] = YouZan.Handle,
-            ["wd"] = WeiDian.Handle, ["dw"] = Dewu.Handle, ["zh"] = Zhe800.Handle,
+            ["wd"] = WeiDian.Handle, ["dw"] = Dewu.Handle, ["zh"] = Zhe800.Handle, ["jdapi.aspx"] = Jd.Handle, ["jd"] = Jd.HandleHufu, ["wx"] = WeChat.Handle,
         };
 
         static void Main(string[] args)
@@ -89,7 +90,8 @@ namespace Platforms
         }
 
         // The backend's system settings that send each platform's calls here; ApiHost and RdsHost are the keep-alive
-        // lines that carry the TOP proxy and RDS host.
+        // lines that carry the TOP proxy and RDS host (JD's proxy jdapi.aspx sits beside the TOP proxy; its HuFu gateway
+        // is the appSetting HuFuServerUrl, <host>/jd/hufu_out.aspx).
         static JObject Settings(string b)
         {
             return new JObject
@@ -99,7 +101,7 @@ namespace Platforms
                 ["DouYinApiProxyUrl"] = b + "/dy", ["DouYinPublishBranchApiProxy"] = b + "/dy", ["KuaiShouApiProxyUrl"] = b + "/ks",
                 ["XHSApiProxyUrl"] = b + "/xhs/api", ["AlApiProxyUrl"] = b + "/al/openapi/", ["AsApiProxyUrl"] = b + "/as/openapi/",
                 ["YouZanApiProxyUrl"] = b + "/yz/api", ["WeiDianApiProxyUrl"] = b + "/wd/api", ["WDApiProxyUrl"] = b + "/wd/api",
-                ["DeWuApiProxyUrl"] = b + "/dw", ["Zhe800ApiProxyUrl"] = b + "/zh",
+                ["DeWuApiProxyUrl"] = b + "/dw", ["Zhe800ApiProxyUrl"] = b + "/zh", ["JdLogProxyUrl"] = b + "/jdapi.aspx", ["WXApiProxyUrl"] = b + "/wx",
             };
         }
 
@@ -567,9 +569,9 @@ namespace Platforms
     }
 
     // POST /admin/<platform>/<shop> with {"trades":[...],"refunds":[...],"items":[...],"waybill_accounts":[...]} puts
-    // data in (platform TB, PD, DY, KS, HS, AL, AS, YZ, WD, DW, ZH); POST /admin/<platform>/<shop>/token issues a
+    // data in (platform TB, JD, PD, DY, KS, HS, AL, AS, YZ, WD, DW, ZH, WX); POST /admin/<platform>/<shop>/token issues a
     // token as the sign-in service would; POST /admin/<platform> with {...} sets platform-wide data (TB "areas",
-    // "logistics_companies" [{id, code, name, reg_mail_no}]);
+    // also JD's when it has none, "logistics_companies" [{id, code, name, reg_mail_no}]);
     // GET /admin/<platform>/<shop> shows the shop (trade states, waybills recorded).
     public static class Admin
     {
