@@ -6,6 +6,9 @@ using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Newtonsoft.Json.Linq;
 using Evmenia.DranoNo.Windows.Trans;
+using Jayrock.Json;
+using Jd.Api.Request;
+using JDCloudSDK.Evmenia;
 using Top.Api.Domain;
 using Top.Api.Request;
 using Top.Api.Response;
@@ -233,6 +236,65 @@ namespace Tests
             JToken held = Held("DW", "dw1", 7801);
             Assert.Equal("加急", (string)held["seller_memo"]);
             Assert.NotEqual(0, (int)held["seller_flag"]);
+        }
+
+        // JD: the download as DlgLoadTrades pages it through the HuFu gateway, the single order with its receiver in
+        // the clear, shipping as DlgScanSendGoods and the memo as DlgMemo send them, the memo read back as remarks.
+        [Fact]
+        public void JdOrdersShipAndMemo()
+        {
+            platforms.Put("JD", "jd1", Trade("8101"));
+            TaobaoStatus shop = platforms.Shop("JD", "jd1", 2);
+            JsonObject search = new JsonObject();
+            search.Put("token", shop.SessionKey);
+            search.Put("app_key", "YOUR_JD_APP_KEY");
+            search.Put("start_date", Since);
+            search.Put("end_date", DateTime.Now);
+            search.Put("page", "1");
+            search.Put("page_size", "40");
+            int total;
+            string error;
+            HuFuResult result = HuFuTools.PostHufuApi("jingdong.hufu.order.popOrderSearch", search.ToString());
+            Assert.Null(result.Error);
+            Trade trade = Assert.Single(JdUtil.ParseTradesV3(shop.Nick, result.Result, out total, out error));
+            Assert.Null(error);
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
+            Assert.Equal(8101, trade.Tid);
+            Assert.Equal(2, Assert.Single(trade.Orders).Num);
+            trade = JdUtil.GetTradeV2(8101, shop.Nick, true, out error);
+            Assert.Null(error);
+            Assert.Equal("张三", trade.ReceiverName);
+            JdClient client = new JdClient(shop.SessionKey);
+            Assert.False(client.Request(new OrderSopOutstorageRequest { orderId = "8101", logisticsId = JdUtil.GetLogisticsId("YTO").ToString(), waybill = "YT810" }).IsError);
+            Assert.False(client.Request(new OrderVenderRemarkUpdateRequest { orderId = "8101", flag = "1", remark = "加急" }).IsError);
+            Assert.Equal("加急", JdUtil.GetRemarksByModifyTime(shop.SessionKey, Since, Now)[8101][1]);
+            JToken held = Held("JD", "jd1", 8101);
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("YT810", (string)held["out_sid"]);
+        }
+
+        [Fact]
+        public void WeChatShopOrdersShipChangeWaybillAndMemo()
+        {
+            platforms.Put("WX", "wx1", Trade("8201"));
+            TaobaoStatus shop = platforms.Shop("WX", "wx1", 14);
+            string error;
+            List<Trade> trades = WXUtil.RequestTrades(shop.Nick, shop.UserId.ToString(), DateTime.Now.AddHours(-1), null, out error);
+            Assert.Null(error);
+            Trade trade = Assert.Single(trades);
+            Assert.Equal(25m, decimal.Parse(trade.Payment));
+            Assert.Equal(8201, trade.Tid);
+            Assert.Equal(2, Assert.Single(trade.Orders).Num);
+            // Downloaded masked; printing decodes the receiver.
+            WXUtil.DecryptTrades(ref trades);
+            Assert.Equal("张三", trade.ReceiverName);
+            Assert.Null(WXUtil.PostDeliver(shop.Nick, "8201", null, "YTO", "YT820"));
+            Assert.Null(WXUtil.ModifyDeliverInfo(shop.Nick, "8201", null, "ZTO", "ZT820"));
+            Assert.Null(WXUtil.UpdateMerchantNote(shop.UserId.ToString(), "8201", "加急"));
+            JToken held = Held("WX", "wx1", 8201);
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("ZT820", (string)held["out_sid"]);
+            Assert.Equal("加急", (string)held["seller_memo"]);
         }
 
         // J70 memo, J75 waybill change (redelivery 2) and J77 address change of a shipped PDD order.

@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using System.Web;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Dbase;
@@ -59,6 +63,13 @@ namespace Tests
             Utility.HttpServerAddress = Base + "/do.aspx";
             // The TOP proxy, as the keep-alive reply's ApiHost sets it.
             Utility.ApiServerAddress = Base + "/apiproxy.aspx";
+            // JD's HuFu gateway, the appSetting HuFuServerUrl (build.sh run rewrites it in the exe's .config). Under Mono the
+            // program's use of System.Web puts in its configuration system, which keeps one AppSettings collection: the
+            // setting goes into that.
+            HttpUtility.UrlEncode(" ");
+            NameValueCollection app = ConfigurationManager.AppSettings;
+            typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app, false);
+            app["HuFuServerUrl"] = Base + "/jd/hufu_out.aspx";
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             // Its one line on stdout says it listens.
             process.StandardOutput.ReadLine();
@@ -109,6 +120,7 @@ namespace Tests
             process.Kill();
             process.WaitForExit();
             Directory.Delete(dir, true);
+            ConfigurationManager.AppSettings.Remove("HuFuServerUrl");
         }
     }
 }
