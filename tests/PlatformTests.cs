@@ -249,7 +249,7 @@ namespace Tests
             search.Put("token", shop.SessionKey);
             search.Put("app_key", "YOUR_JD_APP_KEY");
             search.Put("start_date", Since);
-            search.Put("end_date", DateTime.Now);
+            search.Put("end_date", AppCache.SystemTime);
             search.Put("page", "1");
             search.Put("page_size", "40");
             int total;
@@ -341,13 +341,14 @@ namespace Tests
             Assert.Equal("zh9", Zhe800Token.Parse(DlgZHAuthorizeCS.CheckAuthCode("zh9").Text.Trim(), out error).user_nick);
             Assert.Equal("hs9", XiaoHongShuUtil.XhsToken.Parse(DlgHSAuthorizeCS.CheckAuthCode("hs9").Text.Trim(), out error).sellerName);
             Assert.Equal("wd9", WeiDianToken.Parse(DlgWDAuthorizeCS.CheckAuthCode("wd9").Text.Trim(), out error).shop_name);
+            Assert.Equal("jd9", JdUtil.RequestJdShopInfo("jd9", DlgJDAuthorizeCS.ParseJson(DlgJDAuthorizeCS.CheckAuthCode("jd9").Text.Trim()).access_token, false).Title);
         }
 
         // J67/J88: the session test before a download tells a live token from a dead one on each platform.
         [Fact]
         public void SessionTestTellsLiveTokensFromDeadOnes()
         {
-            foreach (string p in new[] { "AL", "AS", "DY", "KS", "HS", "YZ", "WD", "ZH", "DW" })
+            foreach (string p in new[] { "AL", "AS", "DY", "KS", "HS", "YZ", "WD", "ZH", "DW", "JD", "WX" })
             {
                 TaobaoStatus live = platforms.Shop(p, "live", 0), dead = platforms.Shop(p, "dead", 0);
                 // A lapsed authorization: no refresh token left to renew it with.

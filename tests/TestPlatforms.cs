@@ -38,6 +38,7 @@ namespace Tests
         readonly List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
         readonly string address = Utility.HttpServerAddress;
         readonly Users user = Utility.Ticket;
+        readonly long timeEquation = AppCache.TimeEquationMs;
         public readonly string Base;
 
         public TestPlatforms()
@@ -63,6 +64,9 @@ namespace Tests
             Utility.HttpServerAddress = Base + "/do.aspx";
             // The TOP proxy, as the keep-alive reply's ApiHost sets it.
             Utility.ApiServerAddress = Base + "/apiproxy.aspx";
+            // The program's clock (AppCache.SystemTime) follows the backend's, set at start less 2 s for transit; the
+            // stand-in's is this machine's, so windows that end at SystemTime see what it just made.
+            AppCache.TimeEquationMs = 0;
             // JD's HuFu gateway, the appSetting HuFuServerUrl (build.sh run rewrites it in the exe's .config). Under Mono the
             // program's use of System.Web puts in its configuration system, which keeps one AppSettings collection: the
             // setting goes into that.
@@ -116,6 +120,7 @@ namespace Tests
             AppCache.TaobaoStatusList = shops;
             Utility.HttpServerAddress = address;
             Utility.Ticket = user;
+            AppCache.TimeEquationMs = timeEquation;
             Utility.ApiServerAddress = null;
             process.Kill();
             process.WaitForExit();

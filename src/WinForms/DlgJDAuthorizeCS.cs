@@ -114,7 +114,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
 			var client = new MyWebClient();
 			var result = new ResponseResult();
-			result.Text = client.Post("https://open-oauth.jd.com/oauth2/access_token", param);
+			result.Text = client.Post(AppCache.GetSystemSettingValue("JdOAuthUrl", "https://open-oauth.jd.com/oauth2/access_token"), param);
 			result.Status = client.StatusCode;
 			client = null;
 

@@ -1,8 +1,9 @@
 // Stands in for JD's open platform as the program reaches it: the backend's JD proxy jdapi.aspx beside the TOP proxy
 // (and the ISV log service, setting JdLogProxyUrl): DefaultJdClient's md5-signed form posts (method, app_key,
 // access_token, timestamp, v, format, 360buy_param_json, sign), answered {"<method>_responce":{"code":"0",...}} or
-// {"error_response":{code, en_desc, zh_desc}}; and the HuFu gateway jd/hufu_out.aspx (method, param_json with the
-// shop's token), answered {"code":"0000",...} or {"code":..., "msg":...}.
+// {"error_response":{code, en_desc, zh_desc}}; the HuFu gateway jd/hufu_out.aspx (method, param_json with the
+// shop's token), answered {"code":"0000",...} or {"code":..., "msg":...}; and the OAuth token exchange
+// jd/oauth2/access_token (setting JdOAuthUrl; the code is the shop's name).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,7 +70,7 @@ namespace Platforms
         static bool Modified(JObject q, JToken ms)
         {
             DateTime m = Util.Unix((long)ms / 1000);
-            return m >= Util.Date((string)q["startModifiedTime"]).AddSeconds(-1) && m <= Util.Date((string)q["endModifiedTime"], DateTime.MaxValue);
+            return m >= Util.Date((string)q["startModifiedTime"]) && m <= Util.Date((string)q["endModifiedTime"], DateTime.MaxValue);
         }
 
         // An order as the HuFu gateway shows it: receiver masked (getSensitiveData gives it clear), amounts in yuan.
@@ -219,9 +220,18 @@ namespace Platforms
         };
 
         // jd/hufu_out.aspx: the HuFu gateway's order calls, and the backend's data-push registration (?method=yundingdatapush,
-        // a JSON body {venderId, session}).
-        public static Reply HandleHufu(Req r)
+        // a JSON body {venderId, session}); jd/oauth2/access_token: the sign-in service.
+        public static Reply HandleJd(Req r)
         {
+            if (r.Path == "/oauth2/access_token")
+            {
+                if (r.Form["app_secret"] != Secret || string.IsNullOrEmpty(r.Form["code"])) return new JObject { ["code"] = 401, ["error_description"] = "app_secret或code无效" };
+                JObject t = Store.Token(P, r.Form["code"]);
+                return new JObject
+                {
+                    ["access_token"] = t["access_token"], ["expires_in"] = t["expires_in"], ["refresh_token"] = t["refresh_token"], ["uid"] = t["shop_id"].ToString(), ["user_nick"] = r.Form["code"]
+                };
+            }
             string method = r.Form["method"] ?? string.Empty;
             JObject q = Util.Parse(method == "yundingdatapush" ? r.Body : r.Form["param_json"] ?? "{}");
             JObject s = Store.ByToken(P, (string)(q["token"] ?? q["session"]));

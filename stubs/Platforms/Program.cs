@@ -54,7 +54,7 @@ namespace Platforms
         {
             ["admin"] = Admin.Handle, ["pdd"] = Pdd.Handle, ["dy"] = Douyin.Handle, ["ks"] = Kuaishou.Handle,
             ["xhs"] = Xhs.Handle, ["al"] = Alibaba.Handle, ["as"] = Alibaba.HandleAscp, ["yz"] = YouZan.Handle,
-            ["wd"] = WeiDian.Handle, ["dw"] = Dewu.Handle, ["zh"] = Zhe800.Handle, ["jdapi.aspx"] = Jd.Handle, ["jd"] = Jd.HandleHufu, ["wx"] = WeChat.Handle,
+            ["wd"] = WeiDian.Handle, ["dw"] = Dewu.Handle, ["zh"] = Zhe800.Handle, ["jdapi.aspx"] = Jd.Handle, ["jd"] = Jd.HandleJd, ["wx"] = WeChat.Handle,
         };
 
         static void Main(string[] args)
@@ -101,7 +101,8 @@ namespace Platforms
                 ["DouYinApiProxyUrl"] = b + "/dy", ["DouYinPublishBranchApiProxy"] = b + "/dy", ["KuaiShouApiProxyUrl"] = b + "/ks",
                 ["XHSApiProxyUrl"] = b + "/xhs/api", ["AlApiProxyUrl"] = b + "/al/openapi/", ["AsApiProxyUrl"] = b + "/as/openapi/",
                 ["YouZanApiProxyUrl"] = b + "/yz/api", ["WeiDianApiProxyUrl"] = b + "/wd/api", ["WDApiProxyUrl"] = b + "/wd/api",
-                ["DeWuApiProxyUrl"] = b + "/dw", ["Zhe800ApiProxyUrl"] = b + "/zh", ["JdLogProxyUrl"] = b + "/jdapi.aspx", ["WXApiProxyUrl"] = b + "/wx",
+                ["DeWuApiProxyUrl"] = b + "/dw", ["Zhe800ApiProxyUrl"] = b + "/zh", ["JdLogProxyUrl"] = b + "/jdapi.aspx", ["JdOAuthUrl"] = b + "/jd/oauth2/access_token",
+                ["WXApiProxyUrl"] = b + "/wx",
             };
         }
 
