@@ -1,11 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
+using System.Web;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Dbase;
@@ -34,6 +38,7 @@ namespace Tests
         readonly List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
         readonly string address = Utility.HttpServerAddress;
         readonly Users user = Utility.Ticket;
+        readonly long timeEquation = AppCache.TimeEquationMs;
         public readonly string Base;
 
         public TestPlatforms()
@@ -59,6 +64,16 @@ namespace Tests
             Utility.HttpServerAddress = Base + "/do.aspx";
             // The TOP proxy, as the keep-alive reply's ApiHost sets it.
             Utility.ApiServerAddress = Base + "/apiproxy.aspx";
+            // The program's clock (AppCache.SystemTime) follows the backend's, set at start less 2 s for transit; the
+            // stand-in's is this machine's, so windows that end at SystemTime see what it just made.
+            AppCache.TimeEquationMs = 0;
+            // JD's HuFu gateway, the appSetting HuFuServerUrl (build.sh run rewrites it in the exe's .config). Under Mono the
+            // program's use of System.Web puts in its configuration system, which keeps one AppSettings collection: the
+            // setting goes into that.
+            HttpUtility.UrlEncode(" ");
+            NameValueCollection app = ConfigurationManager.AppSettings;
+            typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app, false);
+            app["HuFuServerUrl"] = Base + "/jd/hufu_out.aspx";
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             // Its one line on stdout says it listens.
             process.StandardOutput.ReadLine();
@@ -105,10 +120,12 @@ namespace Tests
             AppCache.TaobaoStatusList = shops;
             Utility.HttpServerAddress = address;
             Utility.Ticket = user;
+            AppCache.TimeEquationMs = timeEquation;
             Utility.ApiServerAddress = null;
             process.Kill();
             process.WaitForExit();
             Directory.Delete(dir, true);
+            ConfigurationManager.AppSettings.Remove("HuFuServerUrl");
         }
     }
 }
