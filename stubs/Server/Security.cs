@@ -350,15 +350,18 @@ namespace Server
 
         // QueryWXAuth(code): the WeChat shops' sign-in service. As on the platforms' stand-in, the code is the
         // name of the shop that signs in; the reply is the token WXUtil.WXToken reads, its expiry times as dates.
+        // The token is the one the WeChat stand-in (setting WXApiProxyUrl) issues to the shop, so its API takes it.
         public JObject SecurityService_QueryWXAuth()
         {
             string code = Need(1);
             JObject shop = Db.All("Shop").FirstOrDefault(s => (S(s["Nick"]) ?? "").StartsWith("WX:") && S(s["Nick"]).Substring(3).Split('|')[0] == code);
             if (shop == null) return new JObject { ["errcode"] = 40029, ["errmsg"] = "invalid code" };
+            string wx = Setting("WXApiProxyUrl", null);
+            JObject token = wx == null ? new JObject() : Parse(new System.Net.WebClient().UploadString(wx.Substring(0, wx.LastIndexOf('/')) + "/admin/WX/" + Uri.EscapeDataString(code) + "/token", string.Empty));
             return new JObject
             {
                 ["shop_id"] = S(shop["UserId"]), ["shop_name"] = code, ["authorizer_appid"] = S(shop["AppKey"]) ?? "",
-                ["access_token"] = "wx" + Guid.NewGuid().ToString("N"), ["refresh_token"] = "wxr" + Guid.NewGuid().ToString("N"),
+                ["access_token"] = S(token["access_token"]) ?? "wx" + Guid.NewGuid().ToString("N"), ["refresh_token"] = S(token["refresh_token"]) ?? "wxr" + Guid.NewGuid().ToString("N"),
                 ["expires_in"] = DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss"), ["refresh_expires_in"] = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss")
             };
         }
