@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
@@ -113,5 +114,111 @@ namespace Tests
             list.Dispose();
             main.Dispose();
         }
-    }
+    
+        // AppCache is internal: what the screens keep there is read through reflection.
+        static object Cache(string name)
+        {
+            return typeof(Utility).Assembly.GetType("Evmenia.DranoNo.Windows.AppCache").GetProperty(name).GetValue(null);
+        }
+
+        // J30: a supplier added in FrmCompanyAdd shows in FrmCompany's supplier grid, an edit is kept by the backend
+        // (FrmCompany.LoadCompanyList, as the company combos load it), and a delete removes it.
+        [Fact]
+        public void SupplierIsAddedEditedAndDeleted()
+        {
+            SignIn("admin", "Admin@123");
+            Main main = new Main();
+            FrmCompany list = Open(new FrmCompany(main), f => Status(main).StartsWith("共"));
+            Find<TabControl>(list, "tabControl1").SelectedIndex = 1;
+            XPTable.Models.Table grid = Find<XPTable.Models.Table>(list, "grdSupplier");
+            int count = grid.TableModel.Rows.Count;
+
+            FrmCompanyAdd add = new FrmCompanyAdd(list) { Type = 2 };
+            add.Show();
+            Find<Control>(add, "txtFullName").Text = "义乌小商品厂";
+            Find<Control>(add, "txtMobile").Text = "13800000000";
+            Find<Control>(add, "txtCity").Text = "金华市";
+            Run(() => Click(add, "btnOK"), () => Ok(add));
+            Assert.Equal(count + 1, grid.TableModel.Rows.Count);
+            Company company = (Company)grid.TableModel.Rows.Cast<XPTable.Models.Row>().Single(r => ((Company)r.Tag).FullName == "义乌小商品厂").Tag;
+
+            FrmCompanyEdit edit = new FrmCompanyEdit(list) { Type = 2, Company = company };
+            edit.Show();
+            Find<Control>(edit, "txtNote").Text = "月结";
+            Run(() => Click(edit, "btnOK"), () => Ok(edit));
+            Company saved = Company.ParseJSONArray(FrmCompany.LoadCompanyList(2).Text).Single(c => c.CompanyId == company.CompanyId);
+            Assert.Equal("月结", saved.Note);
+            Assert.Equal(new[] { "", "13800000000" }, FrmCompanyBasic.SplitPhone(saved.Telphone));
+            Assert.DoesNotContain(Company.ParseJSONArray(FrmCompany.LoadCompanyList(1).Text), c => c.CompanyId == company.CompanyId);
+
+            int index = grid.TableModel.Rows.Cast<XPTable.Models.Row>().ToList().FindIndex(r => r.Tag == company);
+            grid.TableModel.Selections.AddCell(index, 1);
+            Run(() => Find<ToolStrip>(list, "toolStrip1").Items["btnDelete"].PerformClick(), () => grid.TableModel.Rows.Count == count);
+            Assert.DoesNotContain(Company.ParseJSONArray(FrmCompany.LoadCompanyList(3).Text), c => c.CompanyId == company.CompanyId);
+            list.Dispose();
+            main.Dispose();
+        }
+
+        // J28: in the category page of FrmBasicDataTabHolder a category is added under the top level, a child under
+        // it, the child renamed in FrmProductCategoryEdit, then deleted.
+        [Fact]
+        public void CategoryTreeTakesAddRenameAndDelete()
+        {
+            SignIn("admin", "Admin@123");
+            Main main = new Main();
+            FrmBasicDataTabHolder holder = Open(new FrmBasicDataTabHolder(main), f => Status(main).StartsWith("共"));
+            TabProductCategory tab = Find<TabProductCategory>(holder, "ctlCategory");
+            TreeView tree = Find<TreeView>(tab, "treeView1");
+            Run(() => holder.SelectTab("tabCategory"), () => tree.Nodes.Count == 1);
+
+            FrmProductCategoryAdd add = new FrmProductCategoryAdd(tab, CategoryType.Category, "产品类别 - 新增", null, null, new ProductCategory { ParentId = 1, ParentName = "[顶层类别]" });
+            add.Show();
+            Find<Control>(add, "txtName").Text = "服装";
+            Run(() => Click(add, "btnOK"), () => add.IsDisposed && tree.Nodes[0].Nodes.Cast<TreeNode>().Any(n => n.Text == "服装"));
+            TreeNode top = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "服装");
+
+            add = new FrmProductCategoryAdd(tab, CategoryType.Category, "产品类别 - 新增", null, null, new ProductCategory { ParentId = (int)top.Tag, ParentName = "服装" });
+            add.Show();
+            Find<Control>(add, "txtName").Text = "T恤";
+            Run(() => Click(add, "btnOK"), () => add.IsDisposed && tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "服装").Nodes.Count == 1);
+
+            ProductCategory child = ((List<ProductCategory>)Cache("ProductCategoryList")).Single(c => c.CategoryName == "T恤");
+            FrmProductCategoryEdit edit = new FrmProductCategoryEdit(tab, CategoryType.Category, "产品类别 - 编辑", null, null, child);
+            edit.Show();
+            Find<Control>(edit, "txtName").Text = "短袖T恤";
+            Run(() => Click(edit, "btnOK"), () => edit.IsDisposed && tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "服装").Nodes.Cast<TreeNode>().Any(n => n.Text == "短袖T恤"));
+
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "服装").Nodes[0];
+            Run(() => Find<ToolStrip>(tab, "toolStrip1").Items["btnDelete"].PerformClick(),
+                () => !((List<ProductCategory>)Cache("ProductCategoryList")).Any(c => c.CategoryName == "短袖T恤") && tree.Nodes.Count == 1);
+            holder.Dispose();
+            main.Dispose();
+        }
+
+        // J29: a brand added through FrmBrandCategoryAdd is listed by TabBrandCategory and leaves it on delete.
+        [Fact]
+        public void BrandIsAddedAndDeleted()
+        {
+            SignIn("admin", "Admin@123");
+            Main main = new Main();
+            FrmBasicDataTabHolder holder = Open(new FrmBasicDataTabHolder(main), f => Status(main).StartsWith("共"));
+            TabBrandCategory tab = Find<TabBrandCategory>(holder, "ctlBrand");
+            ListView brands = Find<ListView>(tab, "lstBrands");
+            Run(() => holder.SelectTab("tabBrand"), () => Status(main).StartsWith("共") && Cache("ProductBrandList") != null);
+            int count = brands.Items.Count;
+
+            // as TabBrandCategory's 新增 opens it
+            FrmBrandCategoryAdd add = new FrmBrandCategoryAdd(tab, (CategoryType)2, "产品品牌 - 新增", "上级", "品牌名称", new ProductCategory { ParentId = 2, ParentName = "产品品牌" });
+            add.Show();
+            Assert.Equal("产品品牌", Find<Control>(add, "txtParent").Text);
+            Find<Control>(add, "txtName").Text = "银狐";
+            Run(() => Click(add, "btnOK"), () => add.IsDisposed && brands.Items.Count == count + 1);
+            Assert.Contains((List<ProductCategory>)Cache("ProductBrandList"), b => b.CategoryName == "银狐" && b.ParentId == 2);
+
+            brands.Items.Cast<ListViewItem>().Single(i => i.Text == "银狐").Selected = true;
+            Run(() => Find<ToolStrip>(tab, "toolStrip1").Items["btnDelete"].PerformClick(), () => brands.Items.Count == count);
+            holder.Dispose();
+            main.Dispose();
+        }
+}
 }
