@@ -8,6 +8,7 @@ using Evmenia.DranoNo.Components.Enumerations;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
+using Evmenia.DranoNo.Windows.WinForms.PropertyControl;
 using Xunit;
 
 namespace Tests
@@ -218,6 +219,96 @@ namespace Tests
             brands.Items.Cast<ListViewItem>().Single(i => i.Text == "银狐").Selected = true;
             Run(() => Find<ToolStrip>(tab, "toolStrip1").Items["btnDelete"].PerformClick(), () => brands.Items.Count == count);
             holder.Dispose();
+            main.Dispose();
+        }
+
+        // Sets a new password in FrmResetPassword (old one too when a user changes their own) and clicks OK.
+        static FrmResetPassword ResetPassword(bool reset, string old, string password)
+        {
+            FrmResetPassword dialog = new FrmResetPassword(Utility.Ticket.UserId, Utility.Ticket.UserName, reset);
+            dialog.Show();
+            Find<Control>(dialog, "txtOldPassword").Text = old;
+            Find<Control>(dialog, "txtPassword").Text = password;
+            Find<Control>(dialog, "txtConfirm").Text = password;
+            boxes.Clear();
+            Run(() => Click(dialog, "btnOK"), () => boxes.Count > 0);
+            return dialog;
+        }
+
+        // J20, J21, J11: FrmUserAdd creates a user with one operation ticked, FrmUsers lists it, FrmUserEdit changes
+        // the nickname; the new user signs in, is refused a password change with a wrong old password, changes it
+        // with the right one and signs in with the new one.
+        [Fact]
+        public void UserIsCreatedEditedAndChangesOwnPassword()
+        {
+            SignIn("admin", "Admin@123");
+            Main main = new Main();
+            FrmUsers list = Open(new FrmUsers(main), f => Status(main).StartsWith("共"));
+            ListView users = Find<ListView>(list, "lstUsers");
+
+            FrmUserAdd add = new FrmUserAdd();
+            add.Show();
+            Find<Control>(add, "txtName").Text = "clerk01";
+            Find<Control>(add, "txtPassword").Text = "Clerk@2024";
+            Find<Control>(add, "txtEmail").Text = "clerk01@example.com";
+            Panel module = (Panel)Find<Panel>(add, "pnlProps").Controls[0];
+            CheckboxPlus operation = (CheckboxPlus)Find<Panel>(module, "pnlBox").Controls[0];
+            operation.Checked = true;
+            Run(() => Click(add, "btnOK"), () => Ok(add));
+
+            Run(() => Find<ToolStrip>(list, "toolStrip1").Items["btnRefresh"].PerformClick(), () => users.Items.Cast<ListViewItem>().Any(i => i.Text == "clerk01"));
+            Users user = (Users)users.Items.Cast<ListViewItem>().Single(i => i.Text == "clerk01").Tag;
+            Assert.Equal(new List<int> { int.Parse(operation.Value) }, user.OperationIds);
+
+            FrmUserEdit edit = new FrmUserEdit(user);
+            edit.Show();
+            Assert.True(((CheckboxPlus)Find<Panel>((Panel)Find<Panel>(edit, "pnlProps").Controls[0], "pnlBox").Controls[0]).Checked);
+            Find<Control>(edit, "txtNickname").Text = "小王";
+            Run(() => Click(edit, "btnOK"), () => Ok(edit));
+
+            SignIn("clerk01", "Clerk@2024");
+            Assert.Equal("小王", Utility.Ticket.NickName);
+            Assert.False(Ok(ResetPassword(false, "Wrong@2024", "Own#20256")));
+            Assert.Equal("操作失败", boxes.Single());
+            Assert.True(Ok(ResetPassword(false, "Clerk@2024", "Own#20256")));
+            SignIn("clerk01", "Own#20256");
+            Assert.Equal("clerk01", Utility.Ticket.UserName);
+            list.Dispose();
+            main.Dispose();
+        }
+
+        // J21 (reset) and J20 (user log): a user manager resets another user's password without the old one; an
+        // operation the program reports (Utility.ReportUserLog, as the stock sync does) shows in FrmUserLog.
+        [Fact]
+        public void ManagerResetsPasswordAndTheUserLogLists()
+        {
+            SignIn("admin", "Admin@123");
+            FrmUserAdd add = new FrmUserAdd();
+            add.Show();
+            Find<Control>(add, "txtName").Text = "clerk02";
+            Find<Control>(add, "txtPassword").Text = "Clerk@2024";
+            Find<Control>(add, "txtEmail").Text = "clerk02@example.com";
+            Run(() => Click(add, "btnOK"), () => Ok(add));
+
+            Utility.ReportUserLog("12", "库存管理", "1206", "手动同步库存", "T001:5");
+            Main main = new Main();
+            FrmUserLog log = Open(new FrmUserLog(main), f => Status(main).StartsWith("共"));
+            ListViewItem row = Find<ListView>(log, "lstLogs").Items[0];
+            Assert.Equal(new[] { "admin", "库存管理", "手动同步库存", "T001:5" }, row.SubItems.Cast<ListViewItem.ListViewSubItem>().Skip(1).Select(c => c.Text));
+
+            // FrmUsers lists it; FrmUserEdit's 重设密码 opens FrmResetPassword for it.
+            FrmUsers list = Open(new FrmUsers(main), f => Find<ListView>(f, "lstUsers").Items.Count > 1);
+            Users clerk = (Users)Find<ListView>(list, "lstUsers").Items.Cast<ListViewItem>().Single(i => i.Text == "clerk02").Tag;
+            FrmResetPassword dialog = new FrmResetPassword(clerk.UserId, clerk.UserName, true);
+            dialog.Show();
+            Assert.False(Find<Control>(dialog, "txtOldPassword").Visible);
+            Find<Control>(dialog, "txtPassword").Text = "Reset#2025";
+            Find<Control>(dialog, "txtConfirm").Text = "Reset#2025";
+            Run(() => Click(dialog, "btnOK"), () => Ok(dialog));
+            SignIn("clerk02", "Reset#2025");
+            Assert.Equal("clerk02", Utility.Ticket.UserName);
+            list.Dispose();
+            log.Dispose();
             main.Dispose();
         }
 }
