@@ -311,5 +311,60 @@ namespace Tests
             log.Dispose();
             main.Dispose();
         }
+
+        // J18: FrmSetting posts a system setting (自动审核) to the backend and saves a user preference (Enter as Tab)
+        // to the user's file; both are back after signing in again, and are put back.
+        [Fact]
+        public void SystemSettingAndPreferenceOutliveSignIn()
+        {
+            SignIn("admin", "Admin@123");
+            bool audit = Utility.AutoAudit;
+            FrmSetting setting = new FrmSetting("tabSystem");
+            setting.Show();
+            bool tab = Find<CheckBox>(setting, "chkTabKey").Checked;
+            Run(() => { Find<CheckBox>(setting, "chkAutoAudit").Checked = !audit; Find<CheckBox>(setting, "chkTabKey").Checked = !tab; }, () => Utility.AutoAudit != audit);
+            setting.Dispose();
+
+            SignIn("admin", "Admin@123");
+            Assert.Equal(!audit, Utility.AutoAudit);
+            setting = new FrmSetting("tabUser");
+            setting.Show();
+            Assert.Equal(!audit, Find<CheckBox>(setting, "chkAutoAudit").Checked);
+            Assert.Equal(!tab, Find<CheckBox>(setting, "chkTabKey").Checked);
+            Run(() => { Find<CheckBox>(setting, "chkAutoAudit").Checked = audit; Find<CheckBox>(setting, "chkTabKey").Checked = tab; }, () => Utility.AutoAudit == audit);
+            setting.Dispose();
+        }
+
+        // J19: FrmMultiShop lists the shops with the expiry the backend keeps for a Taobao shop (platform-only
+        // shops show it as unknown); a second shop is removed after the confirmation, and stays removed.
+        [Fact]
+        public void MultiShopShowsExpiryAndRemovesAShop()
+        {
+            SignIn("admin", "Admin@123");
+            string expires = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss");
+            // The shops as the add-shop dialog registers them (SecurityService.CreateTaobaoStatus3).
+            foreach (string[] shop in new[] { new[] { "1001", "银狐旗舰店", "0" }, new[] { "1002", "DY:抖店", "11" } })
+            {
+                Evmenia.DranoNo.Windows.Trans.MyWebClient client = new Evmenia.DranoNo.Windows.Trans.MyWebClient();
+                client.Post(Utility.GetHttpServerAddress(), new System.Collections.Specialized.NameValueCollection
+                {
+                    { "service", "SecurityService" }, { "action", "CreateTaobaoStatus3" }, { "param1", shop[0] }, { "param2", shop[1] },
+                    { "param3", "token" }, { "param4", "refresh" }, { "param5", expires }, { "param6", expires }, { "param7", shop[2] }
+                });
+            }
+            SignIn("admin", "Admin@123");
+            FrmMultiShop form = new FrmMultiShop();
+            XPTable.Models.Table grid = Find<XPTable.Models.Table>(form, "grdShops");
+            Open(form, f => grid.TableModel.Rows.Count == 2 && grid.TableModel.Rows.Cast<XPTable.Models.Row>().All(r => r.Cells[3].Text != "读取中..."));
+            Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), grid.TableModel.Rows[0].Cells[3].Text);
+            Assert.Equal("抖店", grid.TableModel.Rows[1].Cells[2].Text);
+            Assert.Equal("未知(以服务市场为准)", grid.TableModel.Rows[1].Cells[3].Text);
+
+            grid.TableModel.Selections.AddCell(1, 1);
+            Run(() => Find<ToolStrip>(form, "toolStrip1").Items["btnDelete"].PerformClick(), () => grid.TableModel.Rows.Count == 1);
+            form.Dispose();
+            SignIn("admin", "Admin@123");
+            Assert.Equal("银狐旗舰店", ((System.Collections.IList)Cache("TaobaoStatusList")).Cast<TaobaoStatus>().Single().Nick);
+        }
 }
 }

@@ -277,7 +277,8 @@ namespace Server
             long userId = L(1);
             JObject shop = FindShop(s => (long)N(s["UserId"]) == userId);
             Db.Del("Shop", Id(shop["ShopId"]));
-            return string.Empty;
+            // FrmMultiShop removes the row of the user id it gets back.
+            return userId.ToString();
         }
 
         // Empty when the shop is unknown (the list shows it as expired).
