@@ -17,24 +17,41 @@ namespace Tests
     // stand-in, its buttons clicked, its workers' replies taken on the message loop.
     public class BasicDataTests : IClassFixture<TestServer>
     {
-        // Captions of the message boxes met while Run pumps; each is answered OK.
+        // Captions of the message boxes met while Run pumps; each is answered OK (or Yes).
         static readonly List<string> boxes = new List<string>();
 
-        // Does act, then runs the message loop until done holds (at most 20 s), answering message boxes.
-        static void Run(Action act, Func<bool> done)
+        // Does act, then runs the message loop until done holds (at most 20 s), answering message boxes; any other
+        // window opened meanwhile (a dialog the screen shows) is handed to dialog.
+        static void Run(Action act, Func<bool> done, Action<Form> dialog = null)
         {
+            List<Form> before = Application.OpenForms.Cast<Form>().ToList(), seen = before.ToList();
+            DateTime end = DateTime.Now.AddSeconds(20);
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                // A dialog still open at the end is closed, so that act returns and the test fails.
+                if (DateTime.Now > end)
                 {
-                    boxes.Add(box.Text);
-                    box.DialogResult = DialogResult.OK;
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Except(before).Where(f => f.Modal).ToList()) form.Close();
+                }
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !seen.Contains(f)).ToList())
+                {
+                    seen.Add(form);
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        boxes.Add(form.Text);
+                        Button yes = form.Controls.OfType<Button>().FirstOrDefault(b => b.DialogResult == DialogResult.OK || b.DialogResult == DialogResult.Yes);
+                        if (yes != null) yes.PerformClick(); else form.DialogResult = DialogResult.OK;
+                    }
+                    else if (dialog != null)
+                    {
+                        // After this tick, so that the boxes the dialog shows are answered by the next ones.
+                        form.BeginInvoke(dialog, form);
+                    }
                 }
             };
             timer.Start();
             act();
-            DateTime end = DateTime.Now.AddSeconds(20);
             while (!done() && DateTime.Now < end)
             {
                 Application.DoEvents();
@@ -47,6 +64,12 @@ namespace Tests
         static T Find<T>(Control form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true)[0];
+        }
+
+        // A tool-strip button or menu item of a screen, by its field name.
+        static ToolStripItem Item(Control form, string name)
+        {
+            return (ToolStripItem)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         static void Click(Control form, string name)
@@ -110,7 +133,7 @@ namespace Tests
             Run(() => Click(edit, "btnOK"), () => Ok(edit) && view.Items.Cast<ListViewItem>().Any(i => i.SubItems[2].Text == "北京路1号"));
 
             view.Items.Cast<ListViewItem>().Single(i => i.Text == "北仓").Selected = true;
-            Run(() => Find<ToolStrip>(list, "toolStrip1").Items["btnDelete"].PerformClick(), () => view.Items.Count == count);
+            Run(() => Item(list, "btnDelete").PerformClick(), () => view.Items.Count == count);
             Assert.DoesNotContain(view.Items.Cast<ListViewItem>(), i => i.Text == "北仓");
             list.Dispose();
             main.Dispose();
@@ -154,7 +177,7 @@ namespace Tests
 
             int index = grid.TableModel.Rows.Cast<XPTable.Models.Row>().ToList().FindIndex(r => r.Tag == company);
             grid.TableModel.Selections.AddCell(index, 1);
-            Run(() => Find<ToolStrip>(list, "toolStrip1").Items["btnDelete"].PerformClick(), () => grid.TableModel.Rows.Count == count);
+            Run(() => Item(list, "btnDelete").PerformClick(), () => grid.TableModel.Rows.Count == count);
             Assert.DoesNotContain(Company.ParseJSONArray(FrmCompany.LoadCompanyList(3).Text), c => c.CompanyId == company.CompanyId);
             list.Dispose();
             main.Dispose();
@@ -190,7 +213,7 @@ namespace Tests
             Run(() => Click(edit, "btnOK"), () => edit.IsDisposed && tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "服装").Nodes.Cast<TreeNode>().Any(n => n.Text == "短袖T恤"));
 
             tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "服装").Nodes[0];
-            Run(() => Find<ToolStrip>(tab, "toolStrip1").Items["btnDelete"].PerformClick(),
+            Run(() => Item(tab, "btnDelete").PerformClick(),
                 () => !((List<ProductCategory>)Cache("ProductCategoryList")).Any(c => c.CategoryName == "短袖T恤") && tree.Nodes.Count == 1);
             holder.Dispose();
             main.Dispose();
@@ -217,7 +240,7 @@ namespace Tests
             Assert.Contains((List<ProductCategory>)Cache("ProductBrandList"), b => b.CategoryName == "银狐" && b.ParentId == 2);
 
             brands.Items.Cast<ListViewItem>().Single(i => i.Text == "银狐").Selected = true;
-            Run(() => Find<ToolStrip>(tab, "toolStrip1").Items["btnDelete"].PerformClick(), () => brands.Items.Count == count);
+            Run(() => Item(tab, "btnDelete").PerformClick(), () => brands.Items.Count == count);
             holder.Dispose();
             main.Dispose();
         }
@@ -256,7 +279,7 @@ namespace Tests
             operation.Checked = true;
             Run(() => Click(add, "btnOK"), () => Ok(add));
 
-            Run(() => Find<ToolStrip>(list, "toolStrip1").Items["btnRefresh"].PerformClick(), () => users.Items.Cast<ListViewItem>().Any(i => i.Text == "clerk01"));
+            Run(() => Item(list, "btnRefresh").PerformClick(), () => users.Items.Cast<ListViewItem>().Any(i => i.Text == "clerk01"));
             Users user = (Users)users.Items.Cast<ListViewItem>().Single(i => i.Text == "clerk01").Tag;
             Assert.Equal(new List<int> { int.Parse(operation.Value) }, user.OperationIds);
 
@@ -361,10 +384,98 @@ namespace Tests
             Assert.Equal("未知(以服务市场为准)", grid.TableModel.Rows[1].Cells[3].Text);
 
             grid.TableModel.Selections.AddCell(1, 1);
-            Run(() => Find<ToolStrip>(form, "toolStrip1").Items["btnDelete"].PerformClick(), () => grid.TableModel.Rows.Count == 1);
+            Run(() => Item(form, "btnDelete").PerformClick(), () => grid.TableModel.Rows.Count == 1);
             form.Dispose();
             SignIn("admin", "Admin@123");
             Assert.Equal("银狐旗舰店", ((System.Collections.IList)Cache("TaobaoStatusList")).Cast<TaobaoStatus>().Single().Nick);
+        }
+
+        // Posts a service call as the screens do and returns the reply text.
+        static string Post(string service, string action, params string[] args)
+        {
+            System.Collections.Specialized.NameValueCollection values = new System.Collections.Specialized.NameValueCollection { { "service", service }, { "action", action } };
+            for (int i = 0; i < args.Length; i++) values.Add("param" + (i + 1), args[i]);
+            return new Evmenia.DranoNo.Windows.Trans.MyWebClient { Encoding = System.Text.Encoding.UTF8 }.Post(Utility.GetHttpServerAddress(), values);
+        }
+
+        // Adds top-level categories through the category page, as J28 does.
+        static void AddCategories(FrmBasicDataTabHolder holder, params string[] names)
+        {
+            TabProductCategory tab = Find<TabProductCategory>(holder, "ctlCategory");
+            Run(() => holder.SelectTab("tabCategory"), () => Find<TreeView>(tab, "treeView1").Nodes.Count == 1);
+            foreach (string name in names)
+            {
+                FrmProductCategoryAdd add = new FrmProductCategoryAdd(tab, CategoryType.Category, "产品类别 - 新增", null, null, new ProductCategory { ParentId = 1, ParentName = "[顶层类别]" });
+                add.Show();
+                Find<Control>(add, "txtName").Text = name;
+                Run(() => Click(add, "btnOK"), () => add.IsDisposed && ((List<ProductCategory>)Cache("ProductCategoryList")).Any(c => c.CategoryName == name));
+            }
+            holder.SelectTab("tabProduct");
+        }
+
+        // J24, J25, J26, J41: in TabProductList a product is added (新增), copied with the same code after the
+        // duplicate question (复制), edited (编辑), both moved to another category picked in DlgSelectCategory
+        // (移动到), then deleted; the backend holds none of them after.
+        [Fact]
+        public void ProductIsAddedCopiedEditedMovedAndDeleted()
+        {
+            SignIn("admin", "Admin@123");
+            Main main = new Main();
+            FrmBasicDataTabHolder holder = Open(new FrmBasicDataTabHolder(main), f => Status(main).StartsWith("共"));
+            AddCategories(holder, "鞋类", "包类");
+            TabProductList tab = Find<TabProductList>(holder, "ctlProduct");
+            XPTable.Models.Table grid = Find<XPTable.Models.Table>(tab, "tbProducts");
+            Func<string, XPTable.Models.Row> row = name => grid.TableModel.Rows.Cast<XPTable.Models.Row>().SingleOrDefault(r => ((Product)r.Tag).Name == name);
+            Action<string[]> select = names =>
+            {
+                grid.TableModel.Selections.Clear();
+                foreach (string name in names) grid.TableModel.Selections.AddCell(row(name).Index, 2);
+            };
+
+            Run(() => Item(tab, "btnAdd").PerformClick(), () => row("运动鞋") != null, f =>
+            {
+                Find<Control>(f, "txtName").Text = "运动鞋";
+                Find<Control>(f, "txtCode").Text = "S01";
+                Find<Control>(f, "txtCost").Text = "50";
+                Find<Control>(f, "txtPrice1").Text = "99";
+                Click(f, "btnOK");
+            });
+            Product shoe = (Product)row("运动鞋").Tag;
+            Assert.Equal("S01", row("运动鞋").Cells[1].Text);
+
+            select(new[] { "运动鞋" });
+            boxes.Clear();
+            Run(() => Item(tab, "btnCopy").PerformClick(), () => row("运动鞋(副本)") != null, f => Click(f, "btnOK"));
+            Assert.Equal("系统提示", boxes.Single());
+            Product copy = (Product)row("运动鞋(副本)").Tag;
+            Assert.Equal(new object[] { "S01", 50.0, 99.0 }, new object[] { copy.Code, copy.Cost, copy.Price1 });
+
+            select(new[] { "运动鞋" });
+            Run(() => Item(tab, "btnEdit").PerformClick(), () => ((Product)row("运动鞋").Tag).Price1 == 129, f =>
+            {
+                Find<Control>(f, "txtPrice1").Text = "129";
+                Click(f, "btnOK");
+            });
+
+            int bags = ((List<ProductCategory>)Cache("ProductCategoryList")).Single(c => c.CategoryName == "包类").CategoryId;
+            select(new[] { "运动鞋", "运动鞋(副本)" });
+            boxes.Clear();
+            Run(() => Item(tab, "btnMoveto").PerformClick(), () => copy.CategoryId == bags && boxes.Count == 1, f =>
+            {
+                TreeView tree = Find<TreeView>(f, "treeView1");
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "包类");
+                Click(f, "btnOK");
+            });
+            List<Product> held = ((ProductListResult)Newtonsoft.Json.JsonConvert.DeserializeObject(Post("ProductService", "GetProductListIncludeSku", Utility.Ticket.OrganId, "0", "1"), typeof(ProductListResult))).Data;
+            Assert.Equal(new[] { bags, bags }, held.Where(p => p.Code == "S01").Select(p => p.CategoryId));
+            Assert.Equal(129, held.Single(p => p.ItemId == ((Product)row("运动鞋").Tag).ItemId).Price1);
+
+            select(new[] { "运动鞋", "运动鞋(副本)" });
+            Run(() => Item(tab, "btnDelete").PerformClick(), () => row("运动鞋") == null && row("运动鞋(副本)") == null);
+            held = ((ProductListResult)Newtonsoft.Json.JsonConvert.DeserializeObject(Post("ProductService", "GetProductListIncludeSku", Utility.Ticket.OrganId, "0", "1"), typeof(ProductListResult))).Data;
+            Assert.DoesNotContain(held, p => p.Code == "S01");
+            holder.Dispose();
+            main.Dispose();
         }
 }
 }
