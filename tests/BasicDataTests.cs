@@ -14,15 +14,16 @@ using Xunit;
 namespace Tests
 {
     // Basic data and system management (J11, J18-J31, J41): each screen is driven headless against the backend
-    // stand-in, its buttons clicked, its workers' replies taken on the message loop.
+    // stand-in, its buttons clicked, its workers' replies taken on the message loop. StockFormTests and ReportTests
+    // drive their screens with the same few functions.
     public class BasicDataTests : IClassFixture<TestServer>
     {
         // Captions of the message boxes met while Run pumps; each is answered OK (or Yes).
-        static readonly List<string> boxes = new List<string>();
+        internal static readonly List<string> boxes = new List<string>();
 
         // Does act, then runs the message loop until done holds (at most 20 s), answering message boxes; any other
         // window opened meanwhile (a dialog the screen shows) is handed to dialog.
-        static void Run(Action act, Func<bool> done, Action<Form> dialog = null)
+        internal static void Run(Action act, Func<bool> done, Action<Form> dialog = null)
         {
             List<Form> before = Application.OpenForms.Cast<Form>().ToList(), seen = before.ToList();
             DateTime end = DateTime.Now.AddSeconds(20);
@@ -61,24 +62,24 @@ namespace Tests
             Assert.True(done());
         }
 
-        static T Find<T>(Control form, string name) where T : Control
+        internal static T Find<T>(Control form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true)[0];
         }
 
         // A tool-strip button or menu item of a screen, by its field name.
-        static ToolStripItem Item(Control form, string name)
+        internal static ToolStripItem Item(Control form, string name)
         {
             return (ToolStripItem)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
-        static void Click(Control form, string name)
+        internal static void Click(Control form, string name)
         {
             Find<Button>(form, name).PerformClick();
         }
 
         // FrmLogin as the user signs in.
-        static void SignIn(string user, string password)
+        internal static void SignIn(string user, string password)
         {
             string address = Utility.HttpServerAddress;
             FrmLogin login = new FrmLogin();
@@ -91,19 +92,19 @@ namespace Tests
         }
 
         // Shows a form and waits until its list has loaded.
-        static T Open<T>(T form, Func<T, bool> loaded) where T : Form
+        internal static T Open<T>(T form, Func<T, bool> loaded) where T : Form
         {
             Run(form.Show, () => loaded(form));
             return form;
         }
 
         // The status line Main shows for the open list ("共 N 个对象" once loaded).
-        static string Status(Main main)
+        internal static string Status(Main main)
         {
             return ((ToolStripItem)typeof(Main).GetField("stsFormStatus", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main)).Text;
         }
 
-        static bool Ok(Form form)
+        internal static bool Ok(Form form)
         {
             return form.DialogResult == DialogResult.OK;
         }
@@ -140,7 +141,7 @@ namespace Tests
         }
     
         // AppCache is internal: what the screens keep there is read through reflection.
-        static object Cache(string name)
+        internal static object Cache(string name)
         {
             return typeof(Utility).Assembly.GetType("Evmenia.DranoNo.Windows.AppCache").GetProperty(name).GetValue(null);
         }
@@ -391,7 +392,7 @@ namespace Tests
         }
 
         // Posts a service call as the screens do and returns the reply text.
-        static string Post(string service, string action, params string[] args)
+        internal static string Post(string service, string action, params string[] args)
         {
             System.Collections.Specialized.NameValueCollection values = new System.Collections.Specialized.NameValueCollection { { "service", service }, { "action", action } };
             for (int i = 0; i < args.Length; i++) values.Add("param" + (i + 1), args[i]);

@@ -795,10 +795,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             
             if (list.Count > 0)
             {
-                listview1.VirtualMode = true;
-                listview1.VirtualListSize = list.Count;
+                // The handlers come first: Mono asks for items as soon as the size is set.
                 this.listview1.RetrieveVirtualItem += new RetrieveVirtualItemEventHandler(listview1_RetrieveVirtualItem);
                 this.listview1.CacheVirtualItems += new CacheVirtualItemsEventHandler(listview1_CacheVirtualItems);
+                listview1.VirtualMode = true;
+                listview1.VirtualListSize = list.Count;
             }
 
             parent.SetFormStatus("已加载" + list.Count + "项");

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.WinForms;
+using LORLARA.MMS.Components.Enumerations;
+using Xunit;
+using static Tests.BasicDataTests;
+
+namespace Tests
+{
+    // Stock documents and stock views (J42-J52): the entry screens are filled and saved, the views read back what
+    // the backend stand-in now holds.
+    public class StockFormTests : IClassFixture<TestServer>
+    {
+        // A warehouse and a product of this test, made at the backend, then a sign-in so that AppCache holds them.
+        static Product Setup(string name, out WareHouse wareHouse, double? minStock = null)
+        {
+            SignIn("admin", "Admin@123");
+            int wh = int.Parse(Post("WareHouseService", "Create", new WareHouse { Name = name + "仓" }.ToJSONString()));
+            int itemId = int.Parse(Post("ProductService", "Create", new Product { Name = name, Code = name, Unit = "件", Cost = 10, Price1 = 30, MinStock = minStock, Enable = "1" }.ToJSONString()));
+            SignIn("admin", "Admin@123");
+            wareHouse = ((List<WareHouse>)Cache("WareHouseList")).Single(w => w.WareHouseId == wh);
+            return ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == itemId);
+        }
+
+        // Puts a product in the next empty line of a document's grid the way picking it from the search list does,
+        // then types the quantity and the price.
+        static void AddLine(Form form, Product product, double num, double price)
+        {
+            DataGridView grid = Find<DataGridView>(form, "grdProducts");
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => r.Tag == null);
+            grid.CurrentCell = row.Cells[0];
+            form.GetType().GetMethod("PushProudctToRow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { product });
+            row.Cells[3].Value = num;
+            row.Cells[4].Value = price;
+        }
+
+        // J43, J50, J51: a purchase-in typed into FrmPutInBasic is saved and audited; FrmStockQuery shows the
+        // warehouse's stock of the product and FrmStockLog its one in-movement.
+        [Fact]
+        public void PurchaseInShowsInStockQueryAndLog()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("帆布鞋", out wareHouse);
+            FrmPutInBasic form = new FrmPutInBasic(FormType.PI, null, false);
+            form.Show();
+            Find<ComboBox>(form, "cmbWareHouse").SelectedValue = wareHouse.WareHouseId;
+            AddLine(form, product, 5, 12);
+            Run(() => Click(form, "btnOK"), () => Ok(form));
+            form.Dispose();
+
+            int column = 4 + ((List<WareHouse>)Cache("WareHouseList")).IndexOf(wareHouse);
+            FrmStockQuery query = new FrmStockQuery { Product = product };
+            XPTable.Models.Table grid = Find<XPTable.Models.Table>(query, "grdSkus");
+            Open(query, f => grid.TableModel.Rows.Count > 0 && (double)grid.TableModel.Rows[0].Cells[column].Data == 5);
+            Assert.Equal(5.0, grid.TableModel.Rows[0].Cells[3].Data);
+            query.Dispose();
+
+            Main main = new Main();
+            FrmStockLog log = new FrmStockLog(main) { Product = product };
+            Open(log, f => Status(main) == "已加载1项");
+            log.Dispose();
+            main.Dispose();
+        }
+    }
+}
