@@ -40,6 +40,22 @@ namespace Tests
             row.Cells[4].Value = price;
         }
 
+        // Saves a one-line document typed into a stock-in or stock-out screen.
+        static void Save(Form form, WareHouse wareHouse, Product product, double num, double price)
+        {
+            form.Show();
+            Find<ComboBox>(form, "cmbWareHouse").SelectedValue = wareHouse.WareHouseId;
+            AddLine(form, product, num, price);
+            Run(() => Click(form, "btnOK"), () => Ok(form));
+            form.Dispose();
+        }
+
+        // The stock the backend holds, as FrmStockQuery asks for it.
+        static double StockOf(Product product)
+        {
+            return Stock.ParseJSONArray(Post("StockService", "GetStockList", product.ItemId.ToString())).Sum(s => s.EndNum);
+        }
+
         // J43, J50, J51: a purchase-in typed into FrmPutInBasic is saved and audited; FrmStockQuery shows the
         // warehouse's stock of the product and FrmStockLog its one in-movement.
         [Fact]
@@ -67,5 +83,42 @@ namespace Tests
             log.Dispose();
             main.Dispose();
         }
-    }
+    
+        // J44, J47: with 自动审核 off a sale-out from FrmTakeOut waits in FrmStockForm (单据管理); ticked and audited
+        // there it takes the stock; the purchase-in ticked and deleted there leaves the list.
+        [Fact]
+        public void SaleOutIsAuditedAndPurchaseDeletedInDocumentManagement()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("保温杯", out wareHouse);
+            Save(new FrmPutInBasic(FormType.PI, null, false), wareHouse, product, 10, 12);
+            Post("SecurityService", "SetSettingValue", "AutoAudit", "0");
+            try
+            {
+                Save(new FrmTakeOut(FormType.SO, null, false), wareHouse, product, 4, 30);
+                Assert.Equal(10, StockOf(product));
+
+                Main main = new Main();
+                FrmStockForm list = Open(new FrmStockForm(main, -1, null), f => Status(main).StartsWith("共"));
+                XPTable.Models.TableModel rows = Find<XPTable.Models.Table>(list, "grdForm").TableModel;
+                Func<FormType, XPTable.Models.Row> row = type => rows.Rows.Cast<XPTable.Models.Row>().Single(r => ((StockForm)r.Tag).SBCID == (int)type && ((StockForm)r.Tag).TargetWAID == wareHouse.WareHouseId);
+                Assert.Equal("0", ((StockForm)row(FormType.SO).Tag).IsAudit);
+
+                row(FormType.SO).Cells[0].Checked = true;
+                Run(() => Item(list, "btnAudit").PerformClick(), () => ((StockForm)row(FormType.SO).Tag).IsAudit == "1");
+                Assert.Equal(6, StockOf(product));
+
+                row(FormType.SO).Cells[0].Checked = false;
+                row(FormType.PI).Cells[0].Checked = true;
+                Run(() => Item(list, "btnDelete").PerformClick(), () => !rows.Rows.Cast<XPTable.Models.Row>().Any(r => ((StockForm)r.Tag).SBCID == (int)FormType.PI && ((StockForm)r.Tag).TargetWAID == wareHouse.WareHouseId));
+                Assert.Equal(-4, StockOf(product));
+                list.Dispose();
+                main.Dispose();
+            }
+            finally
+            {
+                Post("SecurityService", "SetSettingValue", "AutoAudit", "1");
+            }
+        }
+}
 }
