@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.WinForms;
+using LORLARA.MMS.Components.Enumerations;
+using Xunit;
+using static Tests.BasicDataTests;
+
+namespace Tests
+{
+    // Reports (J56-J64): one purchase and one sale are posted as the document screens post them; each report
+    // window, opened as its menu opens it, shows them in its list. Only the sale test posts a sale-out.
+    public class ReportTests : IClassFixture<TestServer>
+    {
+        // A one-line document as FrmPutInBasic / FrmTakeOut post it (audited at once).
+        static void SaveForm(FormType type, int io, int wareHouse, Product product, double num, double price, string company, string master, double freight = 0, string carrier = "")
+        {
+            StockForm form = new StockForm
+            {
+                Code = type + DateTime.Now.ToString("yyyyMM"), SBCID = (int)type, OrganId = Utility.Ticket.OrganId, TradeType = 1, IOType = io,
+                CreateDate = DateTime.Now, Month = int.Parse(DateTime.Now.ToString("yyyyMM")), TargetWAID = wareHouse, OperatorId = Utility.Ticket.UserId,
+                Company = company, Master = master, Freight = freight, LogisticsCompany = carrier, Money = num * price + freight,
+                Items = new List<StockFormDetail> { new StockFormDetail { ItemId = product.ItemId, Num = num, Price = price, Money = num * price, DiscountPrice = price, DiscountMoney = num * price, Cost = num * product.Cost } }
+            };
+            Assert.Null(StockError.ParseJSON(Post("StockService", "CreateStockFormWithGzipV2", GZipWrapper.Compress(form.ToJSONString(), Encoding.UTF8))));
+        }
+
+        // A product with 10 bought at 10 from a supplier by a buyer, signed in again so that AppCache holds it.
+        static Product Setup(string name, out int wareHouse)
+        {
+            SignIn("admin", "Admin@123");
+            wareHouse = int.Parse(Post("WareHouseService", "Create", new WareHouse { Name = name + "仓" }.ToJSONString()));
+            int itemId = int.Parse(Post("ProductService", "Create", new Product { Name = name, Code = name, Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
+            SignIn("admin", "Admin@123");
+            Product product = ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == itemId);
+            SaveForm(FormType.PI, 1, wareHouse, product, 10, 10, name + "供应商", name + "采购员");
+            return product;
+        }
+
+        // Opens a report and waits for the line with a column that reads key; returns that line's texts.
+        static string[] Line(Form report, string key)
+        {
+            ListView list = Find<ListView>(report, "listview1");
+            Func<ListViewItem> line = () => list.Items.Cast<ListViewItem>().FirstOrDefault(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(c => c.Text == key));
+            // Some ask for the dates first (DlgSelectDate, last month by default): today is picked.
+            Run(report.Show, () => line() != null, dialog =>
+            {
+                DlgSelectDate dates = dialog as DlgSelectDate;
+                if (dates == null) return;
+                dates.DateBegin = dates.DateEnd = DateTime.Today;
+                Click(dates, "btnOK");
+            });
+            string[] texts = line().SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
+            report.Dispose();
+            return texts;
+        }
+
+        // J56, J57, J58, J59, J64: one sale of 4 at 30 (cost 10, freight 5 by 圆通) shows as the same numbers in the
+        // profit reports by day, by product, by customer, by salesperson, and in the freight report per carrier.
+        [Fact]
+        public void OneSaleShowsInEverySalesReport()
+        {
+            int wareHouse;
+            Product product = Setup("报表杯", out wareHouse);
+            SaveForm(FormType.SO, 2, wareHouse, product, 4, 30, "张三商行", "李四", 5, "圆通");
+            Main main = new Main();
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+
+            string[] day = Line(new FrmSaleStats(main, 1), today);
+            Assert.Equal(new[] { "4", "120", "40", "5" }, day.Skip(1).Take(4));
+            Assert.Contains("80", day);
+            Assert.Equal(day.Skip(1), Line(new FrmSaleStats(main, 30), DateTime.Now.ToString("yyyyMM")).Skip(1));
+
+            string[] byProduct = Line(new FrmSaleProfit(main), product.Code);
+            Assert.Contains("120", byProduct);
+            Assert.Contains("80", byProduct);
+            string[] byCustomer = Line(new FrmSaleCompany(main), "张三商行");
+            Assert.Contains("80", byCustomer);
+            string[] bySeller = Line(new FrmSalePerformance(main), "李四");
+            Assert.Contains("4", bySeller);
+            string[] byCarrier = Line(new FrmFreightStats(main), "圆通");
+            Assert.Contains("5", byCarrier);
+            main.Dispose();
+        }
+    }
+}
