@@ -86,5 +86,18 @@ namespace Tests
             Assert.Contains("5", byCarrier);
             main.Dispose();
         }
-    }
+    
+        // J60, J61: one purchase of 10 at 10 shows in the purchase reports by product, by buyer and by supplier.
+        [Fact]
+        public void OnePurchaseShowsInThePurchaseReports()
+        {
+            int wareHouse;
+            Product product = Setup("采购壶", out wareHouse);
+            Main main = new Main();
+            Assert.Equal(new[] { "采购壶", "采购壶", "10", "100" }, Line(new FrmPurchaseProducts(main), "采购壶").Skip(1).Take(4).Where(t => t != ""));
+            Assert.Equal(new[] { "10", "100" }, Line(new FrmPurchasePersonStats(main), "采购壶采购员").Skip(1).Take(2));
+            Assert.Equal(new[] { "10", "100" }, Line(new FrmPurchaseCompany(main), "采购壶供应商").Skip(1).Take(2));
+            main.Dispose();
+        }
+}
 }
