@@ -120,5 +120,22 @@ namespace Tests
                 Post("SecurityService", "SetSettingValue", "AutoAudit", "1");
             }
         }
+
+        // J52: a product whose stock (3) is at or under its lower limit (5) is listed by the stock alarm as short.
+        [Fact]
+        public void StockUnderTheLowerLimitRaisesTheAlarm()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("雨伞", out wareHouse, 5);
+            Save(new FrmPutInBasic(FormType.PI, null, false), wareHouse, product, 3, 8);
+            Main main = new Main();
+            DlgStockNotifyForm alarm = new DlgStockNotifyForm(main);
+            XPTable.Models.TableModel rows = Find<XPTable.Models.Table>(alarm, "tbProducts").TableModel;
+            Open(alarm, f => rows.Rows.Cast<XPTable.Models.Row>().Any(r => r.Cells[0].Text == "雨伞"));
+            XPTable.Models.Row row = rows.Rows.Cast<XPTable.Models.Row>().Single(r => r.Cells[0].Text == "雨伞");
+            Assert.Equal(new object[] { 3.0, "存货不足", "下限:5" }, new object[] { row.Cells[3].Data, row.Cells[4].Text, row.Cells[5].Text });
+            alarm.Dispose();
+            main.Dispose();
+        }
 }
 }
