@@ -137,5 +137,28 @@ namespace Tests
             alarm.Dispose();
             main.Dispose();
         }
+
+        // J45: a transfer of 2 typed into FrmAllocate moves them from one warehouse to the other.
+        [Fact]
+        public void TransferMovesStockBetweenWarehouses()
+        {
+            WareHouse from;
+            Product product = Setup("台灯", out from);
+            int to = int.Parse(Post("WareHouseService", "Create", new WareHouse { Name = "台灯二仓" }.ToJSONString()));
+            SignIn("admin", "Admin@123");
+            Save(new FrmPutInBasic(FormType.PI, null, false), from, product, 6, 20);
+
+            FrmAllocate form = new FrmAllocate(null, false);
+            form.Show();
+            Find<ComboBox>(form, "cmbFromWH").SelectedValue = from.WareHouseId;
+            Find<ComboBox>(form, "cmbWareHouse").SelectedValue = to;
+            AddLine(form, product, 2, 20);
+            Run(() => Click(form, "btnOK"), () => Ok(form));
+            form.Dispose();
+
+            List<Stock> stocks = Stock.ParseJSONArray(Post("StockService", "GetStockList", product.ItemId.ToString()));
+            Assert.Equal(4, stocks.Where(s => s.WareHouseId == from.WareHouseId).Sum(s => s.EndNum));
+            Assert.Equal(2, stocks.Where(s => s.WareHouseId == to).Sum(s => s.EndNum));
+        }
 }
 }
