@@ -160,5 +160,33 @@ namespace Tests
             Assert.Equal(4, stocks.Where(s => s.WareHouseId == from.WareHouseId).Sum(s => s.EndNum));
             Assert.Equal(2, stocks.Where(s => s.WareHouseId == to).Sum(s => s.EndNum));
         }
+
+        // J48: a count of 7 typed into FrmStocktake for a product holding 4 is saved through FrmStockAdjust as an
+        // adjust document (counted 7, was 4), and the stock becomes 7.
+        [Fact]
+        public void StocktakeCountBecomesTheStock()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("茶盘", out wareHouse);
+            Save(new FrmPutInBasic(FormType.PI, null, false), wareHouse, product, 4, 15);
+            Main main = new Main();
+            FrmStocktake form = new FrmStocktake(main);
+            DataGridView grid = Find<DataGridView>(form, "grdProduct");
+            int column = 8 + ((List<WareHouse>)Cache("WareHouseList")).IndexOf(wareHouse);
+            Func<DataGridViewRow> row = () => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == product || (r.Tag as Product)?.ItemId == product.ItemId);
+            Open(form, f => row() != null && "4".Equals(row().Cells[column].Value?.ToString()));
+
+            row().Cells[column].Value = 7d;
+            boxes.Clear();
+            string[] adjusted = null;
+            Run(() => Item(form, "btnSave").PerformClick(), () => boxes.Contains("") && StockOf(product) == 7, dialog =>
+            {
+                adjusted = Find<ListView>(dialog, "lstItems").Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text).ToArray();
+                Click(dialog, "btnOK");
+            });
+            Assert.Equal(new[] { wareHouse.Name, "茶盘", "", "4", "7", "3" }, adjusted);
+            form.Dispose();
+            main.Dispose();
+        }
 }
 }
