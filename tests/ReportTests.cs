@@ -99,5 +99,23 @@ namespace Tests
             Assert.Equal(new[] { "10", "100" }, Line(new FrmPurchaseCompany(main), "采购壶供应商").Skip(1).Take(2));
             main.Dispose();
         }
+
+        // J55: FrmStockStats shows a product's stock in its warehouse's column, its total and its value at cost.
+        [Fact]
+        public void StockStatisticsShowStockAndValue()
+        {
+            int wareHouse;
+            Product product = Setup("统计盒", out wareHouse);
+            Main main = new Main();
+            FrmStockStats stats = new FrmStockStats(main);
+            DataGridView grid = Find<DataGridView>(stats, "grdProduct");
+            int column = 9 + ((List<WareHouse>)Cache("WareHouseList")).FindIndex(w => w.WareHouseId == wareHouse);
+            Func<DataGridViewRow> row = () => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.Tag as Product)?.ItemId == product.ItemId);
+            Open(stats, f => row() != null && Equals(row().Cells["colStock"].Value, 10.0));
+            Assert.Equal(10.0, row().Cells[column].Value);
+            Assert.Equal(100.0, row().Cells["colMoney"].Value);
+            stats.Dispose();
+            main.Dispose();
+        }
 }
 }
