@@ -478,5 +478,39 @@ namespace Tests
             holder.Dispose();
             main.Dispose();
         }
+
+        // J31: a custom area added in DlgCustomArea (from FrmCustomAreas' 新增) is kept in the local database, listed,
+        // edited through 编辑, and removed by 删除 after the confirmation.
+        [Fact]
+        public void CustomAreaIsAddedEditedAndDeleted()
+        {
+            SignIn("admin", "Admin@123");
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            string title = "江浙沪" + DateTime.Now.Ticks;
+            Main main = new Main();
+            FrmCustomAreas form = Open(new FrmCustomAreas(main), f => Status(main).StartsWith("共"));
+            ListView areas = Find<ListView>(form, "lstAreas");
+            Func<ListViewItem> row = () => areas.Items.Cast<ListViewItem>().SingleOrDefault(i => i.Text == title);
+
+            Run(() => Item(form, "btnAdd").PerformClick(), () => row() != null, dialog =>
+            {
+                Find<Control>(dialog, "txtTitle").Text = title;
+                Find<Control>(dialog, "txtAreaNames").Text = "浙江省,江苏省";
+                Click(dialog, "btnOK");
+            });
+            Assert.Equal("浙江省,江苏省", row().SubItems[1].Text);
+
+            row().Selected = true;
+            Run(() => Item(form, "btnEdit").PerformClick(), () => row().SubItems[1].Text == "浙江省,江苏省,上海", dialog =>
+            {
+                Find<Control>(dialog, "txtAreaNames").Text = "浙江省,江苏省,上海";
+                Click(dialog, "btnOK");
+            });
+
+            row().Selected = true;
+            Run(() => Item(form, "btnDelete").PerformClick(), () => row() == null);
+            form.Dispose();
+            main.Dispose();
+        }
 }
 }
