@@ -41,26 +41,29 @@ namespace Tests
             return product;
         }
 
+        // Answers the date question some reports ask first (DlgSelectDate, last month by default) with today.
+        static void Today(Form dialog)
+        {
+            DlgSelectDate dates = dialog as DlgSelectDate;
+            if (dates == null) return;
+            dates.DateBegin = dates.DateEnd = DateTime.Today;
+            Click(dates, "btnOK");
+        }
+
         // Opens a report and waits for the line with a column that reads key; returns that line's texts.
         static string[] Line(Form report, string key)
         {
             ListView list = Find<ListView>(report, "listview1");
             Func<ListViewItem> line = () => list.Items.Cast<ListViewItem>().FirstOrDefault(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(c => c.Text == key));
-            // Some ask for the dates first (DlgSelectDate, last month by default): today is picked.
-            Run(report.Show, () => line() != null, dialog =>
-            {
-                DlgSelectDate dates = dialog as DlgSelectDate;
-                if (dates == null) return;
-                dates.DateBegin = dates.DateEnd = DateTime.Today;
-                Click(dates, "btnOK");
-            });
+            Run(report.Show, () => line() != null, Today);
             string[] texts = line().SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
             report.Dispose();
             return texts;
         }
 
-        // J56, J57, J58, J59, J64: one sale of 4 at 30 (cost 10, freight 5 by 圆通) shows as the same numbers in the
-        // profit reports by day, by product, by customer, by salesperson, and in the freight report per carrier.
+        // J56, J57, J58, J59, J62, J64: one sale of 4 at 30 (cost 10, freight 5 by 圆通) shows as the same numbers in the
+        // profit reports by day, by product, by customer, by salesperson, in the freight report per carrier, and with
+        // the 6 left in the replenishment analysis.
         [Fact]
         public void OneSaleShowsInEverySalesReport()
         {
@@ -84,6 +87,13 @@ namespace Tests
             Assert.Contains("4", bySeller);
             string[] byCarrier = Line(new FrmFreightStats(main), "圆通");
             Assert.Contains("5", byCarrier);
+
+            FrmStockAnalyse analyse = new FrmStockAnalyse(main);
+            TreeListView tree = Find<TreeListView>(analyse, "treeListView1");
+            Func<ListViewItem> line = () => tree.Items.FirstOrDefault(i => i.Text == product.Code);
+            Run(analyse.Show, () => line() != null && line().SubItems[3].Text == "4" && line().SubItems[9].Text == "6", Today);
+            Assert.Equal(new[] { "120", "40" }, new[] { line().SubItems[4].Text, line().SubItems[5].Text });
+            analyse.Dispose();
             main.Dispose();
         }
     
