@@ -119,10 +119,9 @@ namespace Tests
             Main main = new Main();
             FrmStockStats stats = new FrmStockStats(main);
             DataGridView grid = Find<DataGridView>(stats, "grdProduct");
-            int column = 9 + ((List<WareHouse>)Cache("WareHouseList")).FindIndex(w => w.WareHouseId == wareHouse);
             Func<DataGridViewRow> row = () => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.Tag as Product)?.ItemId == product.ItemId);
             Open(stats, f => row() != null && Equals(row().Cells["colStock"].Value, 10.0));
-            Assert.Equal(10.0, row().Cells[column].Value);
+            Assert.Equal(10.0, row().Cells["colWH_" + wareHouse].Value);
             Assert.Equal(100.0, row().Cells["colMoney"].Value);
             stats.Dispose();
             main.Dispose();
