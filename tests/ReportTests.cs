@@ -120,8 +120,9 @@ namespace Tests
             FrmStockStats stats = new FrmStockStats(main);
             DataGridView grid = Find<DataGridView>(stats, "grdProduct");
             Func<DataGridViewRow> row = () => grid.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (r.Tag as Product)?.ItemId == product.ItemId);
-            Open(stats, f => row() != null && Equals(row().Cells["colStock"].Value, 10.0));
-            Assert.Equal(10.0, row().Cells["colWH_" + wareHouse].Value);
+            // The list shows first; the stocks per warehouse follow.
+            Open(stats, f => row() != null && Equals(row().Cells["colWH_" + wareHouse].Value, 10.0));
+            Assert.Equal(10.0, row().Cells["colStock"].Value);
             Assert.Equal(100.0, row().Cells["colMoney"].Value);
             stats.Dispose();
             main.Dispose();
