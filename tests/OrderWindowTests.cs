@@ -78,5 +78,111 @@ namespace Tests
                 main.Dispose();
             });
         }
+
+        // J82: the company a trade gets from dlgDefaultLogistics' rule (its Options as btnOK writes them): a carrier the
+        // memo names wins unless the memo refuses it; else the rule's fixed carrier or the area map's.
+        [Fact]
+        public void LogisticsCompanyIsFilledFromMemoRuleOrAreaMap()
+        {
+            WithCarriers(() =>
+            {
+                List<AreaLogistics> areas = AppCache.AreaLogisticsMap;
+                AppCache.AreaLogisticsMap = new List<AreaLogistics> { new AreaLogistics { AreaName = "浙江省,江苏省", AutoFillOption = 0, FirstCompanyCode = "ZTO" } };
+                try
+                {
+                    JsonObject map = new JsonObject(), yto = new JsonObject(), fixedYto = new JsonObject();
+                    map.Put("Type", "map");
+                    yto.Put("Type", "fixed");
+                    yto.Put("Value", "YTO");
+                    fixedYto.Put("Type", "fixed");
+                    fixedYto.Put("Value", "YTO");
+                    fixedYto.Put("Buyer", false);
+                    fixedYto.Put("Memo", false);
+                    Assert.Equal("ZTO", dlgSelectLogistics.AutoFillCompany(new Trade { ReceiverState = "广东省", SellerMemo = "请发中通快递" }, yto, true));
+                    Assert.Equal("YTO", dlgSelectLogistics.AutoFillCompany(new Trade { ReceiverState = "广东省", BuyerMessage = "圆通" }, map, true));
+                    Assert.Equal("YTO", dlgSelectLogistics.AutoFillCompany(new Trade { ReceiverState = "广东省" }, yto, true));
+                    // Refused in the memo: the area map's carrier for Zhejiang, none without the address or elsewhere.
+                    Assert.Equal("ZTO", dlgSelectLogistics.AutoFillCompany(new Trade { ReceiverState = "浙江省", SellerMemo = "不要发圆通" }, map, true));
+                    Assert.Null(dlgSelectLogistics.AutoFillCompany(new Trade { ReceiverState = "浙江省", SellerMemo = "不要发圆通" }, map, false));
+                    Assert.Null(dlgSelectLogistics.MatchWithAddress(new Trade { ReceiverState = "广东省" }));
+                    // A fixed rule that ignores memos.
+                    Assert.Equal("YTO", dlgSelectLogistics.AutoFillCompany(new Trade { ReceiverState = "浙江省", SellerMemo = "发中通" }, fixedYto, true));
+                }
+                finally
+                {
+                    AppCache.AreaLogisticsMap = areas;
+                }
+            });
+        }
+
+        static Trade NewTrade(long tid, string sku, long num, string memo)
+        {
+            return new Trade
+            {
+                Tid = tid, SellerNick = "银狐店", BuyerNick = "买家甲", ReceiverName = "张三", ReceiverState = "浙江省", ReceiverCity = "杭州市", ReceiverAddress = "文三路1号",
+                Status = "WAIT_SELLER_SEND_GOODS", Num = num, Payment = (10 * num).ToString(), TotalFee = (10 * num).ToString(), PostFee = "5", SellerMemo = memo, PayTime = "2026-12-01 10:00:00",
+                Orders = new List<Order> { new Order { Tid = tid, Oid = tid * 10, NumIid = 501, Title = "T恤", OuterIid = "TX", OuterSkuId = sku, SkuId = sku, Num = num, Payment = (10 * num).ToString(), TotalFee = (10 * num).ToString(), Status = "WAIT_SELLER_SEND_GOODS" } }
+            };
+        }
+
+        // J71: in DlgMergeTrade the ticked trades become one (same lines added up, fees summed, memos joined), the
+        // unticked one is reported as not merged; a single one-piece trade is refused.
+        [Fact]
+        public void MergeDialogMergesTheTickedTrades()
+        {
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            DlgMergeTrade dialog = new DlgMergeTrade { Trades = new List<Trade> { NewTrade(9101, "R", 1, "加急"), NewTrade(9102, "R", 2, "送礼"), NewTrade(9103, "B", 1, null) } };
+            dialog.Show();
+            ListView view = Find<ListView>(dialog, "listView1");
+            Assert.Equal(3, view.Items.Count);
+            foreach (ListViewItem item in view.Items) item.Checked = item.Text != "9103";
+            Run(() => Click(dialog, "btnOK"), () => Ok(dialog));
+            Trade merged = dialog.Result;
+            Assert.Equal(9101, merged.Tid);
+            Assert.Equal("9101,9102", merged.BuyerMemo);
+            Assert.Equal("加急,送礼", merged.SellerMemo);
+            Assert.Equal(3, merged.Num);
+            Assert.Equal(30m, decimal.Parse(merged.Payment));
+            Assert.Equal(10m, decimal.Parse(merged.PostFee));
+            Assert.Equal(3, Assert.Single(merged.Orders).Num);
+            Assert.Equal(new List<long> { 9103 }, dialog.NotMergeTradeIds);
+            dialog.Dispose();
+
+            dialog = new DlgMergeTrade { Trades = new List<Trade> { NewTrade(9104, "R", 1, null), NewTrade(9105, "R", 1, null) } };
+            dialog.Show();
+            Find<ListView>(dialog, "listView1").Items[0].Checked = true;
+            Find<ListView>(dialog, "listView1").Items[1].Checked = false;
+            boxes.Clear();
+            Run(() => Click(dialog, "btnOK"), () => boxes.Count == 1);
+            Assert.False(Ok(dialog));
+            dialog.Dispose();
+        }
+
+        // J80: DlgTakeOutTo turns a trade into a sales stock-out form at the backend (the product found by its
+        // outer code), which takes the sold pieces out of the warehouse.
+        [Fact]
+        public void TakeOutTurnsTradeIntoSalesForm()
+        {
+            SignIn("admin", "Admin@123");
+            int wh = int.Parse(Post("WareHouseService", "Create", new WareHouse { Name = "订单仓" }.ToJSONString()));
+            int itemId = int.Parse(Post("ProductService", "Create", new Product { Name = "订单T恤", Code = "ORD-TX", Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
+            SignIn("admin", "Admin@123");
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            Trade trade = NewTrade(9201, null, 2, null);
+            trade.Orders[0].OuterIid = "ORD-TX";
+            trade.Orders[0].OuterSkuId = null;
+            DlgTakeOutTo dialog = new DlgTakeOutTo { Trades = new List<Trade> { trade } };
+            dialog.Show();
+            Find<ComboBox>(dialog, "cmbWareHouse").SelectedValue = wh;
+            DataGridViewCell result = Find<DataGridView>(dialog, "grdTrades").Rows[0].Cells["colResult"];
+            boxes.Clear();
+            Run(() => Click(dialog, "btnOK"), () => boxes.Count == 1);
+            Assert.StartsWith("成功", (string)result.Value);
+            StockForm form = StockForm.ParseJSON(Post("StockService", "GetStockForm", result.Tag.ToString()));
+            Assert.Equal(new object[] { 3, wh, "淘宝网店", "9201", 20.0 }, new object[] { form.SBCID, form.TargetWAID, form.Note1, form.OrderSourceId, form.Money });
+            Assert.Equal(2, Assert.Single(form.Items).Num);
+            Assert.Equal(-2, Stock.ParseJSONArray(Post("StockService", "GetStockList", itemId.ToString())).Sum(s => s.EndNum));
+            dialog.Dispose();
+        }
     }
 }
