@@ -184,5 +184,43 @@ namespace Tests
             Assert.Equal(-2, Stock.ParseJSONArray(Post("StockService", "GetStockList", itemId.ToString())).Sum(s => s.EndNum));
             dialog.Dispose();
         }
+
+        // J65: FrmImportTaobaoOrder lists a shop's trades kept in the local database, those to ship apart from the
+        // shipped ones, and those of the shop picked next.
+        [Fact]
+        public void OrderWindowListsLocalTradesByStateAndShop()
+        {
+            SignIn("admin", "Admin@123");
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            string a = "甲店" + DateTime.Now.Ticks, b = "DY:乙店" + DateTime.Now.Ticks, now = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss");
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus> { new TaobaoStatus { Nick = a }, new TaobaoStatus { Nick = b } };
+            List<Trade> trades = new List<Trade> { NewTrade(9301, "R", 1, null), NewTrade(9302, "R", 2, null), NewTrade(9303, "B", 1, null) };
+            trades.ForEach(t => { t.Created = t.Modified = t.PayTime = now; t.SellerNick = a; t.BuyerNick = "买家" + t.Tid; });
+            trades[1].Status = "WAIT_BUYER_CONFIRM_GOODS";
+            trades[2].SellerNick = b;
+            Evmenia.DranoNo.Windows.Dbase.TBTradeManager.SaveTrades(trades);
+            Func<FrmImportTaobaoOrder, string, long[]> listed = (f, grid) => Find<DataGridView>(f, grid).Rows.Cast<DataGridViewRow>().Select(r => ((Trade)r.Tag).Tid).OrderBy(t => t).ToArray();
+            try
+            {
+                WithCarriers(() =>
+                {
+                    Main main = new Main();
+                    FrmImportTaobaoOrder form = Open(new FrmImportTaobaoOrder(main), f => listed(f, "lvWaitSended").Length > 0);
+                    // It opens on the main (first) shop.
+                    Assert.Equal(new long[] { 9301 }, listed(form, "lvWaitSended"));
+                    Assert.Equal(new long[] { 9302 }, listed(form, "lvSended"));
+                    ((ToolStripComboBox)Item(form, "cmbShop")).SelectedItem = b;
+                    Run(() => Item(form, "btnSearch").PerformClick(), () => listed(form, "lvWaitSended").SequenceEqual(new long[] { 9303 }));
+                    Assert.Empty(listed(form, "lvSended"));
+                    form.Dispose();
+                    main.Dispose();
+                });
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+            }
+        }
     }
 }
