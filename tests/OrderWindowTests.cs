@@ -6,6 +6,7 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Jayrock.Json;
+using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
 using Xunit;
 using static Tests.BasicDataTests;
@@ -221,6 +222,116 @@ namespace Tests
             {
                 AppCache.TaobaoStatusList = shops;
             }
+        }
+    }
+
+    // The order window's jobs that reach the shops (J66, J72, J73): the platforms' stand-in, and the backend stand-in
+    // for what the program keeps there.
+    [Collection("Platforms")]
+    public class OrderPlatformTests
+    {
+        readonly TestPlatforms platforms;
+
+        public OrderPlatformTests(TestPlatforms platforms)
+        {
+            this.platforms = platforms;
+        }
+
+        // A backend signed in (as FrmLogin posts it) beside the platforms' settings; put back after.
+        static void WithBackend(Action act)
+        {
+            string address = Utility.HttpServerAddress;
+            Users user = Utility.Ticket;
+            TestServer server = new TestServer();
+            try
+            {
+                Utility.Ticket = user;
+                Post("SecurityService", "Login", "admin", Utility.EncryptString("Admin@123", "MD5"));
+                act();
+            }
+            finally
+            {
+                server.Dispose();
+                Utility.HttpServerAddress = address;
+                Utility.Ticket = user;
+            }
+        }
+
+        // A paid trade of two lines (oids <tid>1, <tid>2) as the platform holds it.
+        static object Held(string tid)
+        {
+            return new
+            {
+                trades = new[]
+                {
+                    new
+                    {
+                        tid, status = "WAIT_SELLER_SEND_GOODS", buyer_nick = "buyer" + tid, receiver_name = "张三", receiver_mobile = "13800138000", receiver_state = "浙江省",
+                        receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号", post_fee = "5.00",
+                        orders = new[] { 1, 2 }.Select(i => new { oid = tid + i, num_iid = "501", sku_id = "60" + i, title = "T恤", outer_iid = "TX", outer_sku_id = "TX-" + i, num = 1, price = "10.00" })
+                    }
+                }
+            };
+        }
+
+        // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
+        // database.
+        [Fact]
+        public void LoadTradesDownloadsOneShopIntoTheLocalDatabase()
+        {
+            platforms.Put("DY", "dyload", Held("7251"));
+            TaobaoStatus shop = platforms.Shop("DY", "dyload", 11);
+            WithBackend(() =>
+            {
+                DlgLoadTrades dialog = new DlgLoadTrades { SellerNick = shop.Nick };
+                Run(dialog.Show, () => Ok(dialog) || Find<Label>(dialog, "labError").ForeColor == System.Drawing.Color.Red);
+                Assert.True(Ok(dialog), Find<Label>(dialog, "labError").Text);
+                dialog.Dispose();
+            });
+            Trade trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(7251);
+            Assert.Equal(shop.Nick, trade.SellerNick);
+            Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
+            Assert.Equal(new[] { "TX-1", "TX-2" }, trade.Orders.Select(o => o.OuterSkuId).OrderBy(c => c));
+        }
+
+        // J72: DlgSplitSendWare ships the ticked line of a Taobao trade; the platform and the local database then
+        // hold it partly shipped.
+        [Fact]
+        public void SplitSendShipsTheTickedLineOfATaobaoTrade()
+        {
+            platforms.Put("TB", "tbsplit", Held("7351"));
+            TaobaoStatus shop = platforms.Shop("TB", "tbsplit", 0);
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            Trade trade = new Trade
+            {
+                Tid = 7351, SellerNick = shop.Nick, BuyerNick = "buyer7351", Status = "WAIT_SELLER_SEND_GOODS", Num = 2, Payment = "25", TotalFee = "20", PostFee = "5", Created = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss"),
+                Orders = new[] { 1, 2 }.Select(i => new Order { Tid = 7351, Oid = 73510 + i, NumIid = 501, Title = "T恤", Num = 1, Status = "WAIT_SELLER_SEND_GOODS" }).ToList()
+            };
+            Evmenia.DranoNo.Windows.Dbase.TBTradeManager.SaveTrades(new List<Trade> { trade });
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递", RegMailNo = "^YT[0-9]{10}$" } };
+            try
+            {
+                // The trade as the window reads it from the local database.
+                DlgSplitSendWare dialog = new DlgSplitSendWare { Trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(7351) };
+                dialog.Show();
+                DataGridView grid = Find<DataGridView>(dialog, "grdOrders");
+                grid.Rows[0].Cells[0].Value = true;
+                grid.Rows[1].Cells[0].Value = false;
+                Find<Control>(dialog, "txtExpressCode").Text = "YT7351000001";
+                boxes.Clear();
+                Run(() => Click(dialog, "btnOK"), () => dialog.Success || boxes.Count > 0);
+                Assert.True(dialog.Success, ((Label)typeof(DlgSplitSendWare).GetField("labMessage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(dialog)).Text);
+                dialog.Dispose();
+            }
+            finally
+            {
+                AppCache.LogisticsCompanyList = companies;
+            }
+            JToken held = platforms.Get("TB", "tbsplit")["trades"]["7351"];
+            Assert.Equal(new[] { "WAIT_BUYER_CONFIRM_GOODS", "WAIT_SELLER_SEND_GOODS" }, held["orders"].Select(o => (string)o["status"]));
+            Assert.Equal("YT7351000001", (string)held["out_sid"]);
+            Assert.Equal("SELLER_CONSIGNED_PART", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTradeStatus(7351));
         }
     }
 }
