@@ -245,8 +245,10 @@ namespace Tests
             TestServer server = new TestServer();
             try
             {
-                Utility.Ticket = user;
-                Post("SecurityService", "Login", "admin", Utility.EncryptString("Admin@123", "MD5"));
+                // The user and the operations granted, as FrmLogin reads them from the reply.
+                string[] lines = Post("SecurityService", "Login", "admin", Utility.EncryptString("Admin@123", "MD5")).Split('\n');
+                Utility.Ticket = Users.ParseJSON(lines[0]);
+                Utility.Ticket.OperationIds = Newtonsoft.Json.JsonConvert.DeserializeObject<List<int>>(lines[8]);
                 act();
             }
             finally
@@ -332,6 +334,48 @@ namespace Tests
             Assert.Equal(new[] { "WAIT_BUYER_CONFIRM_GOODS", "WAIT_SELLER_SEND_GOODS" }, held["orders"].Select(o => (string)o["status"]));
             Assert.Equal("YT7351000001", (string)held["out_sid"]);
             Assert.Equal("SELLER_CONSIGNED_PART", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTradeStatus(7351));
+        }
+
+        // J73: a waybill scanned into DlgScanSendGoods (opened from the order window) finds its trade through the print
+        // marks the backend holds, and the trade is shipped with that waybill.
+        [Fact]
+        public void ScanToShipShipsTheScannedWaybillsTrade()
+        {
+            platforms.Put("AL", "alscan", Held("7451"));
+            TaobaoStatus shop = platforms.Shop("AL", "alscan", 3);
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递", RegMailNo = "^YT[0-9]{10}$" } };
+            try
+            {
+                WithBackend(() =>
+                {
+                    // The waybill printed for the trade, as the program uploads its print marks.
+                    Assert.Null(DlgLoadTrades.SubmitUpdateStatus(new List<TopTradeStatus> { new TopTradeStatus { SellerNick = shop.Nick, TradeId = 7451, IsExpress = 1, ExpressCompany = "YTO", ExpressCode = "YT7451000001", LastUpdate = DateTime.Now } }));
+                    FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
+                    DlgScanSendGoods dialog = new DlgScanSendGoods(window);
+                    dialog.Show();
+                    Control barcode = Find<Control>(dialog, "txtBarcode");
+                    DataGridView grid = Find<DataGridView>(dialog, "lvWaitSended");
+                    Func<string> result = () => grid.Rows.Count == 1 ? grid.Rows[0].Cells["dataGridViewTextBoxColumn5"].Value as string : null;
+                    barcode.Text = "YT7451000001";
+                    // The scanner's Enter.
+                    Run(() => typeof(DlgScanSendGoods).GetMethod("txtBarcode_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { barcode, new KeyPressEventArgs('\r') }),
+                        () => result() != null && result().StartsWith("发货"));
+                    Assert.Equal("发货成功", result());
+                    Assert.Equal(7451, ((Trade)grid.Rows[0].Tag).Tid);
+                    dialog.Dispose();
+                    window.Dispose();
+                });
+            }
+            finally
+            {
+                AppCache.LogisticsCompanyList = companies;
+            }
+            JToken held = platforms.Get("AL", "alscan")["trades"]["7451"];
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+            Assert.Equal("YT7451000001", (string)held["out_sid"]);
+            Assert.Equal(1, Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(7451).IsSendWare);
         }
     }
 }
