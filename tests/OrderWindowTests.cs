@@ -281,7 +281,8 @@ namespace Tests
         [Fact]
         public void LoadTradesDownloadsOneShopIntoTheLocalDatabase()
         {
-            platforms.Put("DY", "dyload", Held("7251"));
+            long tid = 7200000000 + DateTime.Now.Ticks % 100000000;
+            platforms.Put("DY", "dyload", Held(tid.ToString()));
             TaobaoStatus shop = platforms.Shop("DY", "dyload", 11);
             WithBackend(() =>
             {
@@ -290,7 +291,7 @@ namespace Tests
                 Assert.True(Ok(dialog), Find<Label>(dialog, "labError").Text);
                 dialog.Dispose();
             });
-            Trade trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(7251);
+            Trade trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid);
             Assert.Equal(shop.Nick, trade.SellerNick);
             Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
             Assert.Equal(new[] { "TX-1", "TX-2" }, trade.Orders.Select(o => o.OuterSkuId).OrderBy(c => c));
@@ -341,7 +342,10 @@ namespace Tests
         [Fact]
         public void ScanToShipShipsTheScannedWaybillsTrade()
         {
-            platforms.Put("AL", "alscan", Held("7451"));
+            // A new trade each run: the local database outlives the run.
+            long tid = 7400000000 + DateTime.Now.Ticks % 100000000;
+            string waybill = "YT" + tid;
+            platforms.Put("AL", "alscan", Held(tid.ToString()));
             TaobaoStatus shop = platforms.Shop("AL", "alscan", 3);
             new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
             List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
@@ -351,19 +355,19 @@ namespace Tests
                 WithBackend(() =>
                 {
                     // The waybill printed for the trade, as the program uploads its print marks.
-                    Assert.Null(DlgLoadTrades.SubmitUpdateStatus(new List<TopTradeStatus> { new TopTradeStatus { SellerNick = shop.Nick, TradeId = 7451, IsExpress = 1, ExpressCompany = "YTO", ExpressCode = "YT7451000001", LastUpdate = DateTime.Now } }));
+                    Assert.Null(DlgLoadTrades.SubmitUpdateStatus(new List<TopTradeStatus> { new TopTradeStatus { SellerNick = shop.Nick, TradeId = tid, IsExpress = 1, ExpressCompany = "YTO", ExpressCode = waybill, LastUpdate = DateTime.Now } }));
                     FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
                     DlgScanSendGoods dialog = new DlgScanSendGoods(window);
                     dialog.Show();
                     Control barcode = Find<Control>(dialog, "txtBarcode");
                     DataGridView grid = Find<DataGridView>(dialog, "lvWaitSended");
                     Func<string> result = () => grid.Rows.Count == 1 ? grid.Rows[0].Cells["dataGridViewTextBoxColumn5"].Value as string : null;
-                    barcode.Text = "YT7451000001";
+                    barcode.Text = waybill;
                     // The scanner's Enter.
                     Run(() => typeof(DlgScanSendGoods).GetMethod("txtBarcode_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { barcode, new KeyPressEventArgs('\r') }),
                         () => result() != null && result().StartsWith("发货"));
                     Assert.Equal("发货成功", result());
-                    Assert.Equal(7451, ((Trade)grid.Rows[0].Tag).Tid);
+                    Assert.Equal(tid, ((Trade)grid.Rows[0].Tag).Tid);
                     dialog.Dispose();
                     window.Dispose();
                 });
@@ -372,10 +376,10 @@ namespace Tests
             {
                 AppCache.LogisticsCompanyList = companies;
             }
-            JToken held = platforms.Get("AL", "alscan")["trades"]["7451"];
+            JToken held = platforms.Get("AL", "alscan")["trades"][tid.ToString()];
             Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
-            Assert.Equal("YT7451000001", (string)held["out_sid"]);
-            Assert.Equal(1, Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(7451).IsSendWare);
+            Assert.Equal(waybill, (string)held["out_sid"]);
+            Assert.Equal(1, Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).IsSendWare);
         }
     }
 }
