@@ -224,6 +224,8 @@ namespace Server
             form["CreateDate"] = Iso(Date(S(form["CreateDate"])));
             form["Month"] = int.Parse(Date(S(form["CreateDate"])).ToString("yyyyMM"));
             form["OrganId"] = OrganId;
+            // A note is kept as text, empty when none was given (the detail views append to it).
+            form["Note"] = S(form["Note"]) ?? "";
             form["Num"] = Items(form).Sum(d => N(d["Num"]));
             foreach (JObject d in Items(form)) d["OrganId"] = OrganId;
             Save("Form", form, "SBID");

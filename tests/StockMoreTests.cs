@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.WinForms;
+using LORLARA.MMS.Components.Enumerations;
+using Xunit;
+using static Tests.BasicDataTests;
+
+namespace Tests
+{
+    // More stock jobs (J27, J42, J46, J49, J53, J63), driven through their screens as the other screen tests do.
+    public class StockMoreTests : IClassFixture<TestServer>
+    {
+        // A warehouse and a product of this test made at the backend, signed in again so that AppCache holds them.
+        static Product Setup(string name, out WareHouse wareHouse)
+        {
+            SignIn("admin", "Admin@123");
+            int wh = int.Parse(Post("WareHouseService", "Create", new WareHouse { Name = name + "仓" }.ToJSONString()));
+            int itemId = int.Parse(Post("ProductService", "Create", new Product { Name = name, Code = name, Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
+            SignIn("admin", "Admin@123");
+            wareHouse = ((List<WareHouse>)Cache("WareHouseList")).Single(w => w.WareHouseId == wh);
+            return ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == itemId);
+        }
+
+        // A one-line document as the document screens post it (audited at once).
+        static void SaveForm(FormType type, int io, WareHouse wareHouse, Product product, double num, double price, string company = "")
+        {
+            StockForm form = new StockForm
+            {
+                Code = type + DateTime.Now.ToString("yyyyMM"), SBCID = (int)type, OrganId = Utility.Ticket.OrganId, TradeType = 1, IOType = io,
+                CreateDate = DateTime.Now, Month = int.Parse(DateTime.Now.ToString("yyyyMM")), TargetWAID = wareHouse.WareHouseId, OperatorId = Utility.Ticket.UserId,
+                Company = company, Money = num * price,
+                Items = new List<StockFormDetail> { new StockFormDetail { ItemId = product.ItemId, Num = num, Price = price, Money = num * price, DiscountPrice = price, DiscountMoney = num * price, Cost = num * product.Cost } }
+            };
+            Assert.Null(StockError.ParseJSON(Post("StockService", "CreateStockFormWithGzipV2", GZipWrapper.Compress(form.ToJSONString(), Encoding.UTF8))));
+        }
+
+        // The stock the backend holds, as FrmStockQuery asks for it.
+        static double StockOf(Product product)
+        {
+            return Stock.ParseJSONArray(Post("StockService", "GetStockList", product.ItemId.ToString())).Sum(s => s.EndNum);
+        }
+
+        // J63: a day's line of FrmSaleStats opens DlgSaleStatsDetail (查看明细), which lists that day's sale with its line.
+        [Fact]
+        public void SaleStatsDetailListsTheDaysSale()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("明细杯", out wareHouse);
+            SaveForm(FormType.PI, 1, wareHouse, product, 10, 10);
+            SaveForm(FormType.SO, 2, wareHouse, product, 3, 30, "明细商行");
+            Main main = new Main();
+            FrmSaleStats stats = new FrmSaleStats(main, 1);
+            ListView list = Find<ListView>(stats, "listview1");
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            Func<ListViewItem> line = () => list.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == today);
+            Run(stats.Show, () => line() != null, dialog =>
+            {
+                DlgSelectDate dates = dialog as DlgSelectDate;
+                if (dates == null) return;
+                dates.DateBegin = dates.DateEnd = DateTime.Today;
+                Click(dates, "btnOK");
+            });
+            line().Selected = true;
+            string[] texts = null;
+            Run(() => Item(stats, "toolStripButton1").PerformClick(), () => texts != null, dialog =>
+            {
+                TreeListView tree = Find<TreeListView>(dialog, "treeListView1");
+                Run(() => { }, () => tree.Items.Count > 0);
+                texts = tree.Items.Cast<TreeListViewItem>().Select(i => i.Text + "|" + i.SubItems[2].Text + "|" + (i.Items.Count > 0 ? i.Items[0].Text : "")).ToArray();
+                dialog.Close();
+            });
+            // The sale form (its note sent empty by the backend) with its one line of the product.
+            Assert.Contains(texts, t => t.Contains(":明细商行") && t.Contains("|3|1[明细杯]"));
+            stats.Dispose();
+            main.Dispose();
+        }
+    }
+}
