@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -78,6 +79,47 @@ namespace Tests
             Assert.Contains(texts, t => t.Contains(":明细商行") && t.Contains("|3|1[明细杯]"));
             stats.Dispose();
             main.Dispose();
+        }
+    
+
+        // J46: at the counter a barcode scanned twice into DlgScanTakeOut is one line of 2; Enter on the empty box
+        // submits the stock-out after the confirmation, the list empties and the stock falls by 2.
+        [Fact]
+        public void ScanOutSubmitsTheScannedGoods()
+        {
+            WareHouse wareHouse;
+            SignIn("admin", "Admin@123");
+            Post("ProductService", "Create", new Product { Name = "扫码笔", Code = "扫码笔", Barcode = "6901234500017", Unit = "支", Cost = 2, Price1 = 5, Enable = "1" }.ToJSONString());
+            Product product = Setup("扫码仓品", out wareHouse);
+            product = ((List<Product>)Cache("ProductList")).Single(p => p.Name == "扫码笔");
+            SaveForm(FormType.PI, 1, wareHouse, product, 10, 2);
+            // The scan sounds are installed beside the exe (under Mono a missing one ends the process).
+            foreach (string sound in new[] { "notify.wav", "warning.wav" })
+            {
+                if (!File.Exists(Path.Combine(Application.StartupPath, sound))) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sound), Path.Combine(Application.StartupPath, sound));
+            }
+            DlgScanTakeOut dialog = new DlgScanTakeOut();
+            dialog.Show();
+            Find<ComboBox>(dialog, "cmbWareHouse").SelectedValue = wareHouse.WareHouseId;
+            TextBox barcode = Find<TextBox>(dialog, "txtBarcode");
+            // The keyboard-wedge scanner types the code and Enter.
+            Action<string> scan = code =>
+            {
+                barcode.Text = code;
+                typeof(DlgScanTakeOut).GetMethod("txtBarcode_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { barcode, new KeyPressEventArgs('\r') });
+            };
+            scan("6901234500017");
+            scan("6901234500017");
+            DataGridView grid = Find<DataGridView>(dialog, "grdProducts");
+            Assert.Equal(new object[] { "扫码笔", "2", 5.0, "10" }, new[] { 0, 3, 4, 5 }.Select(i => grid.Rows[0].Cells[i].Value));
+            Assert.Equal("10", Find<Control>(dialog, "txtFinalMoney").Text);
+            scan("0000");
+            Assert.Equal("未发现 0000 对应的产品", Find<Label>(dialog, "labMessage").Text);
+
+            Run(() => scan(""), () => Find<Label>(dialog, "labMessage").Text.StartsWith("出库成功"));
+            Assert.Equal(0, grid.Rows.Cast<DataGridViewRow>().Count(r => r.Tag != null));
+            Assert.Equal(8, StockOf(product));
+            dialog.Dispose();
         }
     }
 }
