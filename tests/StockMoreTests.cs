@@ -121,5 +121,36 @@ namespace Tests
             Assert.Equal(8, StockOf(product));
             dialog.Dispose();
         }
+    
+
+        // J49: a stocktake of 7 against a stock of 4, opened from FrmStockForm (查看), shows in FrmStocktakeForm as
+        // counted over 4 with a gain of 3.
+        [Fact]
+        public void StocktakeDocumentShowsTheCountAgainstTheStock()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("盘点壶", out wareHouse);
+            SaveForm(FormType.PI, 1, wareHouse, product, 4, 10);
+            SaveForm(FormType.IA, 1, wareHouse, product, 7, 10);
+            Main main = new Main();
+            FrmStockForm list = Open(new FrmStockForm(main, -1, null), f => Status(main).StartsWith("共"));
+            XPTable.Models.Table grid = Find<XPTable.Models.Table>(list, "grdForm");
+            int index = grid.TableModel.Rows.Cast<XPTable.Models.Row>().ToList().FindIndex(r => ((StockForm)r.Tag).SBCID == (int)FormType.IA && ((StockForm)r.Tag).TargetWAID == wareHouse.WareHouseId);
+            grid.TableModel.Selections.AddCell(index, 1);
+            object[] line = null;
+            Form shown = null;
+            Run(() => Item(list, "btnView").PerformClick(), () => line != null, dialog =>
+            {
+                shown = dialog;
+                DataGridView rows = Find<DataGridView>(dialog, "grdProducts");
+                Run(() => { }, () => rows.Rows.Count > 0);
+                line = rows.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value).ToArray();
+                dialog.Close();
+            });
+            Assert.IsType<FrmStocktakeForm>(shown);
+            Assert.Equal(new object[] { "盘点壶", "件", "4", 7.0, "3" }, new[] { 0, 3, 4, 5, 6 }.Select(i => line[i]));
+            list.Dispose();
+            main.Dispose();
+        }
     }
 }

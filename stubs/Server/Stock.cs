@@ -125,6 +125,9 @@ namespace Server
                 {
                     JObject s = StockRow(stocks, target, line.Item, line.Sku, line.Spec);
                     num = line.Num - N(s["EndNum"]);
+                    // The counted line keeps the stock it replaced (Note1), which the stocktake view shows.
+                    JObject d = Items(form).FirstOrDefault(x => Id(x["ItemId"]) == line.Item && Empty(x["SkuCode"]) == line.Sku && Empty(x["SpecProps"]) == line.Spec);
+                    if (d != null) d["Note1"] = N(s["EndNum"]).ToString();
                     s["EndNum"] = line.Num;
                 }
                 else if (io == 1 || io == 3)
