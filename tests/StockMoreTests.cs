@@ -152,5 +152,37 @@ namespace Tests
             list.Dispose();
             main.Dispose();
         }
+    
+
+        // J27: a kit typed into FrmComponentAdd (as TabComponentList's 新增 opens it) of 2 × a part costing 10 and
+        // 1 × a part costing 3 is kept by the backend as a kit with those components and their cost, 23.
+        [Fact]
+        public void KitIsAddedWithItsComponentsAndCost()
+        {
+            SignIn("admin", "Admin@123");
+            int category = int.Parse(Post("CategoryService", "Create", new ProductCategory { CategoryName = "礼盒类", ParentId = 1 }.ToJSONString()));
+            int cup = int.Parse(Post("ProductService", "Create", new Product { Name = "礼盒杯", Code = "KC1", Unit = "个", Cost = 10, Price1 = 20, Enable = "1" }.ToJSONString()));
+            int lid = int.Parse(Post("ProductService", "Create", new Product { Name = "礼盒盖", Code = "KC2", Unit = "个", Cost = 3, Price1 = 6, Enable = "1" }.ToJSONString()));
+            SignIn("admin", "Admin@123");
+            FrmComponentAdd add = new FrmComponentAdd(null, new Product { CategoryId = category, Unit = "组合" });
+            add.Show();
+            Find<Control>(add, "txtName").Text = "杯盖礼盒";
+            Find<Control>(add, "txtCode").Text = "KIT1";
+            DataGridView grid = Find<DataGridView>(add, "grdProducts");
+            foreach (int itemId in new[] { cup, lid })
+            {
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.Tag == null).Cells[0];
+                typeof(FrmComponentBasic).GetMethod("PushProudctToRow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(add, new object[] { ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == itemId) });
+            }
+            grid.Rows[0].Cells[3].Value = 2d;
+            Assert.Equal("23", Find<Control>(add, "txtCost").Text);
+            Run(() => Click(add, "btnOK"), () => Ok(add));
+
+            List<Product> held = ((ProductListResult)Newtonsoft.Json.JsonConvert.DeserializeObject(Post("ProductService", "GetProductListIncludeSku", Utility.Ticket.OrganId, "0", "1"), typeof(ProductListResult))).Data;
+            Product kit = held.Single(p => p.Code == "KIT1");
+            Assert.Equal(new object[] { 1, category, 23.0 }, new object[] { kit.IsComponent, kit.CategoryId, kit.Cost });
+            Assert.Equal(new[] { cup + ":2", lid + ":1" }, kit.ComponentList.Select(c => c.CompItemId + ":" + c.Count));
+            add.Dispose();
+        }
     }
 }
