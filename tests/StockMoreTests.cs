@@ -184,5 +184,47 @@ namespace Tests
             Assert.Equal(new[] { cup + ":2", lid + ":1" }, kit.ComponentList.Select(c => c.CompItemId + ":" + c.Count));
             add.Dispose();
         }
+    
+
+        // J42: in SKU mode a product with two SKUs picked on a purchase-in opens DlgSelectSkus; 2 of one SKU and 3 of
+        // the other become two lines at the SKUs' costs, and each SKU holds its own stock after saving.
+        [Fact]
+        public void QuantitiesPerSkuBecomeLinesAndStock()
+        {
+            SignIn("admin", "Admin@123");
+            Post("SecurityService", "SetSettingValue", "SkuMode", "1");
+            try
+            {
+                int wh = int.Parse(Post("WareHouseService", "Create", new WareHouse { Name = "SKU仓" }.ToJSONString()));
+                Product product = new Product { Name = "卫衣", Code = "WY1", Unit = "件", Cost = 50, Price1 = 99, Enable = "1", SkuMode = 1,
+                    SkuItems = new List<SkuItem> { new SkuItem { SkuCode = "WY1-R", SkuName = "红色", Cost = 50 }, new SkuItem { SkuCode = "WY1-B", SkuName = "蓝色", Cost = 55 } } };
+                product.ItemId = int.Parse(Post("ProductService", "Create", product.ToJSONString()));
+                SignIn("admin", "Admin@123");
+                product = ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == product.ItemId);
+                FrmPutInBasic form = new FrmPutInBasic(FormType.PI, null, false);
+                form.Show();
+                Find<ComboBox>(form, "cmbWareHouse").SelectedValue = wh;
+                DataGridView grid = Find<DataGridView>(form, "grdProducts");
+                grid.CurrentCell = grid.Rows[0].Cells[0];
+                Run(() => typeof(FrmPutInBasic).GetMethod("PushProudctToRow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { product }),
+                    () => grid.Rows.Cast<DataGridViewRow>().Count(r => r.Tag != null) == 2, dialog =>
+                {
+                    DataGridView skus = Find<DataGridView>(dialog, "dataGridView1");
+                    skus.Rows[0].Cells["colNum"].Value = 2d;
+                    skus.Rows[1].Cells["colNum"].Value = 3d;
+                    Click(dialog, "btnOK");
+                });
+                Assert.Equal(new object[] { "红色 (2件) \n", 2d, 50d, "蓝色 (3件) \n", 3d, 55d }, grid.Rows.Cast<DataGridViewRow>().Take(2).SelectMany(r => new[] { r.Cells[1].Value, r.Cells[3].Value, r.Cells[4].Value }));
+                Run(() => Click(form, "btnOK"), () => Ok(form));
+                form.Dispose();
+                List<Stock> stocks = Stock.ParseJSONArray(Post("StockService", "GetStockList", product.ItemId.ToString()));
+                Assert.Equal(new[] { "WY1-B:3", "WY1-R:2" }, stocks.Where(s => s.WareHouseId == wh).Select(s => s.SkuCode + ":" + s.EndNum).OrderBy(t => t));
+            }
+            finally
+            {
+                Post("SecurityService", "SetSettingValue", "SkuMode", "0");
+                SignIn("admin", "Admin@123");
+            }
+        }
     }
 }
