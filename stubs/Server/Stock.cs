@@ -125,6 +125,9 @@ namespace Server
                 {
                     JObject s = StockRow(stocks, target, line.Item, line.Sku, line.Spec);
                     num = line.Num - N(s["EndNum"]);
+                    // The counted line keeps the stock it replaced (Note1), which the stocktake view shows.
+                    JObject d = Items(form).FirstOrDefault(x => Id(x["ItemId"]) == line.Item && Empty(x["SkuCode"]) == line.Sku && Empty(x["SpecProps"]) == line.Spec);
+                    if (d != null) d["Note1"] = N(s["EndNum"]).ToString();
                     s["EndNum"] = line.Num;
                 }
                 else if (io == 1 || io == 3)
@@ -224,6 +227,8 @@ namespace Server
             form["CreateDate"] = Iso(Date(S(form["CreateDate"])));
             form["Month"] = int.Parse(Date(S(form["CreateDate"])).ToString("yyyyMM"));
             form["OrganId"] = OrganId;
+            // A note is kept as text, empty when none was given (the detail views append to it).
+            form["Note"] = S(form["Note"]) ?? "";
             form["Num"] = Items(form).Sum(d => N(d["Num"]));
             foreach (JObject d in Items(form)) d["OrganId"] = OrganId;
             Save("Form", form, "SBID");
