@@ -218,12 +218,12 @@ namespace Platforms
             },
             ["com.alibaba.logistics/waybill.cloudPrint.applyNew"] = (r, s) =>
             {
-                JObject q = Util.Parse(r.Form["param"] ?? r.Form["paramWaybillCloudPrintApplyNewRequest"] ?? "{}");
+                JObject q = Util.Parse(r.Form["waybillCloudPrintApplyNewRequest"] ?? "{}");
                 return new JObject
                 {
                     ["result"] = new JObject
                     {
-                        ["modules"] = new JArray((q["tradeOrderInfoDtos"] ?? new JArray()).Select(d =>
+                        ["result"] = new JArray((q["tradeOrderInfoDTOs"] ?? new JArray()).Select(d =>
                         {
                             JObject w = Waybills.Issue(s, (string)q["cpCode"], (string)d["objectId"], (string)d["orderInfo"]?["tradeOrderList"]?.FirstOrDefault(), d["recipient"], q["sender"]);
                             return new JObject { ["objectId"] = w["object_id"], ["waybillCode"] = w["waybill_code"], ["printData"] = w["print_data"] };
@@ -231,7 +231,7 @@ namespace Platforms
                     }
                 };
             },
-            ["com.alibaba.logistics/waybill.cloudPrint.cancel"] = (r, s) => { Waybills.Cancel(s, r.Form["waybillCode"]); return new JObject { ["result"] = new JObject { ["cancelResult"] = true } }; },
+            ["com.alibaba.logistics/waybill.cloudPrint.cancel"] = (r, s) => { Waybills.Cancel(s, (string)Util.Parse(r.Form["waybillApplyCancelRequest"] ?? "{}")["waybillCode"]); return new JObject { ["success"] = true }; },
         };
 
         static readonly Dictionary<string, Func<Req, JObject, JObject>> ascp = new Dictionary<string, Func<Req, JObject, JObject>>
