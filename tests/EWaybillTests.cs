@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Evmenia.DranoNo.DataProviders.Entities;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Entities;
+using Evmenia.DranoNo.Windows.Reports.JDAlpha;
+using Evmenia.DranoNo.Windows.Reports.WX;
+using Evmenia.DranoNo.Windows.WinForms;
+using Jayrock.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    // The platforms' e-waybills (J108-J113) as the print dialogs get and cancel them: two numbers drawn on the shop's
+    // waybill account come in sequence, the account's quantity falls by two, and the cancel of the first is recorded.
+    [Collection("Platforms")]
+    public class EWaybillTests
+    {
+        readonly TestPlatforms platforms;
+
+        public EWaybillTests(TestPlatforms platforms)
+        {
+            this.platforms = platforms;
+        }
+
+        // The shop with a waybill account of 10 numbers at carrier cp.
+        TaobaoStatus Shop(string p, string shop, int code, string cp)
+        {
+            platforms.Put(p, shop, new { waybill_accounts = new[] { new { cp_code = cp, branch_code = "B1", branch_name = "杭州网点", quantity = 10, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
+            return platforms.Shop(p, shop, code);
+        }
+
+        static JsonObject J(string json)
+        {
+            JsonObject o = new JsonObject();
+            o.Import(new JsonTextReader(new StringReader(json)));
+            return o;
+        }
+
+        // Two numbers in sequence; after the first is cancelled: 9 left (10 - 2 + 1 given back), one cancel recorded.
+        void AssertIssuedAndCancelled(string p, string shop, string first, string second)
+        {
+            Assert.True(long.Parse(first.Substring(first.Length - 10)) < long.Parse(second.Substring(second.Length - 10)));
+            JObject held = platforms.Get(p, shop);
+            JToken account = held["waybill_accounts"][0];
+            Assert.Equal(2, (int)account["allocated_quantity"]);
+            Assert.Equal(9, (int)account["quantity"]);
+            Assert.Equal(1, (int)account["cancel_quantity"]);
+            Assert.Equal("cancelled", (string)held["waybills"][first]["status"]);
+            Assert.Equal("issued", (string)held["waybills"][second]["status"]);
+        }
+
+        [Fact]
+        public void PinduoduoWaybillIsDrawnAndCancelled()
+        {
+            TaobaoStatus shop = Shop("PD", "pdw", 8, "ZTO");
+            PinDuoDuoUtil.WaybillApplyNewRequest req = new PinDuoDuoUtil.WaybillApplyNewRequest { wp_code = "ZTO", sender = new PinDuoDuoUtil.WaybillUserInfo { name = "寄件人", mobile = "13800138000", address = new PinDuoDuoUtil.WaybillAddress { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } };
+            foreach (string tid in new[] { "231213-1", "231213-2" })
+            {
+                req.trade_order_info_dtos.Add(new PinDuoDuoUtil.TradeOrderInfoDto { object_id = tid, order_info = new PinDuoDuoUtil.WaybillOrderInfo { order_channels_type = "PDD", trade_order_list = new List<string> { tid } }, package_info = new PinDuoDuoUtil.WaybillPackageInfo { id = tid }, recipient = req.sender, user_id = shop.UserId });
+            }
+            string error;
+            JsonArray modules = PinDuoDuoUtil.RequestWaybillBatch(shop.Nick, shop.SessionKey, req, null, out error);
+            Assert.Null(error);
+            string[] codes = modules.Cast<JsonObject>().Select(m => (string)m["waybill_code"]).ToArray();
+            Assert.Null(PinDuoDuoUtil.RequestCancelWaybillV2(shop.Nick, shop.SessionKey, "ZTO", codes[0], null));
+            AssertIssuedAndCancelled("PD", "pdw", codes[0], codes[1]);
+        }
+
+        [Fact]
+        public void DouyinWaybillIsDrawnAndCancelled()
+        {
+            TaobaoStatus shop = Shop("DY", "dyw", 11, "zhongtong");
+            JsonObject data = J("{\"logistics_code\":\"zhongtong\",\"sender_info\":{\"contact\":{\"name\":\"寄件人\"}},\"order_infos\":[{\"order_id\":\"9001\",\"receiver_info\":{}},{\"order_id\":\"9002\",\"receiver_info\":{}}]}");
+            string error;
+            JsonArray infos = DouYinUtil.PostWaybillCreate(shop.SessionKey, data, null, out error);
+            Assert.Null(error);
+            string[] codes = infos.Cast<JsonObject>().Select(m => (string)m["track_no"]).ToArray();
+            Assert.Null(DouYinUtil.PostWaybillCancel(shop.SessionKey, "zhongtong", codes[0], null));
+            AssertIssuedAndCancelled("DY", "dyw", codes[0], codes[1]);
+        }
+
+        [Fact]
+        public void KuaishouWaybillIsDrawnAndCancelled()
+        {
+            TaobaoStatus shop = Shop("KS", "ksw", 12, "ZTO");
+            JsonArray datas = new JsonArray();
+            datas.Add(J("{\"expressCompanyCode\":\"ZTO\",\"requestId\":\"r1\",\"tradeOrderCode\":\"9101\",\"netSiteCode\":\"B1\"}"));
+            datas.Add(J("{\"expressCompanyCode\":\"ZTO\",\"requestId\":\"r2\",\"tradeOrderCode\":\"9102\",\"netSiteCode\":\"B1\"}"));
+            string error;
+            JsonArray results = KuaiShouUtil.WaybillCreate(shop.SessionKey, datas, null, out error);
+            Assert.Null(error);
+            string[] codes = results.Cast<JsonObject>().Select(m => (string)((JsonArray)m["data"]).GetObject(0)["waybillCode"]).ToArray();
+            Assert.Null(KuaiShouUtil.WaybillCancel(shop.SessionKey, "ZTO", codes[0], null));
+            AssertIssuedAndCancelled("KS", "ksw", codes[0], codes[1]);
+        }
+
+        [Fact]
+        public void XiaohongshuWaybillIsDrawnAndCancelled()
+        {
+            TaobaoStatus shop = Shop("HS", "hsw", 13, "ZTO");
+            JsonObject req = J("{\"cpCode\":\"ZTO\",\"sender\":{\"name\":\"寄件人\"},\"tradeOrderInfoList\":[{\"objectId\":\"1\",\"orderInfo\":{\"tradeOrderList\":[\"P9201\"]},\"recipient\":{}},{\"objectId\":\"2\",\"orderInfo\":{\"tradeOrderList\":[\"P9202\"]},\"recipient\":{}}]}");
+            string error;
+            JsonArray list = XiaoHongShuUtil.WaybillCreate(shop.SessionKey, req, null, out error);
+            Assert.Null(error);
+            string[] codes = list.Cast<JsonObject>().Select(m => (string)m["waybillCode"]).ToArray();
+            Assert.Null(XiaoHongShuUtil.WaybillCancel(shop.SessionKey, "ZTO", codes[0], 0, null));
+            AssertIssuedAndCancelled("HS", "hsw", codes[0], codes[1]);
+        }
+
+        [Fact]
+        public void Alibaba1688WaybillIsDrawnAndCancelled()
+        {
+            TaobaoStatus shop = Shop("AL", "alw", 3, "ZTO");
+            JsonObject req = J("{\"cpCode\":\"ZTO\",\"sender\":{\"name\":\"寄件人\"},\"tradeOrderInfoDTOs\":[{\"objectId\":\"1\",\"orderInfo\":{\"tradeOrderList\":[\"9301\"]},\"recipient\":{}},{\"objectId\":\"2\",\"orderInfo\":{\"tradeOrderList\":[\"9302\"]},\"recipient\":{}}]}");
+            ResponseError error;
+            JsonArray modules = AlibabaUtil.RequestWaybillApplyNew(shop.SessionKey, req, out error);
+            Assert.NotNull(modules);
+            string[] codes = modules.Cast<JsonObject>().Select(m => (string)m["waybillCode"]).ToArray();
+            string cancelError;
+            Assert.True(AlibabaUtil.RequestWaybillCancel(shop.SessionKey, J("{\"cpCode\":\"ZTO\",\"waybillCode\":\"" + codes[0] + "\"}"), out cancelError), cancelError);
+            AssertIssuedAndCancelled("AL", "alw", codes[0], codes[1]);
+        }
+
+        // DlgPrintWX and DlgPrintJDAlpha (J113) as their 生成 and 取消 buttons run them on the checked rows.
+        static List<ExpressMessage> Orders(string nick, string first, string second)
+        {
+            return new[] { first, second }.Select(id => new ExpressMessage { SellerNick = nick, OrderId = id, ReceiverName = "张三", ReceiverMobile = "13800138000", ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路100号" }).ToList();
+        }
+
+        static void DrawAndCancelFirst(DlgPrintExpressBase dlg, List<ExpressMessage> list)
+        {
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            Dictionary<ExpressMessage, string> errors = (Dictionary<ExpressMessage, string>)dlg.GetType().GetMethod("CreateWaybills", flags).Invoke(dlg, new object[] { list });
+            Assert.All(errors.Values, Assert.Null);
+            Assert.Null(dlg.GetType().GetMethod("CancelWaybill", flags).Invoke(dlg, new object[] { list[0] }));
+        }
+
+        [Fact]
+        public void WeChatShopWaybillIsDrawnAndCancelled()
+        {
+            WXBase wx = WXBase.CreateInstance("ZTO");
+            TaobaoStatus shop = Shop("WX", "wxw", 14, wx.WpCode);
+            List<ExpressMessage> list = Orders(shop.Nick, "9401", "9402");
+            using (DlgPrintWX dlg = new DlgPrintWX(wx, list))
+            {
+                DrawAndCancelFirst(dlg, list);
+            }
+            AssertIssuedAndCancelled("WX", "wxw", list[0].ExpressCode, list[1].ExpressCode);
+        }
+
+        [Fact]
+        public void JdAlphaWaybillIsDrawnAndCancelled()
+        {
+            JDAlphaBase alpha = JDAlphaBase.CreateInstance("ZTO");
+            TaobaoStatus shop = Shop("JD", "jdw", 2, alpha.AlphaCode);
+            List<ExpressMessage> list = Orders(shop.Nick, "9501", "9502");
+            using (DlgPrintJDAlpha dlg = new DlgPrintJDAlpha(alpha, list))
+            {
+                DrawAndCancelFirst(dlg, list);
+            }
+            AssertIssuedAndCancelled("JD", "jdw", list[0].ExpressCode, list[1].ExpressCode);
+        }
+    }
+}
