@@ -42,5 +42,37 @@ namespace Tests
             Assert.Equal("加急", (string)held["seller_memo"]);
             Assert.Equal(2, (int)held["seller_flag"]);
         }
+
+        // J68: DlgMultiLoadRefunds fetches a Taobao shop's refunds through the RDS host's gzip file into the local
+        // TbRefund table, the SKU's values after the title.
+        [Fact]
+        public void MultiLoadRefundsSavesATaobaoShopsRefundsLocally()
+        {
+            // A new refund each run: the local database outlives the run.
+            long rid = 6800000000 + DateTime.Now.Ticks % 100000000;
+            string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            platforms.Put("TB", "tbrefund", new { refunds = new[] { new { refund_id = rid.ToString(), tid = "6801", oid = "68011", num_iid = "501", num = 1, title = "T恤", sku = "601|颜色分类:红色", buyer_nick = "buyer6801",
+                status = "WAIT_SELLER_AGREE", good_status = "BUYER_NOT_RECEIVED", has_good_return = false, refund_fee = "10.00", total_fee = "10.00", created = now, modified = now } } });
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            platforms.Shop("TB", "tbrefund", 0);
+            Utility.RdsServerAddress = platforms.Base;
+            try
+            {
+                DlgMultiLoadRefunds dialog = new DlgMultiLoadRefunds { ConfirmError = true };
+                Run(dialog.Show, () => Ok(dialog));
+                dialog.Dispose();
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+                Utility.RdsServerAddress = null;
+            }
+            Refund refund = Assert.Single(TBRefundManager.GetRefundList("tbrefund", now, now, null, null, null, null, rid.ToString()));
+            Assert.Equal(6801, refund.Tid);
+            Assert.Equal("WAIT_SELLER_AGREE", refund.Status);
+            Assert.Equal("T恤 红色", refund.Title);
+            Assert.Equal(now, TBRefundManager.GetLastModified("tbrefund"));
+        }
     }
 }
