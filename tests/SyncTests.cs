@@ -25,6 +25,25 @@ namespace Tests
             this.platforms = platforms;
         }
 
+        // J53: FrmSynctotaobao's sync worker pushes a product's stock to the Taobao shop's items with its outer id, in
+        // the form's default mode (real + virtual - locked); an item of SKUs can't take a product's one number.
+        [Fact]
+        public void StockSyncSetsTheQuantityOfTheShopsItemWithTheProductsCode()
+        {
+            platforms.Put("TB", "tbsync", new { items = new object[] { new { num_iid = "5301", outer_id = "P53", title = "T恤", num = 0, approve_status = "onsale" },
+                new { num_iid = "5302", outer_id = "P53", title = "T恤", num = 4, approve_status = "onsale", skus = new[] { new { sku_id = "53021", outer_id = "P53-R", quantity = 4 } } } } });
+            TaobaoStatus shop = platforms.Shop("TB", "tbsync", 0);
+            FrmSynctotaobao form = new FrmSynctotaobao();
+            typeof(FrmSynctotaobao).GetField("sotckExpress", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, 2);
+            SyncStockEntity stock = new SyncStockEntity { ProductId = 53, OuterId = "P53", TotalNum = 10, TbVirtualNum = "2", TotalLockedNum = 3 };
+            Dictionary<string, string> result = (Dictionary<string, string>)typeof(FrmSynctotaobao).GetMethod("SyncStockToTaobaoShop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { shop.Nick, stock });
+            form.Dispose();
+            Assert.Equal("成功,当前库存:9,失败:产品不匹配,", result["ROOT"]);
+            JToken items = platforms.Get("TB", "tbsync")["items"];
+            Assert.Equal(9, (int)items["5301"]["num"]);
+            Assert.Equal(4, (int)items["5302"]["num"]);
+        }
+
         // J70: DlgMemo sends the typed memo and the chosen flag of a Taobao trade; the platform then holds both.
         [Fact]
         public void MemoDialogSetsATaobaoTradesMemoAndFlag()
