@@ -54,6 +54,7 @@ namespace Tests
             dialog.Show();
             Find<Control>(dialog, "txtMemo").Text = "加急";
             Find<RadioButton>(dialog, "rdoFlag2").Checked = true;
+            boxes.Clear();
             Run(() => Click(dialog, "btnOK"), () => Ok(dialog) || boxes.Count > 0);
             Assert.True(Ok(dialog), string.Join(",", boxes));
             dialog.Dispose();
