@@ -44,23 +44,30 @@ namespace Tests
             Assert.Equal(4, (int)items["5302"]["num"]);
         }
 
-        // J70: DlgMemo sends the typed memo and the chosen flag of a Taobao trade; the platform then holds both.
+        // J70: DlgMemo sends the typed memo and the chosen flag of a trade; the platform then holds both, a 1688 shop's
+        // flag in its own numbering (DlgMemo's 2 is 1688's 4).
         [Fact]
-        public void MemoDialogSetsATaobaoTradesMemoAndFlag()
+        public void MemoDialogSetsATradesMemoAndFlag()
         {
-            platforms.Put("TB", "tbmemo", new { trades = new[] { new { tid = "7051", status = "WAIT_SELLER_SEND_GOODS", orders = new[] { new { oid = "70511", num_iid = "501", num = 1, price = "10.00" } } } } });
-            TaobaoStatus shop = platforms.Shop("TB", "tbmemo", 0);
-            DlgMemo dialog = new DlgMemo { Nick = shop.Nick, TradeId = "7051" };
-            dialog.Show();
-            Find<Control>(dialog, "txtMemo").Text = "加急";
-            Find<RadioButton>(dialog, "rdoFlag2").Checked = true;
-            boxes.Clear();
-            Run(() => Click(dialog, "btnOK"), () => Ok(dialog) || boxes.Count > 0);
-            Assert.True(Ok(dialog), string.Join(",", boxes));
-            dialog.Dispose();
-            JToken held = platforms.Get("TB", "tbmemo")["trades"]["7051"];
+            Func<string, string, int, JToken> memo = (platform, tid, code) =>
+            {
+                platforms.Put(platform, "memo", new { trades = new[] { new { tid, status = "WAIT_SELLER_SEND_GOODS", orders = new[] { new { oid = tid + "1", num_iid = "501", num = 1, price = "10.00" } } } } });
+                DlgMemo dialog = new DlgMemo { Nick = platforms.Shop(platform, "memo", code).Nick, TradeId = tid };
+                dialog.Show();
+                Find<Control>(dialog, "txtMemo").Text = "加急";
+                Find<RadioButton>(dialog, "rdoFlag2").Checked = true;
+                boxes.Clear();
+                Run(() => Click(dialog, "btnOK"), () => Ok(dialog) || boxes.Count > 0);
+                Assert.True(Ok(dialog), string.Join(",", boxes));
+                dialog.Dispose();
+                return platforms.Get(platform, "memo")["trades"][tid];
+            };
+            JToken held = memo("TB", "7051", 0);
             Assert.Equal("加急", (string)held["seller_memo"]);
             Assert.Equal(2, (int)held["seller_flag"]);
+            held = memo("AL", "7052", 3);
+            Assert.Equal("加急", (string)held["seller_memo"]);
+            Assert.Equal(4, (int)held["seller_flag"]);
         }
 
         // J68: DlgMultiLoadRefunds fetches a Taobao shop's refunds through the RDS host's gzip file into the local
