@@ -9,7 +9,6 @@ root=$(pwd)
 export DOTNET_NOLOGO=1 DOTNET_CLI_TELEMETRY_OPTOUT=1 DOTNET_SKIP_FIRST_TIME_EXPERIENCE=1
 
 exe=src/bin/Debug/银狐库存管理.exe
-runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 
 build() {
     mkdir -p stubs/Native/bin
@@ -31,6 +30,9 @@ pdf_printer() {
     export PRINTER=PDF
 }
 
+# Without a sound card the scan sounds play to the ALSA null device of stubs/Alsa.
+[ -e /dev/snd ] || export ALSA_CONFIG_PATH="$root/stubs/Alsa/asound.conf"
+
 under_x() {
     if [ -n "${DISPLAY:-}" ]; then "$@"; else xvfb-run -a "$@"; fi
 }
@@ -38,7 +40,7 @@ under_x() {
 run_tests() {
     build
     pdf_printer
-    under_x mono "$runner" tests/bin/Debug/Tests.dll -noshadow -parallel none
+    under_x mono tests/bin/Debug/xunit.console.exe tests/bin/Debug/Tests.dll -noshadow -parallel none
 }
 
 run_program() {

@@ -93,11 +93,6 @@ namespace Tests
             Product product = Setup("扫码仓品", out wareHouse);
             product = ((List<Product>)Cache("ProductList")).Single(p => p.Name == "扫码笔");
             SaveForm(FormType.PI, 1, wareHouse, product, 10, 2);
-            // The scan sounds are installed beside the exe (under Mono a missing one ends the process).
-            foreach (string sound in new[] { "notify.wav", "warning.wav" })
-            {
-                if (!File.Exists(Path.Combine(Application.StartupPath, sound))) File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sound), Path.Combine(Application.StartupPath, sound));
-            }
             DlgScanTakeOut dialog = new DlgScanTakeOut();
             dialog.Show();
             Find<ComboBox>(dialog, "cmbWareHouse").SelectedValue = wareHouse.WareHouseId;

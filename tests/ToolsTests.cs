@@ -327,9 +327,6 @@ namespace Tests
             // The templates are installed beside the exe.
             string reports = Application.StartupPath + "/Reports/", shared = reports + "rptReceiptThermal130.frx";
             string copy = reports + "rptReceiptThermal130_" + Utility.Ticket.OrganId + ".frx";
-            bool installed = File.Exists(shared);
-            Directory.CreateDirectory(reports);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", "rptReceiptThermal130.frx"), shared, true);
             List<string> opened = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
@@ -355,10 +352,6 @@ namespace Tests
             {
                 timer.Dispose();
                 File.Delete(copy);
-                if (!installed)
-                {
-                    File.Delete(shared);
-                }
                 UserSetting.ReceiptPaperType = paper;
                 Utility.Ticket = ticket;
             }
@@ -378,11 +371,7 @@ namespace Tests
             string option = UserSetting.DistributionOption;
             Utility.Ticket = new Users { UserName = "admin", OrganId = Guid.NewGuid().ToString("N") };
             UserSetting.DistributionOption = string.Empty;
-            string reports = Application.StartupPath + "/Reports/", template = reports + "rptDistribution.frx";
-            bool installed = File.Exists(template);
-            Directory.CreateDirectory(reports);
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports", "rptDistribution.frx"), template, true);
-            List<ExpressMessage> list = new List<ExpressMessage>();
+                        List<ExpressMessage> list = new List<ExpressMessage>();
             foreach (long tid in new long[] { 501, 502 })
             {
                 list.Add(new ExpressMessage
@@ -411,10 +400,6 @@ namespace Tests
             }
             finally
             {
-                if (!installed)
-                {
-                    File.Delete(template);
-                }
                 UserSetting.DistributionOption = option;
                 Utility.Ticket = ticket;
             }
