@@ -71,3 +71,33 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    // TqlClient, as 扫描发货 (DlgScanSendGoods) makes it for a Taobao trade not in the local database, against the
+    // Taobao stand-in: a TOP error reply is read through the program's own JsonObject.
+    [Collection("Platforms")]
+    public class TqlClientTests
+    {
+        readonly TestPlatforms platforms;
+
+        public TqlClientTests(TestPlatforms platforms)
+        {
+            this.platforms = platforms;
+        }
+
+        [Fact]
+        public void ALapsedSessionsErrorGivesCodeMessageAndSubCode()
+        {
+            string nick = platforms.Shop("TB", "tqlshop", 0).Nick;
+            AppCache.FindTaobaoStatus(nick).SessionKey = "lapsed";
+            TqlClient client = new TqlClient(Utility.GetTaobaoAppKey(nick), Utility.GetTaoBaoAppSecret(nick), Utility.GetSessionKey(nick));
+            TqlResponse response = client.Request("{select tid,status from trade.fullinfo where tid=1}");
+            Assert.True(response.IsError);
+            Assert.Equal(27, response.ErrCode);
+            Assert.Equal("Invalid session", response.ErrMsg);
+            Assert.Equal("invalid-sessionkey", response.SubErrCode);
+            Assert.Equal("SessionKey非法", response.SubErrMsg);
+        }
+    }
+}

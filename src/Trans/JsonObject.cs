@@ -63,8 +63,23 @@ namespace Evmenia.DranoNo.Windows.Trans.Json
             for (int i = 1; i <= l - 2; i++)
             {
                 currentChar = jsonString[i];
+                // A string in a value (nested ones too) is kept whole, its quotes and escapes with it.
+                if (foundcolon && inString.Count > 0 && currentChar == '\\')
+                {
+                    currentString.Append(currentChar).Append(jsonString[++i]);
+                    continue;
+                }
+                if ((currentChar == '\'' || currentChar == '\"') && foundcolon && (inString.Count == 0 || inString.Peek() == currentChar))
+                { //值中的字符串开始或结束
+                    if (inString.Count == 0)
+                        inString.Push(currentChar);
+                    else
+                        inString.Pop();
+                    currentString.Append(currentChar);
+                    continue;
+                }
                 // Only the space character is dropped outside quotes; spaces inside a quoted name
-                // are kept.
+                // or value are kept.
                 if (currentChar == ' ' && inString.Count == 0)
                     continue;
                 // Quotes are treated as delimiters only while reading a name; a value's quotes

@@ -8,8 +8,7 @@ using System.Net;
 using System.Xml;
 using System.Threading;
 using System.Web;
-using System.IO;
-using Jayrock.Json;
+using Evmenia.DranoNo.Windows.Trans.Json;
 
 namespace Evmenia.DranoNo.Windows.Trans
 {
@@ -176,15 +175,13 @@ namespace Evmenia.DranoNo.Windows.Trans
         {
             try
             {
-                JsonObject jsonObj = new JsonObject();
-                jsonObj.Import(new JsonTextReader(new StringReader(html)));
-                JsonObject error = (JsonObject)jsonObj["error_response"];
-                response.ErrCode = int.Parse(error["code"].ToString());
-                response.ErrMsg = error["msg"].ToString();
-                if (error["sub_code"] != null)
-                    response.SubErrCode = error["sub_code"].ToString();
-                if (error["sub_msg"] != null)
-                    response.SubErrMsg = error["sub_msg"].ToString();
+                JsonObject jsonObj = new JsonObject(html);
+                response.ErrCode = int.Parse(jsonObj["error_response"]["code"].Value);
+                response.ErrMsg = jsonObj["error_response"]["msg"].Value;
+                if (jsonObj["error_response"]["sub_code"] != null)
+                    response.SubErrCode = jsonObj["error_response"]["sub_code"].Value;
+                if (jsonObj["error_response"]["sub_msg"] != null)
+                    response.SubErrMsg = jsonObj["error_response"]["sub_msg"].Value;
             }
             catch (Exception ex)
             {
@@ -230,9 +227,8 @@ namespace Evmenia.DranoNo.Windows.Trans
             }
             else
             {
-                JsonObject _json = new JsonObject();
-                _json.Import(new JsonTextReader(new StringReader(ret.Result)));
-                Utility.WriteLine("title:"+((JsonObject)((JsonObject)_json["item_get_response"])["item"])["title"]);
+                JsonObject _json = new JsonObject(ret.Result);
+                Utility.WriteLine("title:"+_json["item_get_response"]["item"]["title"].Value);
             }
             client = null;
         }
