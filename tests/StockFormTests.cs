@@ -161,6 +161,49 @@ namespace Tests
             Assert.Equal(2, stocks.Where(s => s.WareHouseId == to).Sum(s => s.EndNum));
         }
 
+        // J43, J44, J45, J47: a purchase-in, a sale-out and a transfer, each of two plain lines typed into its screen,
+        // reopened from FrmStockForm (查看) show both lines, not one row of the two merged.
+        [Fact]
+        public void TwoLineDocumentsReopenWithBothLines()
+        {
+            WareHouse wareHouse;
+            Product shoe = Setup("双行鞋", out wareHouse);
+            int cupId = int.Parse(Post("ProductService", "Create", new Product { Name = "双行杯", Code = "双行杯", Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
+            int to = int.Parse(Post("WareHouseService", "Create", new WareHouse { Name = "双行二仓" }.ToJSONString()));
+            SignIn("admin", "Admin@123");
+            Product cup = ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == cupId);
+            foreach (Form form in new Form[] { new FrmPutInBasic(FormType.PI, null, false), new FrmTakeOut(FormType.SO, null, false), new FrmAllocate(null, false) })
+            {
+                form.Show();
+                Find<ComboBox>(form, "cmbWareHouse").SelectedValue = form is FrmAllocate ? to : wareHouse.WareHouseId;
+                if (form is FrmAllocate) Find<ComboBox>(form, "cmbFromWH").SelectedValue = wareHouse.WareHouseId;
+                AddLine(form, shoe, 5, 12);
+                AddLine(form, cup, 3, 22);
+                Run(() => Click(form, "btnOK"), () => Ok(form));
+                form.Dispose();
+            }
+
+            Main main = new Main();
+            FrmStockForm list = Open(new FrmStockForm(main, -1, null), f => Status(main).StartsWith("共"));
+            XPTable.Models.Table grid = Find<XPTable.Models.Table>(list, "grdForm");
+            List<int> rows = grid.TableModel.Rows.Cast<XPTable.Models.Row>().Where(r => ((StockForm)r.Tag).TargetWAID == wareHouse.WareHouseId || ((StockForm)r.Tag).TargetWAID == to).Select(r => r.Index).ToList();
+            Assert.Equal(3, rows.Count);
+            foreach (int index in rows)
+            {
+                grid.TableModel.Selections.Clear();
+                grid.TableModel.Selections.AddCell(index, 1);
+                string[] lines = null;
+                Run(() => Item(list, "btnView").PerformClick(), () => lines != null, dialog =>
+                {
+                    lines = Find<DataGridView>(dialog, "grdProducts").Rows.Cast<DataGridViewRow>().Where(r => r.Tag != null).Select(r => r.Cells[0].Value + " " + r.Cells[3].Value).ToArray();
+                    dialog.Close();
+                });
+                Assert.Equal(new[] { "[双行鞋]双行鞋 5", "[双行杯]双行杯 3" }, lines);
+            }
+            list.Dispose();
+            main.Dispose();
+        }
+
         // J48: a count of 7 typed into FrmStocktake for a product holding 4 is saved through FrmStockAdjust as an
         // adjust document (counted 7, was 4), and the stock becomes 7.
         [Fact]

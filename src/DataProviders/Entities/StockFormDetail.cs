@@ -28,9 +28,9 @@ namespace Evmenia.DranoNo.DataProviders.Entities
         public string SkuCode { get; set; }
         public string SpecProps { get; set; }
         /// <summary>
-        /// 同一产品的行同组
+        /// 同一产品的行同组；普通行为 -1，不与别的行合并
         /// </summary>
-        public int Group { get; set; }
+        public int Group { get; set; } = -1;
         public int SerialId { get; set; }
         public double StockNum { get; set; }
         public string OrganId { get; set; }
