@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.WinForms;
+using LORLARA.MMS.Components.Enumerations;
 using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
 using Xunit;
@@ -25,22 +28,54 @@ namespace Tests
             this.platforms = platforms;
         }
 
-        // J53: FrmSynctotaobao's sync worker pushes a product's stock to the Taobao shop's items with its outer id, in
-        // the form's default mode (real + virtual - locked); an item of SKUs can't take a product's one number.
+        // J53: 手动同步库存, opened as its menu opens it, shows the products' stock as it opens (no 刷新); 全选 and 同步 then
+        // set the Taobao shop's item with the product's outer id to it, in the form's default mode (real + virtual -
+        // locked); an item of SKUs can't take a product's one number.
         [Fact]
-        public void StockSyncSetsTheQuantityOfTheShopsItemWithTheProductsCode()
+        public void StockSyncShowsTheStockOnOpenAndSetsTheShopsItemWithTheProductsCode()
         {
             platforms.Put("TB", "tbsync", new { items = new object[] { new { num_iid = "5301", outer_id = "P53", title = "T恤", num = 0, approve_status = "onsale" },
                 new { num_iid = "5302", outer_id = "P53", title = "T恤", num = 4, approve_status = "onsale", skus = new[] { new { sku_id = "53021", outer_id = "P53-R", quantity = 4 } } } } });
+            string address = Utility.HttpServerAddress;
+            Users user = Utility.Ticket;
+            List<SystemSetting> settings = AppCache.SystemSettingList;
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            string api = Utility.ApiServerAddress;
             TaobaoStatus shop = platforms.Shop("TB", "tbsync", 0);
-            FrmSynctotaobao form = new FrmSynctotaobao();
-            typeof(FrmSynctotaobao).GetField("sotckExpress", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, 2);
-            SyncStockEntity stock = new SyncStockEntity { ProductId = 53, OuterId = "P53", TotalNum = 10, TbVirtualNum = "2", TotalLockedNum = 3 };
-            Dictionary<string, string> result = (Dictionary<string, string>)typeof(FrmSynctotaobao).GetMethod("SyncStockToTaobaoShop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { shop.Nick, stock });
-            form.Dispose();
-            Assert.Equal("成功,当前库存:9,失败:产品不匹配,", result["ROOT"]);
+            TestServer server = new TestServer();
+            try
+            {
+                // The backend as README sets it up: the platforms' settings, the shop with its token, a product of 10.
+                SignIn("admin", "Admin@123");
+                foreach (SystemSetting setting in settings) Post("SecurityService", "SetSettingValue", setting.SettingKey, setting.SettingValue);
+                Post("SecurityService", "CreateTaobaoStatus3", shop.UserId.ToString(), shop.Nick, shop.SessionKey, "", DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), "0");
+                int item = int.Parse(Post("ProductService", "Create", new Product { Name = "同步T恤", Code = "P53", Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
+                StockForm form = new StockForm { Code = "PI", SBCID = (int)FormType.PI, IOType = 1, TradeType = 1, CreateDate = DateTime.Now, TargetWAID = 1,
+                    Items = new List<StockFormDetail> { new StockFormDetail { ItemId = item, Num = 10, Price = 10, Money = 100 } } };
+                Post("StockService", "CreateStockFormWithGzipV2", GZipWrapper.Compress(form.ToJSONString(), Encoding.UTF8));
+                SignIn("admin", "Admin@123");
+
+                Main main = new Main();
+                TreeListViewItem row = null;
+                Run(main.Show, () => main.Enabled);
+                Run(() => Welcome.ShowFrmSynctotaobao(main), () => (row = main.MdiChildren.OfType<FrmSynctotaobao>().SelectMany(f => Find<TreeListView>(f, "treeListView1").Items).FirstOrDefault(i => i.SubItems[1].Text == "P53")) != null && row.SubItems[3].Text == "10");
+                FrmSynctotaobao sync = main.MdiChildren.OfType<FrmSynctotaobao>().Single();
+                Click(sync, "btnSelectAll");
+                Run(() => Item(sync, "btnSync").PerformClick(), () => row.SubItems.Count > 7 && row.SubItems[7].Text.EndsWith(","));
+                Assert.Equal("成功,当前库存:10,失败:产品不匹配,", row.SubItems[7].Text);
+                main.Dispose();
+            }
+            finally
+            {
+                server.Dispose();
+                Utility.HttpServerAddress = address;
+                Utility.Ticket = user;
+                AppCache.SystemSettingList = settings;
+                AppCache.TaobaoStatusList = shops;
+                Utility.ApiServerAddress = api;
+            }
             JToken items = platforms.Get("TB", "tbsync")["items"];
-            Assert.Equal(9, (int)items["5301"]["num"]);
+            Assert.Equal(10, (int)items["5301"]["num"]);
             Assert.Equal(4, (int)items["5302"]["num"]);
         }
 

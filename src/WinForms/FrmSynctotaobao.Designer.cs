@@ -313,7 +313,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.Name = "FrmSynctotaobao";
             this.Load += new System.EventHandler(this.Synctotaobao_Load);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.Synctotaobao_FormClosed);
-            this.Enter += new System.EventHandler(this.FrmSynctotaobao_Enter);
+            this.Shown += new System.EventHandler(this.FrmSynctotaobao_Enter);
             this.contextMenuStrip1.ResumeLayout(false);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
