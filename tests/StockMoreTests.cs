@@ -150,9 +150,10 @@ namespace Tests
     
 
         // J27: a kit typed into FrmComponentAdd (as TabComponentList's 新增 opens it) of 2 × a part costing 10 and
-        // 1 × a part costing 3 is kept by the backend as a kit with those components and their cost, 23.
+        // 1 × a part costing 3 is kept by the backend as a kit with those components and their cost, 23; renamed in
+        // FrmComponentEdit (编辑) without touching its lines, it keeps them.
         [Fact]
-        public void KitIsAddedWithItsComponentsAndCost()
+        public void KitIsAddedAndEditedWithItsComponentsAndCost()
         {
             SignIn("admin", "Admin@123");
             int category = int.Parse(Post("CategoryService", "Create", new ProductCategory { CategoryName = "礼盒类", ParentId = 1 }.ToJSONString()));
@@ -178,6 +179,16 @@ namespace Tests
             Assert.Equal(new object[] { 1, category, 23.0 }, new object[] { kit.IsComponent, kit.CategoryId, kit.Cost });
             Assert.Equal(new[] { cup + ":2", lid + ":1" }, kit.ComponentList.Select(c => c.CompItemId + ":" + c.Count));
             add.Dispose();
+
+            FrmComponentEdit edit = new FrmComponentEdit(null, kit);
+            edit.Show();
+            Find<Control>(edit, "txtName").Text = "杯盖礼盒二代";
+            Run(() => Click(edit, "btnOK"), () => Ok(edit));
+            edit.Dispose();
+            held = ((ProductListResult)Newtonsoft.Json.JsonConvert.DeserializeObject(Post("ProductService", "GetProductListIncludeSku", Utility.Ticket.OrganId, "0", "1"), typeof(ProductListResult))).Data;
+            kit = held.Single(p => p.Code == "KIT1");
+            Assert.Equal("杯盖礼盒二代", kit.Name);
+            Assert.Equal(new[] { cup + ":2", lid + ":1" }, kit.ComponentList.Select(c => c.CompItemId + ":" + c.Count));
         }
     
 

@@ -227,11 +227,13 @@ namespace Server
             return S(p["ItemId"]);
         }
 
-        // The reply is the product as stored.
+        // The reply is the product as stored. A kit edited without touching its lines comes with ComponentList null:
+        // it keeps the lines it has.
         public JObject ProductService_Modify()
         {
-            JObject p = Obj(1);
-            p["Created"] = GetProduct(Id(p["ItemId"]))["Created"];
+            JObject p = Obj(1), old = GetProduct(Id(p["ItemId"]));
+            p["Created"] = old["Created"];
+            if (!(p["ComponentList"] is JArray)) p["ComponentList"] = old["ComponentList"];
             SaveProduct(p);
             return p;
         }
