@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -7,6 +8,7 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using LORLARA.MMS.Components.Enumerations;
+using OfficeOpenXml;
 using Xunit;
 using static Tests.BasicDataTests;
 
@@ -110,7 +112,9 @@ namespace Tests
             main.Dispose();
         }
 
-        // J55: FrmStockStats shows a product's stock in its warehouse's column, its total and its value at cost.
+        // J55: FrmStockStats shows a product's stock in its warehouse's column, its total and its value at cost; an Excel
+        // sheet of opening stock (导入: DlgImportExcel's three steps, then DlgImportStockTo with the warehouse's old stock
+        // cleared) sets it to the sheet's 7, the line of a code no product has left out.
         [Fact]
         public void StockStatisticsShowStockAndValue()
         {
@@ -124,6 +128,39 @@ namespace Tests
             Open(stats, f => row() != null && Equals(row().Cells["colWH_" + wareHouse].Value, 10.0));
             Assert.Equal(10.0, row().Cells["colStock"].Value);
             Assert.Equal(100.0, row().Cells["colMoney"].Value);
+
+            string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (ExcelPackage excel = new ExcelPackage(new FileInfo(file)))
+            {
+                ExcelWorksheet sheet = excel.Workbook.Worksheets.Add("库存");
+                object[,] cells = { { "产品编码", "规格属性", "数量" }, { product.Code, "", 7 }, { "无此编码", "", 1 } };
+                for (int r = 0; r < 3; r++) for (int c = 0; c < 3; c++) sheet.Cells[r + 1, c + 1].Value = cells[r, c];
+                excel.Save();
+            }
+            bool chosen = false;
+            Run(() => Item(stats, "itemFromExcel").PerformClick(), () => Equals(row().Cells["colWH_" + wareHouse].Value, 7.0), dialog =>
+            {
+                if (dialog is DlgImportExcel)
+                {
+                    Find<TextBox>(dialog, "txtFile").Text = file;
+                    Click(dialog, "btnNext1");
+                    Click(dialog, "btnNext2");
+                    Click(dialog, "btnNext3");
+                    // 完成 once the warehouse is chosen; the stock goes up on FrmStockStats' own worker.
+                    Timer done = new Timer { Interval = 100 };
+                    done.Tick += delegate { if (chosen) { done.Dispose(); Click(dialog, "btnOK"); } };
+                    done.Start();
+                }
+                else if (dialog is DlgImportStockTo)
+                {
+                    Find<ComboBox>(dialog, "cmbWareHouse").SelectedValue = wareHouse;
+                    Find<RadioButton>(dialog, "rdoClear").Checked = true;
+                    chosen = true;
+                    Click(dialog, "btnOK");
+                }
+            });
+            File.Delete(file);
+            Assert.Equal(70.0, row().Cells["colMoney"].Value);
             stats.Dispose();
             main.Dispose();
         }

@@ -1,5 +1,6 @@
 // Stands in for the program's own backend (do.aspx): answers the services and actions the client posts
-// (form fields service, action, param1..n) from one SQLite file in a data folder. Run as
+// (form fields service, action, param1..n) from one SQLite file in a data folder; ImportStocks.aspx takes the
+// opening stock imported from Excel (Api.ImportStocks). Run as
 // "mono Server.exe <port> <dataDir> [settings.json]"; it listens on http://127.0.0.1:<port>/.
 using System;
 using System.Collections.Generic;
@@ -86,7 +87,8 @@ namespace Server
                 ctx.Response.Close();
                 return;
             }
-            if (!path.EndsWith("/do.aspx", StringComparison.OrdinalIgnoreCase))
+            bool doPage = path.EndsWith("/do.aspx", StringComparison.OrdinalIgnoreCase);
+            if (!doPage && !path.EndsWith("/ImportStocks.aspx", StringComparison.OrdinalIgnoreCase))
             {
                 ctx.Response.StatusCode = 404;
                 body = "not found";
@@ -96,7 +98,8 @@ namespace Server
                 string text = new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd();
                 NameValueCollection form = HttpUtility.ParseQueryString(text, Encoding.UTF8);
                 form.Add(req.QueryString);
-                body = Dispatch(form, req, ctx.Response);
+                // ImportStocks.aspx (opening stock from Excel) is a page of its own, signed in as do.aspx is.
+                body = Dispatch(doPage ? form["service"] + "_" + form["action"] : "ImportStocks", form, req, ctx.Response);
             }
             byte[] data = Encoding.UTF8.GetBytes(body);
             ctx.Response.ContentType = "text/plain; charset=utf-8";
@@ -105,9 +108,8 @@ namespace Server
             ctx.Response.Close();
         }
 
-        static string Dispatch(NameValueCollection form, HttpListenerRequest req, HttpListenerResponse resp)
+        static string Dispatch(string name, NameValueCollection form, HttpListenerRequest req, HttpListenerResponse resp)
         {
-            string name = form["service"] + "_" + form["action"];
             MethodInfo m = typeof(Api).GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             // The User-Agent is DranoNo/<version>/<SID>[/<UserId>]: a session is found by cookie, else by the SID.
             string[] ua = (req.UserAgent ?? string.Empty).Split('/');

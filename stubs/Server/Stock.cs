@@ -243,6 +243,25 @@ namespace Server
             return f;
         }
 
+        // ImportStocks.aspx, the opening stock from Excel (FrmStockStats, FrmStocktake): StocksJson is the gzipped JSON of
+        // Stock rows (ItemId, SkuCode or SpecProps, WareHouseId, EndNum); option "1" first clears the stock of their
+        // warehouse; each row sets its stock. The reply is the number of rows, as text.
+        public string ImportStocks()
+        {
+            JArray rows = JArray.Parse(Gunzip(Form["StocksJson"]));
+            List<JObject> stocks = Db.All("Stock");
+            if (Form["option"] == "1")
+            {
+                foreach (JObject s in stocks.Where(s => rows.Any(r => Id(r["WareHouseId"]) == Id(s["WareHouseId"])))) s["EndNum"] = 0;
+            }
+            foreach (JObject r in rows.Children<JObject>())
+            {
+                StockRow(stocks, Id(r["WareHouseId"]), Id(r["ItemId"]), Empty(r["SkuCode"]), Empty(r["SpecProps"]))["EndNum"] = N(r["EndNum"]);
+            }
+            foreach (JObject s in stocks) Save("Stock", s, "StockId");
+            return rows.Count.ToString();
+        }
+
         // Replies the new SBID; when the audit that follows at once (AutoAudit) is refused, the StockError.
         public string StockService_CreateStockFormWithGzipV2()
         {
