@@ -64,8 +64,9 @@ namespace Tests
         }
 
         // J56, J57, J58, J59, J62, J64: one sale of 4 at 30 (cost 10, freight 5 by 圆通) shows as the same numbers in the
-        // profit reports by day, by product, by customer, by salesperson, in the freight report per carrier, and with
-        // the 6 left in the replenishment analysis.
+        // profit reports by day, by product, by customer, by salesperson (sales 125 with the freight, as their column
+        // 销售金额(含运费) says, 120 by product; gross margin 80, a rate of 0.67 as their totals compute it), in the
+        // freight report per carrier, and with the 6 left in the replenishment analysis.
         [Fact]
         public void OneSaleShowsInEverySalesReport()
         {
@@ -76,17 +77,18 @@ namespace Tests
             string today = DateTime.Now.ToString("yyyy-MM-dd");
 
             string[] day = Line(new FrmSaleStats(main, 1), today);
-            Assert.Equal(new[] { "4", "120", "40", "5" }, day.Skip(1).Take(4));
-            Assert.Contains("80", day);
+            Assert.Equal(new[] { "4", "125", "40", "5" }, day.Skip(1).Take(4));
+            Assert.Equal(new[] { "80", "0.67" }, day.Skip(6).Take(2));
             Assert.Equal(day.Skip(1), Line(new FrmSaleStats(main, 30), DateTime.Now.ToString("yyyyMM")).Skip(1));
 
             string[] byProduct = Line(new FrmSaleProfit(main), product.Code);
-            Assert.Contains("120", byProduct);
-            Assert.Contains("80", byProduct);
+            Assert.Equal(new[] { "4", "120", "40" }, byProduct.Skip(3).Take(3));
+            Assert.Equal(new[] { "80", "0.67" }, byProduct.Skip(7).Take(2));
             string[] byCustomer = Line(new FrmSaleCompany(main), "张三商行");
-            Assert.Contains("80", byCustomer);
+            Assert.Equal(new[] { "4", "125", "40", "5" }, byCustomer.Skip(1).Take(4));
+            Assert.Equal(new[] { "80", "0.67" }, byCustomer.Skip(6).Take(2));
             string[] bySeller = Line(new FrmSalePerformance(main), "李四");
-            Assert.Contains("4", bySeller);
+            Assert.Equal(new[] { "4", "125", "40", "5" }, bySeller.Skip(1).Take(4));
             string[] byCarrier = Line(new FrmFreightStats(main), "圆通");
             Assert.Contains("5", byCarrier);
 

@@ -604,7 +604,9 @@ namespace Server
             return lines;
         }
 
-        static JObject Totals(IEnumerable<Sold> lines, JObject o)
+        // GrossProfitRate is a fraction of the goods' money; TotalMoney takes in the freight where the report's column
+        // says 含运费 (by day, month, customer, handler), and not by product.
+        static JObject Totals(IEnumerable<Sold> lines, JObject o, bool withFreight = false)
         {
             double num = 0, money = 0, cost = 0, tax = 0, freight = 0, freightCost = 0;
             foreach (Sold x in lines)
@@ -612,20 +614,20 @@ namespace Server
                 num += x.Num; money += x.Money; cost += x.Cost; tax += x.Tax; freight += x.Freight; freightCost += x.FreightCost;
             }
             o["TotalNum"] = num;
-            o["TotalMoney"] = money;
+            o["TotalMoney"] = withFreight ? money + freight : money;
             o["TotalCost"] = cost;
             o["Freight"] = freight;
             o["FreightCost"] = freightCost;
             o["Taxes"] = tax;
             o["GrossProfit"] = money - cost;
-            o["GrossProfitRate"] = money != 0 ? Math.Round((money - cost) / money * 100, 2) : 0;
+            o["GrossProfitRate"] = money != 0 ? Math.Round((money - cost) / money, 4) : 0;
             o["Profit"] = money - cost - tax;
             return o;
         }
 
-        static JArray Group(IEnumerable<Sold> lines, Func<Sold, string> key, string keyName)
+        static JArray Group(IEnumerable<Sold> lines, Func<Sold, string> key, string keyName, bool withFreight = false)
         {
-            return new JArray(lines.GroupBy(key).OrderBy(g => g.Key).Select(g => Totals(g, new JObject { [keyName] = g.Key })));
+            return new JArray(lines.GroupBy(key).OrderBy(g => g.Key).Select(g => Totals(g, new JObject { [keyName] = g.Key }, withFreight)));
         }
 
         // Per product: ProductId, Product (the name; per SKU: the sku code or the spec props XML, null for a plain line).
@@ -653,19 +655,19 @@ namespace Server
         {
             bool monthly = P(6) == "30";
             List<Sold> lines = Sales(Date(Need(1)), Date(Need(2), true), L(3), P(4), null, P(5), Form["Source"], false);
-            return Group(lines, x => Date(S(x.Form["CreateDate"])).ToString(monthly ? "yyyyMM" : "yyyy-MM-dd"), "DateRate");
+            return Group(lines, x => Date(S(x.Form["CreateDate"])).ToString(monthly ? "yyyyMM" : "yyyy-MM-dd"), "DateRate", true);
         }
 
         // By customer: DateRate holds the customer.
         public JArray StockService_SaleCompanyReport()
         {
-            return Group(Sales(Date(Need(1)), Date(Need(2), true), L(3), null, null, null, P(4), false), x => S(x.Form["Company"]) ?? "", "DateRate");
+            return Group(Sales(Date(Need(1)), Date(Need(2), true), L(3), null, null, null, P(4), false), x => S(x.Form["Company"]) ?? "", "DateRate", true);
         }
 
         // By handler: DateRate holds the handler (Master).
         public JArray StockService_SalePerformanceReport()
         {
-            return Group(Sales(Date(Need(1)), Date(Need(2), true), L(3), null, null, null, null, false), x => S(x.Form["Master"]) ?? "", "DateRate");
+            return Group(Sales(Date(Need(1)), Date(Need(2), true), L(3), null, null, null, null, false), x => S(x.Form["Master"]) ?? "", "DateRate", true);
         }
 
         // SaleProfitReportV3(from, to, warehouse, handler, "", source, split kits).
