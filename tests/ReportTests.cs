@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -7,6 +8,7 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using LORLARA.MMS.Components.Enumerations;
+using OfficeOpenXml;
 using Xunit;
 using static Tests.BasicDataTests;
 
@@ -62,8 +64,9 @@ namespace Tests
         }
 
         // J56, J57, J58, J59, J62, J64: one sale of 4 at 30 (cost 10, freight 5 by 圆通) shows as the same numbers in the
-        // profit reports by day, by product, by customer, by salesperson, in the freight report per carrier, and with
-        // the 6 left in the replenishment analysis.
+        // profit reports by day, by product, by customer, by salesperson (sales 125 with the freight, as their column
+        // 销售金额(含运费) says, 120 by product; gross margin 80, a rate of 0.67 as their totals compute it), in the
+        // freight report per carrier, and with the 6 left in the replenishment analysis.
         [Fact]
         public void OneSaleShowsInEverySalesReport()
         {
@@ -74,17 +77,18 @@ namespace Tests
             string today = DateTime.Now.ToString("yyyy-MM-dd");
 
             string[] day = Line(new FrmSaleStats(main, 1), today);
-            Assert.Equal(new[] { "4", "120", "40", "5" }, day.Skip(1).Take(4));
-            Assert.Contains("80", day);
+            Assert.Equal(new[] { "4", "125", "40", "5" }, day.Skip(1).Take(4));
+            Assert.Equal(new[] { "80", "0.67" }, day.Skip(6).Take(2));
             Assert.Equal(day.Skip(1), Line(new FrmSaleStats(main, 30), DateTime.Now.ToString("yyyyMM")).Skip(1));
 
             string[] byProduct = Line(new FrmSaleProfit(main), product.Code);
-            Assert.Contains("120", byProduct);
-            Assert.Contains("80", byProduct);
+            Assert.Equal(new[] { "4", "120", "40" }, byProduct.Skip(3).Take(3));
+            Assert.Equal(new[] { "80", "0.67" }, byProduct.Skip(7).Take(2));
             string[] byCustomer = Line(new FrmSaleCompany(main), "张三商行");
-            Assert.Contains("80", byCustomer);
+            Assert.Equal(new[] { "4", "125", "40", "5" }, byCustomer.Skip(1).Take(4));
+            Assert.Equal(new[] { "80", "0.67" }, byCustomer.Skip(6).Take(2));
             string[] bySeller = Line(new FrmSalePerformance(main), "李四");
-            Assert.Contains("4", bySeller);
+            Assert.Equal(new[] { "4", "125", "40", "5" }, bySeller.Skip(1).Take(4));
             string[] byCarrier = Line(new FrmFreightStats(main), "圆通");
             Assert.Contains("5", byCarrier);
 
@@ -110,7 +114,9 @@ namespace Tests
             main.Dispose();
         }
 
-        // J55: FrmStockStats shows a product's stock in its warehouse's column, its total and its value at cost.
+        // J55: FrmStockStats shows a product's stock in its warehouse's column, its total and its value at cost; an Excel
+        // sheet of opening stock (导入: DlgImportExcel's three steps, then DlgImportStockTo with the warehouse's old stock
+        // cleared) sets it to the sheet's 7, the line of a code no product has left out.
         [Fact]
         public void StockStatisticsShowStockAndValue()
         {
@@ -124,6 +130,39 @@ namespace Tests
             Open(stats, f => row() != null && Equals(row().Cells["colWH_" + wareHouse].Value, 10.0));
             Assert.Equal(10.0, row().Cells["colStock"].Value);
             Assert.Equal(100.0, row().Cells["colMoney"].Value);
+
+            string file = Path.Combine(Path.GetTempPath(), "opening-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            using (ExcelPackage excel = new ExcelPackage(new FileInfo(file)))
+            {
+                ExcelWorksheet sheet = excel.Workbook.Worksheets.Add("库存");
+                object[,] cells = { { "产品编码", "规格属性", "数量" }, { product.Code, "", 7 }, { "无此编码", "", 1 } };
+                for (int r = 0; r < 3; r++) for (int c = 0; c < 3; c++) sheet.Cells[r + 1, c + 1].Value = cells[r, c];
+                excel.Save();
+            }
+            bool chosen = false;
+            Run(() => Item(stats, "itemFromExcel").PerformClick(), () => Equals(row().Cells["colWH_" + wareHouse].Value, 7.0), dialog =>
+            {
+                if (dialog is DlgImportExcel)
+                {
+                    Find<TextBox>(dialog, "txtFile").Text = file;
+                    Click(dialog, "btnNext1");
+                    Click(dialog, "btnNext2");
+                    Click(dialog, "btnNext3");
+                    // 完成 once the warehouse is chosen; the stock goes up on FrmStockStats' own worker.
+                    Timer done = new Timer { Interval = 100 };
+                    done.Tick += delegate { if (chosen) { done.Dispose(); Click(dialog, "btnOK"); } };
+                    done.Start();
+                }
+                else if (dialog is DlgImportStockTo)
+                {
+                    Find<ComboBox>(dialog, "cmbWareHouse").SelectedValue = wareHouse;
+                    Find<RadioButton>(dialog, "rdoClear").Checked = true;
+                    chosen = true;
+                    Click(dialog, "btnOK");
+                }
+            });
+            File.Delete(file);
+            Assert.Equal(70.0, row().Cells["colMoney"].Value);
             stats.Dispose();
             main.Dispose();
         }
