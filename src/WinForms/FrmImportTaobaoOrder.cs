@@ -1140,9 +1140,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 trade.ReceiverState = (string)info["Province"];
                 trade.ReceiverCity = (string)info["City"];
                 trade.ReceiverDistrict = (string)info["Town"];
-                trade.ReceiverAddress = (string)info["Address"];
-                trade.ReceiverName = (string)info["Receiver"];
-                trade.ReceiverMobile = (string)info["Mobile"];
+                trade.ReceiverAddress = (string)info["Address"] ?? trade.ReceiverAddress;
+                trade.ReceiverName = (string)info["Receiver"] ?? trade.ReceiverName;
+                trade.ReceiverMobile = (string)info["Mobile"] ?? trade.ReceiverMobile;
                 TBTradeManager.SaveAddress(trade.Tid, trade.ReceiverName, trade.ReceiverPhone, trade.ReceiverMobile, trade.ReceiverState, trade.ReceiverCity, trade.ReceiverDistrict, trade.ReceiverTown, trade.ReceiverAddress, trade.ReceiverZip, trade.Oaid);
                 RefreshTrades(new List<Trade>(new Trade[] { trade }));
             }
