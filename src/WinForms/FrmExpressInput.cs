@@ -1135,6 +1135,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 ui.SetShopMail += new ExpressForm.OnSetShopMail(expressForm_SetShopMail);
                 ui.OnLogisticsCompanyChanged += new ExpressForm.LogisticsCompanyChanged(expressForm_OnLogisticsCompanyChanged);
                 tabContainer.SelectedTab.Controls.Add(ui);
+                ui.SetExpressNoAndCompany(ui.Message.LogisticsCompany, ui.Message.ExpressCode); // Mono moves the grid's current cell to its first row while the form is added
                 SetWareExplain(ui, cmbTemplate.SelectedItem as ExpressTemplate);
                 Utility.WriteLine("add form:" + ui.Name);
             }

@@ -530,7 +530,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     else if ("HTKY".Equals(code) && UserSetting.HTKYELogistics) dlg = new DlgPrintHTKY(list);
                     else if ("UC".Equals(code) && UserSetting.UCELogistics) dlg = new DlgPrintUC(list);
                     else if ("JDKD".Equals(code) && UserSetting.JDELogistics) dlg = new DlgPrintJDKD(list);
-                    else dlg = new FrmExpressInput(list);
+                    else
+                    {
+                        list.ForEach(em => em.LogisticsCompany = code); // FrmExpressInput selects the carrier by its code
+                        dlg = new FrmExpressInput(list);
+                    }
                     break;
             }
             if (dlg == null)
