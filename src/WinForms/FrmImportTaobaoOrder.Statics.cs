@@ -16,6 +16,7 @@ using Evmenia.DranoNo.Windows.Reports.DY;
 using Evmenia.DranoNo.Windows.Reports.KS;
 using Evmenia.DranoNo.Windows.Reports.XHS;
 using Evmenia.DranoNo.Windows.Reports.WX;
+using Evmenia.DranoNo.Windows.Reports.JDAlpha;
 
 namespace Evmenia.DranoNo.Windows.WinForms
 {
@@ -83,6 +84,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 if (sellerNick.StartsWith("HS:") && Utility.ExistsString(ELogisticsCodes("HSELogistics", UserSetting.HSELogistics), cpCode)) return 13;
                 if (sellerNick.StartsWith("WX:") && Utility.ExistsString(ELogisticsCodes("WXELogistics", UserSetting.WXELogistics), cpCode)) return 14;
                 if ((sellerNick.StartsWith("AL:") || sellerNick.StartsWith("AS:")) && Utility.ExistsString(ELogisticsCodes("ALELogistics", UserSetting.ALELogistics), cpCode)) return 3;
+                if (sellerNick.StartsWith("JD:") && Utility.ExistsString(ELogisticsCodes("JdAlphaELogistics", UserSetting.JdAlphaELogistics), cpCode)) return 2;
             }
             return FrmWSHelper.GetELogisticsPlatform(cpCode);
         }
@@ -497,6 +499,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 case 1:
                     WlbBase wlb = WlbBase.CreateInstance(code);
                     if (wlb != null) dlg = new DlgPrintWLB(wlb, list);
+                    break;
+                case 2:
+                    JDAlphaBase alpha = JDAlphaBase.CreateInstance(code);
+                    if (alpha != null) dlg = new DlgPrintJDAlpha(alpha, list);
                     break;
                 case 3:
                     WlbBase al = WlbBase.CreateInstance(code);
