@@ -476,7 +476,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             em.InvoiceName = trade.InvoiceName;
             em.TradeType = trade.Type;
             em.PayedDate = trade.PayTime;
-            em.Weight = trade.AvailableConfirmFee;
+            em.Weight = trade.AvailableConfirmFee ?? string.Empty;
             em.PageNo = "1";
             if (status != null)
             {
