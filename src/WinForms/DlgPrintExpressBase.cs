@@ -107,6 +107,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     msg.ReceiverProvince + msg.ReceiverCity + msg.ReceiverTown + msg.ReceiverAddress, msg.OrderWareExplain, msg.Weight);
                 grdTrades.Rows[index].Tag = msg;
             }
+            grdTrades.CancelEdit(); // Mono edits the current check box cell and reads its "True" as unchecked
         }
 
         private List<DataGridViewRow> CheckedRows(bool withCode)
