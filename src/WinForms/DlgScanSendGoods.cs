@@ -956,7 +956,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 e.Result = resErr;
                             }
                         }
-                        else if (mainNick.StartsWith("ZH:"))
+                        else if (mainNick.StartsWith("ZH:") || mainNick.StartsWith("DW:"))
                         {
                             List<Top.Api.Domain.Trade> tradesArr = new List<Top.Api.Domain.Trade>();
                             string errorText = null;
@@ -965,7 +965,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 Top.Api.Domain.Trade trade = TBTradeManager.GetTrade(statusList[i].TradeId);
                                 if (trade == null)
                                 {
-                                    trade = Zhe800Util.RequestTrade(mainNick, Utility.GetSessionKey(mainNick), statusList[i].TradeId, out errorText);
+                                    trade = mainNick.StartsWith("DW:") ? DeWuUtil.RequestTrade(mainNick, Utility.GetSessionKey(mainNick), statusList[i].TradeId, out errorText)
+                                        : Zhe800Util.RequestTrade(mainNick, Utility.GetSessionKey(mainNick), statusList[i].TradeId, out errorText);
                                 }
 
                                 if (trade != null && errorText == null)
@@ -1740,6 +1741,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         else if ("ZH".Equals(trade.TradeFrom))
                         {
                             string result = Zhe800Util.PostDeliver(Utility.GetSessionKey(trade.SellerNick), tradeId.ToString(), Zhe800Util.GetLogisticsName(company), outSid);
+                            requestSendWorker.ReportProgress(0, new object[] { tradeId, result });
+                        }
+                        else if ("DW".Equals(trade.TradeFrom))
+                        {
+                            string result = DeWuUtil.PostOrderDeliver(trade.SellerNick, Utility.GetSessionKey(trade.SellerNick), tradeId.ToString(), company, outSid);
                             requestSendWorker.ReportProgress(0, new object[] { tradeId, result });
                         }
                         else if ("PD".Equals(trade.TradeFrom))

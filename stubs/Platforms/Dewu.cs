@@ -95,6 +95,7 @@ namespace Platforms
             ["/dop/api/v1/order/brand_deliver/query_seller_address"] = (q, s) => new JObject { ["list"] = s["addresses"] ?? new JArray() },
             ["/dop/api/v1/order/add_remark"] = (q, s) => { Trades.Memo(Trades.Get(s, (string)q["order_no"]), (string)q["remark"], null); return new JObject(); },
             ["/dop/api/v1/order/operate_tag"] = (q, s) => { Trades.Memo(Trades.Get(s, (string)q["order_no"]), null, (long)Util.N(q["tag"])); return new JObject(); },
+            ["/dop/api/v1/order/brand_deliver/delivery"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["order_no"]), (string)q["express_type"], (string)q["express_no"]); return new JObject(); },
         };
 
         static Reply Token(Req r, JObject q)
