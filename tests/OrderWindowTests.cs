@@ -4,7 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Reports.JDAlpha;
+using Evmenia.DranoNo.Windows.Reports.WX;
 using Evmenia.DranoNo.Windows.WinForms;
+using Evmenia.DranoNo.Windows.WinForms.MyControl;
 using Jayrock.Json;
 using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
@@ -274,6 +277,99 @@ namespace Tests
                     }
                 }
             };
+        }
+
+        // Pumps the window messages until the condition holds (at most 15 s): waits inside a dialog the test drives.
+        static bool Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return done();
+        }
+
+        // A paid trade of the shop to ship, as the window's download keeps it in the local database.
+        internal static Trade Local(string nick, long tid, string from)
+        {
+            string now = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss");
+            return new Trade
+            {
+                Tid = tid, SellerNick = nick, TradeFrom = from, BuyerNick = "buyer" + tid, ReceiverName = "张三", ReceiverMobile = "13800138000", ReceiverState = "浙江省",
+                ReceiverCity = "杭州市", ReceiverDistrict = "西湖区", ReceiverAddress = "文三路100号", Status = "WAIT_SELLER_SEND_GOODS", Num = 1, Payment = "25", TotalFee = "20",
+                PostFee = "5", Created = now, Modified = now, PayTime = now,
+                Orders = new List<Order> { new Order { Tid = tid, Oid = tid * 10 + 1, NumIid = 501, Title = "T恤", Num = 1, Status = "WAIT_SELLER_SEND_GOODS" } }
+            };
+        }
+
+        // The order window on the shop's trades to ship (kept in the local database first), these trades selected.
+        internal static FrmImportTaobaoOrder Window(string nick, List<Trade> trades)
+        {
+            Evmenia.DranoNo.Windows.Dbase.TBTradeManager.SaveTrades(trades);
+            FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
+            ToolStripItem search = Item(window, "btnSearch");
+            DataGridView grid = Find<DataGridView>(window, "lvWaitSended");
+            // It lists the main shop's first (查询 is off meanwhile).
+            window.Show();
+            Application.DoEvents();
+            Run(() => { }, () => search.Enabled);
+            ((ToolStripComboBox)Item(window, "cmbShop")).SelectedItem = nick;
+            Func<DataGridViewRow, bool> mine = r => trades.Any(t => t.Tid == ((Trade)r.Tag).Tid);
+            Run(search.PerformClick, () => search.Enabled && grid.Rows.Cast<DataGridViewRow>().Count(mine) == trades.Count);
+            foreach (DataGridViewRow row in grid.Rows) row.Selected = mine(row);
+            return window;
+        }
+
+        // 打印快递单 ▸ the carrier, as the window lists its carriers; the window it opens is handed to dialog.
+        internal static void PrintWith(FrmImportTaobaoOrder window, string carrier, Action<Form> dialog)
+        {
+            ToolStripDropDownButton button = (ToolStripDropDownButton)Item(window, "btnPrintExpress");
+            typeof(FrmImportTaobaoOrder).GetMethod("btnPrintExpress_DropDownOpening", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(window, new object[] { button, EventArgs.Empty });
+            ToolStripItem item = button.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == carrier);
+            bool closed = false;
+            Run(() => { item.PerformClick(); closed = true; }, () => closed, dialog);
+        }
+
+        // J77: 修改拼多多收货地址 from the window's menu with the receiver left as it is: the platform and the local trade get
+        // the new district and address and keep the receiver's name and mobile; a one-character address is refused first.
+        [Fact]
+        public void PddAddressChangeKeepsTheReceiver()
+        {
+            string sn = "260102-" + DateTime.Now.Ticks % 1000000000;
+            platforms.Put("PD", "pdaddr", Held(sn));
+            using (System.Net.WebClient web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+            {
+                web.UploadString(platforms.Base + "/admin/PD", "{\"addresses\":[{\"id\":33,\"region_name\":\"浙江省\",\"region_type\":1,\"parent_id\":1,\"is_enabled\":1},"
+                    + "{\"id\":3301,\"region_name\":\"杭州市\",\"region_type\":2,\"parent_id\":33,\"is_enabled\":1},{\"id\":330106,\"region_name\":\"西湖区\",\"region_type\":3,\"parent_id\":3301,\"is_enabled\":1},"
+                    + "{\"id\":330108,\"region_name\":\"滨江区\",\"region_type\":3,\"parent_id\":3301,\"is_enabled\":1}]}");
+            }
+            TaobaoStatus shop = platforms.Shop("PD", "pdaddr", 8);
+            Trade trade = Local(shop.Nick, 7600000000 + DateTime.Now.Ticks % 100000000, "PD");
+            trade.TradeMemo = sn;
+            FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { trade });
+            boxes.Clear();
+            bool closed = false;
+            Run(() => { Item(window, "menuPddAddress").PerformClick(); closed = true; }, () => closed, dialog =>
+            {
+                ComboBox town = Find<ComboBox>(dialog, "cmbTown");
+                Pump(() => town.Items.Count == 2);
+                town.SelectedItem = town.Items.Cast<Option>().Single(o => o.Text == "滨江区");
+                Find<Control>(dialog, "txtAddress").Text = "江";
+                Click(dialog, "btnOK");
+                Find<Control>(dialog, "txtAddress").Text = "江南大道588号";
+                Click(dialog, "btnOK");
+            });
+            // The refusal of the one-character address.
+            Assert.Single(boxes);
+            JToken held = platforms.Get("PD", "pdaddr")["trades"][sn];
+            Trade kept = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(trade.Tid);
+            foreach (string[] t in new[] { new[] { (string)held["receiver_name"], (string)held["receiver_mobile"], (string)held["receiver_district"], (string)held["receiver_address"] },
+                new[] { kept.ReceiverName, kept.ReceiverMobile, kept.ReceiverDistrict, kept.ReceiverAddress } })
+            {
+                Assert.Equal(new[] { "张三", "13800138000", "滨江区", "江南大道588号" }, t);
+            }
+            window.Dispose();
         }
 
         // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
