@@ -372,6 +372,56 @@ namespace Tests
             window.Dispose();
         }
 
+        // J121, J14: 打印快递单 ▸ a carrier without e-waybills (顺丰速运) opens the multi-copy sheet on that carrier for each
+        // trade; the numbers typed there are kept with it (the page left through the express-info queue, the last on closing).
+        [Fact]
+        public void PrintMenuOpensTheSheetOnTheChosenCarrier()
+        {
+            TaobaoStatus shop = platforms.Shop("TB", "tbsheet", 0);
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            List<ExpressTemplate> templates = AppCache.ExpressTemplateList;
+            bool wangWang = UserSetting.ShowWangWangStatus;
+            Users ticket = Utility.Ticket;
+            Utility.Ticket = new Users { UserName = "admin", OrganId = "1" };
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递" }, new LogisticsCompany { Code = "SF", Name = "顺丰速运" } };
+            AppCache.ExpressTemplateList = new List<ExpressTemplate>();
+            UserSetting.ShowWangWangStatus = false;
+            long tid = 7800000000 + DateTime.Now.Ticks % 100000000;
+            List<string> carriers = new List<string>();
+            try
+            {
+                FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, null), Local(shop.Nick, tid + 1, null) });
+                PrintWith(window, "顺丰速运", sheet =>
+                {
+                    TabControl tabs = Find<TabControl>(sheet, "tabContainer");
+                    Pump(() => tabs.TabCount == 2 && tabs.TabPages[0].Controls.Count == 1);
+                    for (int i = 0; i < 2; i++)
+                    {
+                        tabs.SelectedIndex = i;
+                        ExpressForm form = (ExpressForm)tabs.TabPages[i].Controls[0];
+                        carriers.Add(form.LogisticsCompany.Code);
+                        Find<Control>(form, "txtExpressCode").Text = "SF" + (tid + i);
+                    }
+                    sheet.Close();
+                });
+                window.Dispose();
+            }
+            finally
+            {
+                AppCache.LogisticsCompanyList = companies;
+                AppCache.ExpressTemplateList = templates;
+                UserSetting.ShowWangWangStatus = wangWang;
+                Utility.Ticket = ticket;
+            }
+            Assert.Equal(new[] { "SF", "SF" }, carriers);
+            Assert.True(Pump(() => Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).ExpressCode == "SF" + tid));
+            for (int i = 0; i < 2; i++)
+            {
+                Evmenia.DranoNo.Windows.Entities.TopTradeLocal kept = Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid + i);
+                Assert.Equal(new[] { "SF", "SF" + (tid + i) }, new[] { kept.ExpressCompany, kept.ExpressCode });
+            }
+        }
+
         // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
         // database.
         [Fact]
