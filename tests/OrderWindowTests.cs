@@ -422,6 +422,51 @@ namespace Tests
             }
         }
 
+        // J106, J113: 打印快递单 ▸ a carrier the shop's platform gives e-waybills for opens that platform's dialog on the
+        // selected trades, a WeChat shop's DlgPrintWX and a JD shop's DlgPrintJDAlpha (though 1688 offers the carrier too);
+        // 生成 draws a waybill for each of the two ticked trades.
+        [Fact]
+        public void PrintMenuDrawsTheShopsPlatformWaybills()
+        {
+            string[] settings = { UserSetting.WXELogistics, UserSetting.JdAlphaELogistics, UserSetting.ALELogistics };
+            UserSetting.WXELogistics = UserSetting.JdAlphaELogistics = UserSetting.ALELogistics = "ZTO";
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "ZTO", Name = "中通快递" } };
+            try
+            {
+                foreach (var p in new[] { new { P = "WX", Code = 14, Cp = WXBase.CreateInstance("ZTO").WpCode, Dialog = "DlgPrintWX" }, new { P = "JD", Code = 2, Cp = JDAlphaBase.CreateInstance("ZTO").AlphaCode, Dialog = "DlgPrintJDAlpha" } })
+                {
+                    platforms.Put(p.P, "print" + p.P, new { waybill_accounts = new[] { new { cp_code = p.Cp, branch_code = "B1", branch_name = "杭州网点", quantity = 10, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
+                    TaobaoStatus shop = platforms.Shop(p.P, "print" + p.P, p.Code);
+                    long tid = 7900000000 + DateTime.Now.Ticks % 100000000;
+                    FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, p.P), Local(shop.Nick, tid + 1, p.P) });
+                    string opened = null;
+                    string[] codes = null;
+                    PrintWith(window, "中通快递", dialog =>
+                    {
+                        opened = dialog.GetType().Name;
+                        DataGridView grid = Find<DataGridView>(dialog, "grdTrades");
+                        Func<string[]> numbers = () => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).Where(c => !string.IsNullOrEmpty(c)).ToArray();
+                        Click(dialog, "btnCreate");
+                        Pump(() => numbers().Length == 2);
+                        codes = numbers();
+                        dialog.Close();
+                    });
+                    window.Dispose();
+                    Assert.Equal(p.Dialog, opened);
+                    Assert.Equal(2, codes.Distinct().Count());
+                    Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get(p.P, "print" + p.P)["waybills"][c]["status"]));
+                }
+            }
+            finally
+            {
+                UserSetting.WXELogistics = settings[0];
+                UserSetting.JdAlphaELogistics = settings[1];
+                UserSetting.ALELogistics = settings[2];
+                AppCache.LogisticsCompanyList = companies;
+            }
+        }
+
         // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
         // database.
         [Fact]
