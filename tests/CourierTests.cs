@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Evmenia.DranoNo.Windows;
@@ -82,6 +83,50 @@ namespace Tests
                 UserSetting.YTOELogisticsOption = option;
                 SynchronizationContext.SetSynchronizationContext(context);
             }
+        }
+
+        // J117: DlgPrintSTO on two trades of the order window (打印快递单 ▸ 申通快递, the STO account set), neither weighed:
+        // 生成 posts both to STO, each on its own pool number.
+        [Fact]
+        public void StoDialogPostsTheWindowsTrades()
+        {
+            new SqliteHelper();
+            List<Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            List<Top.Api.Domain.LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            bool sto = UserSetting.STOELogistics;
+            string option = UserSetting.STOELogisticsOption;
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            string nick = "申通店" + DateTime.Now.Ticks;
+            AppCache.TaobaoStatusList = new List<Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus> { new Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus { Nick = nick } };
+            AppCache.LogisticsCompanyList = new List<Top.Api.Domain.LogisticsCompany> { new Top.Api.Domain.LogisticsCompany { Code = "STO", Name = "申通快递" } };
+            UserSetting.STOELogistics = true;
+            UserSetting.STOELogisticsOption = "{\"SiteName\":\"杭州网点\",\"CusName\":\"客户\",\"CusPwd\":\"pwd\"}";
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
+            long tid = DateTime.Now.Ticks / 10000;
+            string[] numbers = null;
+            try
+            {
+                FrmImportTaobaoOrder window = OrderPlatformTests.Window(nick, new List<Top.Api.Domain.Trade> { OrderPlatformTests.Local(nick, tid, null), OrderPlatformTests.Local(nick, tid + 1, null) });
+                OrderPlatformTests.PrintWith(window, "申通快递", dialog =>
+                {
+                    DataGridView grid = (DataGridView)dialog.Controls.Find("grdTrades", true)[0];
+                    ((Button)dialog.Controls.Find("btnCreate", true)[0]).PerformClick();
+                    Wait(() => grid.Rows.Cast<DataGridViewRow>().All(r => "下单成功".Equals(r.Cells["colResult"].Value)));
+                    numbers = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).ToArray();
+                    dialog.Close();
+                });
+                window.Dispose();
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+                AppCache.LogisticsCompanyList = companies;
+                UserSetting.STOELogistics = sto;
+                UserSetting.STOELogisticsOption = option;
+                Utility.Ticket = ticket;
+            }
+            Assert.Equal(2, numbers.Where(n => !string.IsNullOrEmpty(n)).Distinct().Count());
+            Assert.Equal(numbers, new[] { tid, tid + 1 }.Select(t => TradeStatusManager.GetTrade(t).ExpressCode));
         }
 
         // 针式快递单 (FrmExpressInput, a tab per order): printing a ZTO sheet on the chosen template fetches its routing
