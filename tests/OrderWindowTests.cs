@@ -528,16 +528,11 @@ namespace Tests
             Assert.Equal("SELLER_CONSIGNED_PART", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTradeStatus(7351));
         }
 
-        // J73: a waybill scanned into DlgScanSendGoods (opened from the order window) finds its trade through the print
-        // marks the backend holds, and the trade is shipped with that waybill.
+        // J73, J101: a waybill scanned into DlgScanSendGoods (opened from the order window) finds its trade through the
+        // print marks the backend holds, and the trade is shipped with that waybill: a 1688 shop's and a Dewu shop's.
         [Fact]
         public void ScanToShipShipsTheScannedWaybillsTrade()
         {
-            // A new trade each run: the local database outlives the run.
-            long tid = 7400000000 + DateTime.Now.Ticks % 100000000;
-            string waybill = "YT" + tid;
-            platforms.Put("AL", "alscan", Held(tid.ToString()));
-            TaobaoStatus shop = platforms.Shop("AL", "alscan", 3);
             new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
             List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
             AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递", RegMailNo = "^YT[0-9]{10}$" } };
@@ -545,32 +540,40 @@ namespace Tests
             {
                 WithBackend(() =>
                 {
-                    // The waybill printed for the trade, as the program uploads its print marks.
-                    Assert.Null(DlgLoadTrades.SubmitUpdateStatus(new List<TopTradeStatus> { new TopTradeStatus { SellerNick = shop.Nick, TradeId = tid, IsExpress = 1, ExpressCompany = "YTO", ExpressCode = waybill, LastUpdate = DateTime.Now } }));
-                    FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
-                    DlgScanSendGoods dialog = new DlgScanSendGoods(window);
-                    dialog.Show();
-                    Control barcode = Find<Control>(dialog, "txtBarcode");
-                    DataGridView grid = Find<DataGridView>(dialog, "lvWaitSended");
-                    Func<string> result = () => grid.Rows.Count == 1 ? grid.Rows[0].Cells["dataGridViewTextBoxColumn5"].Value as string : null;
-                    barcode.Text = waybill;
-                    // The scanner's Enter.
-                    Run(() => typeof(DlgScanSendGoods).GetMethod("txtBarcode_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { barcode, new KeyPressEventArgs('\r') }),
-                        () => result() != null && result().StartsWith("发货"));
-                    Assert.Equal("发货成功", result());
-                    Assert.Equal(tid, ((Trade)grid.Rows[0].Tag).Tid);
-                    dialog.Dispose();
-                    window.Dispose();
+                    foreach (var p in new[] { new { P = "AL", Code = 3 }, new { P = "DW", Code = 15 } })
+                    {
+                        // A new trade each run: the local database outlives the run.
+                        long tid = 7400000000 + DateTime.Now.Ticks % 100000000;
+                        string waybill = "YT" + tid;
+                        platforms.Put(p.P, "scan" + p.P, Held(tid.ToString()));
+                        TaobaoStatus shop = platforms.Shop(p.P, "scan" + p.P, p.Code);
+                        // The waybill printed for the trade, as the program uploads its print marks.
+                        Assert.Null(DlgLoadTrades.SubmitUpdateStatus(new List<TopTradeStatus> { new TopTradeStatus { SellerNick = shop.Nick, TradeId = tid, IsExpress = 1, ExpressCompany = "YTO", ExpressCode = waybill, LastUpdate = DateTime.Now } }));
+                        FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
+                        DlgScanSendGoods dialog = new DlgScanSendGoods(window);
+                        dialog.Show();
+                        Control barcode = Find<Control>(dialog, "txtBarcode");
+                        DataGridView grid = Find<DataGridView>(dialog, "lvWaitSended");
+                        Func<string> result = () => grid.Rows.Count == 1 ? grid.Rows[0].Cells["dataGridViewTextBoxColumn5"].Value as string : null;
+                        barcode.Text = waybill;
+                        // The scanner's Enter.
+                        Run(() => typeof(DlgScanSendGoods).GetMethod("txtBarcode_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { barcode, new KeyPressEventArgs('\r') }),
+                            () => result() != null && result().StartsWith("发货"));
+                        Assert.Equal("发货成功", result());
+                        Assert.Equal(tid, ((Trade)grid.Rows[0].Tag).Tid);
+                        dialog.Dispose();
+                        window.Dispose();
+                        JToken held = platforms.Get(p.P, "scan" + p.P)["trades"][tid.ToString()];
+                        Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+                        Assert.Equal(waybill, (string)held["out_sid"]);
+                        Assert.Equal(1, Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).IsSendWare);
+                    }
                 });
             }
             finally
             {
                 AppCache.LogisticsCompanyList = companies;
             }
-            JToken held = platforms.Get("AL", "alscan")["trades"][tid.ToString()];
-            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
-            Assert.Equal(waybill, (string)held["out_sid"]);
-            Assert.Equal(1, Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).IsSendWare);
         }
     }
 }
