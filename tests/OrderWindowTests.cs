@@ -4,7 +4,10 @@ using System.Linq;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Reports.JDAlpha;
+using Evmenia.DranoNo.Windows.Reports.WX;
 using Evmenia.DranoNo.Windows.WinForms;
+using Evmenia.DranoNo.Windows.WinForms.MyControl;
 using Jayrock.Json;
 using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
@@ -276,6 +279,194 @@ namespace Tests
             };
         }
 
+        // Pumps the window messages until the condition holds (at most 15 s): waits inside a dialog the test drives.
+        static bool Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return done();
+        }
+
+        // A paid trade of the shop to ship, as the window's download keeps it in the local database.
+        internal static Trade Local(string nick, long tid, string from)
+        {
+            string now = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss");
+            return new Trade
+            {
+                Tid = tid, SellerNick = nick, TradeFrom = from, BuyerNick = "buyer" + tid, ReceiverName = "张三", ReceiverMobile = "13800138000", ReceiverState = "浙江省",
+                ReceiverCity = "杭州市", ReceiverDistrict = "西湖区", ReceiverAddress = "文三路100号", Status = "WAIT_SELLER_SEND_GOODS", Num = 1, Payment = "25", TotalFee = "20",
+                PostFee = "5", Created = now, Modified = now, PayTime = now,
+                Orders = new List<Order> { new Order { Tid = tid, Oid = tid * 10 + 1, NumIid = 501, Title = "T恤", Num = 1, Status = "WAIT_SELLER_SEND_GOODS" } }
+            };
+        }
+
+        // The order window on the shop's trades to ship (kept in the local database first), these trades selected.
+        internal static FrmImportTaobaoOrder Window(string nick, List<Trade> trades)
+        {
+            Evmenia.DranoNo.Windows.Dbase.TBTradeManager.SaveTrades(trades);
+            FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
+            ToolStripItem search = Item(window, "btnSearch");
+            DataGridView grid = Find<DataGridView>(window, "lvWaitSended");
+            // It lists the main shop's first (查询 is off meanwhile).
+            window.Show();
+            Application.DoEvents();
+            Run(() => { }, () => search.Enabled);
+            ((ToolStripComboBox)Item(window, "cmbShop")).SelectedItem = nick;
+            Func<DataGridViewRow, bool> mine = r => trades.Any(t => t.Tid == ((Trade)r.Tag).Tid);
+            Run(search.PerformClick, () => search.Enabled && grid.Rows.Cast<DataGridViewRow>().Count(mine) == trades.Count);
+            foreach (DataGridViewRow row in grid.Rows) row.Selected = mine(row);
+            return window;
+        }
+
+        // 打印快递单 ▸ the carrier, as the window lists its carriers; the window it opens is handed to dialog.
+        internal static void PrintWith(FrmImportTaobaoOrder window, string carrier, Action<Form> dialog)
+        {
+            ToolStripDropDownButton button = (ToolStripDropDownButton)Item(window, "btnPrintExpress");
+            typeof(FrmImportTaobaoOrder).GetMethod("btnPrintExpress_DropDownOpening", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(window, new object[] { button, EventArgs.Empty });
+            ToolStripItem item = button.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == carrier);
+            bool closed = false;
+            Run(() => { item.PerformClick(); closed = true; }, () => closed, dialog);
+        }
+
+        // J77: 修改拼多多收货地址 from the window's menu with the receiver left as it is: the platform and the local trade get
+        // the new district and address and keep the receiver's name and mobile; a one-character address is refused first.
+        [Fact]
+        public void PddAddressChangeKeepsTheReceiver()
+        {
+            string sn = "260102-" + DateTime.Now.Ticks % 1000000000;
+            platforms.Put("PD", "pdaddr", Held(sn));
+            using (System.Net.WebClient web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+            {
+                web.UploadString(platforms.Base + "/admin/PD", "{\"addresses\":[{\"id\":33,\"region_name\":\"浙江省\",\"region_type\":1,\"parent_id\":1,\"is_enabled\":1},"
+                    + "{\"id\":3301,\"region_name\":\"杭州市\",\"region_type\":2,\"parent_id\":33,\"is_enabled\":1},{\"id\":330106,\"region_name\":\"西湖区\",\"region_type\":3,\"parent_id\":3301,\"is_enabled\":1},"
+                    + "{\"id\":330108,\"region_name\":\"滨江区\",\"region_type\":3,\"parent_id\":3301,\"is_enabled\":1}]}");
+            }
+            TaobaoStatus shop = platforms.Shop("PD", "pdaddr", 8);
+            Trade trade = Local(shop.Nick, 7600000000 + DateTime.Now.Ticks % 100000000, "PD");
+            trade.TradeMemo = sn;
+            FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { trade });
+            boxes.Clear();
+            bool closed = false;
+            Run(() => { Item(window, "menuPddAddress").PerformClick(); closed = true; }, () => closed, dialog =>
+            {
+                ComboBox town = Find<ComboBox>(dialog, "cmbTown");
+                Pump(() => town.Items.Count == 2);
+                town.SelectedItem = town.Items.Cast<Option>().Single(o => o.Text == "滨江区");
+                Find<Control>(dialog, "txtAddress").Text = "江";
+                Click(dialog, "btnOK");
+                Find<Control>(dialog, "txtAddress").Text = "江南大道588号";
+                Click(dialog, "btnOK");
+            });
+            // The refusal of the one-character address.
+            Assert.Single(boxes);
+            JToken held = platforms.Get("PD", "pdaddr")["trades"][sn];
+            Trade kept = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(trade.Tid);
+            foreach (string[] t in new[] { new[] { (string)held["receiver_name"], (string)held["receiver_mobile"], (string)held["receiver_district"], (string)held["receiver_address"] },
+                new[] { kept.ReceiverName, kept.ReceiverMobile, kept.ReceiverDistrict, kept.ReceiverAddress } })
+            {
+                Assert.Equal(new[] { "张三", "13800138000", "滨江区", "江南大道588号" }, t);
+            }
+            window.Dispose();
+        }
+
+        // J121, J14: 打印快递单 ▸ a carrier without e-waybills (顺丰速运) opens the multi-copy sheet on that carrier for each
+        // trade; the numbers typed there are kept with it (the page left through the express-info queue, the last on closing).
+        [Fact]
+        public void PrintMenuOpensTheSheetOnTheChosenCarrier()
+        {
+            TaobaoStatus shop = platforms.Shop("TB", "tbsheet", 0);
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            List<ExpressTemplate> templates = AppCache.ExpressTemplateList;
+            bool wangWang = UserSetting.ShowWangWangStatus;
+            Users ticket = Utility.Ticket;
+            Utility.Ticket = new Users { UserName = "admin", OrganId = "1" };
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递" }, new LogisticsCompany { Code = "SF", Name = "顺丰速运" } };
+            AppCache.ExpressTemplateList = new List<ExpressTemplate>();
+            UserSetting.ShowWangWangStatus = false;
+            long tid = 7800000000 + DateTime.Now.Ticks % 100000000;
+            List<string> carriers = new List<string>();
+            try
+            {
+                FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, null), Local(shop.Nick, tid + 1, null) });
+                PrintWith(window, "顺丰速运", sheet =>
+                {
+                    TabControl tabs = Find<TabControl>(sheet, "tabContainer");
+                    Pump(() => tabs.TabCount == 2 && tabs.TabPages[0].Controls.Count == 1);
+                    for (int i = 0; i < 2; i++)
+                    {
+                        tabs.SelectedIndex = i;
+                        ExpressForm form = (ExpressForm)tabs.TabPages[i].Controls[0];
+                        carriers.Add(form.LogisticsCompany.Code);
+                        Find<Control>(form, "txtExpressCode").Text = "SF" + (tid + i);
+                    }
+                    sheet.Close();
+                });
+                window.Dispose();
+            }
+            finally
+            {
+                AppCache.LogisticsCompanyList = companies;
+                AppCache.ExpressTemplateList = templates;
+                UserSetting.ShowWangWangStatus = wangWang;
+                Utility.Ticket = ticket;
+            }
+            Assert.Equal(new[] { "SF", "SF" }, carriers);
+            Assert.True(Pump(() => Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).ExpressCode == "SF" + tid));
+            for (int i = 0; i < 2; i++)
+            {
+                Evmenia.DranoNo.Windows.Entities.TopTradeLocal kept = Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid + i);
+                Assert.Equal(new[] { "SF", "SF" + (tid + i) }, new[] { kept.ExpressCompany, kept.ExpressCode });
+            }
+        }
+
+        // J106, J113: 打印快递单 ▸ a carrier the shop's platform gives e-waybills for opens that platform's dialog on the
+        // selected trades, a WeChat shop's DlgPrintWX and a JD shop's DlgPrintJDAlpha (though 1688 offers the carrier too);
+        // 生成 draws a waybill for each of the two ticked trades.
+        [Fact]
+        public void PrintMenuDrawsTheShopsPlatformWaybills()
+        {
+            string[] settings = { UserSetting.WXELogistics, UserSetting.JdAlphaELogistics, UserSetting.ALELogistics };
+            UserSetting.WXELogistics = UserSetting.JdAlphaELogistics = UserSetting.ALELogistics = "ZTO";
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "ZTO", Name = "中通快递" } };
+            try
+            {
+                foreach (var p in new[] { new { P = "WX", Code = 14, Cp = WXBase.CreateInstance("ZTO").WpCode, Dialog = "DlgPrintWX" }, new { P = "JD", Code = 2, Cp = JDAlphaBase.CreateInstance("ZTO").AlphaCode, Dialog = "DlgPrintJDAlpha" } })
+                {
+                    platforms.Put(p.P, "print" + p.P, new { waybill_accounts = new[] { new { cp_code = p.Cp, branch_code = "B1", branch_name = "杭州网点", quantity = 10, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
+                    TaobaoStatus shop = platforms.Shop(p.P, "print" + p.P, p.Code);
+                    long tid = 7900000000 + DateTime.Now.Ticks % 100000000;
+                    FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, p.P), Local(shop.Nick, tid + 1, p.P) });
+                    string opened = null;
+                    string[] codes = null;
+                    PrintWith(window, "中通快递", dialog =>
+                    {
+                        opened = dialog.GetType().Name;
+                        DataGridView grid = Find<DataGridView>(dialog, "grdTrades");
+                        Func<string[]> numbers = () => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).Where(c => !string.IsNullOrEmpty(c)).ToArray();
+                        Click(dialog, "btnCreate");
+                        Pump(() => numbers().Length == 2);
+                        codes = numbers();
+                        dialog.Close();
+                    });
+                    window.Dispose();
+                    Assert.Equal(p.Dialog, opened);
+                    Assert.Equal(2, codes.Distinct().Count());
+                    Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get(p.P, "print" + p.P)["waybills"][c]["status"]));
+                }
+            }
+            finally
+            {
+                UserSetting.WXELogistics = settings[0];
+                UserSetting.JdAlphaELogistics = settings[1];
+                UserSetting.ALELogistics = settings[2];
+                AppCache.LogisticsCompanyList = companies;
+            }
+        }
+
         // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
         // database.
         [Fact]
@@ -337,16 +528,11 @@ namespace Tests
             Assert.Equal("SELLER_CONSIGNED_PART", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTradeStatus(7351));
         }
 
-        // J73: a waybill scanned into DlgScanSendGoods (opened from the order window) finds its trade through the print
-        // marks the backend holds, and the trade is shipped with that waybill.
+        // J73, J101: a waybill scanned into DlgScanSendGoods (opened from the order window) finds its trade through the
+        // print marks the backend holds, and the trade is shipped with that waybill: a 1688 shop's and a Dewu shop's.
         [Fact]
         public void ScanToShipShipsTheScannedWaybillsTrade()
         {
-            // A new trade each run: the local database outlives the run.
-            long tid = 7400000000 + DateTime.Now.Ticks % 100000000;
-            string waybill = "YT" + tid;
-            platforms.Put("AL", "alscan", Held(tid.ToString()));
-            TaobaoStatus shop = platforms.Shop("AL", "alscan", 3);
             new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
             List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
             AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递", RegMailNo = "^YT[0-9]{10}$" } };
@@ -354,32 +540,40 @@ namespace Tests
             {
                 WithBackend(() =>
                 {
-                    // The waybill printed for the trade, as the program uploads its print marks.
-                    Assert.Null(DlgLoadTrades.SubmitUpdateStatus(new List<TopTradeStatus> { new TopTradeStatus { SellerNick = shop.Nick, TradeId = tid, IsExpress = 1, ExpressCompany = "YTO", ExpressCode = waybill, LastUpdate = DateTime.Now } }));
-                    FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
-                    DlgScanSendGoods dialog = new DlgScanSendGoods(window);
-                    dialog.Show();
-                    Control barcode = Find<Control>(dialog, "txtBarcode");
-                    DataGridView grid = Find<DataGridView>(dialog, "lvWaitSended");
-                    Func<string> result = () => grid.Rows.Count == 1 ? grid.Rows[0].Cells["dataGridViewTextBoxColumn5"].Value as string : null;
-                    barcode.Text = waybill;
-                    // The scanner's Enter.
-                    Run(() => typeof(DlgScanSendGoods).GetMethod("txtBarcode_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { barcode, new KeyPressEventArgs('\r') }),
-                        () => result() != null && result().StartsWith("发货"));
-                    Assert.Equal("发货成功", result());
-                    Assert.Equal(tid, ((Trade)grid.Rows[0].Tag).Tid);
-                    dialog.Dispose();
-                    window.Dispose();
+                    foreach (var p in new[] { new { P = "AL", Code = 3 }, new { P = "DW", Code = 15 } })
+                    {
+                        // A new trade each run: the local database outlives the run.
+                        long tid = 7400000000 + DateTime.Now.Ticks % 100000000;
+                        string waybill = "YT" + tid;
+                        platforms.Put(p.P, "scan" + p.P, Held(tid.ToString()));
+                        TaobaoStatus shop = platforms.Shop(p.P, "scan" + p.P, p.Code);
+                        // The waybill printed for the trade, as the program uploads its print marks.
+                        Assert.Null(DlgLoadTrades.SubmitUpdateStatus(new List<TopTradeStatus> { new TopTradeStatus { SellerNick = shop.Nick, TradeId = tid, IsExpress = 1, ExpressCompany = "YTO", ExpressCode = waybill, LastUpdate = DateTime.Now } }));
+                        FrmImportTaobaoOrder window = new FrmImportTaobaoOrder(null);
+                        DlgScanSendGoods dialog = new DlgScanSendGoods(window);
+                        dialog.Show();
+                        Control barcode = Find<Control>(dialog, "txtBarcode");
+                        DataGridView grid = Find<DataGridView>(dialog, "lvWaitSended");
+                        Func<string> result = () => grid.Rows.Count == 1 ? grid.Rows[0].Cells["dataGridViewTextBoxColumn5"].Value as string : null;
+                        barcode.Text = waybill;
+                        // The scanner's Enter.
+                        Run(() => typeof(DlgScanSendGoods).GetMethod("txtBarcode_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { barcode, new KeyPressEventArgs('\r') }),
+                            () => result() != null && result().StartsWith("发货"));
+                        Assert.Equal("发货成功", result());
+                        Assert.Equal(tid, ((Trade)grid.Rows[0].Tag).Tid);
+                        dialog.Dispose();
+                        window.Dispose();
+                        JToken held = platforms.Get(p.P, "scan" + p.P)["trades"][tid.ToString()];
+                        Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
+                        Assert.Equal(waybill, (string)held["out_sid"]);
+                        Assert.Equal(1, Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).IsSendWare);
+                    }
                 });
             }
             finally
             {
                 AppCache.LogisticsCompanyList = companies;
             }
-            JToken held = platforms.Get("AL", "alscan")["trades"][tid.ToString()];
-            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
-            Assert.Equal(waybill, (string)held["out_sid"]);
-            Assert.Equal(1, Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).IsSendWare);
         }
     }
 }
