@@ -116,10 +116,11 @@ namespace Server
             return new JObject { ["url"] = t["url"] };
         }
 
-        public string ExpressService_DeleteCustomTemplate()
+        // Replies the deleted id, which FrmCustomTemplates takes off its list.
+        public JObject ExpressService_DeleteCustomTemplate()
         {
             if (Delete("CustomTemplate", Need(1)) == 0) throw new Fail("51", "模板不存在");
-            return string.Empty;
+            return new JObject { ["templateId"] = L(1) };
         }
 
         // Preferred logistics per area, as dlgAreaLogisticsMap saves them (the whole list each time).
