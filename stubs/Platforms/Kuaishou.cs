@@ -100,6 +100,15 @@ namespace Platforms
             ["open.order.detail"] = (q, s) => Order(Trades.Get(s, (string)q["oid"])),
             ["open.seller.order.goods.deliver"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["orderId"]), (string)q["expressCode"], (string)q["expressNo"]); return new JObject(); },
             ["open.seller.order.logistics.update"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["orderId"]), (string)q["expressCode"], (string)q["expressNo"], true); return new JObject(); },
+            // Another package of a shipped order: its carrier (Kuaishou's id) and number, kept after the first.
+            ["open.seller.order.goods.logistics.append"] = (q, s) =>
+            {
+                JObject t = Trades.Get(s, (string)q["oid"]);
+                if ((string)t["status"] != Trades.Sent) throw new Fail("trade-state", "订单未发货，不能追加运单号");
+                ((JArray)(t["append_logistics"] ?? (t["append_logistics"] = new JArray()))).Add(new JObject { ["expressCode"] = q["expressCode"], ["expressNo"] = q["expressNo"] });
+                t["modified"] = Util.Now();
+                return new JObject();
+            },
             ["open.seller.order.note.add"] = (q, s) => { Trades.Memo(Trades.Get(s, (string)q["orderId"]), ((string)q["note"])?.Trim('\0'), q["flag"] == null ? (long?)null : (long)q["flag"]); return new JObject(); },
             ["open.order.decrypt.batch"] = (q, s) => new JObject
             {
