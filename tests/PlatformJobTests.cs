@@ -10,6 +10,7 @@ using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
 using Xunit;
 using static Tests.BasicDataTests;
+using static Tests.WaybillServiceTests;
 
 namespace Tests
 {
@@ -40,6 +41,27 @@ namespace Tests
                     }
                 }
             };
+        }
+
+        // A backend signed in (as FrmLogin posts it) beside the platforms' settings; put back after.
+        static void WithBackend(Action act)
+        {
+            string address = Utility.HttpServerAddress;
+            Users user = Utility.Ticket;
+            TestServer server = new TestServer();
+            try
+            {
+                string[] lines = Post("SecurityService", "Login", "admin", Utility.EncryptString("Admin@123", "MD5")).Split('\n');
+                Utility.Ticket = Users.ParseJSON(lines[0]);
+                Utility.Ticket.OperationIds = Newtonsoft.Json.JsonConvert.DeserializeObject<List<int>>(lines[8]);
+                act();
+            }
+            finally
+            {
+                server.Dispose();
+                Utility.HttpServerAddress = address;
+                Utility.Ticket = user;
+            }
         }
 
         // The carriers the dialogs offer, with their number formats; put back after.
@@ -142,6 +164,88 @@ namespace Tests
             JToken held = platforms.Get("TB", "tbsku")["trades"]["7801"]["orders"][0];
             Assert.Equal("7812", (string)held["sku_id"]);
             Assert.Equal("TX-7812", (string)held["outer_sku_id"]);
+        }
+        // J128: DlgPrintRearSetting (scan-to-ship's re-print) lists each Cainiao carrier in use with the locked
+        // printer and the shop's cloud templates; OK without a template is refused, with one it keeps the carrier's
+        // printer and template, which a second opening shows.
+        [Fact]
+        public void RearPrintSettingsKeepEachCarriersPrinterAndTemplate()
+        {
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            string carriers = UserSetting.WlbELogistics, printer = UserSetting.DefaultPrinter, saved = UserSetting.ScanPrintRearSetting;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            platforms.Put("TB", "tbrear", new { waybill_accounts = new[] { new { cp_code = "ZTO", branch_code = "B1", branch_name = "杭州网点", quantity = 10 } } });
+            platforms.Shop("TB", "tbrear", 0);
+            UserSetting.WlbELogistics = "ZTO";
+            UserSetting.DefaultPrinter = "PDF";
+            UserSetting.ScanPrintRearSetting = string.Empty;
+            try
+            {
+                Func<DlgPrintRearSetting, XPTable.Models.Row> open = d =>
+                {
+                    object cn = typeof(DlgPrintRearSetting).GetField("cnPrintRearSetting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d);
+                    Func<string, object> field = name => cn.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(cn);
+                    // Shown once the shop's templates have come.
+                    Run(d.Show, () => ((System.Collections.IList)field("templates")).Count > 0);
+                    return ((XPTable.Models.TableModel)field("tbCpTemplateRows")).Rows.Cast<XPTable.Models.Row>().Single();
+                };
+                DlgPrintRearSetting dialog = new DlgPrintRearSetting();
+                XPTable.Models.Row row = open(dialog);
+                Assert.Equal(new[] { "中通快递", "PDF" }, new[] { row.Cells[0].Text, row.Cells[1].Text });
+                boxes.Clear();
+                Run(() => Click(dialog, "btnOK"), () => boxes.Count == 1);
+                Assert.False(Ok(dialog));
+                // The template picked in the row's drop-down: its editor keeps the template's id in the cell.
+                row.Cells[2].Tag = "1000";
+                Click(dialog, "btnOK");
+                Assert.True(Ok(dialog));
+                dialog.Dispose();
+                JObject setting = JObject.Parse(UserSetting.ScanPrintRearSetting);
+                Assert.Equal("PDF", (string)setting["CN"]["ZTO"]["printer"]);
+                Assert.Equal("ZTO标准模板", (string)setting["CN"]["ZTO"]["template"]["templateName"]);
+
+                dialog = new DlgPrintRearSetting();
+                Assert.Equal("ZTO标准模板", open(dialog).Cells[2].Text);
+                dialog.Dispose();
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+                UserSetting.WlbELogistics = carriers;
+                UserSetting.DefaultPrinter = printer;
+                UserSetting.SaveSettingValue("ScanPrintRearSetting", UserSetting.ScanPrintRearSetting = saved);
+            }
+        }
+        // J130: 分享网点管理's 新增 opens DlgPublishBranchAdd, which refuses to publish before a branch is found, then
+        // lists the chosen shop's Cainiao branches and publishes one with its contact; FrmPublishBranch lists it.
+        [Fact]
+        public void OwnBranchIsPublished()
+        {
+            platforms.Put("TB", "tbshare", new { waybill_accounts = new[] { new { cp_code = "ZTO", branch_code = "B130", branch_name = "西湖网点", quantity = 50, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
+            TaobaoStatus shop = platforms.Shop("TB", "tbshare", 0);
+            WithBackend(() =>
+            {
+                Main main = new Main();
+                FrmPublishBranch list = new FrmPublishBranch(main);
+                Run(list.Show, () => Status(main).StartsWith("共"));
+                DataGridView grid = Find<DataGridView>(list, "grdBranchs");
+                Run(() => Click(list, "btnAdd"), () => grid.Rows.Count == 1, dialog =>
+                {
+                    boxes.Clear();
+                    Click(dialog, "btnOK");
+                    Assert.Single(boxes);
+                    ComboBox shops = Find<ComboBox>(dialog, "cmbShop");
+                    shops.SelectedIndex = shops.Items.Cast<Option>().ToList().FindIndex(o => o.Value == shop.Nick);
+                    Wait(() => Find<ComboBox>(dialog, "cmbSite").SelectedItem != null);
+                    Find<Control>(dialog, "txtContact").Text = "李四";
+                    Find<Control>(dialog, "txtPhone").Text = "0571-1";
+                    Click(dialog, "btnOK");
+                });
+                Assert.Equal(new[] { "菜鸟", "ZTO", "B130", "[中通快递]西湖网点", shop.Nick, "浙江省杭州市西湖区文三路1号", "李四", "0571-1" },
+                    grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(8).Select(c => (string)c.Value));
+                list.Dispose();
+                main.Dispose();
+            });
         }
     }
 }

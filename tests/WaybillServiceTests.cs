@@ -26,7 +26,7 @@ namespace Tests
     {
         // Pumps the window messages until the condition holds, for at most 20 s; for the steps inside a modal
         // dialog, where BasicDataTests.Run waits outside it.
-        static void Wait(Func<bool> done)
+        internal static void Wait(Func<bool> done)
         {
             for (DateTime end = DateTime.Now.AddSeconds(20); !done() && DateTime.Now < end; Thread.Sleep(10))
             {
