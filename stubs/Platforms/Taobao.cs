@@ -365,11 +365,18 @@ namespace Platforms
                 string cp = (string)q["cp_code"];
                 JArray packages = new JArray((q["package_list"] ?? new JArray()).Select(p =>
                 {
-                    JObject w = Waybills.Issue(c.Shop, cp, (string)p["package_id"], null, p["receiver"], q["sender"]);
+                    // A package is the shop's trades by id ("tid,tid"): it goes to the first one's receiver.
+                    JObject t = Trades.Get(c.Shop, ((string)p["package_id"] ?? "").Split(',')[0]);
+                    JObject receiver = new JObject
+                    {
+                        ["name"] = t["receiver_name"], ["phone"] = t["receiver_mobile"], ["province"] = t["receiver_state"], ["city"] = t["receiver_city"],
+                        ["district"] = t["receiver_district"], ["detail"] = t["receiver_address"]
+                    };
+                    JObject w = Waybills.Issue(c.Shop, cp, (string)p["package_id"], null, receiver, q["sender"]);
                     Delivery(c.Shop)[(string)w["waybill_code"]] = new JObject
                     {
                         ["mail_no"] = w["waybill_code"], ["cp_code"] = cp, ["cp_name"] = cp, ["package_id"] = p["package_id"], ["weight"] = p["weight"], ["fee"] = 1000,
-                        ["order_time"] = Util.Seconds(Util.Now()) * 1000, ["status"] = 1, ["status_name"] = "待揽收", ["pay_status"] = "UNPAID", ["receiver"] = p["receiver"]
+                        ["order_time"] = Util.Seconds(Util.Now()) * 1000, ["status"] = 1, ["status_name"] = "待揽收", ["pay_status"] = "UNPAID", ["receiver"] = receiver
                     };
                     return new JObject { ["package_id"] = p["package_id"], ["mail_no"] = w["waybill_code"] };
                 }));
