@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.WinForms;
 using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
@@ -246,6 +247,99 @@ namespace Tests
                 list.Dispose();
                 main.Dispose();
             });
+        }
+        // J67: DlgMultiLoadTrades downloads every enabled shop's orders into the local database, each shop's row
+        // showing its progress; a shop whose authorization has lapsed is marked and the dialog stays open with its
+        // buttons.
+        [Fact]
+        public void AllShopsAreDownloadedAndALapsedOneMarked()
+        {
+            long tid = 6700000000 + DateTime.Now.Ticks % 100000000;
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            try
+            {
+                foreach (string p in new[] { "DY", "KS" })
+                {
+                    platforms.Put(p, "multi", new { trades = new[] { new { tid = (p == "DY" ? tid : tid + 1).ToString(), status = "WAIT_SELLER_SEND_GOODS", buyer_nick = "buyer", receiver_name = "张三", orders = new[] { new { oid = (p == "DY" ? tid : tid + 1) + "1", num_iid = "501", sku_id = "601", title = "T恤", outer_sku_id = "TX-R", num = 1, price = "10.00" } } } } });
+                }
+                platforms.Shop("DY", "multi", 11);
+                platforms.Shop("KS", "multi", 12);
+                // A lapsed authorization: an expired token and none left to renew it with.
+                TaobaoStatus lapsed = platforms.Shop("AL", "multi", 3);
+                lapsed.SessionKey = "expired-token";
+                lapsed.RefreshToken = null;
+                WithBackend(() =>
+                {
+                    DlgMultiLoadTrades dialog = new DlgMultiLoadTrades();
+                    Control buttons = (Control)typeof(DlgMultiLoadTrades).GetField("pnlButtonBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    Run(dialog.Show, () => buttons.Visible);
+                    Assert.False(Ok(dialog));
+                    XPTable.Models.TableModel rows = (XPTable.Models.TableModel)typeof(DlgMultiLoadTrades).GetField("tbShopRow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    Assert.Equal("授权已失效，请重新授权", rows.Rows.Cast<XPTable.Models.Row>().Single(r => r.Cells[0].Text == "AL:multi").Cells[2].Text);
+                    dialog.Dispose();
+                });
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+            }
+            Assert.Equal("DY:multi", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid).SellerNick);
+            Assert.Equal("KS:multi", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid + 1).SellerNick);
+        }
+        // J134: 淘宝寄件: DlgTbPost quotes the shop's carriers for two parcels; 寄件 first has the service agreement
+        // signed (DlgTbPostAgreement), then sends both and records each trade's waybill; DlgTbPostList lists the
+        // parcels, and one is cancelled through DlgTbPostCancel.
+        [Fact]
+        public void ParcelsAreSentListedAndOneCancelled()
+        {
+            long tid = 7340000000 + DateTime.Now.Ticks % 100000000;
+            platforms.Put("TB", "tbpost", new
+            {
+                trades = new[] { tid, tid + 1 }.Select(t => new { tid = t.ToString(), status = "WAIT_SELLER_SEND_GOODS", buyer_nick = "buyer", receiver_name = "张三" + (t - tid), receiver_mobile = "13800138000", receiver_state = "浙江省", receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号" }),
+                waybill_accounts = new[] { new { cp_code = "ZTO", branch_code = "B1", branch_name = "杭州网点", quantity = 10 } }
+            });
+            TaobaoStatus shop = platforms.Shop("TB", "tbpost", 0);
+            List<ShopMail> mails = AppCache.ShopMailList;
+            AppCache.ShopMailList = new List<ShopMail> { new ShopMail { Shop = shop.Nick, Name = "银狐店", ContactMan = "寄件人", ContactTel = "13900139000", Address = "浙江省|杭州市|西湖区|文三路1号" } };
+            try
+            {
+                List<ExpressMessage> parcels = new[] { tid, tid + 1 }.Select(t => new ExpressMessage { SellerNick = shop.Nick, AllOrderIds = t.ToString(), Weight = "1.5KG", Trade = new Trade { Tid = t, Created = "2026-12-01 10:00:00", Modified = "2026-12-01 10:00:00" } }).ToList();
+                DlgTbPost post = new DlgTbPost(parcels);
+                XPTable.Models.Table quotes = Find<XPTable.Models.Table>(post, "grdItems");
+                Run(post.Show, () => quotes.TableModel.Rows.Count == 1);
+                Assert.Equal("10元", quotes.TableModel.Rows[0].Cells[4].Text);
+                quotes.TableModel.Selections.AddCell(0, 1);
+                // The agreement is signed in its dialog; 寄件 again sends the parcels.
+                bool signed = false;
+                Run(() => Click(post, "btnOK"), () => signed, agreement =>
+                {
+                    Click(agreement, "btnYes");
+                    Wait(() => agreement.DialogResult == DialogResult.No);
+                    signed = true;
+                });
+                Run(() => Click(post, "btnOK"), () => Ok(post));
+                Assert.Equal(2, post.SuccessCount);
+                post.Dispose();
+            }
+            finally
+            {
+                AppCache.ShopMailList = mails;
+            }
+            JObject held = platforms.Get("TB", "tbpost");
+            string mailNo = Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.GetTrade(tid).ExpressCode;
+            Assert.Equal("issued", (string)held["waybills"][mailNo]["status"]);
+
+            DlgTbPostList list = new DlgTbPostList(shop.Nick);
+            DataGridView rows = Find<DataGridView>(list, "grdRecords");
+            Run(list.Show, () => rows.Rows.Count == 2);
+            DataGridViewRow row = rows.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == mailNo);
+            Assert.Equal(new[] { "张三0", "浙江省杭州市西湖区文三路100号", "1.5KG", "10元", "待揽收" }, new[] { 3, 5, 7, 8, 9 }.Select(i => row.Cells[i].Value.ToString()));
+            rows.ClearSelection();
+            row.Selected = true;
+            Run(() => Item(list, "btnCancel").PerformClick(), () => (string)rows.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == mailNo).Cells[9].Value == "已取消", cancel => Click(cancel, "btnOK"));
+            list.Dispose();
+            Assert.Equal("cancelled", (string)platforms.Get("TB", "tbpost")["waybills"][mailNo]["status"]);
         }
     }
 }
