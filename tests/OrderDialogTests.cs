@@ -117,6 +117,8 @@ namespace Tests
                     replace = dialog;
                     Click(dialog, "btnOK");
                 });
+                // The program leaves it undisposed; under Mono a form finalized after its owner is gone brings the runner down.
+                replace.Dispose();
                 select.Dispose();
             });
             Assert.Equal(2, Stock.ParseJSONArray(Post("StockService", "GetStockList", itemId.ToString())).Sum(s => s.EndNum));

@@ -114,7 +114,7 @@ namespace Tests
         [Fact]
         public void KuaishouOrderGetsAnExtraWaybill()
         {
-            platforms.Put("KS", "ksappend", Shipped("7601", "YTO", "YT7601000001"));
+            platforms.Put("KS", "ksappend", Shipped("7601", KuaiShouUtil.GetLogisticsId("YTO").ToString(), "YT7601000001"));
             TaobaoStatus shop = platforms.Shop("KS", "ksappend", 12);
             WithCarriers(() =>
             {
@@ -230,8 +230,10 @@ namespace Tests
                 FrmPublishBranch list = new FrmPublishBranch(main);
                 Run(list.Show, () => Status(main).StartsWith("共"));
                 DataGridView grid = Find<DataGridView>(list, "grdBranchs");
+                Form add = null;
                 Run(() => Click(list, "btnAdd"), () => grid.Rows.Count == 1, dialog =>
                 {
+                    add = dialog;
                     boxes.Clear();
                     Click(dialog, "btnOK");
                     Assert.Single(boxes);
@@ -244,6 +246,8 @@ namespace Tests
                 });
                 Assert.Equal(new[] { "菜鸟", "ZTO", "B130", "[中通快递]西湖网点", shop.Nick, "浙江省杭州市西湖区文三路1号", "李四", "0571-1" },
                     grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(8).Select(c => (string)c.Value));
+                // Left undisposed by the program: under Mono a form finalized after its owner is gone brings the runner down.
+                add.Dispose();
                 list.Dispose();
                 main.Dispose();
             });
@@ -311,13 +315,14 @@ namespace Tests
                 Assert.Equal("10元", quotes.TableModel.Rows[0].Cells[4].Text);
                 quotes.TableModel.Selections.AddCell(0, 1);
                 // The agreement is signed in its dialog; 寄件 again sends the parcels.
-                bool signed = false;
-                Run(() => Click(post, "btnOK"), () => signed, agreement =>
+                Form signed = null;
+                Run(() => Click(post, "btnOK"), () => signed != null, agreement =>
                 {
                     Click(agreement, "btnYes");
                     Wait(() => agreement.DialogResult == DialogResult.No);
-                    signed = true;
+                    signed = agreement;
                 });
+                signed.Dispose();
                 Run(() => Click(post, "btnOK"), () => Ok(post));
                 Assert.Equal(2, post.SuccessCount);
                 post.Dispose();
@@ -337,7 +342,13 @@ namespace Tests
             Assert.Equal(new[] { "张三0", "浙江省杭州市西湖区文三路100号", "1.5KG", "10元", "待揽收" }, new[] { 3, 5, 7, 8, 9 }.Select(i => row.Cells[i].Value.ToString()));
             rows.ClearSelection();
             row.Selected = true;
-            Run(() => Item(list, "btnCancel").PerformClick(), () => (string)rows.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == mailNo).Cells[9].Value == "已取消", cancel => Click(cancel, "btnOK"));
+            Form cancelled = null;
+            Run(() => Item(list, "btnCancel").PerformClick(), () => (string)rows.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == mailNo).Cells[9].Value == "已取消", cancel =>
+            {
+                cancelled = cancel;
+                Click(cancel, "btnOK");
+            });
+            cancelled.Dispose();
             list.Dispose();
             Assert.Equal("cancelled", (string)platforms.Get("TB", "tbpost")["waybills"][mailNo]["status"]);
         }

@@ -55,8 +55,10 @@ namespace Tests
             Run(() => Find<CheckBox>(designer, "chkCNPrintLimit").Checked = false, () => boxes.Count == 1);
             Assert.True(Find<CheckBox>(designer, "chkCNPrintLimit").Checked);
             int left = -1;
+            Form templates = null;
             Run(() => Click(designer, "btnSave"), () => left == 0, list =>
             {
+                templates = list;
                 ListView view = Find<ListView>(list, "listview1");
                 Wait(() => view.Items.Count == 1);
                 view.Items[0].Selected = true;
@@ -65,6 +67,9 @@ namespace Tests
                 left = 0;
                 list.Close();
             });
+            // The dialogs the program shows modally are left undisposed; under Mono a form finalized after its owner
+            // is gone brings the runner down, so the tests dispose them.
+            templates.Dispose();
             Assert.True(designer.HadDesignTemplate);
             Assert.DoesNotContain("中通自定义", Post("ExpressService", "GetCustomTemplateList", "AL", "", "-1"));
             designer.Close();
@@ -167,10 +172,12 @@ namespace Tests
                 Main main = new Main();
                 FrmPublishBranchMy list = new FrmPublishBranchMy(main);
                 // No application yet: the introduction is shown, and closed.
-                Run(list.Show, () => Status(main).StartsWith("共"), intro => intro.Close());
+                List<Form> shown = new List<Form>();
+                Run(list.Show, () => Status(main).StartsWith("共"), intro => { shown.Add(intro); intro.Close(); });
                 ListView view = Find<ListView>(list, "listview1");
                 Run(() => Item(list, "btnAdd").PerformClick(), () => view.Items.Count == 1, dialog =>
                 {
+                    shown.Add(dialog);
                     Wait(() => Find<ComboBox>(dialog, "cmbSite").SelectedItem != null);
                     Find<Control>(dialog, "txtContact").Text = "王五";
                     Find<Control>(dialog, "txtPhone").Text = "13800138000";
@@ -181,6 +188,7 @@ namespace Tests
                 boxes.Clear();
                 Run(() => Item(list, "btnStop").PerformClick(), () => boxes.Count == 1);
                 Assert.Equal(0, PublishBranchApply.ParseJSONArray(Post("RdsService", "GetMyPublishBranchApplyList")).Single().Status);
+                shown.ForEach(f => f.Dispose());
                 list.Dispose();
                 main.Dispose();
             }
@@ -210,8 +218,10 @@ namespace Tests
                 Assert.Subset(new HashSet<string>(Find<DataGridView>(holder, "grdCodes").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["colWaybillCode"].Value)), new HashSet<string> { first, second });
                 Find<TabControl>(holder, "tabHolder").SelectedIndex = 1;
                 List<string> results = new List<string>();
+                Form recycle = null;
                 Run(() => Click(holder, "btnRecycle"), () => results.Count == 2, dialog =>
                 {
+                    recycle = dialog;
                     DataGridView grid = Find<DataGridView>(dialog, "grdRecords");
                     Func<string> result = () => string.Join(",", grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colResult"].Value).Distinct());
                     boxes.Clear();
@@ -226,6 +236,7 @@ namespace Tests
                     }
                     dialog.Close();
                 });
+                recycle.Dispose();
                 holder.Dispose();
                 main.Dispose();
             }
