@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Evmenia.DranoNo.Windows;
@@ -374,6 +375,112 @@ namespace Tests
             UCExpressApi.UCExpressOrderCancelResponse again = UCExpressApi.OrderCancel("customer", "code", "U9001");
             Assert.True(again.IsError);
             Assert.Equal("S0013", again.ErrorCode);
+        }
+
+        // The text, without white space, of a document the cups-pdf queue wrote (to ~/PDF) since a time that holds the
+        // given text, read by pdftotext; null where there is no such queue or tool.
+        internal static string PrintedText(DateTime since, string holding)
+        {
+            string dir = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", "PDF");
+            for (int i = 0; i < 60 && Directory.Exists(dir) && File.Exists("/usr/bin/pdftotext"); i++)
+            {
+                foreach (FileInfo pdf in new DirectoryInfo(dir).GetFiles("*.pdf"))
+                {
+                    if (pdf.LastWriteTime < since.AddSeconds(-1))
+                    {
+                        continue;
+                    }
+                    System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf.FullName + "\" -")
+                    {
+                        UseShellExecute = false, RedirectStandardOutput = true
+                    });
+                    string text = System.Text.RegularExpressions.Regex.Replace(p.StandardOutput.ReadToEnd(), @"\s", "");
+                    p.WaitForExit();
+                    if (text.Contains(holding))
+                    {
+                        return text;
+                    }
+                }
+                Thread.Sleep(250);
+            }
+            return null;
+        }
+
+        // DlgPrintZTO, DlgPrintHTKY and DlgPrintUC as the order window opens them with two orders, the first one shipped
+        // by another carrier before: 生成 numbers both rows, 打印 prints a label each on the courier's template, with
+        // its own carrier, the receiver, the address and the order id.
+        [Fact]
+        public void DirectCourierDialogsNumberAndPrintTheirLabels()
+        {
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                return;
+            }
+            new SqliteHelper();
+            string[] options = { UserSetting.ZTOELogisticsOption, UserSetting.HTKYELogisticsOption, UserSetting.UCELogisticsOption };
+            UserSetting.ZTOELogisticsOption = "{\"PartnerId\":\"p\",\"Password\":\"s\"}";
+            UserSetting.HTKYELogisticsOption = "{\"ParternId\":\"p\",\"Password\":\"s\"}";
+            UserSetting.UCELogisticsOption = "{\"CustomerId\":\"c\",\"Pwd\":\"k\"}";
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            try
+            {
+                foreach (string carrier in new[] { "中通快递", "百世快递", "优速快递" })
+                {
+                    string id = DateTime.Now.Ticks.ToString();
+                    List<ExpressMessage> list = new List<ExpressMessage>();
+                    foreach (string name in new[] { "李四", "王五" })
+                    {
+                        list.Add(new ExpressMessage
+                        {
+                            OrderId = id + list.Count, LogisticsCompany = list.Count == 0 ? "圆通速递" : null, SenderName = "张三", SenderMobile = "13800000000",
+                            SenderProvince = "上海市", SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = name,
+                            ReceiverMobile = "13900000000", ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号"
+                        });
+                    }
+                    Form dlg = carrier == "中通快递" ? new DlgPrintZTO(list) : carrier == "百世快递" ? (Form)new DlgPrintHTKY(list) : new DlgPrintUC(list);
+                    string key = carrier == "中通快递" ? "E-ZTO" : carrier == "百世快递" ? "E-HTKY" : "E-UC";
+                    UserSetting.ExpressTemplatePrinter.Remove(key);
+                    try
+                    {
+                        dlg.Show();
+                        DataGridView grid = (DataGridView)dlg.Controls.Find("grdTrades", true)[0];
+                        grid.CurrentCell = grid.Rows[0].Cells["colOrderId"];
+                        CheckBox all = (CheckBox)dlg.Controls.Find("chkHeader1", true)[0];
+                        all.Checked = false;
+                        all.Checked = true;
+                        ((Button)dlg.Controls.Find("btnCreate", true)[0]).PerformClick();
+                        Assert.True(Wait(() => grid.Rows.Cast<DataGridViewRow>().All(r => "下单成功".Equals(r.Cells["colResult"].Value))), carrier);
+                        DateTime printed = DateTime.Now;
+                        ((Button)dlg.Controls.Find("btnPrint", true)[0]).PerformClick();
+
+                        Assert.True(Wait(() => UserSetting.ExpressTemplatePrinter.ContainsKey(key)), carrier);
+                        string text = PrintedText(printed, "订单号：" + id + "1");
+                        if (text != null)
+                        {
+                            Assert.Contains("收：李四", text);
+                            Assert.Contains("浙江省杭州市西湖区文三路1号", text);
+                            Assert.Contains("订单号：" + id + "0", text);
+                            Assert.Equal(2, text.Split(new[] { carrier }, StringSplitOptions.None).Length - 1);
+                            Assert.DoesNotContain("圆通速递", text);
+                        }
+                    }
+                    finally
+                    {
+                        dlg.Close();
+                    }
+                }
+            }
+            finally
+            {
+                UserSetting.ZTOELogisticsOption = options[0];
+                UserSetting.HTKYELogisticsOption = options[1];
+                UserSetting.UCELogisticsOption = options[2];
+                Utility.Ticket = ticket;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
         }
 
         // FrmExpressInput's routing marks on multi-copy sheets: TTKD's big mark per order and ZTO's mark.

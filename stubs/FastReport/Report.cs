@@ -113,10 +113,11 @@ namespace FastReport
             document.BeginPrint += (s, e) => index = 0;
             document.PrintPage += (s, e) =>
             {
-                // A print or preview page counts in hundredths of an inch.
+                // Drawn in points: Mono's printer graphics places text in points whatever the page unit.
+                e.Graphics.PageUnit = GraphicsUnit.Point;
                 foreach (Item item in pages[index])
                 {
-                    item.Draw(e.Graphics, 100 / 25.4f);
+                    item.Draw(e.Graphics, 72 / 25.4f);
                 }
                 index++;
                 e.HasMorePages = index < pages.Count;
