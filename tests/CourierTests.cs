@@ -85,8 +85,9 @@ namespace Tests
             }
         }
 
-        // 针式快递单 (FrmExpressInput, a tab per order): printing a ZTO sheet on the chosen template fetches its routing
-        // mark first, then prints, remembers the template's printer and marks the trade printed in the local flags.
+        // 针式快递单 (FrmExpressInput, a tab per order): 打印全部 on the chosen template fetches the ZTO sheets' routing
+        // marks first, then prints a page an order with its fields where the template puts them, remembers the
+        // template's printer and marks the trades printed in the local flags.
         [Fact]
         public void DotMatrixSheetPrintsAndMarksTheTradePrinted()
         {
@@ -103,33 +104,49 @@ namespace Tests
             UserSetting.ShowWangWangStatus = false;
             ExpressTemplateContent content = new ExpressTemplateContent { Width = 23f, Height = 12.7f, LabelSet = new List<ExpressLabel>() };
             content.LabelSet.Add(new ExpressLabel("ReceiverSite", "大头笔", "[大头笔]") { Font = new System.Drawing.Font("宋体", 12) });
+            content.LabelSet.Add(new ExpressLabel("ReceiverName", "收件人", "[收件人]") { X = 13f, Y = 10f, Width = 6f, Height = 1f, Font = new System.Drawing.Font("宋体", 12) });
+            content.LabelSet.Add(new ExpressLabel("ReceiverMobile", "收件人手机", "[收件人手机]") { X = 2f, Y = 10f, Font = new System.Drawing.Font("宋体", 12) });
             AppCache.ExpressTemplateList = new List<Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate>
             {
                 new Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate { TemplateId = 9901, Name = "中通", OrganId = "", ApplyTo = "", Content = content.ToXmlString() }
             };
             UserSetting.DefaultExpress = 9901;
             long tid = DateTime.Now.Ticks / 10000;
-            ExpressMessage msg = new ExpressMessage
+            List<ExpressMessage> list = new List<ExpressMessage>();
+            foreach (string name in new[] { "李四", "王五" })
             {
-                OrderId = tid.ToString(), LogisticsCompany = "ZTO", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市",
-                SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000",
-                ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号",
-                Trade = new Top.Api.Domain.Trade { Tid = tid, SellerNick = "PD:测试店", BuyerNick = "买家", Status = "WAIT_SELLER_SEND_GOODS", Created = "2024-05-06 07:08:09" }
-            };
+                list.Add(new ExpressMessage
+                {
+                    OrderId = (tid + list.Count).ToString(), LogisticsCompany = "ZTO", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市",
+                    SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = name, ReceiverMobile = "1390000000" + list.Count,
+                    ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号",
+                    Trade = new Top.Api.Domain.Trade { Tid = tid + list.Count, SellerNick = "PD:测试店", BuyerNick = "买家", Status = "WAIT_SELLER_SEND_GOODS", Created = "2024-05-06 07:08:09" }
+                });
+            }
             Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
             Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
-            FrmExpressInput form = new FrmExpressInput(new List<ExpressMessage> { msg });
+            FrmExpressInput form = new FrmExpressInput(list);
             SynchronizationContext context = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             try
             {
                 form.Show();
                 TabControl tabs = (TabControl)form.Controls.Find("tabContainer", true)[0];
-                Assert.True(Wait(() => tabs.TabCount == 1 && tabs.TabPages[0].Controls.Count == 1));
-                ((Button)form.Controls.Find("btnPrint", true)[0]).PerformClick();
+                Assert.True(Wait(() => tabs.TabCount == 2 && tabs.TabPages[0].Controls.Count == 1));
+                DateTime printed = DateTime.Now;
+                ((Button)form.Controls.Find("btnPrintAll", true)[0]).PerformClick();
 
                 Assert.True(Wait(() => UserSetting.ExpressTemplatePrinter.ContainsKey("9901")));
                 Assert.Equal(1, TradeStatusManager.GetTrade(tid).IsExpress);
+                Assert.Equal(1, TradeStatusManager.GetTrade(tid + 1).IsExpress);
+                // In points: the name's box at 13 cm, 10 cm (368, 283), the mobile at 2 cm, 10 cm (57, 283).
+                string pdf = PrintedPdf(printed, "13900000001");
+                if (pdf != null)
+                {
+                    Assert.Equal("李四", PdfText(pdf, "-f 1 -l 1 -x 360 -y 275 -W 180 -H 40"));
+                    Assert.Equal("王五", PdfText(pdf, "-f 2 -l 2 -x 360 -y 275 -W 180 -H 40"));
+                    Assert.Equal("13900000001", PdfText(pdf, "-f 2 -l 2 -x 50 -y 275 -W 180 -H 40"));
+                }
             }
             finally
             {
@@ -377,33 +394,41 @@ namespace Tests
             Assert.Equal("S0013", again.ErrorCode);
         }
 
-        // The text, without white space, of a document the cups-pdf queue wrote (to ~/PDF) since a time that holds the
-        // given text, read by pdftotext; null where there is no such queue or tool.
-        internal static string PrintedText(DateTime since, string holding)
+        // A document the cups-pdf queue wrote (to ~/PDF) since a time whose text holds the given text; null where there
+        // is no such queue or no pdftotext.
+        internal static string PrintedPdf(DateTime since, string holding)
         {
             string dir = Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "", "PDF");
-            for (int i = 0; i < 60 && Directory.Exists(dir) && File.Exists("/usr/bin/pdftotext"); i++)
+            if (!Directory.Exists(dir) || !File.Exists("/usr/bin/pdftotext"))
+            {
+                return null;
+            }
+            for (int i = 0; i < 60; i++)
             {
                 foreach (FileInfo pdf in new DirectoryInfo(dir).GetFiles("*.pdf"))
                 {
-                    if (pdf.LastWriteTime < since.AddSeconds(-1))
+                    if (pdf.LastWriteTime >= since.AddSeconds(-1) && PdfText(pdf.FullName, "").Contains(holding))
                     {
-                        continue;
-                    }
-                    System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf.FullName + "\" -")
-                    {
-                        UseShellExecute = false, RedirectStandardOutput = true
-                    });
-                    string text = System.Text.RegularExpressions.Regex.Replace(p.StandardOutput.ReadToEnd(), @"\s", "");
-                    p.WaitForExit();
-                    if (text.Contains(holding))
-                    {
-                        return text;
+                        return pdf.FullName;
                     }
                 }
                 Thread.Sleep(250);
             }
+            Assert.True(false, "no printed document holds " + holding);
             return null;
+        }
+
+        // The text of a document without white space, as pdftotext reads it with the given options (-f/-l pages, -x -y
+        // -W -H a region in points, -layout in rows).
+        internal static string PdfText(string pdf, string options)
+        {
+            System.Diagnostics.Process p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", options + " \"" + pdf + "\" -")
+            {
+                UseShellExecute = false, RedirectStandardOutput = true
+            });
+            string text = System.Text.RegularExpressions.Regex.Replace(p.StandardOutput.ReadToEnd(), @"\s", "");
+            p.WaitForExit();
+            return text;
         }
 
         // DlgPrintZTO, DlgPrintHTKY and DlgPrintUC as the order window opens them with two orders, the first one shipped
@@ -457,9 +482,10 @@ namespace Tests
                         ((Button)dlg.Controls.Find("btnPrint", true)[0]).PerformClick();
 
                         Assert.True(Wait(() => UserSetting.ExpressTemplatePrinter.ContainsKey(key)), carrier);
-                        string text = PrintedText(printed, "订单号：" + id + "1");
-                        if (text != null)
+                        string pdf = PrintedPdf(printed, "订单号：" + id + "1");
+                        if (pdf != null)
                         {
+                            string text = PdfText(pdf, "");
                             Assert.Contains("收：李四", text);
                             Assert.Contains("浙江省杭州市西湖区文三路1号", text);
                             Assert.Contains("订单号：" + id + "0", text);

@@ -391,10 +391,18 @@ namespace Tests
                 printer = ((ComboBox)dlg.Controls.Find("lstPrinter", true)[0]).Text;
                 ((Button)dlg.Controls.Find("btnOK", true)[0]).PerformClick();
             };
+            DateTime started = DateTime.Now;
             try
             {
                 // A failed print shows an error box and leaves the dialog open.
                 Assert.Equal(DialogResult.OK, RunModal(dlg));
+                // A sheet an order: the goods line and the buyer on it.
+                string pdf = CourierTests.PrintedPdf(started, "买家502");
+                if (pdf != null)
+                {
+                    Assert.Contains("T001纯棉T恤红色2", CourierTests.PdfText(pdf, "-layout -f 2 -l 2"));
+                    Assert.Contains("买家502收件人杭州市502", CourierTests.PdfText(pdf, "-layout -f 2 -l 2"));
+                }
                 Assert.Equal("{\"Size\":1,\"TitleFormat\":\"{OuterId} {SpecProp}\",\"ShowMemo\":true,\"Explode\":true,\"Printer\":\"" + printer + "\"}",
                     UserSetting.DistributionOption);
             }

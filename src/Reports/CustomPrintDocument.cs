@@ -145,12 +145,15 @@ namespace Evmenia.DranoNo.Windows.Reports
         private void PrintPage(object sender, PrintPageEventArgs ev)
         {
             SolidBrush solidBrush = new SolidBrush(Color.Black);
+            // Drawn in points, not in screen pixels on the printer's default unit: Mono's printer
+            // graphics places text in points whatever the page unit.
+            ev.Graphics.PageUnit = GraphicsUnit.Point;
             foreach (ExpressLabel item in contentList[pageIndex].LabelSet)
             {
                 // Label positions are in centimetres, shifted by the printer offset. For example,
                 // X = 5 with a left offset of 0.3 draws at 4.7 cm.
-                PointF point = new PointF(DPIUtil.CMToPx(item.X) - DPIUtil.CMToPx(cmLeft),
-                    DPIUtil.CMToPx(item.Y) - DPIUtil.CMToPx(cmTop));
+                PointF point = new PointF(DPIUtil.CMToIN(item.X - cmLeft) * 72,
+                    DPIUtil.CMToIN(item.Y - cmTop) * 72);
                 // A width of 0 or less draws the text unbounded from a point. Otherwise it is laid
                 // out inside the label's box.
                 if (item.Width <= 0)
@@ -189,7 +192,7 @@ namespace Evmenia.DranoNo.Windows.Reports
                         {
                             item.Text = item.Text.Trim().Replace("\n", " / ").Replace("\r", string.Empty);
                         }
-                        SizeF sizeF = new SizeF(DPIUtil.CMToPx(item.Width), DPIUtil.CMToPx(item.Height));
+                        SizeF sizeF = new SizeF(DPIUtil.CMToIN(item.Width) * 72, DPIUtil.CMToIN(item.Height) * 72);
                         RectangleF rectF = new RectangleF(point, sizeF);
                         StringFormat stringFormat = StringFormat.GenericDefault;
                         // Text that overflows the box is cut at a word boundary with an ellipsis.
@@ -226,7 +229,7 @@ namespace Evmenia.DranoNo.Windows.Reports
                 // ignored.
                 if (label.Height > 0)
                 {
-                    barcodeControl.Size = new Size(DPIUtil.CMToPx(label.Width), DPIUtil.CMToPx(label.Height));
+                    barcodeControl.Size = new Size((int)(DPIUtil.CMToIN(label.Width) * 72), (int)(DPIUtil.CMToIN(label.Height) * 72));
                 }
                 else
                 {
@@ -236,7 +239,7 @@ namespace Evmenia.DranoNo.Windows.Reports
                 Rectangle rect = barcodeControl.ClientRectangle;
                 // Moves the control's client rectangle to the label's position on the page.
                 rect = new Rectangle(rect.X + (int)point.X, rect.Y + (int)point.Y, rect.Width, rect.Height);
-                barcodeControl.Draw(ev.Graphics, rect, GraphicsUnit.Inch, 0.01f, Cobainsoft.Windows.Forms.BarcodeDrawFlags.None, null);
+                barcodeControl.Draw(ev.Graphics, rect, GraphicsUnit.Point, 1f, Cobainsoft.Windows.Forms.BarcodeDrawFlags.None, null);
             }
             else
             {
