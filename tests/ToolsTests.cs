@@ -18,6 +18,7 @@ using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
+using static Tests.BasicDataTests;
 using ShopMail = Evmenia.DranoNo.DataProviders.Entities.ShopMail;
 
 namespace Tests
@@ -354,6 +355,82 @@ namespace Tests
                 File.Delete(copy);
                 UserSetting.ReceiptPaperType = paper;
                 Utility.Ticket = ticket;
+            }
+        }
+
+        // 快递单模板设计 (J123): 新增 without a background picture opens the designer on the new size, where a label added
+        // with 新增标签 is saved with the template; the template reopens (编辑) with its label, and 复制 saves a copy of
+        // the same size and label.
+        [Fact]
+        public void ExpressTemplateIsAddedReopenedAndCopied()
+        {
+            SignIn("admin", "Admin@123");
+            List<ExpressTemplate> cached = AppCache.ExpressTemplateList;
+            AppCache.ExpressTemplateList = null;
+            Main main = new Main();
+            try
+            {
+                FrmExpressTemplate list = Open(new FrmExpressTemplate(main), f => Status(main).StartsWith("共"));
+                string name = "针式" + DateTime.Now.Ticks;
+                Func<List<ExpressTemplateContent>> saved = () => ExpressTemplate.ParseJSONArray(Post("ExpressService", "GetTemplateList"))
+                    .Where(t => t.Name.StartsWith(name)).Select(t => ExpressTemplateContent.ParseXml(t.Content)).ToList();
+                string phase = "新增", reopened = null;
+                // In the designer: add a label and save (新增), read its labels (编辑), save as it is (复制).
+                Action<Form> designer = dialog =>
+                {
+                    if (dialog is DlgEMSAttr)
+                    {
+                        Find<Control>(dialog, "txtName").Text = name;
+                        Click(dialog, "btnOK");
+                    }
+                    else if (dialog is DlgLabelAttr)
+                    {
+                        Find<Control>(dialog, "txtValue").Text = "易碎品";
+                        Click(dialog, "btnOK");
+                    }
+                    else if (dialog is FrmExpressDesign design && phase == "编辑")
+                    {
+                        reopened = string.Join(",", Find<Panel>(design, "pnlBody").Controls.OfType<Label>().Select(l => l.Text));
+                        design.Close();
+                    }
+                    else if (dialog is FrmExpressDesign added)
+                    {
+                        if (phase == "新增")
+                        {
+                            Item(added, "btnAddLabel").PerformClick();
+                        }
+                        Item(added, "btnSave").PerformClick();
+                        System.Windows.Forms.Timer close = new System.Windows.Forms.Timer { Interval = 100 };
+                        close.Tick += delegate
+                        {
+                            if (added.SaveSuccess)
+                            {
+                                close.Dispose();
+                                added.Close();
+                            }
+                        };
+                        close.Start();
+                    }
+                };
+                Run(() => Item(list, "btnAdd").PerformClick(), () => saved().Count == 1, designer);
+                phase = "编辑";
+                Find<ListView>(list, "listview1").Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true;
+                Run(() => Item(list, "btnEdit").PerformClick(), () => reopened != null, designer);
+                phase = "复制";
+                Run(() => Item(list, "btnCopy").PerformClick(), () => saved().Count == 2, designer);
+
+                Assert.Equal("易碎品", reopened);
+                foreach (ExpressTemplateContent content in saved())
+                {
+                    Assert.Equal(new[] { 23f, 12.7f }, new[] { content.Width, content.Height });
+                    Assert.Equal("易碎品", Assert.Single(content.LabelSet).Text);
+                }
+                list.Dispose();
+            }
+            finally
+            {
+                main.Dispose();
+                AppCache.ExpressTemplateList = cached;
             }
         }
 

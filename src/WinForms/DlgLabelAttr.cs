@@ -14,6 +14,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
         public DlgLabelAttr()
         {
             InitializeComponent();
+            // A new label's font, as labels dropped from the field lists get.
+            Font = new Font("宋体", 12, FontStyle.Regular);
         }
 
         public new Font Font

@@ -18,12 +18,12 @@ namespace Evmenia.DranoNo.DataProviders.Entities
         /// <summary>
         /// 背景图地址
         /// </summary>
-        public string Background { get; set; }
+        public string Background { get; set; } = string.Empty;
         /// <summary>
         /// ExpressTemplateContent 的 XML
         /// </summary>
         public string Content { get; set; }
-        public string Note { get; set; }
+        public string Note { get; set; } = string.Empty;
         /// <summary>
         /// 适用的物流公司，逗号分隔
         /// </summary>
