@@ -124,21 +124,21 @@ namespace Tests
             }
         }
 
-        // 微商打单助手: the area map is built from the platform's area list (BuildAreasMap), then pasted chat text is
-        // parsed into an order with the receiver's name, mobile, province, city, district and street, the sender and
-        // the goods line found by a keyword.
+        // 微商打单助手: without an area map the window first downloads the one the backend serves (ExpressService.
+        // WSAreaMap), then pasted chat text is parsed into an order with the receiver's name, mobile, province, city,
+        // district and street, the sender and the goods line found by a keyword.
         [Fact]
         public void PastedChatTextBecomesAnOrder()
         {
+            SignIn("admin", "Admin@123");
             string data = Application.StartupPath + @"\Data\";
-            File.WriteAllText(data + "areas.json", "{\"area\":[{\"id\":1,\"name\":\"中国\",\"parent_id\":0,\"type\":1},"
-                + "{\"id\":330000,\"name\":\"浙江省\",\"parent_id\":1,\"type\":2},{\"id\":330100,\"name\":\"杭州市\",\"parent_id\":330000,\"type\":3},"
-                + "{\"id\":330106,\"name\":\"西湖区\",\"parent_id\":330100,\"type\":4},{\"id\":330108,\"name\":\"滨江区\",\"parent_id\":330100,\"type\":4}]}");
-            File.WriteAllText(data + "WsAreaMap.dat", WSHelper.BuildAreasMap.BuildJson());
+            File.Delete(data + "WsAreaMap.dat");
             FrmWSHelper form = new FrmWSHelper(null);
             try
             {
                 form.Show();
+                Assert.True(Wait(() => form.Controls.Find("btnParse", true)[0].Enabled));
+                Assert.True(File.Exists(data + "WsAreaMap.dat"));
                 form.Controls.Find("txtContent", true)[0].Text = "收货人：李四 13900000000\r\n浙江省杭州市西湖区文三路1号\r\n贵妃芒5斤\r\n发件人：王五 13700000000";
                 ((Button)form.Controls.Find("btnParse", true)[0]).PerformClick();
 
@@ -154,7 +154,6 @@ namespace Tests
             finally
             {
                 form.Close();
-                File.Delete(data + "areas.json");
                 File.Delete(data + "WsAreaMap.dat");
             }
         }

@@ -58,6 +58,19 @@ namespace Evmenia.DranoNo.Windows.WinForms
             cmbCompany.DisplayMember = "Name";
             cmbCompany.ValueMember = "Code";
             cmbCompany.DataSource = AppCache.EnableLogisticsCompanyList;
+            if (AppCache.LogisticsCompanyList == null)
+            {
+                // 物流公司尚未下载：如 DlgRecycleWaybill，先下载再绑定。
+                BackgroundWorker companyWorker = new BackgroundWorker();
+                companyWorker.DoWork += delegate (object s, DoWorkEventArgs args) { args.Result = FrmImportTaobaoOrder.LoadLogisticsCompanys(); };
+                companyWorker.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs args)
+                {
+                    if (IsDisposed || args.Result == null) return;
+                    AppCache.LogisticsCompanyList = args.Result as List<LogisticsCompany>;
+                    cmbCompany.DataSource = AppCache.EnableLogisticsCompanyList;
+                };
+                companyWorker.RunWorkerAsync();
+            }
             if (!File.Exists(AreaMapFile))
             {
                 btnParse.Enabled = false;
@@ -87,7 +100,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             string url = wc.Post(Utility.GetHttpServerAddress(), nvc);
             if (!wc.StatusCode.Equals(System.Net.HttpStatusCode.OK) || url == null || !url.Trim().StartsWith("http"))
             {
-                e.Result = url;
+                e.Result = string.IsNullOrEmpty(url) ? "服务器没有地址库" : url;
                 return;
             }
             string error = null;

@@ -1,6 +1,6 @@
 // Stands in for the backend's ExpressService (sender profiles, express templates and their background
-// images, custom e-waybill areas, order processing flags) and RdsService (shared "超享" branches and the
-// applications for them, waybill recycling).
+// images, custom e-waybill areas, the 微商 helper's area map, order processing flags) and RdsService (shared
+// "超享" branches and the applications for them, waybill recycling).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -137,8 +137,9 @@ namespace Server
         // Order memos pushed by DouDian: none reach this stand-in.
         public string ExpressService_GetDouDianTradeMemoList() { return "[]"; }
 
-        // No area map file is kept: an empty reply leaves the client's own.
-        public string ExpressService_WSAreaMap() { return string.Empty; }
+        // The 微商 helper's area map (Data/WsAreaMap.dat, as WSHelper.BuildAreasMap.BuildJson builds it from China's
+        // areas): the address the client downloads it from.
+        public string ExpressService_WSAreaMap() { return "http://" + Host + "/Data/WsAreaMap.dat"; }
 
         // Order processing flags (TopTradeStatus), kept per seller and trade; Updated is when they arrived.
         public string ExpressService_UpdateTopTradeStatusListGZipV2()

@@ -86,6 +86,17 @@ namespace Server
                 ctx.Response.Close();
                 return;
             }
+            if (path.StartsWith("/Data/"))
+            {
+                // Files the backend hands out for download, shipped beside it (the 微商 helper's area map).
+                string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", Path.GetFileName(path));
+                byte[] content = File.Exists(file) ? File.ReadAllBytes(file) : null;
+                ctx.Response.StatusCode = content == null ? 404 : 200;
+                ctx.Response.ContentType = "application/octet-stream";
+                if (content != null) ctx.Response.OutputStream.Write(content, 0, content.Length);
+                ctx.Response.Close();
+                return;
+            }
             if (!path.EndsWith("/do.aspx", StringComparison.OrdinalIgnoreCase))
             {
                 ctx.Response.StatusCode = 404;
