@@ -111,6 +111,7 @@ namespace Tests
                 new Evmenia.DranoNo.DataProviders.Entities.ExpressTemplate { TemplateId = 9901, Name = "中通", OrganId = "", ApplyTo = "", Content = content.ToXmlString() }
             };
             UserSetting.DefaultExpress = 9901;
+            UserSetting.ExpressTemplatePrinter.Remove("9901");
             long tid = DateTime.Now.Ticks / 10000;
             List<ExpressMessage> list = new List<ExpressMessage>();
             foreach (string name in new[] { "李四", "王五" })

@@ -367,6 +367,8 @@ namespace Tests
             List<ExpressTemplate> cached = AppCache.ExpressTemplateList;
             AppCache.ExpressTemplateList = null;
             Main main = new Main();
+            // The dialogs shown, disposed at the end: Mono's finalizer fails on the designer's tool strip.
+            List<Form> shown = new List<Form>();
             try
             {
                 FrmExpressTemplate list = Open(new FrmExpressTemplate(main), f => Status(main).StartsWith("共"));
@@ -377,6 +379,7 @@ namespace Tests
                 // In the designer: add a label and save (新增), read its labels (编辑), save as it is (复制).
                 Action<Form> designer = dialog =>
                 {
+                    shown.Add(dialog);
                     if (dialog is DlgEMSAttr)
                     {
                         Find<Control>(dialog, "txtName").Text = name;
@@ -428,6 +431,7 @@ namespace Tests
             }
             finally
             {
+                shown.ForEach(f => f.Dispose());
                 main.Dispose();
                 AppCache.ExpressTemplateList = cached;
             }
