@@ -18,6 +18,7 @@ using Evmenia.DranoNo.Windows.Entities;
 using Evmenia.DranoNo.Windows.Trans;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
+using static Tests.BasicDataTests;
 using ShopMail = Evmenia.DranoNo.DataProviders.Entities.ShopMail;
 
 namespace Tests
@@ -123,21 +124,21 @@ namespace Tests
             }
         }
 
-        // 微商打单助手: the area map is built from the platform's area list (BuildAreasMap), then pasted chat text is
-        // parsed into an order with the receiver's name, mobile, province, city, district and street, the sender and
-        // the goods line found by a keyword.
+        // 微商打单助手: without an area map the window first downloads the one the backend serves (ExpressService.
+        // WSAreaMap), then pasted chat text is parsed into an order with the receiver's name, mobile, province, city,
+        // district and street, the sender and the goods line found by a keyword.
         [Fact]
         public void PastedChatTextBecomesAnOrder()
         {
+            SignIn("admin", "Admin@123");
             string data = Application.StartupPath + @"\Data\";
-            File.WriteAllText(data + "areas.json", "{\"area\":[{\"id\":1,\"name\":\"中国\",\"parent_id\":0,\"type\":1},"
-                + "{\"id\":330000,\"name\":\"浙江省\",\"parent_id\":1,\"type\":2},{\"id\":330100,\"name\":\"杭州市\",\"parent_id\":330000,\"type\":3},"
-                + "{\"id\":330106,\"name\":\"西湖区\",\"parent_id\":330100,\"type\":4},{\"id\":330108,\"name\":\"滨江区\",\"parent_id\":330100,\"type\":4}]}");
-            File.WriteAllText(data + "WsAreaMap.dat", WSHelper.BuildAreasMap.BuildJson());
+            File.Delete(data + "WsAreaMap.dat");
             FrmWSHelper form = new FrmWSHelper(null);
             try
             {
                 form.Show();
+                Assert.True(Wait(() => form.Controls.Find("btnParse", true)[0].Enabled));
+                Assert.True(File.Exists(data + "WsAreaMap.dat"));
                 form.Controls.Find("txtContent", true)[0].Text = "收货人：李四 13900000000\r\n浙江省杭州市西湖区文三路1号\r\n贵妃芒5斤\r\n发件人：王五 13700000000";
                 ((Button)form.Controls.Find("btnParse", true)[0]).PerformClick();
 
@@ -153,7 +154,6 @@ namespace Tests
             finally
             {
                 form.Close();
-                File.Delete(data + "areas.json");
                 File.Delete(data + "WsAreaMap.dat");
             }
         }
@@ -357,6 +357,86 @@ namespace Tests
             }
         }
 
+        // 快递单模板设计 (J123): 新增 without a background picture opens the designer on the new size, where a label added
+        // with 新增标签 is saved with the template; the template reopens (编辑) with its label, and 复制 saves a copy of
+        // the same size and label.
+        [Fact]
+        public void ExpressTemplateIsAddedReopenedAndCopied()
+        {
+            SignIn("admin", "Admin@123");
+            List<ExpressTemplate> cached = AppCache.ExpressTemplateList;
+            AppCache.ExpressTemplateList = null;
+            Main main = new Main();
+            // The dialogs shown, disposed at the end: Mono's finalizer fails on the designer's tool strip.
+            List<Form> shown = new List<Form>();
+            try
+            {
+                FrmExpressTemplate list = Open(new FrmExpressTemplate(main), f => Status(main).StartsWith("共"));
+                string name = "针式" + DateTime.Now.Ticks;
+                Func<List<ExpressTemplateContent>> saved = () => ExpressTemplate.ParseJSONArray(Post("ExpressService", "GetTemplateList"))
+                    .Where(t => t.Name.StartsWith(name)).Select(t => ExpressTemplateContent.ParseXml(t.Content)).ToList();
+                string phase = "新增", reopened = null;
+                // In the designer: add a label and save (新增), read its labels (编辑), save as it is (复制).
+                Action<Form> designer = dialog =>
+                {
+                    shown.Add(dialog);
+                    if (dialog is DlgEMSAttr)
+                    {
+                        Find<Control>(dialog, "txtName").Text = name;
+                        Click(dialog, "btnOK");
+                    }
+                    else if (dialog is DlgLabelAttr)
+                    {
+                        Find<Control>(dialog, "txtValue").Text = "易碎品";
+                        Click(dialog, "btnOK");
+                    }
+                    else if (dialog is FrmExpressDesign design && phase == "编辑")
+                    {
+                        reopened = string.Join(",", Find<Panel>(design, "pnlBody").Controls.OfType<Label>().Select(l => l.Text));
+                        design.Close();
+                    }
+                    else if (dialog is FrmExpressDesign added)
+                    {
+                        if (phase == "新增")
+                        {
+                            Item(added, "btnAddLabel").PerformClick();
+                        }
+                        Item(added, "btnSave").PerformClick();
+                        System.Windows.Forms.Timer close = new System.Windows.Forms.Timer { Interval = 100 };
+                        close.Tick += delegate
+                        {
+                            if (added.SaveSuccess)
+                            {
+                                close.Dispose();
+                                added.Close();
+                            }
+                        };
+                        close.Start();
+                    }
+                };
+                Run(() => Item(list, "btnAdd").PerformClick(), () => saved().Count == 1, designer);
+                phase = "编辑";
+                Find<ListView>(list, "listview1").Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true;
+                Run(() => Item(list, "btnEdit").PerformClick(), () => reopened != null, designer);
+                phase = "复制";
+                Run(() => Item(list, "btnCopy").PerformClick(), () => saved().Count == 2, designer);
+
+                Assert.Equal("易碎品", reopened);
+                foreach (ExpressTemplateContent content in saved())
+                {
+                    Assert.Equal(new[] { 23f, 12.7f }, new[] { content.Width, content.Height });
+                    Assert.Equal("易碎品", Assert.Single(content.LabelSet).Text);
+                }
+                list.Dispose();
+            }
+            finally
+            {
+                shown.ForEach(f => f.Dispose());
+                main.Dispose();
+                AppCache.ExpressTemplateList = cached;
+            }
+        }
+
         // 配货单 (FrmExpressInput ▸ 配货单): N orders a sheet, printed through the picking-list template on the chosen
         // printer; the dialog closes only once printing went through, and its options are kept for the next time.
         [Fact]
@@ -391,10 +471,18 @@ namespace Tests
                 printer = ((ComboBox)dlg.Controls.Find("lstPrinter", true)[0]).Text;
                 ((Button)dlg.Controls.Find("btnOK", true)[0]).PerformClick();
             };
+            DateTime started = DateTime.Now;
             try
             {
                 // A failed print shows an error box and leaves the dialog open.
                 Assert.Equal(DialogResult.OK, RunModal(dlg));
+                // A sheet an order: the goods line and the buyer on it.
+                string pdf = CourierTests.PrintedPdf(started, "买家502");
+                if (pdf != null)
+                {
+                    Assert.Contains("T001纯棉T恤红色2", CourierTests.PdfText(pdf, "-layout -f 2 -l 2"));
+                    Assert.Contains("买家502收件人杭州市502", CourierTests.PdfText(pdf, "-layout -f 2 -l 2"));
+                }
                 Assert.Equal("{\"Size\":1,\"TitleFormat\":\"{OuterId} {SpecProp}\",\"ShowMemo\":true,\"Explode\":true,\"Printer\":\"" + printer + "\"}",
                     UserSetting.DistributionOption);
             }
