@@ -115,6 +115,30 @@ namespace Platforms
 
         static IEnumerable<JObject> Skus(JObject item) { return (item["skus"] as JArray ?? new JArray()).OfType<JObject>(); }
 
+        // Properties as the store keeps them, in Taobao's form "pid:vid:name:value;..." (an item's props_name, a SKU's
+        // properties_name), each as {pid, vid, name, value}: the other platforms' item answers are made from these.
+        public static List<string[]> Props(JToken text)
+        {
+            return ((string)text ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(new[] { ':' }, 4)).Where(p => p.Length == 4).ToList();
+        }
+
+        // An item as TOP answers it: the fields asked for ("sku" or "sku.*" are its skus), the seller's nick, props_name with
+        // every property "pid:vid:name:value" (the item's own, then its SKUs' sale values) and property_alias, the seller's
+        // names for values ("pid:vid:alias;...", empty when none).
+        static JObject ItemView(JObject shop, JObject item, string fields)
+        {
+            JObject o = (JObject)item.DeepClone();
+            o["nick"] = shop["name"];
+            o["props_name"] = string.Join(";", Props(item["props_name"]).Concat(Skus(item).SelectMany(x => Props(x["properties_name"]))).GroupBy(p => p[0] + ":" + p[1]).Select(g => string.Join(":", g.First())));
+            o["property_alias"] = item["property_alias"] ?? string.Empty;
+            if (!string.IsNullOrEmpty(fields))
+            {
+                string[] asked = fields.Split(',').Select(f => f.Trim() == "sku" || f.Trim().StartsWith("sku.") ? "skus" : f.Trim()).ToArray();
+                foreach (JProperty p in o.Properties().Where(p => !asked.Contains(p.Name)).ToList()) p.Remove();
+            }
+            return o;
+        }
+
         // Stock: type 1 sets, 2 adds; an item with SKUs counts the sum of theirs.
         static void SetQuantity(JObject item, string skuId, long qty, string type)
         {
@@ -215,12 +239,12 @@ namespace Platforms
             ["taobao.sellercats.list.get"] = c => new JObject { ["seller_cats"] = c.Shop["seller_cats"] ?? new JArray() },
             ["taobao.items.onsale.get"] = c => Page(Items(c.Shop).Where(i => (string)i["approve_status"] != "instock" && (c["q"] == null || ((string)i["title"]).Contains(c["q"]))), c, "items"),
             ["taobao.items.inventory.get"] = c => Page(Items(c.Shop).Where(i => (string)i["approve_status"] == "instock" && (c["q"] == null || ((string)i["title"]).Contains(c["q"]))), c, "items"),
-            ["taobao.items.custom.get"] = c => new JObject { ["items"] = new JArray(Items(c.Shop).Where(i => (c["outer_id"] ?? "").Split(',').Contains((string)i["outer_id"]))) },
+            ["taobao.items.custom.get"] = c => new JObject { ["items"] = new JArray(Items(c.Shop).Where(i => (c["outer_id"] ?? "").Split(',').Contains((string)i["outer_id"])).Select(i => ItemView(c.Shop, i, c["fields"]))) },
             ["taobao.skus.custom.get"] = c => new JObject
             {
                 ["skus"] = new JArray(Items(c.Shop).SelectMany(i => Skus(i).Where(s => (string)s["outer_id"] == c["outer_id"]).Select(s => { JObject x = (JObject)s.DeepClone(); x["num_iid"] = i["num_iid"]; return x; })))
             },
-            ["taobao.item.get"] = c => new JObject { ["item"] = Item(c.Shop, c["num_iid"]) },
+            ["taobao.item.get"] = c => new JObject { ["item"] = ItemView(c.Shop, Item(c.Shop, c["num_iid"]), c["fields"]) },
             ["taobao.item.skus.get"] = c => new JObject
             {
                 ["skus"] = new JArray((c["num_iids"] ?? "").Split(',').SelectMany(n => Skus(Item(c.Shop, n)).Select(s => { JObject x = (JObject)s.DeepClone(); x["num_iid"] = n; return x; })))

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.WinForms;
+using Newtonsoft.Json;
+using Xunit;
+using static Tests.BasicDataTests;
+
+namespace Tests
+{
+    // Products from the shops' listings (产品资料 ▸ 导入, J32-J38), a listing's variants refreshed into its product
+    // (DlgBindOption, J40) and the switch to SKU mode (FrmSkuMode, J39), each through its own window against the
+    // platforms' stand-in and a backend that keeps the products.
+    [Collection("Platforms")]
+    public class ImportTests
+    {
+        readonly TestPlatforms platforms;
+
+        public ImportTests(TestPlatforms platforms)
+        {
+            this.platforms = platforms;
+        }
+
+        // Three listings in the store's (Taobao's) field names, codes <code>01..03: two with SKUs (colour and size, shoe
+        // size), one plain with its own properties.
+        static object Items(string code, int id)
+        {
+            Func<int, string, string, int, object> sku = (n, props, outer, qty) => new { sku_id = (id * 10 + n).ToString(), properties = string.Join(";", props.Split(';').Select(p => string.Join(":", p.Split(':').Take(2)))), properties_name = props, quantity = qty, price = "59.00", outer_id = outer };
+            return new
+            {
+                items = new object[]
+                {
+                    new { num_iid = (id + 1).ToString(), cid = 50011, title = "纯棉T恤", outer_id = code + "01", price = "59.00", num = 7, approve_status = "onsale", props_name = "20000:3271:品牌:棉小舍",
+                        skus = new[] { sku(1, "1627207:28320:颜色分类:白色;20509:28314:尺码:S", code + "01-W", 3), sku(2, "1627207:28341:颜色分类:黑色;20509:28314:尺码:S", code + "01-B", 4) } },
+                    new { num_iid = (id + 2).ToString(), cid = 50011, title = "帆布鞋", outer_id = code + "02", price = "99.00", num = 5, approve_status = "onsale", props_name = "20000:3272:品牌:回力",
+                        skus = new[] { sku(3, "20549:72380574:鞋码:38", code + "02-38", 2), sku(4, "20549:72380576:鞋码:39", code + "02-39", 3) } },
+                    new { num_iid = (id + 3).ToString(), cid = 50011, title = "保温杯", outer_id = code + "03", price = "35.00", num = 6, approve_status = "onsale", props_name = "20000:3273:品牌:象印" }
+                }
+            };
+        }
+
+        // A backend signed in (as FrmLogin posts it, the reply's user, products, warehouses and categories kept in
+        // AppCache) beside the platforms' settings, with only the shops the test adds; all put back after.
+        internal static void WithBackend(Action act)
+        {
+            string address = Utility.HttpServerAddress;
+            Users user = Utility.Ticket;
+            List<Product> products = AppCache.ProductList;
+            List<WareHouse> wareHouses = AppCache.WareHouseList;
+            List<ProductCategory> categories = AppCache.ProductCategoryList;
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            TestServer server = new TestServer();
+            try
+            {
+                SignIn();
+                act();
+            }
+            finally
+            {
+                server.Dispose();
+                Utility.HttpServerAddress = address;
+                Utility.Ticket = user;
+                AppCache.ProductList = products;
+                AppCache.WareHouseList = wareHouses;
+                AppCache.ProductCategoryList = categories;
+                AppCache.TaobaoStatusList = shops;
+                AppCache.RemoveSystemSetting("SkuMode");
+            }
+        }
+
+        static void SignIn()
+        {
+            string[] lines = Post("SecurityService", "Login", "admin", Utility.EncryptString("Admin@123", "MD5")).Split('\n');
+            Utility.Ticket = Users.ParseJSON(lines[0]);
+            Utility.Ticket.OperationIds = JsonConvert.DeserializeObject<List<int>>(lines[8]);
+            AppCache.ProductList = JsonConvert.DeserializeObject<ProductListResult>(lines[2]).Data;
+            AppCache.WareHouseList = WareHouse.ParseJSONArray(lines[4]);
+            AppCache.ProductCategoryList = ProductCategory.ParseJSONArray(lines[9]);
+        }
+
+        static List<Product> Held()
+        {
+            return JsonConvert.DeserializeObject<ProductListResult>(Post("ProductService", "GetProductListIncludeSku", Utility.Ticket.OrganId, "0", "1")).Data;
+        }
+
+        // The category imports go to, made as the category page does.
+        static int Category(string name)
+        {
+            int id = int.Parse(Post("CategoryService", "Create", JsonConvert.SerializeObject(new { CategoryName = name, ParentId = 1 })));
+            SignIn();
+            return id;
+        }
+
+        // 开始导入 on every listing the window shows, into the category picked in DlgSelectCategory with the listings'
+        // stock; the window closes after the count it reports.
+        static void Import(Form form, int listed, string category)
+        {
+            XPTable.Models.TableModel rows = (XPTable.Models.TableModel)form.GetType().GetField("grdItemsRows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+            boxes.Clear();
+            Run(form.Show, () => rows.Rows.Count == listed || boxes.Count > 0);
+            Assert.Empty(boxes);
+            Run(() => Click(form, "btnOK"), () => Ok(form), dialog =>
+            {
+                TreeView tree = Find<TreeView>(dialog, "treeView1");
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == category);
+                Find<CheckBox>(dialog, "chkImportNum").Checked = true;
+                Click(dialog, "btnOK");
+            });
+            form.Dispose();
+        }
+
+        // A product's options per spec name, as its SpecProps lists them.
+        static string Specs(Product product)
+        {
+            return product.SpecProps == null ? string.Empty : string.Join(";", Utility.ParseSalePropsXml(product.SpecProps, false).Select(p => p.Name + ":" + string.Join(",", p.Options.Select(o => o.Text))));
+        }
+
+        // J40, J32, J39 on a Taobao shop: DlgBindOption's 刷新规格到本地 gives a plain product its listing's variants and
+        // stock; FrmImportTaobao imports the listings not yet products; FrmSkuMode's check and 开始切换 turn each product's
+        // SKUs into its SKU items.
+        [Fact]
+        public void TaobaoListingsRefreshImportAndSwitchToSkuMode()
+        {
+            platforms.Put("TB", "tbimport", Items("T", 3200));
+            WithBackend(() =>
+            {
+                platforms.Shop("TB", "tbimport", 0);
+                int category = Category("淘宝");
+                int shirt = int.Parse(Post("ProductService", "Create", JsonConvert.SerializeObject(new { Name = "纯棉T恤", Code = "T01", CategoryId = category, Unit = "件", Enable = "1" })));
+                SignIn();
+
+                DlgBindOption bind = new DlgBindOption(null) { ItemId = shirt, OuterId = "T01" };
+                Run(bind.Show, () => Find<Control>(bind, "labTitle").Text.Contains("tbimport"));
+                boxes.Clear();
+                // The confirmation, then the result.
+                Run(() => Click(bind, "btnDownloadProps"), () => boxes.Count == 2);
+                bind.Dispose();
+                Product held = Held().Single(p => p.Code == "T01");
+                Assert.Equal("颜色分类:白色,黑色;尺码:S", Specs(held));
+                Assert.EndsWith("<Prop Name=\"颜色分类\" Value=\"黑色\" /><Prop Name=\"尺码\" Value=\"S\" /></SaleProps>,4", held.Note);
+
+                // The listing already a product is left out of the list.
+                Import(new FrmImportTaobao(), 2, "淘宝");
+                List<Product> products = Held();
+                Assert.Equal("鞋码:38,39", Specs(products.Single(p => p.Code == "T02")));
+                Assert.Equal(new[] { 5.0, 6.0 }, new[] { "T02", "T03" }.Select(c => products.Single(p => p.Code == c).CurrStock));
+
+                SignIn();
+                FrmSkuMode mode = new FrmSkuMode();
+                mode.Show();
+                boxes.Clear();
+                XPTable.Models.TableModel rows = (XPTable.Models.TableModel)typeof(FrmSkuMode).GetField("grdProductRows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(mode);
+                Run(() => Click(mode, "btnReady"), () => boxes.Count > 0);
+                Assert.Equal(new[] { "可转换,宝贝库存:7", "可转换,宝贝库存:5", "可转换,宝贝库存:6" }, rows.Rows.Cast<XPTable.Models.Row>().OrderBy(r => r.Cells[1].Text).Select(r => r.Cells[3].Text));
+                Run(() => Click(mode, "btnOK"), () => mode.Finished);
+                mode.Dispose();
+                Assert.Equal("1", AppCache.GetSystemSettingValue("SkuMode", null));
+                Product switched = Held().Single(p => p.Code == "T01");
+                Assert.Equal(new[] { "T01-W 白色 S 3", "T01-B 黑色 S 4" }, switched.SkuItems.Select(s => s.SkuCode + " " + s.SkuName + " " + s.Stock));
+            });
+        }
+    }
+}
