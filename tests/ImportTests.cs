@@ -163,5 +163,36 @@ namespace Tests
                 Assert.Equal(new[] { "T01-W 白色 S 3", "T01-B 黑色 S 4" }, switched.SkuItems.Select(s => s.SkuCode + " " + s.SkuName + " " + s.Stock));
             });
         }
+
+        // J33, J35, J37, J38 and J34, J36: each platform's import window lists its shop's three listings and imports them
+        // with their specs as the platform names them (PDD gives one spec of the values) and their stock.
+        [Fact]
+        public void ImportsFromEachPlatformTakeTheListingsSpecsAndStock()
+        {
+            WithBackend(() =>
+            {
+                int category = Category("平台");
+                Func<string, string, int, int, Func<Form>, Product[]> import = (platform, code, number, id, form) =>
+                {
+                    platforms.Put(platform, platform.ToLower() + "import", Items(code, id));
+                    platforms.Shop(platform, platform.ToLower() + "import", number);
+                    Import(form(), 3, "平台");
+                    List<Product> held = Held();
+                    return new[] { "01", "02", "03" }.Select(n => held.Single(p => p.Code == code + n)).ToArray();
+                };
+                foreach (Product[] products in new[]
+                {
+                    import("AL", "A", 3, 3300, () => new FrmImportAlibaba()), import("HS", "H", 13, 3700, () => new FrmImportXHS()), import("YZ", "Y", 6, 3800, () => new FrmImportYZ()),
+                    import("JD", "J", 2, 3400, () => new FrmImportJD()), import("WX", "W", 14, 3600, () => new FrmImportWX())
+                })
+                {
+                    Assert.Equal(new[] { "颜色分类:白色,黑色;尺码:S", "鞋码:38,39", "" }, products.Select(Specs));
+                    Assert.Equal(new[] { 7.0, 5.0 }, products.Take(2).Select(p => p.CurrStock));
+                }
+                Product[] pdd = import("PD", "P", 8, 3500, () => new FrmImportPDD());
+                Assert.Equal(new[] { "规格属性:白色,S,黑色,S", "规格属性:38,39", "" }, pdd.Select(Specs));
+                Assert.Equal(new[] { 7.0, 5.0, 6.0 }, pdd.Select(p => p.CurrStock));
+            });
+        }
     }
 }

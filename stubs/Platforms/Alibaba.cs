@@ -130,19 +130,28 @@ namespace Platforms
 
         static IEnumerable<JObject> Items(JObject s) { return ((JObject)s["items"]).Properties().Select(x => (JObject)x.Value); }
 
+        // An offer as 1688 shows it: its attributes (its own, from the item's props_name, then its SKUs' sale values:
+        // attributeID, attributeName, value), saleInfo (amountOnSale, retailPrice) and skuInfos, each with its attributes
+        // (attributeID, attributeName, attributeValue).
         static JObject Product(JObject i)
         {
+            IEnumerable<JObject> skus = (i["skus"] ?? new JArray()).OfType<JObject>();
             return new JObject
             {
-                ["productID"] = i["num_iid"], ["subject"] = i["title"], ["modifyTime"] = Time(i["modified"] ?? Util.Now()), ["status"] = (string)i["approve_status"] == "instock" ? "member expired" : "published", ["productCargoNumber"] = i["outer_id"],
-                ["image"] = new JObject { ["images"] = new JArray(i["pic_url"] ?? "") }, ["amountOnSale"] = i["num"],
-                ["skuInfos"] = new JArray((i["skus"] ?? new JArray()).Select(k => new JObject
+                ["productID"] = i["num_iid"], ["subject"] = i["title"], ["modifyTime"] = Time(i["modified"] ?? Util.Now()), ["status"] = Status(i), ["productCargoNumber"] = i["outer_id"],
+                ["image"] = new JObject { ["images"] = i["pic_url"] == null ? new JArray() : new JArray(i["pic_url"]) },
+                ["attributes"] = new JArray(Taobao.Props(i["props_name"]).Concat(skus.SelectMany(k => Taobao.Props(k["properties_name"]))).GroupBy(p => p[0] + ":" + p[1])
+                    .Select(g => new JObject { ["attributeID"] = Util.L(g.First()[0]), ["attributeName"] = g.First()[2], ["value"] = g.First()[3] })),
+                ["saleInfo"] = new JObject { ["amountOnSale"] = i["num"], ["retailPrice"] = i["price"] },
+                ["skuInfos"] = new JArray(skus.Select(k => new JObject
                 {
                     ["skuId"] = k["sku_id"], ["specId"] = k["sku_id"], ["cargoNumber"] = k["outer_id"], ["amountOnSale"] = k["quantity"], ["price"] = k["price"],
-                    ["attributes"] = new JArray(((string)k["properties_name"] ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(v => new JObject { ["attributeName"] = v.Split(':')[0], ["attributeValue"] = v.Substring(v.IndexOf(':') + 1) }))
+                    ["attributes"] = new JArray(Taobao.Props(k["properties_name"]).Select(p => new JObject { ["attributeID"] = Util.L(p[0]), ["attributeName"] = p[2], ["attributeValue"] = p[3] }))
                 }))
             };
         }
+
+        static string Status(JObject i) { return (string)i["approve_status"] == "instock" ? "member expired" : "published"; }
 
         static readonly Dictionary<string, Func<Req, JObject, JObject>> al = new Dictionary<string, Func<Req, JObject, JObject>>
         {
@@ -187,7 +196,7 @@ namespace Platforms
             },
             ["com.alibaba.product/alibaba.product.list.get"] = (r, s) =>
             {
-                List<JObject> list = Items(s).ToList();
+                List<JObject> list = Items(s).Where(i => r.Form["statusList"] == null || r.Form["statusList"].Contains("'" + Status(i) + "'")).ToList();
                 return new JObject { ["result"] = new JObject { ["pageResult"] = new JObject { ["totalRecords"] = list.Count, ["resultList"] = new JArray(Trades.Page(list, Util.L(r.Form["pageNo"], 1), Util.L(r.Form["pageSize"], 20)).Select(Product)) } } };
             },
             ["com.alibaba.product/alibaba.product.get"] = (r, s) => new JObject

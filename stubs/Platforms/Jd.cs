@@ -46,12 +46,7 @@ namespace Platforms
         static long Ms(JToken s) { return string.IsNullOrEmpty((string)s) ? 0 : Util.Seconds((string)s) * 1000; }
 
         // A stable numeric id for an attribute name or value (JD's category attributes are numbered).
-        static long Id(string s) { return Convert.ToInt64(Util.Md5(s ?? "").Substring(0, 7), 16); }
 
-        static IEnumerable<string[]> Attrs(JToken propertiesName)
-        {
-            return ((string)propertiesName ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(x => new[] { x.Split(':')[0], x.Substring(x.IndexOf(':') + 1) });
-        }
 
         static IEnumerable<JObject> Items(JObject s) { return ((JObject)s["items"]).Properties().Select(x => (JObject)x.Value); }
 
@@ -117,8 +112,18 @@ namespace Platforms
                 ["wareId"] = i["num_iid"], ["skuId"] = k["sku_id"], ["status"] = (string)k["status"] == "delete" ? "4" : (string)i["approve_status"] == "instock" ? "2" : "1",
                 ["categoryId"] = i["cid"] ?? 0, ["outerId"] = k["outer_id"], ["jdPrice"] = k["price"], ["barCode"] = k["barcode"], ["stockNum"] = k["quantity"],
                 ["modified"] = Ms(k["modified"] ?? i["modified"] ?? Util.Now()),
-                ["saleAttrs"] = new JArray(Attrs(k["properties_name"]).Select(a => new JObject { ["attrId"] = Id(a[0]), ["attrValues"] = new JArray(Id(a[1]).ToString()), ["attrValueAlias"] = new JArray(a[1]) }))
+                ["saleAttrs"] = new JArray(Taobao.Props(k["properties_name"]).Select(a => SaleAttr(i, a)))
             };
+        }
+
+        // A sku's sale attribute: the category's attribute and value ids, and the seller's alias of the value when the item
+        // has one (its property_alias "pid:vid:alias").
+        static JObject SaleAttr(JObject i, string[] a)
+        {
+            JObject attr = new JObject { ["attrId"] = Util.L(a[0]), ["attrValues"] = new JArray(a[1]) };
+            string alias = ((string)i["property_alias"] ?? "").Split(';').Where(x => x.StartsWith(a[0] + ":" + a[1] + ":")).Select(x => x.Substring(a[0].Length + a[1].Length + 2)).FirstOrDefault();
+            if (alias != null) attr["attrValueAlias"] = new JArray(alias);
+            return attr;
         }
 
         static JObject Area(JToken a) { return new JObject { ["areaId"] = a["id"], ["areaName"] = a["name"], ["level"] = (long)Util.N(a["type"]) - 1, ["parentId"] = a["parent_id"], ["status"] = 1 }; }
@@ -179,9 +184,10 @@ namespace Platforms
             // The sale attributes of the category's skus (names and values numbered as the skus' saleAttrs are).
             ["jingdong.category.read.findAttrsByCategoryId"] = (q, s) => new JObject
             {
-                ["categoryAttrs"] = new JArray(Skus(s).Where(x => (long)Util.N(x.Key["cid"]) == (long)Util.N(q["cid"])).SelectMany(x => Attrs(x.Value["properties_name"])).GroupBy(a => a[0]).Select(g => new JObject
+                ["categoryAttrs"] = new JArray(Skus(s).Where(x => (long)Util.N(x.Key["cid"]) == (long)Util.N(q["cid"])).SelectMany(x => Taobao.Props(x.Value["properties_name"])).GroupBy(a => a[0]).Select(g => new JObject
                 {
-                    ["categoryAttrId"] = Id(g.Key), ["attName"] = g.Key, ["attrValueList"] = new JArray(g.Select(a => a[1]).Distinct().Select(v => new JObject { ["attrValueId"] = Id(v), ["attrValueFeatureValue"] = v }))
+                    ["categoryAttrId"] = Util.L(g.Key), ["attName"] = g.First()[2],
+                    ["attrValueList"] = new JArray(g.GroupBy(a => a[1]).Select(v => new JObject { ["attrValueId"] = Util.L(v.Key), ["attrValueFeatureValue"] = v.First()[3] }))
                 }))
             },
             ["jingdong.sku.stock.update"] = (q, s) =>

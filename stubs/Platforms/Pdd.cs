@@ -213,22 +213,31 @@ namespace Platforms
             {
                 ["response"] = new JObject { ["result"] = new JArray(new JObject { ["company_id"] = Store.Platform(P)["companies"] ?? new JArray() }) }
             },
+            // Goods as PDD lists them: every goods has its SKUs (one without specs when the item has none), each SKU's spec its
+            // values comma-joined, is_more_sku 1 when it has several.
             ["pdd.goods.list.get"] = (q, s) =>
             {
                 List<JObject> items = ((JObject)Shop(s)["items"]).Properties().Select(p => (JObject)p.Value)
                     .Where(i => (q["outer_goods_id"] == null || (string)i["outer_id"] == (string)q["outer_goods_id"])
+                        && (q["is_onsale"] == null || (string)q["is_onsale"] == ((string)i["approve_status"] == "instock" ? "0" : "1"))
                         && (q["outer_id"] == null || (i["skus"] ?? new JArray()).Any(k => (string)k["outer_id"] == (string)q["outer_id"]))).ToList();
                 return Ok("goods_list_get_response", new JObject
                 {
                     ["total_count"] = items.Count,
-                    ["goods_list"] = new JArray(Trades.Page(items, Util.L((string)q["page"], 1), Util.L((string)q["page_size"], 100)).Select(i => new JObject
+                    ["goods_list"] = new JArray(Trades.Page(items, Util.L((string)q["page"], 1), Util.L((string)q["page_size"], 100)).Select(i =>
                     {
-                        ["goods_id"] = i["num_iid"], ["goods_name"] = i["title"], ["thumb_url"] = i["pic_url"], ["goods_quantity"] = i["num"],
-                        ["is_onsale"] = (string)i["approve_status"] == "instock" ? 0 : 1,
-                        ["sku_list"] = new JArray((i["skus"] ?? new JArray()).Select(k => new JObject
+                        List<JObject> skus = (i["skus"] ?? new JArray()).OfType<JObject>().ToList();
+                        if (skus.Count == 0) skus.Add(new JObject { ["sku_id"] = i["num_iid"], ["quantity"] = i["num"], ["outer_id"] = i["outer_id"] });
+                        return new JObject
                         {
-                            ["sku_id"] = k["sku_id"], ["spec"] = k["properties_name"], ["sku_quantity"] = k["quantity"], ["outer_id"] = k["outer_id"], ["outer_goods_id"] = i["outer_id"]
-                        }))
+                            ["goods_id"] = i["num_iid"], ["goods_name"] = i["title"], ["thumb_url"] = i["pic_url"], ["goods_quantity"] = i["num"],
+                            ["is_onsale"] = (string)i["approve_status"] == "instock" ? 0 : 1, ["is_more_sku"] = skus.Count > 1 ? 1 : 0,
+                            ["sku_list"] = new JArray(skus.Select(k => new JObject
+                            {
+                                ["sku_id"] = k["sku_id"], ["spec"] = string.Join(",", Taobao.Props(k["properties_name"]).Select(p => p[3])), ["sku_quantity"] = k["quantity"],
+                                ["outer_id"] = k["outer_id"], ["outer_goods_id"] = i["outer_id"]
+                            }))
+                        };
                     }))
                 });
             },

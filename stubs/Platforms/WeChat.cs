@@ -133,7 +133,8 @@ namespace Platforms
                 ["product_id"] = i["num_iid"], ["title"] = i["title"], ["spu_code"] = i["outer_id"], ["head_imgs"] = i["pic_url"] == null ? new JArray() : new JArray(i["pic_url"]), ["min_price"] = Util.Fen(i["price"]),
                 ["skus"] = new JArray((i["skus"] ?? new JArray()).Select(k => new JObject
                 {
-                    ["sku_id"] = k["sku_id"], ["sku_code"] = k["outer_id"], ["sale_price"] = Util.Fen(k["price"]), ["stock_num"] = k["quantity"], ["sku_attrs"] = SkuAttrs(k["properties_name"])
+                    ["sku_id"] = k["sku_id"], ["sku_code"] = k["outer_id"], ["sale_price"] = Util.Fen(k["price"]), ["stock_num"] = k["quantity"],
+                    ["sku_attrs"] = new JArray(Taobao.Props(k["properties_name"]).Select(a => new JObject { ["attr_key"] = a[2], ["attr_value"] = a[3] }))
                 }))
             };
         }

@@ -94,6 +94,35 @@ namespace Platforms
                 List<JObject> items = ((JObject)s["items"]).Properties().Select(x => (JObject)x.Value).ToList();
                 return new JObject { ["total"] = items.Count, ["data"] = new JArray(Trades.Page(items, (long)Util.N(q["pageNo"] ?? 1), (long)Util.N(q["pageSize"] ?? 20)).Select(i => new JObject { ["id"] = i["num_iid"], ["name"] = i["title"] })) };
             },
+            // Items as the product search lists them: buyable (on sale) or not, each keyword found in the title or equal to the
+            // item's or a sku's code.
+            ["product.searchItemList"] = (q, s) =>
+            {
+                JToken p = q["searchParam"] ?? new JObject();
+                List<string> words = (p["keywords"] ?? new JArray()).Select(x => (string)x).ToList();
+                List<JObject> items = ((JObject)s["items"]).Properties().Select(x => (JObject)x.Value).Where(i => ((bool?)p["buyable"] ?? true) == ((string)i["approve_status"] != "instock")
+                    && words.All(w => ((string)i["title"] ?? "").Contains(w) || (string)i["outer_id"] == w || (i["skus"] ?? new JArray()).Any(k => (string)k["outer_id"] == w))).ToList();
+                return new JObject { ["total"] = items.Count, ["itemDetailV3s"] = new JArray(Trades.Page(items, (long)Util.N(q["pageNo"] ?? 1), (long)Util.N(q["pageSize"] ?? 20)).Select(i => new JObject { ["id"] = i["num_iid"], ["name"] = i["title"] })) };
+            },
+            // An item and its skus (one without variants when the item has none): price in yuan, stock, erpCode, buyable and
+            // the variants {name, value}.
+            ["product.getItemInfo"] = (q, s) =>
+            {
+                JObject i = s["items"][(string)q["itemId"] ?? ""] as JObject ?? throw new Fail("item", "商品不存在：" + q["itemId"]);
+                List<JObject> skus = (i["skus"] ?? new JArray()).OfType<JObject>().ToList();
+                if (skus.Count == 0) skus.Add(new JObject { ["sku_id"] = i["num_iid"], ["quantity"] = i["num"], ["outer_id"] = i["outer_id"], ["barcode"] = i["barcode"] });
+                JObject info = new JObject { ["id"] = i["num_iid"], ["name"] = i["title"], ["articleNo"] = i["outer_id"] };
+                if (i["pic_url"] != null) info["images"] = new JArray(i["pic_url"]);
+                return new JObject
+                {
+                    ["itemInfo"] = info,
+                    ["skuInfos"] = new JArray(skus.Select(k => new JObject
+                    {
+                        ["id"] = k["sku_id"], ["price"] = Util.N(k["price"] ?? i["price"]), ["stock"] = k["quantity"], ["erpCode"] = k["outer_id"], ["barcode"] = k["barcode"],
+                        ["buyable"] = (string)i["approve_status"] != "instock", ["variants"] = new JArray(Taobao.Props(k["properties_name"]).Select(a => new JObject { ["name"] = a[2], ["value"] = a[3] }))
+                    }))
+                };
+            },
             ["order.getOrderList"] = (q, s) =>
             {
                 List<JObject> list = Trades.Between(s, (long)Util.N(q["timeType"]) == 1 ? "created" : "modified", Util.Unix((long)Util.N(q["startTime"])), q["endTime"] == null ? DateTime.MaxValue : Util.Unix((long)Util.N(q["endTime"])));

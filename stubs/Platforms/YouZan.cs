@@ -69,6 +69,38 @@ namespace Platforms
 
         static JObject Item(JObject s, JToken id) { return s["items"][(string)id ?? ""] as JObject ?? throw new Fail("item", "商品不存在：" + id); }
 
+        static IEnumerable<JObject> Items(JObject s) { return ((JObject)s["items"]).Properties().Select(p => (JObject)p.Value); }
+
+        // An item as YouZan shows it: prices in fen, is_listing when on sale, with its skus (item_no, quantity, price,
+        // properties_name_json "[{k,v}]") where asked; fields the item lacks are left out.
+        static JObject ItemView(JObject i, bool withSkus)
+        {
+            JObject o = new JObject
+            {
+                ["item_id"] = i["num_iid"], ["title"] = i["title"], ["item_no"] = i["outer_id"], ["quantity"] = i["num"], ["price"] = Util.Fen(i["price"]), ["pic_thumb_url"] = i["pic_url"],
+                ["created_time"] = i["created"], ["update_time"] = i["modified"], ["is_listing"] = (string)i["approve_status"] != "instock"
+            };
+            if (withSkus) o["skus"] = new JArray((i["skus"] ?? new JArray()).OfType<JObject>().Select(k => Sku(i, k)));
+            foreach (JProperty p in o.Properties().Where(p => p.Value.Type == JTokenType.Null).ToList()) p.Remove();
+            return o;
+        }
+
+        static JObject Sku(JObject i, JObject k)
+        {
+            return new JObject
+            {
+                ["item_id"] = i["num_iid"], ["sku_id"] = k["sku_id"], ["item_no"] = k["outer_id"] ?? string.Empty, ["quantity"] = k["quantity"], ["price"] = Util.Fen(k["price"] ?? i["price"]),
+                ["properties_name_json"] = new JArray(Taobao.Props(k["properties_name"]).Select(a => new JObject { ["k"] = a[2], ["v"] = a[3] })).ToString(Newtonsoft.Json.Formatting.None)
+            };
+        }
+
+        // A page of the items on sale or in stock whose title holds q.
+        static JObject List(JObject q, JObject s, bool listing)
+        {
+            List<JObject> items = Items(s).Where(i => ((string)i["approve_status"] != "instock") == listing && ((string)i["title"] ?? "").Contains((string)q["q"] ?? "")).ToList();
+            return new JObject { ["count"] = items.Count, ["items"] = new JArray(Trades.Page(items, Util.L((string)q["page_no"], 1), Util.L((string)q["page_size"], 40)).Select(i => ItemView(i, false))) };
+        }
+
         static readonly Dictionary<string, Func<JObject, JObject, JObject>> methods = new Dictionary<string, Func<JObject, JObject, JObject>>
         {
             ["youzan.shop.basic.get"] = (q, s) => new JObject { ["name"] = s["name"], ["sid"] = s["id"] },
@@ -85,7 +117,14 @@ namespace Platforms
                 return new JObject { ["is_success"] = true };
             },
             ["youzan.cloud.secret.decrypt.batch"] = (q, s) => new JObject(((JArray)q["sources"] ?? new JArray()).Select(x => new JProperty((string)x, Trades.Plain(s, null, (string)x)))),
-            ["youzan.item.get"] = (q, s) => new JObject { ["item"] = Item(s, q["item_id"]) },
+            ["youzan.item.get"] = (q, s) => new JObject { ["item"] = ItemView(Item(s, q["item_id"]), true) },
+            ["youzan.items.onsale.get"] = (q, s) => List(q, s, true),
+            ["youzan.items.inventory.get"] = (q, s) => List(q, s, false),
+            ["youzan.items.custom.get"] = (q, s) => new JObject { ["items"] = new JArray(Items(s).Where(i => (string)i["outer_id"] == (string)q["item_no"]).Select(i => ItemView(i, false))) },
+            ["youzan.skus.custom.get"] = (q, s) => new JObject
+            {
+                ["skus"] = new JArray(Items(s).SelectMany(i => (i["skus"] ?? new JArray()).OfType<JObject>().Where(k => (string)k["outer_id"] == (string)q["item_no"]).Select(k => Sku(i, k))))
+            },
             ["youzan.item.quantity.update"] = (q, s) =>
             {
                 JObject i = Item(s, q["item_id"]);
