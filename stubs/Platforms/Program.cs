@@ -290,7 +290,9 @@ namespace Platforms
             double total = 0;
             foreach (JObject o in orders.OfType<JObject>())
             {
-                o["oid"] = o["oid"] ?? ((string)t["tid"] + (++i));
+                // Line ids are numbers: the trade id's and the line's, or the next in sequence for a trade id that is no number
+                // (YouZan's "E...").
+                o["oid"] = o["oid"] ?? (((string)t["tid"]).All(char.IsDigit) ? (string)t["tid"] + (++i) : Store.Next().ToString());
                 o["status"] = o["status"] ?? t["status"];
                 o["num"] = o["num"] ?? 1;
                 o["price"] = o["price"] ?? "0.00";
