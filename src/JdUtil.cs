@@ -1303,6 +1303,7 @@ namespace Evmenia.DranoNo.Windows
                             order.PartMjzDiscount = Math.Round(Utility.ParseDouble(order.TotalFee) / Utility.ParseDouble(trade.TotalFee) * Utility.ParseDouble(trade.DiscountFee), 2).ToString();
                         order.OrderFrom = trade.TradeFrom;
                         trade.Orders.Add(order);
+                        trade.Num += order.Num;
                         // The first line's product fields are copied to the trade header. Later
                         // lines do not change them.
                         if (trade.Orders.Count == 1)

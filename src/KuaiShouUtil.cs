@@ -2164,6 +2164,7 @@ namespace Evmenia.DranoNo.Windows
             double post_fee = GetLongValue(orderBaseInfo["expressFee"]) / 100f;
             trade.PostFee = post_fee.ToString();
 
+            trade.Num = total_orders;
             trade.TotalFee = total_fee.ToString();//商品金额（折扣前总金额）
             // orderBaseInfo.totalFee is the paid amount in cents.
             double payment = GetLongValue(orderBaseInfo["totalFee"]) / 100f;//订单实付金额

@@ -2583,6 +2583,7 @@ namespace Evmenia.DranoNo.Windows
                         order.InvoiceNo = expressTrackingNo;//快递物流单号
                     }
                     trade.Orders.Add(order);
+                    trade.Num += order.Num;
                     // The trade-level item fields copy the first order only.
                     if (trade.Orders.Count == 1)
                     {

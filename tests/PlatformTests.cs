@@ -13,6 +13,7 @@ using Top.Api.Domain;
 using Top.Api.Request;
 using Top.Api.Response;
 using Xunit;
+using static Tests.BasicDataTests;
 
 namespace Tests
 {
@@ -393,6 +394,48 @@ namespace Tests
             Assert.Empty(Zhe800Util.RequestTrades("ZH:x", key, Since, Now, null, out errors[7]));
             Assert.Empty(DeWuUtil.RequestTrades("DW:x", key, since, true, null, out errors[8]));
             Assert.All(errors, Assert.NotNull);
+        }
+
+        // J66: DlgLoadTrades brings each shop's new trades into the local database, which the order window lists: 件数 (a
+        // trade's Num) of Xiaohongshu, JD and Kuaishou trades is the sum of their lines; a YouZan trade ("E..." id) keeps
+        // the lines the platform numbers.
+        [Fact]
+        public void DownloadedTradesCountTheirItemsAndKeepTheirLines()
+        {
+            // New trades each run: the local database outlives the run.
+            long n = DateTime.Now.Ticks % 100000000;
+            Func<string, int[], object> trade = (tid, lines) => new
+            {
+                trades = new[]
+                {
+                    new
+                    {
+                        tid, buyer_nick = "buyer" + n, receiver_name = "张三", receiver_mobile = "13800138000", receiver_state = "浙江省", receiver_city = "杭州市", receiver_district = "西湖区", receiver_address = "文三路100号",
+                        orders = lines.Select((num, i) => new { num_iid = "501", sku_id = "60" + i, title = "T恤", outer_sku_id = "TX-" + i, num, price = "10.00" })
+                    }
+                }
+            };
+            string yz = "E" + DateTime.Now.Year + "1" + n.ToString("D15");
+            object[][] shops =
+            {
+                new object[] { "HS", 13, "P" + (7700000000 + n), new[] { 1, 1 } }, new object[] { "JD", 2, (7800000000 + n).ToString(), new[] { 1, 2 } },
+                new object[] { "KS", 12, (7900000000 + n).ToString(), new[] { 3 } }, new object[] { "YZ", 6, yz, new[] { 1, 1 } }
+            };
+            ImportTests.WithBackend(() =>
+            {
+                foreach (object[] s in shops)
+                {
+                    platforms.Put((string)s[0], "download", trade((string)s[2], (int[])s[3]));
+                    DlgLoadTrades dialog = new DlgLoadTrades { SellerNick = platforms.Shop((string)s[0], "download", (int)s[1]).Nick };
+                    Run(dialog.Show, () => Ok(dialog) || Find<System.Windows.Forms.Label>(dialog, "labError").ForeColor == System.Drawing.Color.Red);
+                    Assert.True(Ok(dialog), Find<System.Windows.Forms.Label>(dialog, "labError").Text);
+                    dialog.Dispose();
+                }
+            });
+            Assert.Equal(new long[] { 2, 3, 3 }, new[] { 7700000000 + n, 7800000000 + n, 7900000000 + n }.Select(tid => Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid).Num));
+            Trade held = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(long.Parse(yz.Substring(5)));
+            Assert.Equal(2, held.Num);
+            Assert.Equal(2, held.Orders.Select(o => o.Oid).Distinct().Count());
         }
 
         // J72/J73: shipping a closed trade is refused with the platform's message, so the order isn't marked shipped.
