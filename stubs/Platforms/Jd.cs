@@ -126,7 +126,7 @@ namespace Platforms
         // The areas (Taobao's {id, type, name, parent_id}, type 2 province .. 4 district) below a parent, or the provinces.
         static JObject Areas(JObject q)
         {
-            JArray all = Store.Platform(P)["areas"] as JArray ?? Store.Platform("TB")["areas"] as JArray ?? new JArray();
+            JArray all = Store.Platform(P)["areas"] as JArray ?? Store.Platform("TB")["areas"] as JArray ?? Reference.Areas;
             return new JObject { ["baseAreaServiceResponse"] = new JObject { ["data"] = new JArray(all.Where(a => q["parentId"] == null ? (long)Util.N(a["type"]) == 2 : (string)a["parent_id"] == (string)q["parentId"]).Select(Area)) } };
         }
 

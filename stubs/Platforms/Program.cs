@@ -580,10 +580,35 @@ namespace Platforms
         }
     }
 
+    // The reference data Taobao serves to every app, shipped beside the exe as Data/<name>.tsv (a header line of TOP's
+    // field names, then one tab-separated line each): the carriers of taobao.logistics.companies.get and the areas of
+    // taobao.areas.get (China, its provinces, cities and districts by their GB/T 2260 codes).
+    public static class Reference
+    {
+        public static readonly JArray LogisticsCompanies = Load("logistics_companies"), Areas = Load("areas");
+
+        static JArray Load(string name)
+        {
+            string[] lines = File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name + ".tsv"), Encoding.UTF8);
+            string[] fields = lines[0].Split('\t');
+            return new JArray(lines.Skip(1).Where(l => l.Length > 0).Select(l =>
+            {
+                string[] v = l.Split('\t');
+                JObject o = new JObject();
+                for (int i = 0; i < fields.Length; i++)
+                {
+                    long n;
+                    o[fields[i]] = fields[i].EndsWith("id") || fields[i] == "type" ? (JToken)(long.TryParse(v[i], out n) ? n : 0) : v[i];
+                }
+                return o;
+            }));
+        }
+    }
+
     // POST /admin/<platform>/<shop> with {"trades":[...],"refunds":[...],"items":[...],"waybill_accounts":[...]} puts
     // data in (platform TB, JD, PD, DY, KS, HS, AL, AS, YZ, WD, DW, ZH, WX); POST /admin/<platform>/<shop>/token issues a
     // token as the sign-in service would; POST /admin/<platform> with {...} sets platform-wide data (TB "areas",
-    // also JD's when it has none, "logistics_companies" [{id, code, name, reg_mail_no}]);
+    // also JD's when it has none, "logistics_companies" [{id, code, name, reg_mail_no}]) in place of the shipped Reference;
     // GET /admin/<platform>/<shop> shows the shop (trade states, waybills recorded).
     public static class Admin
     {

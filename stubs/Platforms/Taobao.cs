@@ -278,8 +278,8 @@ namespace Platforms
             {
                 ["reachable_result_list"] = new JArray((c["partner_ids"] ?? "").Split(',').Select(id => new JObject { ["partner_id"] = id, ["reachable"] = 1 }))
             },
-            ["taobao.areas.get"] = c => new JObject { ["areas"] = Store.Platform(P)["areas"] ?? new JArray() },
-            ["taobao.logistics.companies.get"] = c => new JObject { ["logistics_companies"] = Store.Platform(P)["logistics_companies"] ?? new JArray() },
+            ["taobao.areas.get"] = c => new JObject { ["areas"] = Store.Platform(P)["areas"] ?? Reference.Areas },
+            ["taobao.logistics.companies.get"] = c => new JObject { ["logistics_companies"] = Store.Platform(P)["logistics_companies"] ?? Reference.LogisticsCompanies },
             ["taobao.refund.messages.get"] = c =>
             {
                 JObject refund = c.Shop["refunds"][c["refund_id"] ?? ""] as JObject ?? throw new Fail("refund-not-exist", "退款不存在");

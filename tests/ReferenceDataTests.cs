@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.WinForms;
+using Top.Api.Domain;
+using Xunit;
+using static Tests.BasicDataTests;
+
+namespace Tests
+{
+    // The reference data a fresh start downloads from Taobao (J83, J84) and the jobs that rest on it.
+    [Collection("Platforms")]
+    public class ReferenceDataTests
+    {
+        readonly TestPlatforms platforms;
+
+        public ReferenceDataTests(TestPlatforms platforms)
+        {
+            this.platforms = platforms;
+        }
+
+        static T Field<T>(Form form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        // J84: DlgLogisticsCompany downloads the carriers when none are cached; the ticked ones are those the order
+        // window offers, none ticked is refused, all ticked means no limit.
+        [Fact]
+        public void LogisticsCompaniesAreDownloadedAndTicked()
+        {
+            List<LogisticsCompany> cached = AppCache.LogisticsCompanyList;
+            string enabled = UserSetting.EnableLogisticeCompanyList;
+            AppCache.LogisticsCompanyList = null;
+            try
+            {
+                DlgLogisticsCompany dialog = new DlgLogisticsCompany();
+                CheckedListBox list = Field<CheckedListBox>(dialog, "lstCompany");
+                Run(dialog.Show, () => list.Items.Count > 0);
+                Assert.Contains("中通快递", list.Items.Cast<string>());
+                Assert.Contains("圆通速递", list.Items.Cast<string>());
+                for (int i = 0; i < list.Items.Count; i++) list.SetItemChecked(i, false);
+                boxes.Clear();
+                Run(() => Field<Button>(dialog, "btnOK").PerformClick(), () => boxes.Count == 1);
+                Assert.False(Ok(dialog));
+                foreach (string name in new[] { "中通快递", "圆通速递" }) list.SetItemChecked(list.Items.IndexOf(name), true);
+                Field<Button>(dialog, "btnOK").PerformClick();
+                Assert.True(Ok(dialog));
+                Assert.Equal(new[] { "ZTO", "YTO" }, AppCache.EnableLogisticsCompanyList.Select(c => c.Code));
+                dialog.Dispose();
+
+                dialog = new DlgLogisticsCompany();
+                dialog.Show();
+                Field<Button>(dialog, "btnAll").PerformClick();
+                Field<Button>(dialog, "btnOK").PerformClick();
+                Assert.Equal(AppCache.LogisticsCompanyList.Count, AppCache.EnableLogisticsCompanyList.Count);
+                dialog.Dispose();
+            }
+            finally
+            {
+                AppCache.LogisticsCompanyList = cached;
+                UserSetting.EnableLogisticeCompanyList = enabled;
+            }
+        }
+
+        // J83: DlgSelectArea downloads the provinces when no area map is kept, turns the ticked ones and the words into
+        // the order window's filter, saves a custom area through DlgCustomArea and shows it ticked the next time.
+        [Fact]
+        public void AreaFilterIsChosenAndSavedAsCustomArea()
+        {
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            List<Area> cached = AppCache.AreaMap;
+            AppCache.AreaMap = null;
+            File.Delete(FrmImportTaobaoOrder.AreaMapDatPath);
+            string title = "江浙" + System.DateTime.Now.Ticks;
+            try
+            {
+                DlgSelectArea dialog = new DlgSelectArea();
+                CheckedListBox list = Field<CheckedListBox>(dialog, "chkList");
+                Run(dialog.Show, () => list.Items.Contains("浙江省"));
+                Assert.Equal(31, list.Items.OfType<string>().Count(n => n != "全部地区"));
+                Assert.True(File.Exists(FrmImportTaobaoOrder.AreaMapDatPath));
+                boxes.Clear();
+                Run(() => Field<Button>(dialog, "btnOK").PerformClick(), () => boxes.Count == 1);
+                Assert.False(Ok(dialog));
+
+                list.SetItemChecked(list.Items.IndexOf("浙江省"), true);
+                list.SetItemChecked(list.Items.IndexOf("江苏省"), true);
+                Field<ComboBox>(dialog, "cmbInclude").SelectedValue = "排除";
+                Field<TextBox>(dialog, "txtInclude").Text = "西湖，滨江";
+                Run(() => typeof(DlgSelectArea).GetMethod("btnCustom_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null }),
+                    () => list.Items.Count > 0 && list.Items[1] is Evmenia.DranoNo.Windows.Entities.CustomArea, custom =>
+                    {
+                        custom.Controls.Find("txtTitle", true)[0].Text = title;
+                        ((Button)custom.Controls.Find("btnOK", true)[0]).PerformClick();
+                    });
+                Field<Button>(dialog, "btnOK").PerformClick();
+                Assert.True(Ok(dialog));
+                Assert.Equal("江苏省,浙江省;排除(西湖,滨江)", dialog.AreaNames);
+                dialog.Dispose();
+
+                dialog = new DlgSelectArea { AreaNames = "江苏省,浙江省;排除(西湖,滨江)" };
+                dialog.Show();
+                list = Field<CheckedListBox>(dialog, "chkList");
+                // The saved set is ticked in place of its provinces.
+                Assert.Contains("[" + title + "]", list.CheckedItems.Cast<object>().Select(i => i.ToString()));
+                Assert.Empty(list.CheckedItems.OfType<string>());
+                dialog.Dispose();
+            }
+            finally
+            {
+                AppCache.AreaMap = cached;
+            }
+        }
+    }
+}
