@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Top.Api.Domain;
@@ -11,7 +12,8 @@ using static Tests.BasicDataTests;
 
 namespace Tests
 {
-    // The reference data a fresh start downloads from Taobao (J83, J84) and the jobs that rest on it.
+    // The reference data a fresh start downloads from Taobao (J83, J84), a shop added in 多店铺管理 (J87) and the
+    // decryption of masked receivers (J86).
     [Collection("Platforms")]
     public class ReferenceDataTests
     {
@@ -75,7 +77,8 @@ namespace Tests
             List<Area> cached = AppCache.AreaMap;
             AppCache.AreaMap = null;
             File.Delete(FrmImportTaobaoOrder.AreaMapDatPath);
-            string title = "江浙" + System.DateTime.Now.Ticks;
+            // A new set each run: the local database outlives a run.
+            string title = "江浙" + System.DateTime.Now.Ticks, names = "江苏省,浙江省;排除(西湖," + title + ")";
             try
             {
                 DlgSelectArea dialog = new DlgSelectArea();
@@ -90,7 +93,7 @@ namespace Tests
                 list.SetItemChecked(list.Items.IndexOf("浙江省"), true);
                 list.SetItemChecked(list.Items.IndexOf("江苏省"), true);
                 Field<ComboBox>(dialog, "cmbInclude").SelectedValue = "排除";
-                Field<TextBox>(dialog, "txtInclude").Text = "西湖，滨江";
+                Field<TextBox>(dialog, "txtInclude").Text = "西湖，" + title;
                 Run(() => typeof(DlgSelectArea).GetMethod("btnCustom_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null }),
                     () => list.Items.Count > 0 && list.Items[1] is Evmenia.DranoNo.Windows.Entities.CustomArea, custom =>
                     {
@@ -99,10 +102,10 @@ namespace Tests
                     });
                 Field<Button>(dialog, "btnOK").PerformClick();
                 Assert.True(Ok(dialog));
-                Assert.Equal("江苏省,浙江省;排除(西湖,滨江)", dialog.AreaNames);
+                Assert.Equal(names, dialog.AreaNames);
                 dialog.Dispose();
 
-                dialog = new DlgSelectArea { AreaNames = "江苏省,浙江省;排除(西湖,滨江)" };
+                dialog = new DlgSelectArea { AreaNames = names };
                 dialog.Show();
                 list = Field<CheckedListBox>(dialog, "chkList");
                 // The saved set is ticked in place of its provinces.
@@ -113,6 +116,45 @@ namespace Tests
             finally
             {
                 AppCache.AreaMap = cached;
+            }
+        }
+
+        // J87: DlgAddShop adds a WeChat shop with the code its authorization gave: the backend exchanges it at the
+        // platform and registers the shop; a code given for another shop is refused.
+        [Fact]
+        public void WeChatShopIsAddedWithItsAuthorizationCode()
+        {
+            string address = Utility.HttpServerAddress;
+            Users user = Utility.Ticket;
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            TestServer server = new TestServer();
+            try
+            {
+                SignIn("admin", "Admin@123");
+                Post("SecurityService", "SetSettingValue", "WXApiProxyUrl", platforms.Base + "/wx");
+                foreach (string code in new[] { "wxother1", "wxshop01" })
+                {
+                    DlgAddShop dialog = new DlgAddShop();
+                    dialog.Show();
+                    Find<ComboBox>(dialog, "cmbPlatform").SelectedValue = "WX";
+                    Find<Control>(dialog, "txtNick").Text = "wxshop01";
+                    Find<Control>(dialog, "txtAuthCode").Text = code;
+                    boxes.Clear();
+                    Run(() => Click(dialog, "btnOK"), () => Ok(dialog) || boxes.Count > 0);
+                    Assert.Equal(code == "wxshop01", Ok(dialog));
+                    dialog.Dispose();
+                }
+                // Registered at the backend: the next sign-in lists it.
+                SignIn("admin", "Admin@123");
+                Assert.Equal(14, Assert.Single(AppCache.TaobaoStatusList, s => s.Nick.StartsWith("WX:wxshop01|")).Platform);
+            }
+            finally
+            {
+                server.Dispose();
+                Utility.HttpServerAddress = address;
+                Utility.Ticket = user;
+                AppCache.TaobaoStatusList = shops;
             }
         }
     }

@@ -1,6 +1,7 @@
 // Stands in for the WeChat shop (视频号小店) API (setting WXApiProxyUrl): JSON posts to /channels/ec/<...> with the
 // shop's access_token (and shopid) in the query, answered {"errcode":0,...} or {"errcode":N,"errmsg":...}; amounts in
-// fen, times in seconds. Also the service market's order list (/product/service/get_order_list) the expiry check reads.
+// fen, times in seconds. Also the service market's order list (/product/service/get_order_list) the expiry check reads
+// and the open platform's authorization calls (/cgi-bin/component/...) the app's backend makes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +21,7 @@ namespace Platforms
         {
             // The service market: this app has no paid service order.
             if (r.Path == "/product/service/get_order_list") return new JObject { ["errcode"] = 0, ["errmsg"] = "ok", ["service_order_list"] = new JArray() };
+            if (r.Path.StartsWith("/cgi-bin/component/")) return Component(r);
             Func<JObject, JObject, JObject> m;
             if (!methods.TryGetValue(r.Path, out m)) return Error(48001, "api unauthorized: " + r.Path);
             JObject shop = Store.ByToken(P, r.Form["access_token"]);
@@ -38,6 +40,37 @@ namespace Platforms
         }
 
         static JObject Error(int code, string msg) { return new JObject { ["errcode"] = code, ["errmsg"] = msg }; }
+
+        // The open platform's third-party calls the app's backend makes when a shop authorizes it: api_query_auth turns
+        // the authorization code (the shop's name here) into the authorizer's appid and tokens, api_get_authorizer_info
+        // names the shop of an appid.
+        static Reply Component(Req r)
+        {
+            JObject q = Util.Parse(string.IsNullOrEmpty(r.Body) ? "{}" : r.Body);
+            if (r.Path == "/cgi-bin/component/api_query_auth")
+            {
+                string code = (string)q["authorization_code"];
+                if (string.IsNullOrEmpty(code)) return Error(61010, "invalid authorization_code");
+                JObject t = Store.Token(P, code);
+                return new JObject
+                {
+                    ["authorization_info"] = new JObject
+                    {
+                        ["authorizer_appid"] = AppId(Store.Shop(P, code)), ["authorizer_access_token"] = t["access_token"], ["expires_in"] = t["expires_in"],
+                        ["authorizer_refresh_token"] = t["refresh_token"]
+                    }
+                };
+            }
+            if (r.Path == "/cgi-bin/component/api_get_authorizer_info")
+            {
+                JObject shop = Store.Shops(P).FirstOrDefault(x => AppId(x) == (string)q["authorizer_appid"]);
+                if (shop == null) return Error(61003, "component is not authorized by this account");
+                return new JObject { ["authorizer_info"] = new JObject { ["nick_name"] = shop["name"], ["user_name"] = "gh_" + Util.Md5((string)shop["name"], false).Substring(0, 12) }, ["authorization_info"] = new JObject { ["authorizer_appid"] = q["authorizer_appid"] } };
+            }
+            return Error(48001, "api unauthorized: " + r.Path);
+        }
+
+        static string AppId(JObject shop) { return (string)shop["appid"] ?? "wx" + Util.Md5((string)shop["name"], false).Substring(0, 16); }
 
         static long Sec(JToken s) { return string.IsNullOrEmpty((string)s) ? 0 : Util.Seconds((string)s); }
 

@@ -349,21 +349,28 @@ namespace Server
         public string SecurityService_UpdateWXSession() { return UpdateSession("WX:"); }
         public string SecurityService_UpdateTBSession() { return UpdateSession(""); }
 
-        // QueryWXAuth(code): the WeChat shops' sign-in service. As on the platforms' stand-in, the code is the
-        // name of the shop that signs in; the reply is the token WXUtil.WXToken reads, its expiry times as dates.
-        // The token is the one the WeChat stand-in (setting WXApiProxyUrl) issues to the shop, so its API takes it.
+        // QueryWXAuth(code): the WeChat shops' sign-in, done as the third-party platform the app is: the authorization code
+        // is exchanged at the WeChat stand-in (setting WXApiProxyUrl, its open platform's api_query_auth), the shop named
+        // through api_get_authorizer_info; the reply is the token WXUtil.WXToken reads, its expiry times as dates, the
+        // shop id the one this backend keeps for the appid (a new one for a shop not yet seen).
         public JObject SecurityService_QueryWXAuth()
         {
             string code = Need(1);
-            JObject shop = Db.All("Shop").FirstOrDefault(s => (S(s["Nick"]) ?? "").StartsWith("WX:") && S(s["Nick"]).Substring(3).Split('|')[0] == code);
-            if (shop == null) return new JObject { ["errcode"] = 40029, ["errmsg"] = "invalid code" };
             string wx = Setting("WXApiProxyUrl", null);
-            JObject token = wx == null ? new JObject() : Parse(new System.Net.WebClient().UploadString(wx.Substring(0, wx.LastIndexOf('/')) + "/admin/WX/" + Uri.EscapeDataString(code) + "/token", string.Empty));
+            if (wx == null) return new JObject { ["errcode"] = 40029, ["errmsg"] = "invalid code" };
+            JObject auth = Parse(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }.UploadString(wx + "/cgi-bin/component/api_query_auth", new JObject { ["authorization_code"] = code }.ToString()));
+            if (auth["authorization_info"] == null) return auth;
+            JObject info = (JObject)auth["authorization_info"];
+            JObject who = Parse(new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }.UploadString(wx + "/cgi-bin/component/api_get_authorizer_info", new JObject { ["authorizer_appid"] = info["authorizer_appid"] }.ToString()));
+            if (who["authorizer_info"] == null) return who;
+            string appid = S(info["authorizer_appid"]);
+            JObject shop = Db.All("Shop").FirstOrDefault(s => (S(s["Nick"]) ?? "").StartsWith("WX:") && S(s["Nick"]).EndsWith("|" + appid));
+            long shopId = shop != null ? (long)N(shop["UserId"]) : Db.Next("WXShopId", 2000000);
             return new JObject
             {
-                ["shop_id"] = S(shop["UserId"]), ["shop_name"] = code, ["authorizer_appid"] = S(shop["AppKey"]) ?? "",
-                ["access_token"] = S(token["access_token"]) ?? "wx" + Guid.NewGuid().ToString("N"), ["refresh_token"] = S(token["refresh_token"]) ?? "wxr" + Guid.NewGuid().ToString("N"),
-                ["expires_in"] = DateTime.Now.AddHours(2).ToString("yyyy-MM-dd HH:mm:ss"), ["refresh_expires_in"] = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss")
+                ["shop_id"] = shopId.ToString(), ["shop_name"] = who["authorizer_info"]["nick_name"], ["authorizer_appid"] = appid,
+                ["access_token"] = info["authorizer_access_token"], ["refresh_token"] = info["authorizer_refresh_token"],
+                ["expires_in"] = DateTime.Now.AddSeconds((long)N(info["expires_in"])).ToString("yyyy-MM-dd HH:mm:ss"), ["refresh_expires_in"] = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss")
             };
         }
     }
