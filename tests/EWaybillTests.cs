@@ -164,5 +164,54 @@ namespace Tests
             }
             AssertIssuedAndCancelled("JD", "jdw", list[0].ExpressCode, list[1].ExpressCode);
         }
+
+        // J108, J110-J112: the print dialogs of 1688, Douyin, Kuaishou and Xiaohongshu, opened on two trades of a shop with
+        // a waybill account, list the platform's print templates for the carrier (the designer entry last) and, for
+        // 1688, the account's branch and sending address from its subscription.
+        [Fact]
+        public void PrintDialogsListThePlatformsTemplates()
+        {
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            // The trades as the order window hands them to 打印快递单.
+            System.Func<TaobaoStatus, List<ExpressMessage>> orders = shop => new[] { 9601L, 9602L }.Select(tid => FrmImportTaobaoOrder.ExportToPrint(new Top.Api.Domain.Trade
+            {
+                Tid = tid, SellerNick = shop.Nick, BuyerNick = "买家" + tid, ReceiverName = "张三", ReceiverMobile = "13800138000", ReceiverState = "浙江省", ReceiverCity = "杭州市",
+                ReceiverDistrict = "西湖区", ReceiverAddress = "文三路100号", Num = 1, Status = "WAIT_SELLER_SEND_GOODS",
+                Orders = new List<Top.Api.Domain.Order> { new Top.Api.Domain.Order { Tid = tid, Oid = tid * 10, Title = "T恤", Num = 1, Status = "WAIT_SELLER_SEND_GOODS" } }
+            }, null)).ToList();
+            System.Windows.Forms.Form[] dialogs =
+            {
+                new DlgPrintAL(Evmenia.DranoNo.Windows.Reports.WLB.WlbBase.CreateInstance("ZTO"), orders(Shop("AL", "alt", 3, "ZTO"))),
+                new DlgPrintDY(Evmenia.DranoNo.Windows.Reports.DY.DYBase.CreateInstance("ZTO"), orders(Shop("DY", "dyt", 11, "zhongtong"))),
+                new DlgPrintKS(Evmenia.DranoNo.Windows.Reports.KS.KSBase.CreateInstance("ZTO"), orders(Shop("KS", "kst", 12, "ZTO"))),
+                new DlgPrintXHS(Evmenia.DranoNo.Windows.Reports.XHS.XHSBase.CreateInstance("ZTO"), orders(Shop("HS", "hst", 13, "zto"))),
+            };
+            // The platforms' print components (stubs/PrintHost), which the dialogs look for on opening.
+            string printed = Path.Combine(Path.GetTempPath(), "printed-" + System.Guid.NewGuid().ToString("N"));
+            System.Diagnostics.Process host = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/PrintHost/bin/Debug/PrintHost.exe")) + "\" \"" + printed + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            host.StandardOutput.ReadLine();
+            try
+            {
+            foreach (System.Windows.Forms.Form dialog in dialogs)
+            {
+                System.Windows.Forms.ComboBox templates = (System.Windows.Forms.ComboBox)dialog.Controls.Find("cmbTemplate", true)[0];
+                BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1);
+                Assert.Contains(templates.Items.Cast<object>(), t => templates.GetItemText(t).ToLower().Contains("zto") || templates.GetItemText(t).Contains("zhongtong"));
+                if (dialog is DlgPrintAL)
+                {
+                    System.Windows.Forms.ComboBox sites = (System.Windows.Forms.ComboBox)dialog.Controls.Find("cmbSite", true)[0];
+                    BasicDataTests.Run(() => { }, () => sites.Items.Count > 0);
+                    Assert.Contains("文三路1号", sites.GetItemText(sites.Items[0]));
+                }
+                dialog.Dispose();
+            }
+            }
+            finally
+            {
+                host.Kill();
+                host.WaitForExit();
+                Directory.Delete(printed, true);
+            }
+        }
     }
 }

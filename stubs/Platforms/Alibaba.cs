@@ -206,15 +206,51 @@ namespace Platforms
                 if (i["skus"] is JArray ks && ks.Count > 0) i["num"] = ks.Sum(x => (long)Util.N(x["quantity"]));
                 return new JObject { ["success"] = true };
             },
-            ["com.alibaba.logistics/waybill.subscription.query"] = (r, s) => new JObject
+            // The shop's waybill accounts by carrier (waybillSubscriptionQueryDTO {cpCode}, all carriers without one), each
+            // branch with its numbers, customer code, services and sending addresses.
+            ["com.alibaba.logistics/waybill.subscription.query"] = (r, s) =>
             {
-                ["result"] = new JObject
+                string cp = (string)Util.Parse(r.Form["waybillSubscriptionQueryDTO"] ?? "{}")["cpCode"];
+                return new JObject
                 {
-                    ["subscriptions"] = new JArray(((JArray)s["waybill_accounts"]).OfType<JObject>().Where(a => r.Form["cpCode"] == null || (string)a["cp_code"] == r.Form["cpCode"]).Select(a => new JObject
+                    ["result"] = new JObject
                     {
-                        ["cpCode"] = a["cp_code"], ["branchCode"] = a["branch_code"], ["branchName"] = a["branch_name"], ["quantity"] = a["quantity"], ["shippAddressCols"] = new JArray(a["address"] ?? new JObject())
-                    }))
-                }
+                        ["success"] = true,
+                        ["module"] = new JObject
+                        {
+                            ["waybillApplySubscription"] = new JArray(((JArray)s["waybill_accounts"]).OfType<JObject>().Where(a => string.IsNullOrEmpty(cp) || (string)a["cp_code"] == cp)
+                                .GroupBy(a => (string)a["cp_code"]).Select(g => new JObject
+                                {
+                                    ["cpCode"] = g.Key, ["cpType"] = g.First()["cp_type"] ?? 2,
+                                    ["branchAccountCols"] = new JArray(g.Select(a => new JObject
+                                    {
+                                        ["branchCode"] = a["branch_code"], ["branchName"] = a["branch_name"], ["brandCode"] = a["brand_code"], ["quantity"] = a["quantity"],
+                                        ["allocatedQuantity"] = a["allocated_quantity"], ["cancelQuantity"] = a["cancel_quantity"], ["printQuantity"] = a["print_quantity"],
+                                        ["customerCodeList"] = a["customer_code"] == null ? new JArray() : new JArray(a["customer_code"]), ["serviceInfoDTOList"] = a["services"] ?? new JArray(),
+                                        ["shippAddressCols"] = new JArray(new JObject
+                                        {
+                                            ["provinceName"] = a["address"]?["province"], ["cityName"] = a["address"]?["city"], ["areaName"] = a["address"]?["district"],
+                                            ["townName"] = a["address"]?["town"], ["addressDetail"] = a["address"]?["detail"]
+                                        })
+                                    }))
+                                }))
+                        }
+                    }
+                };
+            },
+            // The standard print templates (standardWaybillType 1, the one-part 76x130 label) of the carriers the shop has a
+            // waybill account with.
+            ["com.alibaba.logistics/waybill.templates.getAll"] = (r, s) => new JObject
+            {
+                ["templateResult"] = new JArray(((JArray)s["waybill_accounts"]).Select(a => (string)a["cp_code"]).Distinct().Select((cp, i) => new JObject
+                {
+                    ["cpCode"] = cp,
+                    ["standardTemplateDOs"] = new JArray(new JObject
+                    {
+                        ["standardTemplateId"] = 2000 + i, ["standardTemplateName"] = cp + "标准模板", ["standardTemplateUrl"] = Program.Base + "/template/" + cp,
+                        ["standardWaybillType"] = 1, ["brandCode"] = cp
+                    })
+                }))
             },
             ["com.alibaba.logistics/waybill.cloudPrint.applyNew"] = (r, s) =>
             {

@@ -114,6 +114,25 @@ namespace Platforms
             };
         }
 
+        static IEnumerable<string> Carriers(JObject s) { return ((JArray)s["waybill_accounts"]).Select(a => (string)a["cp_code"]).Distinct(); }
+
+        static JObject CustomTemplates(JObject q, JObject s)
+        {
+            string cp = (string)q["logistics_code"];
+            return new JObject
+            {
+                ["custom_template_data"] = new JArray(Carriers(s).Where(x => string.IsNullOrEmpty(cp) || x == cp).Select(x => new JObject
+                {
+                    ["logistics_code"] = x,
+                    ["custom_template_infos"] = new JArray((s["custom_templates"] ?? new JArray()).Where(t => (string)t["logistics_code"] == x).Select(t => new JObject
+                    {
+                        ["custom_template_code"] = t["custom_template_code"], ["custom_template_name"] = t["custom_template_name"], ["parent_template_code"] = t["parent_template_code"],
+                        ["custom_template_url"] = Program.Base + "/template/custom/" + t["custom_template_code"], ["custom_template_key_list"] = new JArray()
+                    }))
+                }))
+            };
+        }
+
         static JObject Token(JObject t) { return new JObject { ["access_token"] = t["access_token"], ["expires_in"] = t["expires_in"], ["refresh_token"] = t["refresh_token"], ["shop_id"] = t["shop_id"], ["shop_name"] = t["shop_name"] }; }
 
         static readonly Dictionary<string, Func<JObject, JObject, JObject>> methods = new Dictionary<string, Func<JObject, JObject, JObject>>
@@ -175,6 +194,23 @@ namespace Platforms
                 })),
                 ["err_infos"] = new JArray()
             },
+            // The print templates: a standard one for each carrier the shop has a waybill account with (template_type 1 is
+            // the one-part 76x130 label); custom templates are those the shop designed ("custom_templates": [{logistics_code,
+            // custom_template_code, custom_template_name, parent_template_code}]).
+            ["logistics.templateList"] = (q, s) => new JObject
+            {
+                ["template_data"] = new JArray(Carriers(s).Select((cp, i) => new JObject
+                {
+                    ["logistics_code"] = cp,
+                    ["template_infos"] = new JArray(new JObject
+                    {
+                        ["template_code"] = "dy_" + cp + "_76", ["template_name"] = cp + "一联单76*130", ["template_url"] = Program.Base + "/template/" + cp,
+                        ["template_id"] = 1000 + i, ["template_type"] = 1, ["version"] = 2
+                    })
+                }))
+            },
+            ["logistics.customTemplateList"] = (q, s) => CustomTemplates(q, s),
+            ["logistics.getCustomTemplateList"] = (q, s) => CustomTemplates(q, s),
             ["logistics.cancelOrder"] = (q, s) => { Waybills.Cancel(s, (string)q["track_no"]); return new JObject { ["cancel_result"] = new JObject { ["success"] = true } }; },
         };
     }

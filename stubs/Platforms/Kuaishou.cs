@@ -137,6 +137,20 @@ namespace Platforms
                 }
             })),
             ["open.express.ebill.cancel"] = (q, s) => { Waybills.Cancel(s, (string)q["waybillCode"]); return new JObject { ["success"] = true }; },
+            // The print templates: a standard one (waybillType 1, the one-part 76x130 label) for each carrier the shop has a
+            // waybill account with, or the one asked for; custom templates are those the shop designed ("custom_templates":
+            // [{expressCompanyCode, customTemplateCode, customTemplateName, standardTemplateCode}]).
+            ["open.express.standard.template.list.get"] = (q, s) => new JArray(((JArray)s["waybill_accounts"]).Select(a => (string)a["cp_code"]).Distinct()
+                .Where(cp => string.IsNullOrEmpty((string)q["expressCompanyCode"]) || cp == (string)q["expressCompanyCode"]).Select(cp => new JObject
+                {
+                    ["expressCompanyCode"] = cp, ["templateCode"] = "ks_" + cp + "_76", ["templateName"] = cp + "一联单76*130", ["templateUrl"] = Program.Base + "/template/" + cp, ["waybillType"] = 1
+                })),
+            ["open.express.custom.tempate.list.query"] = (q, s) => new JArray((s["custom_templates"] ?? new JArray()).Select(t => new JObject
+            {
+                ["expressCompanyCode"] = t["expressCompanyCode"], ["customTemplateCode"] = t["customTemplateCode"], ["customTemplateName"] = t["customTemplateName"],
+                ["standardTemplateCode"] = t["standardTemplateCode"], ["customTemplateUrl"] = Program.Base + "/template/custom/" + t["customTemplateCode"], ["type"] = q["type"] ?? 1,
+                ["placeholderKeys"] = new JArray()
+            })),
         };
 
         static JObject CursorPage(List<JObject> list, JObject q, string cursorName, string listName)

@@ -151,6 +151,26 @@ namespace Platforms
                 }))
             },
             ["express.cancelEbillOrder"] = (q, s) => { Waybills.Cancel(s, (string)q["waybillCode"]); return new JObject(); },
+            // The print templates of a carrier the shop has a waybill account with: the standard one (templateCustomerType 0)
+            // of the bill version asked for, or with type "ark" the shop's own designs ("custom_templates": [{cpCode, id,
+            // templateName, templateDesc}], templateCustomerType 1).
+            ["express.queryEbillTemplates"] = (q, s) =>
+            {
+                string cp = (string)q["cpCode"];
+                bool has = ((JArray)s["waybill_accounts"]).Any(a => (string)a["cp_code"] == cp);
+                IEnumerable<JObject> list = (string)q["type"] == "ark"
+                    ? (s["custom_templates"] ?? new JArray()).OfType<JObject>().Where(t => has && (string)t["cpCode"] == cp).Select(t => new JObject
+                    {
+                        ["id"] = t["id"], ["templateName"] = t["templateName"], ["templateDesc"] = t["templateDesc"], ["templateCustomerType"] = 1, ["cpCode"] = cp,
+                        ["standardTemplateUrl"] = Program.Base + "/template/" + cp, ["customerTemplateUrl"] = Program.Base + "/template/custom/" + t["id"]
+                    })
+                    : (has ? new[] { new JObject
+                    {
+                        ["id"] = 100 + (long)Util.N(q["billVersion"] ?? 1), ["templateName"] = cp + "标准模板", ["templateDesc"] = "", ["templateCustomerType"] = 0, ["cpCode"] = cp,
+                        ["billVersion"] = q["billVersion"] ?? 1, ["standardTemplateUrl"] = Program.Base + "/template/" + cp, ["customerTemplateUrl"] = ""
+                    } } : new JObject[0]);
+                return new JObject { ["templateList"] = new JArray(list) };
+            },
         };
     }
 }
