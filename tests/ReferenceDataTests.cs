@@ -51,14 +51,15 @@ namespace Tests
                 foreach (string name in new[] { "中通快递", "圆通速递" }) list.SetItemChecked(list.Items.IndexOf(name), true);
                 Field<Button>(dialog, "btnOK").PerformClick();
                 Assert.True(Ok(dialog));
-                Assert.Equal(new[] { "ZTO", "YTO" }, AppCache.EnableLogisticsCompanyList.Select(c => c.Code));
+                // Of the downloaded carriers (other settings may add their own after them).
+                Assert.Equal(new[] { "ZTO", "YTO" }, AppCache.EnableLogisticsCompanyList.Select(c => c.Code).Where(c => AppCache.LogisticsCompanyList.Any(l => l.Code == c)));
                 dialog.Dispose();
 
                 dialog = new DlgLogisticsCompany();
                 dialog.Show();
                 Field<Button>(dialog, "btnAll").PerformClick();
                 Field<Button>(dialog, "btnOK").PerformClick();
-                Assert.Equal(AppCache.LogisticsCompanyList.Count, AppCache.EnableLogisticsCompanyList.Count);
+                Assert.True(AppCache.LogisticsCompanyList.All(l => AppCache.EnableLogisticsCompanyList.Contains(l)));
                 dialog.Dispose();
             }
             finally
