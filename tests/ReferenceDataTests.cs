@@ -1,12 +1,19 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
+using Evmenia.DranoNo.Windows.Dbase;
 using Evmenia.DranoNo.Windows.WinForms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Top.Api.Domain;
+using WebSocketSharp;
 using Xunit;
 using static Tests.BasicDataTests;
 
@@ -157,6 +164,64 @@ namespace Tests
                 Utility.Ticket = user;
                 AppCache.TaobaoStatusList = shops;
             }
+        }
+
+        // J86: two Douyin trades come with their receivers encrypted; downloaded, stored and shown masked as the program
+        // does (DecryptMaskTrades), they are decrypted through DlgDyOrderDecrypt's web page, whose part the test plays on
+        // the program's WebSocket server: ready, each receiver decrypted by Douyin with the shop's MC token and sent back,
+        // close. A reply the dialog cannot read is shown as an error and changes nothing.
+        [Fact]
+        public void DouyinReceiversAreDecryptedThroughTheWebPage()
+        {
+            long first = System.DateTime.Now.Ticks % 100000000 * 10 + 1;
+            long[] tids = { first, first + 1 };
+            platforms.Put("DY", "dydecrypt", new
+            {
+                trades = tids.Select((tid, i) => new
+                {
+                    tid = tid.ToString(), oaid = "oa" + tid, receiver_name = "李四" + i, receiver_mobile = "1390000000" + i, receiver_state = "浙江省", receiver_city = "杭州市",
+                    receiver_district = "西湖区", receiver_address = "文三路" + i + "号", orders = new[] { new { num_iid = "501", title = "T恤", num = 1, price = "10.00" } }
+                })
+            });
+            TaobaoStatus shop = platforms.Shop("DY", "dydecrypt", 11);
+            string error;
+            TBTradeManager.SaveTrades(DouYinUtil.RequestTradesV2(shop.Nick, shop.SessionKey, System.DateTime.Now.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss"), System.DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss"), null, out error));
+            List<Trade> trades = tids.Select(TBTradeManager.GetTrade).ToList();
+            DouYinUtil.DecryptMaskTrades(ref trades);
+            Assert.Equal(new[] { "139****0000", "139****0001" }, trades.Select(t => t.ReceiverMobile));
+
+            DlgDyOrderDecrypt dialog = new DlgDyOrderDecrypt(trades);
+            Assert.Equal(2, DlgDyOrderDecrypt.TradeListSize);
+            dialog.Show();
+            // The button starts the server and opens the page's address, which no browser takes here (Mono's Process.Start
+            // opens no URL).
+            Field<Button>(dialog, "btnDecrypt").PerformClick();
+            string address = Field<TextBox>(dialog, "txtPage").Text;
+            List<string> received = new List<string>();
+            using (WebSocket page = new WebSocket("ws://127.0.0.1:8593/" + address.Substring(address.IndexOf("sessionId=") + 10)))
+            {
+                page.OnMessage += (sender, e) => { lock (received) received.Add(e.Data); };
+                page.Connect();
+                page.Send("ready");
+                Run(() => { }, () => received.Count == 1);
+                page.Send("{\"dy_client_decrypt_response\":{\"orderId\":\"x\",\"receiver\":\"13900000000\"}}");
+                Run(() => { }, () => Field<Label>(dialog, "labProgressMsg").Text.StartsWith("返回数据异常"));
+                foreach (JToken trade in JObject.Parse(received[0])["dy_client_decrypt_request"]["trades"])
+                {
+                    NameValueCollection form = new NameValueCollection { { "token", (string)trade["token"] }, { "order_id", (string)trade["orderId"] } };
+                    JObject data = (JObject)JObject.Parse(Encoding.UTF8.GetString(new WebClient().UploadValues(platforms.Base + "/dy/mc/decrypt", form)))["data"];
+                    string region = string.Join(" ", new[] { "province", "city", "town", "street" }.Select(n => (string)data["post_addr"][n]["name"]).Where(n => !string.IsNullOrEmpty(n)));
+                    string receiver = data["post_tel"] + " " + data["post_receiver"] + " " + region + " " + data["post_addr"]["detail"];
+                    page.Send(new JObject { ["dy_client_decrypt_response"] = new JObject { ["orderId"] = trade["orderId"], ["receiver"] = receiver } }.ToString(Formatting.None));
+                }
+                Run(() => { }, () => received.Count == 3);
+                Assert.Equal(2, (int)JObject.Parse(received[2])["feedback"]["finishCount"]);
+                page.Send("close");
+                Run(() => { }, () => Ok(dialog));
+            }
+            dialog.Close();
+            dialog.Dispose();
+            Assert.Equal(new[] { "13900000000 李四0 文三路0号", "13900000001 李四1 文三路1号" }, trades.Select(t => t.ReceiverMobile + " " + t.ReceiverName + " " + t.ReceiverAddress));
         }
     }
 }

@@ -1,8 +1,13 @@
 // Stands in for the Douyin shop (抖店) open API (setting DouYinApiProxyUrl): form posts to /<method as path> with
 // app_key, method, param_json, timestamp, v, access_token and an HMAC-SHA256 sign; answers {"err_no":0,"data":{...}}.
+// An order with an open_address_id (a trade put in with "oaid") comes with its receiver encrypted, as Douyin sends
+// them: the name, phone and address detail as ciphers, beside their masked forms. Besides the API, /mc/decrypt is the
+// browser side of decryption, which the MC token of order.getMCToken grants a page (form fields token, order_id).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using Newtonsoft.Json.Linq;
 
 namespace Platforms
@@ -17,6 +22,7 @@ namespace Platforms
 
         public static Reply Handle(Req r)
         {
+            if (r.Path.TrimEnd('/') == "/mc/decrypt") return WebDecrypt(r);
             string sign = Util.Hmac(Secret + Util.Joined(Util.Pairs(r.Form), Comparer<string>.Default, "access_token", "sign_method", "sign", "extend") + Secret, Secret);
             if (!string.Equals(sign, r.Form["sign"], StringComparison.OrdinalIgnoreCase)) return Error(40003, "签名校验失败");
             string method = r.Form["method"] ?? r.Path.Trim('/').Replace('/', '.');
@@ -41,21 +47,58 @@ namespace Platforms
 
         static JObject Name(JToken v) { return new JObject { ["name"] = v }; }
 
+        // Douyin's cipher of a receiver field, "#<search index>#<cipher>#<key version>##" ("$" around a phone's): here the
+        // cipher is the Base64 of the value behind the 16 bytes of its MD5.
+        static string Seal(string s, char p)
+        {
+            if (string.IsNullOrEmpty(s)) return s;
+            byte[] v = Encoding.UTF8.GetBytes(s);
+            using (MD5 m = MD5.Create())
+            {
+                return p + Util.Md5(s).Substring(0, 8) + p + Convert.ToBase64String(m.ComputeHash(v).Concat(v).ToArray()) + p + "1" + p + p;
+            }
+        }
+
+        // The value behind a cipher of Seal, or null.
+        static string Open(string c)
+        {
+            if (string.IsNullOrEmpty(c) || (c[0] != '#' && c[0] != '$')) return null;
+            string[] parts = c.Split(new[] { c[0] }, StringSplitOptions.RemoveEmptyEntries);
+            try
+            {
+                byte[] b = parts.Length == 3 ? Convert.FromBase64String(parts[1]) : null;
+                return b == null || b.Length < 16 ? null : Encoding.UTF8.GetString(b, 16, b.Length - 16);
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
+        static JObject Address(JObject t, string detail)
+        {
+            return new JObject
+            {
+                ["province"] = Name(t["receiver_state"]), ["city"] = Name(t["receiver_city"]), ["town"] = Name(t["receiver_district"]),
+                ["street"] = Name(t["receiver_town"]), ["detail"] = detail
+            };
+        }
+
         // A shop order as Douyin shows it: amounts in fen, times in seconds.
         static JObject Order(JObject t)
         {
             int state = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))];
             Func<string, long> sec = f => string.IsNullOrEmpty((string)t[f]) ? 0 : Util.Seconds((string)t[f]);
-            return new JObject
+            bool encrypted = t["oaid"] != null;
+            Func<string, char, string> shown = (f, p) => encrypted ? Seal((string)t[f], p) : (string)t[f];
+            JObject addr = Address(t, shown("receiver_address", '#'));
+            if (encrypted) addr["encrypt_detail"] = addr["detail"];
+            JObject o = new JObject
             {
                 ["order_id"] = t["tid"], ["main_status"] = state, ["order_status"] = state, ["create_time"] = sec("created"), ["update_time"] = sec("modified"), ["pay_time"] = sec("pay_time"),
-                ["post_addr"] = new JObject
-                {
-                    ["province"] = Name(t["receiver_state"]), ["city"] = Name(t["receiver_city"]), ["town"] = Name(t["receiver_district"]),
-                    ["street"] = Name(t["receiver_town"]), ["detail"] = t["receiver_address"]
-                },
+                ["post_addr"] = addr,
                 ["mask_post_addr"] = new JObject { ["detail"] = Trades.Mask((string)t["receiver_address"], "address") },
-                ["post_code"] = t["receiver_zip"], ["post_tel"] = t["receiver_mobile"], ["post_receiver"] = t["receiver_name"],
+                ["post_code"] = t["receiver_zip"], ["post_tel"] = shown("receiver_mobile", '$'), ["post_receiver"] = shown("receiver_name", '#'),
                 ["mask_post_receiver"] = Trades.Mask((string)t["receiver_name"], "name"), ["mask_post_tel"] = Trades.Mask((string)t["receiver_mobile"], "phone"),
                 ["doudian_open_id"] = t["buyer_nick"], ["open_address_id"] = t["oaid"], ["buyer_words"] = t["buyer_message"], ["seller_words"] = t["seller_memo"],
                 ["seller_remark_stars"] = t["seller_flag"], ["ship_time"] = sec("consign_time"),
@@ -76,6 +119,12 @@ namespace Platforms
                     ["ship_time"] = o["consign_time"] == null ? 0 : Util.Seconds((string)o["consign_time"])
                 }))
             };
+            if (encrypted)
+            {
+                o["encrypt_post_tel"] = o["post_tel"];
+                o["encrypt_post_receiver"] = o["post_receiver"];
+            }
+            return o;
         }
 
         static JObject Refund(JObject shop, JObject r)
@@ -108,10 +157,26 @@ namespace Platforms
             {
                 ["decrypt_infos"] = new JArray((q["cipher_infos"] ?? new JArray()).Select(c =>
                 {
-                    string plain = Trades.Plain(s, (string)c["auth_id"], (string)c["cipher_text"]);
+                    string plain = Open((string)c["cipher_text"]) ?? Trades.Plain(s, (string)c["auth_id"], (string)c["cipher_text"]);
                     return new JObject { ["auth_id"] = c["auth_id"], ["cipher_text"] = c["cipher_text"], ["decrypt_text"] = mask ? Trades.Mask(plain, null) : plain, ["err_no"] = 0 };
                 }))
             };
+        }
+
+        // The browser's decryption: a shop's MC token opens the receiver of one of its orders, named as order.orderDetail
+        // names it; the page that asks may be served from anywhere.
+        static Reply WebDecrypt(Req r)
+        {
+            string token = r.Form["token"] ?? string.Empty;
+            JObject shop = Store.Shops(P).FirstOrDefault(x => x["mc_tokens"]?[token] != null);
+            JObject t = shop?["trades"][r.Form["order_id"] ?? string.Empty] as JObject;
+            Reply reply = shop == null ? Error(30002, "token无效") : t == null ? Error(50002, "订单不存在：" + r.Form["order_id"]) : new JObject
+            {
+                ["err_no"] = 0, ["message"] = "success",
+                ["data"] = new JObject { ["order_id"] = t["tid"], ["post_receiver"] = t["receiver_name"], ["post_tel"] = t["receiver_mobile"], ["post_addr"] = Address(t, (string)t["receiver_address"]) }
+            };
+            reply.Headers["Access-Control-Allow-Origin"] = "*";
+            return reply;
         }
 
         static IEnumerable<string> Carriers(JObject s) { return ((JArray)s["waybill_accounts"]).Select(a => (string)a["cp_code"]).Distinct(); }
@@ -162,6 +227,13 @@ namespace Platforms
                     Trades.Ship(t, (string)p["company_code"], (string)p["logistics_code"], false, p["shipped_order_info"]?.Select(x => (string)x["shipped_order_id"]));
                 }
                 return new JObject { ["pack_list"] = new JArray() };
+            },
+            ["order.getMCToken"] = (q, s) =>
+            {
+                string token = "mc" + Guid.NewGuid().ToString("N");
+                JObject tokens = s["mc_tokens"] as JObject ?? (JObject)(s["mc_tokens"] = new JObject());
+                tokens[token] = Util.Now();
+                return new JObject { ["token"] = token };
             },
             ["order.batchDecrypt"] = (q, s) => Decrypt(q, s, false),
             ["order.batchSensitive"] = (q, s) => Decrypt(q, s, true),

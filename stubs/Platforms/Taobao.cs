@@ -95,10 +95,18 @@ namespace Platforms
             return sb.ToString();
         }
 
-        // A trade as TOP shows it: orders wrapped {"order":[...]}.
+        // A trade as TOP shows it: orders wrapped {"order":[...]}; the receiver of a trade with an oaid masked, as TOP gives
+        // OAID trades (taobao.top.oaid.decrypt gives it in clear).
         static JObject Trade(JObject shop, JObject t)
         {
             JObject o = (JObject)t.DeepClone();
+            if (t["oaid"] != null)
+            {
+                foreach (string f in new[] { "receiver_name", "receiver_mobile", "receiver_phone", "receiver_address" })
+                {
+                    o[f] = Trades.Mask((string)t[f], f == "receiver_name" ? "name" : f == "receiver_address" ? "address" : "phone");
+                }
+            }
             o["seller_nick"] = shop["name"];
             o["orders"] = new JObject { ["order"] = t["orders"] };
             return o;

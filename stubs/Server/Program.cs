@@ -74,6 +74,7 @@ namespace Server
         {
             HttpListenerRequest req = ctx.Request;
             string body;
+            string type = "text/plain; charset=utf-8";
             string path = req.Url.AbsolutePath;
             if (path.StartsWith("/MobanBg/"))
             {
@@ -86,7 +87,12 @@ namespace Server
                 ctx.Response.Close();
                 return;
             }
-            if (!path.EndsWith("/do.aspx", StringComparison.OrdinalIgnoreCase))
+            if (path.EndsWith("/DYOrderDecrypt.aspx", StringComparison.OrdinalIgnoreCase))
+            {
+                body = Api.DecryptPage();
+                type = "text/html; charset=utf-8";
+            }
+            else if (!path.EndsWith("/do.aspx", StringComparison.OrdinalIgnoreCase))
             {
                 ctx.Response.StatusCode = 404;
                 body = "not found";
@@ -99,7 +105,7 @@ namespace Server
                 body = Dispatch(form, req, ctx.Response);
             }
             byte[] data = Encoding.UTF8.GetBytes(body);
-            ctx.Response.ContentType = "text/plain; charset=utf-8";
+            ctx.Response.ContentType = type;
             ctx.Response.ContentLength64 = data.Length;
             ctx.Response.OutputStream.Write(data, 0, data.Length);
             ctx.Response.Close();
