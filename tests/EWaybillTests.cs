@@ -213,5 +213,52 @@ namespace Tests
                 Directory.Delete(printed, true);
             }
         }
+
+        // J112: DlgPrintXHS on two trades of a Xiaohongshu shop (weighed, as the order window hands them over) draws their
+        // waybills (生成面单) and prints them (打印): the print component's notice marks the waybills printed, and its task
+        // has a document per waybill carrying the print data the platform gives for it.
+        [Fact]
+        public void XiaohongshuLabelsArePrinted()
+        {
+            TaobaoStatus shop = Shop("HS", "hsp", 13, "zto");
+            long first = System.DateTime.Now.Ticks % 100000000 * 10 + 1;
+            List<ExpressMessage> list = new[] { first, first + 1 }.Select(tid => FrmImportTaobaoOrder.ExportToPrint(new Top.Api.Domain.Trade
+            {
+                Tid = tid, SellerNick = shop.Nick, BuyerNick = "买家" + tid, ReceiverName = "张三", ReceiverMobile = "13800138000", ReceiverState = "浙江省", ReceiverCity = "杭州市",
+                ReceiverDistrict = "西湖区", ReceiverAddress = "文三路100号", AvailableConfirmFee = "0.5", Num = 1, Status = "WAIT_SELLER_SEND_GOODS",
+                Orders = new List<Top.Api.Domain.Order> { new Top.Api.Domain.Order { Tid = tid, Oid = tid * 10, Title = "T恤", Num = 1, Status = "WAIT_SELLER_SEND_GOODS" } }
+            }, null)).ToList();
+            string printed = Path.Combine(Path.GetTempPath(), "printed-" + System.Guid.NewGuid().ToString("N"));
+            System.Diagnostics.Process host = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/PrintHost/bin/Debug/PrintHost.exe")) + "\" \"" + printed + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            host.StandardOutput.ReadLine();
+            try
+            {
+                DlgPrintXHS dialog = new DlgPrintXHS(Evmenia.DranoNo.Windows.Reports.XHS.XHSBase.CreateInstance("ZTO"), list);
+                System.Windows.Forms.ComboBox templates = (System.Windows.Forms.ComboBox)dialog.Controls.Find("cmbTemplate", true)[0];
+                System.Windows.Forms.DataGridView grid = (System.Windows.Forms.DataGridView)dialog.Controls.Find("grdTrades", true)[0];
+                BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1);
+                System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
+                BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => codes().All(c => !string.IsNullOrEmpty(c)));
+                string folder = Path.Combine(printed, "xiaohongshu");
+                System.DateTime start = System.DateTime.Now.AddSeconds(-1);
+                // The component's notice comes once it has the task.
+                BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnPrint"), () => codes().All(c => Evmenia.DranoNo.Windows.Dbase.WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", c).Printed > start));
+                JObject task = JObject.Parse(File.ReadAllText(Directory.GetFiles(folder).Single()));
+                Assert.Equal(codes(), task["documents"].Select(d => (string)d["documentID"]));
+                foreach (JToken document in task["documents"])
+                {
+                    string error;
+                    JsonObject issued = XiaoHongShuUtil.WaybillQuery(shop.SessionKey, "zto", (string)document["documentID"], 1, out error);
+                    Assert.Equal((string)JObject.Parse((string)issued["printData"])["encryptedData"], (string)document["contents"][0]["encryptedData"]);
+                }
+                dialog.Dispose();
+            }
+            finally
+            {
+                host.Kill();
+                host.WaitForExit();
+                Directory.Delete(printed, true);
+            }
+        }
     }
 }

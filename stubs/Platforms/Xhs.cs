@@ -4,6 +4,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Platforms
@@ -72,6 +75,27 @@ namespace Platforms
                 }
             };
         }
+
+        // A waybill's print data as Xiaohongshu gives it to its print component: the label data AES-encrypted (here with the
+        // MD5 of the waybill code as key), its MD5 as signature, the standard template.
+        static string PrintData(JObject w)
+        {
+            byte[] data = Encoding.UTF8.GetBytes(JObject.Parse((string)w["print_data"])["data"].ToString(Formatting.None));
+            using (MD5 md5 = MD5.Create())
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = md5.ComputeHash(Encoding.UTF8.GetBytes((string)w["waybill_code"]));
+                aes.IV = new byte[16];
+                return new JObject
+                {
+                    ["encryptedData"] = "AES:" + Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length)),
+                    ["signature"] = "MD:" + Convert.ToBase64String(md5.ComputeHash(data)), ["templateURL"] = Program.Base + "/template/" + w["cp_code"],
+                    ["ver"] = "waybill_print_xiaohongshu_secret"
+                }.ToString(Formatting.None);
+            }
+        }
+
+        static JObject Waybill(JObject w) { return new JObject { ["objectId"] = w["object_id"], ["waybillCode"] = w["waybill_code"], ["cpCode"] = w["cp_code"], ["printData"] = PrintData(w) }; }
 
         static IEnumerable<JObject> Refunds(JObject s) { return ((JObject)s["refunds"]).Properties().Select(p => (JObject)p.Value); }
 
@@ -145,10 +169,13 @@ namespace Platforms
             ["express.createEbillOrders"] = (q, s) => new JObject
             {
                 ["wayBillList"] = new JArray((q["tradeOrderInfoList"] ?? new JArray()).Select(d =>
-                {
-                    JObject w = Waybills.Issue(s, (string)q["cpCode"], (string)d["objectId"], (string)d["orderInfo"]?["tradeOrderList"]?.FirstOrDefault(), d["recipient"], q["sender"]);
-                    return new JObject { ["objectId"] = d["objectId"], ["waybillCode"] = w["waybill_code"], ["printData"] = w["print_data"] };
-                }))
+                    Waybill(Waybills.Issue(s, (string)q["cpCode"], (string)d["objectId"], (string)d["orderInfo"]?["tradeOrderList"]?.FirstOrDefault(), d["recipient"], q["sender"]))))
+            },
+            ["express.updateEbillOrder"] = (q, s) => new JObject { ["waybill"] = Waybill(Waybills.Update(s, (string)q["waybillCode"], q["recipient"], q["sender"])) },
+            ["express.queryEbillOrder"] = (q, s) =>
+            {
+                JObject w = s["waybills"][(string)q["waybillCode"] ?? string.Empty] as JObject;
+                return w == null || (string)w["status"] != "issued" ? null : Waybill(w);
             },
             ["express.cancelEbillOrder"] = (q, s) => { Waybills.Cancel(s, (string)q["waybillCode"]); return new JObject(); },
             // The print templates of a carrier the shop has a waybill account with: the standard one (templateCustomerType 0)
