@@ -135,6 +135,7 @@ namespace Tests
             string address = Utility.HttpServerAddress;
             Users user = Utility.Ticket;
             List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            List<SystemSetting> settings = AppCache.SystemSettingList;
             AppCache.TaobaoStatusList = new List<TaobaoStatus>();
             TestServer server = new TestServer();
             try
@@ -163,6 +164,8 @@ namespace Tests
                 Utility.HttpServerAddress = address;
                 Utility.Ticket = user;
                 AppCache.TaobaoStatusList = shops;
+                // Signing in took the backend's settings; the platforms' gateways read theirs when first used.
+                AppCache.SystemSettingList = settings;
             }
         }
 
