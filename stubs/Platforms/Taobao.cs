@@ -95,10 +95,18 @@ namespace Platforms
             return sb.ToString();
         }
 
-        // A trade as TOP shows it: orders wrapped {"order":[...]}.
+        // A trade as TOP shows it: orders wrapped {"order":[...]}; the receiver of a trade with an oaid masked, as TOP gives
+        // OAID trades (taobao.top.oaid.decrypt gives it in clear).
         static JObject Trade(JObject shop, JObject t)
         {
             JObject o = (JObject)t.DeepClone();
+            if (t["oaid"] != null)
+            {
+                foreach (string f in new[] { "receiver_name", "receiver_mobile", "receiver_phone", "receiver_address" })
+                {
+                    o[f] = Trades.Mask((string)t[f], f == "receiver_name" ? "name" : f == "receiver_address" ? "address" : "phone");
+                }
+            }
             o["seller_nick"] = shop["name"];
             o["orders"] = new JObject { ["order"] = t["orders"] };
             return o;
@@ -302,8 +310,8 @@ namespace Platforms
             {
                 ["reachable_result_list"] = new JArray((c["partner_ids"] ?? "").Split(',').Select(id => new JObject { ["partner_id"] = id, ["reachable"] = 1 }))
             },
-            ["taobao.areas.get"] = c => new JObject { ["areas"] = Store.Platform(P)["areas"] ?? new JArray() },
-            ["taobao.logistics.companies.get"] = c => new JObject { ["logistics_companies"] = Store.Platform(P)["logistics_companies"] ?? new JArray() },
+            ["taobao.areas.get"] = c => new JObject { ["areas"] = Store.Platform(P)["areas"] ?? Reference.Areas },
+            ["taobao.logistics.companies.get"] = c => new JObject { ["logistics_companies"] = Store.Platform(P)["logistics_companies"] ?? Reference.LogisticsCompanies },
             ["taobao.refund.messages.get"] = c =>
             {
                 JObject refund = c.Shop["refunds"][c["refund_id"] ?? ""] as JObject ?? throw new Fail("refund-not-exist", "退款不存在");

@@ -75,6 +75,7 @@ namespace Server
         {
             HttpListenerRequest req = ctx.Request;
             string body;
+            string type = "text/plain; charset=utf-8";
             string path = req.Url.AbsolutePath;
             if (path.StartsWith("/MobanBg/"))
             {
@@ -99,7 +100,12 @@ namespace Server
                 return;
             }
             bool doPage = path.EndsWith("/do.aspx", StringComparison.OrdinalIgnoreCase);
-            if (!doPage && !path.EndsWith("/ImportStocks.aspx", StringComparison.OrdinalIgnoreCase))
+            if (path.EndsWith("/DYOrderDecrypt.aspx", StringComparison.OrdinalIgnoreCase))
+            {
+                body = Api.DecryptPage();
+                type = "text/html; charset=utf-8";
+            }
+            else if (!doPage && !path.EndsWith("/ImportStocks.aspx", StringComparison.OrdinalIgnoreCase))
             {
                 ctx.Response.StatusCode = 404;
                 body = "not found";
@@ -113,7 +119,7 @@ namespace Server
                 body = Dispatch(doPage ? form["service"] + "_" + form["action"] : "ImportStocks", form, req, ctx.Response);
             }
             byte[] data = Encoding.UTF8.GetBytes(body);
-            ctx.Response.ContentType = "text/plain; charset=utf-8";
+            ctx.Response.ContentType = type;
             ctx.Response.ContentLength64 = data.Length;
             ctx.Response.OutputStream.Write(data, 0, data.Length);
             ctx.Response.Close();
