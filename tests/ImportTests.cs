@@ -141,7 +141,7 @@ namespace Tests
                 bind.Dispose();
                 Product held = Held().Single(p => p.Code == "T01");
                 Assert.Equal("颜色分类:白色,黑色;尺码:S", Specs(held));
-                Assert.EndsWith("<Prop Name=\"颜色分类\" Value=\"黑色\" /><Prop Name=\"尺码\" Value=\"S\" /></SaleProps>,4", held.Note);
+                Assert.Equal(7, held.CurrStock);
 
                 // The listing already a product is left out of the list.
                 Import(new FrmImportTaobao(), 2, "淘宝");
@@ -160,7 +160,9 @@ namespace Tests
                 mode.Dispose();
                 Assert.Equal("1", AppCache.GetSystemSettingValue("SkuMode", null));
                 Product switched = Held().Single(p => p.Code == "T01");
-                Assert.Equal(new[] { "T01-W 白色 S 3", "T01-B 黑色 S 4" }, switched.SkuItems.Select(s => s.SkuCode + " " + s.SkuName + " " + s.Stock));
+                Assert.Equal(new[] { "T01-W 白色 S", "T01-B 黑色 S" }, switched.SkuItems.Select(s => s.SkuCode + " " + s.SkuName));
+                // The product's stock is its SKUs' now, its stock by spec counted to 0.
+                Assert.Equal(new[] { "T01-W 3", "T01-B 4" }, Stock.ParseJSONArray(Post("StockService", "GetStockDetail", "0", switched.ItemId.ToString())).Where(s => s.EndNum != 0).Select(s => s.SkuCode + " " + s.EndNum));
             });
         }
 

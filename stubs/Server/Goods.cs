@@ -161,12 +161,11 @@ namespace Server
             Db.Put("Product", itemId, p);
         }
 
-        // A new product may carry its opening stock: importers write "text:warehouse,specProps,quantity;..."
-        // into Note, or (SKU mode) each SkuItem's Stock with the warehouse id in TaobaoId. It goes in as an
-        // audited 其他入库 form.
+        // A product may carry stock: importers write "text:warehouse,specProps,quantity;..." into Note, or (SKU
+        // mode) each SkuItem's Stock with the warehouse id in TaobaoId, which then takes the binding given (bound).
         static readonly Regex openingEntry = new Regex(@"^(\d+),(.*),(-?[\d.]+)$", RegexOptions.Singleline);
 
-        JArray OpeningStock(JObject p)
+        JArray OpeningStock(JObject p, JToken bound)
         {
             JArray lines = new JArray();
             string note = S(p["Note"]);
@@ -191,14 +190,43 @@ namespace Server
             long wh = Id(p["TaobaoId"]);
             if (p["SkuItems"] is JArray && wh > 0 && Db.Get("WareHouse", wh) != null)
             {
-                foreach (JObject sku in p["SkuItems"].Children<JObject>().Where(s => N(s["Stock"]) != 0))
+                foreach (JObject sku in p["SkuItems"].Children<JObject>())
                 {
                     lines.Add(new JObject { ["WareHouseId"] = wh, ["SkuCode"] = sku["SkuCode"], ["Num"] = N(sku["Stock"]) });
                     sku.Remove("Stock");
                 }
-                p["TaobaoId"] = 0;
+                p["TaobaoId"] = bound;
             }
             return lines;
+        }
+
+        // The carried stock goes in as an audited form per warehouse: a new product's as 其他入库 (期初库存), a
+        // modified product's (刷新规格到本地, the SKU-mode switch, an import over it) as 库存盘点 that counts the
+        // product there anew, its other stock in that warehouse to 0.
+        void StockForms(JObject p, JArray lines, bool count)
+        {
+            long item = Id(p["ItemId"]);
+            foreach (var byWareHouse in lines.Children<JObject>().Where(x => count || N(x["Num"]) != 0).GroupBy(x => (int)N(x["WareHouseId"])))
+            {
+                List<JObject> counted = byWareHouse.ToList();
+                if (count)
+                {
+                    counted.AddRange(Db.All("Stock").Where(s => Id(s["WareHouseId"]) == byWareHouse.Key && Id(s["ItemId"]) == item && N(s["EndNum"]) != 0
+                        && !byWareHouse.Any(x => SameStock(s, item, Empty(x["SkuCode"]), Empty(x["SpecProps"])))).Select(s => new JObject { ["SkuCode"] = Empty(s["SkuCode"]), ["SpecProps"] = Empty(s["SpecProps"]), ["Num"] = 0 }));
+                }
+                JObject form = new JObject
+                {
+                    ["Code"] = (count ? "IA" : "QTRK") + DateTime.Now.ToString("yyyyMM"), ["SBCID"] = count ? StockTake : 8, ["SBCName"] = count ? "库存盘点" : "其他入库", ["IOType"] = 1, ["TradeType"] = 1,
+                    ["TargetWAID"] = byWareHouse.Key, ["OldWAID"] = 0, ["CreateDate"] = Now(), ["Note"] = count ? "刷新库存" : "期初库存", ["OperatorId"] = User["UserId"],
+                    ["Items"] = new JArray(counted.Select(x => new JObject
+                    {
+                        ["ItemId"] = item, ["ItemName"] = p["Name"], ["IsComponent"] = 0, ["SkuCode"] = x["SkuCode"], ["SpecProps"] = x["SpecProps"],
+                        ["Num"] = x["Num"], ["Price"] = N(p["Cost"]), ["Money"] = N(x["Num"]) * N(p["Cost"])
+                    }))
+                };
+                SaveForm(form);
+                Apply(form);
+            }
         }
 
         public string ProductService_Create()
@@ -207,34 +235,22 @@ namespace Server
             if (string.IsNullOrEmpty(S(p["Name"]))) throw new Fail("51", "产品名称不能为空");
             p["ItemId"] = 0;
             p["Created"] = Now();
-            JArray opening = OpeningStock(p);
+            JArray opening = OpeningStock(p, 0);
             SaveProduct(p);
-            foreach (var byWareHouse in opening.Children<JObject>().GroupBy(x => (int)N(x["WareHouseId"])))
-            {
-                JObject form = new JObject
-                {
-                    ["Code"] = "QTRK" + DateTime.Now.ToString("yyyyMM"), ["SBCID"] = 8, ["SBCName"] = "其他入库", ["IOType"] = 1, ["TradeType"] = 1,
-                    ["TargetWAID"] = byWareHouse.Key, ["OldWAID"] = 0, ["CreateDate"] = Now(), ["Note"] = "期初库存", ["OperatorId"] = User["UserId"],
-                    ["Items"] = new JArray(byWareHouse.Select(x => new JObject
-                    {
-                        ["ItemId"] = p["ItemId"], ["ItemName"] = p["Name"], ["IsComponent"] = 0, ["SkuCode"] = x["SkuCode"], ["SpecProps"] = x["SpecProps"],
-                        ["Num"] = x["Num"], ["Price"] = N(p["Cost"]), ["Money"] = N(x["Num"]) * N(p["Cost"])
-                    }))
-                };
-                SaveForm(form);
-                Apply(form);
-            }
+            StockForms(p, opening, false);
             return S(p["ItemId"]);
         }
 
         // The reply is the product as stored. A kit edited without touching its lines comes with ComponentList null:
-        // it keeps the lines it has.
+        // it keeps the lines it has. Stock it carries replaces its stock; it keeps its binding.
         public JObject ProductService_Modify()
         {
             JObject p = Obj(1), old = GetProduct(Id(p["ItemId"]));
             p["Created"] = old["Created"];
             if (!(p["ComponentList"] is JArray)) p["ComponentList"] = old["ComponentList"];
+            JArray carried = OpeningStock(p, Id(old["TaobaoId"]));
             SaveProduct(p);
+            StockForms(p, carried, true);
             return p;
         }
 
