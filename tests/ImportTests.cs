@@ -191,6 +191,8 @@ namespace Tests
                     Assert.Equal(new[] { "颜色分类:白色,黑色;尺码:S", "鞋码:38,39", "" }, products.Select(Specs));
                     Assert.Equal(new[] { 7.0, 5.0 }, products.Take(2).Select(p => p.CurrStock));
                 }
+                // A WeChat product without SKUs has one, with the product's stock.
+                Assert.Equal(6, Held().Single(p => p.Code == "W03").CurrStock);
                 Product[] pdd = import("PD", "P", 8, 3500, () => new FrmImportPDD());
                 Assert.Equal(new[] { "规格属性:白色,S,黑色,S", "规格属性:38,39", "" }, pdd.Select(Specs));
                 Assert.Equal(new[] { 7.0, 5.0, 6.0 }, pdd.Select(p => p.CurrStock));

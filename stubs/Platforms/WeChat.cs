@@ -126,12 +126,14 @@ namespace Platforms
             return new JObject();
         }
 
+        // A product has at least one SKU: one put in without SKUs has one without attributes, from its own fields.
         static JObject Product(JObject i)
         {
+            JToken skus = i["skus"] != null && i["skus"].Any() ? i["skus"] : new JArray(new JObject { ["sku_id"] = i["num_iid"], ["outer_id"] = i["outer_id"], ["price"] = i["price"], ["quantity"] = i["num"] });
             return new JObject
             {
                 ["product_id"] = i["num_iid"], ["title"] = i["title"], ["spu_code"] = i["outer_id"], ["head_imgs"] = i["pic_url"] == null ? new JArray() : new JArray(i["pic_url"]), ["min_price"] = Util.Fen(i["price"]),
-                ["skus"] = new JArray((i["skus"] ?? new JArray()).Select(k => new JObject
+                ["skus"] = new JArray(skus.Select(k => new JObject
                 {
                     ["sku_id"] = k["sku_id"], ["sku_code"] = k["outer_id"], ["sale_price"] = Util.Fen(k["price"]), ["stock_num"] = k["quantity"],
                     ["sku_attrs"] = new JArray(Taobao.Props(k["properties_name"]).Select(a => new JObject { ["attr_key"] = a[2], ["attr_value"] = a[3] }))
