@@ -169,8 +169,8 @@ namespace Tests
             }
         }
 
-        // J86: two Douyin trades come with their receivers encrypted; downloaded, stored and shown masked as the program
-        // does (DecryptMaskTrades), they are decrypted through DlgDyOrderDecrypt's web page, whose part the test plays on
+        // J86: two Douyin trades come with their receivers encrypted; downloaded, stored and listed masked by the order
+        // window, they are decrypted through DlgDyOrderDecrypt's web page, whose part the test plays on
         // the program's WebSocket server: ready, each receiver decrypted by Douyin with the shop's MC token and sent back,
         // close. A reply the dialog cannot read is shown as an error and changes nothing.
         [Fact]
@@ -189,8 +189,10 @@ namespace Tests
             TaobaoStatus shop = platforms.Shop("DY", "dydecrypt", 11);
             string error;
             TBTradeManager.SaveTrades(DouYinUtil.RequestTradesV2(shop.Nick, shop.SessionKey, System.DateTime.Now.AddHours(-1).ToString("yyyy-MM-dd HH:mm:ss"), System.DateTime.Now.AddMinutes(1).ToString("yyyy-MM-dd HH:mm:ss"), null, out error));
-            List<Trade> trades = tids.Select(TBTradeManager.GetTrade).ToList();
-            DouYinUtil.DecryptMaskTrades(ref trades);
+            // The order window lists them as it reads them from the local database.
+            FrmImportTaobaoOrder window = OrderPlatformTests.Window(shop.Nick, tids.Select(TBTradeManager.GetTrade).ToList());
+            List<Trade> trades = Find<DataGridView>(window, "lvWaitSended").Rows.Cast<DataGridViewRow>().Select(r => (Trade)r.Tag).Where(t => tids.Contains(t.Tid)).OrderBy(t => t.Tid).ToList();
+            window.Dispose();
             Assert.Equal(new[] { "139****0000", "139****0001" }, trades.Select(t => t.ReceiverMobile));
 
             DlgDyOrderDecrypt dialog = new DlgDyOrderDecrypt(trades);
