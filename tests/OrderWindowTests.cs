@@ -241,7 +241,7 @@ namespace Tests
         }
 
         // A backend signed in (as FrmLogin posts it) beside the platforms' settings; put back after.
-        static void WithBackend(Action act)
+        internal static void WithBackend(Action act)
         {
             string address = Utility.HttpServerAddress;
             Users user = Utility.Ticket;

@@ -44,27 +44,6 @@ namespace Tests
             };
         }
 
-        // A backend signed in (as FrmLogin posts it) beside the platforms' settings; put back after.
-        static void WithBackend(Action act)
-        {
-            string address = Utility.HttpServerAddress;
-            Users user = Utility.Ticket;
-            TestServer server = new TestServer();
-            try
-            {
-                string[] lines = Post("SecurityService", "Login", "admin", Utility.EncryptString("Admin@123", "MD5")).Split('\n');
-                Utility.Ticket = Users.ParseJSON(lines[0]);
-                Utility.Ticket.OperationIds = Newtonsoft.Json.JsonConvert.DeserializeObject<List<int>>(lines[8]);
-                act();
-            }
-            finally
-            {
-                server.Dispose();
-                Utility.HttpServerAddress = address;
-                Utility.Ticket = user;
-            }
-        }
-
         // The carriers the dialogs offer, with their number formats; put back after.
         static void WithCarriers(Action act)
         {
@@ -224,7 +203,7 @@ namespace Tests
         {
             platforms.Put("TB", "tbshare", new { waybill_accounts = new[] { new { cp_code = "ZTO", branch_code = "B130", branch_name = "西湖网点", quantity = 50, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
             TaobaoStatus shop = platforms.Shop("TB", "tbshare", 0);
-            WithBackend(() =>
+            OrderPlatformTests.WithBackend(() =>
             {
                 Main main = new Main();
                 FrmPublishBranch list = new FrmPublishBranch(main);
@@ -273,7 +252,7 @@ namespace Tests
                 TaobaoStatus lapsed = platforms.Shop("AL", "multi", 3);
                 lapsed.SessionKey = "expired-token";
                 lapsed.RefreshToken = null;
-                WithBackend(() =>
+                OrderPlatformTests.WithBackend(() =>
                 {
                     DlgMultiLoadTrades dialog = new DlgMultiLoadTrades();
                     Control buttons = (Control)typeof(DlgMultiLoadTrades).GetField("pnlButtonBar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
