@@ -424,7 +424,7 @@ namespace Tests
 
         // J106, J113: 打印快递单 ▸ a carrier the shop's platform gives e-waybills for opens that platform's dialog on the
         // selected trades, a WeChat shop's DlgPrintWX and a JD shop's DlgPrintJDAlpha (though 1688 offers the carrier too);
-        // 生成 draws a waybill for each of the two ticked trades.
+        // 生成 draws a waybill for each of the two ticked trades; 打印 prints the JD ones on the carrier's own label.
         [Fact]
         public void PrintMenuDrawsTheShopsPlatformWaybills()
         {
@@ -442,6 +442,8 @@ namespace Tests
                     FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, p.P), Local(shop.Nick, tid + 1, p.P) });
                     string opened = null;
                     string[] codes = null;
+                    int printed = -1;
+                    DateTime since = DateTime.Now;
                     PrintWith(window, "中通快递", dialog =>
                     {
                         opened = dialog.GetType().Name;
@@ -450,12 +452,30 @@ namespace Tests
                         Click(dialog, "btnCreate");
                         Pump(() => numbers().Length == 2);
                         codes = numbers();
+                        // The JD labels print on the carrier's template (a printer queue is needed, see README).
+                        if (p.P == "JD" && System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                        {
+                            Click(dialog, "btnPrint");
+                            printed = grid.Rows.Cast<DataGridViewRow>().Count(r => "已打印".Equals(r.Cells["colResult"].Value));
+                        }
                         dialog.Close();
                     });
                     window.Dispose();
                     Assert.Equal(p.Dialog, opened);
                     Assert.Equal(2, codes.Distinct().Count());
                     Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get(p.P, "print" + p.P)["waybills"][c]["status"]));
+                    if (printed >= 0)
+                    {
+                        Assert.Equal(2, printed);
+                        string pdf = CourierTests.PrintedPdf(since, "订单号：" + (tid + 1));
+                        if (pdf != null)
+                        {
+                            string text = CourierTests.PdfText(pdf, "");
+                            Assert.Equal(2, text.Split(new[] { "中通快递" }, StringSplitOptions.None).Length - 1);
+                            Assert.Contains("收：张三13800138000", text);
+                            Assert.Contains("订单号：" + tid, text);
+                        }
+                    }
                 }
             }
             finally

@@ -38,9 +38,19 @@ namespace ThoughtWorks.QRCode.Codec
             bool utf8 = QRCodeEncodeMode == ENCODE_MODE.BYTE && encoding is UTF8Encoding;
             using (QRCodeGenerator generator = new QRCodeGenerator())
             using (QRCodeData data = generator.CreateQrCode(content, level, utf8, false, QRCodeGenerator.EciMode.Default, QRCodeVersion > 0 ? QRCodeVersion : -1))
-            using (QRCoder.QRCode code = new QRCoder.QRCode(data))
             {
-                return code.GetGraphic(QRCodeScale, Color.Black, Color.White, false);
+                // Module by module (the matrix has a quiet zone of 4): QRCoder's own drawing loses one-pixel modules
+                // under libgdiplus.
+                int size = data.ModuleMatrix.Count - 8;
+                Bitmap bitmap = new Bitmap(size * QRCodeScale, size * QRCodeScale);
+                for (int x = 0; x < bitmap.Width; x++)
+                {
+                    for (int y = 0; y < bitmap.Height; y++)
+                    {
+                        bitmap.SetPixel(x, y, data.ModuleMatrix[4 + y / QRCodeScale][4 + x / QRCodeScale] ? Color.Black : Color.White);
+                    }
+                }
+                return bitmap;
             }
         }
     }
