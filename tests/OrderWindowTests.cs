@@ -487,6 +487,76 @@ namespace Tests
             }
         }
 
+        // J120: 打印快递单 ▸ 京东快递 opens DlgPrintJDKD on a JD shop's two trades (its 京东快递 customer code set up). The
+        // mobiles JD masks are refused (数据有误) until typed in full; 生成 then gets a JD number and site for each from the
+        // shop's account, 打印 prints both on rptExpressJdkd.frx.
+        [Fact]
+        public void JdExpressDialogNumbersAndPrintsAJdShopsTrades()
+        {
+            platforms.Put("JD", "jdkd", new { waybill_accounts = new[] { new { cp_code = "JDKD", branch_code = "B1", settle_account = "010K1", quantity = 10, prefix = "JDVA" } } });
+            TaobaoStatus shop = platforms.Shop("JD", "jdkd", 2);
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "JDKD", Name = "京东快递" } };
+            List<ShopMail> mails = AppCache.ShopMailList;
+            AppCache.ShopMailList = new List<ShopMail> { new ShopMail { Shop = shop.Nick, Name = "京东店", ContactMan = "寄件人", ContactTel = "13900139000", Address = "上海市|上海市|青浦区|示例路1号", Website = "" } };
+            bool jd = UserSetting.JDELogistics;
+            string option = UserSetting.JDELogisticsOption;
+            UserSetting.JDELogistics = true;
+            UserSetting.JDELogisticsOption = "{\"" + shop.Nick + "\":{\"CustomerId\":\"010K1\"}}";
+            long tid = 7950000000 + DateTime.Now.Ticks % 10000000;
+            List<Trade> trades = new List<Trade> { Local(shop.Nick, tid, "JD"), Local(shop.Nick, tid + 1, "JD") };
+            trades.ForEach(t => t.ReceiverMobile = "138****8000");
+            string[] codes = null;
+            string refused = null;
+            int printed = -1;
+            DateTime since = DateTime.Now;
+            try
+            {
+                FrmImportTaobaoOrder window = Window(shop.Nick, trades);
+                boxes.Clear();
+                PrintWith(window, "京东快递", dialog =>
+                {
+                    DataGridView grid = Find<DataGridView>(dialog, "grdTrades");
+                    Click(dialog, "btnCreate");
+                    refused = grid.Rows[0].ErrorText;
+                    foreach (DataGridViewRow row in grid.Rows) row.Cells["colMobile"].Value = "13800138000";
+                    Click(dialog, "btnCreate");
+                    Pump(() => grid.Rows.Cast<DataGridViewRow>().All(r => "下单成功".Equals(r.Cells["colResult"].Value)));
+                    codes = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).ToArray();
+                    if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                    {
+                        UserSetting.ExpressTemplatePrinter.Remove("E-JDKD");
+                        Click(dialog, "btnPrint");
+                        printed = UserSetting.ExpressTemplatePrinter.ContainsKey("E-JDKD") ? 1 : 0;
+                    }
+                    dialog.Close();
+                });
+                window.Dispose();
+            }
+            finally
+            {
+                AppCache.LogisticsCompanyList = companies;
+                AppCache.ShopMailList = mails;
+                UserSetting.JDELogistics = jd;
+                UserSetting.JDELogisticsOption = option;
+            }
+            Assert.Equal("手机号不完整", refused);
+            Assert.Single(boxes);
+            Assert.Equal(2, codes.Count(c => c != null && c.StartsWith("JDVA")));
+            Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get("JD", "jdkd")["waybills"][c]["status"]));
+            if (printed >= 0)
+            {
+                Assert.Equal(1, printed);
+                string pdf = CourierTests.PrintedPdf(since, codes[1]);
+                if (pdf != null)
+                {
+                    string text = CourierTests.PdfText(pdf, "");
+                    Assert.Contains("收：张三13800138000", text);
+                    Assert.Contains("西湖营业部", text);
+                }
+            }
+        }
+
         // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
         // database.
         [Fact]

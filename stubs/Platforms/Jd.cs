@@ -217,6 +217,47 @@ namespace Platforms
                 return new JObject { ["statusCode"] = 0, ["data"] = new JObject { ["platformOrderNo"] = c["platformOrderNo"], ["waybillCodeList"] = new JArray(w["waybill_code"]) } };
             }),
             ["jingdong.ldop.alpha.waybill.unbind"] = (q, s) => Alpha(() => { Waybills.Cancel(s, (string)Util.Parse((string)q["content"])["waybillCode"]); return new JObject { ["statusCode"] = 0 }; }),
+            // 京东快递 (青龙) 接单: the customer code is the settle_account of the shop's JDKD waybill account, which issues the
+            // number; the pre-sorting names the receiver's district's site and the sender's and receiver's provinces'
+            // sorting centres. The same order again answers 104 with its number.
+            ["jingdong.ldop.waybill.receive"] = (q, s) =>
+            {
+                Func<int, string, JObject> result = (code, message) => new JObject { ["receiveorderinfo_result"] = new JObject { ["resultCode"] = code, ["resultMessage"] = message } };
+                string orderId = (string)q["orderId"], county = (string)q["county"] ?? (string)q["city"] ?? "";
+                if (!s["waybill_accounts"].Any(a => (string)a["cp_code"] == "JDKD" && (string)a["settle_account"] == (string)q["customerCode"])) return result(106, "商家编码不存在或未开通：" + q["customerCode"]);
+                foreach (string f in new[] { "orderId", "senderName", "senderAddress", "receiveName", "receiveAddress" })
+                {
+                    if (string.IsNullOrEmpty((string)q[f])) return result(101, f + "不能为空");
+                }
+                if (string.IsNullOrEmpty((string)q["receiveMobile"]) && string.IsNullOrEmpty((string)q["receiveTel"])) return result(101, "receiveTel和receiveMobile不能同时为空");
+                JObject w = ((JObject)s["waybills"]).Properties().Select(p => (JObject)p.Value).FirstOrDefault(x => (string)x["cp_code"] == "JDKD" && (string)x["object_id"] == orderId && (string)x["status"] == "issued");
+                int resultCode = w == null ? 100 : 104;
+                try
+                {
+                    w = w ?? Waybills.Issue(s, "JDKD", orderId, (string)q["thrOrderId"] ?? orderId,
+                        new JObject { ["name"] = q["receiveName"], ["mobile"] = q["receiveMobile"], ["phone"] = q["receiveTel"], ["address"] = new JObject { ["province"] = q["province"], ["city"] = q["city"], ["district"] = q["county"], ["detail"] = q["receiveAddress"] } },
+                        new JObject { ["name"] = q["senderName"], ["mobile"] = q["senderMobile"], ["phone"] = q["senderTel"], ["address"] = new JObject { ["detail"] = q["senderAddress"] } });
+                }
+                catch (Fail f)
+                {
+                    return result(105, f.Message);
+                }
+                string from = ((string)q["senderAddress"]).Split('省', '市')[0] + "分拣中心", to = ((string)q["province"] ?? "").Split('省', '市')[0] + "分拣中心";
+                long promise = (long)Util.N(q["promiseTimeType"] ?? 0);
+                JObject o = result(resultCode, resultCode == 100 ? "成功" : "订单已存在，请勿重复下单");
+                o["receiveorderinfo_result"]["deliveryId"] = w["waybill_code"];
+                o["receiveorderinfo_result"]["promiseTimeType"] = promise > 0 ? promise : 1;
+                o["receiveorderinfo_result"]["transType"] = 1;
+                o["receiveorderinfo_result"]["preSortResult"] = new JObject
+                {
+                    ["siteId"] = Id(county) % 100000, ["siteName"] = county.TrimEnd('区', '县', '市') + "营业部", ["siteType"] = 4, ["road"] = (Id(county) % 90 + 10).ToString(),
+                    ["slideNo"] = (Id(to) % 9 + 1).ToString(), ["sourceSortCenterId"] = Id(from) % 100000, ["sourceSortCenterName"] = from, ["sourceCrossCode"] = (Id(from) % 90 + 10).ToString(),
+                    ["sourceTabletrolleyCode"] = (Id(from + to) % 900 + 100).ToString(), ["targetSortCenterId"] = Id(to) % 100000, ["targetSortCenterName"] = to,
+                    ["targetTabletrolleyCode"] = (Id(to + county) % 900 + 100).ToString(), ["aging"] = from == to ? 1 : 2, ["agingName"] = from == to ? "次日达" : "隔日达",
+                    ["isHideName"] = 0, ["isHideContractNumbers"] = 0
+                };
+                return o;
+            },
         };
 
         // jd/hufu_out.aspx: the HuFu gateway's order calls, and the backend's data-push registration (?method=yundingdatapush,
