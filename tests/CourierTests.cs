@@ -37,20 +37,23 @@ namespace Tests
         }
 
         // DlgPrintYTO as FrmTakeOut opens it: 生成 posts the checked rows, shows the number on the row and keeps it with
-        // its sorting mark and transfer centre in the local waybill table.
+        // its sorting mark and transfer centre in the local waybill table; 打印 prints the 130 label under YTO's own name
+        // (not the message's earlier carrier).
         [Fact]
         public void YtoDialogCreatesTheWaybillOfACheckedRow()
         {
             new SqliteHelper();
             string option = UserSetting.YTOELogisticsOption;
-            UserSetting.YTOELogisticsOption = "{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":false,\"WareExplain\":\"OrderWareExplain\"}";
+            UserSetting.YTOELogisticsOption = "{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":true,\"WareExplain\":\"OrderWareExplain\"}";
             string orderId = DateTime.Now.Ticks.ToString();
             ExpressMessage msg = new ExpressMessage
             {
-                OrderId = orderId, SellerNick = "测试店", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市", SenderCity = "上海市",
+                OrderId = orderId, SellerNick = "测试店", LogisticsCompany = "中通快递", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市", SenderCity = "上海市",
                 SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000", ReceiverProvince = "浙江省",
                 ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号"
             };
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
             DlgPrintYTO dlg = new DlgPrintYTO(new List<ExpressMessage> { msg });
             // The dialog's workers report on the window thread, as under Application.Run.
             SynchronizationContext context = SynchronizationContext.Current;
@@ -76,17 +79,30 @@ namespace Tests
                 Assert.Equal(orderId, kept.OrderId);
                 Assert.Equal("浙江-杭州-西湖", kept.ShortAddress);
                 Assert.Equal("浙江转运中心", kept.PackageCenterName);
+                if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                {
+                    DateTime printed = DateTime.Now;
+                    ((Button)dlg.Controls.Find("btnPrint", true)[0]).PerformClick();
+                    string pdf = PrintedPdf(printed, "订单号：" + orderId);
+                    if (pdf != null)
+                    {
+                        Assert.Equal("圆通速递", PdfText(pdf, "-x 0 -y 0 -W 120 -H 30"));
+                        Assert.Contains("收：李四13900000000", PdfText(pdf, ""));
+                    }
+                }
             }
             finally
             {
                 dlg.Close();
                 UserSetting.YTOELogisticsOption = option;
+                Utility.Ticket = ticket;
                 SynchronizationContext.SetSynchronizationContext(context);
             }
         }
 
-        // J117: DlgPrintSTO on two trades of the order window (打印快递单 ▸ 申通快递, the STO account set), neither weighed:
-        // 生成 posts both to STO, each on its own pool number.
+        // J117: DlgPrintSTO on two trades of the order window (打印快递单 ▸ 申通快递, the STO account set), neither weighed,
+        // the first given YTO before: 生成 posts both to STO, each on its own pool number; 打印 prints both labels under
+        // STO's own name, with the receiver, address and order id in place.
         [Fact]
         public void StoDialogPostsTheWindowsTrades()
         {
@@ -98,12 +114,16 @@ namespace Tests
             Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
             string nick = "申通店" + DateTime.Now.Ticks;
             AppCache.TaobaoStatusList = new List<Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus> { new Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus { Nick = nick } };
-            AppCache.LogisticsCompanyList = new List<Top.Api.Domain.LogisticsCompany> { new Top.Api.Domain.LogisticsCompany { Code = "STO", Name = "申通快递" } };
+            AppCache.LogisticsCompanyList = new List<Top.Api.Domain.LogisticsCompany> { new Top.Api.Domain.LogisticsCompany { Code = "STO", Name = "申通快递" }, new Top.Api.Domain.LogisticsCompany { Code = "YTO", Name = "圆通速递" } };
             UserSetting.STOELogistics = true;
             UserSetting.STOELogisticsOption = "{\"SiteName\":\"杭州网点\",\"CusName\":\"客户\",\"CusPwd\":\"pwd\"}";
             Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
             long tid = DateTime.Now.Ticks / 10000;
             string[] numbers = null;
+            DateTime printed = DateTime.Now;
+            TradeStatusManager.CreateTrade(nick, tid, "buyer", "2024-05-06 07:08:09", null);
+            TradeStatusManager.SaveExpressCompany(tid, "YTO");
+            UserSetting.ExpressTemplatePrinter.Remove("E-STO");
             try
             {
                 FrmImportTaobaoOrder window = OrderPlatformTests.Window(nick, new List<Top.Api.Domain.Trade> { OrderPlatformTests.Local(nick, tid, null), OrderPlatformTests.Local(nick, tid + 1, null) });
@@ -113,6 +133,10 @@ namespace Tests
                     ((Button)dialog.Controls.Find("btnCreate", true)[0]).PerformClick();
                     Wait(() => grid.Rows.Cast<DataGridViewRow>().All(r => "下单成功".Equals(r.Cells["colResult"].Value)));
                     numbers = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).ToArray();
+                    if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                    {
+                        ((Button)dialog.Controls.Find("btnPrint", true)[0]).PerformClick();
+                    }
                     dialog.Close();
                 });
                 window.Dispose();
@@ -127,6 +151,20 @@ namespace Tests
             }
             Assert.Equal(2, numbers.Where(n => !string.IsNullOrEmpty(n)).Distinct().Count());
             Assert.Equal(numbers, new[] { tid, tid + 1 }.Select(t => TradeStatusManager.GetTrade(t).ExpressCode));
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+            {
+                Assert.True(UserSetting.ExpressTemplatePrinter.ContainsKey("E-STO"));
+                string pdf = PrintedPdf(printed, "订单号：" + (tid + 1));
+                if (pdf != null)
+                {
+                    string text = PdfText(pdf, "");
+                    Assert.Equal(2, text.Split(new[] { "申通快递" }, StringSplitOptions.None).Length - 1);
+                    Assert.DoesNotContain("圆通速递", text);
+                    Assert.Contains("收：张三13800138000", text);
+                    Assert.Contains("浙江省杭州市西湖区文三路100号", text);
+                    Assert.Contains("订单号：" + tid, text);
+                }
+            }
         }
 
         // 针式快递单 (FrmExpressInput, a tab per order): 打印全部 on the chosen template fetches the ZTO sheets' routing

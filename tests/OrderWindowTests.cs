@@ -487,16 +487,17 @@ namespace Tests
             }
         }
 
-        // J120: 打印快递单 ▸ 京东快递 opens DlgPrintJDKD on a JD shop's two trades (its 京东快递 customer code set up). The
-        // mobiles JD masks are refused (数据有误) until typed in full; 生成 then gets a JD number and site for each from the
-        // shop's account, 打印 prints both on rptExpressJdkd.frx.
+        // J120: 打印快递单 ▸ 京东快递 opens DlgPrintJDKD on a JD shop's two trades (its 京东快递 customer code set up), the
+        // first given YTO before. The mobiles JD masks are refused (数据有误) until typed in full; 生成 then gets a
+        // JD number and site for each from the shop's account, 打印 prints both on rptExpressJdkd.frx under the carrier's
+        // own name.
         [Fact]
         public void JdExpressDialogNumbersAndPrintsAJdShopsTrades()
         {
             platforms.Put("JD", "jdkd", new { waybill_accounts = new[] { new { cp_code = "JDKD", branch_code = "B1", settle_account = "010K1", quantity = 10, prefix = "JDVA" } } });
             TaobaoStatus shop = platforms.Shop("JD", "jdkd", 2);
             List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
-            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "JDKD", Name = "京东快递" } };
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递" }, new LogisticsCompany { Code = "JDKD", Name = "京东快递" } };
             List<ShopMail> mails = AppCache.ShopMailList;
             AppCache.ShopMailList = new List<ShopMail> { new ShopMail { Shop = shop.Nick, Name = "京东店", ContactMan = "寄件人", ContactTel = "13900139000", Address = "上海市|上海市|青浦区|示例路1号", Website = "" } };
             bool jd = UserSetting.JDELogistics;
@@ -506,6 +507,8 @@ namespace Tests
             long tid = 7950000000 + DateTime.Now.Ticks % 10000000;
             List<Trade> trades = new List<Trade> { Local(shop.Nick, tid, "JD"), Local(shop.Nick, tid + 1, "JD") };
             trades.ForEach(t => t.ReceiverMobile = "138****8000");
+            Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.CreateTrade(shop.Nick, tid, "buyer", trades[0].Created, trades[0].Modified);
+            Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.SaveExpressCompany(tid, "YTO");
             string[] codes = null;
             string refused = null;
             int printed = -1;
@@ -551,6 +554,8 @@ namespace Tests
                 if (pdf != null)
                 {
                     string text = CourierTests.PdfText(pdf, "");
+                    Assert.Equal(2, text.Split(new[] { "京东快递" }, StringSplitOptions.None).Length - 1);
+                    Assert.DoesNotContain("圆通速递", text);
                     Assert.Contains("收：张三13800138000", text);
                     Assert.Contains("西湖营业部", text);
                 }
