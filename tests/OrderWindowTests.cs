@@ -562,25 +562,31 @@ namespace Tests
             }
         }
 
-        // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
-        // database.
+        // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's and a Taobao shop's (the RDS
+        // relay's file) new trades into the local database; the next download starts from the last one's time.
         [Fact]
         public void LoadTradesDownloadsOneShopIntoTheLocalDatabase()
         {
-            long tid = 7200000000 + DateTime.Now.Ticks % 100000000;
-            platforms.Put("DY", "dyload", Held(tid.ToString()));
-            TaobaoStatus shop = platforms.Shop("DY", "dyload", 11);
-            WithBackend(() =>
+            foreach (var p in new[] { new { P = "DY", Code = 11 }, new { P = "TB", Code = 0 } })
             {
-                DlgLoadTrades dialog = new DlgLoadTrades { SellerNick = shop.Nick };
-                Run(dialog.Show, () => Ok(dialog) || Find<Label>(dialog, "labError").ForeColor == System.Drawing.Color.Red);
-                Assert.True(Ok(dialog), Find<Label>(dialog, "labError").Text);
-                dialog.Dispose();
-            });
-            Trade trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid);
-            Assert.Equal(shop.Nick, trade.SellerNick);
-            Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
-            Assert.Equal(new[] { "TX-1", "TX-2" }, trade.Orders.Select(o => o.OuterSkuId).OrderBy(c => c));
+                long tid = 7200000000 + DateTime.Now.Ticks % 100000000;
+                platforms.Put(p.P, p.P + "load", Held(tid.ToString()));
+                TaobaoStatus shop = platforms.Shop(p.P, p.P + "load", p.Code);
+                WithBackend(() =>
+                {
+                    Utility.RdsServerAddress = platforms.Base;
+                    DlgLoadTrades dialog = new DlgLoadTrades { SellerNick = shop.Nick };
+                    Run(dialog.Show, () => Ok(dialog) || Find<Label>(dialog, "labError").ForeColor == System.Drawing.Color.Red);
+                    Utility.RdsServerAddress = null;
+                    Assert.True(Ok(dialog), Find<Label>(dialog, "labError").Text);
+                    dialog.Dispose();
+                });
+                Trade trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid);
+                Assert.Equal(shop.Nick, trade.SellerNick);
+                Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
+                Assert.Equal(new[] { "TX-1", "TX-2" }, trade.Orders.Select(o => o.OuterSkuId).OrderBy(c => c));
+                Assert.Equal((string)platforms.Get(p.P, p.P + "load")["trades"][tid.ToString()]["modified"], Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetLastModified(shop.Nick, false));
+            }
         }
 
         // J72: DlgSplitSendWare ships the ticked line of a Taobao trade; the platform and the local database then

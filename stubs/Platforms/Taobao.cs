@@ -95,11 +95,12 @@ namespace Platforms
             return sb.ToString();
         }
 
-        // A trade as TOP shows it: orders wrapped {"order":[...]}.
+        // A trade as TOP shows it: orders wrapped {"order":[...]}, its type (一口价 "fixed" unless the data says).
         static JObject Trade(JObject shop, JObject t)
         {
             JObject o = (JObject)t.DeepClone();
             o["seller_nick"] = shop["name"];
+            o["type"] = o["type"] ?? "fixed";
             o["orders"] = new JObject { ["order"] = t["orders"] };
             return o;
         }
