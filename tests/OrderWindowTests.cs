@@ -424,7 +424,7 @@ namespace Tests
 
         // J106, J113: 打印快递单 ▸ a carrier the shop's platform gives e-waybills for opens that platform's dialog on the
         // selected trades, a WeChat shop's DlgPrintWX and a JD shop's DlgPrintJDAlpha (though 1688 offers the carrier too);
-        // 生成 draws a waybill for each of the two ticked trades.
+        // 生成 draws a waybill for each of the two ticked trades; 打印 prints the JD ones on the carrier's own label.
         [Fact]
         public void PrintMenuDrawsTheShopsPlatformWaybills()
         {
@@ -442,6 +442,8 @@ namespace Tests
                     FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, p.P), Local(shop.Nick, tid + 1, p.P) });
                     string opened = null;
                     string[] codes = null;
+                    int printed = -1;
+                    DateTime since = DateTime.Now;
                     PrintWith(window, "中通快递", dialog =>
                     {
                         opened = dialog.GetType().Name;
@@ -450,12 +452,30 @@ namespace Tests
                         Click(dialog, "btnCreate");
                         Pump(() => numbers().Length == 2);
                         codes = numbers();
+                        // The JD labels print on the carrier's template (a printer queue is needed, see README).
+                        if (p.P == "JD" && System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                        {
+                            Click(dialog, "btnPrint");
+                            printed = grid.Rows.Cast<DataGridViewRow>().Count(r => "已打印".Equals(r.Cells["colResult"].Value));
+                        }
                         dialog.Close();
                     });
                     window.Dispose();
                     Assert.Equal(p.Dialog, opened);
                     Assert.Equal(2, codes.Distinct().Count());
                     Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get(p.P, "print" + p.P)["waybills"][c]["status"]));
+                    if (printed >= 0)
+                    {
+                        Assert.Equal(2, printed);
+                        string pdf = CourierTests.PrintedPdf(since, "订单号：" + (tid + 1));
+                        if (pdf != null)
+                        {
+                            string text = CourierTests.PdfText(pdf, "");
+                            Assert.Equal(2, text.Split(new[] { "中通快递" }, StringSplitOptions.None).Length - 1);
+                            Assert.Contains("收：张三13800138000", text);
+                            Assert.Contains("订单号：" + tid, text);
+                        }
+                    }
                 }
             }
             finally
@@ -467,25 +487,106 @@ namespace Tests
             }
         }
 
-        // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's new trades into the local
-        // database.
+        // J120: 打印快递单 ▸ 京东快递 opens DlgPrintJDKD on a JD shop's two trades (its 京东快递 customer code set up), the
+        // first given YTO before. The mobiles JD masks are refused (数据有误) until typed in full; 生成 then gets a
+        // JD number and site for each from the shop's account, 打印 prints both on rptExpressJdkd.frx under the carrier's
+        // own name.
+        [Fact]
+        public void JdExpressDialogNumbersAndPrintsAJdShopsTrades()
+        {
+            platforms.Put("JD", "jdkd", new { waybill_accounts = new[] { new { cp_code = "JDKD", branch_code = "B1", settle_account = "010K1", quantity = 10, prefix = "JDVA" } } });
+            TaobaoStatus shop = platforms.Shop("JD", "jdkd", 2);
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递" }, new LogisticsCompany { Code = "JDKD", Name = "京东快递" } };
+            List<ShopMail> mails = AppCache.ShopMailList;
+            AppCache.ShopMailList = new List<ShopMail> { new ShopMail { Shop = shop.Nick, Name = "京东店", ContactMan = "寄件人", ContactTel = "13900139000", Address = "上海市|上海市|青浦区|示例路1号", Website = "" } };
+            bool jd = UserSetting.JDELogistics;
+            string option = UserSetting.JDELogisticsOption;
+            UserSetting.JDELogistics = true;
+            UserSetting.JDELogisticsOption = "{\"" + shop.Nick + "\":{\"CustomerId\":\"010K1\"}}";
+            long tid = 7950000000 + DateTime.Now.Ticks % 10000000;
+            List<Trade> trades = new List<Trade> { Local(shop.Nick, tid, "JD"), Local(shop.Nick, tid + 1, "JD") };
+            trades.ForEach(t => t.ReceiverMobile = "138****8000");
+            Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.CreateTrade(shop.Nick, tid, "buyer", trades[0].Created, trades[0].Modified);
+            Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.SaveExpressCompany(tid, "YTO");
+            string[] codes = null;
+            string refused = null;
+            int printed = -1;
+            DateTime since = DateTime.Now;
+            try
+            {
+                FrmImportTaobaoOrder window = Window(shop.Nick, trades);
+                boxes.Clear();
+                PrintWith(window, "京东快递", dialog =>
+                {
+                    DataGridView grid = Find<DataGridView>(dialog, "grdTrades");
+                    Click(dialog, "btnCreate");
+                    refused = grid.Rows[0].ErrorText;
+                    foreach (DataGridViewRow row in grid.Rows) row.Cells["colMobile"].Value = "13800138000";
+                    Click(dialog, "btnCreate");
+                    Pump(() => grid.Rows.Cast<DataGridViewRow>().All(r => "下单成功".Equals(r.Cells["colResult"].Value)));
+                    codes = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).ToArray();
+                    if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                    {
+                        UserSetting.ExpressTemplatePrinter.Remove("E-JDKD");
+                        Click(dialog, "btnPrint");
+                        printed = UserSetting.ExpressTemplatePrinter.ContainsKey("E-JDKD") ? 1 : 0;
+                    }
+                    dialog.Close();
+                });
+                window.Dispose();
+            }
+            finally
+            {
+                AppCache.LogisticsCompanyList = companies;
+                AppCache.ShopMailList = mails;
+                UserSetting.JDELogistics = jd;
+                UserSetting.JDELogisticsOption = option;
+            }
+            Assert.Equal("手机号不完整", refused);
+            Assert.Single(boxes);
+            Assert.Equal(2, codes.Count(c => c != null && c.StartsWith("JDVA")));
+            Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get("JD", "jdkd")["waybills"][c]["status"]));
+            if (printed >= 0)
+            {
+                Assert.Equal(1, printed);
+                string pdf = CourierTests.PrintedPdf(since, codes[1]);
+                if (pdf != null)
+                {
+                    string text = CourierTests.PdfText(pdf, "");
+                    Assert.Equal(2, text.Split(new[] { "京东快递" }, StringSplitOptions.None).Length - 1);
+                    Assert.DoesNotContain("圆通速递", text);
+                    Assert.Contains("收：张三13800138000", text);
+                    Assert.Contains("西湖营业部", text);
+                }
+            }
+        }
+
+        // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's and a Taobao shop's (the RDS
+        // relay's file) new trades into the local database; the next download starts from the last one's time.
         [Fact]
         public void LoadTradesDownloadsOneShopIntoTheLocalDatabase()
         {
-            long tid = 7200000000 + DateTime.Now.Ticks % 100000000;
-            platforms.Put("DY", "dyload", Held(tid.ToString()));
-            TaobaoStatus shop = platforms.Shop("DY", "dyload", 11);
-            WithBackend(() =>
+            foreach (var p in new[] { new { P = "DY", Code = 11 }, new { P = "TB", Code = 0 } })
             {
-                DlgLoadTrades dialog = new DlgLoadTrades { SellerNick = shop.Nick };
-                Run(dialog.Show, () => Ok(dialog) || Find<Label>(dialog, "labError").ForeColor == System.Drawing.Color.Red);
-                Assert.True(Ok(dialog), Find<Label>(dialog, "labError").Text);
-                dialog.Dispose();
-            });
-            Trade trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid);
-            Assert.Equal(shop.Nick, trade.SellerNick);
-            Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
-            Assert.Equal(new[] { "TX-1", "TX-2" }, trade.Orders.Select(o => o.OuterSkuId).OrderBy(c => c));
+                long tid = 7200000000 + DateTime.Now.Ticks % 100000000;
+                platforms.Put(p.P, p.P + "load", Held(tid.ToString()));
+                TaobaoStatus shop = platforms.Shop(p.P, p.P + "load", p.Code);
+                WithBackend(() =>
+                {
+                    Utility.RdsServerAddress = platforms.Base;
+                    DlgLoadTrades dialog = new DlgLoadTrades { SellerNick = shop.Nick };
+                    Run(dialog.Show, () => Ok(dialog) || Find<Label>(dialog, "labError").ForeColor == System.Drawing.Color.Red);
+                    Utility.RdsServerAddress = null;
+                    Assert.True(Ok(dialog), Find<Label>(dialog, "labError").Text);
+                    dialog.Dispose();
+                });
+                Trade trade = Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid);
+                Assert.Equal(shop.Nick, trade.SellerNick);
+                Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
+                Assert.Equal(new[] { "TX-1", "TX-2" }, trade.Orders.Select(o => o.OuterSkuId).OrderBy(c => c));
+                Assert.Equal((string)platforms.Get(p.P, p.P + "load")["trades"][tid.ToString()]["modified"], Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetLastModified(shop.Nick, false));
+            }
         }
 
         // J72: DlgSplitSendWare ships the ticked line of a Taobao trade; the platform and the local database then

@@ -95,8 +95,8 @@ namespace Platforms
             return sb.ToString();
         }
 
-        // A trade as TOP shows it: orders wrapped {"order":[...]}; the receiver of a trade with an oaid masked, as TOP gives
-        // OAID trades (taobao.top.oaid.decrypt gives it in clear).
+        // A trade as TOP shows it: orders wrapped {"order":[...]}, its type (一口价 "fixed" unless the data says); the
+        // receiver of a trade with an oaid masked, as TOP gives OAID trades (taobao.top.oaid.decrypt gives it in clear).
         static JObject Trade(JObject shop, JObject t)
         {
             JObject o = (JObject)t.DeepClone();
@@ -108,6 +108,7 @@ namespace Platforms
                 }
             }
             o["seller_nick"] = shop["name"];
+            o["type"] = o["type"] ?? "fixed";
             o["orders"] = new JObject { ["order"] = t["orders"] };
             return o;
         }
