@@ -101,7 +101,7 @@ namespace Tests
         }
 
         // J117: DlgPrintSTO on two trades of the order window (打印快递单 ▸ 申通快递, the STO account set), neither weighed,
-        // the first given YTO before: 生成 posts both to STO, each on its own pool number; 打印 prints both labels under
+        // the first given a YTO waybill before: 生成 posts both to STO, each on its own pool number; 打印 prints both labels under
         // STO's own name, with the receiver, address and order id in place.
         [Fact]
         public void StoDialogPostsTheWindowsTrades()
@@ -122,7 +122,7 @@ namespace Tests
             string[] numbers = null;
             DateTime printed = DateTime.Now;
             TradeStatusManager.CreateTrade(nick, tid, "buyer", "2024-05-06 07:08:09", null);
-            TradeStatusManager.SaveExpressCompany(tid, "YTO");
+            TradeStatusManager.SaveExpressInfo(tid, "YTO", "YT" + tid);
             UserSetting.ExpressTemplatePrinter.Remove("E-STO");
             try
             {

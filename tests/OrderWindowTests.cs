@@ -196,7 +196,7 @@ namespace Tests
         {
             SignIn("admin", "Admin@123");
             new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
-            string a = "甲店" + DateTime.Now.Ticks, b = "DY:乙店" + DateTime.Now.Ticks, now = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss");
+            string a = "甲店" + DateTime.Now.Ticks, b = "WD:乙店" + DateTime.Now.Ticks, now = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss");
             List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
             AppCache.TaobaoStatusList = new List<TaobaoStatus> { new TaobaoStatus { Nick = a }, new TaobaoStatus { Nick = b } };
             List<Trade> trades = new List<Trade> { NewTrade(9301, "R", 1, null), NewTrade(9302, "R", 2, null), NewTrade(9303, "B", 1, null) };

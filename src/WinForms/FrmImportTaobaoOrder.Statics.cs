@@ -492,6 +492,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         internal static void PrintExpress(Form owner, string code, List<ExpressMessage> list, string sellerNick)
         {
+            // A waybill drawn before on another carrier is not this carrier's.
+            list.ForEach(em => { if (em.LogisticsCompany != AppCache.GetLogisticsCompanyName(code)) em.ExpressCode = null; });
             int platform = GetELogisticsPlatform(code, sellerNick, null);
             Form dlg = null;
             switch (platform)

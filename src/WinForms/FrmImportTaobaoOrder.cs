@@ -221,10 +221,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             string[] args = e.Argument as string[];
             List<Trade> trades = TBTradeManager.GetTradeList(args[0], args[1], args[2], UserSetting.UsePaytime, null);
             // Encrypted receivers show masked, their ciphers kept aside for decryption, as 扫描发货 reads trades.
-            DouYinUtil.DecryptMaskTrades(ref trades);
-            KuaiShouUtil.DecryptMaskTrades(ref trades);
-            XiaoHongShuUtil.DecryptMaskTrades(ref trades);
-            PinDuoDuoUtil.DecryptMaskTrades(ref trades);
+            if (trades.Exists(t => t.SellerNick.StartsWith("DY:"))) DouYinUtil.DecryptMaskTrades(ref trades);
+            if (trades.Exists(t => t.SellerNick.StartsWith("KS:"))) KuaiShouUtil.DecryptMaskTrades(ref trades);
+            if (trades.Exists(t => t.SellerNick.StartsWith("HS:"))) XiaoHongShuUtil.DecryptMaskTrades(ref trades);
+            if (trades.Exists(t => t.SellerNick.StartsWith("PD:"))) PinDuoDuoUtil.DecryptMaskTrades(ref trades);
             List<long> tids = new List<long>();
             foreach (Trade trade in trades) tids.Add(trade.Tid);
             List<TopTradeLocal> statusList = tids.Count > 0 ? TradeStatusManager.GetTrades(tids) : new List<TopTradeLocal>();

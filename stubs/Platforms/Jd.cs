@@ -45,8 +45,8 @@ namespace Platforms
 
         static long Ms(JToken s) { return string.IsNullOrEmpty((string)s) ? 0 : Util.Seconds((string)s) * 1000; }
 
-        // A stable numeric id for an attribute name or value (JD's category attributes are numbered).
-
+        // A stable numeric id for a name (JD's category attributes, sites and sorting centres are numbered).
+        static long Id(string s) { return Convert.ToInt64(Util.Md5(s ?? "").Substring(0, 7), 16); }
 
         static IEnumerable<JObject> Items(JObject s) { return ((JObject)s["items"]).Properties().Select(x => (JObject)x.Value); }
 
