@@ -77,24 +77,15 @@ namespace Server
             string body;
             string type = "text/plain; charset=utf-8";
             string path = req.Url.AbsolutePath;
-            if (path.StartsWith("/MobanBg/"))
+            if (path.StartsWith("/MobanBg/") || path.StartsWith("/Data/"))
             {
-                // Express template backgrounds the client uploaded (Small/ is the same picture).
-                string file = Path.Combine(Api.DataDir, "MobanBg", Path.GetFileName(path));
-                byte[] image = File.Exists(file) ? File.ReadAllBytes(file) : null;
-                ctx.Response.StatusCode = image == null ? 404 : 200;
-                ctx.Response.ContentType = "image/jpeg";
-                if (image != null) ctx.Response.OutputStream.Write(image, 0, image.Length);
-                ctx.Response.Close();
-                return;
-            }
-            if (path.StartsWith("/Data/"))
-            {
-                // Files the backend hands out for download, shipped beside it (the 微商 helper's area map).
-                string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", Path.GetFileName(path));
+                // Express template backgrounds the client uploaded (Small/ is the same picture), and files the backend
+                // hands out for download, shipped beside it (the 微商 helper's area map).
+                bool image = path.StartsWith("/MobanBg/");
+                string file = image ? Path.Combine(Api.DataDir, "MobanBg", Path.GetFileName(path)) : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", Path.GetFileName(path));
                 byte[] content = File.Exists(file) ? File.ReadAllBytes(file) : null;
                 ctx.Response.StatusCode = content == null ? 404 : 200;
-                ctx.Response.ContentType = "application/octet-stream";
+                ctx.Response.ContentType = image ? "image/jpeg" : "application/octet-stream";
                 if (content != null) ctx.Response.OutputStream.Write(content, 0, content.Length);
                 ctx.Response.Close();
                 return;
