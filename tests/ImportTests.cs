@@ -126,6 +126,8 @@ namespace Tests
         public void TaobaoListingsRefreshImportAndSwitchToSkuMode()
         {
             platforms.Put("TB", "tbimport", Items("T", 3200));
+            // Two in the warehouse: one in stock, one sold out.
+            platforms.Put("TB", "tbimport", new { items = new[] { new { num_iid = "3204", title = "草帽", outer_id = "T04", price = "20.00", num = 5, approve_status = "instock" }, new { num_iid = "3205", title = "围巾", outer_id = "T05", price = "30.00", num = 0, approve_status = "instock" } } });
             WithBackend(() =>
             {
                 platforms.Shop("TB", "tbimport", 0);
@@ -150,6 +152,14 @@ namespace Tests
                 Assert.Equal(new[] { 5.0, 6.0 }, new[] { "T02", "T03" }.Select(c => products.Single(p => p.Code == c).CurrStock));
 
                 SignIn();
+                // 所有宝贝 lists each warehouse item once: the sold-out one (banner sold_out), then the one in stock.
+                FrmImportTaobao all = new FrmImportTaobao();
+                Run(all.Show, () => !Find<Control>(all, "waitPanel").Visible);
+                Find<ComboBox>(all, "ddlStatus").SelectedIndex = 0;
+                Run(() => Click(all, "btnSearch"), () => !Find<Control>(all, "waitPanel").Visible);
+                XPTable.Models.TableModel listed = (XPTable.Models.TableModel)typeof(FrmImportTaobao).GetField("grdItemsRows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(all);
+                Assert.Equal(new[] { "围巾 0", "草帽 5" }, listed.Rows.Cast<XPTable.Models.Row>().Select(r => r.Cells[2].Text + " " + r.Cells[7].Text));
+                all.Dispose();
                 FrmSkuMode mode = new FrmSkuMode();
                 mode.Show();
                 boxes.Clear();

@@ -247,7 +247,8 @@ namespace Platforms
             ["taobao.shop.get"] = c => new JObject { ["shop"] = new JObject { ["nick"] = c.Shop["name"], ["sid"] = c.Shop["id"], ["title"] = c.Shop["title"] ?? c.Shop["name"], ["pic_path"] = c.Shop["pic_path"] ?? "" } },
             ["taobao.sellercats.list.get"] = c => new JObject { ["seller_cats"] = c.Shop["seller_cats"] ?? new JArray() },
             ["taobao.items.onsale.get"] = c => Page(Items(c.Shop).Where(i => (string)i["approve_status"] != "instock" && (c["q"] == null || ((string)i["title"]).Contains(c["q"]))), c, "items"),
-            ["taobao.items.inventory.get"] = c => Page(Items(c.Shop).Where(i => (string)i["approve_status"] == "instock" && (c["q"] == null || ((string)i["title"]).Contains(c["q"]))), c, "items"),
+            // Warehouse items by banner: sold_out those sold out (num 0); the others (for_shelved when none is given) those with stock.
+            ["taobao.items.inventory.get"] = c => Page(Items(c.Shop).Where(i => (string)i["approve_status"] == "instock" && (c["banner"] == "sold_out") == (Util.N(i["num"]) == 0) && (c["q"] == null || ((string)i["title"]).Contains(c["q"]))), c, "items"),
             ["taobao.items.custom.get"] = c => new JObject { ["items"] = new JArray(Items(c.Shop).Where(i => (c["outer_id"] ?? "").Split(',').Contains((string)i["outer_id"])).Select(i => ItemView(c.Shop, i, c["fields"]))) },
             ["taobao.skus.custom.get"] = c => new JObject
             {
