@@ -270,6 +270,33 @@ namespace Tests
             Assert.Equal("DY:multi", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid).SellerNick);
             Assert.Equal("KS:multi", Evmenia.DranoNo.Windows.Dbase.TBTradeManager.GetTrade(tid + 1).SellerNick);
         }
+
+        // J129: 公司(寄件人)资料 of a Taobao shop without one fills in and saves the shop's default sending address (send_def),
+        // not the returns address listed before it.
+        [Fact]
+        public void SenderProfileTakesTheShopsSendingAddress()
+        {
+            Func<string, bool, object> address = (addr, send) => new { contact_name = "李四", seller_company = "银狐店", province = "浙江省", city = "杭州市", country = "西湖区", addr, mobile_phone = "13900139000", send_def = send, cancel_def = !send };
+            platforms.Put("TB", "tbsender", new { addresses = new[] { address("退货路1号", false), address("发货路2号", true) } });
+            TaobaoStatus shop = platforms.Shop("TB", "tbsender", 0);
+            List<ShopMail> mails = AppCache.ShopMailList;
+            AppCache.ShopMailList = new List<ShopMail>();
+            try
+            {
+                OrderPlatformTests.WithBackend(() =>
+                {
+                    DlgOrganInfo dialog = new DlgOrganInfo { Shop = shop.Nick };
+                    Run(dialog.Show, () => AppCache.GetShopMail(shop.Nick) != null);
+                    dialog.Dispose();
+                    Assert.Equal("浙江省|杭州市|西湖区|发货路2号", ShopMail.ParseJSONArray(Post("ExpressService", "GetShopMailList")).Single(m => m.Shop == shop.Nick).Address);
+                });
+            }
+            finally
+            {
+                AppCache.ShopMailList = mails;
+            }
+        }
+
         // J134: 淘宝寄件: DlgTbPost quotes the shop's carriers for two parcels; 寄件 first has the service agreement
         // signed (DlgTbPostAgreement), then sends both and records each trade's waybill; DlgTbPostList lists the
         // parcels, and one is cancelled through DlgTbPostCancel.

@@ -307,7 +307,13 @@ namespace Platforms
                 Trades.Ship(c.Trade(), Pkgs(c, "company_code"), Pkgs(c, "out_sid"), true);
                 return new JObject { ["result"] = new JObject { ["success"] = true } };
             },
-            ["taobao.logistics.address.search"] = c => new JObject { ["addresses"] = c.Shop["addresses"] ?? new JArray() },
+            // rdef get_def, cancel_def or send_def: the address marked so; no_def: those marked none; none: all (an empty list is left out).
+            ["taobao.logistics.address.search"] = c =>
+            {
+                JArray found = new JArray((c.Shop["addresses"] ?? new JArray()).OfType<JObject>().Where(a => c["rdef"] == null
+                    || (c["rdef"] == "no_def" ? !new[] { "get_def", "cancel_def", "send_def" }.Any(f => (bool?)a[f] == true) : (bool?)a[c["rdef"]] == true)));
+                return found.Count == 0 ? new JObject() : new JObject { ["addresses"] = found };
+            },
             ["taobao.logistics.address.reachable"] = c => new JObject
             {
                 ["reachable_result_list"] = new JArray((c["partner_ids"] ?? "").Split(',').Select(id => new JObject { ["partner_id"] = id, ["reachable"] = 1 }))
