@@ -36,33 +36,70 @@ namespace Tests
         {
             platforms.Put("TB", "tbsync", new { items = new object[] { new { num_iid = "5301", outer_id = "P53", title = "T恤", num = 0, approve_status = "onsale" },
                 new { num_iid = "5302", outer_id = "P53", title = "T恤", num = 4, approve_status = "onsale", skus = new[] { new { sku_id = "53021", outer_id = "P53-R", quantity = 4 } } } } });
+            WithShop("tbsync", false, () =>
+            {
+                int item = int.Parse(Post("ProductService", "Create", new Product { Name = "同步T恤", Code = "P53", Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
+                return new List<StockFormDetail> { new StockFormDetail { ItemId = item, Num = 10, Price = 10, Money = 100 } };
+            }, "P53", row => row.SubItems[3].Text == "10", (sync, row) =>
+            {
+                Click(sync, "btnSelectAll");
+                Run(() => Item(sync, "btnSync").PerformClick(), () => row.SubItems.Count > 7 && row.SubItems[7].Text.EndsWith(","));
+                Assert.Equal("成功,当前库存:10,失败:产品不匹配,", row.SubItems[7].Text);
+            });
+            JToken items = platforms.Get("TB", "tbsync")["items"];
+            Assert.Equal(10, (int)items["5301"]["num"]);
+            Assert.Equal(4, (int)items["5302"]["num"]);
+        }
+
+        // J53 in SKU mode: 全选 ticks the products and with them their SKU rows, so 同步 sets each SKU of the shop's item
+        // to its SKU's stock.
+        [Fact]
+        public void StockSyncInSkuModeSetsEachSkuOfTheSelectedProducts()
+        {
+            platforms.Put("TB", "tbskusync", new { items = new object[] { new { num_iid = "5303", outer_id = "P54", title = "卫衣", num = 0, approve_status = "onsale",
+                skus = new[] { new { sku_id = "53031", outer_id = "P54-R", quantity = 0 }, new { sku_id = "53032", outer_id = "P54-B", quantity = 0 } } } } });
+            WithShop("tbskusync", true, () =>
+            {
+                Product product = new Product { Name = "同步卫衣", Code = "P54", Unit = "件", Cost = 10, Price1 = 30, Enable = "1", SkuMode = 1,
+                    SkuItems = new List<SkuItem> { new SkuItem { SkuCode = "P54-R", SkuName = "红色", Cost = 10 }, new SkuItem { SkuCode = "P54-B", SkuName = "蓝色", Cost = 10 } } };
+                int item = int.Parse(Post("ProductService", "Create", product.ToJSONString()));
+                return new List<StockFormDetail> { new StockFormDetail { ItemId = item, SkuCode = "P54-R", Num = 3, Price = 10, Money = 30 }, new StockFormDetail { ItemId = item, SkuCode = "P54-B", Num = 5, Price = 10, Money = 50 } };
+            }, "P54", row => row.Items.Count == 2 && row.Items[1].SubItems[3].Text == "5", (sync, row) =>
+            {
+                Click(sync, "btnSelectAll");
+                Run(() => Item(sync, "btnSync").PerformClick(), () => Item(sync, "btnRefresh").Enabled);
+            });
+            JToken skus = platforms.Get("TB", "tbskusync")["items"]["5303"]["skus"];
+            Assert.Equal(new[] { "P54-R:3", "P54-B:5" }, skus.Select(s => (string)s["outer_id"] + ":" + (int)s["quantity"]));
+        }
+
+        // The backend as README sets it up (the platforms' settings, the Taobao shop with its token, SKU mode or not), the
+        // lines made put in stock by a purchase-in, signed in; 手动同步库存 opened as its menu opens it, its product row
+        // of this code handed to act once loaded holds.
+        void WithShop(string nick, bool skuMode, Func<List<StockFormDetail>> lines, string code, Func<TreeListViewItem, bool> loaded, Action<FrmSynctotaobao, TreeListViewItem> act)
+        {
             string address = Utility.HttpServerAddress;
             Users user = Utility.Ticket;
             List<SystemSetting> settings = AppCache.SystemSettingList;
             List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
             string api = Utility.ApiServerAddress;
-            TaobaoStatus shop = platforms.Shop("TB", "tbsync", 0);
+            TaobaoStatus shop = platforms.Shop("TB", nick, 0);
             TestServer server = new TestServer();
             try
             {
-                // The backend as README sets it up: the platforms' settings, the shop with its token, a product of 10.
                 SignIn("admin", "Admin@123");
                 foreach (SystemSetting setting in settings) Post("SecurityService", "SetSettingValue", setting.SettingKey, setting.SettingValue);
+                Post("SecurityService", "SetSettingValue", "SkuMode", skuMode ? "1" : "0");
                 Post("SecurityService", "CreateTaobaoStatus3", shop.UserId.ToString(), shop.Nick, shop.SessionKey, "", DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss"), DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss"), "0");
-                int item = int.Parse(Post("ProductService", "Create", new Product { Name = "同步T恤", Code = "P53", Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
-                StockForm form = new StockForm { Code = "PI", SBCID = (int)FormType.PI, IOType = 1, TradeType = 1, CreateDate = DateTime.Now, TargetWAID = 1,
-                    Items = new List<StockFormDetail> { new StockFormDetail { ItemId = item, Num = 10, Price = 10, Money = 100 } } };
+                StockForm form = new StockForm { Code = "PI", SBCID = (int)FormType.PI, IOType = 1, TradeType = 1, CreateDate = DateTime.Now, TargetWAID = 1, Items = lines() };
                 Post("StockService", "CreateStockFormWithGzipV2", GZipWrapper.Compress(form.ToJSONString(), Encoding.UTF8));
                 SignIn("admin", "Admin@123");
 
                 Main main = new Main();
-                TreeListViewItem row = null;
                 Run(main.Show, () => main.Enabled);
-                Run(() => Welcome.ShowFrmSynctotaobao(main), () => (row = main.MdiChildren.OfType<FrmSynctotaobao>().SelectMany(f => Find<TreeListView>(f, "treeListView1").Items).FirstOrDefault(i => i.SubItems[1].Text == "P53")) != null && row.SubItems[3].Text == "10");
-                FrmSynctotaobao sync = main.MdiChildren.OfType<FrmSynctotaobao>().Single();
-                Click(sync, "btnSelectAll");
-                Run(() => Item(sync, "btnSync").PerformClick(), () => row.SubItems.Count > 7 && row.SubItems[7].Text.EndsWith(","));
-                Assert.Equal("成功,当前库存:10,失败:产品不匹配,", row.SubItems[7].Text);
+                TreeListViewItem row = null;
+                Run(() => Welcome.ShowFrmSynctotaobao(main), () => (row = main.MdiChildren.OfType<FrmSynctotaobao>().SelectMany(f => Find<TreeListView>(f, "treeListView1").Items).FirstOrDefault(i => i.SubItems[1].Text == code)) != null && loaded(row));
+                act(main.MdiChildren.OfType<FrmSynctotaobao>().Single(), row);
                 main.Dispose();
             }
             finally
@@ -74,9 +111,6 @@ namespace Tests
                 AppCache.TaobaoStatusList = shops;
                 Utility.ApiServerAddress = api;
             }
-            JToken items = platforms.Get("TB", "tbsync")["items"];
-            Assert.Equal(10, (int)items["5301"]["num"]);
-            Assert.Equal(4, (int)items["5302"]["num"]);
         }
 
         // J70: DlgMemo sends the typed memo and the chosen flag of a trade; the platform then holds both, a 1688 shop's

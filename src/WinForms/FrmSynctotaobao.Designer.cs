@@ -102,7 +102,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.colLocked,
             this.colTo});
             this.treeListView1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.treeListView1.CheckBoxes = true;
+            this.treeListView1.CheckBoxes = System.Windows.Forms.CheckBoxesTypes.Recursive;
             this.treeListView1.ContextMenuStrip = this.contextMenuStrip1;
             this.treeListView1.FullRowSelect = true;
             this.treeListView1.GridLines = true;

@@ -11,10 +11,13 @@ namespace System.Windows.Forms
 
     public enum CheckStatus { Unchecked, Checked, Indeterminate }
 
+    /// <summary>Recursive check boxes pass an item's tick to the items under it.</summary>
+    public enum CheckBoxesTypes { None, Simple, Recursive }
+
     public class TreeListView : ListView
     {
         private const int Indent = 16;
-        private bool checkBoxes;
+        private CheckBoxesTypes checkBoxes;
         private TreeListViewItemCollection.TreeListViewItemCollectionComparer comparer = new TreeListViewItemCollection.TreeListViewItemCollectionComparer();
 
         public TreeListView()
@@ -42,7 +45,7 @@ namespace System.Windows.Forms
         public new SortOrder Sorting { get { return comparer.SortOrder; } set { comparer.SortOrder = value; } }
 
         /// <summary>Check boxes are drawn and toggled here (not by the ListView) so that child items have them too.</summary>
-        public new bool CheckBoxes { get { return checkBoxes; } set { checkBoxes = value; Invalidate(); } }
+        public new CheckBoxesTypes CheckBoxes { get { return checkBoxes; } set { checkBoxes = value; Invalidate(); } }
 
         /// <summary>Scrolls the top-level item with this index into view.</summary>
         public new void EnsureVisible(int index)
@@ -104,7 +107,7 @@ namespace System.Windows.Forms
                 }
             }
             x += Indent;
-            if (checkBoxes)
+            if (checkBoxes != CheckBoxesTypes.None)
             {
                 ButtonState state = item.CheckStatus == CheckStatus.Checked ? ButtonState.Checked : item.CheckStatus == CheckStatus.Indeterminate ? ButtonState.Checked | ButtonState.Inactive : ButtonState.Normal;
                 ControlPaint.DrawCheckBox(g, new Rectangle(x, r.Y + (r.Height - 13) / 2, 13, 13), state | ButtonState.Flat);
@@ -129,7 +132,7 @@ namespace System.Windows.Forms
                 {
                     item.Toggle();
                 }
-                else if (checkBoxes && x >= Indent && x < 2 * Indent)
+                else if (checkBoxes != CheckBoxesTypes.None && x >= Indent && x < 2 * Indent)
                 {
                     item.Checked = !item.Checked;
                 }
@@ -162,7 +165,7 @@ namespace System.Windows.Forms
                 }
                 e.Handled = true;
             }
-            else if (item != null && checkBoxes && e.KeyCode == Keys.Space)
+            else if (item != null && checkBoxes != CheckBoxesTypes.None && e.KeyCode == Keys.Space)
             {
                 item.Checked = !item.Checked;
                 e.Handled = true;
@@ -199,6 +202,13 @@ namespace System.Windows.Forms
                 TreeListView tree = TreeListView;
                 if (tree != null)
                 {
+                    if (tree.CheckBoxes == CheckBoxesTypes.Recursive)
+                    {
+                        foreach (TreeListViewItem child in Items)
+                        {
+                            child.Checked = value;
+                        }
+                    }
                     tree.RaiseItemChecked(this);
                 }
             }
