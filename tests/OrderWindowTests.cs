@@ -226,6 +226,50 @@ namespace Tests
                 AppCache.TaobaoStatusList = shops;
             }
         }
+
+        // J69 with J65: the order window's search takes the fields ticked in 设置: with 卖家备注 ticked and 商品关键字
+        // unticked there (OK), a memo word finds its trade and a product word none.
+        [Fact]
+        public void OrderSearchFollowsTheFieldsTickedInSettings()
+        {
+            SignIn("admin", "Admin@123");
+            new Evmenia.DranoNo.Windows.Dbase.SqliteHelper();
+            string shop = "搜索店" + DateTime.Now.Ticks, now = AppCache.SystemTime.ToString("yyyy-MM-dd HH:mm:ss"), filter = UserSetting.TradeSearchUIFilter1;
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus> { new TaobaoStatus { Nick = shop } };
+            List<Trade> trades = new List<Trade> { NewTrade(9321, "R", 1, "加急顺丰"), NewTrade(9322, "B", 1, null) };
+            trades.ForEach(t => { t.Created = t.Modified = t.PayTime = now; t.SellerNick = shop; });
+            Evmenia.DranoNo.Windows.Dbase.TBTradeManager.SaveTrades(trades);
+            try
+            {
+                WithCarriers(() =>
+                {
+                    FrmImportTaobaoOrder form = Open(new FrmImportTaobaoOrder(null), f => Find<DataGridView>(f, "lvWaitSended").Rows.Count == 2);
+                    ToolStripItem search = Item(form, "btnSearch");
+                    bool closed = false;
+                    Run(() => { Item(form, "btnSetting").PerformClick(); closed = true; }, () => closed && search.Enabled, dialog =>
+                    {
+                        Find<CheckBox>(dialog, "chkMemo").Checked = true;
+                        Find<CheckBox>(dialog, "chkProduct").Checked = false;
+                        Click(dialog, "btnOK");
+                    });
+                    Func<string, long[]> found = word =>
+                    {
+                        Item(form, "txtSearch").Text = word;
+                        Run(search.PerformClick, () => search.Enabled);
+                        return Find<DataGridView>(form, "lvWaitSended").Rows.Cast<DataGridViewRow>().Select(r => ((Trade)r.Tag).Tid).ToArray();
+                    };
+                    Assert.Equal(new long[] { 9321 }, found("加急"));
+                    Assert.Empty(found("T恤"));
+                    form.Dispose();
+                });
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+                UserSetting.SaveSettingValue("TradeSearchUIFilter1", UserSetting.TradeSearchUIFilter1 = filter);
+            }
+        }
     }
 
     // The order window's jobs that reach the shops (J66, J72, J73): the platforms' stand-in, and the backend stand-in

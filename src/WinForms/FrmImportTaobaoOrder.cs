@@ -311,10 +311,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (keyword.Length == 0) return true;
             TopTradeLocal status;
             tradeStatusList.TryGetValue(trade.Tid, out status);
-            foreach (string value in new string[] { trade.Tid.ToString(), GetPlatformTid(trade), trade.BuyerNick, trade.ReceiverName, trade.ReceiverMobile, trade.ReceiverPhone, trade.Title, status == null ? null : status.ExpressCode })
+            // 只查设置里勾选的查询项（dlgTradeSearchFilter 存的面板名）
+            Func<string, string, string> on = (pnl, value) => UserSetting.TradeSearchUIFilter1.IndexOf(pnl) >= 0 ? value : null;
+            foreach (string value in new string[] { on("pnlTradeId", trade.Tid.ToString()), on("pnlTradeId", GetPlatformTid(trade)), on("pnlBuyer", trade.BuyerNick), on("pnlBuyer", trade.ReceiverName),
+                on("pnlMobile", trade.ReceiverMobile), on("pnlMobile", trade.ReceiverPhone), on("pnlProduct", trade.Title), on("pnlMailNum", status == null ? null : status.ExpressCode), on("pnlMemo", trade.SellerMemo) })
             {
                 if (value != null && value.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0) return true;
             }
+            if (on("pnlProduct", keyword) == null) return false;
             foreach (Order order in trade.Orders)
             {
                 if (order.OuterIid != null && order.OuterIid.Equals(keyword) || order.OuterSkuId != null && order.OuterSkuId.Equals(keyword)) return true;
