@@ -562,6 +562,57 @@ namespace Tests
             }
         }
 
+        // J108: 打印快递单 ▸ 中通快递 on a 1688 shop's two trades opens DlgPrintAL; 生成 draws their waybills and 打印 hands
+        // them to the Cainiao component (stubs/PrintHost), whose task has a document per waybill with its print data; the
+        // trades are kept as printed.
+        [Fact]
+        public void AlibabaWaybillsReachTheCainiaoComponent()
+        {
+            platforms.Put("AL", "alprint", new { waybill_accounts = new[] { new { cp_code = "ZTO", branch_code = "B1", branch_name = "杭州网点", quantity = 10, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
+            TaobaoStatus shop = platforms.Shop("AL", "alprint", 3);
+            string setting = UserSetting.ALELogistics;
+            UserSetting.ALELogistics = "ZTO";
+            List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "ZTO", Name = "中通快递" } };
+            long tid = 7970000000 + DateTime.Now.Ticks % 10000000;
+            string printed = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "printed-" + Guid.NewGuid().ToString("N")), folder = System.IO.Path.Combine(printed, "cainiao");
+            System.Diagnostics.Process host = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/PrintHost/bin/Debug/PrintHost.exe")) + "\" \"" + printed + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            host.StandardOutput.ReadLine();
+            string[] codes = null;
+            JObject task = null;
+            try
+            {
+                FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, "AL"), Local(shop.Nick, tid + 1, "AL") });
+                PrintWith(window, "中通快递", dialog =>
+                {
+                    ComboBox templates = Find<ComboBox>(dialog, "cmbTemplate"), sites = Find<ComboBox>(dialog, "cmbSite");
+                    DataGridView grid = Find<DataGridView>(dialog, "grdTrades");
+                    Func<string[]> numbers = () => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).Where(c => !string.IsNullOrEmpty(c)).ToArray();
+                    Pump(() => templates.Items.Count > 1 && sites.Items.Count > 0);
+                    templates.SelectedIndex = 0;
+                    Click(dialog, "btnCreate");
+                    Pump(() => numbers().Length == 2);
+                    codes = numbers();
+                    Click(dialog, "btnPrint");
+                    Pump(() => System.IO.Directory.Exists(folder) && System.IO.Directory.GetFiles(folder).Length > 0);
+                    dialog.Close();
+                });
+                window.Dispose();
+                task = JObject.Parse(System.IO.File.ReadAllText(System.IO.Directory.GetFiles(folder).Single()));
+            }
+            finally
+            {
+                UserSetting.ALELogistics = setting;
+                AppCache.LogisticsCompanyList = companies;
+                host.Kill();
+                host.WaitForExit();
+                System.IO.Directory.Delete(printed, true);
+            }
+            Assert.Equal(codes, task["documents"].Select(d => (string)d["documentID"]));
+            Assert.Equal(codes, task["documents"].Select(d => (string)d["contents"][0]["data"]["waybillCode"]));
+            Assert.All(new[] { tid, tid + 1 }, t => Assert.True(Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.FindTrade(t) > 0));
+        }
+
         // J66: DlgLoadTrades, as the window's 下载本店订单 opens it, brings a Douyin shop's and a Taobao shop's (the RDS
         // relay's file) new trades into the local database; the next download starts from the last one's time.
         [Fact]

@@ -437,6 +437,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.pnlPayMethod.Location = new System.Drawing.Point(556, 44);
             this.pnlPayMethod.Size = new System.Drawing.Size(190, 26);
             this.pnlPayMethod.Name = "pnlPayMethod";
+            this.pnlPayMethod.Visible = false;
             // label23
             this.label23.AutoSize = true;
             this.label23.Text = "付款方式";

@@ -321,6 +321,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.pnlCainiao.Location = new System.Drawing.Point(552, 0);
             this.pnlCainiao.Size = new System.Drawing.Size(420, 42);
             this.pnlCainiao.Name = "pnlCainiao";
+            this.pnlCainiao.Visible = false;
             // label3
             this.label3.AutoSize = true;
             this.label3.Text = "模板";
