@@ -303,6 +303,16 @@ namespace Tests
             };
         }
 
+        // Two paid trades of a JD shop: held in clear by the platform, kept locally as JD sends them, the receiver masked.
+        List<Trade> JdTrades(string shop, string nick, long tid)
+        {
+            platforms.Put("JD", shop, Held(tid.ToString()));
+            platforms.Put("JD", shop, Held((tid + 1).ToString()));
+            List<Trade> trades = new List<Trade> { Local(nick, tid, "JD"), Local(nick, tid + 1, "JD") };
+            trades.ForEach(t => { t.ReceiverName = "张*"; t.ReceiverMobile = "138****8000"; t.ReceiverAddress = "文三路100****"; });
+            return trades;
+        }
+
         // The order window on the shop's trades to ship (kept in the local database first), these trades selected.
         internal static FrmImportTaobaoOrder Window(string nick, List<Trade> trades)
         {
@@ -424,7 +434,8 @@ namespace Tests
 
         // J106, J113: 打印快递单 ▸ a carrier the shop's platform gives e-waybills for opens that platform's dialog on the
         // selected trades, a WeChat shop's DlgPrintWX and a JD shop's DlgPrintJDAlpha (though 1688 offers the carrier too);
-        // 生成 draws a waybill for each of the two ticked trades; 打印 prints the JD ones on the carrier's own label.
+        // 生成 draws a waybill for each of the two ticked trades; 打印 prints the JD ones on the carrier's own label, with
+        // the receivers JD sends masked in clear.
         [Fact]
         public void PrintMenuDrawsTheShopsPlatformWaybills()
         {
@@ -439,7 +450,7 @@ namespace Tests
                     platforms.Put(p.P, "print" + p.P, new { waybill_accounts = new[] { new { cp_code = p.Cp, branch_code = "B1", branch_name = "杭州网点", quantity = 10, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
                     TaobaoStatus shop = platforms.Shop(p.P, "print" + p.P, p.Code);
                     long tid = 7900000000 + DateTime.Now.Ticks % 100000000;
-                    FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, p.P), Local(shop.Nick, tid + 1, p.P) });
+                    FrmImportTaobaoOrder window = Window(shop.Nick, p.P == "JD" ? JdTrades("print" + p.P, shop.Nick, tid) : new List<Trade> { Local(shop.Nick, tid, p.P), Local(shop.Nick, tid + 1, p.P) });
                     string opened = null;
                     string[] codes = null;
                     int printed = -1;
@@ -473,6 +484,7 @@ namespace Tests
                             string text = CourierTests.PdfText(pdf, "");
                             Assert.Equal(2, text.Split(new[] { "中通快递" }, StringSplitOptions.None).Length - 1);
                             Assert.Contains("收：张三13800138000", text);
+                            Assert.Contains("文三路100号", text);
                             Assert.Contains("订单号：" + tid, text);
                         }
                     }
@@ -488,9 +500,8 @@ namespace Tests
         }
 
         // J120: 打印快递单 ▸ 京东快递 opens DlgPrintJDKD on a JD shop's two trades (its 京东快递 customer code set up), the
-        // first given YTO before. The mobiles JD masks are refused (数据有误) until typed in full; 生成 then gets a
-        // JD number and site for each from the shop's account, 打印 prints both on rptExpressJdkd.frx under the carrier's
-        // own name.
+        // first given YTO before. The receivers JD sends masked come in clear, so 生成 gets a JD number and site for each
+        // from the shop's account at once; 打印 prints both on rptExpressJdkd.frx under the carrier's own name.
         [Fact]
         public void JdExpressDialogNumbersAndPrintsAJdShopsTrades()
         {
@@ -505,12 +516,10 @@ namespace Tests
             UserSetting.JDELogistics = true;
             UserSetting.JDELogisticsOption = "{\"" + shop.Nick + "\":{\"CustomerId\":\"010K1\"}}";
             long tid = 7950000000 + DateTime.Now.Ticks % 10000000;
-            List<Trade> trades = new List<Trade> { Local(shop.Nick, tid, "JD"), Local(shop.Nick, tid + 1, "JD") };
-            trades.ForEach(t => t.ReceiverMobile = "138****8000");
+            List<Trade> trades = JdTrades("jdkd", shop.Nick, tid);
             Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.CreateTrade(shop.Nick, tid, "buyer", trades[0].Created, trades[0].Modified);
             Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.SaveExpressCompany(tid, "YTO");
             string[] codes = null;
-            string refused = null;
             int printed = -1;
             DateTime since = DateTime.Now;
             try
@@ -520,9 +529,6 @@ namespace Tests
                 PrintWith(window, "京东快递", dialog =>
                 {
                     DataGridView grid = Find<DataGridView>(dialog, "grdTrades");
-                    Click(dialog, "btnCreate");
-                    refused = grid.Rows[0].ErrorText;
-                    foreach (DataGridViewRow row in grid.Rows) row.Cells["colMobile"].Value = "13800138000";
                     Click(dialog, "btnCreate");
                     Pump(() => grid.Rows.Cast<DataGridViewRow>().All(r => "下单成功".Equals(r.Cells["colResult"].Value)));
                     codes = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).ToArray();
@@ -543,8 +549,7 @@ namespace Tests
                 UserSetting.JDELogistics = jd;
                 UserSetting.JDELogisticsOption = option;
             }
-            Assert.Equal("手机号不完整", refused);
-            Assert.Single(boxes);
+            Assert.Empty(boxes);
             Assert.Equal(2, codes.Count(c => c != null && c.StartsWith("JDVA")));
             Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get("JD", "jdkd")["waybills"][c]["status"]));
             if (printed >= 0)
@@ -557,6 +562,7 @@ namespace Tests
                     Assert.Equal(2, text.Split(new[] { "京东快递" }, StringSplitOptions.None).Length - 1);
                     Assert.DoesNotContain("圆通速递", text);
                     Assert.Contains("收：张三13800138000", text);
+                    Assert.Contains("文三路100号", text);
                     Assert.Contains("西湖营业部", text);
                 }
             }

@@ -487,6 +487,25 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
 
         /// <summary>
+        /// 京东订单的收件人是打码的：交给京东的面单窗口前，像扫描发货那样带敏感信息重新取单（JdUtil.GetTradeV2）换成明文
+        /// </summary>
+        private static List<ExpressMessage> DecryptJdReceivers(List<ExpressMessage> list)
+        {
+            foreach (ExpressMessage em in list)
+            {
+                string message;
+                Trade trade = em.SellerNick.StartsWith("JD:") ? JdUtil.GetTradeV2(em.Trade.Tid, em.SellerNick, true, out message) : null;
+                if (trade == null) continue;
+                em.ReceiverName = trade.ReceiverName;
+                em.ReceiverMobile = trade.ReceiverMobile;
+                em.ReceiverTel = trade.ReceiverPhone;
+                em.ReceiverAddress = Utility.OutputReceiverAddress(trade);
+                em.ReceiverFullAddress = em.ReceiverForepartAdd + " " + em.ReceiverAddress;
+            }
+            return list;
+        }
+
+        /// <summary>
         /// 按物流公司把快递单交给对应的打印窗口：平台电子面单（菜鸟/1688/拼多多/抖店/快手/小红书/微信小店），
         /// 其次开通了自有面单接口的快递公司，其余用快递单模板打印。
         /// </summary>
@@ -504,7 +523,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     break;
                 case 2:
                     JDAlphaBase alpha = JDAlphaBase.CreateInstance(code);
-                    if (alpha != null) dlg = new DlgPrintJDAlpha(alpha, list);
+                    if (alpha != null) dlg = new DlgPrintJDAlpha(alpha, DecryptJdReceivers(list));
                     break;
                 case 3:
                     WlbBase al = WlbBase.CreateInstance(code);
@@ -537,7 +556,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     else if ("YUNDA".Equals(code) && UserSetting.YundaELogistics) dlg = new DlgPrintYunda(list);
                     else if ("HTKY".Equals(code) && UserSetting.HTKYELogistics) dlg = new DlgPrintHTKY(list);
                     else if ("UC".Equals(code) && UserSetting.UCELogistics) dlg = new DlgPrintUC(list);
-                    else if ("JDKD".Equals(code) && UserSetting.JDELogistics) dlg = new DlgPrintJDKD(list);
+                    else if ("JDKD".Equals(code) && UserSetting.JDELogistics) dlg = new DlgPrintJDKD(DecryptJdReceivers(list));
                     else
                     {
                         list.ForEach(em => em.LogisticsCompany = code); // FrmExpressInput selects the carrier by its code
