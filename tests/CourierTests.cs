@@ -501,6 +501,23 @@ namespace Tests
             return null;
         }
 
+        // Presses 打印 in the report preview a screen shows (the toolbar button Mono's PrintPreviewDialog calls Print) and
+        // OK in the print dialog it opens, then closes the preview.
+        internal static void PrintFromPreview(Form dialog)
+        {
+            if (dialog is PrintPreviewDialog)
+            {
+                ToolBar bar = dialog.Controls.OfType<ToolBar>().Single();
+                ToolBarButton print = bar.Buttons.Cast<ToolBarButton>().Single(b => b.ToolTipText == "Print");
+                typeof(ToolBar).GetMethod("OnButtonClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(print) });
+                dialog.Close();
+            }
+            else if (dialog.AcceptButton != null)
+            {
+                dialog.AcceptButton.PerformClick();
+            }
+        }
+
         // The text of a document without white space, as pdftotext reads it with the given options (-f/-l pages, -x -y
         // -W -H a region in points, -layout in rows).
         internal static string PdfText(string pdf, string options)

@@ -121,6 +121,38 @@ namespace Tests
             }
         }
 
+        // Types a one-line document of 5 at 12 into a stock-in or stock-out screen, prints it (打印) from the report
+        // preview and returns the PDF holding the warehouse's name (null without pdftotext or the PDF queue).
+        static string PrintTyped(Form form, WareHouse wareHouse, Product product)
+        {
+            form.Show();
+            Find<ComboBox>(form, "cmbWareHouse").SelectedValue = wareHouse.WareHouseId;
+            AddLine(form, product, 5, 12);
+            DateTime since = DateTime.Now;
+            Run(() => Click(form, "btnPrint"), () => true, CourierTests.PrintFromPreview);
+            form.Dispose();
+            return CourierTests.PrintedPdf(since, wareHouse.Name);
+        }
+
+        // J43: a purchase-in typed into FrmPutInBasic and printed from the report preview comes out on the printer.
+        [Fact]
+        public void PurchaseInPrintsFromThePreview()
+        {
+            // The preview needs a printer queue (CUPS, see README).
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                return;
+            }
+            WareHouse wareHouse;
+            Product product = Setup("预览鞋", out wareHouse);
+            string pdf = PrintTyped(new FrmPutInBasic(FormType.PI, null, false), wareHouse, product);
+            if (pdf != null)
+            {
+                Assert.Contains("入库仓库：预览鞋仓", CourierTests.PdfText(pdf, "-layout"));
+                Assert.Contains("预览鞋预览鞋件51260", CourierTests.PdfText(pdf, "-layout"));
+            }
+        }
+
         // J52: a product whose stock (3) is at or under its lower limit (5) is listed by the stock alarm as short.
         [Fact]
         public void StockUnderTheLowerLimitRaisesTheAlarm()

@@ -83,6 +83,24 @@ namespace FastReport
                 dialog.Document = document;
                 dialog.Text = "打印预览";
                 dialog.WindowState = FormWindowState.Maximized;
+                // Mono's preview only writes "do print here" from its print button: FastReport's asks for the
+                // printer and prints the prepared pages.
+                foreach (ToolBar bar in dialog.Controls.OfType<ToolBar>())
+                {
+                    bar.ButtonClick += (s, e) =>
+                    {
+                        if (e.Button.ToolTipText == "Print")
+                        {
+                            using (PrintDialog print = new PrintDialog { PrinterSettings = new PrinterSettings() })
+                            {
+                                if (print.ShowDialog(dialog) == DialogResult.OK)
+                                {
+                                    PrintPrepared(print.PrinterSettings);
+                                }
+                            }
+                        }
+                    };
+                }
                 dialog.ShowDialog();
             }
         }
