@@ -101,6 +101,34 @@ namespace Tests
             main.Dispose();
         }
     
+        // J56: 销售利润 printed from its preview: header cells and dates at the template's size keep to their boxes, so
+        // the header row and the day's date each read on one line.
+        [Fact]
+        public void SalesProfitPrintsAtItsTemplateSize()
+        {
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                return;
+            }
+            int wareHouse;
+            Product product = Setup("字号杯", out wareHouse);
+            SaveForm(FormType.SO, 2, wareHouse, product, 4, 30, "字号商行", "字号员");
+            Main main = new Main();
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            FrmSaleStats report = new FrmSaleStats(main, 1);
+            ListView list = Find<ListView>(report, "listview1");
+            Run(report.Show, () => list.Items.Cast<ListViewItem>().Any(i => i.Text == today), Today);
+            DateTime since = DateTime.Now;
+            Run(() => Item(report, "btnPrint").PerformClick(), () => true, CourierTests.PrintFromPreview);
+            report.Dispose();
+            main.Dispose();
+            string pdf = CourierTests.PrintedPdf(since, "销售利润统计报表");
+            if (pdf != null)
+            {
+                Assert.Contains("日期销售数量销售金额成本税费运费毛利毛利率%运费成本利润" + today, CourierTests.PdfText(pdf, "-layout"));
+            }
+        }
+
         // J60, J61: one purchase of 10 at 10 shows in the purchase reports by product, by buyer and by supplier.
         [Fact]
         public void OnePurchaseShowsInThePurchaseReports()

@@ -438,7 +438,8 @@ namespace FastReport
             {
                 RectangleF bounds = new RectangleF(this.bounds.X * scale, this.bounds.Y * scale, this.bounds.Width * scale, this.bounds.Height * scale);
                 using (Pen pen = new Pen(Color.Black, 0.2f * scale))
-                using (Font font = new Font(Style("Font").Length > 0 ? Style("Font") : "宋体", Style("Size").Length > 0 ? float.Parse(Style("Size"), CultureInfo.InvariantCulture) : 9f, Style("Bold") == "true" ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.Point))
+                // The font in g's units like the bounds: Mono scales a font in points again on a page in points.
+                using (Font font = new Font(Style("Font").Length > 0 ? Style("Font") : "宋体", (Style("Size").Length > 0 ? float.Parse(Style("Size"), CultureInfo.InvariantCulture) : 9f) * scale * 25.4f / 72, Style("Bold") == "true" ? FontStyle.Bold : FontStyle.Regular, GraphicsUnit.World))
                 using (StringFormat format = new StringFormat())
                 {
                     format.Alignment = Align(Style("Align"), StringAlignment.Near);
