@@ -153,6 +153,23 @@ namespace Tests
             }
         }
 
+        // J44: a sale-out typed into FrmTakeOut prints the warehouse it goes out of.
+        [Fact]
+        public void SaleOutPrintsItsWarehouse()
+        {
+            if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
+            {
+                return;
+            }
+            WareHouse wareHouse;
+            Product product = Setup("出库鞋", out wareHouse);
+            string pdf = PrintTyped(new FrmTakeOut(FormType.SO, null, false), wareHouse, product);
+            if (pdf != null)
+            {
+                Assert.Contains("出库仓库：出库鞋仓", CourierTests.PdfText(pdf, "-layout"));
+            }
+        }
+
         // J52: a product whose stock (3) is at or under its lower limit (5) is listed by the stock alarm as short.
         [Fact]
         public void StockUnderTheLowerLimitRaisesTheAlarm()
