@@ -481,7 +481,8 @@ namespace Tests
                 if (pdf != null)
                 {
                     Assert.Contains("T001纯棉T恤红色2", CourierTests.PdfText(pdf, "-layout -f 2 -l 2"));
-                    Assert.Contains("买家502收件人杭州市502", CourierTests.PdfText(pdf, "-layout -f 2 -l 2"));
+                    // The sheet's number (编号) whole on the order's row, not wrapped over the next one.
+                    Assert.Matches(@"订单-?\d+买家502收件人杭州市502第2页", CourierTests.PdfText(pdf, "-layout -f 2 -l 2"));
                 }
                 Assert.Equal("{\"Size\":1,\"TitleFormat\":\"{OuterId} {SpecProp}\",\"ShowMemo\":true,\"Explode\":true,\"Printer\":\"" + printer + "\"}",
                     UserSetting.DistributionOption);
