@@ -214,44 +214,18 @@ namespace Tests
             }
         }
 
-        // J112: DlgPrintXHS on two trades of a Xiaohongshu shop (weighed, as the order window hands them over) draws their
-        // waybills (生成面单) and prints them (打印): the print component's notice marks the waybills printed, and its task
-        // has a document per waybill carrying the print data the platform gives for it.
-        [Fact]
-        public void XiaohongshuLabelsArePrinted()
+        // The platforms' print components (stubs/PrintHost) for act, given the folder they keep their tasks in.
+        static void WithPrintHost(System.Action<string> act)
         {
-            TaobaoStatus shop = Shop("HS", "hsp", 13, "zto");
-            long first = System.DateTime.Now.Ticks % 100000000 * 10 + 1;
-            List<ExpressMessage> list = new[] { first, first + 1 }.Select(tid => FrmImportTaobaoOrder.ExportToPrint(new Top.Api.Domain.Trade
-            {
-                Tid = tid, SellerNick = shop.Nick, BuyerNick = "买家" + tid, ReceiverName = "张三", ReceiverMobile = "13800138000", ReceiverState = "浙江省", ReceiverCity = "杭州市",
-                ReceiverDistrict = "西湖区", ReceiverAddress = "文三路100号", AvailableConfirmFee = "0.5", Num = 1, Status = "WAIT_SELLER_SEND_GOODS",
-                Orders = new List<Top.Api.Domain.Order> { new Top.Api.Domain.Order { Tid = tid, Oid = tid * 10, Title = "T恤", Num = 1, Status = "WAIT_SELLER_SEND_GOODS" } }
-            }, null)).ToList();
             string printed = Path.Combine(Path.GetTempPath(), "printed-" + System.Guid.NewGuid().ToString("N"));
             System.Diagnostics.Process host = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.GetFullPath(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/PrintHost/bin/Debug/PrintHost.exe")) + "\" \"" + printed + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            host.StandardOutput.ReadLine();
+            // Its last line at start says the Yunda print service, started after the components, listens.
+            while (!host.StandardOutput.ReadLine().StartsWith("PrintHost yunda"))
+            {
+            }
             try
             {
-                DlgPrintXHS dialog = new DlgPrintXHS(Evmenia.DranoNo.Windows.Reports.XHS.XHSBase.CreateInstance("ZTO"), list);
-                System.Windows.Forms.ComboBox templates = (System.Windows.Forms.ComboBox)dialog.Controls.Find("cmbTemplate", true)[0];
-                System.Windows.Forms.DataGridView grid = (System.Windows.Forms.DataGridView)dialog.Controls.Find("grdTrades", true)[0];
-                BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1);
-                System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
-                BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => codes().All(c => !string.IsNullOrEmpty(c)));
-                string folder = Path.Combine(printed, "xiaohongshu");
-                System.DateTime start = System.DateTime.Now.AddSeconds(-1);
-                // The component's notice comes once it has the task.
-                BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnPrint"), () => codes().All(c => Evmenia.DranoNo.Windows.Dbase.WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", c).Printed > start));
-                JObject task = JObject.Parse(File.ReadAllText(Directory.GetFiles(folder).Single()));
-                Assert.Equal(codes(), task["documents"].Select(d => (string)d["documentID"]));
-                foreach (JToken document in task["documents"])
-                {
-                    string error;
-                    JsonObject issued = XiaoHongShuUtil.WaybillQuery(shop.SessionKey, "zto", (string)document["documentID"], 1, out error);
-                    Assert.Equal((string)JObject.Parse((string)issued["printData"])["encryptedData"], (string)document["contents"][0]["encryptedData"]);
-                }
-                dialog.Dispose();
+                act(printed);
             }
             finally
             {
@@ -259,6 +233,81 @@ namespace Tests
                 host.WaitForExit();
                 Directory.Delete(printed, true);
             }
+        }
+
+        // A trade to ship (weighed) of each shop given, as the order window hands them to 打印快递单.
+        static List<ExpressMessage> Trades(params TaobaoStatus[] shops)
+        {
+            long first = System.DateTime.Now.Ticks % 100000000 * 10 + 1;
+            return shops.Select((shop, i) => FrmImportTaobaoOrder.ExportToPrint(new Top.Api.Domain.Trade
+            {
+                Tid = first + i, SellerNick = shop.Nick, TradeFrom = shop.Nick.Split(':')[0], BuyerNick = "买家" + i, ReceiverName = "张三", ReceiverMobile = "13800138000", ReceiverState = "浙江省",
+                ReceiverCity = "杭州市", ReceiverDistrict = "西湖区", ReceiverAddress = "文三路100号", AvailableConfirmFee = "0.5", Num = 1, Status = "WAIT_SELLER_SEND_GOODS",
+                Orders = new List<Top.Api.Domain.Order> { new Top.Api.Domain.Order { Tid = first + i, Oid = (first + i) * 10, Title = "T恤", Num = 1, Status = "WAIT_SELLER_SEND_GOODS" } }
+            }, null)).ToList();
+        }
+
+        // A print dialog opened on the trades draws their waybills (生成面单) and prints them (打印) until the component's
+        // notice marks them printed; the component's one task, whose documents are the waybills.
+        static JObject DrawAndPrint(System.Windows.Forms.Form dialog, string cp, string folder)
+        {
+            System.Windows.Forms.ComboBox templates = BasicDataTests.Find<System.Windows.Forms.ComboBox>(dialog, "cmbTemplate");
+            System.Windows.Forms.DataGridView grid = BasicDataTests.Find<System.Windows.Forms.DataGridView>(dialog, "grdTrades");
+            BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1);
+            System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
+            BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => codes().All(c => !string.IsNullOrEmpty(c)));
+            System.DateTime start = System.DateTime.Now.AddSeconds(-1);
+            BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnPrint"), () => codes().All(c => Evmenia.DranoNo.Windows.Dbase.WlbWaybillCodeV2Manager.FindCodeByCode(cp, c).Printed > start));
+            JObject task = JObject.Parse(File.ReadAllText(Directory.GetFiles(folder).Single()));
+            Assert.Equal(codes(), task["documents"].Select(d => (string)d["documentID"]));
+            return task;
+        }
+
+        // J112: DlgPrintXHS on two trades of a Xiaohongshu shop (weighed, as the order window hands them over) draws their
+        // waybills (生成面单) and prints them (打印): the print component's notice marks the waybills printed, and its task
+        // has a document per waybill carrying the print data the platform gives for it.
+        [Fact]
+        public void XiaohongshuLabelsArePrinted()
+        {
+            TaobaoStatus shop = Shop("HS", "hsp", 13, "zto");
+            WithPrintHost(printed =>
+            {
+                using (DlgPrintXHS dialog = new DlgPrintXHS(Evmenia.DranoNo.Windows.Reports.XHS.XHSBase.CreateInstance("ZTO"), Trades(shop, shop)))
+                {
+                    JObject task = DrawAndPrint(dialog, "ZTO", Path.Combine(printed, "xiaohongshu"));
+                    foreach (JToken document in task["documents"])
+                    {
+                        string error;
+                        JsonObject issued = XiaoHongShuUtil.WaybillQuery(shop.SessionKey, "zto", (string)document["documentID"], 1, out error);
+                        Assert.Equal((string)JObject.Parse((string)issued["printData"])["encryptedData"], (string)document["contents"][0]["encryptedData"]);
+                    }
+                }
+            });
+        }
+
+        // J110: DlgPrintDY prints the two trades' waybills with the print data Douyin gives for them (logistics.waybillApply):
+        // each document carries its encrypted data and signature.
+        [Fact]
+        public void DouyinLabelsArePrinted()
+        {
+            TaobaoStatus shop = Shop("DY", "dyp", 11, "zhongtong");
+            WithPrintHost(printed =>
+            {
+                using (DlgPrintDY dialog = new DlgPrintDY(Evmenia.DranoNo.Windows.Reports.DY.DYBase.CreateInstance("ZTO"), Trades(shop, shop)))
+                {
+                    JObject task = DrawAndPrint(dialog, "ZTO", Path.Combine(printed, "douyin"));
+                    string error;
+                    JsonArray issued = DouYinUtil.RequestWaybillPrintData(shop.SessionKey, "zhongtong", task["documents"].Select(d => (string)d["documentID"]).ToList(), out error);
+                    Assert.Null(error);
+                    Assert.Equal(2, issued.Count);
+                    foreach (JsonObject w in issued)
+                    {
+                        JToken content = task["documents"].Single(d => (string)d["documentID"] == (string)w["track_no"])["contents"][0];
+                        Assert.Equal((string)w["print_data"], (string)content["encryptedData"]);
+                        Assert.Equal((string)w["sign"], (string)content["signature"]);
+                    }
+                }
+            });
         }
     }
 }

@@ -283,6 +283,24 @@ namespace Platforms
             },
             ["logistics.customTemplateList"] = (q, s) => CustomTemplates(q, s),
             ["logistics.getCustomTemplateList"] = (q, s) => CustomTemplates(q, s),
+            // The print data of drawn waybills, sealed for the print component (which opens it with the shop's key); a number
+            // not drawn or cancelled comes back among err_infos.
+            ["logistics.waybillApply"] = (q, s) =>
+            {
+                JArray infos = new JArray(), errors = new JArray();
+                foreach (JToken a in q["waybill_applies"] ?? new JArray())
+                {
+                    JObject w = s["waybills"][(string)a["track_no"] ?? ""] as JObject;
+                    if (w == null || (string)w["status"] != "issued")
+                    {
+                        errors.Add(new JObject { ["track_no"] = a["track_no"], ["err_code"] = 50002, ["err_msg"] = (w == null ? "面单号不存在：" : "面单已取消：") + a["track_no"] });
+                        continue;
+                    }
+                    string[] seal = Waybills.Seal(w);
+                    infos.Add(new JObject { ["track_no"] = w["waybill_code"], ["print_data"] = seal[0], ["sign"] = seal[1] });
+                }
+                return new JObject { ["waybill_infos"] = infos, ["err_infos"] = errors };
+            },
             ["logistics.cancelOrder"] = (q, s) => { Waybills.Cancel(s, (string)q["track_no"]); return new JObject { ["cancel_result"] = new JObject { ["success"] = true } }; },
         };
     }

@@ -450,6 +450,20 @@ namespace Platforms
             }.ToString(Formatting.None);
         }
 
+        // A waybill's label data sealed as a platform hands it to its print component: AES-encrypted (here with the MD5 of the
+        // waybill code as key) in Base64, and its signature, the Base64 of the data's MD5.
+        public static string[] Seal(JObject w)
+        {
+            byte[] data = Encoding.UTF8.GetBytes(JObject.Parse((string)w["print_data"])["data"].ToString(Formatting.None));
+            using (MD5 md5 = MD5.Create())
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = md5.ComputeHash(Encoding.UTF8.GetBytes((string)w["waybill_code"]));
+                aes.IV = new byte[16];
+                return new[] { Convert.ToBase64String(aes.CreateEncryptor().TransformFinalBlock(data, 0, data.Length)), Convert.ToBase64String(md5.ComputeHash(data)) };
+            }
+        }
+
         public static JObject Get(JObject shop, string code)
         {
             JObject w = code == null ? null : shop["waybills"][code] as JObject;
