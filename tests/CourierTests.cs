@@ -243,8 +243,8 @@ namespace Tests
             }
         }
 
-        // The PDD print component (DlgPrintPDDV2, scan-to-ship): it reports its version (below 1.2.31 the print data goes
-        // unencrypted), and a registered task's waybill is marked printed in the local table when its notice comes.
+        // The PDD print component (DlgPrintPDDV2, scan-to-ship): it reports its version (from 1.2.31 the print data comes
+        // encrypted), and a registered task's waybill is marked printed in the local table when its notice comes.
         [Fact]
         public void PddComponentNoticeMarksTheWaybillPrinted()
         {
@@ -255,8 +255,8 @@ namespace Tests
             try
             {
                 Assert.True(PDDPrinterManager.TestConnect());
-                Assert.True(Wait(() => PDDPrinterManager.Version == "1.2.30"));
-                Assert.False(PDDPrinterManager.IsEncryptVersion);
+                Assert.True(Wait(() => PDDPrinterManager.Version == "1.2.31"));
+                Assert.True(PDDPrinterManager.IsEncryptVersion);
 
                 PDDPrinterManager.RegisterPrintTask("T" + code, "ZTO", new List<string> { code }, null);
                 Assert.True(PDDPrinterManager.Send("{\"cmd\":\"print\",\"requestID\":\"r1\",\"version\":\"1.0\",\"task\":{\"taskID\":\"T" + code

@@ -309,5 +309,41 @@ namespace Tests
                 }
             });
         }
+
+        // J109: DlgPrintPDDV2 finds the print component current (no notice to update it), so it asks PDD for encrypted print
+        // data and prints each waybill with the data PDD gives for it.
+        [Fact]
+        public void PinduoduoLabelsArePrinted()
+        {
+            TaobaoStatus shop = Shop("PD", "pdp", 8, "ZTO");
+            WithPrintHost(printed =>
+            {
+                // The component's version, which the dialog reads once PDD's templates are in, as after an earlier print: the
+                // dialog asks for it on opening, but the platform's answers here may come first.
+                PDDPrinterManager.InitLibrary();
+                PDDPrinterManager.TestConnect();
+                BasicDataTests.Run(() => { }, () => PDDPrinterManager.Version != "0.1.0.0");
+                BasicDataTests.boxes.Clear();
+                try
+                {
+                    using (DlgPrintPDDV2 dialog = new DlgPrintPDDV2(Evmenia.DranoNo.Windows.Reports.PDD.PDDBase.CreateInstance("ZTO"), Trades(shop, shop)))
+                    {
+                        JObject task = DrawAndPrint(dialog, "ZTO", Path.Combine(printed, "pdd"));
+                        Assert.Empty(BasicDataTests.boxes);
+                        foreach (JToken document in task["documents"])
+                        {
+                            string error;
+                            JsonObject issued = PinDuoDuoUtil.RequestQueryWaybill(shop.Nick, shop.SessionKey, "ZTO", (string)document["documentID"], out error);
+                            Assert.Equal((string)J((string)issued["print_data"])["encryptedData"], (string)document["contents"][0]["encryptedData"]);
+                        }
+                    }
+                }
+                finally
+                {
+                    PDDPrinterManager.Dispose();
+                    PDDPrinterManager.Version = "0.1.0.0";
+                }
+            });
+        }
     }
 }

@@ -123,7 +123,22 @@ namespace Platforms
             });
         }
 
-        static JObject Waybill(JObject w) { return new JObject { ["object_id"] = w["object_id"], ["waybill_code"] = w["waybill_code"], ["print_data"] = w["print_data"] }; }
+        // A waybill drawn with need_encrypt (for a print component from 1.2.31) has its print data sealed, as PDD gives it.
+        static JToken PrintData(JObject w)
+        {
+            if ((bool?)w["need_encrypt"] != true) return w["print_data"];
+            string[] seal = Waybills.Seal(w);
+            return new JObject { ["encryptedData"] = seal[0], ["signature"] = seal[1], ["templateUrl"] = Program.Base + "/template/" + w["cp_code"], ["ver"] = "3" }.ToString(Newtonsoft.Json.Formatting.None);
+        }
+
+        static JObject Waybill(JObject w) { return new JObject { ["object_id"] = w["object_id"], ["waybill_code"] = w["waybill_code"], ["print_data"] = PrintData(w) }; }
+
+        static JObject Issue(JObject shop, JObject w, JToken d)
+        {
+            JObject issued = Waybills.Issue(shop, (string)w["wp_code"], (string)d["object_id"], (string)d["order_info"]?["trade_order_list"]?.FirstOrDefault(), d["recipient"], w["sender"]);
+            issued["need_encrypt"] = w["need_encrypt"];
+            return issued;
+        }
 
         static JObject Shop(JObject s) { return s ?? throw new Fail("access_token", "缺少access_token"); }
 
@@ -319,15 +334,14 @@ namespace Platforms
                 JObject w = Util.Parse((string)q["param_waybill_cloud_print_apply_new_request"]);
                 return Ok("pdd_waybill_get_response", new JObject
                 {
-                    ["modules"] = new JArray(w["trade_order_info_dtos"].Select(d => Waybill(Waybills.Issue(Shop(s), (string)w["wp_code"], (string)d["object_id"],
-                        (string)d["order_info"]?["trade_order_list"]?.FirstOrDefault(), d["recipient"], w["sender"]))))
+                    ["modules"] = new JArray(w["trade_order_info_dtos"].Select(d => Issue(Shop(s), w, d)).Select(Waybill))
                 });
             },
             ["pdd.waybill.update"] = (q, s) =>
             {
                 JObject u = Util.Parse((string)q["param_waybill_cloud_print_update_request"]);
                 JObject w = Waybills.Update(Shop(s), (string)u["waybill_code"], u["recipient"], u["sender"]);
-                return Ok("pdd_waybill_update_response", new JObject { ["waybill_code"] = w["waybill_code"], ["print_data"] = w["print_data"] });
+                return Ok("pdd_waybill_update_response", new JObject { ["waybill_code"] = w["waybill_code"], ["print_data"] = PrintData(w) });
             },
             ["pdd.waybill.cancel"] = (q, s) =>
             {

@@ -146,7 +146,7 @@ namespace PrintHost
             object[][] components =
             {
                 new object[] { "cainiao", 13528, "/", "0.4.6.0", "notifyPrintResult", false },
-                new object[] { "pdd", 5000, "/", "1.2.30", "PrintResultNotify", true },
+                new object[] { "pdd", 5000, "/", "1.2.31", "PrintResultNotify", true },
                 new object[] { "douyin", 13888, "/", "1.0.0.5", "notifyPrintResult", true },
                 new object[] { "kuaishou", 16888, "/ks/printer", "1.0.0.5", "notifyPrintResult", true },
                 new object[] { "xiaohongshu", 14528, "/", "1.0.0.5", "notifyPrintResult", false },
