@@ -247,13 +247,14 @@ namespace Tests
             }, null)).ToList();
         }
 
-        // A print dialog opened on the trades draws their waybills (生成面单) and prints them (打印) until the component's
-        // notice marks them printed; the component's one task, whose documents are the waybills.
-        static JObject DrawAndPrint(System.Windows.Forms.Form dialog, string cp, string folder)
+        // A print dialog opened on the trades (answer has the windows it opens meanwhile) draws their waybills (生成面单) and
+        // prints them (打印) until the component's notice marks them printed; the component's one task, whose documents are
+        // the waybills.
+        static JObject DrawAndPrint(System.Windows.Forms.Form dialog, string cp, string folder, System.Action<System.Windows.Forms.Form> answer = null)
         {
             System.Windows.Forms.ComboBox templates = BasicDataTests.Find<System.Windows.Forms.ComboBox>(dialog, "cmbTemplate");
             System.Windows.Forms.DataGridView grid = BasicDataTests.Find<System.Windows.Forms.DataGridView>(dialog, "grdTrades");
-            BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1);
+            BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1, answer);
             System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
             BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => codes().All(c => !string.IsNullOrEmpty(c)));
             System.DateTime start = System.DateTime.Now.AddSeconds(-1);
@@ -344,6 +345,42 @@ namespace Tests
                     PDDPrinterManager.Version = "0.1.0.0";
                 }
             });
+        }
+
+        // J103: DlgPrintKS printing a Kuaishou and a Douyin trade reports them to their platforms, each shop keeping what
+        // was reported: Kuaishou gets the printed order through the backend's KuaiShouApi.aspx (open.security.log.order);
+        // Douyin the waybill's trace (trace.batchRecord) and the printed order (antispam.orderQuery).
+        [Fact]
+        public void PrintedTradesAreReportedToTheirPlatforms()
+        {
+            TaobaoStatus ks = Shop("KS", "ksl", 12, "ZTO"), dy = platforms.Shop("DY", "dyl", 11);
+            string ip = AppCache.IpAddress;
+            // The address the keep-alive reply gives the program.
+            AppCache.IpAddress = "127.0.0.1";
+            try
+            {
+                OrderPlatformTests.WithBackend(() => WithPrintHost(printed =>
+                {
+                    BasicDataTests.Post("SecurityService", "SetSettingValue", "KuaiShouApiProxyUrl", platforms.Base + "/ks");
+                    List<ExpressMessage> list = Trades(ks, dy);
+                    using (DlgPrintKS dialog = new DlgPrintKS(Evmenia.DranoNo.Windows.Reports.KS.KSBase.CreateInstance("ZTO"), list))
+                    {
+                        // The question whether to print the Douyin trade on Kuaishou's waybill: 继续打印.
+                        DrawAndPrint(dialog, "ZTO", Path.Combine(printed, "kuaishou"), q => { if (q is DlgQuestionS1) BasicDataTests.Click(q, "btnOne"); });
+                    }
+                    System.Func<string, string, JToken[]> logs = (p, shop) => (platforms.Get(p, shop)["security_logs"] ?? new JArray()).ToArray();
+                    BasicDataTests.Run(() => { }, () => logs("KS", "ksl").Length == 1 && logs("DY", "dyl").Length == 2);
+                    Assert.Equal("open.security.log.order", (string)logs("KS", "ksl")[0]["method"]);
+                    Assert.Equal(new JArray(list[0].Trade.Tid), logs("KS", "ksl")[0]["param"]["orderIds"]);
+                    JToken[] dyLogs = logs("DY", "dyl");
+                    Assert.Equal(list[1].Trade.Tid.ToString(), (string)dyLogs.Single(l => (string)l["method"] == "trace.batchRecord")["param"]["trace_list"][0]["order_id"]);
+                    Assert.Equal(new JArray(list[1].Trade.Tid.ToString()), JObject.Parse((string)dyLogs.Single(l => (string)l["method"] == "antispam.orderQuery")["param"]["params"])["order_ids"]);
+                }));
+            }
+            finally
+            {
+                AppCache.IpAddress = ip;
+            }
         }
     }
 }

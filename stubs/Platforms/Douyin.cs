@@ -3,6 +3,8 @@
 // An order with an open_address_id (a trade put in with "oaid") comes with its receiver encrypted, as Douyin sends
 // them: the name, phone and address detail as ciphers, beside their masked forms. Besides the API, /mc/decrypt is the
 // browser side of decryption, which the MC token of order.getMCToken grants a page (form fields token, order_id).
+// The compliance reports (trace.batchRecord, antispam.*, security.batchReportOrderSecurityEvent) are kept with the shop
+// ("security_logs").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -200,6 +202,14 @@ namespace Platforms
 
         static JObject Token(JObject t) { return new JObject { ["access_token"] = t["access_token"], ["expires_in"] = t["expires_in"], ["refresh_token"] = t["refresh_token"], ["shop_id"] = t["shop_id"], ["shop_name"] = t["shop_name"] }; }
 
+        // The compliance reports (order traces, the anti-spam logs of orders viewed and sent, order security events): kept
+        // with the shop as sent.
+        static JObject Log(string method, JObject q, JObject s)
+        {
+            ((JArray)(s["security_logs"] ?? (s["security_logs"] = new JArray()))).Add(new JObject { ["method"] = method, ["param"] = q, ["received"] = Util.Now() });
+            return new JObject();
+        }
+
         static readonly Dictionary<string, Func<JObject, JObject, JObject>> methods = new Dictionary<string, Func<JObject, JObject, JObject>>
         {
             ["token.create"] = (q, s) => Token(Store.Token(P, (string)q["code"] ?? throw new Fail("code", "code无效"))),
@@ -301,6 +311,10 @@ namespace Platforms
                 }
                 return new JObject { ["waybill_infos"] = infos, ["err_infos"] = errors };
             },
+            ["trace.batchRecord"] = (q, s) => Log("trace.batchRecord", q, s),
+            ["antispam.orderQuery"] = (q, s) => Log("antispam.orderQuery", q, s),
+            ["antispam.orderSend"] = (q, s) => Log("antispam.orderSend", q, s),
+            ["security.batchReportOrderSecurityEvent"] = (q, s) => Log("security.batchReportOrderSecurityEvent", q, s),
             ["logistics.cancelOrder"] = (q, s) => { Waybills.Cancel(s, (string)q["track_no"]); return new JObject { ["cancel_result"] = new JObject { ["success"] = true } }; },
         };
     }

@@ -160,7 +160,19 @@ namespace Platforms
                 ["standardTemplateCode"] = t["standardTemplateCode"], ["customTemplateUrl"] = Program.Base + "/template/custom/" + t["customTemplateCode"], ["type"] = q["type"] ?? 1,
                 ["placeholderKeys"] = new JArray()
             })),
+            ["open.security.log.login"] = (q, s) => Log("open.security.log.login", q, s),
+            ["open.security.log.order"] = (q, s) => Log("open.security.log.order", q, s),
+            ["open.security.log.open"] = (q, s) => Log("open.security.log.open", q, s),
+            ["open.security.log.sql"] = (q, s) => Log("open.security.log.sql", q, s),
         };
+
+        // The compliance logs (sign-ins, orders viewed, orders handed on, SQL run), which Kuaishou takes from the app's own
+        // servers (the backend's KuaiShouApi.aspx relays them): kept with the shop as sent.
+        static JToken Log(string method, JObject q, JObject s)
+        {
+            ((JArray)(s["security_logs"] ?? (s["security_logs"] = new JArray()))).Add(new JObject { ["method"] = method, ["param"] = q, ["received"] = Util.Now() });
+            return null;
+        }
 
         static JObject CursorPage(List<JObject> list, JObject q, string cursorName, string listName)
         {

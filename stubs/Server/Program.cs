@@ -1,6 +1,6 @@
 // Stands in for the program's own backend (do.aspx): answers the services and actions the client posts
 // (form fields service, action, param1..n) from one SQLite file in a data folder; ImportStocks.aspx takes the
-// opening stock imported from Excel (Api.ImportStocks). Run as
+// opening stock imported from Excel (Api.ImportStocks), KuaiShouApi.aspx relays Kuaishou's compliance logs. Run as
 // "mono Server.exe <port> <dataDir> [settings.json]"; it listens on http://127.0.0.1:<port>/.
 using System;
 using System.Collections.Generic;
@@ -95,6 +95,11 @@ namespace Server
             {
                 body = Api.DecryptPage();
                 type = "text/html; charset=utf-8";
+            }
+            else if (path.EndsWith("/KuaiShouApi.aspx", StringComparison.OrdinalIgnoreCase))
+            {
+                body = Api.KuaiShouApi(new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd());
+                type = "application/json; charset=utf-8";
             }
             else if (!doPage && !path.EndsWith("/ImportStocks.aspx", StringComparison.OrdinalIgnoreCase))
             {
