@@ -47,6 +47,8 @@ namespace Tests
             SignIn("admin", "Admin@123");
             Post("SecurityService", "SetSettingValue", "SkuMode", "1");
             SignIn("admin", "Admin@123");
+            // This backend's SKUs, as Main loads them on sign-in: none (an earlier test class may have left its own).
+            AppCache.SkuItems = new List<SkuItem>();
             new SqliteHelper();
             long tid = 7400000000 + DateTime.Now.Ticks % 100000000;
             string waybill = "YT" + tid;
