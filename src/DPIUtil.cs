@@ -94,6 +94,20 @@ namespace Evmenia.DranoNo.Windows
             return iN * factor;
         }
 
+        /// <summary>
+        /// A position in millimetres as points, for text drawn with the page unit in points: Mono's
+        /// printer graphics place text in points whatever the page unit.
+        /// </summary>
+        public static PointF MMToPt(float x, float y)
+        {
+            return new PointF(x * 72 / 25.4f, y * 72 / 25.4f);
+        }
+
+        public static RectangleF MMToPt(RectangleF mm)
+        {
+            return new RectangleF(MMToPt(mm.X, mm.Y), new SizeF(mm.Width * 72 / 25.4f, mm.Height * 72 / 25.4f));
+        }
+
         public static Point PointFromFloat(float x, float y)
         {
             // Ceiling instead of truncation, so 1.2 becomes 2 and -1.5 becomes -1.

@@ -42,9 +42,6 @@ namespace Tests
         [Fact]
         public void YtoDialogCreatesTheWaybillOfACheckedRow()
         {
-            new SqliteHelper();
-            string option = UserSetting.YTOELogisticsOption;
-            UserSetting.YTOELogisticsOption = "{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":true,\"WareExplain\":\"OrderWareExplain\"}";
             string orderId = DateTime.Now.Ticks.ToString();
             ExpressMessage msg = new ExpressMessage
             {
@@ -52,6 +49,53 @@ namespace Tests
                 SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000", ReceiverProvince = "浙江省",
                 ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号"
             };
+            string pdf = YtoLabelPdf("{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":true,\"WareExplain\":\"OrderWareExplain\"}", msg, row =>
+            {
+                Assert.StartsWith("YT", msg.ExpressCode);
+                Assert.Equal(msg.ExpressCode, row.Cells["colMainNo"].Value);
+                WlbWaybillCodeV2 kept = null;
+                Assert.True(Wait(() => (kept = WlbWaybillCodeV2Manager.FindCodeByCode("YTO", msg.ExpressCode)) != null));
+                Assert.Equal(orderId, kept.OrderId);
+                Assert.Equal("浙江-杭州-西湖", kept.ShortAddress);
+                Assert.Equal("浙江转运中心", kept.PackageCenterName);
+            });
+            if (pdf != null)
+            {
+                Assert.Equal("圆通速递", PdfText(pdf, "-x 0 -y 0 -W 120 -H 30"));
+                Assert.Contains("收：李四13900000000", PdfText(pdf, ""));
+            }
+            UCExpressApi.UCExpressOrderCancelResponse again = UCExpressApi.OrderCancel("customer", "code", "U9001");
+            Assert.True(again.IsError);
+            Assert.Equal("S0013", again.ErrorCode);
+        }
+
+        // J114: DlgPrintYTO's default label (neither 130 nor 180), drawn in millimetres, prints its text where its frame
+        // puts it: 下联 in the lower part's top row, between its frame at 83 mm (235 pt) and its first rule at 88 mm (249 pt),
+        // and the receiver's province, city and district whole from the left of their row at 23 mm (65 pt).
+        [Fact]
+        public void YtoDefaultLabelPrintsItsTextInItsFrame()
+        {
+            ExpressMessage msg = new ExpressMessage
+            {
+                OrderId = DateTime.Now.Ticks.ToString(), SellerNick = "测试店", SenderName = "张三", SenderOrgan = "测试店", SenderMobile = "13800000000", SenderProvince = "上海市",
+                SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000",
+                ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号", OrderWareExplain = "T恤 x1"
+            };
+            string pdf = YtoLabelPdf("{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend\":false,\"Extend180\":false,\"Extend130\":false,\"WareExplain\":\"OrderWareExplain\"}", msg, row => { });
+            if (pdf != null)
+            {
+                Assert.StartsWith("下联：此联由收件人", PdfText(pdf, "-x 0 -y 235 -W 283 -H 14"));
+                Assert.Contains("浙江省-杭州市-西湖区", PdfText(pdf, "-f 1 -l 1 -x 0 -y 60 -W 160 -H 20"));
+            }
+        }
+
+        // DlgPrintYTO as FrmTakeOut opens it on one message under the given option: 生成 on the ticked row, the row then
+        // checked by the given action, and 打印; the document printed, or null where there is no PDF queue.
+        static string YtoLabelPdf(string option, ExpressMessage msg, Action<DataGridViewRow> created)
+        {
+            new SqliteHelper();
+            string saved = UserSetting.YTOELogisticsOption;
+            UserSetting.YTOELogisticsOption = option;
             Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
             Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
             DlgPrintYTO dlg = new DlgPrintYTO(new List<ExpressMessage> { msg });
@@ -72,29 +116,19 @@ namespace Tests
                 ((Button)dlg.Controls.Find("btnCreate", true)[0]).PerformClick();
 
                 Assert.True(Wait(() => "下单成功".Equals(row.Cells["colResult"].Value)), row.Cells["colResult"].Value as string);
-                Assert.StartsWith("YT", msg.ExpressCode);
-                Assert.Equal(msg.ExpressCode, row.Cells["colMainNo"].Value);
-                WlbWaybillCodeV2 kept = null;
-                Assert.True(Wait(() => (kept = WlbWaybillCodeV2Manager.FindCodeByCode("YTO", msg.ExpressCode)) != null));
-                Assert.Equal(orderId, kept.OrderId);
-                Assert.Equal("浙江-杭州-西湖", kept.ShortAddress);
-                Assert.Equal("浙江转运中心", kept.PackageCenterName);
-                if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                created(row);
+                if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count == 0)
                 {
-                    DateTime printed = DateTime.Now;
-                    ((Button)dlg.Controls.Find("btnPrint", true)[0]).PerformClick();
-                    string pdf = PrintedPdf(printed, "订单号：" + orderId);
-                    if (pdf != null)
-                    {
-                        Assert.Equal("圆通速递", PdfText(pdf, "-x 0 -y 0 -W 120 -H 30"));
-                        Assert.Contains("收：李四13900000000", PdfText(pdf, ""));
-                    }
+                    return null;
                 }
+                DateTime printed = DateTime.Now;
+                ((Button)dlg.Controls.Find("btnPrint", true)[0]).PerformClick();
+                return PrintedPdf(printed, msg.OrderId);
             }
             finally
             {
                 dlg.Close();
-                UserSetting.YTOELogisticsOption = option;
+                UserSetting.YTOELogisticsOption = saved;
                 Utility.Ticket = ticket;
                 SynchronizationContext.SetSynchronizationContext(context);
             }

@@ -284,67 +284,70 @@ namespace Evmenia.DranoNo.Windows.Reports
 			garphics.DrawLine(pen, new PointF(currentX, margin + 58), new PointF(width - margin, margin + 58));
 			garphics.DrawLine(pen, new PointF(currentX, margin + 63.5f), new PointF(width - margin, margin + 63.5f));
 
-			garphics.DrawString("1/1", font10, brush, new PointF(margin + 60, margin + 3));
+			// Text is drawn in points at its millimetres: Mono's printer graphics place text in
+			// points whatever the page unit. The frame lines stay in millimetres.
+			garphics.PageUnit = GraphicsUnit.Point;
+			garphics.DrawString("1/1", font10, brush, DPIUtil.MMToPt(margin + 60, margin + 3));
 			// The large "E" appears only for express_type "3".
 			if ("电商特惠".Equals(GetExpressType(form.ExtendData)))
 			{
-				garphics.DrawString("E", font28, brush, new PointF(margin + 85, margin - 1.5f));
+				garphics.DrawString("E", font28, brush, DPIUtil.MMToPt(margin + 85, margin - 1.5f));
 			}
 
 
 			currentY = margin + 10 + paddingTop;
-			garphics.DrawString("寄件：" + form.SenderName, font7, brush, new PointF(margin + paddingLeft, currentY));
-			garphics.DrawString(form.SenderMobile + " " + form.SenderTel, font7, brush, new PointF(margin + paddingLeft + 30, currentY));
+			garphics.DrawString("寄件：" + form.SenderName, font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY));
+			garphics.DrawString(form.SenderMobile + " " + form.SenderTel, font7, brush, DPIUtil.MMToPt(margin + paddingLeft + 30, currentY));
 			// Right column text starts at 71 + 0.6 = 71.6 mm and is reused for every right-column
 			// label below.
 			currentX = width - margin - 27 + paddingTop;
-			garphics.DrawString("原寄地", font7, brush, new PointF(currentX, currentY));
-			garphics.DrawString(form.SenderSite, font16, brush, new PointF(currentX + paddingLeft, currentY + fontHeight));
+			garphics.DrawString("原寄地", font7, brush, DPIUtil.MMToPt(currentX, currentY));
+			garphics.DrawString(form.SenderSite, font16, brush, DPIUtil.MMToPt(currentX + paddingLeft, currentY + fontHeight));
 			currentY += fontHeight;
 			SizeF size = new SizeF(69 - paddingLeft * 2, 8);
 			RectangleF senderAddress = new RectangleF(new PointF(margin + paddingLeft, currentY), size);
 			StringFormat format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
 
-			garphics.DrawString(form.SenderFullAddress, font7, brush, senderAddress, format);
+			garphics.DrawString(form.SenderFullAddress, font7, brush, DPIUtil.MMToPt(senderAddress), format);
 
 			currentY = margin + 21.5f + paddingTop;
-			garphics.DrawString("收件：" + form.ReceiverName, font7, brush, new PointF(margin + paddingLeft, currentY));
-			garphics.DrawString(form.ReceiverMobile + " " + form.ReceiverTel, font7, brush, new PointF(margin + paddingLeft + 30, currentY));
-			garphics.DrawString("目的地", font7, brush, new PointF(currentX, currentY));
-			garphics.DrawString(form.ReceiverSite, font28, brush, new PointF(currentX, currentY + fontHeight - paddingTop));
+			garphics.DrawString("收件：" + form.ReceiverName, font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY));
+			garphics.DrawString(form.ReceiverMobile + " " + form.ReceiverTel, font7, brush, DPIUtil.MMToPt(margin + paddingLeft + 30, currentY));
+			garphics.DrawString("目的地", font7, brush, DPIUtil.MMToPt(currentX, currentY));
+			garphics.DrawString(form.ReceiverSite, font28, brush, DPIUtil.MMToPt(currentX, currentY + fontHeight - paddingTop));
 			currentY += fontHeight;
 			size = new SizeF(69 - paddingLeft * 2, 15);
 			RectangleF receiverAddress = new RectangleF(new PointF(margin + paddingLeft, currentY), size);
 			format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
 
-			garphics.DrawString(form.ReceiverFullAddress, font7, brush, receiverAddress, format);
+			garphics.DrawString(form.ReceiverFullAddress, font7, brush, DPIUtil.MMToPt(receiverAddress), format);
 
 			currentY = margin + 38 + paddingTop;
-			garphics.DrawString("业务类型", font7, brush, new PointF(currentX, currentY));
+			garphics.DrawString("业务类型", font7, brush, DPIUtil.MMToPt(currentX, currentY));
 			currentY += (fontHeight + paddingTop);
-			garphics.DrawString(GetExpressType(form.ExtendData), font16, brush, new PointF(currentX, currentY));
+			garphics.DrawString(GetExpressType(form.ExtendData), font16, brush, DPIUtil.MMToPt(currentX, currentY));
 
 			currentY += fontHeight * 2;
-			garphics.DrawString(form.Weight, font12, brush, new PointF(currentX + margin + 10, currentY));
+			garphics.DrawString(form.Weight, font12, brush, DPIUtil.MMToPt(currentX + margin + 10, currentY));
 
 			currentY = margin + 59;
-			garphics.DrawString("收件人", font7, brush, new PointF(currentX, currentY));
+			garphics.DrawString("收件人", font7, brush, DPIUtil.MMToPt(currentX, currentY));
 			currentY = margin + 64.4f;
-			garphics.DrawString("派件人", font7, brush, new PointF(currentX, currentY));
+			garphics.DrawString("派件人", font7, brush, DPIUtil.MMToPt(currentX, currentY));
 
 			currentY = margin + 70 + paddingTop;
-			garphics.DrawString("付款方式：" + GetPayMethod(form.ExtendData, sfaccount), font7, brush, new PointF(margin + paddingLeft, currentY));
+			garphics.DrawString("付款方式：" + GetPayMethod(form.ExtendData, sfaccount), font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY));
 			SFAddedService service = GetAddedService(form.ExtendData, "INSURE");
 			if (service != null)
 			{
-				garphics.DrawString("保价声明值：" + service.value + "元", font7, brush, new PointF(margin + paddingLeft, currentY + fontHeight * 0.9f));
+				garphics.DrawString("保价声明值：" + service.value + "元", font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY + fontHeight * 0.9f));
 			}
 			service = GetAddedService(form.ExtendData, "COD");
 			if (service != null)
 			{
-				garphics.DrawString("代收货款金额：" + service.value + "元\t卡号：" + service.value1, font7, brush, new PointF(margin + paddingLeft, currentY + fontHeight * 2 * 0.9f));
+				garphics.DrawString("代收货款金额：" + service.value + "元\t卡号：" + service.value1, font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY + fontHeight * 2 * 0.9f));
 			}
 			Font fontItalic = new Font("微软雅黑", 7, FontStyle.Italic);
 			size = new SizeF(69 - paddingLeft * 2, 15);
@@ -352,18 +355,19 @@ namespace Evmenia.DranoNo.Windows.Reports
 			format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
 
-			garphics.DrawString(form.OrderNote, fontItalic, brush, orderNote, format);
+			garphics.DrawString(form.OrderNote, fontItalic, brush, DPIUtil.MMToPt(orderNote), format);
 
 			currentY += fontHeight + paddingTop;
-			garphics.DrawString("收方签署：", font7, brush, new PointF(currentX, currentY));
+			garphics.DrawString("收方签署：", font7, brush, DPIUtil.MMToPt(currentX, currentY));
 			currentY += fontHeight + paddingTop * 3;
-			garphics.DrawString("日期：          月      日", font7, brush, new PointF(currentX, currentY));
+			garphics.DrawString("日期：          月      日", font7, brush, DPIUtil.MMToPt(currentX, currentY));
 
 			// The lower stub box starts at 2 + 85 + 6 = 93 and is 55 high, ending at 148 inside
 			// the 150 mm page. Its rows are at 111.5, 122 and 126.5, and its divider is at x 60.
 			int footBoxStartY = 85;
 
 			currentY = margin + footBoxStartY + 6;
+			garphics.PageUnit = GraphicsUnit.Millimeter;
 			garphics.DrawRectangle(pen, margin, currentY, width - margin * 2, 55);
 			currentY += 18.5f;
 			garphics.DrawLine(pen, new PointF(margin, currentY), new PointF(width - margin, currentY));
@@ -376,40 +380,41 @@ namespace Evmenia.DranoNo.Windows.Reports
 			garphics.DrawLine(pen, new PointF(currentX, margin + footBoxStartY + 6), new PointF(currentX, margin + 120));
 
 			currentY = margin + footBoxStartY + 6 + paddingTop;
-			garphics.DrawString("寄件：" + form.SenderName, font7, brush, new PointF(currentX + margin, currentY));
+			garphics.PageUnit = GraphicsUnit.Point;
+			garphics.DrawString("寄件：" + form.SenderName, font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 			currentY += fontHeight;
-			garphics.DrawString(form.SenderMobile + " " + form.SenderTel, font7, brush, new PointF(currentX + margin, currentY));
+			garphics.DrawString(form.SenderMobile + " " + form.SenderTel, font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 			currentY += fontHeight;
 			size = new SizeF(38 - margin, 15);
 			RectangleF sAddress = new RectangleF(new PointF(currentX + margin, currentY), size);
 			format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
-			garphics.DrawString(form.SenderFullAddress, font7, brush, sAddress, format);
+			garphics.DrawString(form.SenderFullAddress, font7, brush, DPIUtil.MMToPt(sAddress), format);
 
 			currentY = margin + footBoxStartY + 6 + 18.5f + paddingTop + 0.1f;
-			garphics.DrawString("收件：" + form.ReceiverName, font7, brush, new PointF(margin + paddingLeft, currentY));
-			garphics.DrawString(form.ReceiverMobile + " " + form.ReceiverTel, font7, brush, new PointF(margin + paddingLeft + 20, currentY));
+			garphics.DrawString("收件：" + form.ReceiverName, font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY));
+			garphics.DrawString(form.ReceiverMobile + " " + form.ReceiverTel, font7, brush, DPIUtil.MMToPt(margin + paddingLeft + 20, currentY));
 			currentY += fontHeight - 0.5f;
 			size = new SizeF(58 - paddingLeft, 15);
 			receiverAddress = new RectangleF(new PointF(margin + paddingLeft, currentY), size);
 			format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
 
-			garphics.DrawString(form.ReceiverFullAddress, font7, brush, receiverAddress, format);
+			garphics.DrawString(form.ReceiverFullAddress, font7, brush, DPIUtil.MMToPt(receiverAddress), format);
 
 			currentY = margin + footBoxStartY + 6 + 18.5f + paddingTop + 0.1f;
-			garphics.DrawString("订单号：", font7, brush, new PointF(currentX + margin, currentY));
+			garphics.DrawString("订单号：", font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 			currentY += fontHeight;
-			garphics.DrawString(form.OrderId, font7, brush, new PointF(currentX + margin, currentY));
+			garphics.DrawString(form.OrderId, font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 
 			currentY = margin + footBoxStartY + 6 + 18.5f + 10.5f + paddingTop + 0.2f;
-			garphics.DrawString("    托寄物                        SKU                          数量                     备注", font7, brush, new PointF(margin + paddingLeft, currentY));
+			garphics.DrawString("    托寄物                        SKU                          数量                     备注", font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY));
 			currentY += 4.5f + paddingTop;
 			size = new SizeF(96f - paddingLeft, 21.5f);
 			RectangleF rect = new RectangleF(new PointF(margin + paddingLeft, currentY), size);
 			format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
-			garphics.DrawString(GetWareExplain(form), font7, brush, rect, format);
+			garphics.DrawString(GetWareExplain(form), font7, brush, DPIUtil.MMToPt(rect), format);
 
 			// Barcodes are placed in pixels through DPIUtil.CMToPx, so mm positions are scaled by
 			// 0.1 to cm. For example, (2 + 3 + 1) * 0.1 = 0.6 cm across and (2 + 38 + 10) * 0.1 =
@@ -626,40 +631,41 @@ namespace Evmenia.DranoNo.Windows.Reports
 			garphics.DrawLine(pen, new PointF(currentX, margin + footBoxStartY + 6), new PointF(currentX, margin + 180));
 
 			currentY = margin + footBoxStartY + 6 + paddingTop;
-			garphics.DrawString("寄件：" + form.SenderName, font7, brush, new PointF(currentX + margin, currentY));
+			garphics.PageUnit = GraphicsUnit.Point;
+			garphics.DrawString("寄件：" + form.SenderName, font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 			currentY += fontHeight;
-			garphics.DrawString(form.SenderMobile + " " + form.SenderTel, font7, brush, new PointF(currentX + margin, currentY));
+			garphics.DrawString(form.SenderMobile + " " + form.SenderTel, font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 			currentY += fontHeight;
 			SizeF size = new SizeF(38 - margin, 15);
 			RectangleF sAddress = new RectangleF(new PointF(currentX + margin, currentY), size);
 			StringFormat format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
-			garphics.DrawString(form.SenderFullAddress, font7, brush, sAddress, format);
+			garphics.DrawString(form.SenderFullAddress, font7, brush, DPIUtil.MMToPt(sAddress), format);
 
 			currentY = margin + footBoxStartY + 6 + 18.5f + paddingTop + 0.1f;
-			garphics.DrawString("收件：" + form.ReceiverName, font7, brush, new PointF(margin + paddingLeft, currentY));
-			garphics.DrawString(form.ReceiverMobile + " " + form.ReceiverTel, font7, brush, new PointF(margin + paddingLeft + 20, currentY));
+			garphics.DrawString("收件：" + form.ReceiverName, font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY));
+			garphics.DrawString(form.ReceiverMobile + " " + form.ReceiverTel, font7, brush, DPIUtil.MMToPt(margin + paddingLeft + 20, currentY));
 			currentY += fontHeight - 0.5f;
 			size = new SizeF(58 - paddingLeft, 15);
 			RectangleF receiverAddress = new RectangleF(new PointF(margin + paddingLeft, currentY), size);
 			format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
 
-			garphics.DrawString(form.ReceiverFullAddress, font7, brush, receiverAddress, format);
+			garphics.DrawString(form.ReceiverFullAddress, font7, brush, DPIUtil.MMToPt(receiverAddress), format);
 
 			currentY = margin + footBoxStartY + 6 + 18.5f + paddingTop + 0.1f;
-			garphics.DrawString("订单号：", font7, brush, new PointF(currentX + margin, currentY));
+			garphics.DrawString("订单号：", font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 			currentY += fontHeight;
-			garphics.DrawString(form.OrderId, font7, brush, new PointF(currentX + margin, currentY));
+			garphics.DrawString(form.OrderId, font7, brush, DPIUtil.MMToPt(currentX + margin, currentY));
 
 			currentY = margin + footBoxStartY + 6 + 18.5f + 10.5f + paddingTop + 0.2f;
-			garphics.DrawString("    托寄物                        SKU                          数量                     备注", font7, brush, new PointF(margin + paddingLeft, currentY));
+			garphics.DrawString("    托寄物                        SKU                          数量                     备注", font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY));
 			currentY += 4.5f + paddingTop;
 			size = new SizeF(96f - paddingLeft, 21.5f);
 			RectangleF rect = new RectangleF(new PointF(margin + paddingLeft, currentY), size);
 			format = StringFormat.GenericDefault;
 			format.Trimming = StringTrimming.EllipsisWord;
-			garphics.DrawString(GetWareExplain(form), font7, brush, rect, format);
+			garphics.DrawString(GetWareExplain(form), font7, brush, DPIUtil.MMToPt(rect), format);
 
 			garphics.PageUnit = GraphicsUnit.Pixel;
 			ExpressLabel label = new ExpressLabel();

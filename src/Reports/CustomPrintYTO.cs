@@ -260,7 +260,10 @@ namespace Evmenia.DranoNo.Windows.Reports
             garphics.DrawLine(pen, new PointF(start, margin + lineHeight + 18), new PointF(start, margin + 82 - margin * 2 - 3));
             start = margin + leftColumnWidth;
             garphics.DrawLine(pen, new PointF(start, margin + lineHeight + 18 + 15), new PointF(start, margin + 82 - margin * 2 - 3));
-            garphics.DrawString("上联：此联由圆通速递留存", font10, brush, new PointF(margin + leftColumnWidth - 8.0f, margin + paddingTop * 0.4f));
+            // Text is drawn in points at its millimetres: Mono's printer graphics place text in
+            // points whatever the page unit. The frame lines stay in millimetres.
+            garphics.PageUnit = GraphicsUnit.Point;
+            garphics.DrawString("上联：此联由圆通速递留存", font10, brush, DPIUtil.MMToPt(margin + leftColumnWidth - 8.0f, margin + paddingTop * 0.4f));
 
             //收件地
 
@@ -268,23 +271,24 @@ namespace Evmenia.DranoNo.Windows.Reports
             SizeF size = new SizeF(rightColumnWidth, 18);
             RectangleF layout = new RectangleF(new PointF(leftColumnWidth + margin + 0.6f, start), size);
             // This one format object is reused for the rest of the page. Alignment set here stays
-            // in effect until it is changed again at the address block.
-            StringFormat format = StringFormat.GenericDefault;
+            // in effect until it is changed again at the address block. A copy: Mono's GenericDefault
+            // is one shared object, the format of text drawn without one.
+            StringFormat format = new StringFormat(StringFormat.GenericDefault);
             format.Alignment = StringAlignment.Center;
             // Site names longer than two characters switch to the 24 pt font so they fit the 40 mm
             // by 18 mm cell. A null site draws nothing.
-            garphics.DrawString(form.ReceiverSite == null ? null : form.ReceiverSite, form.ReceiverSite != null && form.ReceiverSite.Length > 2 ? fontMid : fontBig, brush, layout, format);
+            garphics.DrawString(form.ReceiverSite == null ? null : form.ReceiverSite, form.ReceiverSite != null && form.ReceiverSite.Length > 2 ? fontMid : fontBig, brush, DPIUtil.MMToPt(layout), format);
 
             start = margin + lineHeight + 18 + paddingTop * 0.5f;
-            garphics.DrawString("收", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("收", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
             start = start + lineHeight - 0.2f;
-            garphics.DrawString("件", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("件", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
             start = start + lineHeight - 0.2f;
-            garphics.DrawString("人", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("人", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
 
             start = margin + lineHeight * 4.5f + paddingTop;
-            garphics.DrawString(string.Format("{0} - {1} - {2}", form.ReceiverProvince, form.ReceiverCity, form.ReceiverTown), font10, brush, new PointF(margin + lineHeight + paddingLeft, start));
-            garphics.DrawString(String.Format("邮编：{0}", form.ReceiverZipcode), font10, brush, new PointF(margin + leftColumnWidth + lineHeight * 2.5f, start));
+            garphics.DrawString(string.Format("{0} - {1} - {2}", form.ReceiverProvince, form.ReceiverCity, form.ReceiverTown), font10, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft, start));
+            garphics.DrawString(String.Format("邮编：{0}", form.ReceiverZipcode), font10, brush, DPIUtil.MMToPt(margin + leftColumnWidth + lineHeight * 2.5f, start));
 
             start = start + lineHeight * 0.9f;
             size = new SizeF(width - margin * 2 - lineHeight - paddingLeft * 2, lineHeight * 4);
@@ -293,25 +297,25 @@ namespace Evmenia.DranoNo.Windows.Reports
             // lower part, relies on this near alignment.
             format.LineAlignment = StringAlignment.Near;
             format.Alignment = StringAlignment.Near;
-            garphics.DrawString(form.ReceiverAddress, font10, brush, layout, format);
+            garphics.DrawString(form.ReceiverAddress, font10, brush, DPIUtil.MMToPt(layout), format);
 
             start = start + 5.5f;
-            garphics.DrawString(form.ReceiverName, font10, brush, new PointF(margin + width * 0.4f, start));
-            garphics.DrawString("电话：" + form.ReceiverMobile, font10, brush, new PointF(margin + width * 0.4f + lineHeight * 4, start));
+            garphics.DrawString(form.ReceiverName, font10, brush, DPIUtil.MMToPt(margin + width * 0.4f, start));
+            garphics.DrawString("电话：" + form.ReceiverMobile, font10, brush, DPIUtil.MMToPt(margin + width * 0.4f + lineHeight * 4, start));
 
 
             start = start + 5.5f;
-            garphics.DrawString("订单号：" + form.OrderId, font8, brush, new PointF(margin + lineHeight + paddingLeft, start));
+            garphics.DrawString("订单号：" + form.OrderId, font8, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft, start));
 
 
             start = start + lineHeight * 1.5f;
-            garphics.DrawString("详", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("详", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
             start = start + lineHeight * 1.2f;
-            garphics.DrawString("细", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("细", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
             start = start + lineHeight * 1.2f;
-            garphics.DrawString("内", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("内", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
             start = start + lineHeight * 1.2f;
-            garphics.DrawString("容", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("容", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
 
             // The goods box starts at 43 mm and is 30.5 mm tall, ending at 73.5 mm, just above the
             // quantity row at 74 mm.
@@ -329,34 +333,35 @@ namespace Evmenia.DranoNo.Windows.Reports
             }
             size = new SizeF(leftColumnWidth - lineHeight - paddingLeft * 2, 30.5f);
             layout = new RectangleF(new PointF(margin + lineHeight + paddingLeft, start + lineHeight), size);
-            garphics.DrawString(explain, font7, brush, layout, format);
+            garphics.DrawString(explain, font7, brush, DPIUtil.MMToPt(layout), format);
 
             //是否已收
-            garphics.DrawString("收件人/代收人 签名", font9, brush, new PointF(margin + leftColumnWidth + paddingLeft, start));
-            garphics.DrawString("证件号：", font6, brush, new PointF(margin + leftColumnWidth + paddingLeft, start + 6.5f));
-            garphics.DrawString("年       月       日", font6, brush, new PointF(margin + leftColumnWidth + rightColumnWidth * 0.5f, start + 9f));
+            garphics.DrawString("收件人/代收人 签名", font9, brush, DPIUtil.MMToPt(margin + leftColumnWidth + paddingLeft, start));
+            garphics.DrawString("证件号：", font6, brush, DPIUtil.MMToPt(margin + leftColumnWidth + paddingLeft, start + 6.5f));
+            garphics.DrawString("年       月       日", font6, brush, DPIUtil.MMToPt(margin + leftColumnWidth + rightColumnWidth * 0.5f, start + 9f));
             start = start + 12;
-            garphics.DrawString("代收人姓名（签名）：", font9, brush, new PointF(margin + leftColumnWidth + paddingLeft, start));
-            garphics.DrawString("已由收件人允许代为签收", font7, brushGray, new PointF(margin + leftColumnWidth + 6, start + 4));
-            garphics.DrawString("证件号：", font6, brush, new PointF(margin + leftColumnWidth + paddingLeft, start + 7.5f));
-            garphics.DrawString("年       月       日", font6, brush, new PointF(margin + leftColumnWidth + rightColumnWidth * 0.5f, start + 9.8f));
+            garphics.DrawString("代收人姓名（签名）：", font9, brush, DPIUtil.MMToPt(margin + leftColumnWidth + paddingLeft, start));
+            garphics.DrawString("已由收件人允许代为签收", font7, brushGray, DPIUtil.MMToPt(margin + leftColumnWidth + 6, start + 4));
+            garphics.DrawString("证件号：", font6, brush, DPIUtil.MMToPt(margin + leftColumnWidth + paddingLeft, start + 7.5f));
+            garphics.DrawString("年       月       日", font6, brush, DPIUtil.MMToPt(margin + leftColumnWidth + rightColumnWidth * 0.5f, start + 9.8f));
             start = start + 12.6f;
 
             //隐私条款
             size = new SizeF(rightColumnWidth - marginRight, 19);
             layout = new RectangleF(new PointF(margin + leftColumnWidth + paddingLeft, start), size);
             format.Alignment = StringAlignment.Near;
-            garphics.DrawString("圆通速递将快件送达收件人地址，经收件人或收件人（寄件人）允许的代收人签字，视为送达。", font8, brush, layout, format);
+            garphics.DrawString("圆通速递将快件送达收件人地址，经收件人或收件人（寄件人）允许的代收人签字，视为送达。", font8, brush, DPIUtil.MMToPt(layout), format);
 
             start = margin + 74f;
 
-            garphics.DrawString("数量：" + form.OrderNum, font8, brush, new PointF(margin + lineHeight + paddingLeft, start));
+            garphics.DrawString("数量：" + form.OrderNum, font8, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft, start));
             // A weight of "0" is left blank. The weight must not be null.
-            garphics.DrawString("重量：" + (form.Weight.Equals("0") ? string.Empty : form.Weight), font8, brush, new PointF(margin + lineHeight + paddingLeft + 34, start));
+            garphics.DrawString("重量：" + (form.Weight.Equals("0") ? string.Empty : form.Weight), font8, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft + 34, start));
 
             // The lower part starts at 83 mm. Its box is 68 - 3 = 65 mm tall and ends at 148 mm,
             // matching the vertical rules drawn to height - 2 * marginTop.
             start = marginTop + 82;
+            garphics.PageUnit = GraphicsUnit.Millimeter;
             garphics.DrawRectangle(pen1, margin, start, width - margin * 2 - marginRight, 68 - marginTop * 2 - marginTop);
             start = start + lineHeight;
             garphics.DrawLine(pen, new PointF(margin, start), new PointF(width - margin - marginRight, start));
@@ -379,67 +384,68 @@ namespace Evmenia.DranoNo.Windows.Reports
             garphics.DrawLine(pen, new PointF(margin + leftColumnWidth, start), new PointF(width - margin - marginRight, start));
 
             start = marginTop + 82;
-            garphics.DrawString("运 单 号：*" + form.ExpressCode + "*", font9, brush, new PointF(margin + paddingLeft, start + paddingTop + 0.3f));
-            garphics.DrawString("下联：此联由收件人留存", font10, brush, new PointF(margin + leftColumnWidth - 4.0f, start + paddingTop * 0.4f));
+            garphics.PageUnit = GraphicsUnit.Point;
+            garphics.DrawString("运 单 号：*" + form.ExpressCode + "*", font9, brush, DPIUtil.MMToPt(margin + paddingLeft, start + paddingTop + 0.3f));
+            garphics.DrawString("下联：此联由收件人留存", font10, brush, DPIUtil.MMToPt(margin + leftColumnWidth - 4.0f, start + paddingTop * 0.4f));
             if (options != null && options.Contains("PrintLogo") && bool.Parse(options["PrintLogo"].ToString()))
             {
                 // The logo cell is 50 mm by 13 mm at (3, 91) mm, and the text to its right starts
                 // at 57 mm.
                 size = new SizeF(50, 13);
                 layout = new RectangleF(new PointF(margin + 3, start + 8), size);
-                garphics.DrawImage(Resources.icon_yto_logo, layout);
-                garphics.DrawString("http://www.yto.net.cn", font10, brush, new PointF(57, start + 9));
-                garphics.DrawString("021-69777888", font10, brush, new PointF(57, start + 14.5f));
+                garphics.DrawImage(Resources.icon_yto_logo, DPIUtil.MMToPt(layout));
+                garphics.DrawString("http://www.yto.net.cn", font10, brush, DPIUtil.MMToPt(57, start + 9));
+                garphics.DrawString("021-69777888", font10, brush, DPIUtil.MMToPt(57, start + 14.5f));
             }
 
             // This is 83 + 5 + 22 = 110 mm, inside the lower receiver row.
             start = marginTop + 82 + lineHeight + 22;
-            garphics.DrawString("收", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("收", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
             start = start + lineHeight - 0.2f;
-            garphics.DrawString("件", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("件", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
             start = start + lineHeight - 0.2f;
-            garphics.DrawString("人", font10, brush, new PointF(margin + paddingLeft * 0.4f, start));
+            garphics.DrawString("人", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start));
 
             start = marginTop + 82 + lineHeight + 20;
-            garphics.DrawString(string.Format("{0} - {1} - {2}", form.ReceiverProvince, form.ReceiverCity, form.ReceiverTown), font10, brush, new PointF(margin + lineHeight + paddingLeft, start));
-            garphics.DrawString(String.Format("邮编：{0}", form.ReceiverZipcode), font10, brush, new PointF(margin + leftColumnWidth + lineHeight * 2.5f, start));
+            garphics.DrawString(string.Format("{0} - {1} - {2}", form.ReceiverProvince, form.ReceiverCity, form.ReceiverTown), font10, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft, start));
+            garphics.DrawString(String.Format("邮编：{0}", form.ReceiverZipcode), font10, brush, DPIUtil.MMToPt(margin + leftColumnWidth + lineHeight * 2.5f, start));
 
             start = start + lineHeight * 0.9f;
             size = new SizeF(width - margin * 2 - lineHeight - paddingLeft * 2, lineHeight * 4);
             layout = new RectangleF(new PointF(margin + lineHeight + paddingLeft, start), size);
-            garphics.DrawString(form.ReceiverAddress, font10, brush, layout, format);
+            garphics.DrawString(form.ReceiverAddress, font10, brush, DPIUtil.MMToPt(layout), format);
 
             start = start + 9f;
-            garphics.DrawString(form.ReceiverName, font10, brush, new PointF(margin + width * 0.4f, start));
-            garphics.DrawString("电话：" + form.ReceiverMobile, font10, brush, new PointF(margin + width * 0.4f + lineHeight * 4, start));
+            garphics.DrawString(form.ReceiverName, font10, brush, DPIUtil.MMToPt(margin + width * 0.4f, start));
+            garphics.DrawString("电话：" + form.ReceiverMobile, font10, brush, DPIUtil.MMToPt(margin + width * 0.4f + lineHeight * 4, start));
 
             start = start + 5.2f;
-            garphics.DrawString("订 单 号：" + form.OrderId, font8, brush, new PointF(margin + lineHeight + paddingLeft, start));
+            garphics.DrawString("订 单 号：" + form.OrderId, font8, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft, start));
 
 
-            garphics.DrawString("详", font10, brush, new PointF(margin + paddingLeft * 0.4f, start + 1.0f));
-            garphics.DrawString("细", font10, brush, new PointF(margin + paddingLeft * 0.4f, start + 1.0f + 4.2f));
-            garphics.DrawString("内", font10, brush, new PointF(margin + paddingLeft * 0.4f, start + 1.0f + 8.4f));
-            garphics.DrawString("容", font10, brush, new PointF(margin + paddingLeft * 0.4f, start + 1.0f + 12.6f));
+            garphics.DrawString("详", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start + 1.0f));
+            garphics.DrawString("细", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start + 1.0f + 4.2f));
+            garphics.DrawString("内", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start + 1.0f + 8.4f));
+            garphics.DrawString("容", font10, brush, DPIUtil.MMToPt(margin + paddingLeft * 0.4f, start + 1.0f + 12.6f));
 
             start = start + 4.2f;
-            garphics.DrawString("发 件 人：" + form.SenderOrgan, font8, brush, new PointF(margin + lineHeight + paddingLeft, start));
+            garphics.DrawString("发 件 人：" + form.SenderOrgan, font8, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft, start));
             start = start + 4.5f;
-            garphics.DrawString(string.Format("发货地址：{0} - {1} - {2}", form.SenderProvince, form.SenderCity, form.SenderTown), font8, brush, new PointF(margin + lineHeight + paddingLeft, start));
+            garphics.DrawString(string.Format("发货地址：{0} - {1} - {2}", form.SenderProvince, form.SenderCity, form.SenderTown), font8, brush, DPIUtil.MMToPt(margin + lineHeight + paddingLeft, start));
 
             start = start + 4.2f;
             size = new SizeF(width - margin * 2 - lineHeight - paddingLeft * 2 - rightColumnWidth, lineHeight * 3);
             layout = new RectangleF(new PointF(margin + lineHeight + paddingLeft, start), size);
-            garphics.DrawString(form.SenderAddress, font8, brush, layout, format);
+            garphics.DrawString(form.SenderAddress, font8, brush, DPIUtil.MMToPt(layout), format);
             start = start + 3.5f;
-            garphics.DrawString("电话：" + form.SenderMobile, font8, brush, new PointF(margin + leftColumnWidth * 0.5f, start));
+            garphics.DrawString("电话：" + form.SenderMobile, font8, brush, DPIUtil.MMToPt(margin + leftColumnWidth * 0.5f, start));
 
             //隐私条款
             start = marginTop + 82 + lineHeight + 39;
             size = new SizeF(rightColumnWidth - marginRight, 11);
             layout = new RectangleF(new PointF(margin + leftColumnWidth + paddingLeft + 0.8f, start), size);
             format.Alignment = StringAlignment.Near;
-            garphics.DrawString("此运单仅供圆通速递签约客户使用，相关责任义务以双方合作合同为准。", font8, brush, layout, format);
+            garphics.DrawString("此运单仅供圆通速递签约客户使用，相关责任义务以双方合作合同为准。", font8, brush, DPIUtil.MMToPt(layout), format);
 
             // The barcode position below is given in pixels, so the page unit has to be switched
             // back from millimetres first. Anything drawn after this line is placed in pixels.
