@@ -236,7 +236,8 @@ namespace Tests
                 DlgPrintXHS dialog = new DlgPrintXHS(Evmenia.DranoNo.Windows.Reports.XHS.XHSBase.CreateInstance("ZTO"), list);
                 System.Windows.Forms.ComboBox templates = (System.Windows.Forms.ComboBox)dialog.Controls.Find("cmbTemplate", true)[0];
                 System.Windows.Forms.DataGridView grid = (System.Windows.Forms.DataGridView)dialog.Controls.Find("grdTrades", true)[0];
-                BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1);
+                // The trades, the templates and the branches each come from a worker of their own.
+                BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1 && grid.Rows.Count == 2 && ((System.Windows.Forms.ComboBox)dialog.Controls.Find("cmbSite", true)[0]).SelectedItem != null);
                 System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
                 BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => codes().All(c => !string.IsNullOrEmpty(c)));
                 string folder = Path.Combine(printed, "xiaohongshu");

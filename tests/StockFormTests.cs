@@ -195,6 +195,8 @@ namespace Tests
                 string[] lines = null;
                 Run(() => Item(list, "btnView").PerformClick(), () => lines != null, dialog =>
                 {
+                    // The window's detail worker sets the document's lines as it binds them.
+                    Run(() => { }, () => ((StockForm)grid.TableModel.Rows[index].Tag).Items != null);
                     lines = Find<DataGridView>(dialog, "grdProducts").Rows.Cast<DataGridViewRow>().Where(r => r.Tag != null).Select(r => r.Cells[0].Value + " " + r.Cells[3].Value).ToArray();
                     dialog.Close();
                 });

@@ -173,7 +173,7 @@ namespace Tests
                 FrmPublishBranchMy list = new FrmPublishBranchMy(main);
                 // No application yet: the introduction is shown, and closed.
                 List<Form> shown = new List<Form>();
-                Run(list.Show, () => Status(main).StartsWith("共"), intro => { shown.Add(intro); intro.Close(); });
+                Run(list.Show, () => Status(main).StartsWith("共"), intro => { if (intro == list) return; shown.Add(intro); intro.Close(); });
                 ListView view = Find<ListView>(list, "listview1");
                 Run(() => Item(list, "btnAdd").PerformClick(), () => view.Items.Count == 1, dialog =>
                 {
