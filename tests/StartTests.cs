@@ -77,6 +77,8 @@ namespace Tests
             Main main = Utility.MainWindow;
             bool welcome = false;
             int ticks = 0;
+            // A window open when Main closes: the sign-out worker's Application.Exit closes it.
+            Form probe = new Form();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
@@ -84,6 +86,7 @@ namespace Tests
                 {
                     timer.Stop();
                     welcome = main.Enabled && main.MdiChildren.OfType<Welcome>().Any(f => f.Visible);
+                    probe.Show();
                     main.Close();
                 }
             };
@@ -93,7 +96,7 @@ namespace Tests
             timer.Start();
             Application.Run(main);
             timer.Dispose();
-            bool ended = exited.WaitOne(10000);
+            bool ended = exited.WaitOne(10000) && SpinWait.SpinUntil(() => probe.IsDisposed, 10000);
             Application.ApplicationExit -= onExit;
             // The quit message the exit posts is taken here, not by the next test's window.
             Application.DoEvents();

@@ -41,6 +41,8 @@ namespace Tests
             string link = "dranono://" + secret.Replace("/", "%2F").Replace("=", "%3D") + "/";
             string signedIn = null;
             int ticks = 0;
+            // A window open when Main closes: the sign-out worker's Application.Exit closes it.
+            Form probe = new Form();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
@@ -55,6 +57,7 @@ namespace Tests
                 {
                     timer.Stop();
                     signedIn = Utility.Ticket?.UserName;
+                    probe.Show();
                     (main ?? (Form)Application.OpenForms.OfType<FrmLogin>().FirstOrDefault())?.Close();
                 }
             };
@@ -66,6 +69,7 @@ namespace Tests
             {
                 program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { link } });
                 exited.WaitOne(10000);
+                SpinWait.SpinUntil(() => probe.IsDisposed, 10000);
                 Application.DoEvents();
             }
             finally
