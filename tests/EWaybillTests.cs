@@ -254,7 +254,10 @@ namespace Tests
         {
             System.Windows.Forms.ComboBox templates = BasicDataTests.Find<System.Windows.Forms.ComboBox>(dialog, "cmbTemplate");
             System.Windows.Forms.DataGridView grid = BasicDataTests.Find<System.Windows.Forms.DataGridView>(dialog, "grdTrades");
-            BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1, answer);
+            // The trades, the templates and the branches each come from a worker of their own: wait for all of them.
+            System.Func<bool> idle = () => dialog.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Select(f => f.GetValue(dialog)).OfType<System.ComponentModel.BackgroundWorker>().All(w => !w.IsBusy);
+            BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1 && grid.Rows.Count > 0 && idle(), answer);
             System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
             BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => codes().All(c => !string.IsNullOrEmpty(c)));
             System.DateTime start = System.DateTime.Now.AddSeconds(-1);
