@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Evmenia.DranoNo.Windows;
 
 namespace Tests
@@ -13,6 +14,17 @@ namespace Tests
     {
         readonly Process process;
         readonly string dir = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
+
+        // Each web request leaves Mono a 100 s Task.Delay timer, and its timer thread sorts them all under its lock; aborted
+        // mid-sort as the test domain unloads, it throws, and the runner hangs in its Environment.Exit. So the unload takes
+        // that lock first and keeps it: the timer thread is aborted while it waits for it.
+        static TestServer()
+        {
+            AppDomain.CurrentDomain.DomainUnload += delegate
+            {
+                System.Threading.Monitor.Enter(typeof(System.Threading.Timer).GetNestedType("Scheduler", BindingFlags.NonPublic).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+            };
+        }
 
         public TestServer()
         {
