@@ -77,8 +77,7 @@ namespace Tests
             Main main = Utility.MainWindow;
             bool welcome = false;
             int ticks = 0;
-            // A window open when Main closes: the sign-out worker's Application.Exit closes it.
-            Form probe = new Form();
+            SignOutWatch watch = new SignOutWatch();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
@@ -86,8 +85,7 @@ namespace Tests
                 {
                     timer.Stop();
                     welcome = main.Enabled && main.MdiChildren.OfType<Welcome>().Any(f => f.Visible);
-                    probe.Show();
-                    main.Close();
+                    watch.Close(main);
                 }
             };
             ManualResetEvent exited = new ManualResetEvent(false);
@@ -96,12 +94,33 @@ namespace Tests
             timer.Start();
             Application.Run(main);
             timer.Dispose();
-            bool ended = exited.WaitOne(10000) && SpinWait.SpinUntil(() => probe.IsDisposed, 10000);
+            bool ended = exited.WaitOne(10000) && watch.Ended.WaitOne(10000);
             Application.ApplicationExit -= onExit;
             // The quit message the exit posts is taken here, not by the next test's window.
             Application.DoEvents();
             Assert.True(welcome);
             Assert.True(ended);
+        }
+
+        // Closes Main as the user does: its sign-out worker ends with Application.Exit, whose quit message has to be taken
+        // before the next test's window opens. The worker reports its end to the context it started on, and that comes
+        // after the message is posted: Ended is set then.
+        internal sealed class SignOutWatch : SynchronizationContext
+        {
+            internal readonly ManualResetEvent Ended = new ManualResetEvent(false);
+
+            internal void Close(Form main)
+            {
+                SynchronizationContext context = Current;
+                SetSynchronizationContext(this);
+                main.Close();
+                SetSynchronizationContext(context);
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Ended.Set();
+            }
         }
     }
 }

@@ -16,13 +16,18 @@ namespace Tests
         readonly string dir = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
 
         // Each web request leaves Mono a 100 s Task.Delay timer, and its timer thread sorts them all under its lock; aborted
-        // mid-sort as the test domain unloads, it throws, and the runner hangs in its Environment.Exit. So the unload takes
-        // that lock first and keeps it: the timer thread is aborted while it waits for it.
+        // mid-sort as the test domain unloads, it throws, and the runner hangs in its Environment.Exit. So the unload
+        // empties that list first, under the same lock.
         static TestServer()
         {
             AppDomain.CurrentDomain.DomainUnload += delegate
             {
-                System.Threading.Monitor.Enter(typeof(System.Threading.Timer).GetNestedType("Scheduler", BindingFlags.NonPublic).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+                Type scheduler = typeof(System.Threading.Timer).GetNestedType("Scheduler", BindingFlags.NonPublic);
+                object instance = scheduler.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                lock (instance)
+                {
+                    ((System.Collections.IList)scheduler.GetField("list", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(instance)).Clear();
+                }
             };
         }
 

@@ -41,8 +41,7 @@ namespace Tests
             string link = "dranono://" + secret.Replace("/", "%2F").Replace("=", "%3D") + "/";
             string signedIn = null;
             int ticks = 0;
-            // A window open when Main closes: the sign-out worker's Application.Exit closes it.
-            Form probe = new Form();
+            StartTests.SignOutWatch watch = new StartTests.SignOutWatch();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
@@ -57,8 +56,7 @@ namespace Tests
                 {
                     timer.Stop();
                     signedIn = Utility.Ticket?.UserName;
-                    probe.Show();
-                    (main ?? (Form)Application.OpenForms.OfType<FrmLogin>().FirstOrDefault())?.Close();
+                    if (main != null) watch.Close(main); else Application.OpenForms.OfType<FrmLogin>().FirstOrDefault()?.Close();
                 }
             };
             ManualResetEvent exited = new ManualResetEvent(false);
@@ -69,7 +67,7 @@ namespace Tests
             {
                 program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { link } });
                 exited.WaitOne(10000);
-                SpinWait.SpinUntil(() => probe.IsDisposed, 10000);
+                watch.Ended.WaitOne(10000);
                 Application.DoEvents();
             }
             finally
