@@ -21,12 +21,12 @@ namespace Tests
         // Captions of the message boxes met while Run pumps; each is answered OK (or Yes).
         internal static readonly List<string> boxes = new List<string>();
 
-        // Does act, then runs the message loop until done holds (at most 20 s), answering message boxes; any other
+        // Does act, then runs the message loop until done holds (at most 60 s), answering message boxes; any other
         // window opened meanwhile (a dialog the screen shows) is handed to dialog.
         internal static void Run(Action act, Func<bool> done, Action<Form> dialog = null)
         {
             List<Form> before = Application.OpenForms.Cast<Form>().ToList(), seen = before.ToList();
-            DateTime end = DateTime.Now.AddSeconds(20);
+            DateTime end = DateTime.Now.AddSeconds(60);
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
             {

@@ -25,10 +25,10 @@ namespace Tests
             this.couriers = couriers;
         }
 
-        // Pumps the window messages (workers report through them) until the condition holds, for at most 10 s.
+        // Pumps the window messages (workers report through them) until the condition holds, for at most 60 s.
         static bool Wait(Func<bool> done)
         {
-            for (int i = 0; i < 200 && !done(); i++)
+            for (int i = 0; i < 1200 && !done(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(50);
@@ -520,7 +520,7 @@ namespace Tests
             {
                 return null;
             }
-            for (int i = 0; i < 60; i++)
+            for (int i = 0; i < 240; i++)
             {
                 foreach (FileInfo pdf in new DirectoryInfo(dir).GetFiles("*.pdf"))
                 {

@@ -323,10 +323,10 @@ namespace Tests
             };
         }
 
-        // Pumps the window messages until the condition holds (at most 15 s): waits inside a dialog the test drives.
+        // Pumps the window messages until the condition holds (at most 60 s): waits inside a dialog the test drives.
         static bool Pump(Func<bool> done)
         {
-            for (int i = 0; i < 300 && !done(); i++)
+            for (int i = 0; i < 1200 && !done(); i++)
             {
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(50);

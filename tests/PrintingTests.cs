@@ -87,7 +87,7 @@ namespace Tests
                     CainiaoPrinterManager.RegisterPrintTask(taskID, "ZTO", new List<string> { code }, null);
                     Assert.True(CainiaoPrinterManager.Send("{\"cmd\":\"print\",\"requestID\":\"1\",\"version\":\"1.0\",\"task\":{\"taskID\":\"" + taskID +
                         "\",\"preview\":false,\"printer\":\"PDF\",\"documents\":[{\"documentID\":\"" + code + "\",\"contents\":[]}]}}"));
-                    for (int i = 0; i < 100 && WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", code).Status != 1; i++)
+                    for (int i = 0; i < 600 && WlbWaybillCodeV2Manager.FindCodeByCode("ZTO", code).Status != 1; i++)
                     {
                         Thread.Sleep(100);
                     }

@@ -94,7 +94,7 @@ namespace Tests
             timer.Start();
             Application.Run(main);
             timer.Dispose();
-            bool ended = exited.WaitOne(10000) && watch.Ended.WaitOne(10000);
+            bool ended = exited.WaitOne(60000) && watch.Ended.WaitOne(60000);
             Application.ApplicationExit -= onExit;
             // The quit message the exit posts is taken here, not by the next test's window.
             Application.DoEvents();

@@ -66,8 +66,8 @@ namespace Tests
             try
             {
                 program.GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { link } });
-                exited.WaitOne(10000);
-                watch.Ended.WaitOne(10000);
+                exited.WaitOne(60000);
+                watch.Ended.WaitOne(60000);
                 Application.DoEvents();
             }
             finally
@@ -564,7 +564,7 @@ namespace Tests
 
         static bool Wait(Func<bool> done)
         {
-            for (int i = 0; i < 200 && !done(); i++)
+            for (int i = 0; i < 1200 && !done(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(50);

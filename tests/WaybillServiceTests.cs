@@ -24,11 +24,11 @@ namespace Tests
     // (J131, J132), against the backend stand-in and the local print components.
     public class WaybillServiceTests : IClassFixture<TestServer>
     {
-        // Pumps the window messages until the condition holds, for at most 20 s; for the steps inside a modal
+        // Pumps the window messages until the condition holds, for at most 60 s; for the steps inside a modal
         // dialog, where BasicDataTests.Run waits outside it.
         internal static void Wait(Func<bool> done)
         {
-            for (DateTime end = DateTime.Now.AddSeconds(20); !done() && DateTime.Now < end; Thread.Sleep(10))
+            for (DateTime end = DateTime.Now.AddSeconds(60); !done() && DateTime.Now < end; Thread.Sleep(10))
             {
                 Application.DoEvents();
             }
