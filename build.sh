@@ -40,6 +40,10 @@ under_x() {
 run_tests() {
     build
     pdf_printer
+    # The program's user settings (user.config) go under XDG_DATA_HOME: a folder of this run's own, so that no earlier
+    # run, nor another at the same time, shares them.
+    export XDG_DATA_HOME="$root/tests/bin/Debug/data-home"
+    rm -rf "$XDG_DATA_HOME"
     under_x mono tests/bin/Debug/xunit.console.exe tests/bin/Debug/Tests.dll -noshadow -parallel none
 }
 
