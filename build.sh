@@ -78,7 +78,7 @@ run_program() {
     sed -i "s#value=\"[^\"]*/jd/hufu_out.aspx\"#value=\"http://127.0.0.1:$pport/jd/hufu_out.aspx\"#" "$exe.config"
     # The couriers' addresses are settings there too: keep each path, point its host at the stand-in.
     for name in YTOServerUrl YTOCancelServerUrl YTOTransferCenterUrl ZTOServerUrl ZTOMarkUrl STOServerUrl \
-        YundaServerUrl TTKDServerUrl HTKYServerUrl 银狐库存管理_UCExpressService_OrderInfService; do
+        YundaServerUrl TTKDServerUrl HTKYServerUrl KYSYServerUrl 银狐库存管理_UCExpressService_OrderInfService; do
         sed -i "/<setting name=\"$name\"/{n;s#<value>https\?://[^/<]*#<value>http://127.0.0.1:$couriers#}" "$exe.config"
     done
     pdf_printer

@@ -229,7 +229,7 @@ namespace Evmenia.DranoNo.Windows
             client.Encoding = Encoding.UTF8;
             ResponseResult result = new ResponseResult();
             byte[] postData = Encoding.UTF8.GetBytes(jsonParams.ToString());
-            result.Text = client.Post("https://openapi.ky-express.com/kyeopenapi/AppResourceService/WaybillInfoPrintNoYD_Multi", postData, "application/json");
+            result.Text = client.Post(Properties.Settings.Default.KYSYServerUrl, postData, "application/json");
             result.Status = client.StatusCode;
             client = null;
             if (result.Status.Equals(HttpStatusCode.OK))

@@ -34,7 +34,7 @@ namespace Tests
             }
             var settings = Evmenia.DranoNo.Windows.Properties.Settings.Default;
             foreach (string name in new[] { "YTOServerUrl", "YTOCancelServerUrl", "YTOTransferCenterUrl", "ZTOServerUrl", "ZTOMarkUrl", "STOServerUrl",
-                "YundaServerUrl", "TTKDServerUrl", "HTKYServerUrl", "银狐库存管理_UCExpressService_OrderInfService" })
+                "YundaServerUrl", "TTKDServerUrl", "HTKYServerUrl", "KYSYServerUrl", "银狐库存管理_UCExpressService_OrderInfService" })
             {
                 settings[name] = new UriBuilder((string)settings[name]) { Scheme = "http", Host = "127.0.0.1", Port = port }.Uri.ToString();
             }

@@ -269,5 +269,14 @@ namespace Evmenia.DranoNo.Windows.Properties
                 return ((string)(this["HTKYServerUrl"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://openapi.ky-express.com/kyeopenapi/AppResourceService/WaybillInfoPrintNoYD_Multi")]
+        public string KYSYServerUrl {
+            get {
+                return ((string)(this["KYSYServerUrl"]));
+            }
+        }
     }
 }

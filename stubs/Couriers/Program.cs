@@ -111,6 +111,7 @@ namespace Couriers
     static class Program
     {
         public static string DataDir;
+        public static HttpListenerRequest Request;
         static readonly Dictionary<string, Book> books = new Dictionary<string, Book>();
 
         static readonly Dictionary<string, Func<NameValueCollection, string, string>> routes = new Dictionary<string, Func<NameValueCollection, string, string>>
@@ -126,6 +127,7 @@ namespace Couriers
             ["/InterfacePlatform/ApiService"] = Ttkd,
             ["/OrderInfService"] = Uc,
             ["/ems/api/process"] = Best,
+            ["/AppResourceService/WaybillInfoPrintNoYD_Multi"] = Kysy.Orders,
         };
 
         static void Main(string[] args)
@@ -145,6 +147,7 @@ namespace Couriers
             {
                 HttpListenerContext ctx = listener.GetContext();
                 string path = ctx.Request.Url.AbsolutePath, body;
+                Request = ctx.Request;
                 var route = routes.FirstOrDefault(r => path.EndsWith(r.Key, StringComparison.OrdinalIgnoreCase));
                 try
                 {
