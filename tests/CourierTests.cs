@@ -643,6 +643,82 @@ namespace Tests
             }
         }
 
+        // DlgPrintKYSY as FrmTakeOut opens it (打印跨越电子面单) on two orders: without a customer code KY refuses them and each
+        // row says why; with one, 生成 numbers both rows and keeps each number with its order, and 打印 prints a 210 label
+        // each with the number, the sort code and the receiver.
+        [Fact]
+        public void KysyDialogNumbersAndPrintsTwoOrders()
+        {
+            new SqliteHelper();
+            string option = UserSetting.KYSYELogisticsOption;
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            string id = DateTime.Now.Ticks.ToString();
+            List<ExpressMessage> list = new List<ExpressMessage>();
+            foreach (string name in new[] { "李四", "王五" })
+            {
+                list.Add(new ExpressMessage
+                {
+                    OrderId = id + list.Count, SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市", SenderCity = "上海市", SenderTown = "青浦区",
+                    SenderAddress = "示例路1号", ReceiverName = name, ReceiverMobile = "1390000000" + list.Count, ReceiverProvince = "浙江省", ReceiverCity = "杭州市",
+                    ReceiverTown = "西湖区", ReceiverAddress = "文三路1号", ReceiverFullAddress = "浙江省杭州市西湖区文三路1号", SenderFullAddress = "上海市上海市青浦区示例路1号", Weight = "0.5"
+                });
+            }
+            // Opens the dialog under the option and presses 生成 on both rows; the dialog once both rows have their result.
+            Func<string, Form> create = clientId =>
+            {
+                UserSetting.KYSYELogisticsOption = "{\"ClientId\":\"" + clientId + "\",\"MonthCardNo\":\"M1\",\"ServiceMode\":\"次日达\",\"WareKey\":\"\",\"Height\":\"210\"}";
+                Form dlg = new DlgPrintKYSY(list);
+                dlg.Show();
+                DataGridView grid = (DataGridView)dlg.Controls.Find("grdTrades", true)[0];
+                ((Button)dlg.Controls.Find("btnCreate", true)[0]).PerformClick();
+                Assert.True(Wait(() => grid.Rows.Cast<DataGridViewRow>().All(r => !"正在取号...".Equals(r.Cells["colResult"].Value) && ((Button)dlg.Controls.Find("btnCreate", true)[0]).Enabled)));
+                return dlg;
+            };
+            try
+            {
+                using (Form refused = create(""))
+                {
+                    DataGridView grid = (DataGridView)refused.Controls.Find("grdTrades", true)[0];
+                    Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("2001,客户编码不能为空", r.Cells["colResult"].Value));
+                    Assert.All(list, m => Assert.True(string.IsNullOrEmpty(m.ExpressCode)));
+                }
+                using (Form dlg = create("C1"))
+                {
+                    DataGridView grid = (DataGridView)dlg.Controls.Find("grdTrades", true)[0];
+                    Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("取号成功", r.Cells["colResult"].Value));
+                    Assert.Equal(2, list.Select(m => m.ExpressCode).Where(c => c != null && c.StartsWith("57")).Distinct().Count());
+                    Assert.All(list, m => Assert.Equal(m.OrderId, WlbWaybillCodeV2Manager.FindCodeByCode("KYSY", m.ExpressCode).OrderId));
+                    Assert.Equal("浙江-杭州-西湖", list[1].ReceiverSite);
+                    if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                    {
+                        DateTime printed = DateTime.Now;
+                        ((Button)dlg.Controls.Find("btnPrint", true)[0]).PerformClick();
+                        Assert.Equal("已打印", grid.Rows[1].Cells["colResult"].Value);
+                        string pdf = PrintedPdf(printed, "订单号：" + id + "1");
+                        if (pdf != null)
+                        {
+                            string text = PdfText(pdf, "");
+                            Assert.Equal(2, text.Split(new[] { "跨越速运" }, StringSplitOptions.None).Length - 1);
+                            Assert.Contains("收：李四13900000000", text);
+                            Assert.Contains("收：王五13900000001", text);
+                            Assert.All(list, m => Assert.Contains(m.ExpressCode, text));
+                            Assert.Contains("浙江-杭州-西湖", text);
+                            Assert.Contains("上海市上海市青浦区示例路1号", text);
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                UserSetting.KYSYELogisticsOption = option;
+                Utility.Ticket = ticket;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
         // FrmExpressInput's routing marks on multi-copy sheets: TTKD's big mark per order and ZTO's mark.
         [Fact]
         public void SheetsGetTheCouriersRoutingMarks()
