@@ -545,12 +545,17 @@ namespace Tests
 
         // J120: 打印快递单 ▸ 京东快递 opens DlgPrintJDKD on a JD shop's two trades (its 京东快递 customer code set up), the
         // first given YTO before. The receivers JD sends masked come in clear, so 生成 gets a JD number and site for each
-        // from the shop's account at once; 打印 prints both on rptExpressJdkd.frx under the carrier's own name.
+        // from the shop's account at once; 打印 prints both on rptExpressJdkd.frx under the carrier's own name. The account
+        // has a Taobao shop too, so 御城河 is told of the two orders handed to 京东 and keeps them with that shop.
         [Fact]
         public void JdExpressDialogNumbersAndPrintsAJdShopsTrades()
         {
             platforms.Put("JD", "jdkd", new { waybill_accounts = new[] { new { cp_code = "JDKD", branch_code = "B1", settle_account = "010K1", quantity = 10, prefix = "JDVA" } } });
             TaobaoStatus shop = platforms.Shop("JD", "jdkd", 2);
+            platforms.Shop("TB", "jdkdtb", 0);
+            // The account's first Taobao shop; the address the keep-alive reply gives the program.
+            string nick = Utility.FirstTaobaoNick, ip = AppCache.IpAddress;
+            AppCache.IpAddress = "127.0.0.1";
             List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
             AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "YTO", Name = "圆通速递" }, new LogisticsCompany { Code = "JDKD", Name = "京东快递" } };
             List<ShopMail> mails = AppCache.ShopMailList;
@@ -592,9 +597,13 @@ namespace Tests
                 AppCache.ShopMailList = mails;
                 UserSetting.JDELogistics = jd;
                 UserSetting.JDELogisticsOption = option;
+                AppCache.IpAddress = ip;
             }
             Assert.Empty(boxes);
             Assert.Equal(2, codes.Count(c => c != null && c.StartsWith("JDVA")));
+            Func<JToken> sent = () => (platforms.Get("TB", nick)["security_logs"] ?? new JArray()).FirstOrDefault(l => (string)l["param"]["tradeIds"] == tid + "," + (tid + 1));
+            Assert.True(Pump(() => sent() != null));
+            Assert.Equal(new[] { "sendOrder", "京东", "https://api.jd.com/routerjson" }, new[] { (string)sent()["method"], (string)sent()["param"]["sendTo"], (string)sent()["param"]["url"] });
             Assert.All(codes, c => Assert.Equal("issued", (string)platforms.Get("JD", "jdkd")["waybills"][c]["status"]));
             if (printed >= 0)
             {

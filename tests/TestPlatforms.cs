@@ -55,6 +55,8 @@ namespace Tests
             // The backend's reply lists {SettingKey, SettingValue}; the program reads it with SystemSetting's parser.
             JArray list = new JArray(JObject.Parse(json).Properties().Select(x => new JObject { ["SettingKey"] = x.Name, ["SettingValue"] = x.Value }));
             AppCache.SystemSettingList = SystemSetting.ParseJSONArray(list.ToString());
+            // 御城河's reports (YchSDK) read their address once, when first used: a courier test may have used them before.
+            typeof(YchSDK).TypeInitializer.Invoke(null, null);
             AppCache.TaobaoStatusList = new List<TaobaoStatus>();
             // The local database the program opens at start-up (J1): shipping records the new state there.
             new SqliteHelper();
@@ -117,6 +119,7 @@ namespace Tests
         public void Dispose()
         {
             AppCache.SystemSettingList = settings;
+            typeof(YchSDK).TypeInitializer.Invoke(null, null);
             AppCache.TaobaoStatusList = shops;
             Utility.HttpServerAddress = address;
             Utility.Ticket = user;

@@ -102,7 +102,7 @@ namespace Platforms
                 ["XHSApiProxyUrl"] = b + "/xhs/api", ["AlApiProxyUrl"] = b + "/al/openapi/", ["AsApiProxyUrl"] = b + "/as/openapi/",
                 ["YouZanApiProxyUrl"] = b + "/yz/api", ["WeiDianApiProxyUrl"] = b + "/wd/api", ["WDApiProxyUrl"] = b + "/wd/api",
                 ["DeWuApiProxyUrl"] = b + "/dw", ["Zhe800ApiProxyUrl"] = b + "/zh", ["JdLogProxyUrl"] = b + "/jdapi.aspx", ["JdOAuthUrl"] = b + "/jd/oauth2/access_token",
-                ["WXApiProxyUrl"] = b + "/wx",
+                ["WXApiProxyUrl"] = b + "/wx", ["YchApiProxyUrl"] = b + "/ych/",
             };
         }
 
@@ -587,6 +587,7 @@ namespace Platforms
         static readonly Dictionary<string, string> secrets = new Dictionary<string, string>
         {
             ["YOUR_TOP_APPKEY"] = "YOUR_TOP_APP_SECRET", ["YOUR_CLIENT_ID"] = "YOUR_CLIENT_SECRET", ["YOUR_NOSHOP_CLIENT_ID"] = "YOUR_NOSHOP_CLIENT_SECRET",
+            ["YOUR_APP_KEY"] = "YOUR_APP_SECRET",
         };
 
         public static string Secret(string appKey, string def = null)

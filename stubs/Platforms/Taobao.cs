@@ -1,7 +1,8 @@
 // Stands in for Taobao's open platform (TOP) as the program reaches it: the TOP proxy apiproxy.aspx (the TOP SDK's
 // md5-signed form posts and TQL queries, answered {"<method>_response":{...}} or {"error_response":{...}}), the RDS
 // host's order and refund files (RdsTradeZipV4.aspx, RdsTbRefundZip.aspx: gzip files of trades.sold.get /
-// refunds.receive.get answers, fetched from /rds/), its Decryptor.aspx, and the OAuth token exchange (/oauth/token).
+// refunds.receive.get answers, fetched from /rds/), its Decryptor.aspx, the OAuth token exchange (/oauth/token), and
+// Aliyun 御城河's order log (/ych/sendOrder, setting YchApiProxyUrl), which the app's Taobao shop is reported to.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -39,6 +40,7 @@ namespace Platforms
             if (path.EndsWith("/decryptor.aspx")) return Decryptor(r);
             if (path.EndsWith("/oauth/token")) return OAuth(r);
             if (path.StartsWith("/rds/")) return File(r);
+            if (path == "/ych/sendorder") return Ych(r);
             return new Reply("not found", 404);
         }
 
@@ -545,6 +547,20 @@ namespace Platforms
                 }
             }
             return new Reply(all.ToString(Formatting.None));
+        }
+
+        // 御城河's sendOrder (orders handed to a carrier): userId (the Taobao nick), userIp, ati, topAppKey, appName, url,
+        // tradeIds, sendTo, appKey, time and sign, the md5 (upper case) of the app secret, the sorted non-empty pairs and
+        // the secret again; kept with that Taobao shop as sent (security_logs). Answers {"result":"success"} or a fail.
+        static Reply Ych(Req r)
+        {
+            string secret = Apps.Secret(r.Form["appKey"]);
+            if (secret == null || Util.Md5(secret + Util.Joined(Util.Pairs(r.Form), Comparer<string>.Default, "sign") + secret) != r.Form["sign"]) return new JObject { ["result"] = "fail", ["errMsg"] = "签名错误" };
+            if (string.IsNullOrEmpty(r.Form["userId"])) return new JObject { ["result"] = "fail", ["errMsg"] = "缺少userId" };
+            JObject s = Store.Shop(P, r.Form["userId"]), q = new JObject();
+            foreach (var kv in Util.Pairs(r.Form)) q[kv.Key] = kv.Value;
+            ((JArray)(s["security_logs"] ?? (s["security_logs"] = new JArray()))).Add(new JObject { ["method"] = "sendOrder", ["param"] = q, ["received"] = Util.Now() });
+            return new JObject { ["result"] = "success" };
         }
 
         // The sign-in service: grant_type authorization_code (the code is the shop's nick) or refresh_token.
