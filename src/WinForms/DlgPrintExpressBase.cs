@@ -204,7 +204,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     code.City = msg.ReceiverCity;
                     code.Town = msg.ReceiverTown;
                     code.Address = msg.ReceiverAddress;
-                    code.PackageId = string.Empty;
+                    // 主单的包裹号记为 -1：FindCodes 不返回包裹号为空的记录，重开窗口时带不出已取的号
+                    code.PackageId = string.IsNullOrEmpty(msg.PackageId) ? "-1" : msg.PackageId;
                     code.PrintConfig = msg.OrderWareExplain;
                     code.Weight = Utility.ParseDecimal((msg.Weight ?? string.Empty).Replace("KG", string.Empty).Trim());
                     codes.Add(code);
