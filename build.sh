@@ -61,6 +61,8 @@ run_program() {
     pport="${PLATFORMS_PORT:-18081}"
     # The shopping platforms' stand-in; the backend serves the settings that point the program at it.
     mono stubs/Platforms/bin/Debug/Platforms.exe --settings "$pport" > "$state/settings.json"
+    # SF's address (SFApiUrl) is a system setting too, served by the couriers' stand-in.
+    sed -i "1s#{#{ \"SFApiUrl\": \"http://127.0.0.1:${COURIERS_PORT:-18090}/bsp-oisp/sfexpressService\",#" "$state/settings.json"
     mono stubs/Platforms/bin/Debug/Platforms.exe "$pport" "$state/platforms" ${PLATFORMS_SEED:+"$PLATFORMS_SEED"} &
     pids+=($!)
     if [ -f stubs/Server/bin/Debug/Server.exe ]; then

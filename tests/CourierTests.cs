@@ -643,6 +643,130 @@ namespace Tests
             }
         }
 
+        // J113: DlgPrintSF as 销售出库 ▸ 打印顺丰电子面单 opens it, on two stock-outs of two lines each (the customer code and
+        // check word SF gave set in 非菜鸟电子面单配置): 生成 has SF number both rows (OrderService) and keeps each number with
+        // its order; 打印 prints both labels; the dialog reopened for the same stock-outs shows the numbers drawn before, and
+        // 生成 draws no second one.
+        [Fact]
+        public void SfDialogDrawsPrintsAndKeepsItsNumbers()
+        {
+            new SqliteHelper();
+            // The local table outlives the runs, each of whose stand-ins issues SF1400000001 first.
+            WlbWaybillCodeV2Manager.Clear("SF");
+            string id = "SO" + DateTime.Now.Ticks % 10000000000, option = UserSetting.SFELogisticsOption;
+            UserSetting.SFELogisticsOption = SfOption(id, null);
+            UserSetting.ExpressTemplatePrinter.Remove("E-SF");
+            string[] numbers = null;
+            DateTime printed = DateTime.Now;
+            try
+            {
+                SfDialog(SfOrders(id), (dlg, grid) =>
+                {
+                    BasicDataTests.Click(dlg, "btnCreate");
+                    Assert.True(Wait(() => grid.Rows.Cast<DataGridViewRow>().All(r => "取号成功".Equals(r.Cells["colResult"].Value))), grid.Rows[0].Cells["colResult"].Value as string);
+                    numbers = grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).ToArray();
+                    if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0)
+                    {
+                        BasicDataTests.Click(dlg, "btnPrint");
+                        Assert.All(grid.Rows.Cast<DataGridViewRow>(), r => Assert.Equal("已打印", r.Cells["colResult"].Value));
+                    }
+                });
+                Assert.Equal(2, numbers.Where(n => n != null && n.StartsWith("SF")).Distinct().Count());
+                Assert.Equal(new[] { id + "1", id + "2" }, numbers.Select(n => WlbWaybillCodeV2Manager.FindCodeByCode("SF", n).OrderId));
+
+                SfDialog(SfOrders(id), (dlg, grid) =>
+                {
+                    Assert.Equal(numbers, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string));
+                    // No ticked row is without a number: 生成 only says so (请先勾选还没有运单号的订单), answered here.
+                    BasicDataTests.Run(() => BasicDataTests.Click(dlg, "btnCreate"), () => true);
+                });
+                Assert.All(new[] { id + "1", id + "2" }, o => Assert.Single(WlbWaybillCodeV2Manager.FindCodes("SF", o, string.Empty)));
+            }
+            finally
+            {
+                UserSetting.SFELogisticsOption = option;
+            }
+            string pdf = System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0 ? PrintedPdf(printed, "订单号：" + id + "2") : null;
+            if (pdf != null)
+            {
+                string text = PdfText(pdf, "");
+                Assert.Contains("订单号：" + id + "1", text);
+                Assert.Contains("收件：李四13900000000浙江省杭州市西湖区文三路1号", text);
+                Assert.Contains("业务类型标准快递", text);
+                Assert.Contains("月结账号：7551234567", text);
+                Assert.Contains("T恤(2件)水杯(3件)", text);
+            }
+        }
+
+        // DlgPrintSF with a check word other than the one SF gave the customer code: SF answers ERR, which the row shows,
+        // and no number is kept.
+        [Fact]
+        public void SfDialogShowsSfsRefusal()
+        {
+            new SqliteHelper();
+            string id = "SO" + DateTime.Now.Ticks, option = UserSetting.SFELogisticsOption;
+            UserSetting.SFELogisticsOption = SfOption(id, "wrong");
+            try
+            {
+                SfDialog(SfOrders(id).Take(1).ToList(), (dlg, grid) =>
+                {
+                    BasicDataTests.Click(dlg, "btnCreate");
+                    Assert.True(Wait(() => "4001,校验码验证失败".Equals(grid.Rows[0].Cells["colResult"].Value)), grid.Rows[0].Cells["colResult"].Value as string);
+                    Assert.Equal(string.Empty, grid.Rows[0].Cells["colMainNo"].Value ?? string.Empty);
+                });
+                Assert.Empty(WlbWaybillCodeV2Manager.FindCodes("SF", id + "1", string.Empty));
+            }
+            finally
+            {
+                UserSetting.SFELogisticsOption = option;
+            }
+        }
+
+        // The SF setting of 非菜鸟电子面单配置 for a customer code SF opens here, with its check word or the given one.
+        string SfOption(string code, string checkword)
+        {
+            using (System.Net.WebClient web = new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 })
+            {
+                web.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                string issued = (string)Newtonsoft.Json.Linq.JObject.Parse(web.UploadString(couriers.Base + "/admin/sf", "custcode=" + code))["checkword"];
+                checkword = checkword ?? issued;
+            }
+            return "{\"PartnerId\":\"" + code + "\",\"Pwd\":\"" + checkword + "\",\"Account\":\"7551234567\",\"Type\":\"1\",\"Height\":\"FM150\"}";
+        }
+
+        // Two stock-outs as 销售出库 hands them to the print dialog: the shop's sender, the customer's receiver, two lines.
+        static List<ExpressMessage> SfOrders(string id)
+        {
+            return new[] { "1", "2" }.Select(n => new ExpressMessage
+            {
+                OrderId = id + n, AllOrderIds = id + n, SellerNick = "测试店", SenderName = "张三", SenderOrgan = "测试店", SenderMobile = "13800000000", SenderProvince = "上海市",
+                SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", SenderFullAddress = "上海市上海市青浦区示例路1号", ReceiverName = "李四",
+                ReceiverMobile = "13900000000", ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号",
+                ReceiverFullAddress = "浙江省杭州市西湖区文三路1号", OrderWareExplain = "T恤(2件)\r\n水杯(3件)", OrderNum = "5", Weight = "1.5", PageNo = "1"
+            }).ToList();
+        }
+
+        // Opens DlgPrintSF on the messages with its workers reporting on the window thread, does the action, closes it.
+        static void SfDialog(List<ExpressMessage> list, Action<DlgPrintSF, DataGridView> act)
+        {
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            DlgPrintSF dlg = new DlgPrintSF(list);
+            try
+            {
+                dlg.Show();
+                act(dlg, BasicDataTests.Find<DataGridView>(dlg, "grdTrades"));
+            }
+            finally
+            {
+                dlg.Close();
+                Utility.Ticket = ticket;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
         // FrmExpressInput's routing marks on multi-copy sheets: TTKD's big mark per order and ZTO's mark.
         [Fact]
         public void SheetsGetTheCouriersRoutingMarks()

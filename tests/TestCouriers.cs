@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using Evmenia.DranoNo.DataProviders.Entities;
+using Evmenia.DranoNo.Windows;
 
 namespace Tests
 {
@@ -13,7 +16,8 @@ namespace Tests
     public sealed class TestCouriers : IDisposable
     {
         readonly Process process, printHost;
-        public readonly string Printed;
+        public readonly string Printed, Base;
+        readonly List<SystemSetting> systemSettings = AppCache.SystemSettingList;
         readonly string dir = Path.Combine(Path.GetTempPath(), "couriers-" + Guid.NewGuid().ToString("N"));
 
         public TestCouriers()
@@ -25,6 +29,9 @@ namespace Tests
             probe.Stop();
             process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             process.StandardOutput.ReadLine();
+            Base = "http://127.0.0.1:" + port;
+            // SF's address is a backend system setting, read at each call.
+            AppCache.SystemSettingList = new List<SystemSetting>(systemSettings ?? new List<SystemSetting>()) { new SystemSetting { SettingKey = "SFApiUrl", SettingValue = Base + "/bsp-oisp/sfexpressService" } };
             Printed = Path.Combine(dir, "printed");
             exe = Path.Combine(Path.GetDirectoryName(exe), "../../../PrintHost/bin/Debug/PrintHost.exe");
             printHost = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"" + Printed + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
@@ -42,6 +49,7 @@ namespace Tests
 
         public void Dispose()
         {
+            AppCache.SystemSettingList = systemSettings;
             foreach (Process p in new[] { process, printHost })
             {
                 p.Kill();

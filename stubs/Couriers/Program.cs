@@ -126,6 +126,8 @@ namespace Couriers
             ["/InterfacePlatform/ApiService"] = Ttkd,
             ["/OrderInfService"] = Uc,
             ["/ems/api/process"] = Best,
+            ["/sfexpressService"] = Sf.Service,
+            ["/admin/sf"] = Sf.Account,
         };
 
         static void Main(string[] args)
