@@ -128,6 +128,8 @@ namespace Couriers
             ["/OrderInfService"] = Uc,
             ["/ems/api/process"] = Best,
             ["/AppResourceService/WaybillInfoPrintNoYD_Multi"] = Kysy.Orders,
+            ["/sfexpressService"] = Sf.Service,
+            ["/admin/sf"] = Sf.Account,
         };
 
         static void Main(string[] args)
