@@ -64,7 +64,7 @@ run_program() {
     mono stubs/Platforms/bin/Debug/Platforms.exe "$pport" "$state/platforms" ${PLATFORMS_SEED:+"$PLATFORMS_SEED"} &
     pids+=($!)
     if [ -f stubs/Server/bin/Debug/Server.exe ]; then
-        mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" "$state/settings.json" &
+        mono stubs/Server/bin/Debug/Server.exe "$port" "$state/server" "$state/settings.json" ${SERVER_SEED:+"$SERVER_SEED"} &
         pids+=($!)
     fi
     # The print components and the Yunda print service, on their fixed ports.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -9,6 +10,7 @@ using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Evmenia.DranoNo.Windows.WinForms.PropertyControl;
+using OfficeOpenXml;
 using Xunit;
 
 namespace Tests
@@ -139,7 +141,57 @@ namespace Tests
             list.Dispose();
             main.Dispose();
         }
-    
+
+        // 仓库资料 ▸ 导入 (DlgImportExcel): 下载模板 saves the backend's warehouse template where the save dialog says; filled
+        // with two warehouses under its header row, it imports back through the same dialog and the list shows them.
+        [Fact]
+        public void WareHouseTemplateDownloadsAndImportsBack()
+        {
+            SignIn("admin", "Admin@123");
+            Main main = new Main();
+            FrmWareHouse list = Open(new FrmWareHouse(main), f => Status(main).StartsWith("共"));
+            ListView view = Find<ListView>(list, "listview1");
+            string file = Path.Combine(Path.GetTempPath(), "warehouse-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            boxes.Clear();
+            Run(() => Item(list, "itemFromExcel").PerformClick(), () => view.Items.Cast<ListViewItem>().Count(i => i.Text.StartsWith("模板仓")) == 2, dialog =>
+            {
+                if (dialog is DlgImportExcel)
+                {
+                    typeof(DlgImportExcel).GetMethod("btnTemplate_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null });
+                    // Saved, and its 下载成功 question answered.
+                    WaybillServiceTests.Wait(() => boxes.Count == 1);
+                    using (ExcelPackage excel = new ExcelPackage(new FileInfo(file)))
+                    {
+                        ExcelWorksheet sheet = excel.Workbook.Worksheets[1];
+                        Dictionary<string, int> columns = Enumerable.Range(1, sheet.Dimension.End.Column).ToDictionary(c => sheet.Cells[1, c].Text);
+                        sheet.Cells[2, columns["仓库编号"]].Value = "WH21";
+                        sheet.Cells[2, columns["仓库名称"]].Value = "模板仓一";
+                        sheet.Cells[3, columns["仓库编号"]].Value = "WH22";
+                        sheet.Cells[3, columns["仓库名称"]].Value = "模板仓二";
+                        sheet.Cells[3, columns["地址"]].Value = "南京路2号";
+                        excel.Save();
+                    }
+                    Find<TextBox>(dialog, "txtFile").Text = file;
+                    Click(dialog, "btnNext1");
+                    Click(dialog, "btnNext2");
+                    Click(dialog, "btnNext3");
+                    WaybillServiceTests.Wait(() => Find<Button>(dialog, "btnOK").Visible);
+                    Click(dialog, "btnOK");
+                }
+                else if (dialog.GetType().Name == "DialogForm")
+                {
+                    // Mono's save dialog: the file name typed, then 保存.
+                    FileDialog save = (FileDialog)dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(save)).Text = file;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(save)).PerformClick();
+                }
+            });
+            File.Delete(file);
+            Assert.Equal("南京路2号", view.Items.Cast<ListViewItem>().Single(i => i.Text == "模板仓二").SubItems[2].Text);
+            list.Dispose();
+            main.Dispose();
+        }
+
         // AppCache is internal: what the screens keep there is read through reflection.
         internal static object Cache(string name)
         {

@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Evmenia.DranoNo.DataProviders.Entities;
 using Evmenia.DranoNo.Windows;
 using Evmenia.DranoNo.Windows.WinForms;
 using Xunit;
+using static Tests.BasicDataTests;
 
 namespace Tests
 {
@@ -64,6 +67,48 @@ namespace Tests
             string error;
             Assert.NotEqual(DialogResult.OK, SignIn("Admin@124", out error));
             Assert.Equal("操作失败", error);
+        }
+
+        // 注册 (FrmLogin's link; FrmLogin_Load hides it): FrmRegister registers a new user name and hands it back to
+        // FrmLogin, where it signs in as an account of its own, without a shop; the name registered again is refused
+        // with the backend's error.
+        [Fact]
+        public void NewUserRegistersAndSignsIn()
+        {
+            string address = Utility.HttpServerAddress;
+            FrmLogin login = new FrmLogin();
+            Utility.HttpServerAddress = address;
+            login.Show();
+            foreach (bool again in new[] { false, true })
+            {
+                boxes.Clear();
+                Form register = null;
+                Run(() => typeof(FrmLogin).GetMethod("btnRegister_LinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(login, new object[] { null, null }), () => register != null && !register.Visible, dialog =>
+                {
+                    register = dialog;
+                    // Its designer names no control: they are found by field.
+                    Func<string, Control> field = name => (Control)typeof(FrmRegister).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    field("txtUserName").Text = "新店主";
+                    field("txtPassword").Text = field("txtPassword2").Text = "abc123";
+                    field("txtMobile").Text = "13800138000";
+                    ((Button)field("btnOK")).PerformClick();
+                    if (again)
+                    {
+                        WaybillServiceTests.Wait(() => boxes.Count == 1);
+                        dialog.Close();
+                    }
+                });
+                register.Dispose();
+                Assert.Equal(again ? "操作失败" : "", boxes.Single());
+            }
+            Assert.Equal("新店主", Find<Control>(login, "txtUserName").Text);
+
+            Find<Control>(login, "txtPassword").Text = "abc123";
+            Run(() => Click(login, "btnOK"), () => login.DialogResult == DialogResult.OK);
+            login.Dispose();
+            Assert.Equal("新店主", Utility.Ticket.UserName);
+            Assert.Equal(new[] { "新店主" }, ((System.Collections.IList)Cache("UserList")).Cast<Users>().Select(u => u.UserName));
+            Assert.Empty((System.Collections.IList)Cache("TaobaoStatusList"));
         }
 
         // Main as Program opens it after FrmLogin: Welcome is shown and the background load ends (Main enabled);

@@ -31,14 +31,26 @@ namespace Tests
             };
         }
 
-        public TestServer()
+        public TestServer() : this(null)
+        {
+        }
+
+        // A server given at start the data the program only reads (Server.exe's seed file, e.g. recharge records).
+        internal TestServer(string seed)
         {
             string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/Server/bin/Debug/Server.exe"));
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port + " \"" + dir + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            string args = port + " \"" + dir + "\"";
+            if (seed != null)
+            {
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(Path.Combine(dir, "seed.json"), seed);
+                args += " \"\" \"" + Path.Combine(dir, "seed.json") + "\"";
+            }
+            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + args) { UseShellExecute = false, RedirectStandardOutput = true });
             // Its one line on stdout says it listens.
             process.StandardOutput.ReadLine();
             Utility.HttpServerAddress = "http://127.0.0.1:" + port + "/do.aspx";

@@ -198,6 +198,76 @@ namespace Tests
             }
         }
 
+        // 我申请的网点's 充值记录 (DlgRechargeRecord) lists the recharge records the backend was given for the chosen
+        // application, and none, without an error, for an application without any.
+        [Fact]
+        public void RechargeRecordsOfAnApplicationAreListed()
+        {
+            string address = Utility.HttpServerAddress;
+            SynchronizationContext context = SynchronizationContext.Current;
+            string seed = "{\"RechargeRecords\":[{\"ApplyId\":1,\"CreateTime\":\"2026-03-01 10:00:00\",\"Quantity\":1000,\"Operator\":\"李四\",\"Note\":\"首充\"},"
+                + "{\"ApplyId\":1,\"CreateTime\":\"2026-03-08 09:30:00\",\"Quantity\":500,\"Operator\":\"李四\",\"Note\":\"补充\"}]}";
+            try
+            {
+                using (new TestServer(seed))
+                {
+                    SignIn("admin", "Admin@123");
+                    Post("RdsService", "AddPublishBranch", new PublishBranch { Platform = 1, CpCode = "ZTO", BranchCode = "B41", BranchName = "滨江网点", ShopName = "分享店", City = "杭州市", Town = "滨江区", Address = "江南大道1号" }.ToJSONString());
+                    foreach (string contact in new[] { "王五", "赵六" })
+                    {
+                        Post("RdsService", "AddPublishBranchApply", new PublishBranchApply { ShareId = 1, Platform = 1, CpCode = "ZTO", BranchCode = "B41", BranchName = "滨江网点", Contact = contact }.ToJSONString());
+                    }
+                    Main main = new Main();
+                    FrmPublishBranchMy list = Open(new FrmPublishBranchMy(main), f => Status(main).StartsWith("共"));
+                    ListView view = Find<ListView>(list, "listview1");
+                    Replies replies = new Replies();
+                    Dictionary<string, string[]> shown = new Dictionary<string, string[]>();
+                    foreach (string contact in new[] { "王五", "赵六" })
+                    {
+                        view.Items.Cast<ListViewItem>().Single(i => i.SubItems[4].Text == contact).Selected = true;
+                        boxes.Clear();
+                        // The dialog's worker reports to this context, which counts the replies run.
+                        WindowsFormsSynchronizationContext.AutoInstall = false;
+                        SynchronizationContext.SetSynchronizationContext(replies);
+                        int before = replies.Done;
+                        Form records = null;
+                        Run(() => Item(list, "btnRecharge").PerformClick(), () => shown.ContainsKey(contact), dialog =>
+                        {
+                            Wait(() => replies.Done > before);
+                            shown[contact] = Find<DataGridView>(dialog, "grdRecords").Rows.Cast<DataGridViewRow>().Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
+                            records = dialog;
+                            dialog.Close();
+                        });
+                        records.Dispose();
+                        Assert.Empty(boxes);
+                    }
+                    Assert.Equal(new[] { "2026-03-01 10:00:00|1000|李四|首充", "2026-03-08 09:30:00|500|李四|补充" }, shown["王五"]);
+                    Assert.Empty(shown["赵六"]);
+                    list.Dispose();
+                    main.Dispose();
+                }
+            }
+            finally
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+                SynchronizationContext.SetSynchronizationContext(context);
+                Utility.HttpServerAddress = address;
+            }
+        }
+
+        // The window thread's context, counting the replies posted to it once each has run. Windows Forms puts its own
+        // back as each control is made unless AutoInstall is off.
+        sealed class Replies : SynchronizationContext
+        {
+            readonly SynchronizationContext window = Current;
+            internal int Done;
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                window.Post(s => { d(s); Done++; }, state);
+            }
+        }
+
         // J132: 面单记录查询 lists the numbers this computer took on shared branches; its 派发的单号 page recycles
         // numbers through DlgRecycleWaybill (none typed is refused, a number recycled twice is reported so).
         [Fact]

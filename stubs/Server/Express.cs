@@ -1,6 +1,6 @@
 // Stands in for the backend's ExpressService (sender profiles, express templates and their background
 // images, custom e-waybill areas, the 微商 helper's area map, order processing flags) and RdsService (shared
-// "超享" branches and the applications for them, waybill recycling).
+// "超享" branches, the applications for them and their recharge records, waybill recycling).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -232,6 +232,24 @@ namespace Server
             a["Status"] = (int)L(2);
             Db.Put("PublishBranchApply", Id(a["ApplyId"]), a);
             return S(a["ApplyId"]) + "," + S(a["Status"]);
+        }
+
+        // The waybills a branch's owner tops an application up with, recorded outside the program: put in at start.
+        public static void PutRechargeRecords(JArray records)
+        {
+            Db.Clear("RechargeRecord");
+            foreach (JObject r in records)
+            {
+                r["RecordId"] = 0;
+                Save("RechargeRecord", r, "RecordId");
+            }
+        }
+
+        // GetRechargeRecordList(applyId): the application's records {CreateTime, Quantity, Operator, Note}.
+        public JArray RdsService_GetRechargeRecordList()
+        {
+            long applyId = L(1);
+            return new JArray(Db.All("RechargeRecord").Where(r => Id(r["ApplyId"]) == applyId));
         }
 
         // RecycleWaybillCode(platform, cp, comma list of codes): one record per code, Goods empty when it was

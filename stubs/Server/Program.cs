@@ -1,7 +1,8 @@
 // Stands in for the program's own backend (do.aspx): answers the services and actions the client posts
 // (form fields service, action, param1..n) from one SQLite file in a data folder; ImportStocks.aspx takes the
-// opening stock imported from Excel (Api.ImportStocks), KuaiShouApi.aspx relays Kuaishou's compliance logs. Run as
-// "mono Server.exe <port> <dataDir> [settings.json]"; it listens on http://127.0.0.1:<port>/.
+// opening stock imported from Excel (Api.ImportStocks), KuaiShouApi.aspx relays Kuaishou's compliance logs, help/
+// the Excel import templates. Run as "mono Server.exe <port> <dataDir> [settings.json [seed.json]]"; it listens on
+// http://127.0.0.1:<port>/.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -46,11 +47,18 @@ namespace Server
             }
             Api.DataDir = args[1];
             Db.Open(args[1]);
-            if (args.Length > 2)
+            if (args.Length > 2 && args[2].Length > 0)
             {
                 // System settings given at start (a JSON object of key: value), e.g. the platform stand-ins' addresses.
                 Db.Begin();
                 foreach (JProperty p in Api.Parse(File.ReadAllText(args[2])).Properties()) Api.PutSetting(p.Name, (string)p.Value);
+                Db.Commit();
+            }
+            if (args.Length > 3)
+            {
+                // Data the program only reads, given at start: {"RechargeRecords":[...]}, which replace those kept.
+                Db.Begin();
+                Api.PutRechargeRecords((JArray)Api.Parse(File.ReadAllText(args[3]))["RechargeRecords"]);
                 Db.Commit();
             }
             HttpListener listener = new HttpListener();
@@ -87,6 +95,16 @@ namespace Server
                 ctx.Response.StatusCode = content == null ? 404 : 200;
                 ctx.Response.ContentType = image ? "image/jpeg" : "application/octet-stream";
                 if (content != null) ctx.Response.OutputStream.Write(content, 0, content.Length);
+                ctx.Response.Close();
+                return;
+            }
+            if (path.StartsWith("/help/"))
+            {
+                // The Excel import templates (DlgImportExcel's 下载模板).
+                byte[] workbook = Api.Template(Path.GetFileName(path));
+                ctx.Response.StatusCode = workbook == null ? 404 : 200;
+                ctx.Response.ContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
+                if (workbook != null) ctx.Response.OutputStream.Write(workbook, 0, workbook.Length);
                 ctx.Response.Close();
                 return;
             }
@@ -149,7 +167,7 @@ namespace Server
                 {
                     api.User = Db.Get("User", long.Parse(userId));
                 }
-                if (api.User == null && name != "SecurityService_Login" && name != "SecurityService_GetTime" && name != "SecurityService_SendErrorReport")
+                if (api.User == null && name != "SecurityService_Login" && name != "SecurityService_GetTime" && name != "SecurityService_SendErrorReport" && name != "SecurityService_Register")
                 {
                     throw new Fail("11", "用户未登录或登录已超时，请重新登录");
                 }

@@ -52,21 +52,34 @@ namespace Server
         public static void Seed()
         {
             if (Db.All("User").Count > 0) return;
-            AddUser("admin", "管理员", "Admin@123", AllOperations);
-            AddUser("演示用户(仓管)", "仓管", "123", KeeperOperations);
-            AddUser("演示用户(客服)", "客服", "123", ServiceOperations);
+            AddUser("admin", "管理员", Md5("Admin@123"), AllOperations);
+            AddUser("演示用户(仓管)", "仓管", Md5("123"), KeeperOperations);
+            AddUser("演示用户(客服)", "客服", Md5("123"), ServiceOperations);
             Save("WareHouse", new JObject { ["WareHouseId"] = 0, ["Code"] = "01", ["Name"] = "默认仓库", ["OrganId"] = OrganId }, "WareHouseId");
         }
 
-        static void AddUser(string name, string nick, string password, int[] operations)
+        static JObject AddUser(string name, string nick, string password, int[] operations, string organ = OrganId)
         {
             JObject u = new JObject
             {
-                ["UserName"] = name, ["NickName"] = nick, ["Password"] = Md5(password), ["OrganId"] = OrganId,
+                ["UserName"] = name, ["NickName"] = nick, ["Password"] = password, ["OrganId"] = organ,
                 ["RegEmail"] = "", ["Note"] = "", ["Status"] = 0, ["OperationIds"] = new JArray(operations)
             };
             u["UserId"] = Db.Next("User", 1).ToString();
             Db.Put("User", long.Parse((string)u["UserId"]), u);
+            return u;
+        }
+
+        // Register(user name, MD5 password, mobile), before sign-in (FrmRegister): a new account, an organisation of
+        // its own whose user holds every operation. It has no shop: the first comes with the app's purchase.
+        public string SecurityService_Register()
+        {
+            string name = Need(1).Trim(), password = Need(2), mobile = Need(3);
+            if (Db.All("User").Any(u => (string)u["UserName"] == name)) throw new Fail("51", "用户名已存在");
+            JObject user = AddUser(name, name, password, AllOperations, Db.Next("Organ", 10002).ToString("D8"));
+            user["Mobile"] = mobile;
+            Db.Put("User", long.Parse((string)user["UserId"]), user);
+            return string.Empty;
         }
 
         static JObject Public(JObject user)
@@ -103,7 +116,7 @@ namespace Server
                 Text(CategoryList(true)),
                 Text(WareHouseList(false)),
                 "[]",
-                Text(new JArray(Db.All("User").Select(Public))),
+                Text(Users()),
                 Text(ModuleList()),
                 Text(operations),
                 Text(CategoryList(false)),
@@ -135,7 +148,10 @@ namespace Server
             return string.Empty;
         }
 
-        public JArray SecurityService_GetUserList() { return new JArray(Db.All("User").Select(Public)); }
+        public JArray SecurityService_GetUserList() { return Users(); }
+
+        // The users of the signed-in user's organisation.
+        JArray Users() { return new JArray(Db.All("User").Where(u => (string)u["OrganId"] == Organ).Select(Public)); }
 
         // GetUserLogList(from, to, user name or ""): newest first, with the user's name and the time as text.
         public JArray SecurityService_GetUserLogList()
@@ -235,10 +251,11 @@ namespace Server
             return s == null ? def : (string)s["SettingValue"];
         }
 
-        // Shops the user may see: Permission is a comma list of user names, empty for everyone.
+        // Shops of the user's organisation (one kept without is the first organisation's) the user may see: Permission
+        // is a comma list of user names, empty for everyone.
         JArray Shops()
         {
-            return new JArray(Db.All("Shop").Where(s => string.IsNullOrEmpty(S(s["Permission"])) || Can(1005)
+            return new JArray(Db.All("Shop").Where(s => (S(s["OrganId"]) ?? OrganId) == Organ).Where(s => string.IsNullOrEmpty(S(s["Permission"])) || Can(1005)
                 || S(s["Permission"]).Split(',').Contains((string)User["UserName"])));
         }
 
@@ -261,7 +278,7 @@ namespace Server
                 shop = new JObject
                 {
                     ["UserId"] = userId, ["Platform"] = platform, ["AppKey"] = "", ["AppSecret"] = "", ["SyncStock"] = "0",
-                    ["SyncBaseNum"] = 0, ["Permission"] = "", ["Fenxiao"] = "0", ["InvalidateDate"] = Iso(DateTime.Today)
+                    ["SyncBaseNum"] = 0, ["Permission"] = "", ["Fenxiao"] = "0", ["InvalidateDate"] = Iso(DateTime.Today), ["OrganId"] = Organ
                 };
             }
             shop["Nick"] = nick;
