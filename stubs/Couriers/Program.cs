@@ -1,7 +1,7 @@
 // Stands in for the couriers' order and waybill services the courier dialogs call: YTO (orders, cancel,
 // transfer centre), ZTO (order.submit, order.cancel, mark), STO (number pool vip0009, orders vip0007),
 // Yunda (order, query, cancel), TTKD (Waybill_GetBigMark), UC (the OrderInfService web service) and
-// BEST (the ebill process service). Orders are kept per courier in <dataDir>/<courier>.json with
+// BEST (the ebill process service); SF (SF.cs) and KY Express (Kysy.cs). Orders are kept per courier in <dataDir>/<courier>.json with
 // waybill numbers issued in sequence. Run as "mono Couriers.exe <port> <dataDir>"; it listens on
 // http://127.0.0.1:<port>/ and routes by the end of the path each courier's address has.
 using System;
