@@ -71,7 +71,8 @@ namespace Tests
 
         // J114: DlgPrintYTO's default label (neither 130 nor 180), drawn in millimetres, prints its text where its frame
         // puts it: 下联 in the lower part's top row, between its frame at 83 mm (235 pt) and its first rule at 88 mm (249 pt),
-        // and the receiver's province, city and district whole from the left of their row at 23 mm (65 pt).
+        // right of the waybill number, and the receiver's province, city and district whole from the left of their row at
+        // 23 mm (65 pt); its text at its size, so the 上联 line and the receiver's phone number read whole.
         [Fact]
         public void YtoDefaultLabelPrintsItsTextInItsFrame()
         {
@@ -84,8 +85,11 @@ namespace Tests
             string pdf = YtoLabelPdf("{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend\":false,\"Extend180\":false,\"Extend130\":false,\"WareExplain\":\"OrderWareExplain\"}", msg, row => { });
             if (pdf != null)
             {
-                Assert.StartsWith("下联：此联由收件人", PdfText(pdf, "-x 0 -y 235 -W 283 -H 14"));
+                Assert.StartsWith("下联：此联由收件人", PdfText(pdf, "-x 150 -y 235 -W 133 -H 14"));
                 Assert.Contains("浙江省-杭州市-西湖区", PdfText(pdf, "-f 1 -l 1 -x 0 -y 60 -W 160 -H 20"));
+                string text = PdfText(pdf, "");
+                Assert.Contains("上联：此联由圆通速递留存", text);
+                Assert.Contains("电话：13900000000", text);
             }
         }
 

@@ -148,11 +148,12 @@ namespace Evmenia.DranoNo.Windows.Reports
 		protected Pen pen = new Pen(Color.Black, 0.08f);
 		protected Pen pen1 = new Pen(Color.Black, 1);
 		protected SolidBrush brush = new SolidBrush(Color.Black);
-		protected Font font7 = new Font("微软雅黑", 7,GraphicsUnit.Point);
-		protected Font font28 = new Font("微软雅黑", 28, GraphicsUnit.Point);
-		protected Font font16 = new Font("微软雅黑", 16, GraphicsUnit.Point);
-		protected Font font10 = new Font("微软雅黑", 10, GraphicsUnit.Point);
-		protected Font font12 = new Font("微软雅黑", 12,GraphicsUnit.Point);
+		// In World units, which a page in points draws at their size (Mono scales a Point font again there).
+		protected Font font7 = new Font("微软雅黑", 7,GraphicsUnit.World);
+		protected Font font28 = new Font("微软雅黑", 28, GraphicsUnit.World);
+		protected Font font16 = new Font("微软雅黑", 16, GraphicsUnit.World);
+		protected Font font10 = new Font("微软雅黑", 10, GraphicsUnit.World);
+		protected Font font12 = new Font("微软雅黑", 12,GraphicsUnit.World);
 		protected string title = "顺丰电子面单";
 
 		public CustomPrintSF(List<ExpressMessage> contentList, string sfaccount)
@@ -349,7 +350,7 @@ namespace Evmenia.DranoNo.Windows.Reports
 			{
 				garphics.DrawString("代收货款金额：" + service.value + "元\t卡号：" + service.value1, font7, brush, DPIUtil.MMToPt(margin + paddingLeft, currentY + fontHeight * 2 * 0.9f));
 			}
-			Font fontItalic = new Font("微软雅黑", 7, FontStyle.Italic);
+			Font fontItalic = new Font("微软雅黑", 7, FontStyle.Italic, GraphicsUnit.World);
 			size = new SizeF(69 - paddingLeft * 2, 15);
 			RectangleF orderNote = new RectangleF(new PointF(margin + paddingLeft, (currentY + fontHeight + paddingTop)), size);
 			format = StringFormat.GenericDefault;

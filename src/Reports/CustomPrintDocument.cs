@@ -150,6 +150,8 @@ namespace Evmenia.DranoNo.Windows.Reports
             ev.Graphics.PageUnit = GraphicsUnit.Point;
             foreach (ExpressLabel item in contentList[pageIndex].LabelSet)
             {
+                // Its font in World units, which a page in points draws at its size (Mono scales a Point font again there).
+                item.Font = new Font(item.Font.FontFamily, item.Font.Size, item.Font.Style, GraphicsUnit.World, item.Font.GdiCharSet);
                 // Label positions are in centimetres, shifted by the printer offset. For example,
                 // X = 5 with a left offset of 0.3 draws at 4.7 cm.
                 PointF point = new PointF(DPIUtil.CMToIN(item.X - cmLeft) * 72,

@@ -98,15 +98,16 @@ namespace Evmenia.DranoNo.Windows.Reports
 
         protected SolidBrush brushGray = new SolidBrush(Color.FromArgb(221, 221, 221));
 
-        protected Font font6 = new Font("微软雅黑", 6, GraphicsUnit.Point);
-        protected Font font7 = new Font("微软雅黑", 7, GraphicsUnit.Point);
-        protected Font font8 = new Font("微软雅黑", 8, GraphicsUnit.Point);
-        protected Font font9 = new Font("微软雅黑", 9, GraphicsUnit.Point);
-        protected Font font10 = new Font("微软雅黑", 10, GraphicsUnit.Point);
-        protected Font font12 = new Font("微软雅黑", 12, GraphicsUnit.Point);
-        protected Font font16 = new Font("微软雅黑", 16, GraphicsUnit.Point);
-        protected Font fontBig = new Font("黑体", 38, FontStyle.Bold, GraphicsUnit.Point);
-        protected Font fontMid = new Font("黑体", 24, FontStyle.Bold, GraphicsUnit.Point);
+        // In World units, which a page in points draws at their size (Mono scales a Point font again there).
+        protected Font font6 = new Font("微软雅黑", 6, GraphicsUnit.World);
+        protected Font font7 = new Font("微软雅黑", 7, GraphicsUnit.World);
+        protected Font font8 = new Font("微软雅黑", 8, GraphicsUnit.World);
+        protected Font font9 = new Font("微软雅黑", 9, GraphicsUnit.World);
+        protected Font font10 = new Font("微软雅黑", 10, GraphicsUnit.World);
+        protected Font font12 = new Font("微软雅黑", 12, GraphicsUnit.World);
+        protected Font font16 = new Font("微软雅黑", 16, GraphicsUnit.World);
+        protected Font fontBig = new Font("黑体", 38, FontStyle.Bold, GraphicsUnit.World);
+        protected Font fontMid = new Font("黑体", 24, FontStyle.Bold, GraphicsUnit.World);
 
         #endregion
 
