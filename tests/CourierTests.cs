@@ -89,6 +89,55 @@ namespace Tests
             }
         }
 
+        // J114: 销售出库 (FrmTakeOut) of two lines, the receiver in its note and 韵达快递 its carrier: 打印圆通电子面单 opens
+        // DlgPrintYTO on the form's message; 生成 numbers it, and on closing the note gets the number and the form YTO.
+        [Fact]
+        public void TakeOutYtoLabelGivesTheFormItsNumberAndCarrier()
+        {
+            BasicDataTests.SignIn("admin", "Admin@123");
+            int[] ids = new[] { "圆通鞋", "圆通杯" }.Select(n => int.Parse(BasicDataTests.Post("ProductService", "Create", new Evmenia.DranoNo.DataProviders.Entities.Product { Name = n, Code = n, Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()))).ToArray();
+            BasicDataTests.SignIn("admin", "Admin@123");
+            bool yto = UserSetting.YTOELogistics;
+            string option = UserSetting.YTOELogisticsOption;
+            List<Top.Api.Domain.LogisticsCompany> companies = AppCache.LogisticsCompanyList;
+            AppCache.LogisticsCompanyList = new List<Top.Api.Domain.LogisticsCompany> { new Top.Api.Domain.LogisticsCompany { Code = "YUNDA", Name = "韵达快递" }, new Top.Api.Domain.LogisticsCompany { Code = "YTO", Name = "圆通速递" } };
+            UserSetting.YTOELogistics = true;
+            UserSetting.YTOELogisticsOption = "{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":true,\"WareExplain\":\"OrderWareExplain\"}";
+            FrmTakeOut form = new FrmTakeOut(LORLARA.MMS.Components.Enumerations.FormType.SO, null, false);
+            TextBox note = BasicDataTests.Find<TextBox>(form, "txtNode");
+            ComboBox carrier = BasicDataTests.Find<ComboBox>(form, "cmbLogisticsCompany");
+            string number = null, receiver = null;
+            try
+            {
+                form.Show();
+                foreach (int id in ids) StockFormTests.AddLine(form, AppCache.ProductList.Single(p => p.ItemId == id), 1, 30);
+                note.Text = "李四 13900000000 浙江省杭州市西湖区文三路1号";
+                carrier.Text = "韵达快递";
+                bool closed = false;
+                BasicDataTests.Run(() => { BasicDataTests.Item(form, "menuPrintYTO").PerformClick(); closed = true; }, () => closed && note.Text.Contains("运单号:"), dialog =>
+                {
+                    if (!(dialog is DlgPrintYTO)) return;
+                    DataGridView grid = BasicDataTests.Find<DataGridView>(dialog, "grdTrades");
+                    ((Button)dialog.Controls.Find("btnCreate", true)[0]).PerformClick();
+                    Wait(() => "下单成功".Equals(grid.Rows[0].Cells["colResult"].Value));
+                    number = grid.Rows[0].Cells["colMainNo"].Value as string;
+                    receiver = grid.Rows[0].Cells["colName"].Value + " " + grid.Rows[0].Cells["colCity"].Value;
+                    dialog.Close();
+                });
+            }
+            finally
+            {
+                UserSetting.YTOELogistics = yto;
+                UserSetting.YTOELogisticsOption = option;
+                AppCache.LogisticsCompanyList = companies;
+            }
+            Assert.Equal("李四 杭州市", receiver);
+            Assert.StartsWith("YT", number);
+            Assert.EndsWith(" 运单号:" + number, note.Text);
+            Assert.Equal("圆通速递", carrier.Text);
+            form.Dispose();
+        }
+
         // DlgPrintYTO as FrmTakeOut opens it on one message under the given option: 生成 on the ticked row, the row then
         // checked by the given action, and 打印; the document printed, or null where there is no PDF queue.
         static string YtoLabelPdf(string option, ExpressMessage msg, Action<DataGridViewRow> created)

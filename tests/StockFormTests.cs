@@ -30,7 +30,7 @@ namespace Tests
 
         // Puts a product in the next empty line of a document's grid the way picking it from the search list does,
         // then types the quantity and the price.
-        static void AddLine(Form form, Product product, double num, double price)
+        internal static void AddLine(Form form, Product product, double num, double price)
         {
             DataGridView grid = Find<DataGridView>(form, "grdProducts");
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => r.Tag == null);

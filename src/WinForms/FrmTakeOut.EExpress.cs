@@ -459,6 +459,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 DlgPrintYTO frm = new DlgPrintYTO(messages);
                 frm.ShowDialog(this);
                 int val = frm.SuccessCount;
+                openedPrintTool = "YTO";
             }
             else if (sender == menuPrintSTO && UserSetting.STOELogistics && FrmWSHelper.GetELogisticsPlatform("STO") <= 0)
             {
