@@ -612,29 +612,36 @@ namespace Tests
             }
         }
 
-        // J108: 打印快递单 ▸ 中通快递 on a 1688 shop's two trades opens DlgPrintAL; 生成 draws their waybills and 打印 hands
-        // them to the Cainiao component (stubs/PrintHost), whose task has a document per waybill with its print data; the
-        // trades are kept as printed.
-        [Fact]
-        public void AlibabaWaybillsReachTheCainiaoComponent()
+        // J108: 打印快递单 ▸ 中通快递 on a 1688 shop's two trades opens DlgPrintAL; J106: ▸ 中通快运 (Taobao's code
+        // DISTRIBUTOR_13222803, set up as 3108002701_1011) on a Taobao shop's opens DlgPrintWLBLogistics, as FrmTakeOut's
+        // menu does. 生成 draws their waybills and 打印 hands them to the Cainiao component (stubs/PrintHost), whose task
+        // has a document per waybill with its print data; the trades are kept as printed.
+        [Theory]
+        [InlineData("AL", 3, "ZTO", "中通快递", "ZTO", "DlgPrintAL")]
+        [InlineData("TB", 0, "DISTRIBUTOR_13222803", "中通快运", "3108002701_1011", "DlgPrintWLBLogistics")]
+        public void PlatformWaybillsReachTheCainiaoComponent(string p, int platform, string code, string carrier, string cp, string opened)
         {
-            platforms.Put("AL", "alprint", new { waybill_accounts = new[] { new { cp_code = "ZTO", branch_code = "B1", branch_name = "杭州网点", quantity = 10, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
-            TaobaoStatus shop = platforms.Shop("AL", "alprint", 3);
-            string setting = UserSetting.ALELogistics;
-            UserSetting.ALELogistics = "ZTO";
+            platforms.Put(p, p.ToLower() + "print", new { waybill_accounts = new[] { new { cp_code = cp, branch_code = "B1", branch_name = "杭州网点", quantity = 10, address = new { province = "浙江省", city = "杭州市", district = "西湖区", detail = "文三路1号" } } } });
+            TaobaoStatus shop = platforms.Shop(p, p.ToLower() + "print", platform);
+            string[] settings = { UserSetting.ALELogistics, UserSetting.WlbELogistics };
+            UserSetting.ALELogistics = UserSetting.WlbELogistics = cp;
             List<LogisticsCompany> companies = AppCache.LogisticsCompanyList;
-            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = "ZTO", Name = "中通快递" } };
+            AppCache.LogisticsCompanyList = new List<LogisticsCompany> { new LogisticsCompany { Code = code, Name = carrier } };
+            Users ticket = Utility.Ticket;
+            Utility.Ticket = new Users { UserName = "admin", OrganId = "1" };
             long tid = 7970000000 + DateTime.Now.Ticks % 10000000;
             string printed = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "printed-" + Guid.NewGuid().ToString("N")), folder = System.IO.Path.Combine(printed, "cainiao");
             System.Diagnostics.Process host = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../stubs/PrintHost/bin/Debug/PrintHost.exe")) + "\" \"" + printed + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             host.StandardOutput.ReadLine();
             string[] codes = null;
+            string shown = null;
             JObject task = null;
             try
             {
-                FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, "AL"), Local(shop.Nick, tid + 1, "AL") });
-                PrintWith(window, "中通快递", dialog =>
+                FrmImportTaobaoOrder window = Window(shop.Nick, new List<Trade> { Local(shop.Nick, tid, p), Local(shop.Nick, tid + 1, p) });
+                PrintWith(window, carrier, dialog =>
                 {
+                    shown = dialog.GetType().Name;
                     ComboBox templates = Find<ComboBox>(dialog, "cmbTemplate"), sites = Find<ComboBox>(dialog, "cmbSite");
                     DataGridView grid = Find<DataGridView>(dialog, "grdTrades");
                     Func<string[]> numbers = () => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string).Where(c => !string.IsNullOrEmpty(c)).ToArray();
@@ -652,12 +659,15 @@ namespace Tests
             }
             finally
             {
-                UserSetting.ALELogistics = setting;
+                UserSetting.ALELogistics = settings[0];
+                UserSetting.WlbELogistics = settings[1];
                 AppCache.LogisticsCompanyList = companies;
+                Utility.Ticket = ticket;
                 host.Kill();
                 host.WaitForExit();
                 System.IO.Directory.Delete(printed, true);
             }
+            Assert.Equal(opened, shown);
             Assert.Equal(codes, task["documents"].Select(d => (string)d["documentID"]));
             Assert.Equal(codes, task["documents"].Select(d => (string)d["contents"][0]["data"]["waybillCode"]));
             Assert.All(new[] { tid, tid + 1 }, t => Assert.True(Evmenia.DranoNo.Windows.Dbase.TradeStatusManager.FindTrade(t) > 0));

@@ -513,13 +513,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // A waybill drawn before on another carrier is not this carrier's.
             list.ForEach(em => { if (em.LogisticsCompany != AppCache.GetLogisticsCompanyName(code)) em.ExpressCode = null; });
-            int platform = GetELogisticsPlatform(code, sellerNick, null);
+            // The window lists Taobao's carrier codes; the e-waybill setups and FrmTakeOut's menu keep a 快运 by its cp code
+            // (中通快运 3108002701_1011, not DISTRIBUTOR_13222803) and 跨越速运 as KYSY: route by those, as FrmTakeOut does.
+            WlbBase known = WlbBase.CreateInstance(code);
+            string type = "DISTRIBUTOR_13211725".Equals(code) ? "KYSY" : known != null && known.IsLogistics ? known.CpCode : code;
+            int platform = GetELogisticsPlatform(type, sellerNick, null);
             Form dlg = null;
             switch (platform)
             {
                 case 1:
-                    WlbBase wlb = WlbBase.CreateInstance(code);
-                    if (wlb != null) dlg = new DlgPrintWLB(wlb, list);
+                    WlbBase wlb = WlbBase.CreateInstance(type);
+                    if (wlb != null) dlg = wlb.IsLogistics ? new DlgPrintWLBLogistics(wlb, list) : new DlgPrintWLB(wlb, list);
                     break;
                 case 2:
                     JDAlphaBase alpha = JDAlphaBase.CreateInstance(code);
@@ -530,8 +534,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     if (al != null) dlg = new DlgPrintAL(al, list);
                     break;
                 case 8:
-                    PDDBase pdd = PDDBase.CreateInstance(code);
-                    if (pdd != null) dlg = new DlgPrintPDDV2(pdd, list);
+                    PDDBase pdd = PDDBase.CreateInstance(type);
+                    if (pdd != null) dlg = pdd.IsLogistics ? new DlgPrintPDDLogistics(pdd, list) : new DlgPrintPDDV2(pdd, list);
                     break;
                 case 11:
                     DYBase dy = DYBase.CreateInstance(code);
@@ -557,6 +561,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     else if ("HTKY".Equals(code) && UserSetting.HTKYELogistics) dlg = new DlgPrintHTKY(list);
                     else if ("UC".Equals(code) && UserSetting.UCELogistics) dlg = new DlgPrintUC(list);
                     else if ("JDKD".Equals(code) && UserSetting.JDELogistics) dlg = new DlgPrintJDKD(DecryptJdReceivers(list));
+                    else if ("SF".Equals(code) && UserSetting.SFELogistics) dlg = new DlgPrintSF(list);
+                    else if ("KYSY".Equals(type) && UserSetting.KYSYELogistics) dlg = new DlgPrintKYSY(list);
                     else
                     {
                         list.ForEach(em => em.LogisticsCompany = code); // FrmExpressInput selects the carrier by its code
