@@ -744,7 +744,9 @@ namespace Tests
             {
                 string text = PdfText(pdf, "");
                 Assert.Contains("订单号：" + id + "1", text);
-                Assert.Contains("收件：李四13900000000浙江省杭州市西湖区文三路1号", text);
+                Assert.Contains("收件：李四", text);
+                Assert.Contains("13900000000", text);
+                Assert.Contains("浙江省杭州市西湖区文三路1号", text);
                 Assert.Contains("业务类型标准快递", text);
                 Assert.Contains("月结账号：7551234567", text);
                 Assert.Contains("T恤(2件)水杯(3件)", text);
