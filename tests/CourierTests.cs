@@ -698,8 +698,8 @@ namespace Tests
 
         // J113: DlgPrintSF as 销售出库 ▸ 打印顺丰电子面单 opens it, on two stock-outs of two lines each (the customer code and
         // check word SF gave set in 非菜鸟电子面单配置): 生成 has SF number both rows (OrderService) and keeps each number with
-        // its order; 打印 prints both labels; the dialog reopened for the same stock-outs shows the numbers drawn before, and
-        // 生成 draws no second one.
+        // its order; 打印 prints both labels; the dialog reopened for the same stock-outs shows the numbers drawn before, prints
+        // them again with the codes SF gave (not the cities the messages come with), and 生成 draws no second one.
         [Fact]
         public void SfDialogDrawsPrintsAndKeepsItsNumbers()
         {
@@ -711,9 +711,10 @@ namespace Tests
             UserSetting.ExpressTemplatePrinter.Remove("E-SF");
             string[] numbers = null;
             DateTime printed = DateTime.Now;
+            List<ExpressMessage> orders = SfOrders(id), again = SfOrders(id);
             try
             {
-                SfDialog(SfOrders(id), (dlg, grid) =>
+                SfDialog(orders, (dlg, grid) =>
                 {
                     BasicDataTests.Click(dlg, "btnCreate");
                     Assert.True(Wait(() => grid.Rows.Cast<DataGridViewRow>().All(r => "取号成功".Equals(r.Cells["colResult"].Value))), grid.Rows[0].Cells["colResult"].Value as string);
@@ -727,12 +728,16 @@ namespace Tests
                 Assert.Equal(2, numbers.Where(n => n != null && n.StartsWith("SF")).Distinct().Count());
                 Assert.Equal(new[] { id + "1", id + "2" }, numbers.Select(n => WlbWaybillCodeV2Manager.FindCodeByCode("SF", n).OrderId));
 
-                SfDialog(SfOrders(id), (dlg, grid) =>
+                SfDialog(again, (dlg, grid) =>
                 {
                     Assert.Equal(numbers, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["colMainNo"].Value as string));
                     // No ticked row is without a number: 生成 only says so (请先勾选还没有运单号的订单), answered here.
                     BasicDataTests.Run(() => BasicDataTests.Click(dlg, "btnCreate"), () => true);
+                    if (System.Drawing.Printing.PrinterSettings.InstalledPrinters.Count > 0) BasicDataTests.Click(dlg, "btnPrint");
                 });
+                // The reprint has SF's origin and destination codes (the stand-in's numbered centers) as the first print, not the cities.
+                Assert.All(orders, m => Assert.Matches(@"^\d+/\d+$", m.SenderSite + "/" + m.ReceiverSite));
+                Assert.Equal(orders.Select(m => m.SenderSite + "/" + m.ReceiverSite), again.Select(m => m.SenderSite + "/" + m.ReceiverSite));
                 Assert.All(new[] { id + "1", id + "2" }, o => Assert.Single(WlbWaybillCodeV2Manager.FindCodes("SF", o, string.Empty)));
             }
             finally
@@ -794,7 +799,7 @@ namespace Tests
         {
             return new[] { "1", "2" }.Select(n => new ExpressMessage
             {
-                OrderId = id + n, AllOrderIds = id + n, SellerNick = "测试店", SenderName = "张三", SenderOrgan = "测试店", SenderMobile = "13800000000", SenderProvince = "上海市",
+                OrderId = id + n, AllOrderIds = id + n, SellerNick = "测试店", SenderSite = "上海", ReceiverSite = "杭州", SenderName = "张三", SenderOrgan = "测试店", SenderMobile = "13800000000", SenderProvince = "上海市",
                 SenderCity = "上海市", SenderTown = "青浦区", SenderAddress = "示例路1号", SenderFullAddress = "上海市上海市青浦区示例路1号", ReceiverName = "李四",
                 ReceiverMobile = "13900000000", ReceiverProvince = "浙江省", ReceiverCity = "杭州市", ReceiverTown = "西湖区", ReceiverAddress = "文三路1号",
                 ReceiverFullAddress = "浙江省杭州市西湖区文三路1号", OrderWareExplain = "T恤(2件)\r\n水杯(3件)", OrderNum = "5", Weight = "1.5", PageNo = "1"
@@ -889,6 +894,10 @@ namespace Tests
                         }
                     }
                 }
+                // Reopened for the same orders as FrmTakeOut gives them (no number, the city as site): each kept number comes with its sort code.
+                List<ExpressMessage> again = list.Select(m => new ExpressMessage { OrderId = m.OrderId, ReceiverSite = "杭州" }).ToList();
+                using (Form dlg = new DlgPrintKYSY(again)) dlg.Show();
+                Assert.Equal(list.Select(m => m.ExpressCode + m.ReceiverSite), again.Select(m => m.ExpressCode + m.ReceiverSite));
             }
             finally
             {

@@ -93,13 +93,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             foreach (ExpressMessage msg in ExpressList)
             {
-                // 以前取过的号（未取消）直接带出，可以重打
+                // 以前取过的号（未取消）连同取号时的原寄地、目的地代码直接带出，重打的面单与首次相同
                 if (string.IsNullOrEmpty(msg.ExpressCode))
                 {
                     List<WlbWaybillCodeV2> codes = WlbWaybillCodeV2Manager.FindCodes(CpCode, msg.OrderId, string.Empty);
                     if (codes != null && codes.Count > 0)
                     {
                         msg.ExpressCode = codes[0].WaybillCode;
+                        if (!string.IsNullOrEmpty(codes[0].ShippingCode)) msg.SenderSite = codes[0].ShippingCode;
+                        if (!string.IsNullOrEmpty(codes[0].ConsigneeCode)) msg.ReceiverSite = codes[0].ConsigneeCode;
                     }
                 }
                 int index = grdTrades.Rows.Add("True", string.Empty, msg.ExpressCode, msg.OrderId, msg.ReceiverName,
@@ -204,6 +206,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     code.City = msg.ReceiverCity;
                     code.Town = msg.ReceiverTown;
                     code.Address = msg.ReceiverAddress;
+                    code.ShippingCode = msg.SenderSite;
+                    code.ConsigneeCode = msg.ReceiverSite;
                     // 主单的包裹号记为 -1：FindCodes 不返回包裹号为空的记录，重开窗口时带不出已取的号
                     code.PackageId = string.IsNullOrEmpty(msg.PackageId) ? "-1" : msg.PackageId;
                     code.PrintConfig = msg.OrderWareExplain;
