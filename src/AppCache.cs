@@ -989,7 +989,7 @@ namespace Evmenia.DranoNo.Windows
             {
                 return "苏宁快递";
             }
-            if ("CN7000001003751".Equals(code))
+            if ("CN7000001003751".Equals(code) || "KYSY".Equals(code))
             {
                 return "跨越速运";
             }

@@ -93,20 +93,30 @@ namespace Tests
             }
         }
 
-        // J114: 销售出库 (FrmTakeOut) of two lines, the receiver in its note and 韵达快递 its carrier: 打印圆通电子面单 opens
-        // DlgPrintYTO on the form's message; 生成 numbers it, and on closing the note gets the number and the form YTO.
-        [Fact]
-        public void TakeOutYtoLabelGivesTheFormItsNumberAndCarrier()
+        // J114: 销售出库 (FrmTakeOut) of two lines, the receiver in its note and 韵达快递 its carrier: 打印圆通电子面单 (or
+        // 打印跨越电子面单, KYSY switched on) opens its dialog on the form's message; 生成 numbers it, and on closing the note
+        // gets the number and the form the courier (跨越速运 by the program's own table, Taobao's list having no KYSY).
+        [Theory]
+        [InlineData("menuPrintYTO", "DlgPrintYTO", "下单成功", "YT", "圆通速递")]
+        [InlineData("menuPrintKYSY", "DlgPrintKYSY", "取号成功", "57", "跨越速运")]
+        public void TakeOutLabelGivesTheFormItsNumberAndCarrier(string menu, string dialogType, string created, string prefix, string name)
         {
+            new SqliteHelper();
+            // Signing in reloads the system settings: the couriers' stand-in's SFApiUrl is put back at the end.
+            List<Evmenia.DranoNo.DataProviders.Entities.SystemSetting> settings = AppCache.SystemSettingList;
             BasicDataTests.SignIn("admin", "Admin@123");
             int[] ids = new[] { "圆通鞋", "圆通杯" }.Select(n => int.Parse(BasicDataTests.Post("ProductService", "Create", new Evmenia.DranoNo.DataProviders.Entities.Product { Name = n, Code = n, Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()))).ToArray();
             BasicDataTests.SignIn("admin", "Admin@123");
             bool yto = UserSetting.YTOELogistics;
             string option = UserSetting.YTOELogisticsOption;
+            bool kysy = UserSetting.KYSYELogistics;
+            string kysyOption = UserSetting.KYSYELogisticsOption;
             List<Top.Api.Domain.LogisticsCompany> companies = AppCache.LogisticsCompanyList;
             AppCache.LogisticsCompanyList = new List<Top.Api.Domain.LogisticsCompany> { new Top.Api.Domain.LogisticsCompany { Code = "YUNDA", Name = "韵达快递" }, new Top.Api.Domain.LogisticsCompany { Code = "YTO", Name = "圆通速递" } };
             UserSetting.YTOELogistics = true;
             UserSetting.YTOELogisticsOption = "{\"ClientId\":\"C2\",\"PartnerId\":\"P2\",\"Extend180\":false,\"Extend130\":true,\"WareExplain\":\"OrderWareExplain\"}";
+            UserSetting.KYSYELogistics = true;
+            UserSetting.KYSYELogisticsOption = "{\"ClientId\":\"C1\",\"MonthCardNo\":\"M1\",\"ServiceMode\":\"次日达\",\"WareKey\":\"\",\"Height\":\"210\"}";
             FrmTakeOut form = new FrmTakeOut(LORLARA.MMS.Components.Enumerations.FormType.SO, null, false);
             TextBox note = BasicDataTests.Find<TextBox>(form, "txtNode");
             ComboBox carrier = BasicDataTests.Find<ComboBox>(form, "cmbLogisticsCompany");
@@ -118,14 +128,14 @@ namespace Tests
                 note.Text = "李四 13900000000 浙江省杭州市西湖区文三路1号";
                 carrier.Text = "韵达快递";
                 bool closed = false;
-                BasicDataTests.Run(() => { BasicDataTests.Item(form, "menuPrintYTO").PerformClick(); closed = true; }, () => closed && note.Text.Contains("运单号:"), dialog =>
+                BasicDataTests.Run(() => { BasicDataTests.Item(form, menu).PerformClick(); closed = true; }, () => closed && note.Text.Contains("运单号:"), dialog =>
                 {
-                    if (!(dialog is DlgPrintYTO)) return;
+                    if (dialog.GetType().Name != dialogType) return;
                     DataGridView grid = BasicDataTests.Find<DataGridView>(dialog, "grdTrades");
                     ((Button)dialog.Controls.Find("btnCreate", true)[0]).PerformClick();
-                    Wait(() => "下单成功".Equals(grid.Rows[0].Cells["colResult"].Value));
+                    Wait(() => created.Equals(grid.Rows[0].Cells["colResult"].Value));
                     number = grid.Rows[0].Cells["colMainNo"].Value as string;
-                    receiver = grid.Rows[0].Cells["colName"].Value + " " + grid.Rows[0].Cells["colCity"].Value;
+                    receiver = ((ExpressMessage)grid.Rows[0].Tag).ReceiverName + " " + ((ExpressMessage)grid.Rows[0].Tag).ReceiverCity;
                     dialog.Close();
                 });
             }
@@ -133,12 +143,15 @@ namespace Tests
             {
                 UserSetting.YTOELogistics = yto;
                 UserSetting.YTOELogisticsOption = option;
+                UserSetting.KYSYELogistics = kysy;
+                UserSetting.KYSYELogisticsOption = kysyOption;
                 AppCache.LogisticsCompanyList = companies;
+                AppCache.SystemSettingList = settings;
             }
             Assert.Equal("李四 杭州市", receiver);
-            Assert.StartsWith("YT", number);
+            Assert.StartsWith(prefix, number);
             Assert.EndsWith(" 运单号:" + number, note.Text);
-            Assert.Equal("圆通速递", carrier.Text);
+            Assert.Equal(name, carrier.Text);
             form.Dispose();
         }
 
