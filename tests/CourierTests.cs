@@ -709,6 +709,8 @@ namespace Tests
             string id = "SO" + DateTime.Now.Ticks % 10000000000, option = UserSetting.SFELogisticsOption;
             UserSetting.SFELogisticsOption = SfOption(id, null);
             UserSetting.ExpressTemplatePrinter.Remove("E-SF");
+            // The screen's resolution, which the main window's paint gives the barcodes' sizes.
+            DPIUtil.Dpi = new System.Drawing.Size(96, 96);
             string[] numbers = null;
             DateTime printed = DateTime.Now;
             try
@@ -750,6 +752,8 @@ namespace Tests
                 Assert.Contains("业务类型标准快递", text);
                 Assert.Contains("月结账号：7551234567", text);
                 Assert.Contains("T恤(2件)水杯(3件)", text);
+                // Each number under both its barcodes.
+                Assert.All(numbers, n => Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(text, n).Count));
             }
         }
 

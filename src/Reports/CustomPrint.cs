@@ -419,8 +419,9 @@ namespace Evmenia.DranoNo.Windows.Reports
 
 			// Barcodes are placed in pixels through DPIUtil.CMToPx, so mm positions are scaled by
 			// 0.1 to cm. For example, (2 + 3 + 1) * 0.1 = 0.6 cm across and (2 + 38 + 10) * 0.1 =
-			// 5 cm down.
-			garphics.PageUnit = GraphicsUnit.Pixel;
+			// 5 cm down. The page stays in points, where Mono prints the numbers under them at font7's size (on a page
+			// in pixels it drops them).
+			garphics.PageUnit = GraphicsUnit.Point;
 			ExpressLabel label = new ExpressLabel();
 			label.Text = form.ExpressCode;
 			label.Width = 6.5F;
@@ -613,7 +614,7 @@ namespace Evmenia.DranoNo.Windows.Reports
 		}
 		protected override void Print(Graphics garphics, ExpressMessage form)
 		{
-			// The base method leaves PageUnit at Pixel after its barcodes, so it must be set back
+			// The base method leaves PageUnit at Point after its barcodes, so it must be set back
 			// to mm before drawing more.
 			base.Print(garphics, form);
 			garphics.PageUnit = GraphicsUnit.Millimeter;
@@ -668,7 +669,7 @@ namespace Evmenia.DranoNo.Windows.Reports
 			format.Trimming = StringTrimming.EllipsisWord;
 			garphics.DrawString(GetWareExplain(form), font7, brush, DPIUtil.MMToPt(rect), format);
 
-			garphics.PageUnit = GraphicsUnit.Pixel;
+			garphics.PageUnit = GraphicsUnit.Point;
 			ExpressLabel label = new ExpressLabel();
 			label.Text = form.ExpressCode;
 			label.Width = 5.5F;

@@ -406,10 +406,10 @@ namespace Evmenia.DranoNo.Windows.Reports
             drawRect = new RectangleF(new PointF(margin + 1.0f, currY - 5.4f - 7), resize);
             garphics.DrawString(form.SellerNick + "    买家昵称：" + form.OrderNick + "\n买家留言：" + (!string.IsNullOrEmpty(form.BuyerMessage) ? form.BuyerMessage : "无") + "  卖家备注：" + (!string.IsNullOrEmpty(form.OrderNote) ? form.OrderNote : "无"),
                         font8, brush, DPIUtil.MMToPt(drawRect), strFormatSite);
-            // 切换到像素单位
-            garphics.PageUnit = GraphicsUnit.Pixel;
+            // 切换到点单位 (on a page in pixels Mono prints no number under the lower barcode)
+            garphics.PageUnit = GraphicsUnit.Point;
             // This must come after every millimetre-based call, because the PageUnit change
-            // affects all later drawing. From here on the barcode positions are pixel coordinates:
+            // affects all later drawing. The barcode positions are in hundredths of an inch:
             // the upper one is at y 26 and the lower one at y 942.
             DrawCodebar(garphics, brush, form.ExpressCode, new Point(2, 26));
             DrawCodebar1(garphics, brush, form.ExpressCode, new Point(2, 942));

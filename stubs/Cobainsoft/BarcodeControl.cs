@@ -98,7 +98,9 @@ namespace Cobainsoft.Windows.Forms
                 return;
             }
             string text = BarcodeType == BarcodeType.Code39 && ShowCode39StartStop ? "*" + Data + "*" : Data;
-            float textHeight = Font.GetHeight(g);
+            // The line's height as drawn: Mono's Font.GetHeight reads a World font's size as pixels (3/4 of it on a page
+            // in points), and the number's foot was cut off below it.
+            float textHeight = g.MeasureString(text, Font).Height;
             float bar = bounds.Width / matrix.Width;
             for (int x = 0; x < matrix.Width; x++)
             {
