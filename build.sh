@@ -85,7 +85,9 @@ run_program() {
     done
     pdf_printer
     cd "$(dirname "$exe")"
-    MONO_IOMAP=all under_x mono "$(basename "$exe")"
+    # The program restarts itself (切换用户登录, 系统重建): Mono starts it anew by its full path as the first one ends.
+    # Wait for the last one before the stand-ins (and xvfb-run's display) stop.
+    MONO_IOMAP=all under_x sh -c 'mono "$1"; while pgrep -f "mono $(pwd -P)/$1\$" >/dev/null; do sleep 1; done' sh "$(basename "$exe")"
 }
 
 case "${1:-}" in
