@@ -73,7 +73,7 @@ namespace Evmenia.DranoNo.Windows {
                         ErrorMessage = jsonArray[0].ToString();
                     } else
                         ErrorMessage = "未知错误";
-                } else {
+                } else if (!IsError) {
                     ParseData(json);
                 }
             } catch (Exception) {
