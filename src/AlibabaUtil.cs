@@ -419,7 +419,7 @@ namespace Evmenia.DranoNo.Windows {
                 if (!String.IsNullOrEmpty(json.Text)) {
                     if (json.Text.Trim().StartsWith("{")) {
                         ResponseError error = ParseError(json.Text);
-                        if ("401".Equals(error.Error)) {
+                        if (error != null && "401".Equals(error.Error)) {
                             bool toReturn = false;
                             TaobaoStatus ts = AppCache.FindTaobaoStatus(nick);
                             // A refresh is attempted only when a refresh token longer than 10
@@ -1836,7 +1836,7 @@ namespace Evmenia.DranoNo.Windows {
             // Only platform-3 shops whose access token has not yet expired are queried. Each
             // shop's error is dropped, and each queried shop that finds nothing adds its own -1.
             foreach (TaobaoStatus s in AppCache.TaobaoStatusList) {
-                if (s.Platform == 3 && s.SessionKey.Length > 10) {
+                if (s.Platform == 3 && !string.IsNullOrEmpty(s.SessionKey) && s.SessionKey.Length > 10) {
                     if (s.R2Expires.CompareTo(AppCache.SystemTime) > 0) {
                         string errorMsg = null;
                         toRet.AddRange(RequestTradeIdWithReceiver(s.SessionKey, name, mobile, out errorMsg));
