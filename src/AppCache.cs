@@ -402,10 +402,10 @@ namespace Evmenia.DranoNo.Windows
             ProductCategory category = GetProductCategory(categoryId);
             if (category != null)
             {
-                // True when "-" plus the parent id appears anywhere after the first character of
-                // the path. For example, a path "0-3-17" with parentId 3 gives index 1, so the
+                // True when the parent id appears as a whole "-"-separated segment after the first
+                // character of the path. For example, a path "0-3-17" with parentId 3 gives index 1, so the
                 // result is true.
-                return category.Path.IndexOf("-" + parentId.ToString()) > 0;
+                return (category.Path + "-").IndexOf("-" + parentId.ToString() + "-") > 0;
             }
             return false;
         }

@@ -272,6 +272,23 @@ namespace Tests
             main.Dispose();
         }
 
+        // A category filter (TabProductList, FrmStocktake) takes in the categories under the chosen one, and no other.
+        [Fact]
+        public void CategoryIsChildOnlyOfItsAncestors()
+        {
+            List<ProductCategory> categories = AppCache.ProductCategoryList;
+            AppCache.ProductCategoryList = new List<ProductCategory> { new ProductCategory { CategoryId = 40, Path = "0-1-31-40" } };
+            try
+            {
+                Assert.True(AppCache.IsChildCategory(40, 31));
+                Assert.False(AppCache.IsChildCategory(40, 3));
+            }
+            finally
+            {
+                AppCache.ProductCategoryList = categories;
+            }
+        }
+
         // J29: a brand added through FrmBrandCategoryAdd is listed by TabBrandCategory and leaves it on delete.
         [Fact]
         public void BrandIsAddedAndDeleted()
