@@ -403,6 +403,9 @@ namespace Evmenia.DranoNo.Windows
         {
             get
             {
+                System.Version current;
+                if (System.Version.TryParse(Version, out current))
+                    return current >= new System.Version(0, 4, 7, 0);
                 return Version.CompareTo("0.4.7.0") >= 0;
             }
         }
