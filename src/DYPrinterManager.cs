@@ -299,7 +299,7 @@ namespace Evmenia.DranoNo.Windows
             options.Put("requestID", Guid.NewGuid().ToString("N"));
             options.Put("version", "1.0");
             options.Put("taskID", jsonArray);
-            PDDPrinterManager.Send(options.ToString());
+            Send(options.ToString());
             return jsonArray.Count;
         }
 
