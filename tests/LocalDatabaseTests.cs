@@ -36,5 +36,19 @@ namespace Tests
             Assert.Equal("测试店", flags.SellerNick);
             Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), flags.CreateTime);
         }
+
+        // The item codes kept beside a shop's platform items (DlgLoadTrades) are no longer found once the item is
+        // deleted.
+        [Fact]
+        public void DeletedProductReferenceIsNotFound()
+        {
+            new SqliteHelper();
+            long itemId = DateTime.Now.Ticks / 10000;
+            ProductReferenceManager.SaveProductReferences(new List<ProductReference> { new ProductReference { SellerNick = "测试店", ItemId = itemId, Code = "TX", SkuId = "601", SkuCode = "TX-R", Modified = DateTime.Now } });
+            Assert.Equal(new[] { "TX", "TX-R" }, ProductReferenceManager.FindCodes("测试店", itemId, "601"));
+
+            Assert.True(ProductReferenceManager.Delete("测试店", itemId));
+            Assert.Equal(new string[2], ProductReferenceManager.FindCodes("测试店", itemId, "601"));
+        }
     }
 }

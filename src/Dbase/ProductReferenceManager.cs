@@ -9,10 +9,14 @@ namespace Evmenia.DranoNo.Windows.Dbase
     {
         /// <summary>
         /// Maps "sellerNick.itemId.skuId" to the two-slot array FindCodes returns. Misses are
-        /// cached too, as arrays of two nulls. Only SaveProductReferences empties it, and only when
-        /// it changed at least one row.
+        /// cached too, as arrays of two nulls. SaveProductReferences, Delete, DeleteSku and Clear
+        /// empty it, and only when they changed at least one row.
         /// </summary>
         private static Dictionary<string, string[]> CodesCache = new Dictionary<string, string[]>();
+
+        private static readonly object CodesCacheLock = new object();
+
+        private static int CodesCacheVersion = 0;
 
         /// <summary>
         /// 保存商品引用到数据库，假设批次内部不存在重复记录
@@ -110,9 +114,9 @@ namespace Evmenia.DranoNo.Windows.Dbase
 
             // A batch that matched no rows leaves the cache as it was. Any change drops every
             // cached entry, not only the ones touched.
-            if (CodesCache != null && count > 0)
+            if (count > 0)
             {
-                CodesCache.Clear();
+                ClearCodesCache();
             }
 
             return count;
@@ -151,9 +155,14 @@ namespace Evmenia.DranoNo.Windows.Dbase
             // Null and empty skuId give the same key. For example, ("shop", 123, null) becomes
             // "shop.123.", and both take the SkuId IS NULL query.
             string cacheKey = sellerNick + "." + itemId + "." + skuId;
-            if (CodesCache != null && CodesCache.ContainsKey(cacheKey))
+            int version;
+            lock (CodesCacheLock)
             {
-                return CodesCache[cacheKey];
+                if (CodesCache != null && CodesCache.ContainsKey(cacheKey))
+                {
+                    return CodesCache[cacheKey];
+                }
+                version = CodesCacheVersion;
             }
 
             // When no row matches, both slots stay null, and that result is cached like a hit.
@@ -198,11 +207,17 @@ namespace Evmenia.DranoNo.Windows.Dbase
                 reader.Close();
             }
 
-            if (CodesCache == null)
+            lock (CodesCacheLock)
             {
-                CodesCache = new Dictionary<string, string[]>();
+                if (CodesCache == null)
+                {
+                    CodesCache = new Dictionary<string, string[]>();
+                }
+                if (version == CodesCacheVersion)
+                {
+                    CodesCache[cacheKey] = codes;
+                }
             }
-            CodesCache[cacheKey] = codes;
 
             return codes;
         }
@@ -286,12 +301,20 @@ namespace Evmenia.DranoNo.Windows.Dbase
         {
             // This removes the item-level row and every variant row of the item for this seller.
             int row = SqliteHelper.ExecuteNonQuery("DELETE FROM ProductReference WHERE SellerNick=? AND ItemId=?", new object[] { nick, itemId });
+            if (row > 0)
+            {
+                ClearCodesCache();
+            }
             return row > 0;
         }
 
         public static bool DeleteSku(string nick, long skuId)
         {
             int row = SqliteHelper.ExecuteNonQuery("DELETE FROM ProductReference WHERE SellerNick=? AND SkuId=?", new object[] { nick, skuId });
+            if (row > 0)
+            {
+                ClearCodesCache();
+            }
             return row > 0;
         }
 
@@ -300,10 +323,26 @@ namespace Evmenia.DranoNo.Windows.Dbase
             // Rows whose Modified is 0 or negative survive a Clear. FindLastModified still counts
             // those with Modified 0.
             int row = SqliteHelper.ExecuteNonQuery("DELETE FROM ProductReference WHERE SellerNick=? AND Modified>0", new object[] { nick });
+            if (row > 0)
+            {
+                ClearCodesCache();
+            }
             return row > 0;
         }
 
         #region private methods
+
+        private static void ClearCodesCache()
+        {
+            lock (CodesCacheLock)
+            {
+                CodesCacheVersion++;
+                if (CodesCache != null)
+                {
+                    CodesCache.Clear();
+                }
+            }
+        }
 
         private static ProductReference PopProductReferenceFromReader(SQLiteDataReader dr)
         {
