@@ -99,7 +99,6 @@ advance_status=?,good_return_time=?,reason=?,desc=?,alipay_no=? WHERE refund_id=
                             cmd.Parameters.AddWithValue(string.Empty, refund.AlipayNo);
                             cmd.Parameters.AddWithValue(string.Empty, refund.Price);
                             cmd.Parameters.AddWithValue(string.Empty, refund.GoodReturnTime);
-                            cmd.Parameters.AddWithValue(string.Empty, refund.AlipayNo);
                             cmd.ExecuteNonQuery();
                             Utility.WriteLine("create Refund:" + refund.RefundId);
                         }
@@ -271,10 +270,10 @@ advance_status=?,good_return_time=?,reason=?,desc=?,alipay_no=? WHERE refund_id=
                                 sbS.Append(",");
                             }
                             sbS.Append("?");
-                            System.Text.RegularExpressions.Match m = Regex2.Match(s);
+                            System.Text.RegularExpressions.Match m = Regex2.Match(s.Trim());
                             if (m.Success)
                             {//拼多多短编号处理
-                                tidArgs.Add(PinDuoDuoUtil.ParseShortTid(s));
+                                tidArgs.Add(PinDuoDuoUtil.ParseShortTid(s.Trim()));
                             }
                             else
                             {
