@@ -225,6 +225,7 @@ namespace Evmenia.DranoNo.Windows.Dbase
                                     Utility.WriteLine("create trade:" + trade.Tid + " error, column tid is not unique");
                                     continue;
                                 }
+                                throw;
                             }
                             if(trade.Orders != null)
                             {
