@@ -265,7 +265,7 @@ namespace Evmenia.DranoNo.Windows.Dbase
                                     // The local edit is newer than the incoming copy, so the local
                                     // values stay and the row is marked to be uploaded again.
                                     listSql.Add("UPDATE TopTrade SET Changed=1 WHERE TradeId=?");
-                                    listSqlArgs.Add(new object[] { SqliteHelper.ParseTimeStamp(AppCache.SystemTime), topTradeStatus.TradeId });
+                                    listSqlArgs.Add(new object[] { topTradeStatus.TradeId });
                                 }
                             }
                         }
