@@ -941,7 +941,7 @@ namespace Evmenia.DranoNo.Windows
                                     addrResult = new AddressResult();
                                     // Shop nicks carry a "DW:" prefix (see ParseTbTrade), which is
                                     // swapped for "MID:" here.
-                                    addrResult.SellerCompany = nick.Replace("DW:", "MID:"); 
+                                    addrResult.SellerCompany = nick == null ? null : nick.Replace("DW:", "MID:"); 
                                     addrResult.ContactName = DeWuUtil.GetStringValue(record["contact_name"]);
                                     addrResult.MobilePhone = DeWuUtil.GetStringValue(record["mobile"]);
                                     addrResult.Province = DeWuUtil.GetStringValue(record["province"]);
@@ -971,7 +971,12 @@ namespace Evmenia.DranoNo.Windows
                             }
                             else
                             {
-                                return RequestDefaultDeliverAddress(null, accessToken, out errorMsg);
+                                var retried = RequestDefaultDeliverAddress(null, accessToken, out errorMsg);
+                                if (retried != null)
+                                {
+                                    retried.SellerCompany = nick.Replace("DW:", "MID:");
+                                }
+                                return retried;
                             }
                         }
                         errorMsg = error.Message;
@@ -1274,7 +1279,16 @@ namespace Evmenia.DranoNo.Windows
                                 // trigger another refresh. RefreshTokenOk returns null for an
                                 // empty nick, which ends with the 续期失败 message. The same pattern
                                 // bounds every method below to one refresh.
-                                return RequestTrade(null, accessToken, orderId, out errorMsg);
+                                var retried = RequestTrade(null, accessToken, orderId, out errorMsg);
+                                if (retried != null)
+                                {
+                                    retried.SellerNick = nick.StartsWith("DW:") ? nick : "DW:" + nick;
+                                    foreach (var o in retried.Orders)
+                                    {
+                                        o.SellerNick = retried.SellerNick;
+                                    }
+                                }
+                                return retried;
                             }
                         }
                         errorMsg = error.Message;
@@ -1298,7 +1312,7 @@ namespace Evmenia.DranoNo.Windows
             var rval = new Top.Api.Domain.Trade();
             rval.TradeFrom = "DW";
             //加入DW前缀用于区别淘宝平台店铺
-            if (nick.StartsWith("DW:"))
+            if (nick == null || nick.StartsWith("DW:"))
             {
                 rval.SellerNick = nick;
             }
@@ -1349,10 +1363,9 @@ namespace Evmenia.DranoNo.Windows
                 if (string.IsNullOrEmpty(rval.BuyerNick))
                 {
                     // BuyerNick is never set before this point, so it is always built from the
-                    // receiver name and the first six characters of buyer_only_address_id. An id
-                    // shorter than six characters makes Substring throw, and the catch below
-                    // returns null for the whole order.
-                    rval.BuyerNick = rval.ReceiverName + "(" + rval.BuyerOpenUid.Substring(0, 6) + ")";
+                    // receiver name and the first six characters of buyer_only_address_id, or the
+                    // whole id when it is shorter.
+                    rval.BuyerNick = rval.ReceiverName + "(" + (rval.BuyerOpenUid != null && rval.BuyerOpenUid.Length > 6 ? rval.BuyerOpenUid.Substring(0, 6) : rval.BuyerOpenUid) + ")";
                 }
                 if (string.IsNullOrEmpty(rval.ReceiverName))
                 {
