@@ -252,8 +252,12 @@ namespace Evmenia.DranoNo.Windows
                     // 15 s per image; a slow image delays the rest of the page, which load one
                     // after another.
                     request.Timeout = 15000;
-                    Stream stream = request.GetResponse().GetResponseStream();
-                    aimg.Image = Image.FromStream(stream);
+                    using (WebResponse response = request.GetResponse())
+                    using (Stream stream = response.GetResponseStream())
+                    using (Image img = Image.FromStream(stream))
+                    {
+                        aimg.Image = new Bitmap(img);
+                    }
                     Utility.WriteLine("download img:" + aimg.ImgUrl + " success");
 
                     requestImageWorker.ReportProgress(i, aimg);
@@ -310,6 +314,11 @@ namespace Evmenia.DranoNo.Windows
         {
             // Reset before LoadData, which treats page 1 as a fresh search that clears the list
             // and cancels thumbnails.
+            if (requestListWorker != null && requestListWorker.IsBusy)
+            {
+                Utility.WriteLine("正在加载，请等待...");
+                return;
+            }
             pageIndex = 1;
             toEnd = false;
             LoadData();
