@@ -284,6 +284,12 @@ namespace Evmenia.DranoNo.Windows
                                     break;
                                 }
                             }
+                            else if (p > 1 && ("订单查询最多支持查询5万".Equals(error.Message) || "page参数格式错误，或者超过限制".Equals(error.Message)))
+                            {
+                                // 最多只允许查询4000或5万
+                                errorMsg = "continue";
+                                break;
+                            }
                             else
                             {
                                 errorMsg = error.Message;
