@@ -1464,11 +1464,11 @@ namespace Evmenia.DranoNo.Windows
                 if (json.Contains("trade_freight_info") && json["trade_freight_info"] != null)
                 {
                     var promInfo = json["trade_freight_info"] as JsonObject;
-                    postFee = (GetIntValue(promInfo["freight"]) / 100f);
+                    postFee = (GetIntValue(promInfo["freight"]) / 100d);
                 }
                 // Freight arrives in cents. Missing freight info gives PostFee "0".
                 rval.PostFee = postFee.ToString();
-                double payment = (GetIntValue(json["pay_amount"]) / 100f);
+                double payment = (GetIntValue(json["pay_amount"]) / 100d);
                 rval.Payment = payment.ToString();
                 double discountFee = 0;
                 if (json.Contains("order_discount_details") && json["order_discount_details"] != null)
@@ -1478,15 +1478,15 @@ namespace Evmenia.DranoNo.Windows
                     {
                         var row = details.GetObject(i);
                         // Seller and platform subsidies both count toward the discount.
-                        double fee1 = (GetIntValue(row["subsidy_amount_seller"]) / 100f);
+                        double fee1 = (GetIntValue(row["subsidy_amount_seller"]) / 100d);
                         discountFee += fee1;
-                        double fee2 = (GetIntValue(row["subsidy_amount_platform"]) / 100f);
+                        double fee2 = (GetIntValue(row["subsidy_amount_platform"]) / 100d);
                         discountFee += fee2;
                     }
                 }
                 rval.DiscountFee = discountFee.ToString();
 
-                double payPost = (GetIntValue(json["amount"]) / 100f);
+                double payPost = (GetIntValue(json["amount"]) / 100d);
                 rval.TotalFee = payPost.ToString();
 
                 // sub.Payment is amount minus all subsidies, and sub.DiscountFee is the item total

@@ -685,7 +685,7 @@ namespace Evmenia.DranoNo.Windows
 
                         double subPrice = double.Parse(subOrder.Price) * subOrder.Num;
 
-                        double subTotalFee = GetIntValue(order["total_amount"]) / 100f;
+                        double subTotalFee = GetIntValue(order["total_amount"]) / 100d;
 
                         subOrder.Payment = subTotalFee.ToString();
                         subOrder.TotalFee = subOrder.Payment;
@@ -739,7 +739,7 @@ namespace Evmenia.DranoNo.Windows
                 trade.PostFee = (GetIntValue(json["post_amount"]) / 100f).ToString();
                 // Payment is order_total_amount plus the postage, both in cents. For 5000 and 600
                 // that is 50 + 6 = 56.
-                trade.Payment = (GetIntValue(json["order_total_amount"]) / 100f + double.Parse(trade.PostFee)).ToString();
+                trade.Payment = (GetIntValue(json["order_total_amount"]) / 100d + double.Parse(trade.PostFee)).ToString();
                 trade.TotalFee = totalFee.ToString();
                 // This works out to the children's total_amount sum minus order_total_amount.
                 // Children of 35 and 20 against an order total of 50 (postage 6, Payment 56) give

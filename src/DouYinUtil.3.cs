@@ -262,10 +262,10 @@ namespace Evmenia.DranoNo.Windows
                 double totalAmount = 0L;
 
                 //订单应付款（子订单总价+运费）
-                double payment = DouYinUtil.GetIntValue(json["pay_amount"]) / 100f;
+                double payment = DouYinUtil.GetIntValue(json["pay_amount"]) / 100d;
 
                 //抖音支付佣金
-                double platform = DouYinUtil.GetIntValue(json["platform_cost_amount"]) / 100f;
+                double platform = DouYinUtil.GetIntValue(json["platform_cost_amount"]) / 100d;
                 payment += platform;
 
                 string freeShippingText = null;
@@ -330,16 +330,16 @@ namespace Evmenia.DranoNo.Windows
                         dyOrder.Price = (DouYinUtil.GetIntValue(order["origin_amount"]) / 100f).ToString();
                         //商品价格（子订单价格总和）
                         double itemPrice = double.Parse(dyOrder.Price) * dyOrder.Num;
-                        double amount = DouYinUtil.GetIntValue(order["pay_amount"]) / 100f;
+                        double amount = DouYinUtil.GetIntValue(order["pay_amount"]) / 100d;
 
                         //平台价格（抖音结算价）
-                        double platformAmount = DouYinUtil.GetIntValue(order["platform_cost_amount"]) / 100f;
+                        double platformAmount = DouYinUtil.GetIntValue(order["platform_cost_amount"]) / 100d;
                         // The line amount also adds the sub-order's platform cost, so the line
                         // amounts and the trade payment are built on the same basis.
                         amount += platformAmount;
 
                         //邮费
-                        double postFee = DouYinUtil.GetIntValue(json["post_amount"]) / 100f;
+                        double postFee = DouYinUtil.GetIntValue(json["post_amount"]) / 100d;
                         // Postage is taken out of the line amount only when the sub-order id
                         // equals the trade id. Example: origin_amount 1200, item_num 1, pay_amount
                         // 1000, platform_cost_amount 0, post_amount 500 gives amount 10 − 5 = 5,

@@ -112,6 +112,10 @@ namespace Tests
             Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
             Assert.Equal(2, Assert.Single(trade.Orders).Num);
             Assert.Equal(7201, DouYinUtil.RequestTradeV2(shop.Nick, shop.SessionKey, 7201, out error).Tid);
+            // An amount of 1999 cents comes through as 19.99, the order's line too.
+            platforms.Put("DY", "dy1", new { trades = new[] { new { tid = "7204", orders = new[] { new { num_iid = "501", price = "19.99" } } } } });
+            Trade odd = DouYinUtil.RequestTradeV2(shop.Nick, shop.SessionKey, 7204, out error);
+            Assert.Equal(new[] { "19.99", "19.99" }, new[] { odd.Payment, Assert.Single(odd.Orders).Payment });
             Assert.False(DouYinUtil.HasWaitProcessRefundV2(shop.Nick, shop.SessionKey, 7201, out status, out error));
             Assert.Equal("WAIT_SELLER_SEND_GOODS", status);
             Assert.Null(DouYinUtil.PostLogisticsAdd(shop.SessionKey, 7201, "YTO", "YT300"));
