@@ -663,7 +663,7 @@ namespace Evmenia.DranoNo.Windows
                 TaobaoStatus ts = AppCache.FindTaobaoStatus(nick);
                 if (ts == null)
                 {
-                    break;
+                    continue;
                 }
                 List<Trade> dTrades = new List<Trade>();
                 foreach (Trade trade in dnickTrades[nick])
@@ -806,7 +806,7 @@ namespace Evmenia.DranoNo.Windows
                 TaobaoStatus ts = AppCache.FindTaobaoStatus(nick);
                 if (ts == null)
                 {
-                    break;
+                    continue;
                 }
                 List<Trade> dTrades = new List<Trade>();
                 foreach (Trade trade in dnickTrades[nick])
