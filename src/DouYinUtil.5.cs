@@ -156,6 +156,10 @@ namespace Evmenia.DranoNo.Windows
 					errMsg = ex.Message;
 				}
 			}
+			else
+			{
+				errMsg = "无法访问抖音服务：" + Utility.ParseError(result.Status).Error;
+			}
 
 			return errMsg;
 		}
