@@ -72,7 +72,7 @@ namespace Evmenia.DranoNo.Windows
                 json["shop_ids"] = arr_shop_ids;//商铺ids
                 json["order_ids"] = arr_orderids;//订单id列表
                 json["operation"] = operation;//操作类型：查看、复制、首次打印、重复打印、导出
-                json["operate_time"] = Utility.ParseTimeStamp(DateTime.Now);//事件发生时间
+                json["operate_time"] = Utility.ParseTimeStamp(DateTime.Now)/1000;//事件发生时间
                 json["url"] = "https://www.shop-portal.example/orderdetail.do";//页面url
                 // The key is spelled "identifyInfoList" while the local variable is
                 // identityInfoList.
@@ -200,8 +200,7 @@ namespace Evmenia.DranoNo.Windows
                 json["shop_ids"] = arr_shop_ids;//商铺ids
                 json["order_ids"] = arr_orderids;//订单id列表
                 json["operation"] = "send";//操作类型：查看、复制、首次打印、重复打印、导出
-                // The timestamp is divided by 1000 here, while ReportOrderQueryDo sends
-                // ParseTimeStamp unchanged.
+                // The timestamp is divided by 1000 here, as in ReportOrderQueryDo.
                 json["operate_time"] = Utility.ParseTimeStamp(AppCache.SystemTime)/1000;//事件发生时间
                 json["url"] = "https://www.shop-portal.example/ordersend.do";//页面url
                 json["send_channel"] = sendChannel;
