@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Xml;
 using System.Linq;
+using System.Security;
 using System.Text;
 
 namespace Evmenia.DranoNo.Windows.Entities
@@ -112,7 +113,7 @@ namespace Evmenia.DranoNo.Windows.Entities
                 // FamilyName, Size, Bold and Italic attributes are all required.
                 XmlNode n2 = n.FirstChild;
                 string familyName = n2.Attributes["FamilyName"].Value;
-                int size = int.Parse(n2.Attributes["Size"].Value);
+                float size = float.Parse(n2.Attributes["Size"].Value);
                 bool isBold = bool.Parse(n2.Attributes["Bold"].Value);
                 bool isItalic = bool.Parse(n2.Attributes["Italic"].Value);
                 FontStyle fontStyle = FontStyle.Regular;
@@ -158,7 +159,7 @@ namespace Evmenia.DranoNo.Windows.Entities
                 foreach (ExpressLabel label in this.LabelSet)
                 {
                     sb.AppendFormat("<Label Name=\"{0}\" Value=\"{1}\" Text=\"{2}\" X=\"{3}\" Y=\"{4}\"",
-                        label.Name, label.Value, label.Text, label.X, label.Y);
+                        SecurityElement.Escape(label.Name), SecurityElement.Escape(label.Value), SecurityElement.Escape(label.Text), label.X, label.Y);
 
                     // Width and Height are written together, and only for a positive width. A
                     // zero-width label reloads without either attribute.
