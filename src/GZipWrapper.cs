@@ -158,12 +158,11 @@ namespace Evmenia.DranoNo.Windows
                     using (FileStream fileStreamOut = new FileStream(destinationFile, FileMode.Create))//如果存在则覆盖
                     {
                         int bytesWritten = 0;
-                        // Same pattern as compression, with a 10 MB buffer.
-                        while ((bytesWritten = decompressionStream.Read(data, 0, data.Length)) >= data.Length)   //和压缩相反，先读取缓冲大小
+                        // Reads with a 10 MB buffer until Read returns 0, writing each read's bytes.
+                        while ((bytesWritten = decompressionStream.Read(data, 0, data.Length)) > 0)   //和压缩相反，先读取缓冲大小
                         {
-                            fileStreamOut.Write(data, 0, data.Length);    //把数据写入到未压缩文件流中
+                            fileStreamOut.Write(data, 0, bytesWritten);    //把数据写入到未压缩文件流中
                         }
-                        fileStreamOut.Write(data, 0, bytesWritten);//剩余不足一块缓冲大小的数据
                         fileStreamOut.Flush();
                         fileStreamOut.Close();
                     }
