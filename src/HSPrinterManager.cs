@@ -275,7 +275,7 @@ namespace Evmenia.DranoNo.Windows
             json.Put("requestID", Guid.NewGuid().ToString("N"));
             json.Put("version", "1.0");
             json.Put("taskID", taskIDArray);
-            PDDPrinterManager.Send(json.ToString());
+            Send(json.ToString());
             return taskIDArray.Count;
         }
 
