@@ -21,9 +21,9 @@ namespace Evmenia.DranoNo.Windows
         {
             try
             {
-                byte[] sid = UTF8Encoding.UTF8.GetBytes(HardwareInfo.GetSID());
-                byte[] appKey = UTF8Encoding.UTF8.GetBytes(Properties.Settings.Default.TopAppkey);
-                byte[] actionBuffer = UTF8Encoding.UTF8.GetBytes(action);
+                byte[] sid = UTF8Encoding.UTF8.GetBytes(HardwareInfo.GetSID() + "\0");
+                byte[] appKey = UTF8Encoding.UTF8.GetBytes(Properties.Settings.Default.TopAppkey + "\0");
+                byte[] actionBuffer = UTF8Encoding.UTF8.GetBytes(action + "\0");
                 int status = SyncReportActionV2(sid, appKey, actionBuffer);
                 Console.WriteLine("HckSafeReport(" + action + ") " + (status == 0 ? "ok" : "error"));
                 if (status == 3)
