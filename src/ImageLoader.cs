@@ -69,6 +69,7 @@ namespace Evmenia.DranoNo.Windows
                 //缓存中存在该图片
                 if (cache.ContainsKey(key) && cache[key].Image != null)
                 {
+                    asyncImage.Image = cache[key].Image;
                     asyncImage.Modified = DateTime.Now.Ticks;
                     HappenImageLoaded(asyncImage, null);
                     return;
@@ -104,7 +105,7 @@ namespace Evmenia.DranoNo.Windows
                     {
                         //处理图片
                         asyncImage.Image = CutForCustom(image, asyncImage.TargetSize.Value.Width, asyncImage.TargetSize.Value.Height, 80);
-                        image.Dispose();
+                        if (!ReferenceEquals(asyncImage.Image, image)) { image.Dispose(); }
                     }
                     else
                     {
@@ -211,7 +212,7 @@ namespace Evmenia.DranoNo.Windows
                 Rectangle midRection = new Rectangle(0, 0, 0, 0);
 
                 //原始图片比率和缩略图比率不等,切图
-                if (initImage.Width > initImage.Height)
+                if (iHeight < mHeight)
                 {
                     //高小，按高切
                     //初始化中图片图片
