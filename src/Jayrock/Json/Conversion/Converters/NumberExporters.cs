@@ -112,7 +112,7 @@ namespace Jayrock.Json.Conversion.Converters
 
         protected override string ConvertToString(object value)
         {
-            return ((double)value).ToString(CultureInfo.InvariantCulture);
+            return ((double)value).ToString("R", CultureInfo.InvariantCulture);
         }
     }
 
