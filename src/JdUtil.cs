@@ -386,7 +386,7 @@ namespace Evmenia.DranoNo.Windows
                 }
                 List<JDOrderSensitiveInfo> infos = ParseOrderSensitiveInfos(result.Result, out error);
                 // Only the first entry is used, since one order number was sent.
-                if (error == null && infos.Count > 0)
+                if (error == null && infos != null && infos.Count > 0)
                 {
                     return infos[0];
                 }
@@ -2957,9 +2957,9 @@ namespace Evmenia.DranoNo.Windows
             {
                 if (trade.SellerNick.StartsWith("JD:"))
                 {
-                    // Both fields must be non-null here. ParseTradeFromJdV2 ensures this only for
-                    // ReceiverMobile.
-                    if (trade.ReceiverMobile.Contains("*") || trade.ReceiverPhone.Contains("*"))
+                    // ReceiverMobile must be non-null here, which ParseTradeFromJdV2 ensures. A
+                    // null ReceiverPhone counts as not masked.
+                    if (trade.ReceiverMobile.Contains("*") || (trade.ReceiverPhone != null && trade.ReceiverPhone.Contains("*")))
                     {
                         if (!sessionTidMap.ContainsKey(trade.SellerNick))
                         {
