@@ -295,7 +295,7 @@ namespace Evmenia.DranoNo.Windows
             jobject.Put("requestID", Guid.NewGuid().ToString("N"));
             jobject.Put("version", "1.0");
             jobject.Put("taskID", arrTaskIDs);
-            PDDPrinterManager.Send(jobject.ToString());
+            Send(jobject.ToString());
             // Returns the number of IDs actually sent. Zero means none were pending, but the
             // request is still sent with an empty array.
             return arrTaskIDs.Count;

@@ -298,7 +298,7 @@ namespace Evmenia.DranoNo.Windows
             res.Put("requestID", Guid.NewGuid().ToString("N"));
             res.Put("version", "1.0");
             res.Put("taskID", array);
-            PDDPrinterManager.Send(res.ToString());
+            Send(res.ToString());
             return array.Count;
         }
         /// <summary>

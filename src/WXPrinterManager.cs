@@ -204,7 +204,7 @@ namespace Evmenia.DranoNo.Windows {
             printRequest.Put("requestID", Guid.NewGuid().ToString("N"));
             printRequest.Put("version", "1.0");
             printRequest.Put("taskID", taskArr);
-            PDDPrinterManager.Send(printRequest.ToString());
+            Send(printRequest.ToString());
             return taskArr.Count;
         }
 
