@@ -1256,7 +1256,7 @@ namespace Evmenia.DranoNo.Windows
                                             ts.RefreshExpires = AppCache.SystemTime.AddSeconds(ksToken.refresh_expires_in);
                                             UpdateKSSessionKey(ts.UserId, ts.SessionKey, ts.RefreshToken, ts.R2Expires, ts.RefreshExpires);
                                             accessToken = ksToken.access_token;
-                                            return RequestTrade(null, accessToken, orderId, out msg);
+                                            return RequestTrade(nick, accessToken, orderId, out errorMsg);
                                         }
                                         else if ("TOKEN过期".Equals(re.Message))
                                         {
@@ -1338,7 +1338,7 @@ namespace Evmenia.DranoNo.Windows
                                             ts.RefreshExpires = AppCache.SystemTime.AddSeconds(ksToken.refresh_expires_in);
                                             UpdateKSSessionKey(ts.UserId, ts.SessionKey, ts.RefreshToken, ts.R2Expires, ts.RefreshExpires);
                                             accessToken = ksToken.access_token;
-                                            return RequestTradeV2(null, accessToken, orderId, out msg);
+                                            return RequestTradeV2(nick, accessToken, orderId, out errorMsg);
                                         }
                                         else if ("TOKEN过期".Equals(re.Message))
                                         {
@@ -1579,21 +1579,21 @@ namespace Evmenia.DranoNo.Windows
                     total_orders += order.Num;
 
                     //原价
-                    double price = GetLongValue(good["price"]) / 100f;
+                    double price = GetLongValue(good["price"]) / 100d;
                     order.Price = price.ToString();
 
                     //折扣金额
-                    double discountFee = GetLongValue(good["discountFee"]) / 100f;
+                    double discountFee = GetLongValue(good["discountFee"]) / 100d;
                     order.DiscountFee = discountFee.ToString();
                     total_discountfee += discountFee;
 
                     //总价 原价*数量
-                    double totalFee = (price * order.Num) - total_discountfee;
+                    double totalFee = (price * order.Num) - discountFee;
                     order.TotalFee = totalFee.ToString();
                     total_fee += totalFee;
 
                     //最终商品支付金额
-                    order.Payment = ((price * order.Num) - total_discountfee).ToString();
+                    order.Payment = ((price * order.Num) - discountFee).ToString();
 
                     //发货时间
                     order.ConsignTime = trade.ConsignTime;
@@ -1656,12 +1656,12 @@ namespace Evmenia.DranoNo.Windows
 
             trade.TotalFee = total_fee.ToString();
 
-            double discountFee2 = GetLongValue(json["discountFee"]) / 100f;
+            double discountFee2 = GetLongValue(json["discountFee"]) / 100d;
             //算上运费后,在buyer的购物车需要支付的金额从商品金额(totalfee)中去掉
             //优惠金额(DiscountFee), 即:payment=total_fees-discount_fee+post_fee,注意:changed_fee 是在订单交易过程中修改差价时才会有的参数
             double dif = discountFee2 - total_discountfee;
             trade.DiscountFee = (dif).ToString();//卖家给与买家的减价优惠，仅仅是自己店铺内的促销活动，前端不可见。
-            double post_fee = GetLongValue(json["expressFee"]) / 100f;
+            double post_fee = GetLongValue(json["expressFee"]) / 100d;
             trade.PostFee = post_fee.ToString();
             trade.Payment = (total_fee + post_fee - dif).ToString();
 
@@ -2010,21 +2010,21 @@ namespace Evmenia.DranoNo.Windows
                 total_orders += order.Num;
 
                 //原价
-                double price = GetLongValue(good["price"]) / 100f;
+                double price = GetLongValue(good["price"]) / 100d;
                 order.Price = price.ToString();
 
                 //折扣金额
-                double discountFee = GetLongValue(good["discountFee"]) / 100f;
+                double discountFee = GetLongValue(good["discountFee"]) / 100d;
                 order.DiscountFee = discountFee.ToString();
                 total_discountfee += discountFee;
 
                 //总价 原价*数量
-                double totalFee = (price * order.Num) - total_discountfee;
+                double totalFee = (price * order.Num) - discountFee;
                 order.TotalFee = totalFee.ToString();
                 total_fee += totalFee;
 
                 //最终商品支付金额
-                order.Payment = ((price * order.Num) - total_discountfee).ToString();
+                order.Payment = ((price * order.Num) - discountFee).ToString();
 
                 //发货时间
                 order.ConsignTime = trade.ConsignTime;
@@ -2161,19 +2161,19 @@ namespace Evmenia.DranoNo.Windows
             }
 
             //快递费
-            double post_fee = GetLongValue(orderBaseInfo["expressFee"]) / 100f;
+            double post_fee = GetLongValue(orderBaseInfo["expressFee"]) / 100d;
             trade.PostFee = post_fee.ToString();
 
             trade.Num = total_orders;
             trade.TotalFee = total_fee.ToString();//商品金额（折扣前总金额）
             // orderBaseInfo.totalFee is the paid amount in cents.
-            double payment = GetLongValue(orderBaseInfo["totalFee"]) / 100f;//订单实付金额
+            double payment = GetLongValue(orderBaseInfo["totalFee"]) / 100d;//订单实付金额
 
             //订单层的折扣金额
             double discountfee = total_fee - payment;
 
             //子订单的折扣金额+赠品金额
-            double dif2 = GetLongValue(orderBaseInfo["discountFee"]) / 100f;
+            double dif2 = GetLongValue(orderBaseInfo["discountFee"]) / 100d;
             double dif = dif2 - total_discountfee;
             // Example: item total 95.00, paid 92.00, order discountFee 8.00, item discount 5.00
             // and post fee 10.00 give discountfee 3.00, dif 3.00, DiscountFee 6.00 and Payment
@@ -2832,6 +2832,10 @@ namespace Evmenia.DranoNo.Windows
                                         records.Add(refund);
                                     }
                                 }
+                                if (errorMsg != null)
+                                {
+                                    break;
+                                }
                                 if (page == 1)
                                 {
                                     // totalSize is read from the first page only and is used for
@@ -2993,7 +2997,7 @@ namespace Evmenia.DranoNo.Windows
                                             ts.RefreshExpires = AppCache.SystemTime.AddSeconds(ksToken.refresh_expires_in);
                                             UpdateKSSessionKey(ts.UserId, ts.SessionKey, ts.RefreshToken, ts.R2Expires, ts.RefreshExpires);
                                             accessToken = ksToken.access_token;
-                                            return RequestRefund(null, ref accessToken, refundId, trade, out msg);
+                                            return RequestRefund(nick, ref accessToken, refundId, trade, out errorMsg);
                                         }
                                         else if ("TOKEN过期".Equals(re.Message))
                                         {
@@ -4663,7 +4667,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts.RefreshExpires = AppCache.SystemTime.AddSeconds(ksToken.refresh_expires_in);
                                         UpdateKSSessionKey(ts.UserId, ts.SessionKey, ts.RefreshToken, ts.R2Expires, ts.RefreshExpires);
                                         accessToken = ksToken.access_token;
-                                        return WaybillCreate(accessToken, datas, extend, out msg);
+                                        return WaybillCreate(accessToken, datas, extend, out errorMsg);
                                     }
                                     else if ("TOKEN过期".Equals(re.Message))
                                     {
@@ -4780,7 +4784,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts.RefreshExpires = AppCache.SystemTime.AddSeconds(ksToken.refresh_expires_in);
                                         UpdateKSSessionKey(ts.UserId, ts.SessionKey, ts.RefreshToken, ts.R2Expires, ts.RefreshExpires);
                                         accessToken = ksToken.access_token;
-                                        return WaybillUpdate(accessToken, data, extend, out msg);
+                                        return WaybillUpdate(accessToken, data, extend, out errorMsg);
                                     }
                                     else if ("TOKEN过期".Equals(re.Message))
                                     {

@@ -148,6 +148,12 @@ namespace Tests
             Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
             Assert.Equal("ZT400", (string)held["out_sid"]);
             Assert.Equal("加急", (string)held["seller_memo"]);
+            // A price of 1999 fen reads back as 19.99.
+            JObject priced = JObject.FromObject(Trade("7302"));
+            priced["trades"][0]["orders"][0]["price"] = "19.99";
+            platforms.Put("KS", "ks2", priced);
+            TaobaoStatus shop2 = platforms.Shop("KS", "ks2", 12);
+            Assert.Equal("19.99", Assert.Single(KuaiShouUtil.RequestTradeV2(shop2.Nick, shop2.SessionKey, 7302, out error).Orders).Price);
         }
 
         [Fact]
