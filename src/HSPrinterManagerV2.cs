@@ -126,7 +126,7 @@ namespace Evmenia.DranoNo.Windows
                                                         // Only registered documents are recorded. A repeated
                                                         // success notice for the same ID finds no entry
                                                         // after the first one is saved, so it is ignored.
-                                                        if (!string.IsNullOrEmpty(docID) && waybillCodeMap != null && waybillCodeMap.ContainsKey(docID))
+                                                        if (!string.IsNullOrEmpty(docID) && IsRegistered(docID))
                                                         {
                                                             SavePrintStatus(docID);
                                                         }
@@ -191,11 +191,24 @@ namespace Evmenia.DranoNo.Windows
             }
         }
 
+        private static bool IsRegistered(string docID)
+        {
+            lock (lockObj)
+            {
+                return waybillCodeMap != null && waybillCodeMap.ContainsKey(docID);
+            }
+        }
+
         private static void SavePrintStatus(string docID)
         {
-            if (waybillCodeMap.ContainsKey(docID))
+            XhsWaybillCodePrintCache cache = null;
+            lock (lockObj)
             {
-                XhsWaybillCodePrintCache cache = waybillCodeMap[docID];
+                if (waybillCodeMap.ContainsKey(docID))
+                    cache = waybillCodeMap[docID];
+            }
+            if (cache != null)
+            {
                 List<string> wmsCodes = new List<string>();
                 wmsCodes.Add(cache.WaybillCode);
                 // Saving happens before the entry is removed. If UpdatePrinted or
@@ -208,8 +221,6 @@ namespace Evmenia.DranoNo.Windows
                 {
                     TradeStatusManager.SetPrintedExpress(cache.TradeIds, true);
                 }
-                // Only this removal and the insert in RegisterPrintTask take lockObj. The
-                // ContainsKey and indexer reads run without it.
                 lock (lockObj)
                 {
                     waybillCodeMap.Remove(docID);

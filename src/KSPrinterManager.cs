@@ -144,7 +144,7 @@ namespace Evmenia.DranoNo.Windows
                                         if ("printed".Equals(taskStatus))
                                         {
                                             string taskID = Utility.GetStringValue(jsonData["taskID"]);
-                                            if (waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID))
+                                            if (IsRegistered(taskID))
                                             {
                                                 SavePrintStatus(taskID);
                                             }
@@ -199,6 +199,13 @@ namespace Evmenia.DranoNo.Windows
         {
             Console.WriteLine("webSocket_OnError:" + e.Message);
         }
+        private static bool IsRegistered(string taskID)
+        {
+            lock (lockObj)
+            {
+                return waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID);
+            }
+        }
         /// <summary>
         /// Stores the printed state for every waybill in the task, flags its orders, then drops the
         /// task. When the taskID is 17 digits, a colon and a range, the range start becomes
@@ -213,7 +220,11 @@ namespace Evmenia.DranoNo.Windows
                 pagePrinted = int.Parse(m.Groups[1].Value);
             }
             // The indexer throws for an unregistered task; the caller checks ContainsKey first.
-            WaybillCodeGroup group = waybillCodeMap[taskID];
+            WaybillCodeGroup group;
+            lock (lockObj)
+            {
+                group = waybillCodeMap[taskID];
+            }
             foreach (string cp in group.WaybillCodes.Keys) {
                
                 WlbWaybillCodeV2Manager.UpdatePrinted(cp, group.WaybillCodes[cp], pagePrinted);

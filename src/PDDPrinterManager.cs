@@ -105,7 +105,7 @@ namespace Evmenia.DranoNo.Windows
                                         if (order.Contains("taskID"))
                                         {
                                             string taskID = Utility.GetStringValue(order["taskID"]);
-                                            if (waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID) && order.Contains("detailStatus"))
+                                            if (IsRegistered(taskID) && order.Contains("detailStatus"))
                                             {
                                                 JsonArray details = order["detailStatus"] as JsonArray;
                                                 if (details.Count > 0)
@@ -148,7 +148,7 @@ namespace Evmenia.DranoNo.Windows
                                         if ("printed".Equals(taskStatus))
                                         {
                                             string taskID = Utility.GetStringValue(json["taskID"]);
-                                            if (waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID))
+                                            if (IsRegistered(taskID))
                                             {
                                                 SavePrintStatus(taskID);
                                             }
@@ -203,6 +203,14 @@ namespace Evmenia.DranoNo.Windows
 
         #endregion
 
+        private static bool IsRegistered(string taskID)
+        {
+            lock (lockObj)
+            {
+                return waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID);
+            }
+        }
+
         /// <summary>
         /// Marks a finished task's waybills and orders as printed. For a task ID of 17 digits then
         /// ":n-m", n is passed as pqs: "12345678901234567:3-10" gives 3. Any other ID shape gives
@@ -218,7 +226,11 @@ namespace Evmenia.DranoNo.Windows
                 pqs = int.Parse(m.Groups[1].Value);
             }
             // Throws if the task is not registered; both callers check ContainsKey first.
-            var pack = waybillCodeMap[taskID];
+            WaybillCodeGroup pack;
+            lock (lockObj)
+            {
+                pack = waybillCodeMap[taskID];
+            }
             foreach (var code in pack.WaybillCodes.Keys)
             {
                 WlbWaybillCodeV2Manager.UpdatePrinted(code, pack.WaybillCodes[code], pqs);

@@ -64,7 +64,7 @@ namespace Evmenia.DranoNo.Windows {
                                             // IDs that are not registered are skipped, such as
                                             // ones already saved and removed. This makes a
                                             // repeated success notice for the same task harmless.
-                                            if (waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID)) {
+                                            if (IsRegistered(taskID)) {
                                                 SavePrintStatus(taskID);
                                             }
                                         } else {
@@ -100,6 +100,12 @@ namespace Evmenia.DranoNo.Windows {
             Console.WriteLine("webSocket_OnError:" + e.Message);
         }
 
+        private static bool IsRegistered(string taskID) {
+            lock (lockObj) {
+                return waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID);
+            }
+        }
+
         /// <summary>
         /// 保存打印状态
         /// </summary>
@@ -114,7 +120,10 @@ namespace Evmenia.DranoNo.Windows {
             if (match.Success) {
                 page = int.Parse(match.Groups[1].Value);
             }
-            var array = waybillCodeMap[taskID];
+            WaybillCodeGroup array;
+            lock (lockObj) {
+                array = waybillCodeMap[taskID];
+            }
             // Keys are the carrier codes given to RegisterPrintTask. Each key is passed with its
             // own list of waybill codes, and all of them get the same page number.
             foreach (var mediaCode in array.WaybillCodes.Keys) {
