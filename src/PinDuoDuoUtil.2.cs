@@ -40,7 +40,10 @@ namespace Evmenia.DranoNo.Windows
                         return null;
                     }
                     pageCode = RequestPageCode(mallIdList, Utility.Ticket.UserId);
-                    pageCodeExpiry = DateTime.Now.AddMinutes(715);
+                    if (!string.IsNullOrEmpty(pageCode))
+                    {
+                        pageCodeExpiry = DateTime.Now.AddMinutes(715);
+                    }
                     return pageCode;
                 }
                 return pageCode;
