@@ -305,9 +305,9 @@ namespace Evmenia.DranoNo.Windows
 						trade.Title = order.Title;
 						trade.PicPath = order.PicPath;
 					}
-					else if (trade.Orders.Count > 1)
+					else if (trade.Orders.Count > 1 && i == jsonArray2.Count - 1)
 					{
-						double num4 = num2 - Utility.ParseDouble(trade.TotalFee);
+						double num4 = num2 - Utility.ParseDouble(GetStringValue(json["goods_amount"]));
 						trade.DiscountFee = (Utility.ParseDouble(trade.DiscountFee) + num4).ToString();
 					}
 				}

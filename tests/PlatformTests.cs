@@ -322,6 +322,11 @@ namespace Tests
             Assert.Equal("ZT900", (string)held["out_sid"]);
             Assert.Equal("李四", (string)held["receiver_name"]);
             Assert.Equal("滨江区", (string)held["receiver_district"]);
+            // Three lines and 5.00 post, no discount: the trade's discount stays 0.
+            platforms.Put("PD", "pd3", Trade("231213-0000007903", "WAIT_SELLER_SEND_GOODS", 3));
+            TaobaoStatus shop3 = platforms.Shop("PD", "pd3", 8);
+            string key = shop3.SessionKey, error;
+            Assert.Equal(0d, Utility.ParseDouble(PinDuoDuoUtil.RequestTrade(shop3.Nick, ref key, "231213-0000007903", out error).DiscountFee));
         }
 
         // J81: DlgRefundMessage's list and post requests through the program's TOP client.
