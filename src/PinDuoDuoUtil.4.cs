@@ -314,6 +314,7 @@ namespace Evmenia.DranoNo.Windows
                         {
                             // Read or parse failures are only logged here.
                             Utility.WriteLine(ex.ToString());
+                            array = null;
                         }
                     }
                 }
@@ -565,7 +566,7 @@ namespace Evmenia.DranoNo.Windows
             _params.Add("client_id", CLIENT_ID);
             _params.Add("timestamp", SqliteHelper.ParseTimeStamp(AppCache.SystemTime).ToString());
             JsonArray cityIdArray = new JsonArray();
-            cityIdArray.Add(97);
+            cityIdArray.Add(Convert.ToInt64(cityId));
             _params.Add("city_id", cityIdArray.ToString());
             _params.Add("sign", SignRequest(_params));
             ResponseResult rr = new ResponseResult();
