@@ -2854,10 +2854,9 @@ namespace Evmenia.DranoNo.Windows
                 foreach (string nick in sessionTidMap.Keys)
                 {
                     TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(nick); ;
-                    // A shop with no known status ends the whole loop, so shops after it in key
-                    // order are skipped.
+                    // A shop with no known status is skipped; the shops after it are still done.
                     if (taobaoStatus == null)
-                        break;
+                        continue;
                     List<long> tidss = sessionTidMap[nick];
                     int pageSize = 50;
                     List<List<long>> tidPackages = new List<List<long>>();
@@ -2977,7 +2976,7 @@ namespace Evmenia.DranoNo.Windows
                 {
                     TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(nick); ;
                     if (taobaoStatus == null)
-                        break;
+                        continue;
                     List<long> tidss = sessionTidMap[nick];
                     int pageSize = 10;
                     List<List<long>> tidPackages = new List<List<long>>();

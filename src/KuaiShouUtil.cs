@@ -3478,7 +3478,7 @@ namespace Evmenia.DranoNo.Windows
                 if (ts == null)
                 {
                     //找不到指定信息
-                    break;
+                    continue;
                 }
                 List<Trade> decrypList = new List<Trade>();
                 foreach (Trade order in sellerTrades[nick])

@@ -420,9 +420,9 @@ namespace Evmenia.DranoNo.Windows
                 TaobaoStatus status = AppCache.FindTaobaoStatus(sellerNick);
                 if (status == null)
                 {
-                    // When no status is found for a shop, the loop stops, and any shops after it
-                    // in the dictionary are not processed either.
-                    break;
+                    // When no status is found for a shop, that shop is skipped and the remaining
+                    // shops are still processed.
+                    continue;
                 }
                 List<Trade> ts = new List<Trade>();
                 foreach (Trade trade in sellerNickmap[sellerNick])
@@ -469,7 +469,7 @@ namespace Evmenia.DranoNo.Windows
                 TaobaoStatus status = AppCache.FindTaobaoStatus(sellerNick);
                 if (status == null)
                 {
-                    break;
+                    continue;
                 }
                 List<Trade> ts = new List<Trade>();
                 foreach (Trade trade in sellerNickmap[sellerNick])

@@ -310,7 +310,7 @@ namespace Evmenia.DranoNo.Windows
                 var cacheDY = AppCache.FindTaobaoStatus(nick);
 
                 if (null == cacheDY)
-                    break;
+                    continue;
 
                 var tradesBatch = new List<Trade>();
                 foreach (var item in l[nick])

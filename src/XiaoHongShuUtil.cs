@@ -875,7 +875,7 @@ namespace Evmenia.DranoNo.Windows
                 TaobaoStatus ts0 = AppCache.FindTaobaoStatus(nick);
                 if (ts0 == null)
                 {
-                    break;
+                    continue;
                 }
                 List<Trade> subList = new List<Trade>();
                 foreach (Trade td in index[nick])
@@ -1026,7 +1026,7 @@ namespace Evmenia.DranoNo.Windows
                 TaobaoStatus ts0 = AppCache.FindTaobaoStatus(nick);
                 if (ts0 == null)
                 {
-                    break;
+                    continue;
                 }
                 List<Trade> subList = new List<Trade>();
                 foreach (Trade td in index[nick])
