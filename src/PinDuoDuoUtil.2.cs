@@ -593,7 +593,7 @@ namespace Evmenia.DranoNo.Windows
                                     // 更新拼多多SessionKey
                                     UpdatePDSessionKey(ts.UserId, ts.SessionKey, ts.RefreshToken, ts.R2Expires, ts.RefreshExpires);
                                     accessToken = pddToken.access_token;
-                                    return RequestTrade(nick, ref accessToken, tid, out refreshErrorMsg);
+                                    return RequestTrade(nick, ref accessToken, tid, out errorMsg);
                                 }
                             }
                         }

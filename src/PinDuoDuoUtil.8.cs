@@ -555,7 +555,7 @@ namespace Evmenia.DranoNo.Windows
                                             tbStatus.RefreshToken = tokenResult.refresh_token;
                                             UpdatePDSessionKey(tbStatus.UserId, tbStatus.SessionKey, tbStatus.RefreshToken, tbStatus.R2Expires, tbStatus.RefreshExpires);
                                             accessToken = tokenResult.access_token;
-                                            Refund newRefund = RequestRefund(nick, accessToken, order_sn, out oldAccessToken);
+                                            Refund newRefund = RequestRefund(nick, accessToken, order_sn, out errorMsg);
                                             return newRefund;
                                         }
                                     }
