@@ -560,7 +560,8 @@ namespace Evmenia.DranoNo.Windows.Reports
 		#region 打印条码
 		/// <summary>
 		/// Draws a Code 128 barcode at the given pixel point. Blank or whitespace text prints a
-		/// placeholder instead. A Height of zero or less uses a fixed 200 x 45 px size.
+		/// placeholder instead. Unless both Height and Width are above zero, a fixed 200 x 45 px
+		/// size is used.
 		/// </summary>
 		public static void DrawCodebar(Graphics garphics, SolidBrush brush, ExpressLabel label, Point point)
 		{
@@ -574,7 +575,7 @@ namespace Evmenia.DranoNo.Windows.Reports
 				barcode.InvalidDataAction = InvalidDataAction.ShowException;
 				barcode.Caption = null;
 				barcode.CopyRight = null;
-				if (label.Height > 0)
+				if (label.Height > 0 && label.Width > 0)
 				{
 					barcode.Size = new Size(DPIUtil.CMToPx(label.Width), DPIUtil.CMToPx(label.Height));
 				}

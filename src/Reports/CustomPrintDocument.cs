@@ -227,9 +227,8 @@ namespace Evmenia.DranoNo.Windows.Reports
                 barcodeControl.InvalidDataAction = Cobainsoft.Windows.Forms.InvalidDataAction.Exception;
                 barcodeControl.Caption = null;
                 barcodeControl.CopyRight = null;
-                // Without a height the fixed 200 by 45 size is used, and the label width is
-                // ignored.
-                if (label.Height > 0)
+                // Unless both a height and a width are set, the fixed 200 by 45 size is used.
+                if (label.Height > 0 && label.Width > 0)
                 {
                     barcodeControl.Size = new Size((int)(DPIUtil.CMToIN(label.Width) * 72), (int)(DPIUtil.CMToIN(label.Height) * 72));
                 }
