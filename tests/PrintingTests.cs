@@ -27,6 +27,7 @@ namespace Tests
         public void FactoriesBuildTheCarrierOfACompanyCode()
         {
             Assert.Equal("LE04284890", WlbBase.CreateInstance("JDKD").CpCode);
+            Assert.Equal("LE04284890", WlbBase.CompanyCodeToCpCode("JDKD"));
             Assert.True(WlbBase.CreateInstance("DISTRIBUTOR_31481205").IsLogistics);
             Assert.Equal("2383545689_32", DYBase.CreateInstance("JIUYE").CpCode);
             Assert.Equal("LB", KSBase.CreateInstance("JTSD").Code);

@@ -478,12 +478,12 @@ namespace Evmenia.DranoNo.Windows.Reports.WLB
         /// <returns></returns>
         public static string CompanyCodeToCpCode(string cpCode)
         {
-            // Looks the code up with CreateInstance and returns that instance's CompanyCode, so
+            // Looks the code up with CreateInstance and returns that instance's CpCode, so
             // the same rules as in CpCodeToCompanyCode apply.
             WlbBase wlb = CreateInstance(cpCode);
             if (wlb != null)
             {
-                return wlb.CompanyCode;
+                return wlb.CpCode;
             }
             return cpCode;
         }
