@@ -124,7 +124,7 @@ namespace Evmenia.DranoNo.Windows.Reports.XHS
                 sa.AttributeType = "enum";
                 // Each key in desc maps a temperature-layer code to its display text. A value is
                 // required once the service is selected.
-                sa.TypeDesc = "{\"desc\":{\"usual\":\"生鲜常温\",\"common\":\"生鲜普通\",\"alive\":\"生鲜鲜活\",\"control\":\"生鲜控温\",\"cold\":\"生鲜冷藏\",\"freezing\":\"生鲜冷冻\",\"deepCool \":\"生鲜深冷\",\"medicalUsual \":\"医药常温\"},\"required\":true,\"type\":\"enum\"}";
+                sa.TypeDesc = "{\"desc\":{\"usual\":\"生鲜常温\",\"common\":\"生鲜普通\",\"alive\":\"生鲜鲜活\",\"control\":\"生鲜控温\",\"cold\":\"生鲜冷藏\",\"freezing\":\"生鲜冷冻\",\"deepCool\":\"生鲜深冷\",\"medicalUsual\":\"医药常温\"},\"required\":true,\"type\":\"enum\"}";
                 si.ServiceAttributes.Add(sa);
                 result.Add(si);
 
