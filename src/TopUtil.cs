@@ -290,11 +290,11 @@ namespace Evmenia.DranoNo.Windows
                     // 普通订单
                     List<long> tmpTids = QueryTradeIdWithReceiver(taobaoStatus.Nick, groups, scene, 1, out errorMsg);
                     // 分销订单
-                    if(tids.Count<=0 && isFenXiaoShopMaps!=null && isFenXiaoShopMaps.ContainsKey(taobaoStatus.Nick)){
-                        tids = QueryTradeIdWithReceiver(taobaoStatus.Nick, name, mobile, null, "1002", 2, out errorMsg);
+                    if(isFenXiaoShopMaps!=null && isFenXiaoShopMaps.ContainsKey(taobaoStatus.Nick)){
+                        tmpTids.AddRange(QueryTradeIdWithReceiver(taobaoStatus.Nick, name, mobile, phone, "1002", 2, out errorMsg));
                     }
                     // tmpTids may hold the -1 marker, so the combined list can contain -1 once per
-                    // shop that was searched.
+                    // query that was run.
                     tids.AddRange(tmpTids);
                 }
             }
