@@ -105,7 +105,7 @@ namespace Evmenia.DranoNo.Windows.Trans.Json
                     currentString.Append(currentChar);
                     continue;
                 }
-                if ((currentChar == ']' || currentChar == '}') && inString.Count == 0 && inObjectOrArray.Peek() == currentChar)
+                if ((currentChar == ']' || currentChar == '}') && inString.Count == 0 && inObjectOrArray.Count > 0 && inObjectOrArray.Peek() == currentChar)
                 { //对象或数组结束
                     inObjectOrArray.Pop();
                     currentString.Append(currentChar);
