@@ -283,7 +283,8 @@ namespace Evmenia.DranoNo.Windows.Trans
                 PostData(request, mulitpartForm.FormData);
                 // Multipart replies go through GetData, which neither decompresses nor follows the
                 // response's charset.
-                html = encoding.GetString(GetData(request));
+                byte[] data = GetData(request);
+                html = data == null ? null : encoding.GetString(data);
             }
             catch (System.Net.WebException e)
             {
@@ -299,9 +300,10 @@ namespace Evmenia.DranoNo.Windows.Trans
 
         private byte[] GetData(HttpWebRequest request)
         {
+            HttpWebResponse response = null;
             try
             {
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                response = (HttpWebResponse)request.GetResponse();
                 StatusCode = response.StatusCode;
                 // Any status other than 200, including other 2xx codes, returns null without
                 // reading the body.
@@ -367,6 +369,13 @@ namespace Evmenia.DranoNo.Windows.Trans
                 StatusCode = System.Net.HttpStatusCode.InternalServerError;
                 Utility.WriteLine(e.ToString());
                 return null;
+            }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
         }
 
@@ -522,8 +531,10 @@ namespace Evmenia.DranoNo.Windows.Trans
             {
                 HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
                 request.Method = "GET";
-                WebResponse response = request.GetResponse();
-                return response.Headers;
+                using (WebResponse response = request.GetResponse())
+                {
+                    return response.Headers;
+                }
             }
             catch(System.Exception e)
             {
