@@ -91,6 +91,7 @@ namespace Evmenia.DranoNo.Windows.Trans
             string html = null;
             do
             {
+                response = new TqlResponse();
                 // Device, user and version travel in the query string, outside the signed
                 // parameters.
                 html = wc.Post(PortalUrl + "?DeviceID=" + HardwareInfo.GetSID() + "&UserID=" + (Utility.Ticket == null ? string.Empty : Utility.Ticket.UserId) + "&Version="+Application.ProductVersion, param);
