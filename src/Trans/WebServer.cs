@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Net;
 using System.Net.Sockets;
+using System.IO;
 
 namespace Evmenia.DranoNo.Windows.Trans
 {
@@ -112,7 +113,16 @@ namespace Evmenia.DranoNo.Windows.Trans
             {
                 Console.Write("Waiting for a connection... "); //等待客户建立连接
 
-                TcpClient client = server.AcceptTcpClient(); //取得已经连接到服务器的客户端
+                TcpClient client;
+                try
+                {
+                    client = server.AcceptTcpClient(); //取得已经连接到服务器的客户端
+                }
+                catch (SocketException ex)
+                {
+                    Utility.WriteLine("Accept ended: " + ex.Message);
+                    break;
+                }
                 Utility.WriteLine("Connected!");
                 // OnRequest sees the client before any data is read from it.
                 if (OnRequest != null)
@@ -120,6 +130,8 @@ namespace Evmenia.DranoNo.Windows.Trans
                     OnRequest(client);
                 }
 
+                try
+                {
                 //获取到网络数据流
                 NetworkStream stream = client.GetStream();
 
@@ -152,8 +164,16 @@ namespace Evmenia.DranoNo.Windows.Trans
                     stream.Write(responseData, 0, responseData.Length);
                 }
 
+                }
+                catch (IOException ex)
+                {
+                    Utility.WriteLine("Connection error: " + ex.Message);
+                }
+                finally
+                {
                 //停掉客户端连接
                 client.Close();
+                }
             }
         }
 
