@@ -582,7 +582,7 @@ namespace Evmenia.DranoNo.Windows
                                         StatusDY.RefreshToken = dyToken.refresh_token;
                                         UpdateDYSessionKey(StatusDY.UserId, StatusDY.SessionKey, StatusDY.RefreshToken, StatusDY.R2Expires, StatusDY.RefreshExpires);
                                         accessToken = dyToken.access_token;
-                                        return HasWaitProcessRefund(nick, accessToken, orderId, out err);
+                                        return HasWaitProcessRefund(nick, accessToken, orderId, out errorMsg);
                                     }
                                 }
                             }
@@ -704,7 +704,7 @@ namespace Evmenia.DranoNo.Windows
                                         StatusDY.RefreshToken = dyToken.refresh_token;
                                         UpdateDYSessionKey(StatusDY.UserId, StatusDY.SessionKey, StatusDY.RefreshToken, StatusDY.R2Expires, StatusDY.RefreshExpires);
                                         accessToken = dyToken.access_token;
-                                        return RequestOrderStatus(nick, accessToken, orderId, out err);
+                                        return RequestOrderStatus(nick, accessToken, orderId, out errorMsg);
                                     }
                                 }
                             }
@@ -818,7 +818,7 @@ namespace Evmenia.DranoNo.Windows
                                             StatusDY.RefreshToken = dyToken.refresh_token;
                                             UpdateDYSessionKey(StatusDY.UserId, StatusDY.SessionKey, StatusDY.RefreshToken, StatusDY.R2Expires, StatusDY.RefreshExpires);
                                             accessToken = dyToken.access_token;
-                                            return RequestDeliveryExpressByOrder(nick, accessToken, orderId, express_code, out err);
+                                            return RequestDeliveryExpressByOrder(nick, accessToken, orderId, express_code, out errorMsg);
                                         }
                                     }
                                 }
