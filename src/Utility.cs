@@ -491,7 +491,7 @@ namespace Evmenia.DranoNo.Windows
             xmlDoc.LoadXml(specProps);
             List<CustomProperty> properties = ParseSalePropsXml(xmlDoc);
             xmlDoc = null;
-            if (onlySelected && properties.Count > 0)
+            if (onlySelected && properties != null && properties.Count > 0)
             {
                 foreach (CustomProperty property in properties)
                 {
