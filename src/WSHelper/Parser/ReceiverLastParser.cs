@@ -61,7 +61,7 @@ namespace WSHelper.Parser
                 //根据手机号推测用户信息
                 foreach (ParserMatch parserMatch in ParserMatchs)
                 {
-                    string regexStr = parserMatch.Regex.Replace("{Mobile}", Form.ReceiverMobile);
+                    string regexStr = parserMatch.Regex.Replace("{Mobile}", Regex.Escape(Form.ReceiverMobile));
 
                     regex = new Regex(regexStr);
                     match = regex.Match(Content);
