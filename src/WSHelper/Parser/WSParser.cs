@@ -82,13 +82,13 @@ namespace WSHelper.Parser
                                 bestCandidateArea.Area = area;
                                 bestCandidateArea.StartPosition = mc.Index;
                                 bestCandidateArea.Length = mc.Groups[0].Length;
-                                bestCandidateArea.TestTown = TestTown(area, this.StartPosition + mc.Groups[0].Length);
+                                bestCandidateArea.TestTown = TestTown(area, mc.Index + mc.Groups[0].Length);
                             }
                             else
                             {
                                 bool better = false;
 
-                                var town = TestTown(area, this.StartPosition + mc.Groups[0].Length);
+                                var town = TestTown(area, mc.Index + mc.Groups[0].Length);
 
                                 // A candidate whose following text names one of its child
                                 // districts always beats a candidate that does not.
