@@ -92,6 +92,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed)
                 return;
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error);
+                MessageBox.Show("授权失败：" + e.Error.Message);
+                this.txtAuthCode.Text = string.Empty;
+                return;
+            }
             ResponseResult result = e.Result as ResponseResult;
             if (!string.IsNullOrEmpty(result.Text))
             {
