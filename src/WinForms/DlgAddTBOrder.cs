@@ -451,6 +451,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // In SKU mode the ValueMember is SkuCode, which OK stores as
                             // OuterSkuId. This selects the same SKU again.
                             this.cmbSpecProps.SelectedValue = Order.OuterSkuId;
+                            // The selection sets the SKU price, so the stored price and total are
+                            // set again afterwards.
+                            this.txtPrice.Text = Order.Price;
+                            this.txtMoney.Text = Order.TotalFee;
                         }
                     }
                     else
