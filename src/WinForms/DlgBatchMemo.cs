@@ -582,7 +582,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             Utility.CancelProgressBar(this);
 
-            // If DoWork threw, reading e.Result rethrows that exception here.
+            // If DoWork threw, its message is shown and the dialog stays open.
+            if (e.Error != null)
+            {
+                MessageBox.Show("批量备注失败，错误信息：\n" + e.Error.Message);
+                return;
+            }
             List<string> lstErrors = e.Result as List<string>;
             // With no messages the dialog closes with OK. Trades skipped without a message do not
             // block this.
