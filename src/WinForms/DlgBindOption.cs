@@ -1087,7 +1087,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                         skuItem.Barcode = sku.Barcode;
                                     }
                                     skuItem.Stock = (double)sku.Quantity;
-                                    newProduct.TaobaoId = AppCache.WareHouseList[0].WareHouseId;
+                                    newProduct.TaobaoId = product.TaobaoId;
                                     newProduct.SkuItems.Add(skuItem);
                                 }
                             }
