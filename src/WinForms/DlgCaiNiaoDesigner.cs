@@ -161,20 +161,23 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void DlgCaiNiaoDesigner_FormClosing(object sender, FormClosingEventArgs e)
         {
-            Template.OrderWareExplainBreak = chkOrderWareExplainBreak.Checked;
-            // The file name gets the organ id as a suffix, e.g. "a.cnt" with OrganId 12 becomes
-            // "a_12.cnt". Every ".cnt" in the name is replaced.
-            string templateFile = this.TemplateFile.Replace(".cnt", "_" + Utility.Ticket.OrganId + ".cnt");
-            string appPath = Application.StartupPath + "/Reports/" + templateFile;
-            try
+            if (Template != null)
             {
-                // A failed template save is only logged, and the user settings below are still
-                // saved.
-                Template.SaveTo(appPath);
-            }
-            catch (System.Exception ex)
-            {
-                Utility.WriteLine(ex.ToString());
+                Template.OrderWareExplainBreak = chkOrderWareExplainBreak.Checked;
+                // The file name gets the organ id as a suffix, e.g. "a.cnt" with OrganId 12 becomes
+                // "a_12.cnt". Every ".cnt" in the name is replaced.
+                string templateFile = this.TemplateFile.Replace(".cnt", "_" + Utility.Ticket.OrganId + ".cnt");
+                string appPath = Application.StartupPath + "/Reports/" + templateFile;
+                try
+                {
+                    // A failed template save is only logged, and the user settings below are still
+                    // saved.
+                    Template.SaveTo(appPath);
+                }
+                catch (System.Exception ex)
+                {
+                    Utility.WriteLine(ex.ToString());
+                }
             }
 
             // The limit is a whole number between 1 and 9999; it goes through its string form,
