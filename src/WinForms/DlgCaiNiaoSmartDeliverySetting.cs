@@ -254,6 +254,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.btnTemplate.TabIndex = 2;
             this.btnTemplate.Text = "菜鸟云模板设计(&D)";
             this.btnTemplate.UseVisualStyleBackColor = true;
+            this.btnTemplate.Click += new System.EventHandler(this.btnTemplate_Click);
             // 
             // panel1
             // 
