@@ -95,6 +95,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // buildTable must run before LoadStock, because bindStocks depends on the option
             // columns and on the keySet that buildTable fills.
             buildTable(OptionSet);
+            if (OptionSet == null || OptionSet.Count <= 0)
+                return;
             LoadStock();
         }
 
@@ -241,6 +243,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // The dialog may be closed while the request is still running, and its controls must
             // not be touched after that.
             if (this.IsDisposed) return;
+            if (e.Error != null)
+            {
+                Utility.CancelWait(this);
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             ResponseResult retStr = e.Result as ResponseResult;
             Utility.CancelWait(this);
             ResponseError error = null;
@@ -329,6 +337,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void requestListWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (this.IsDisposed) return;
+            if (e.Error != null)
+            {
+                Utility.CancelWait(this);
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             ResponseResult retStr = e.Result as ResponseResult;
             Utility.CancelWait(this);
             ResponseError error = null;
