@@ -100,6 +100,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
 
         #region Request CainiaoTemplate
+        private void CancelWithMessage(string text)
+        {
+            this.Invoke(new MethodInvoker(delegate
+            {
+                MessageBox.Show(this, text);
+                this.DialogResult = DialogResult.Cancel;
+            }));
+        }
         private void requestCainiaoTemplateWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             List<AlibabaUtil.CainiaoTemplate> items = new List<AlibabaUtil.CainiaoTemplate>();
@@ -122,8 +130,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             if (string.IsNullOrEmpty(ebillNick))
             {
-                MessageBox.Show("抱歉，未发现阿里店");
-                this.DialogResult = DialogResult.Cancel;
+                CancelWithMessage("抱歉，未发现阿里店");
                 // These early returns leave e.Result null. The completed handler then sees neither
                 // a string nor a list, so nothing is bound.
                 return;
@@ -139,8 +146,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             else
             {
-                MessageBox.Show("抱歉，未发现阿里店");
-                this.DialogResult = DialogResult.Cancel;
+                CancelWithMessage("抱歉，未发现阿里店");
                 return;
             }
 
@@ -150,8 +156,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // request.
             if (authorized.HasValue && !authorized.Value)
             {
-                MessageBox.Show("抱歉，" + ebillNick + " 授权已失效，请重新授权");
-                this.DialogResult = DialogResult.Cancel;
+                CancelWithMessage("抱歉，" + ebillNick + " 授权已失效，请重新授权");
                 return;
             }
 
