@@ -45,11 +45,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     try
                     {
-                        FileStream fs = new FileStream(FrmImportTaobaoOrder.AreaMapDatPath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                        BinaryFormatter formatter = new BinaryFormatter();
-                        formatter.Binder = new AreaMapBinder();
-                        AppCache.AreaMap = formatter.Deserialize(fs) as List<Area>;
-                        fs.Close();
+                        using (FileStream fs = new FileStream(FrmImportTaobaoOrder.AreaMapDatPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        {
+                            BinaryFormatter formatter = new BinaryFormatter();
+                            formatter.Binder = new AreaMapBinder();
+                            AppCache.AreaMap = formatter.Deserialize(fs) as List<Area>;
+                            fs.Close();
+                        }
                         Utility.WriteLine("loaded AreaMap from File.");
                     }
                     catch (Exception ex)
@@ -428,9 +430,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     AppCache.AreaMap = rsp.Areas;
 					// The received list is written in the BinaryFormatter form that the
 					// constructor reads back through AreaMapBinder.
-					FileStream fs = new FileStream(Application.StartupPath + "/Data/AreaMap.dat", FileMode.Create, FileAccess.Write);
-					new BinaryFormatter().Serialize(fs, AppCache.AreaMap);
-					fs.Close();
+					try
+					{
+						using (FileStream fs = new FileStream(Application.StartupPath + "/Data/AreaMap.dat", FileMode.Create, FileAccess.Write))
+						{
+							new BinaryFormatter().Serialize(fs, AppCache.AreaMap);
+							fs.Close();
+						}
+					}
+					catch (Exception ex)
+					{
+						Utility.WriteLine(ex.ToString());
+					}
                     Utility.WriteLine("AreaMap request success:" + rsp.Areas);
                     this.BindAreas();
                     BindCheckedDestAreas();

@@ -186,11 +186,19 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     AppCache.AreaMap = rsp.Areas;
 
                     //保存到本地文件
-                    FileStream fs = new FileStream(Application.StartupPath + "/Data/AreaMap.dat",
-                        FileMode.Create, FileAccess.Write);
-                    BinaryFormatter formatter = new BinaryFormatter();
-                    formatter.Serialize(fs, AppCache.AreaMap);
-                    fs.Close();
+                    try
+                    {
+                        using (FileStream fs = new FileStream(Application.StartupPath + "/Data/AreaMap.dat",
+                            FileMode.Create, FileAccess.Write))
+                        {
+                            BinaryFormatter formatter = new BinaryFormatter();
+                            formatter.Serialize(fs, AppCache.AreaMap);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Utility.WriteLine(ex.ToString());
+                    }
 
                     Utility.WriteLine("AreaMap request success:" + rsp.Areas);
                     BindAreas();

@@ -551,10 +551,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     try
                     {
-                        FileStream fs = new FileStream(FrmImportTaobaoOrder.AreaMapDatPath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                        var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                        AppCache.AreaMap = bf.Deserialize(fs) as List<Top.Api.Domain.Area>;
-                        fs.Close();
+                        using (FileStream fs = new FileStream(FrmImportTaobaoOrder.AreaMapDatPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        {
+                            var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                            AppCache.AreaMap = bf.Deserialize(fs) as List<Top.Api.Domain.Area>;
+                        }
 
                         Utility.WriteLine("loaded AreaMap from File.");
                     }
@@ -3044,10 +3045,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     AppCache.AreaMap = response.Areas;
 
-                    FileStream fs = new FileStream(Application.StartupPath + "/Data/AreaMap.dat", FileMode.Create, FileAccess.Write);
-                    var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    bf.Serialize(fs, AppCache.AreaMap);
-                    fs.Close();
+                    try
+                    {
+                        using (FileStream fs = new FileStream(Application.StartupPath + "/Data/AreaMap.dat", FileMode.Create, FileAccess.Write))
+                        {
+                            var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                            bf.Serialize(fs, AppCache.AreaMap);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Utility.WriteLine(ex.ToString());
+                    }
 
                     Utility.WriteLine("AreaMap request success:" + response.Areas);
                 }

@@ -426,10 +426,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     AppCache.AreaMap = rs.Areas;
                     // Writing the response to disk lets later openings load from file instead of
                     // requesting again.
-                    System.IO.FileStream fileStream = new System.IO.FileStream(Application.StartupPath + "/Data/AreaMap.dat",
-                        System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                    new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(fileStream, AppCache.AreaMap);
-                    fileStream.Close();
+                    try
+                    {
+                        using (System.IO.FileStream fileStream = new System.IO.FileStream(Application.StartupPath + "/Data/AreaMap.dat",
+                            System.IO.FileMode.Create, System.IO.FileAccess.Write))
+                        {
+                            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(fileStream, AppCache.AreaMap);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Utility.WriteLine(ex.ToString());
+                    }
                     Utility.WriteLine("AreaMap request success:" + rs.Areas);
                     // Provinces are appended after any items already in the list.
                     BindAreas();

@@ -50,9 +50,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             if (AppCache.AreaMap == null) {
                 if (System.IO.File.Exists(FrmImportTaobaoOrder.AreaMapDatPath)) {
                     try {
-                        System.IO.FileStream fs = new System.IO.FileStream(FrmImportTaobaoOrder.AreaMapDatPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
-                        AppCache.AreaMap = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(fs) as List<Area>;
-                        fs.Close();
+                        using (System.IO.FileStream fs = new System.IO.FileStream(FrmImportTaobaoOrder.AreaMapDatPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read)) {
+                            AppCache.AreaMap = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(fs) as List<Area>;
+                        }
                         Utility.WriteLine("loaded AreaMap from File.");
                     } catch (Exception ex) {
                         Utility.WriteLine(ex.ToString());
@@ -415,10 +415,13 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             if (response != null) {
                 if (!response.IsError && response.Areas != null) {
                     AppCache.AreaMap = response.Areas;
-                    System.IO.FileStream fs = new System.IO.FileStream(Application.StartupPath + "/Data/AreaMap.dat", System.IO.FileMode.Create, System.IO.FileAccess.Write);
-                    System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    bf.Serialize(fs, AppCache.AreaMap);
-                    fs.Close();
+                    try {
+                        using (System.IO.FileStream fs = new System.IO.FileStream(Application.StartupPath + "/Data/AreaMap.dat", System.IO.FileMode.Create, System.IO.FileAccess.Write)) {
+                            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(fs, AppCache.AreaMap);
+                        }
+                    } catch (Exception ex) {
+                        Utility.WriteLine(ex.ToString());
+                    }
                     Utility.WriteLine("AreaMap request success:" + response.Areas);
                 } else {
                     Utility.WriteLine("AreaMap request Error:" + response.ErrCode + "," + response.SubErrCode);
