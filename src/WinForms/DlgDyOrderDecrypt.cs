@@ -670,8 +670,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     string sessionKey = Utility.GetSessionKey(sellerNick);
                     string mcToken = DouYinUtil.RequestMCToken(sessionKey, out errorMsg);
-                    // Whatever DouYinUtil returns is cached, whether or not errorMsg was set.
-                    mcTokenMap.Add(sellerNick, mcToken);
+                    // Only a token returned without errorMsg set is cached.
+                    if (errorMsg == null)
+                    {
+                        mcTokenMap.Add(sellerNick, mcToken);
+                    }
                     return mcToken;
                 }
             }
