@@ -512,7 +512,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // The dialog may be closed before the fetch returns, and filling disposed controls
             // would throw.
-            if (this.IsDisposed) { return; }
+            if (this.IsDisposed || e.Error != null) { return; }
 
             List<Jd.Api.Domain.Area> provinces = e.Result as List<Jd.Api.Domain.Area>;
             // A result that is null or not a list leaves the province list empty. checkData then
@@ -587,7 +587,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         void loadJDCityWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (this.IsDisposed) { return; }
+            if (this.IsDisposed || e.Error != null) { return; }
 
             List<Jd.Api.Domain.Area> items = e.Result as List<Jd.Api.Domain.Area>;
             if (items != null)
@@ -624,7 +624,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         void loadJDCountyWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (this.IsDisposed) { return; }
+            if (this.IsDisposed || e.Error != null) { return; }
 
             List<Jd.Api.Domain.Area> items = e.Result as List<Jd.Api.Domain.Area>;
             if (items != null)
@@ -657,7 +657,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         void loadJDTownWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (this.IsDisposed) { return; }
+            if (this.IsDisposed || e.Error != null) { return; }
 
             List<Jd.Api.Domain.Area> items = e.Result as List<Jd.Api.Domain.Area>;
             if (items != null)
