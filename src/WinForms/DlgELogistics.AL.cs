@@ -172,7 +172,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 JsonObject json = new JsonObject();
                 try
                 {
-                    if (!string.IsNullOrEmpty(UserSetting.ALELogisticsOption))
+                    if (!string.IsNullOrEmpty(this.alELogisticsOption))
                     {
                         // Keys from the earlier options survive the import; Put replaces only the
                         // keys it writes. When sharing is off, OtherShop and OwnerId stay as they

@@ -165,7 +165,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Jayrock.Json.JsonObject json = new Jayrock.Json.JsonObject();
                 try
                 {
-                    if (!string.IsNullOrEmpty(UserSetting.DYELogisticsOption))
+                    if (!string.IsNullOrEmpty(dyELogisticsOption))
                     {
                         // Keys from the option text read at load are kept. Put then overwrites
                         // only UniformIdentity, OtherShop and OwnerId. When sharing is unticked,

@@ -177,7 +177,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Jayrock.Json.JsonObject jsonObj = new Jayrock.Json.JsonObject();
                 try
                 {
-                    if (!string.IsNullOrEmpty(UserSetting.JdAlphaELogisticsOption))
+                    if (!string.IsNullOrEmpty(jdAlphaELogisticsOption))
                     {
                         // Keys already in the option are kept and only the keys below are
                         // overwritten. With sharing off, an earlier OtherShop and VenderCode stay

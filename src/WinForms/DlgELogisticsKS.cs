@@ -244,7 +244,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Jayrock.Json.JsonObject jsonObject = new Jayrock.Json.JsonObject();
                 try
                 {
-                    bool flag4 = !string.IsNullOrEmpty(Evmenia.DranoNo.Windows.UserSetting.KSELogisticsOption);
+                    bool flag4 = !string.IsNullOrEmpty(this.ksELogisticsOption);
                     if (flag4)
                     {
                         // Keys from the option string read at load are kept. Unchecking sharing

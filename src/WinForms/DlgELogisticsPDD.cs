@@ -832,7 +832,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     // Existing keys are imported first, so keys this dialog does not set survive
                     // the save.
-                    if (!string.IsNullOrEmpty(UserSetting.PDDELogisticsOption))
+                    if (!string.IsNullOrEmpty(pddELogisticsOption))
                     {
                         pddELogisticsOptionJson.Import(new JsonTextReader(new StringReader(pddELogisticsOption)));
                     }
