@@ -983,8 +983,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult result = e.Result as ResponseResult;
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                return;
+            }
+            ResponseResult result = e.Result as ResponseResult;
 
             ResponseError error = null;
 
