@@ -271,11 +271,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult rr = e.Result as ResponseResult;
+            ResponseResult rr = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
             ResponseError re = null;
             // The cache is updated only for an HTTP OK reply that parses without an error.
-            if (rr.Status.Equals(HttpStatusCode.OK))
+            if (rr != null && rr.Status.Equals(HttpStatusCode.OK))
             {
                 re = Utility.ParseError(rr.Text);
                 if (re == null)

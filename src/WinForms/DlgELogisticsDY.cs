@@ -271,13 +271,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
 
-            Evmenia.DranoNo.Windows.Entities.ResponseResult result = e.Result as Evmenia.DranoNo.Windows.Entities.ResponseResult;
+            Evmenia.DranoNo.Windows.Entities.ResponseResult result = e.Error == null ? e.Result as Evmenia.DranoNo.Windows.Entities.ResponseResult : null;
             Utility.CancelWait(this);
 
             Evmenia.DranoNo.Windows.Entities.ResponseError error = null;
             // The cache is updated only on HTTP 200 with no parsed error. Other outcomes are
             // ignored silently.
-            if (result.Status.Equals(System.Net.HttpStatusCode.OK))
+            if (result != null && result.Status.Equals(System.Net.HttpStatusCode.OK))
             {
                 error = Utility.ParseError(result.Text);
                 if (error == null)

@@ -296,12 +296,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult rr = e.Result as ResponseResult;
+            ResponseResult rr = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
             ResponseError re = null;
             // A status other than OK, or an error body, leaves the cache unchanged with no
             // message.
-            if (rr.Status.Equals(HttpStatusCode.OK))
+            if (rr != null && rr.Status.Equals(HttpStatusCode.OK))
             {
                 re = Utility.ParseError(rr.Text);
                 if (re == null)

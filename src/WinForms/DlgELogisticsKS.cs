@@ -347,12 +347,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             bool isDisposed = base.IsDisposed;
             if (!isDisposed)
             {
-                ResponseResult responseResult = e.Result as ResponseResult;
+                ResponseResult responseResult = e.Error == null ? e.Result as ResponseResult : null;
                 Utility.CancelWait(this);
                 ResponseError responseError = null;
                 // Only an HTTP 200 response is parsed. Any other status is ignored without a
                 // message.
-                bool flag = responseResult.Status.Equals(HttpStatusCode.OK);
+                bool flag = responseResult != null && responseResult.Status.Equals(HttpStatusCode.OK);
                 if (flag)
                 {
                     responseError = Utility.ParseError(responseResult.Text);

@@ -347,10 +347,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
 
-            ResponseResult result = e.Result as ResponseResult;
+            ResponseResult result = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
             ResponseError error = null;
-            if (result.Status.Equals(HttpStatusCode.OK))
+            if (result != null && result.Status.Equals(HttpStatusCode.OK))
             {
                 error = Utility.ParseError(result.Text);
                 if (error == null)

@@ -280,11 +280,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult responseResult = e.Result as ResponseResult;
+            ResponseResult responseResult = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
 
             ResponseError error = null;
-            if (responseResult.Status.Equals(HttpStatusCode.OK))
+            if (responseResult != null && responseResult.Status.Equals(HttpStatusCode.OK))
             {
                 error = Utility.ParseError(responseResult.Text);
                 if (error == null)

@@ -772,10 +772,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // The dialog may already be closed by the time the worker finishes.
             if (IsDisposed) return;
-            var result = e.Result as ResponseResult;
+            var result = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
             ResponseError error = null;
-            if (result.Status.Equals(System.Net.HttpStatusCode.OK))
+            if (result != null && result.Status.Equals(System.Net.HttpStatusCode.OK))
             {
                 error = Utility.ParseError(result.Text);
                 if (error == null)
