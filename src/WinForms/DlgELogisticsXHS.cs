@@ -689,7 +689,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 try
                 {
                     if (!string.IsNullOrEmpty(UserSetting.HSELogisticsOption))
-                        jsonObject.Import(new JsonTextReader(new System.IO.StringReader(hsELogisticsOption)));
+                        jsonObject.Import(new JsonTextReader(new System.IO.StringReader(UserSetting.HSELogisticsOption)));
 
                     // Put overwrites keys. When sharing is off, the OtherShop and OwnerId keys
                     // imported above are kept.
