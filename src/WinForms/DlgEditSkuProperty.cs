@@ -105,7 +105,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             Utility.CancelWait(this);
-            ItemSkusGetResponse itemSkusGetResponse = e.Result as ItemSkusGetResponse;
+            ItemSkusGetResponse itemSkusGetResponse = e.Error == null ? e.Result as ItemSkusGetResponse : null;
 
 
             if (itemSkusGetResponse == null)
@@ -475,7 +475,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
             Utility.CancelWait(this);
-            TradeOrderskuUpdateResponse tradeOrderskuUpdateResponse = e.Result as TradeOrderskuUpdateResponse;
+            TradeOrderskuUpdateResponse tradeOrderskuUpdateResponse = e.Error == null ? e.Result as TradeOrderskuUpdateResponse : null;
             // On failure the dialog stays open, so the user can retry or cancel.
             if (tradeOrderskuUpdateResponse == null)
             {
