@@ -628,7 +628,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             Utility.CancelProgressBar(this);
             this.btnOK.Visible = true;
-            if (e.Result != null)
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("导入失败:" + e.Error.Message);
+            }
+            else if (e.Result != null)
             {
                 int[] result = e.Result as int[];
                 this.SuccessRows = result[1];
