@@ -53,7 +53,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			if (CainiaoPrinterManager.Connect())
 			{
 				if (!CainiaoPrinterManager.TestConnect()) {
+					timer1.Enabled = false;
 					MessageBox.Show("无法连接打印服务，请检查菜鸟打印组件是否已开启.");
+					if (!IsDisposed)
+					{
+						timer1.Enabled = true;
+					}
 					//此处会逐次慢慢启动菜鸟打印服务，所以不可关闭
 					return;
 				}
