@@ -33,7 +33,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 if (!DYPrinterManager.TestConnect())
                 {
+                    timer1.Enabled = false;
                     MessageBox.Show("无法连接打印服务，请检查抖店打印组件是否已开启.");
+                    timer1.Enabled = !IsDisposed && Visible;
                     return;
                 }
                 printerOpened = true;

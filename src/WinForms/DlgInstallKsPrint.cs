@@ -44,7 +44,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 var state = KSPrinterManager.TestConnect();
                 if (!state)
                 {
+                    timer1.Enabled = false;
                     System.Windows.Forms.MessageBox.Show("无法连接打印服务，请检查快手打印组件是否已开启.");
+                    timer1.Enabled = !this.IsDisposed && this.Visible;
                     return;
                 }
                 cainiaoPrinterOpened = true;

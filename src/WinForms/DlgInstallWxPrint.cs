@@ -173,11 +173,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             
             if (WXPrinterManager.Connect())
             {
-                // Connected but not answering: a message is shown and the timer keeps running, so
-                // the next tick retries.
+                // Connected but not answering: polling pauses while a message is shown, then the
+                // timer resumes so the next tick retries.
                 if (!WXPrinterManager.TestConnect())
                 {
+                    this.timer1.Enabled = false;
                     MessageBox.Show("无法连接打印服务，请检查微信小店打印组件是否已开启.");
+                    this.timer1.Enabled = !this.IsDisposed && this.Visible;
                     return;
                 }
 
