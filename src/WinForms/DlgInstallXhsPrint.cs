@@ -51,11 +51,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             if (HSPrinterManager.Connect())
             {
-                // The timer stays on here, so a failed test is retried, and its message shown
-                // again, on later ticks.
+                // The timer pauses while the message shows and then restarts, so a failed test
+                // is retried, and its message shown again, on later ticks.
                 if (!HSPrinterManager.TestConnect()) 
                 {
+                    timer1.Enabled = false;
                     MessageBox.Show("无法连接打印服务，请检查小红书打印组件是否已开启.");
+                    timer1.Enabled = true;
                     return;
                 }
 
