@@ -351,7 +351,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             Utility.CancelWait(this);
 
-            string str = e.Result as string;
+            string str = e.Error != null ? e.Error.Message : e.Result as string;
             // A null Result counts as success and closes the dialog with OK. Any string is shown
             // as the error, and the dialog stays open.
             if (str == null)
