@@ -1006,10 +1006,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         {
                             using (StreamReader sr = new StreamReader(filePath, Encoding.UTF8))
                             {
-                                // Whatever ImportTradeFromFile returns, error is cleared and the
-                                // round is reported as complete once the file has been read.
-                                ImportTradeFromFile(sr, null);
-                                error = null;
+                                // ImportTradeFromFile's result becomes the error, and the round
+                                // is reported as complete once the file has been read.
+                                error = ImportTradeFromFile(sr, null);
                                 worker.ReportProgress(100);
                             }
                             // The cache file is removed after the using block has closed the
