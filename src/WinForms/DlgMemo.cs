@@ -353,6 +353,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             Utility.CancelWait(this);
 
+            if (e.Error != null)
+            {
+                MessageBox.Show("更新备注失败：" + e.Error.Message);
+                return;
+            }
             if (e.Result is string)
             {
                 MessageBox.Show("更新备注失败：" + (string)e.Result);
