@@ -170,5 +170,39 @@ namespace Tests
             Assert.Equal("T恤 红色", refund.Title);
             Assert.Equal(now, TBRefundManager.GetLastModified("tbrefund"));
         }
+
+        // J68: a shop whose download fails (a Xiaohongshu shop whose authorization has lapsed) is marked on its row, the
+        // shops after it are still downloaded, and the dialog stays open.
+        [Fact]
+        public void MultiLoadRefundsGoesOnPastAShopThatFails()
+        {
+            long rid = 6800000000 + DateTime.Now.Ticks % 100000000;
+            string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            platforms.Put("TB", "tbrefund2", new { refunds = new[] { new { refund_id = rid.ToString(), tid = "6802", oid = "68021", num_iid = "501", num = 1, title = "T恤", sku = "601|颜色分类:红色", buyer_nick = "buyer6802",
+                status = "WAIT_SELLER_AGREE", good_status = "BUYER_NOT_RECEIVED", has_good_return = false, refund_fee = "10.00", total_fee = "10.00", created = now, modified = now } } });
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            TaobaoStatus lapsed = platforms.Shop("HS", "hsrefund2", 13);
+            AppCache.AddExpiredSessionKey(lapsed.SessionKey);
+            platforms.Shop("TB", "tbrefund2", 0);
+            Utility.RdsServerAddress = platforms.Base;
+            try
+            {
+                DlgMultiLoadRefunds dialog = new DlgMultiLoadRefunds { ConfirmError = true };
+                XPTable.Models.TableModel rows = (XPTable.Models.TableModel)typeof(DlgMultiLoadRefunds).GetField("tbShopRow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                FieldInfo running = typeof(DlgMultiLoadRefunds).GetField("onRunning", BindingFlags.NonPublic | BindingFlags.Instance);
+                Run(dialog.Show, () => Ok(dialog) || rows.Rows[1].Cells[2].Text == "完成");
+                Run(() => { }, () => !(bool)running.GetValue(dialog));
+                Assert.False(Ok(dialog));
+                Assert.Equal(System.Drawing.Color.Red, rows.Rows[0].Cells[2].ForeColor);
+                dialog.Dispose();
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+                Utility.RdsServerAddress = null;
+            }
+            Assert.Single(TBRefundManager.GetRefundList("tbrefund2", now, now, null, null, null, null, rid.ToString()));
+        }
     }
 }

@@ -95,6 +95,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             onRunning = true;
             foreach (DataProviders.Entities.TaobaoStatus shop in AppCache.EnableTaobaoStatusList)
             {
+                try
+                {
                 if (shop.Platform < 2)
                 {
                     // Each branch reads the last-modified time of its own shop, so an incremental
@@ -131,6 +133,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     string modified = TBRefundManager.GetLastModified(shop.Nick);
                     RequestWXData(sender as BackgroundWorker, shop.Nick, modified);
+                }
+                }
+                catch (Exception ex)
+                {
+                    (sender as BackgroundWorker).ReportProgress(-1, new string[] { shop.Nick, "出错了：" + ex.Message, "1" });
                 }
             }
             // The result is not read by the completion handler; outcome per shop travels only
@@ -522,6 +529,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // Cleared before DialogResult is set, so the closing handler does not ask for
             // confirmation on a normal finish.
             onRunning = false;
+            if (e.Error != null)
+                hasError = true;
             if (ConfirmError)
             {
                 if (!hasError)
