@@ -1428,6 +1428,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				return;
 			}
 			onRunning = false;
+			if (e.Error != null)
+			{
+				hasError = true;
+			}
 			// With ConfirmError off, the dialog closes with OK even when some shops failed.
 			if (!ConfirmError)
 			{
