@@ -158,6 +158,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (IsDisposed) { return; }
             Utility.CancelWait(this);
 
+            if (e.Error != null) { Utility.WriteLine(e.Error.ToString()); return; }
             if (e.Result == null) { return; }
 
             if (e.Result is Jd.Api.Response.VenderShipaddressQueryResponse)
@@ -408,6 +409,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             if (IsDisposed) { return; }
 
+            if (e.Error != null)
+            {
+                Utility.CancelWait(this);
+                autoSave = false;
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             ResponseResult r = e.Result as ResponseResult;
             Utility.CancelWait(this);
             ResponseError error = null;
@@ -602,7 +610,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // A worker replaced by a newer LoadImage call has CancellationPending set, so its
             // result is dropped here. DoWork checks the flag only before the download.
             if (worker.CancellationPending) { return; }
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 ShowQrCode(e.Result as string);
             }
