@@ -245,9 +245,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             Utility.CancelWait(this);
 
-            ResponseResult result = e.Result as ResponseResult;
+            ResponseResult result = e.Error == null ? e.Result as ResponseResult : null;
             // An OK reply with an empty body shows nothing, and the dialog stays open.
-            if (result.Status.Equals(HttpStatusCode.OK))
+            if (result != null && result.Status.Equals(HttpStatusCode.OK))
             {
                 if (result.Text.Length > 0)
                 {
