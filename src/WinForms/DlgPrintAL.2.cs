@@ -608,7 +608,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestCainiaoTemplateWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (this.IsDisposed)
+            if (this.IsDisposed || e.Error != null)
                 return;
             List<AlibabaUtil.CainiaoTemplate> temps = e.Result as List<AlibabaUtil.CainiaoTemplate>;
             if (temps.Count > 0)
@@ -695,7 +695,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     err = true;
                 }
                 else if (!IsEmptyCell(rows[i].Cells["colMobile"])
-                    && rows[i].Cells["colMobile"].Value.ToString().IndexOf("**") >= 0)
+                    && rows[i].Cells["colMobile"].Value.ToString().IndexOf("**") >= 0
+                    && ((rows[i].Tag as ExpressMessage).Trade == null || string.IsNullOrEmpty((rows[i].Tag as ExpressMessage).Trade.Oaid)))
                 {
                     ExpressMessage em = rows[i].Tag as ExpressMessage;
                     Trade trade = em.Trade;
