@@ -780,6 +780,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     if (needCreateOrder)
                     {//新建运单
                         ResponseError error = null;
+                        bool retriedEach = false;
                         JsonArray waybills = AlibabaUtil.RequestWaybillApplyNew(accessToken, order, out error);
                         // If a multi-order request fails with an error other than "400" or "401",
                         // each order is retried alone. Failures are reported per order. The error
@@ -788,6 +789,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         {//子订单都不允许合并时，需要下两次
                             waybills = new JsonArray();
                             error = new ResponseError();
+                            retriedEach = true;
                             for (int i = 0; i < _tradeOrderInfoDTOs.Count; i++)
                             {
                                 JsonObject subOrder = _tradeOrderInfoDTOs.GetObject(i);
@@ -846,7 +848,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             }
 
                         }
-                        else
+                        else if (!retriedEach)
                         {
                             // The whole group failed, so every order in it is shown with the same
                             // error.
