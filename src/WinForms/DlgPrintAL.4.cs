@@ -633,6 +633,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) { return; }
             Utility.CancelProgressBar(this);
 
+            if (e.Error != null)
+            {
+                MessageBox.Show("打印校验失败：" + e.Error.Message);
+                return;
+            }
             object[] arr = e.Result as object[];
             //orders Key是订单号，Value是面单号
             Dictionary<string, string> orders = arr[0] as Dictionary<string, string>;
