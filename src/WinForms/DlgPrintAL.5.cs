@@ -96,7 +96,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
                         foreach (var t in tids)
                         {
-                            tmptrades[trade.SellerNick].Add(long.Parse(t));
+                            if (t.Length > 0)
+                            {
+                                tmptrades[trade.SellerNick].Add(long.Parse(t));
+                            }
                         }
                     }
                     else
@@ -479,6 +482,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     JsonObject doc = new JsonObject();
                     doc.Put("documentID", form.ExpressCode);
                     ids.Add(form.ExpressCode);
+                    int tradeIdStart = tradeIds.Count;
                     // Trade ids registered with the task include the merged ids listed in
                     // BuyerMemo, skipping the main Tid if it appears there too.
                     if (form.Trade != null && form.Trade.Tid > 0)
@@ -548,6 +552,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     catch (Exception err)
                     {
                         Utility.WriteLine(err.ToString());
+                        ids.RemoveAt(ids.Count - 1);
+                        tradeIds.RemoveRange(tradeIdStart, tradeIds.Count - tradeIdStart);
                     }
                     firstDocumentNumber++;
                 }

@@ -2915,7 +2915,7 @@ public partial class DlgPrintDY : BasicForm
 					string[] arr = form.Trade.BuyerMemo.Split(',');
 					foreach (string id in arr)
 					{
-						storeTids[trade.SellerNick].Add(long.Parse(id));
+						if (id.Length > 0) storeTids[trade.SellerNick].Add(long.Parse(id));
 					}
 				}
 				else

@@ -1117,7 +1117,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         String[] ss = e.Trade.BuyerMemo.Split(',');
                         foreach (String s in ss)
                         {
-                            organTids[t.SellerNick].Add(Int64.Parse(s));
+                            if (s.Length > 0) organTids[t.SellerNick].Add(Int64.Parse(s));
                         }
                     }
                     else

@@ -1356,7 +1356,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
 						foreach (string tid in tids)
 						{
-							tNickMap[trade.SellerNick].Add(long.Parse(tid));
+							if (tid.Length > 0) tNickMap[trade.SellerNick].Add(long.Parse(tid));
 						}
 					}
 					else

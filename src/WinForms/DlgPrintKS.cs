@@ -2155,7 +2155,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 					if (ss.Trade.BuyerMemo != null && ss.Trade.BuyerMemo.Length > 0) {
 						string[] orderNos = ss.Trade.BuyerMemo.Split(new char[] { ',' });
 						foreach (string orderNo in orderNos) {
-							plats[trade.SellerNick].Add(long.Parse(orderNo));
+							if (orderNo.Length > 0) plats[trade.SellerNick].Add(long.Parse(orderNo));
 						}
 					} else {
 						plats[trade.SellerNick].Add(trade.Tid);

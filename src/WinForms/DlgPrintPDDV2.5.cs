@@ -73,12 +73,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                     }
 
                     // BuyerMemo holds a comma-separated list of trade ids. When it is present, the
-                    // list replaces Tid in the queue. Each entry must parse as a long, otherwise
-                    // FormatException ends the update.
+                    // list replaces Tid in the queue. Empty entries are skipped; any other entry must
+                    // parse as a long, otherwise FormatException ends the update.
                     if (msg.Trade.BuyerMemo != null && msg.Trade.BuyerMemo.Length >0) {
                         string[] sTids = msg.Trade.BuyerMemo.Split(',');
                         foreach (string s in sTids) {
-                             tradeMaps[trade.SellerNick].Add(long.Parse(s));
+                             if (s.Length > 0) tradeMaps[trade.SellerNick].Add(long.Parse(s));
                         }
                     } else {
                         tradeMaps[trade.SellerNick].Add(trade.Tid);

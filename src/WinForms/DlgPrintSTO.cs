@@ -887,7 +887,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             bms = msg.Trade.BuyerMemo.Split(',');
                             foreach (var bm in bms)
                             {
-                                sctids[trade.SellerNick].Add(long.Parse(bm));
+                                if (bm.Length > 0) sctids[trade.SellerNick].Add(long.Parse(bm));
                             }
                         }
                         else

@@ -1451,7 +1451,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         foreach (string bmTid in tidList)
                         {
                             // A merged order pushes every id from BuyerMemo instead of Tid.
-                            resultList[trade.SellerNick].Add(long.Parse(bmTid));
+                            if (bmTid.Length > 0) resultList[trade.SellerNick].Add(long.Parse(bmTid));
                         }
                     }
                     else

@@ -1475,7 +1475,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             string[] tids = msg.Trade.BuyerMemo.Split(',');
                             foreach (string tid in tids)
                             {
-                                orderMap[trade.SellerNick].Add(long.Parse(tid));
+                                if (tid.Length > 0) orderMap[trade.SellerNick].Add(long.Parse(tid));
                             }
                         }
                         else

@@ -1250,7 +1250,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         string[] subTids = trade.BuyerMemo.Split(',');
                         foreach (string subTid in subTids)
                         {
-                            dict[trade.SellerNick].Add(long.Parse(subTid));
+                            if (subTid.Length > 0) dict[trade.SellerNick].Add(long.Parse(subTid));
                         }
                     }
                     else
