@@ -162,7 +162,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     this.SelectedPrinter(UserSetting.ExpressTemplatePrinter["E-" + WlbServer.CpCode]);
                 }
-                else if (lstPrinter.SelectedIndex < 0)
+                else if (lstPrinter.SelectedIndex < 0 && lstPrinter.Items.Count > 0)
                 {
                     // The first printer is used only when neither the default nor a saved name
                     // matched.
