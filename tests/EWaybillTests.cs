@@ -314,6 +314,30 @@ namespace Tests
             });
         }
 
+        // J110: DlgPrintDY on one trade copied into two packages (复制 2份, which draws their waybills): 取消 with both rows
+        // checked cancels both packages' waybills.
+        [Fact]
+        public void DouyinPackagesOfOneTradeAreBothCancelled()
+        {
+            TaobaoStatus shop = Shop("DY", "dyc", 11, "zhongtong");
+            WithPrintHost(printed =>
+            {
+                using (DlgPrintDY dialog = new DlgPrintDY(Evmenia.DranoNo.Windows.Reports.DY.DYBase.CreateInstance("ZTO"), Trades(shop)))
+                {
+                    System.Windows.Forms.ComboBox templates = BasicDataTests.Find<System.Windows.Forms.ComboBox>(dialog, "cmbTemplate");
+                    System.Windows.Forms.DataGridView grid = BasicDataTests.Find<System.Windows.Forms.DataGridView>(dialog, "grdTrades");
+                    System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
+                    BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1 && grid.Rows.Count > 0);
+                    BasicDataTests.Run(() => BasicDataTests.Item(dialog, "menuCopy2").PerformClick(), () => codes().Length == 2 && codes().All(c => !string.IsNullOrEmpty(c)));
+                    string[] drawn = codes();
+                    Assert.NotEqual(drawn[0], drawn[1]);
+                    BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCancel"), () => codes().All(string.IsNullOrEmpty));
+                    JObject held = platforms.Get("DY", "dyc");
+                    Assert.All(drawn, c => Assert.Equal("cancelled", (string)held["waybills"][c]["status"]));
+                }
+            });
+        }
+
         // J109: DlgPrintPDDV2 finds the print component current (no notice to update it), so it asks PDD for encrypted print
         // data and prints each waybill with the data PDD gives for it.
         [Fact]

@@ -1236,7 +1236,7 @@ public partial class DlgPrintDY : BasicForm
 						}
 						receiverContact.Put("name", form.Trade.ShopPick);
 					}
-					if (form.ReceiverMobile.Contains("*") && (!string.IsNullOrEmpty(form.Trade.Sid)))
+					if (!string.IsNullOrEmpty(form.ReceiverMobile) && form.ReceiverMobile.Contains("*") && (!string.IsNullOrEmpty(form.Trade.Sid)))
 					{
 						if (extend != null)
 						{
@@ -2189,7 +2189,8 @@ public partial class DlgPrintDY : BasicForm
 				&& rows[i].Cells["colMainNo"].Value.ToString().Trim().Length > 1)
 			{
 				string orderNo = rows[i].Cells["colOrderId"].Value.ToString().Trim();
-				orderId2ExpressCode[orderNo] = rows[i].Cells["colMainNo"].Value.ToString().Trim();
+				string wkey = BuildWaybillKey(orderNo, PackageIdFilter(GetCellValue(rows[i].Cells["colPackageId"])));
+				orderId2ExpressCode[wkey] = rows[i].Cells["colMainNo"].Value.ToString().Trim();
 			}
 		}
 		if (orderId2ExpressCode.Count <= 0)
@@ -2245,9 +2246,9 @@ public partial class DlgPrintDY : BasicForm
 
 	void requestCancelWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
 	{
-		// The payload is order id, tracking number, then the error message (null on success).
+		// The payload is the waybill key, tracking number, then the error message (null on success).
 		object[] objs = e.UserState as object[];
-		string orderId = objs[0] as string;
+		string orderId = ParseWaybillKey(objs[0] as string)[0];
 		string expressCode = objs[1] as string;
 		string message = objs[2] as string;
 		DataGridViewRow row = this.FindRowByCode(orderId, expressCode);
