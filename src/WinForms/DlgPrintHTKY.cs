@@ -452,6 +452,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             BackgroundWorker worker = sender as BackgroundWorker;
             List<WlbWaybillCodeV2> waybillCodeList = new List<WlbWaybillCodeV2>();
             List<String> sendTrades = new List<String>();
+            try
+            {
             // Each order is sent as its own request, with msgId set to the order id. A failure in
             // one order therefore affects only that order's row.
             for (int k = 0; k < orders.Count; k++)
@@ -501,13 +503,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             YchSDK.SendOrder(Utility.FirstTaobaoNick, AppCache.IpAddress,
                 HardwareInfo.GetSID(), "http://ebill.ns.800best.com/ems/api/process", sendTrades, "百世快递");
-
+            }
+            finally
+            {
             if (waybillCodeList.Count > 0)
             {
                 // The local save and the user log happen once, after all requests, and only if at
                 // least one waybill was created.
                 WlbWaybillCodeV2Manager.SaveWlbWaybillCode(waybillCodeList);
                 Utility.ReportUserLog("14", "非菜鸟面单", "1432", "汇通直联", "生成汇通电子面单(" + waybillCodeList.Count + "单)");
+            }
             }
 
             e.Result = true;
@@ -535,7 +540,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
 
                 //更新运单号
-                if (!String.IsNullOrEmpty(response.OrderId))
+                if (!response.IsError && !String.IsNullOrEmpty(response.OrderId))
                 {
                     row.Cells["colMainNo"].Value = response.MailNo;
                     if (row.Tag != null)
@@ -596,6 +601,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) return;
 
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("下单失败：" + e.Error.Message);
+            }
         }
 
         /// <summary>
@@ -728,6 +738,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             BackgroundWorker worker = sender as BackgroundWorker;
 
             List<String> cancelMailNos = new List<string>();
+            try
+            {
             for (int k = 0; k < orders.Count; k++)
             {
                 BillCodeFeedbackRequest addOrderRequest = new BillCodeFeedbackRequest();
@@ -746,12 +758,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 worker.ReportProgress((k + 1), hret);
             }
-
+            }
+            finally
+            {
             if (cancelMailNos.Count > 0)
             {
                 // Only waybill numbers whose cancellation succeeded are marked as cancelled
                 // locally, in one call after the loop.
                 WlbWaybillCodeV2Manager.UpdateCanceled("HTKY", cancelMailNos);
+            }
             }
 
             e.Result = true;
@@ -780,7 +795,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     orderResponses.Remove(response.OrderId);
                 }
 
-                if (!String.IsNullOrEmpty(response.MailNo))
+                if (!response.IsError && !String.IsNullOrEmpty(response.MailNo))
                 {
                     row.Cells["colMainNo"].Value = "0";
                     if (row.Tag != null)
@@ -826,6 +841,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) return;
 
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("取消运单失败：" + e.Error.Message);
+            }
         }
         #endregion
 
