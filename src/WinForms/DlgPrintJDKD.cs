@@ -684,7 +684,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						orderResponse.error = "数据解析错误:" + response.receiveorderinfoResult;
 					}
 				}
-				else if (response == null)
+				else
 				{
 					orderResponse.error = "无法访问京东服务";
 				}
