@@ -374,6 +374,29 @@ namespace Tests
             });
         }
 
+        // J111: DlgPrintKS on a Kuaishou trade whose receiver gives a landline and no mobile: 生成面单 draws its waybill and
+        // keeps it with the landline.
+        [Fact]
+        public void KuaishouLandlineOnlyTradeGetsItsWaybill()
+        {
+            TaobaoStatus shop = Shop("KS", "ksm", 12, "ZTO");
+            List<ExpressMessage> list = Trades(shop);
+            list[0].Trade.ReceiverPhone = list[0].ReceiverTel = "0571-88886666";
+            list[0].Trade.ReceiverMobile = list[0].ReceiverMobile = null;
+            WithPrintHost(printed =>
+            {
+                using (DlgPrintKS dialog = new DlgPrintKS(Evmenia.DranoNo.Windows.Reports.KS.KSBase.CreateInstance("ZTO"), list))
+                {
+                    System.Windows.Forms.ComboBox templates = BasicDataTests.Find<System.Windows.Forms.ComboBox>(dialog, "cmbTemplate");
+                    System.Windows.Forms.DataGridView grid = BasicDataTests.Find<System.Windows.Forms.DataGridView>(dialog, "grdTrades");
+                    string code = null;
+                    BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1 && grid.Rows.Count > 0);
+                    BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => !string.IsNullOrEmpty(code = (string)grid.Rows[0].Cells["colMainNo"].Value));
+                    Assert.Equal("0571-88886666", (string)platforms.Get("KS", "ksm")["waybills"][code]["recipient"]["telephone"]);
+                }
+            });
+        }
+
         // J103: DlgPrintKS printing a Kuaishou and a Douyin trade reports them to their platforms, each shop keeping what
         // was reported: Kuaishou gets the printed order through the backend's KuaiShouApi.aspx (open.security.log.order);
         // Douyin the waybill's trace (trace.batchRecord) and the printed order (antispam.orderQuery).

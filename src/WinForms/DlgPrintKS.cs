@@ -1051,7 +1051,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 					}
 					receiverContract.Put("name", form.Trade.ShopPick);
 				}
-				if (form.ReceiverMobile.Contains("*") && !string.IsNullOrEmpty(form.Trade.Sid)) {
+				if (!string.IsNullOrEmpty(form.ReceiverMobile) && form.ReceiverMobile.Contains("*") && !string.IsNullOrEmpty(form.Trade.Sid)) {
 					if (extend != null) {
 						receiverContract.Put("mask_mobile", form.ReceiverMobile);
 					}
@@ -1327,7 +1327,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                             // 100 / 4 = 50.
                             worker.ReportProgress(i * 100 / orders.Count, new object[] { reqId, null, waybillCode });
                         } else if ("查询电子面单不存在".Equals(error2) || "当前状态的电子面单不允许更新".Equals(error2) ||
-                            error2.Contains("不支持的物流公司类型")) {
+                            (error2 != null && error2.Contains("不支持的物流公司类型"))) {
                             // These server messages mean the existing waybill cannot be updated,
                             // so a new one is requested instead.
                             ParseToCreateReqDomain(obj);
@@ -1897,7 +1897,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 				if (code == null || !waybillCode.Equals(code.WaybillCode) || !KsServer.CpCode.Equals(code.CP)) {
 					worker.ReportProgress(i++, new object[] { key, null, "请生成面单后再打印" });
 					continue;
-				} else if (!code.Name.Equals(orders[key].ReceiverName) || !code.Mobile.Equals(orders[key].ReceiverMobile)) {
+				} else if (!code.Name.Equals(orders[key].ReceiverName) || !code.Mobile.Equals(string.IsNullOrEmpty(orders[key].ReceiverMobile) ? orders[key].ReceiverTel : orders[key].ReceiverMobile)) {
 					worker.ReportProgress(i++, new object[] { key, null, "收件信息已变，请重生成面单" });
 					continue;
 				}

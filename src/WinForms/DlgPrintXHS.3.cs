@@ -72,7 +72,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                         recipientElement.Put("name", form.Trade.ShopPick);
                     }
-                    if (form.ReceiverMobile.Contains("*") && !string.IsNullOrEmpty(form.Trade.Sid))
+                    if (!string.IsNullOrEmpty(form.ReceiverMobile) && form.ReceiverMobile.Contains("*") && !string.IsNullOrEmpty(form.Trade.Sid))
                     {
                         if (extend != null)
                         {
