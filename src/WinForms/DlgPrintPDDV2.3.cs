@@ -623,6 +623,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             int ind = 1;
 
+            try
+            {
             foreach (var order in orgOrders)
             {
                 string waybillCode = null;
@@ -855,8 +857,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 ind++;
             }
+            }
+            finally
+            {
             // Only successfully issued codes reach this list. They are saved in a single call
-            // after all requests have run.
+            // after the requests have run, or after a request throws.
             if (wlbCodes.Count > 0)
             {
                 WlbWaybillCodeV2Manager.SaveWlbWaybillCode(wlbCodes);
@@ -869,6 +874,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     KuaiShouUtil.LogSendOrder(wlbCodes, "https://open.pinduoduo.com/");
                 }
+            }
             }
             e.Result = true;
         }
@@ -1029,6 +1035,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 UserSetting.SaveSettingValue("DefaultELogisticsBranch", UserSetting.DefaultELogisticsBranchToString());
             }
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show(e.Error.Message);
+            }
         }
     }
 }
