@@ -142,9 +142,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     PinDuoDuoUtil.WaybillCancelRequest req = new PinDuoDuoUtil.WaybillCancelRequest();
                     req.wp_code = pddServer.WpCode;
                     req.waybill_code = checkedRows[i].Cells["colMainNo"].Value.ToString().Trim();
-                    // Keyed by order id. If two checked rows share an order id, only the later
-                    // row's waybill is queued for cancel.
-                    orders[orderId] = req;
+                    // Keyed by order id and waybill code, so every checked waybill of an order is
+                    // queued for cancel.
+                    orders[orderId + "\t" + req.waybill_code] = req;
                 }
             }
             if (orders.Count <= 0)
@@ -217,6 +217,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             foreach (String orderId in arg.Keys)
             {
                 PinDuoDuoUtil.WaybillCancelRequest req = arg[orderId];
+                string rowOrderId = orderId.Substring(0, orderId.Length - req.waybill_code.Length - 1);
                 String result = PinDuoDuoUtil.RequestCancelWaybillV2(sellerNick, accessToken, req.wp_code, req.waybill_code, extend);
                 // A null result means the service accepted the cancel. Any other string is the
                 // error text shown in the row.
@@ -225,7 +226,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     cancelCodes.Add(req.waybill_code);
                 }
                 count++;
-                worker.ReportProgress(count, new object[] { orderId, req.waybill_code, result });
+                worker.ReportProgress(count, new object[] { rowOrderId, req.waybill_code, result });
             }
             if (cancelCodes.Count > 0)
             {
@@ -592,6 +593,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                System.Windows.Forms.MessageBox.Show("打印失败，" + e.Error.Message);
+                return;
+            }
             object[] args = e.Result as object[];
             Dictionary<string, string> orders = args[0] as Dictionary<string, String>;
             bool preview = (bool)args[1];
