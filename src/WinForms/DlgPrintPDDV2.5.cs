@@ -368,6 +368,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 					JsonObject doc = new JsonObject();
 					doc.Put("documentID", child.ExpressCode);
 					bills.Add(child.ExpressCode);
+					int tidStart = tids.Count;
 					if(child.Trade != null && child.Trade.Tid>0) {
 						tids.Add(child.Trade.Tid.ToString());
 						if(child.Trade.BuyerMemo!=null && child.Trade.BuyerMemo.Length>0) {
@@ -460,6 +461,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 						documents.Add(doc);
 					} catch(Exception oError) {
 						Utility.WriteLine(oError.ToString());
+						bills.Remove(child.ExpressCode);
+						tids.RemoveRange(tidStart, tids.Count - tidStart);
+						MessageBox.Show("面单 " + child.ExpressCode + " 打印数据生成失败，未加入打印任务：" + oError.Message);
 					}
 
 					// docId advances even when building this document threw, so PageNo and the
