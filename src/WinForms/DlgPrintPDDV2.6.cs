@@ -513,6 +513,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void PushDefaultSender(ExpressMessage form)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(delegate { PushDefaultSender(form); }));
+                return;
+            }
             form.SenderName = txtSenderName.Text;
             form.SenderMobile = txtSenderMobile.Text;
             form.SenderProvince = txtSenderProvince.Text;
