@@ -545,7 +545,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
 
-            List<Trade> list = e.Result as List<Trade>;
+            List<Trade> list = e.Error == null ? e.Result as List<Trade> : new List<Trade>();
             foreach (Trade t in list)
             {
                 foreach (ExpressMessage em in ExpressList)
