@@ -304,7 +304,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 stoOrder.receivearea = form.ReceiverTown;
                 stoOrder.receiveaddress = form.ReceiverAddress;
                 // Weight is sent without its "KG" suffix. Example: "2.5KG" is sent as "2.5".
-                stoOrder.weight = form.Weight.Replace("KG", string.Empty);
+                stoOrder.weight = (form.Weight ?? string.Empty).Replace("KG", string.Empty);
                 stoOrder.orderno = form.OrderId;
                 orders.Add(stoOrder);
 
@@ -411,6 +411,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             List<WlbWaybillCodeV2> submitedWaybillList = new List<WlbWaybillCodeV2>();
             List<string> sidList = new List<string>();
+            try
+            {
             for (int i = 0; i < orders.Count; i++)
             {
                 StoPostOrderResponse response = null;
@@ -501,13 +503,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // AppCache.IpAddress is set.
             YchSDK.SendOrder(Utility.FirstTaobaoNick, AppCache.IpAddress,
                             HardwareInfo.GetSID(), "http://vip.sto.cn/", sidList, "申通");
-
+            }
+            finally
+            {
             if (submitedWaybillList.Count > 0)
             {
-                // Successful waybills are saved in one call after every order has been posted, not
+                // Successful waybills are saved in one call after the posting stops, not
                 // one by one.
                 WlbWaybillCodeV2Manager.SaveWlbWaybillCode(submitedWaybillList);
                 Utility.ReportUserLog("14", "非菜鸟面单", "1434", "申通直联", "生成申通电子面单(" + submitedWaybillList.Count + "单)");
+            }
             }
             e.Result = true;
         }
@@ -609,6 +614,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show("下单失败：" + e.Error.Message);
+            }
         }
 
         Dictionary<string, byte[]> shopMailQRCodeList = new Dictionary<string, byte[]>();
