@@ -894,6 +894,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             BackgroundWorker bgWorker = sender as BackgroundWorker;
             List<WlbWaybillCodeV2> resultList = new List<WlbWaybillCodeV2>();
             List<string> ipTracks = new List<string>();
+            try
+            {
             for (int i = 0; i < orders.Count; i++)
             {
                 UCExpressApi.UCExpressOrderInfoPushResponse response = UCExpressApi.OrderInfoPush(customerId,customerPwd, orders[i]);
@@ -929,12 +931,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             // Sends whatever is left after the last full batch, which may be an empty list.
             YchSDK.SendOrder(Utility.FirstTaobaoNick, AppCache.IpAddress, HardwareInfo.GetSID(), "http://www.uc-logistics.com/ucebill/services/OrderInfService?wsdl", ipTracks, "优速");
+            }
+            finally
+            {
             if (resultList.Count > 0)
             {
-                // Codes are saved in one batch only after every order has been pushed. An
-                // exception earlier in the loop skips this save for the whole run.
+                // Codes are saved in one batch only after the pushing stops, even when an
+                // exception ends the loop early.
                 WlbWaybillCodeV2Manager.SaveWlbWaybillCode(resultList);
                 Utility.ReportUserLog("14", "非菜鸟面单", "1435", "优速直联", "生成优速电子面单(" + resultList.Count + "单)");
+            }
             }
             e.Result = true;
         }
@@ -958,7 +964,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     row.Cells["colResult"].Style.ForeColor = System.Drawing.Color.Blue;
                     orderResponses[response.orderCode] = response;
                 }
-                if (!string.IsNullOrEmpty(response.orderCode))
+                if (!response.IsError && !string.IsNullOrEmpty(response.billCode))
                 {
                     row.Cells["colMainNo"].Value = response.billCode;
                     if (row.Tag != null)
@@ -1019,6 +1025,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }            
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("生成电子面单时错误：" + e.Error.Message);
+            }
         }
 
         /// <summary>
