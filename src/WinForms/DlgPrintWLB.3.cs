@@ -683,6 +683,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                
                 return;
             }
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                return;
+            }
             List<CainiaoTemplate> templates = e.Result as List<CainiaoTemplate>;
             // An empty result leaves the combo with its previous items.
             if (templates.Count > 0)
