@@ -162,7 +162,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // through to applying for a new waybill below.
                             if (updateRsp != null && updateRsp.IsError &&
                                  "waybillcode is invalid or not exist".Equals(updateRsp.SubErrCode)
-                                || "LE10576340".Equals(WlbServer.CpCode) &&
+                                || updateRsp != null && "LE10576340".Equals(WlbServer.CpCode) &&
                                 "CP UPDATE NOT ALLOW".Equals(updateRsp.SubErrCode))
                             {
                                 hasWaybillCode = true;
@@ -250,8 +250,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                             new CainiaoWaybillIiGetRequest.WaybillCloudPrintApplyNewRequestDomain
                                             ();
                                     ppirIndividual.CpCode = req.ParamWaybillCloudPrintApplyNewRequest_.CpCode;
-                                    req.ParamWaybillCloudPrintApplyNewRequest_.BrandCode = applyNewRequestData.BrandCode;
-                                    req.ParamWaybillCloudPrintApplyNewRequest_.CustomerCode = applyNewRequestData.CustomerCode;
+                                    ppirIndividual.BrandCode = applyNewRequestData.BrandCode;
+                                    ppirIndividual.CustomerCode = applyNewRequestData.CustomerCode;
                                     ppirIndividual.ProductCode = req.ParamWaybillCloudPrintApplyNewRequest_.ProductCode;
                                     ppirIndividual.Sender = req.ParamWaybillCloudPrintApplyNewRequest_.Sender;
                                     ppirIndividual.NeedEncrypt = req.ParamWaybillCloudPrintApplyNewRequest_.NeedEncrypt;
@@ -298,7 +298,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                             }
                                             else
                                             {
-                                                errMsg = !string.IsNullOrEmpty(cwiigr.SubErrMsg) ? cwiigr.SubErrMsg : cwiigr.SubErrCode;
+                                                errMsg = cwiigr == null ? "无法访问淘宝服务" : (!string.IsNullOrEmpty(cwiigr.SubErrMsg) ? cwiigr.SubErrMsg : cwiigr.SubErrCode);
                                                 if (string.IsNullOrEmpty(errMsg)) errMsg = cainiaoWaybillIiGetResponse.ErrMsg;
                                             }
                                             // Individual failures are reported as soon as they
