@@ -559,6 +559,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             }
 
             Utility.CancelProgressBar(this);
+            if (e.Error != null) {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("打印校验失败：" + e.Error.Message);
+                return;
+            }
+
             object[] objs = e.Result as object[];
             Dictionary<string, string> orders = objs[0] as Dictionary<string, string>;
             bool preview = (bool)objs[1];
