@@ -87,7 +87,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         string[] buyerList = printer.Trade.BuyerMemo.Split(',');
                         foreach (string buyerId in buyerList)
                         {
-                            traceTids[trade.SellerNick].Add(long.Parse(buyerId));
+                            if (buyerId.Length > 0)
+                            {
+                                traceTids[trade.SellerNick].Add(long.Parse(buyerId));
+                            }
                         }
                     }
                     else
@@ -486,8 +489,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     JsonObject JsonDoc = new JsonObject();
                     JsonDoc.Put("documentID", printer2.ExpressCode);
                     // The tracking number is recorded before the content is built. It is
-                    // registered with the task even if this document's content fails.
+                    // taken back out if this document's content fails.
                     trackingNos.Add(printer2.ExpressCode);
+                    int tidStart = joinedTids.Count;
 
                     if (printer2.Trade != null && printer2.Trade.Tid > 0)
                     {
@@ -559,6 +563,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                     catch (Exception ex)
                     {
+                        trackingNos.RemoveAt(trackingNos.Count - 1);
+                        joinedTids.RemoveRange(tidStart, joinedTids.Count - tidStart);
                         Utility.WriteLine(ex.ToString());
                     }
                     // seqNo advances even when building a document throws and it is left out of
