@@ -571,6 +571,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         void PushDefaultSender(ExpressMessage form)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(delegate { PushDefaultSender(form); }));
+                return;
+            }
             form.SenderName = txtSenderName.Text;
             form.SenderMobile = txtSenderMobile.Text;
 
