@@ -329,6 +329,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // would throw.
             if (!this.IsDisposed)
             {
+                if (e.Error != null)
+                {
+                    MessageBox.Show("获取电子面单模板时出错：" + e.Error.Message);
+                    return;
+                }
                 List<DlgPrintWLB.CainiaoTemplate> result = e.Result as List<DlgPrintWLB.CainiaoTemplate>;
                 if ((result != null) && (result.Count > 0))
                 {
