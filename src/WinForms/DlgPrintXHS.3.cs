@@ -451,6 +451,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             int count = 1;
             string waybill;
             bool newWaybill;
+            try
+            {
             foreach (Jayrock.Json.JsonObject item in orders)
             {
                 waybill = null;
@@ -584,9 +586,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 count++;
             }
-
-            // Labels are saved together only after the loop, so nothing from this run is stored
-            // locally until every request has returned.
+            }
+            finally
+            {
+            // Labels are saved together only after the loop ends or stops, so nothing from this
+            // run is stored locally before then.
             if (newResult.Count > 0)
             {
                 Evmenia.DranoNo.Windows.Dbase.WlbWaybillCodeV2Manager.SaveWlbWaybillCode(newResult);
@@ -594,6 +598,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     DouYinUtil.TraceBatchRecord(newResult, "PRINT");
                 }
+            }
             }
 
             e.Result = true;
@@ -773,6 +778,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
         }
 
         /// <summary>
