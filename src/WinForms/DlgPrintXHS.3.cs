@@ -708,10 +708,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 if (!string.IsNullOrEmpty(form.Trade.BuyerMemo))
                                 {
                                     // BuyerMemo holds a comma-separated list of trade ids, and
-                                    // every entry must parse as a long. Each trade is created
+                                    // every non-empty entry must parse as a long. Each trade is created
                                     // locally if missing and then gets the carrier code and
                                     // tracking number.
-                                    string[] tids = form.Trade.BuyerMemo.Split(',');
+                                    string[] tids = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (string item in tids)
                                     {
                                         long tradeId = long.Parse(item);

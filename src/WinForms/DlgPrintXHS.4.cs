@@ -75,10 +75,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         if (msg.Trade != null && msg.Trade.Tid > 0 && !string.IsNullOrEmpty(msg.Trade.SellerNick))
                         {
                             // A non-empty BuyerMemo holds the comma-separated trade ids of a
-                            // merged order. Each part must parse as a long.
+                            // merged order. Each non-empty part must parse as a long.
                             if (!string.IsNullOrEmpty(msg.Trade.BuyerMemo))//合并单
                             {
-                                string[] tids = msg.Trade.BuyerMemo.Split(',');
+                                string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (string t in tids)
                                 {
                                     long _tid = long.Parse(t);
@@ -657,7 +657,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         string[] tids = msg.Trade.BuyerMemo.Split(',');
                         foreach (string tid in tids)
                         {
-                            sellerNickTidTraceNotify[df.SellerNick].Add(long.Parse(tid));
+                            if (tid.Length > 0) sellerNickTidTraceNotify[df.SellerNick].Add(long.Parse(tid));
                         }
                     }
                     else
