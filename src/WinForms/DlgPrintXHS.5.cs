@@ -755,6 +755,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // The dialog may close before the response arrives, so a disposed form ignores it.
             if (IsDisposed) return;
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                return;
+            }
             ResponseResult result = e.Result as ResponseResult;
             ResponseError error = null;
             if (result.Status.Equals(System.Net.HttpStatusCode.OK))
