@@ -565,7 +565,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // disposal is avoided.
             if (!IsDisposed)
             {
-                List<Trade> list = e.Result as List<Trade>;
+                List<Trade> list = (e.Error == null) ? (e.Result as List<Trade>) : new List<Trade>();
                 foreach (Trade item in list)
                 {
                     foreach (ExpressMessage expressList in ExpressList)
@@ -680,7 +680,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // The handler is attached only after the rows are filled and the header box is set, so
             // changes made while filling do not reach the package handler.
             grdTrades.CellValueChanged += grdTrades_CellValueChanged;
-            if (num + num2 + num3 > 0)
+            if (num + num2 + num3 + num4 > 0)
             {
                 int num5 = 0;
                 string text = string.Empty;
