@@ -146,7 +146,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                                  "等待处理",
                                  form.ExpressCode,
                                  form.OrderId,
-                                 form[this.ytoOption["WareExplain"].ToString()],
+                                 this.ytoOption == null ? null : form[this.ytoOption["WareExplain"].ToString()],
                                  form.OrderNum,
                                  form.Weight,
                                  form.ReceiverName,
@@ -350,6 +350,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             BackgroundWorker worker = sender as BackgroundWorker;
             List<WlbWaybillCodeV2> resultList = new List<WlbWaybillCodeV2>();
             List<string> tids = new List<string>();
+            try {
             for(int i = 0; i < orders.Count; i++) {
                 YTOOrderResponse response = YTOApi.PostOrder(orders[i], this.clientId, this.partnerId);
                 // When the API response has no order id, it falls back to the trade number.
@@ -399,10 +400,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             }
             // Sends whatever is left after the last full batch of 90.
             YchSDK.SendOrder(Utility.FirstTaobaoNick, AppCache.IpAddress, HardwareInfo.GetSID(), "http://customerewms.yto.net.cn/", tids, "圆通");
+            } finally {
             if(resultList.Count > 0) {
                 // Only orders that got a mail number and were in the map are saved and logged.
                 WlbWaybillCodeV2Manager.SaveWlbWaybillCode(resultList);
                 Utility.ReportUserLog("14", "非菜鸟面单", "1436", "圆通直联", "生成圆通电子面单(" + resultList.Count + "单)");
+            }
             }
             e.Result = true;
         }
@@ -484,6 +487,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 return;
             }
             Utility.CancelProgressBar(this);
+            if(e.Error != null) {
+                MessageBox.Show("下单出错：" + e.Error.Message);
+            }
         }
 
         private DataGridViewRow FindRow(string orderNo) {
