@@ -585,6 +585,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) { return; }
 
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             Dictionary<String, YundaOrderResponse> responses = e.Result as Dictionary<String, YundaOrderResponse>;
             foreach (String key in responses.Keys)
             {
@@ -808,6 +813,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             StringBuilder sbPdf = new StringBuilder();
+            List<String> printOrders = new List<string>();
             foreach (String orderId in orders)
             {
                 if (responses.ContainsKey(orderId))
@@ -820,6 +826,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             sbPdf.Append("@");
                         }
                         sbPdf.Append(response.PdfInfo);
+                        printOrders.Add(orderId);
                     }
                 }
                 else
@@ -841,9 +848,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 else
                 {
                     List<String> mailNoList = new List<String>();
-                    // Every selected order has an entry by now, because orders missing from the
-                    // reply received a placeholder above.
-                    foreach (String orderId in orders)
+                    // Only orders whose label went into the print job are marked as printed.
+                    foreach (String orderId in printOrders)
                     {
                         responses[orderId].PrintStatus = 1;
                         responses[orderId].Message = "打印成功";
@@ -872,6 +878,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) { return; }
 
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             Dictionary<String, YundaOrderResponse> responses = e.Result as Dictionary<String, YundaOrderResponse>;
             foreach (String key in responses.Keys)
             {
@@ -1021,6 +1032,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) { return; }
 
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             Dictionary<String, YundaOrderResponse> responses = e.Result as Dictionary<String, YundaOrderResponse>;
             foreach (String key in responses.Keys)
             {
@@ -1040,7 +1056,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         row.Cells["colMainNo"].Value = "0";
                         row.Cells["colResult"].Style.ForeColor = System.Drawing.Color.Blue;
                     }
-                    if (!String.IsNullOrEmpty(response.MailNo))
+                    if (response.Status == 1 && !String.IsNullOrEmpty(response.MailNo))
                     {
                         // "0" is the mail number used for a cancelled waybill. It goes into the
                         // grid, the ExpressCode and the stored express info alike.
