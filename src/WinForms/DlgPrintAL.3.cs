@@ -949,7 +949,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     // BuyerMemo holds the comma-separated ids of merged trades.
                                     // Each id gets its own status record and waybill, and a
                                     // non-numeric entry makes long.Parse throw.
-                                    var tids = message.Trade.BuyerMemo.Split(',');
+                                    var tids = message.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (var tid in tids)
                                     {
                                         long ltid = long.Parse(tid);

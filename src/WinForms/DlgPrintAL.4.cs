@@ -278,11 +278,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         if (f.Trade != null && f.Trade.Tid > 0 && !string.IsNullOrEmpty(f.Trade.SellerNick))
                         {
                             // A non-empty BuyerMemo is treated as a comma-separated list of merged
-                            // trade ids. Each part is parsed as a long, and its trade record is
+                            // trade ids. Each non-empty part is parsed as a long, and its trade record is
                             // created if missing before the express info is saved.
                             if (!string.IsNullOrEmpty(f.Trade.BuyerMemo))
                             {
-                                string[] tids = f.Trade.BuyerMemo.Split(',');
+                                string[] tids = f.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (string tid in tids)
                                 {
                                     long orderno = long.Parse(tid);

@@ -2024,7 +2024,7 @@ public partial class DlgPrintDY : BasicForm
 							// 入库
 							if (!string.IsNullOrEmpty(form.Trade.BuyerMemo))
 							{
-								string[] tids = form.Trade.BuyerMemo.Split(',');
+								string[] tids = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 								foreach (string tidStr in tids)
 								{
 									long tid = long.Parse(tidStr);
@@ -2295,7 +2295,7 @@ public partial class DlgPrintDY : BasicForm
 						// 入库
 						if (!string.IsNullOrEmpty(form.Trade.BuyerMemo))
 						{
-							string[] tids = form.Trade.BuyerMemo.Split(',');
+							string[] tids = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 							foreach (string tidStr in tids)
 							{
 								long tid = long.Parse(tidStr);

@@ -554,7 +554,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 // BuyerMemo holds comma-separated trade ids of merged orders. Each
                                 // id gets a status record if it lacks one, then gets the waybill
                                 // number. Int64.Parse throws on a non-numeric part.
-                                String[] tids = msg.Trade.BuyerMemo.Split(',');
+                                String[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (String tidValue in tids)
                                 {
                                     Int64 tid = Int64.Parse(tidValue);
@@ -806,7 +806,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         {
                             if (!String.IsNullOrEmpty(msg.Trade.BuyerMemo))
                             {
-                                String[] tids = msg.Trade.BuyerMemo.Split(',');
+                                String[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (String tidValue in tids)
                                 {
                                     Int64 tid = Int64.Parse(tidValue);

@@ -855,7 +855,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 								// Merged orders keep their trade ids comma-separated in BuyerMemo.
 								// Each id is created if unknown and gets the waybill number.
 								// long.Parse throws on a non-numeric entry.
-								string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
+								string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 								long tid;
 								foreach (string s in tids)
 								{
@@ -1034,7 +1034,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						//合并订单，要保存所有订单到主订单编号对应表
 						if (!string.IsNullOrEmpty(msg.Trade.BuyerMemo))
 						{
-							string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
+							string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 							long tid;
 							foreach (string s in tids)
 							{

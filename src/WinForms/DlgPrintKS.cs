@@ -1463,7 +1463,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 							// otherwise. With an empty memo it is recorded against Tid alone.
 							if (form.Trade != null && form.Trade.Tid > 0 && !string.IsNullOrEmpty(form.Trade.SellerNick)) {
 								if (!string.IsNullOrEmpty(form.Trade.BuyerMemo)) {
-									string[] orderNós = form.Trade.BuyerMemo.Split(new char[] { ',' });
+									string[] orderNós = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 									foreach (string orderNo2 in orderNós) {
 										long tid = long.Parse(orderNo2);
 										if (TradeStatusManager.FindTrade(tid) <= 0) {
@@ -1700,7 +1700,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 						form.ExpressCode = "0";
 						if (form.Trade != null && form.Trade.Tid > 0 && !string.IsNullOrEmpty(form.Trade.SellerNick)) {
 							if (!string.IsNullOrEmpty(form.Trade.BuyerMemo)) {
-								string[] orderNós = form.Trade.BuyerMemo.Split(new char[] { ',' });
+								string[] orderNós = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 								foreach (string orderNo2 in orderNós) {
 									long tid = long.Parse(orderNo2);
 									if (TradeStatusManager.FindTrade(tid) <= 0) {

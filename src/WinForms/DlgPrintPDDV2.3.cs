@@ -954,8 +954,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 {
                                     // BuyerMemo holds comma-separated related trade ids. Each id
                                     // is given a trade record if it has none, and gets the express
-                                    // info. Every entry must parse as a long.
-                                    var tids = dto.Trade.BuyerMemo.Split(new char[] { ',' });
+                                    // info. Empty entries are skipped; every other entry must parse as a long.
+                                    var tids = dto.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (var tid in tids)
                                     {
                                         long relTid = long.Parse(tid);

@@ -285,11 +285,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         {
                             if (!string.IsNullOrEmpty(msg.Trade.BuyerMemo))
                             {
-                                // When BuyerMemo is set it is split on commas, and every part must
+                                // When BuyerMemo is set it is split on commas, and every non-empty part must
                                 // parse as a long, or long.Parse throws here on the UI thread.
                                 // Each such trade id gets a trade status row, created if missing,
                                 // and the "0" express code.
-                                string[] splitTids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
+                                string[] splitTids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (string tind in splitTids)
                                 {
                                     long tid = long.Parse(tind);

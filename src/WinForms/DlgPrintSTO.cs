@@ -556,7 +556,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 // A non-empty BuyerMemo is read as a comma-separated list of trade
                                 // ids. Each id gets its own trade record and express info.
                                 // long.Parse throws on any entry that is not numeric.
-                                var tids = form.Trade.BuyerMemo.Split(',');
+                                var tids = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (var tid in tids)
                                 {
                                     var ltid = long.Parse(tid);

@@ -977,9 +977,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             if (!string.IsNullOrEmpty(msg.Trade.BuyerMemo))
                             {
                                 // BuyerMemo holds comma-separated trade ids of a merged order.
-                                // Every piece must parse as a long, or long.Parse throws on the UI
+                                // Every non-empty piece must parse as a long, or long.Parse throws on the UI
                                 // thread.
-                                string[] tradeIdList = msg.Trade.BuyerMemo.Split(',');
+                                string[] tradeIdList = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (string tidItem in tradeIdList)
                                 {
                                     long tradeId = long.Parse(tidItem);
@@ -1177,7 +1177,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // 可能是合并物件
                             if (!string.IsNullOrEmpty(expMsg.Trade.BuyerMemo))
                             {
-                                string[] tradeIdList = expMsg.Trade.BuyerMemo.Split(',');
+                                string[] tradeIdList = expMsg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach (string tidItem in tradeIdList)
                                 {
                                     long tradeId = long.Parse(tidItem);

@@ -498,13 +498,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // seller nick.
                             if (em.Trade != null && em.Trade.Tid > 0L && !string.IsNullOrEmpty(em.Trade.SellerNick))
                             {
-                                // BuyerMemo is split on commas, and each part is parsed with
+                                // BuyerMemo is split on commas, and each non-empty part is parsed with
                                 // long.Parse. A part that is not a number throws here on the UI
                                 // thread.
                                 if (!String.IsNullOrEmpty(em.Trade.BuyerMemo))
                                 {
                                     //表示这是蛇形件
-                                    string[] arr = em.Trade.BuyerMemo.Split(',');
+                                    string[] arr = em.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (var tid in arr)
                                     {
                                         long itid = long.Parse(tid);

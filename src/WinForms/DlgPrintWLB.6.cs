@@ -82,9 +82,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                                 !string.IsNullOrEmpty(frm1.Trade.SellerNick)) {
                                 if (!string.IsNullOrEmpty(frm1.Trade.BuyerMemo)) {
                                     // BuyerMemo holds comma-separated trade ids for a merged
-                                    // trade. Each entry must parse as a long, or long.Parse throws
+                                    // trade. Each non-empty entry must parse as a long, or long.Parse throws
                                     // here.
-                                    string[] sss = frm1.Trade.BuyerMemo.Split(',');
+                                    string[] sss = frm1.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (string s in sss) {
                                         long tid = long.Parse(s);
                                         if (TradeStatusManager.FindTrade(tid) <= 0) {

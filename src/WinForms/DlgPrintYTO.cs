@@ -435,9 +435,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                             if(!string.IsNullOrEmpty(msg.Trade.BuyerMemo)) {
                                 // BuyerMemo is read as comma-separated trade ids. When it is
                                 // present, each id gets the mail number; otherwise only the
-                                // trade's own Tid does. long.Parse throws on an empty or
-                                // non-numeric part.
-                                string[] tids = msg.Trade.BuyerMemo.Split(',');
+                                // trade's own Tid does. Empty parts are skipped; long.Parse
+                                // throws on a non-numeric part.
+                                string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach(string tidStr in tids) {
                                     long tid = long.Parse(tidStr);
                                     // A local trade record is created first when none exists, so
@@ -600,7 +600,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                         msg.ExpressCode = "0";
                         if(msg.Trade != null) {
                             if(!string.IsNullOrEmpty(msg.Trade.BuyerMemo)) {
-                                string[] tids = msg.Trade.BuyerMemo.Split(',');
+                                string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 foreach(string tidStr in tids) {
                                     long tid = long.Parse(tidStr);
                                     if(TradeStatusManager.FindTrade(tid) <= 0) {
@@ -877,7 +877,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                             notifyTidList[trade.SellerNick] = new List<long>();
                         }
                         if(ms.Trade.BuyerMemo != null && ms.Trade.BuyerMemo.Length > 0) {
-                            string[] buyerTids = ms.Trade.BuyerMemo.Split(',');
+                            string[] buyerTids = ms.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                             foreach(string buyerTid in buyerTids) {
                                 notifyTidList[trade.SellerNick].Add(long.Parse(buyerTid));
                             }

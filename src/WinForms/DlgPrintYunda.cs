@@ -626,9 +626,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 {
                                     // BuyerMemo is read here as a comma-separated list of trade
                                     // ids, e.g. "1001,1002" gives both trades the same waybill.
-                                    // Every piece must parse as a long, or long.Parse throws and
+                                    // Every non-empty piece must parse as a long, or long.Parse throws and
                                     // the rest of the loop is skipped.
-                                    String[] tidString = form.Trade.BuyerMemo.Split(',');
+                                    String[] tidString = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (String tid in tidString)
                                     {
                                         long tidLong = long.Parse(tid);
@@ -912,7 +912,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             {
                                 if (!String.IsNullOrEmpty(form.Trade.BuyerMemo))
                                 {
-                                    String[] tidString = form.Trade.BuyerMemo.Split(',');
+                                    String[] tidString = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (String tid in tidString)
                                     {
                                         long tidLong = long.Parse(tid);
@@ -1069,7 +1069,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             {
                                 if (!String.IsNullOrEmpty(form.Trade.BuyerMemo))
                                 {
-                                    String[] tidString = form.Trade.BuyerMemo.Split(',');
+                                    String[] tidString = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (String tid in tidString)
                                     {
                                         long tidLong = long.Parse(tid);

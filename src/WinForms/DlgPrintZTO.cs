@@ -968,10 +968,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             if (!string.IsNullOrEmpty(expressMsg.Trade.BuyerMemo))
                             {
                                 // BuyerMemo is treated as a comma-separated list of merged trade
-                                // ids. Each piece goes through long.Parse, which throws on an
-                                // empty or non-numeric piece. In this branch only the listed ids
-                                // are recorded, not Trade.Tid itself.
-                                string[] merageTids = expressMsg.Trade.BuyerMemo.Split(',');
+                                // ids. Empty pieces are skipped, and each other piece goes
+                                // through long.Parse. In this branch only the listed ids are
+                                // recorded, not Trade.Tid itself.
+                                string[] merageTids = expressMsg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 long merageTid;
                                 foreach (string tid in merageTids)
                                 {
@@ -1166,7 +1166,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         {
                             if (!string.IsNullOrEmpty(expressMsg.Trade.BuyerMemo))
                             {
-                                string[] merageTids = expressMsg.Trade.BuyerMemo.Split(',');
+                                string[] merageTids = expressMsg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                 long merageTid;
                                 foreach (string tid in merageTids)
                                 {
