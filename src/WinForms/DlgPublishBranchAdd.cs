@@ -769,8 +769,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (e.Result != null)
             {
                 object[] arr = e.Result as object[];
-                WlbBase wlb = arr[0] as WlbBase;
-                CainiaoWaybillIiSearchResponse re = arr[1] as CainiaoWaybillIiSearchResponse;
+                WlbBase wlb = arr != null ? arr[0] as WlbBase : null;
+                CainiaoWaybillIiSearchResponse re = arr != null ? arr[1] as CainiaoWaybillIiSearchResponse : e.Result as CainiaoWaybillIiSearchResponse;
                 if (!re.IsError && re.WaybillApplySubscriptionCols != null && re.WaybillApplySubscriptionCols.Count > 0)
                 {
                     this.cmbSite.Items.Clear();
@@ -872,9 +872,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     return;
                 }
             }
-            // Falls back to the first entry when nothing matches. Setting SelectedIndex to 0 on an
-            // empty list throws, so callers must have added at least one item.
-            cmb.SelectedIndex = 0;
+            // Falls back to the first entry when nothing matches. An empty list is left with no
+            // selection.
+            if (cmb.Items.Count > 0)
+            {
+                cmb.SelectedIndex = 0;
+            }
             return;
         }
 
