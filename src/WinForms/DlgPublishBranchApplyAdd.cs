@@ -46,6 +46,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// Lives as long as the dialog, so returning to an earlier selection needs no new request.
         /// </summary>
         private Dictionary<string, List<PublishBranch>> publishBranchCache = new Dictionary<string, List<PublishBranch>>();
+        private string currentBranchKey;
 
         public DlgPublishBranchApplyAdd()
         {
@@ -77,11 +78,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     //如果本地数据存在，优先加载
                     try
                     {
-                        FileStream fs = new FileStream(FrmImportTaobaoOrder.AreaMapDatPath, FileMode.Open, FileAccess.Read, FileShare.Read);
-                        BinaryFormatter formatter = new BinaryFormatter();
-                        formatter.Binder = new AreaMapBinder();
-                        AppCache.AreaMap = formatter.Deserialize(fs) as List<Area>;
-                        fs.Close();
+                        using (FileStream fs = new FileStream(FrmImportTaobaoOrder.AreaMapDatPath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                        {
+                            BinaryFormatter formatter = new BinaryFormatter();
+                            formatter.Binder = new AreaMapBinder();
+                            AppCache.AreaMap = formatter.Deserialize(fs) as List<Area>;
+                            fs.Close();
+                        }
                         Utility.WriteLine("loaded AreaMap from File.");
                     }
                     catch (Exception ex)
@@ -428,6 +431,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             this.cmbShop.Items.Clear();
             this.cmbSite.Items.Clear();
             this.txtNote.Clear();
+            this.currentBranchKey = null;
 
             if (p == null || cp == null || po == null || c == null)
                 return;
@@ -442,6 +446,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // names with dots. For example, platform "8", courier "C", province "P", city "Q" and
             // no town give "8.C.P.Q." with a trailing dot.
             string key = p.Value + "." + cp.Value + "." + po.Text + "." + c.Text + "." + ts;
+            this.currentBranchKey = key;
             if (publishBranchCache.ContainsKey(key))
             {
                 this.BindShop(publishBranchCache[key]);
@@ -501,7 +506,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // Only error-free responses are cached, under the key they were requested
                     // with. Failed lookups are retried the next time that selection is made.
                     this.publishBranchCache[key] = PublishBranch.ParseJSONArray(result.Text);
-                    this.BindShop(this.publishBranchCache[key]);
+                    if (key == this.currentBranchKey)
+                        this.BindShop(this.publishBranchCache[key]);
                 }
                 else
                     Utility.ShowError(error);
