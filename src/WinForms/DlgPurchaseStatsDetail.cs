@@ -197,7 +197,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				amtMoney -= item.Discount; //实际支付总额
 				
                 //应收总额; 含税金额
-                amtTax = amtMoney * item.TaxRate;
+                amtTax = (amtMoney - amtFreight) * item.TaxRate;
 				
                 //更新单据的合计
                 t0.SubItems[2].Text = amtNum.ToString();
