@@ -25,6 +25,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			set
 			{
 				soOn = value;
+				chkSoOn.Checked = value;
 			}
 		}
 
@@ -39,6 +40,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			set
 			{
 				soOnMessage = value;
+				if (!String.IsNullOrEmpty(value))
+					chkSoOn.Text = value;
 			}
 		}
 
