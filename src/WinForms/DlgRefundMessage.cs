@@ -119,7 +119,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             Utility.CancelWait(this);
 
-            RefundMessagesGetResponse response = e.Result as RefundMessagesGetResponse;
+            RefundMessagesGetResponse response = e.Error == null ? e.Result as RefundMessagesGetResponse : null;
             // A missing list is handled the same as an error, and the dialog closes with Cancel.
             // An empty list binds no rows, so the table shows its "no messages" text.
             if (response == null || response.IsError || response.RefundMessages == null)
@@ -331,7 +331,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             if (this.IsDisposed) return;
             Utility.CancelWait(this);
-            RefundMessageAddResponse response = e.Result as RefundMessageAddResponse;
+            RefundMessageAddResponse response = e.Error == null ? e.Result as RefundMessageAddResponse : null;
             // A null response means no answer was received. An error response shows the
             // marketplace's sub-message.
             if (response == null)
