@@ -539,6 +539,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             this.menuPrintCN7000001003876.Name = "menuPrintCN7000001003876";
             this.menuPrintCN7000001003876.Size = new System.Drawing.Size(386, 36);
             this.menuPrintCN7000001003876.Text = "打印淘特电子面单";
+            this.menuPrintCN7000001003876.Click += new System.EventHandler(this.btnPrint_ButtonClick);
             // 
             // menuPrintCP449455
             // 
