@@ -424,6 +424,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 row.DeleteRow += row_DeleteRow;
                 row.DataChanged += row_DataChanged;
                 this.pnlRows.Controls.Add(row);
+                this.Sum();
             }
         }
 
@@ -943,7 +944,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 // values are refund ids and hide the Tid field. For each id, a local trade status
                 // record is created if FindTrade finds none, using the form date for both
                 // timestamps, and the record is then marked as taken out.
-                if (refundIds.Count > 0) {
+                if (refundIds.Count > 0 && (re == null || re.Error.Equals("28"))) {
                     foreach (long tid in refundIds) {
                         if (TradeStatusManager.FindTrade(tid) <= 0) {
                             TradeStatusManager.CreateTrade(SellerNick, tid, this.cmbCompany.Text
