@@ -978,7 +978,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     this.ExportItemDetailExcel(list);
                 }
 
-                Utility.ShowWait(this);
+                Utility.CancelWait(this);
                 this.Close();
                 return;
             }
