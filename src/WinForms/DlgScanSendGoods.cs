@@ -1343,6 +1343,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (trades.Count > 0 && chkWeighFirst.Checked && chkWeighFirst.Tag != null)
             {
                 double weight = Utility.ParseDouble(chkWeighFirst.Tag.ToString());
+                waybillCode = (string)txtBarcode.Tag;
                 SaveWeight(weight, trades);
 
                 chkWeighFirst.Tag = null;
