@@ -114,6 +114,9 @@ namespace Tests
             Run(() => scan(""), () => Find<Label>(dialog, "labMessage").Text.StartsWith("出库成功"));
             Assert.Equal(0, grid.Rows.Cast<DataGridViewRow>().Count(r => r.Tag != null));
             Assert.Equal(8, StockOf(product));
+            // Enter on the empty box once more submits nothing: the list is empty.
+            Run(() => scan(""), () => true);
+            Assert.Equal("商品列表为空，请先扫描商品", Find<Label>(dialog, "labMessage").Text);
             dialog.Dispose();
         }
     

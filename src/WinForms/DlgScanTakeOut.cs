@@ -524,7 +524,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             grdProducts.Rows.Clear();
             txtFinalMoney.Text = "0.0";
             labTotal.Text = "合计数量=0";
+            labTotal.Tag = 0.0;
             labMoney.Text = "合计金额="+"0.0";
+            labMoney.Tag = 0.0;
             this.ActiveControl = txtBarcode;
             txtBarcode.Clear();
             txtBarcode.Focus();
