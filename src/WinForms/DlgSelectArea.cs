@@ -110,14 +110,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     try
                     {
-                        System.IO.FileStream fileStream = new System.IO.FileStream(FrmImportTaobaoOrder.AreaMapDatPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
-                        System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                        // Only the Area list types can be deserialized. Any other type throws
-                        // SerializationException, which is caught below and leads to a fetch from
-                        // the platform.
-                        formatter.Binder = new AreaMapBinder();
-                        AppCache.AreaMap = formatter.Deserialize(fileStream) as List<Top.Api.Domain.Area>;
-                        fileStream.Close();
+                        using (System.IO.FileStream fileStream = new System.IO.FileStream(FrmImportTaobaoOrder.AreaMapDatPath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
+                        {
+                            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                            // Only the Area list types can be deserialized. Any other type throws
+                            // SerializationException, which is caught below and leads to a fetch from
+                            // the platform.
+                            formatter.Binder = new AreaMapBinder();
+                            AppCache.AreaMap = formatter.Deserialize(fileStream) as List<Top.Api.Domain.Area>;
+                            fileStream.Close();
+                        }
                         Utility.WriteLine("loaded AreaMap from File.");
                     }
                     catch (Exception ex)
@@ -418,7 +420,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            Top.Api.Response.AreasGetResponse rs = e.Result as Top.Api.Response.AreasGetResponse;
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+            }
+            Top.Api.Response.AreasGetResponse rs = e.Error == null ? e.Result as Top.Api.Response.AreasGetResponse : null;
             if (rs != null)
             {
                 if (!rs.IsError && rs.Areas != null)
