@@ -137,6 +137,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // The dialog can be closed before the lookup returns, and adding items to a disposed
             // combo box would fail.
             if (this.IsDisposed) return;
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                return;
+            }
             if (e.Result != null)
             {
                 List<Evmenia.DranoNo.Windows.Entities.WlbWaybillCodeV2> list = e.Result as List<Evmenia.DranoNo.Windows.Entities.WlbWaybillCodeV2>;
@@ -590,8 +595,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void requestSendWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Utility.CancelWait(this);
-            // Any result that is not a ResponseError counts as success here.
-            if (e.Result is ResponseError)
+            // Without a worker error, any result that is not a ResponseError counts as success here.
+            if (e.Error != null)
+            {
+                labMessage.Text = "发货失败：" + e.Error.Message;
+            }
+            else if (e.Result is ResponseError)
             {
                 ResponseError errorInfo = e.Result as ResponseError;
                 labMessage.Text = "发货失败：" + errorInfo.Message;
