@@ -148,6 +148,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             CancelLoadImage();
             loadImageThreadList = new List<BackgroundWorker>();
+            this.grdItemsRows.Rows.Clear();
 
             BackgroundWorker requestListWorker = new BackgroundWorker();
             requestListWorker.DoWork += new DoWorkEventHandler(requestListWorker_DoWork);
@@ -337,10 +338,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // The timeout is 15 seconds. Any failure, whether network or image decoding,
                 // yields a null result and the row keeps its default icon.
                 req.Timeout = 15 * 1000;
-                Stream stream = req.GetResponse().GetResponseStream();
-                // The image is scaled to 32x32 to fit colImage's width and the 32-pixel row
-                // height.
-                argu.Image = ImageLoader.CutForCustom(Image.FromStream(stream), 32, 32, 80);
+                using (WebResponse resp = req.GetResponse())
+                using (Stream stream = resp.GetResponseStream())
+                using (Image source = Image.FromStream(stream))
+                {
+                    // The image is scaled to 32x32 to fit colImage's width and the 32-pixel row
+                    // height.
+                    argu.Image = ImageLoader.CutForCustom(new Bitmap(source), 32, 32, 80);
+                }
 
                 e.Result = argu;
             }
