@@ -155,6 +155,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (IsDisposed)
                 return;
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             if (e.Result == null)
             {
                 return;
