@@ -406,6 +406,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             Utility.CancelProgressBar(this);
 
+            if (e.Error != null)
+            {
+                MessageBox.Show("取消寄件失败，错误信息：\n" + e.Error.Message);
+                return;
+            }
+
             List<string> errors = e.Result as List<string>;
             // With no errors the dialog closes as OK without any message.
             if (errors == null || errors.Count <= 0)
