@@ -142,7 +142,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
             Utility.CancelWait(this);
-            var rsp = e.Result as QianniuDeliveryOrderListResponse;
+            var rsp = e.Error == null ? e.Result as QianniuDeliveryOrderListResponse : null;
             if (rsp != null)
             {
                 if (rsp.IsError)
