@@ -430,7 +430,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // 14 = 114 pixels wide.
             cmb.Width = 30 + maxLength * 14;
             cmb.Tag = name;
-            cmb.SelectedIndex = 0;
+            if (cmb.Items.Count > 0)
+            {
+                cmb.SelectedIndex = 0;
+            }
             return cmb;
         }
 
@@ -446,7 +449,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
             // An unknown saved value falls back to the first item.
-            cmb.SelectedIndex = 0;
+            if (cmb.Items.Count > 0)
+            {
+                cmb.SelectedIndex = 0;
+            }
         }
 
         /// <summary>
