@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace Evmenia.DranoNo.Windows.WinForms
@@ -59,6 +60,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         private void DlgWLBService_Load(object sender, EventArgs e)
         {
+            var hiddenControls = new List<Control>();
             foreach (var control in this.tabMain.Controls)
             {
                 var c = control as Control;
@@ -92,6 +94,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     else
                     {
                         grpOther.Visible = false;
+                        hiddenControls.Add(grpOther);
                     }
                 }
                 else if (Utility.ExistsString(this.servicesCodes, (string)c.Tag))
@@ -101,6 +104,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 else
                 {
                     c.Visible = false;
+                    hiddenControls.Add(c);
                 }
             }
 
@@ -108,10 +112,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             foreach (var control in this.tabMain.Controls)
             {
                 var c = control as Control;
-                if (!c.Visible)
+                if (hiddenControls.Contains(c))
                 {
-                    // The dialog shrinks by the height of each tab control reported as not
-                    // visible. For example, hiding grpInsure (100) and separator3 (16) takes 116
+                    // The dialog shrinks by the height of each tab control hidden above.
+                    // For example, hiding grpInsure (100) and separator3 (16) takes 116
                     // off the height.
                     this.Height -= c.Height;
                 }
