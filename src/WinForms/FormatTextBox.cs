@@ -186,7 +186,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             matchExpSet["zipcode"] = @"^[0-9]{6}$";
             // The leading 0 is optional, so 11 or 12 digits pass.
             matchExpSet["mobile"] = @"^0{0,1}1[0-9]{10}$";
-            matchExpSet["ip4"] = @"^(([0-1]?[0-9]{0,2})|(2[0-5]{0,2}))\.(([0-1]?[0-9]{0,2})|(2[0-5]{0,2}))\.(([0-1]?[0-9]{0,2})|(2[0-5]{0,2}))\.(([0-1]?[0-9]{0,2})|(2[0-5]{0,2}))$";
+            matchExpSet["ip4"] = @"^((25[0-5])|(2[0-4][0-9])|([0-1]?[0-9]{1,2}))\.((25[0-5])|(2[0-4][0-9])|([0-1]?[0-9]{1,2}))\.((25[0-5])|(2[0-4][0-9])|([0-1]?[0-9]{1,2}))\.((25[0-5])|(2[0-4][0-9])|([0-1]?[0-9]{1,2}))$";
             matchExpSet["notempty"] = @"^[^ ]+$";
             matchExpSet["picture"] = @"^(.*)\.(jpg|bmp|gif|ico|pcx|jpeg|tif|png|raw|tga)$";
             matchExpSet["rar"] = @"^(.*)\.(rar|zip|7zip|tgz)$";
