@@ -203,6 +203,9 @@ namespace Tests
             Find<ComboBox>(form, "cmbWareHouse").SelectedValue = to;
             AddLine(form, product, 2, 20);
             Run(() => Click(form, "btnOK"), () => Ok(form));
+            // The line keeps the price typed (20), not the product's cost (10).
+            StockForm saved = (StockForm)typeof(FrmAllocate).GetField("stockForm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            Assert.Equal(20.0, Assert.Single(StockForm.ParseJSON(Post("StockService", "GetStockForm", saved.SBID.ToString())).Items).Price);
             form.Dispose();
 
             List<Stock> stocks = Stock.ParseJSONArray(Post("StockService", "GetStockList", product.ItemId.ToString()));

@@ -1197,9 +1197,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         item.IsComponent = product.IsComponent;
                         item.Num = Utility.ParseDouble(grdProducts.Rows[i].Cells[3].Value.ToString());
                         item.Money = Utility.ParseDouble(grdProducts.Rows[i].Cells[5].Value.ToString());
-                        // A plain row takes its price from the product's cost and its money from
+                        // A plain row takes its price from the price cell and its money from
                         // the money cell.
-                        item.Price = product.Cost;
+                        item.Price = Utility.ParseDouble(grdProducts.Rows[i].Cells[4].Value.ToString());
                         item.DiscountValue = 0;
                         item.DiscountRate = 1;
                         item.DiscountPrice = item.Price;
