@@ -58,6 +58,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private Evmenia.DranoNo.DataProviders.Entities.Product localProduct;
 
         private BackgroundWorker requestListWorker = null;//后台请求列表
+        [ThreadStatic]
+        private static BackgroundWorker currentListWorker;//当前线程所属的列表请求
         private List<BackgroundWorker> loadImageThreadList = null;//后台请求图片列表
         private BackgroundWorker requestCategoryWorker = null;//加载商家类别
         private BackgroundWorker requestImportWorker = null;//后台加载宝贝，校对规格
@@ -168,7 +170,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             requestListWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(requestListWorker_RunWorkerCompleted);
             // The argument array is [0] the selected category Tag as a string, or null when
             // nothing is selected, and [1] the trimmed keyword.
-            requestListWorker.RunWorkerAsync(new string[] { cmbCatetory.TreeView.SelectedNode != null ? cmbCatetory.TreeView.SelectedNode.Tag.ToString() : null, txtKeyword.Text.Trim() });
+            requestListWorker.RunWorkerAsync(new string[] { cmbCatetory.TreeView.SelectedNode != null && cmbCatetory.TreeView.SelectedNode.Tag != null ? cmbCatetory.TreeView.SelectedNode.Tag.ToString() : null, txtKeyword.Text.Trim() });
         }
         /// <summary>
         /// 请求列表
@@ -178,6 +180,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void requestListWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             string[] args = e.Argument as string[];
+            currentListWorker = sender as BackgroundWorker;
             // On-sale listings are fetched fully before in-stock ones. Both report through the
             // same progress handler, so allItems holds on-sale rows first.
             requestOnsaleItems(args);
@@ -205,6 +208,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             do
             {
 
+                if (currentListWorker.CancellationPending)
+                {
+                    break;
+                }
                 List<Item> result = requestOnsaleListWithPage(client, req, pageindex);
                 pageindex++;
                 if (result == null)
@@ -214,7 +221,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 pageCount += result.Count;
                 // The int argument carries the running item count, not a percentage. The handler
                 // uses only UserState, the page's item list.
-                requestListWorker.ReportProgress(pageCount, result);
+                currentListWorker.ReportProgress(pageCount, result);
             } while (pageCount < totalCount);
         }
         //加载一页数据
@@ -252,6 +259,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             do
             {
 
+                if (currentListWorker.CancellationPending)
+                {
+                    break;
+                }
                 List<Item> result = requestInventoryListWithPage(client, req, pageindex);
                 pageindex++;
                 if (result == null)
@@ -259,7 +270,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     break;
                 }
                 pageCount += result.Count;
-                requestListWorker.ReportProgress(pageCount, result);
+                currentListWorker.ReportProgress(pageCount, result);
             } while (pageCount < totalCount);
         }
         //加载一页数据
@@ -284,6 +295,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // This runs on the UI thread. allItems keeps every row unfiltered so toggling
             // chkFilter can rebuild the list without fetching again.
+            if (((BackgroundWorker)sender).CancellationPending)
+            {
+                return;
+            }
             List<Item> products = e.UserState as List<Item>;
             this.allItems.AddRange(products);
             if (this.chkFilter.Checked)
@@ -373,8 +388,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 System.Net.WebRequest request = System.Net.WebRequest.Create(item.ImgUrl);
                 // The download times out after 15000 ms, that is 15 s.
                 request.Timeout = 15000;
-                System.IO.Stream stream = request.GetResponse().GetResponseStream();
-                item.Image = CutForCustom(Image.FromStream(stream), 90, 90, 80);
+                using (System.Net.WebResponse response = request.GetResponse())
+                using (System.IO.Stream stream = response.GetResponseStream())
+                using (Image source = Image.FromStream(stream))
+                {
+                    item.Image = CutForCustom(new Bitmap(source), 90, 90, 80);
+                }
                 Utility.WriteLine("download img:" + item.ImgUrl + " success");
                 e.Result = item;
             }
@@ -439,10 +458,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
         public static System.Drawing.Image CutForCustom(System.Drawing.Image initImage, int maxWidth, int maxHeight, int quality)
         {
             // Images no larger than maxWidth x maxHeight come back unchanged and undisposed.
-            // Larger ones are first fitted into a canvas with the target aspect ratio, centred,
-            // then scaled onto a white maxWidth x maxHeight bitmap. With the 90x90 call, a 400x300
-            // picture gets a 400x400 canvas, and its source rectangle starts at Y = floor((300 -
-            // 400) / 2) = -50, so it is centred in the square rather than cropped.
+            // Larger ones are first cropped about the centre to the target aspect ratio, then
+            // scaled onto a white maxWidth x maxHeight bitmap. With the 90x90 call, a 400x300
+            // picture keeps its middle 300x300, from X = floor((400 - 300) / 2) = 50.
             System.Drawing.Image rtnImage = initImage;
             if (initImage.Width <= maxWidth && initImage.Height <= maxHeight)
             {
@@ -472,7 +490,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 //截图参数;
                 Rectangle rectCutImg = new Rectangle(0, 0, 0, 0);
                 Rectangle rectCutAdjuImg = new Rectangle(0, 0, 0, 0);
-                if (initImage.Width > initImage.Height)
+                if (widthProportion < targetProportion)
                 {
                     //原图的高缩减；
                     MdyImg = new Bitmap(initImage.Width, (int)System.Math.Floor(initImage.Width / targetProportion));
@@ -605,7 +623,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 SellercatsListGetResponse response = e.Result as SellercatsListGetResponse;
                 if (response.IsError)
@@ -807,17 +825,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         private void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Result != null)
+            Utility.CancelWait(this);
+            if (e.Error == null && e.Result != null)
             {
-                Utility.CancelWait(this);
                 List<object> list = e.Result as List<object>;
                 // One entry means the check passed, so the dialog closes with OK and TaobaoId set.
-                if (list.Count <= 1)
+                if (list.Count == 1)
                 {
                     this.TaobaoId = (long)list[0];
                     this.DialogResult = DialogResult.OK;
                 }
-                else
+                else if (list.Count > 1)
                 {
                     // An empty local spec string is shown as "[无]" so the message never shows a
                     // blank line.
@@ -870,7 +888,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void btnNextPage_Click(object sender, EventArgs e)
         {
-            this.LoadData();
+            this.btnSearch_Click(sender, e);
         }
 
         private void FrmImportTaobao_FormClosing(object sender, FormClosingEventArgs e)

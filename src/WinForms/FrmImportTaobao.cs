@@ -88,6 +88,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
         List<Top.Api.Domain.Item> allItems = new List<Top.Api.Domain.Item>();
         int totalCount;
         BackgroundWorker requestListWorker;
+        [ThreadStatic]
+        static BackgroundWorker currentListWorker;
         private static int PAGE_SIZE = 100;
 
         int status;
@@ -155,6 +157,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void requestListWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             overflow5000 = false;
+            currentListWorker = sender as BackgroundWorker;
             string[] args = e.Argument as string[];
             // A status of 0 (or no selection) fetches both on-sale and warehouse items, 1 fetches
             // only on-sale and 2 only warehouse items.
@@ -192,6 +195,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // and 230.
             do
             {
+                if (currentListWorker.CancellationPending)
+                {
+                    break;
+                }
                 Utility.WriteLine("requestOnsaleItems:" + pageIndex + "," + Thread.CurrentThread.ManagedThreadId);
                 List<Top.Api.Domain.Item> items = requestOnsaleListWithPage(top, req, pageIndex++);
                 // The check runs after the page is fetched, so a page that reports more than 5000
@@ -208,7 +215,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 count += items.Count;
                 // The progress value is the running item count, not a percentage. Each page's
                 // items reach the UI thread through UserState.
-                requestListWorker.ReportProgress(count, items);
+                currentListWorker.ReportProgress(count, items);
             } while (count < totalCount);
         }
 
@@ -244,6 +251,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             int count = 0;
             do
             {
+                if (currentListWorker.CancellationPending)
+                {
+                    break;
+                }
                 List<Top.Api.Domain.Item> items = requestInventoryListWithPage(top, req, pageIndex++);
                 if (soldout && items != null)
                 {
@@ -259,7 +270,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     break;
                 }
                 count += items.Count;
-                requestListWorker.ReportProgress(count, items);
+                currentListWorker.ReportProgress(count, items);
             } while (count < totalCount);
         }
 
@@ -278,6 +289,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         void requestListWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            if (sender != requestListWorker)
+            {
+                return;
+            }
            List<Top.Api.Domain.Item> items = e.UserState as List<Top.Api.Domain.Item>;
             // allItems keeps the unfiltered results so that toggling chkFilter can rebuild the
             // grid without fetching again.
@@ -313,7 +328,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
             Utility.CancelWait(this);
-            if (!((bool)e.Result))
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
+            else if (!((bool)e.Result))
             {
                 MessageBox.Show("发现淘宝上有超过5000款宝贝，请输入关键字筛选");
             }
@@ -382,9 +401,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 WebRequest imgrequest = WebRequest.Create(ai.ImgUrl);
                 imgrequest.Timeout = 15000;
-                Stream resStream = imgrequest.GetResponse().GetResponseStream();
-                // The image is scaled to 90×90 to match the image column width and the row height.
-                ai.Image = ImageLoader.CutForCustom(Image.FromStream(resStream), 90, 90, 80);
+                using (WebResponse imgResponse = imgrequest.GetResponse())
+                using (Stream resStream = imgResponse.GetResponseStream())
+                using (Image source = Image.FromStream(resStream))
+                {
+                    // The image is scaled to 90×90 to match the image column width and the row height.
+                    ai.Image = ImageLoader.CutForCustom(new Bitmap(source), 90, 90, 80);
+                }
                 e.Result = ai;
             }
             catch (Exception)
@@ -1205,6 +1228,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Utility.CancelProgressBar(this);
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             if (e.Result != null)
             {
                 Utility.CancelProgressBar(this);
