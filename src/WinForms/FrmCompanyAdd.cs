@@ -127,8 +127,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult result = e.Result as ResponseResult;
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(this, e.Error.Message);
+                return;
+            }
+            ResponseResult result = e.Result as ResponseResult;
             if (!result.Status.Equals(HttpStatusCode.OK))
             {
                 Utility.ShowError(Utility.ParseError(result.Status));

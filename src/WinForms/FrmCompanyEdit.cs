@@ -107,8 +107,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) return;
 
 
-            ResponseResult result = e.Result as ResponseResult;
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(this, e.Error.Message);
+                return;
+            }
+            ResponseResult result = e.Result as ResponseResult;
             ResponseError error = null;
             // A 200 response can still carry an error in its body, so the text is parsed. Any
             // other status is reported from the status alone.
