@@ -192,6 +192,25 @@ namespace Tests
             kit = held.Single(p => p.Code == "KIT1");
             Assert.Equal("杯盖礼盒二代", kit.Name);
             Assert.Equal(new[] { cup + ":2", lid + ":1" }, kit.ComponentList.Select(c => c.CompItemId + ":" + c.Count));
+
+            // For a user who may not see costs (1901) the cost box stays masked as the lines are typed; the kit keeps 23.
+            SignIn("演示用户(客服)", "123");
+            add = new FrmComponentAdd(null, new Product { CategoryId = category, Unit = "组合" });
+            add.Show();
+            Find<Control>(add, "txtName").Text = "杯盖礼盒三代";
+            Find<Control>(add, "txtCode").Text = "KIT3";
+            grid = Find<DataGridView>(add, "grdProducts");
+            foreach (int itemId in new[] { cup, lid })
+            {
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r.Tag == null).Cells[0];
+                typeof(FrmComponentBasic).GetMethod("PushProudctToRow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(add, new object[] { ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == itemId) });
+            }
+            grid.Rows[0].Cells[3].Value = 2d;
+            Assert.Equal("*****", Find<Control>(add, "txtCost").Text);
+            Run(() => Click(add, "btnOK"), () => Ok(add));
+            add.Dispose();
+            held = ((ProductListResult)Newtonsoft.Json.JsonConvert.DeserializeObject(Post("ProductService", "GetProductListIncludeSku", Utility.Ticket.OrganId, "0", "1"), typeof(ProductListResult))).Data;
+            Assert.Equal(23.0, held.Single(p => p.Code == "KIT3").Cost);
         }
     
 

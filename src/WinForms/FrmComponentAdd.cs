@@ -68,7 +68,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             product.Shelf = txtShelf.Text;
             product.MinStock = cmbMinStock.Text.Equals("不限") ? (double?)null : Utility.ParseDouble(cmbMinStock.Text);
             product.MaxStock = cmbMaxStock.Text.Equals("不限") ? (double?)null : Utility.ParseDouble(cmbMaxStock.Text);
-            product.Cost = Utility.ParseDouble(txtCost.Text);
+            product.Cost = txtCost.Tag != null && txtCost.Text.Equals("*****") ? (double)txtCost.Tag : Utility.ParseDouble(txtCost.Text);
             product.Price1 = txtPrice1.Text.Length > 0 ? Utility.ParseDouble(txtPrice1.Text) : 0;
             product.Price2 = txtPrice2.Text.Length > 0 ? Utility.ParseDouble(txtPrice2.Text) : 0;
             product.Weight = txtWeight.Text.Length > 0 ? Utility.ParseDouble(txtWeight.Text) : 0;

@@ -1780,7 +1780,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
 			}
 
-			txtCost.Text = totalCost.ToString();
+			if (Utility.CheckOperation(SystemOperation.CostPriceView)) {
+				txtCost.Text = "*****";
+				txtCost.Tag = totalCost;
+			}
+			else {
+				txtCost.Text = totalCost.ToString();
+			}
             txtWeight.Text = ((decimal)totalWeight).ToString();
 		}
 

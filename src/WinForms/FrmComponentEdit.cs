@@ -93,7 +93,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     newProduct.MaxStock = Utility.ParseDouble(cmbMaxStock.Text);
                 }
-                newProduct.Cost = Utility.ParseDouble(txtCost.Text);
+                newProduct.Cost = txtCost.Tag != null && txtCost.Text.Equals("*****") ? (double)txtCost.Tag : Utility.ParseDouble(txtCost.Text);
                 // Empty price and weight boxes become 0 instead of being parsed.
                 if (txtPrice1.Text.Length > 0)
                 {
