@@ -157,8 +157,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						MemoryStream ms_img = GetPicThumbnail(temp_img, 800, 1024, 80);
 						if (ms_img != null)
 						{
-							temp_img = Image.FromStream(ms_img);
 							bgData = ms_img.ToArray();
+							temp_img = Image.FromStream(new MemoryStream(bgData));
 							ms_img.Dispose();
 						}
 					}
@@ -924,8 +924,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						MemoryStream ms_img = GetPicThumbnail(temp_img, 800, 1024, 80);
 						if (ms_img != null)
 						{
-							temp_img = Image.FromStream(ms_img);
 							bgData = ms_img.ToArray();
+							temp_img = Image.FromStream(new MemoryStream(bgData));
 							ms_img.Dispose();
 						}
 					}
