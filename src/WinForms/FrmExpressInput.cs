@@ -272,7 +272,10 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             if (IsDisposed) {
                 return;
             }
-            List<Trade> changedTrades = e.Result as List<Trade>;
+            if (e.Error != null) {
+                Utility.WriteLine(e.Error);
+            }
+            List<Trade> changedTrades = e.Error == null ? e.Result as List<Trade> : new List<Trade>();
             foreach (Trade tc in changedTrades) {
                 foreach (ExpressMessage em in ExpressList) {
                     // Trades are matched by reference to em.Trade. Only a trade whose mobile is
@@ -750,6 +753,11 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             if (!IsDisposed) {
                 Utility.CancelProgressBar(this);
                 pnlButtonBar.Enabled = true;
+                if (e.Error != null) {
+                    Utility.WriteLine(e.Error);
+                    MessageBox.Show(e.Error.Message);
+                    return;
+                }
                 List<ExpressMessage> ds = e.Result as List<ExpressMessage>;
                 Print(ds);
             }
@@ -821,7 +829,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                         if (em.Trade.BuyerMemo != null && em.Trade.BuyerMemo.Length > 0) {
                             string[] items = em.Trade.BuyerMemo.Split(new char[] { ',' });
                             foreach (string tc in items) {
-                                queueIds[tr.SellerNick].Add(Int64.Parse(tc));
+                                if (tc.Length > 0) {
+                                    queueIds[tr.SellerNick].Add(Int64.Parse(tc));
+                                }
                             }
                         } else {
                             queueIds[tr.SellerNick].Add(tr.Tid);
