@@ -529,8 +529,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             int totalRecords = -1;
             int totalGet = 0;
+            BackgroundWorker worker = requestListWorker;
             for (int page = 1; page < 100; page++)
             {
+                if (worker.CancellationPending)
+                {
+                    break;
+                }
                 NameValueCollection dictionary = new NameValueCollection();
                 dictionary.Add("access_token", sessionKey);
                 dictionary.Add("statusList", "['published']");
@@ -576,7 +581,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     }
                                     // The first argument is the running item count rather than a
                                     // percentage; the ProgressChanged handler ignores it.
-                                    requestListWorker.ReportProgress(totalGet, productItems);
+                                    worker.ReportProgress(totalGet, productItems);
                                     if (totalGet >= totalRecords)
                                     {
                                         break;
@@ -617,6 +622,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         void requestListWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            if (sender != requestListWorker)
+            {
+                return;
+            }
             List<Item> lists = e.UserState as List<Item>;
             allItems.AddRange(lists);
             List<Item> items = lists;
@@ -750,8 +759,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 WebRequest imgReq = WebRequest.Create(asyncImage.ImgUrl);
                 imgReq.Timeout = 15000;
-                Stream imgStream = imgReq.GetResponse().GetResponseStream();
-                asyncImage.Image = ImageLoader.CutForCustom(Image.FromStream(imgStream), 90, 90, 80);
+                using (WebResponse imgResp = imgReq.GetResponse())
+                using (Stream imgStream = imgResp.GetResponseStream())
+                using (Image imgSource = Image.FromStream(imgStream))
+                {
+                    asyncImage.Image = ImageLoader.CutForCustom(new Bitmap(imgSource), 90, 90, 80);
+                }
                 e.Result = asyncImage;
             }
             catch (System.Exception)
@@ -1304,6 +1317,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Utility.CancelProgressBar(this);
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             if (e.Result != null)
             {
                 Utility.CancelProgressBar(this);
