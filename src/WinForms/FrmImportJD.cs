@@ -538,6 +538,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private string RequestAllPublishOfferList(string sellerNick, string sessionKey)
         {
             string error = null;
+            BackgroundWorker worker = requestListWorker;
 
             int totalItems = -1;
             int pageSize = 20;
@@ -627,10 +628,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     pageItems.Add(itemObj);
                                     existed.Add(wareId);
                                 }
+                                if (worker.CancellationPending)
+                                {
+                                    break;
+                                }
                                 // The first argument is the running count of distinct wares, not a
                                 // percentage. The page itself reaches the UI thread as the user
                                 // state.
-                                requestListWorker.ReportProgress(existed.Count, pageItems);
+                                worker.ReportProgress(existed.Count, pageItems);
                                 if (existed.Count >= totalItems)
                                 {
                                     break;
@@ -664,6 +669,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestListWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            if (sender != requestListWorker)
+            {
+                return;
+            }
             List<Top.Api.Domain.Item> items = e.UserState as List<Top.Api.Domain.Item>;
             // Every page is kept unfiltered in allItems, so toggling the existing-product filter
             // can rebuild the grid without another request.
@@ -722,7 +731,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // case.
             if (this.IsDisposed) return;
             Utility.CancelWait(this);
-            if (e.Result != null)
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
+            else if (e.Result != null)
             {
                 MessageBox.Show(e.Result.ToString());
             }
@@ -779,10 +792,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 WebRequest request = WebRequest.Create(argument.ImgUrl);
                 request.Timeout = 15000; //超时时间15秒
-                Stream sm = request.GetResponse().GetResponseStream();
-                // The picture is cut to 90 by 90 to match the picture column width and the row
-                // height.
-                argument.Image = ImageLoader.CutForCustom(Image.FromStream(sm), 90, 90, 80);
+                using (WebResponse response = request.GetResponse())
+                using (Stream sm = response.GetResponseStream())
+                using (Image source = Image.FromStream(sm))
+                {
+                    // The picture is cut to 90 by 90 to match the picture column width and the row
+                    // height.
+                    argument.Image = ImageLoader.CutForCustom(new Bitmap(source), 90, 90, 80);
+                }
                 e.Result = argument;
             }
             catch (Exception)
@@ -1371,6 +1388,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Utility.CancelProgressBar(this);
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             if (e.Result != null)
             {
                 // This is reached only with a result. The dialog then closes with OK, and failures
@@ -1459,7 +1482,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 Top.Api.Domain.Item item = grdItemsRows.Selections.SelectedItems[0].Tag as Top.Api.Domain.Item;
                 List<Jd.Api.Domain.Sku> skus = JdUtil.RequesttWareSkusV2(Utility.GetSessionKey(CurrentNick), item.NumIid);
-                if (skus.Count > 0)
+                if (skus != null && skus.Count > 0)
                 {
                     // The product page is addressed by the first SKU's id. That id is fetched from
                     // the server on the UI thread.
