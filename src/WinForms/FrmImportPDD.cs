@@ -65,6 +65,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private string keyword;
         private BackgroundWorker requestListWorker;
+        [ThreadStatic]
+        private static BackgroundWorker runningListWorker;
         private List<BackgroundWorker> loadImageThreadList;
         private bool importNum;
         private BackgroundWorker requestImportWorker;
@@ -182,6 +184,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         void requestListWorker_DoWork(object sender, DoWorkEventArgs e)
         {
+            runningListWorker = sender as BackgroundWorker;
             e.Result = RequestOfferList(CurrentNick, Utility.GetSessionKey(CurrentNick));
         }
 
@@ -202,6 +205,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // >= 120 stops it.
             for (int pageNo = 1; pageNo < 100; pageNo++)
             {                
+                if (runningListWorker.CancellationPending)
+                {
+                    break;
+                }
                 NameValueCollection nvc = new NameValueCollection();
                 nvc.Add("type", "pdd.goods.list.get");
                 nvc.Add("data_type", "JSON");
@@ -315,7 +322,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                         items.Add(item);
                                     }
 
-                                    requestListWorker.ReportProgress(iidCount, items);
+                                    runningListWorker.ReportProgress(iidCount, items);
 
                                     if (iidCount >= totalCount || goodsList.Count == 0)
                                     {
@@ -379,6 +386,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         void requestListWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            if (sender != requestListWorker) { return; }
             var list = e.UserState as List<Top.Api.Domain.Item>;
             // allItems keeps every downloaded item before keyword and existence filtering, so
             // chkFilter_CheckedChanged can rebuild the grid without another download.
@@ -440,6 +448,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (this.IsDisposed) { return; } 
 
             Utility.CancelWait(this);
+
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
 
             if (e.Result != null)
             {
@@ -508,9 +522,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 WebRequest req = WebRequest.Create(data.ImgUrl);
                 req.Timeout = 15000;
-                Stream resp = req.GetResponse().GetResponseStream();
-                // Cut to 90 by 90 to fit the picture column width and the row height of 90.
-                data.Image = ImageLoader.CutForCustom(Image.FromStream(resp), 90, 90, 80);
+                using (WebResponse response = req.GetResponse())
+                using (Stream resp = response.GetResponseStream())
+                using (Image source = Image.FromStream(resp))
+                {
+                    // Cut to 90 by 90 to fit the picture column width and the row height of 90.
+                    data.Image = ImageLoader.CutForCustom(new Bitmap(source), 90, 90, 80);
+                }
                 e.Result = data;
             }
             catch (Exception)
@@ -1004,6 +1022,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Only when DoWork completed does the summary show and the dialog close with OK.
+            if (e.Error != null)
+            {
+                Utility.CancelProgressBar(this);
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             if (e.Result != null)
             {
                 Utility.CancelProgressBar(this);
