@@ -214,6 +214,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             int processed = 0;
             System.String nextKey = null;
+            BackgroundWorker worker = requestListWorker;
             for (int page = 1; page < 200; page++)
             {
                 NameValueCollection nvc = new NameValueCollection();
@@ -263,7 +264,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 }
                                 // The first argument is the running count of ids, not a
                                 // percentage. ProgressChanged only reads UserState.
-                                requestListWorker.ReportProgress(processed, (Object)items);
+                                if (worker.CancellationPending)
+                                {
+                                    break;
+                                }
+                                worker.ReportProgress(processed, (Object)items);
                                 //每页处理30条，如果能整除（除不尽的情况代表已到最后一页）
                                 //并且nextKey不为空，继续处理下一页
                                 if (processed < total && products.Count >= pageSize && nextKey != null)
@@ -300,6 +305,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestListWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            if (sender != this.requestListWorker)
+            {
+                return;
+            }
             List<Item> list = e.UserState as List<Item>;
             // allItems keeps every fetched item, unfiltered, so chkFilter_CheckedChanged can
             // rebuild the grid later without a new request.
@@ -421,9 +430,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 WebRequest request = WebRequest.Create(itemimg.ImgUrl);
                 request.Timeout = 15000;
-                Stream stream = request.GetResponse().GetResponseStream();
-                // 90 by 90 matches colPic's width and the row height of 90.
-                itemimg.Image = ImageLoader.CutForCustom(Image.FromStream(stream), 90, 90, 80);
+                using (WebResponse response = request.GetResponse())
+                using (Stream stream = response.GetResponseStream())
+                {
+                    Image source = Image.FromStream(stream);
+                    // 90 by 90 matches colPic's width and the row height of 90.
+                    itemimg.Image = ImageLoader.CutForCustom(source, 90, 90, 80);
+                    if (itemimg.Image != source)
+                    {
+                        source.Dispose();
+                    }
+                }
                 e.Result = itemimg;
             }
             catch (Exception)
