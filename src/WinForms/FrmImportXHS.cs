@@ -554,8 +554,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // Runs off the UI thread. A null result means success; a string is the error shown on
             // completion.
+            currentListWorker = sender as BackgroundWorker;
             e.Result = RequestOfferList(this.CurrentNick, Utility.GetSessionKey(CurrentNick));
         }
+
+        [ThreadStatic]
+        private static BackgroundWorker currentListWorker;
         /// <summary>
         /// 分页索取商品列表，出错时返回错误信息，成功时返回null
         /// </summary>
@@ -575,6 +579,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // empty page.
             for (int page = 1; page < 100; page++)
             {
+                if (currentListWorker.CancellationPending)
+                {
+                    break;
+                }
                 JsonObject paramAccessToken = new JsonObject();
                 paramAccessToken.Put("accessToken", accessToken);
                 JsonObject searchParam = new JsonObject();
@@ -639,7 +647,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             }
                             // Each page's items are a new list handed to the UI thread, which
                             // keeps them in allItems.
-                            requestListWorker.ReportProgress(downloadcount, items);
+                            if (currentListWorker.CancellationPending)
+                            {
+                                break;
+                            }
+                            currentListWorker.ReportProgress(downloadcount, items);
                             // If no response ever carried "total", totalcount stays -1, so this
                             // test is true and only the first page is read. downloadcount also
                             // counts entries whose detail request came back null: 40 listed with 3
@@ -687,6 +699,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         private void requestListWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
+            if (((BackgroundWorker)sender).CancellationPending) return;
             List<Item> items = e.UserState as List<Item>;
             // allItems keeps the unfiltered download so toggling chkFilter can rebuild the list
             // without asking the server again.
@@ -780,10 +793,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 WebRequest request = WebRequest.Create(arg.ImgUrl);
                 request.Timeout = 15000;
-                Stream reader = request.GetResponse().GetResponseStream();
-                // Thumbnails are cut to 90 by 90 to match the 90-pixel row height and picture
-                // column. Any failure, including the 15-second timeout, leaves the default icon.
-                arg.Image = ImageLoader.CutForCustom(Image.FromStream(reader), 90, 90, 80);
+                using (WebResponse response = request.GetResponse())
+                using (Stream reader = response.GetResponseStream())
+                using (Image source = Image.FromStream(reader))
+                {
+                    // Thumbnails are cut to 90 by 90 to match the 90-pixel row height and picture
+                    // column. Any failure, including the 15-second timeout, leaves the default icon.
+                    arg.Image = ImageLoader.CutForCustom(new Bitmap(source), 90, 90, 80);
+                }
                 e.Result = arg;
             }
             catch (System.Exception)
@@ -1303,6 +1320,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Utility.CancelProgressBar(this);
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             // A null result shows nothing and leaves the form open.
             if (e.Result != null)
             {
