@@ -208,5 +208,26 @@ namespace Tests
                 Assert.Equal(new[] { 7.0, 5.0, 6.0 }, pdd.Select(p => p.CurrStock));
             });
         }
+
+        // J37, J38, J34, J33, J35: a listing whose colour is 黑&白 imports from YouZan, WeChat, Xiaohongshu, 1688 and JD with
+        // that colour (in a category of its own, as JD's attribute values are kept per category once read).
+        [Fact]
+        public void ImportedSpecKeepsAnAmpersand()
+        {
+            WithBackend(() =>
+            {
+                Category("平台");
+                foreach (Tuple<string, int, Func<Form>> shop in new[] { Tuple.Create("YZ", 6, (Func<Form>)(() => new FrmImportYZ())), Tuple.Create("WX", 14, (Func<Form>)(() => new FrmImportWX())), Tuple.Create("HS", 13, (Func<Form>)(() => new FrmImportXHS())),
+                    Tuple.Create("AL", 3, (Func<Form>)(() => new FrmImportAlibaba())), Tuple.Create("JD", 2, (Func<Form>)(() => new FrmImportJD())) })
+                {
+                    string code = shop.Item1 + "AMP";
+                    platforms.Put(shop.Item1, shop.Item1.ToLower() + "amp", new { items = new[] { new { num_iid = "39" + shop.Item2, cid = 50012, title = "围裙", outer_id = code, price = "19.00", num = 2, approve_status = "onsale",
+                        skus = new[] { new { sku_id = "39" + shop.Item2 + "1", properties = "1627207:28321", properties_name = "1627207:28321:颜色分类:黑&白", quantity = 2, price = "19.00", outer_id = code + "-1" } } } } });
+                    platforms.Shop(shop.Item1, shop.Item1.ToLower() + "amp", shop.Item2);
+                    Import(shop.Item3(), 1, "平台");
+                    Assert.Equal("颜色分类:黑&白", Specs(Held().Single(p => p.Code == code)));
+                }
+            });
+        }
     }
 }

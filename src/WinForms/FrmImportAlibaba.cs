@@ -1244,11 +1244,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 List<String> l = specs[key];
                 sb.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">",
-                    key);
+                    System.Security.SecurityElement.Escape(key));
                 foreach (String value in l)
                 {
                     sb.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>",
-                        value.Trim(), Utility.EscapeXmlContent(escapeProps(value.Trim())));
+                        System.Security.SecurityElement.Escape(value.Trim()), Utility.EscapeXmlContent(escapeProps(value.Trim())));
                 }
                 sb.Append("</Prop>");
             }

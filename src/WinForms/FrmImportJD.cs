@@ -1314,11 +1314,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             foreach (string name in valuesMap.Keys)
             {
                 List<string> valueList= valuesMap[name];
-                sb.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", name);
+                sb.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", System.Security.SecurityElement.Escape(name));
 
                 foreach (string value in valueList)
                 {
-                    sb.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", value.Trim(), Utility.EscapeXmlContent(escapeProps(value.Trim())));
+                    sb.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", System.Security.SecurityElement.Escape(value.Trim()), Utility.EscapeXmlContent(escapeProps(value.Trim())));
                 }
                 sb.Append("</Prop>");
             }

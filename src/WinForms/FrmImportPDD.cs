@@ -943,13 +943,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             foreach (string key in propDic.Keys)
             {
                 List<string> memberList = propDic[key];
-                xml.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", key);
+                xml.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", System.Security.SecurityElement.Escape(key));
                 foreach (string str1 in memberList)
                 {
                     // The text is decoded by escapeProps first and XML-escaped afterwards, because
                     // decoding can produce < and >.
                     xml.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>",
-                        str1.Trim(), Utility.EscapeXmlContent(escapeProps(str1.Trim())));                   
+                        System.Security.SecurityElement.Escape(str1.Trim()), Utility.EscapeXmlContent(escapeProps(str1.Trim())));                   
                 }
                 xml.Append("</Prop>");
             }

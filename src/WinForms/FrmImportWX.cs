@@ -889,12 +889,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             foreach (String key in reduce.Keys)
             {
                 items = reduce[key];
-                saleProps.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", key);
+                saleProps.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", System.Security.SecurityElement.Escape(key));
                 foreach (String s in items)
                 {
-                    // The Value attribute takes the trimmed raw text; only the element text is
-                    // unescaped and then XML-escaped.
-                    saleProps.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", s.Trim(), Utility.EscapeXmlContent(escapeProps(s.Trim())));
+                    // The Value attribute takes the trimmed raw text, XML-escaped; only the element
+                    // text is unescaped first.
+                    saleProps.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", System.Security.SecurityElement.Escape(s.Trim()), Utility.EscapeXmlContent(escapeProps(s.Trim())));
                 }
                 saleProps.Append("</Prop>");
             }

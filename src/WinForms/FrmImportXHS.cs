@@ -1248,10 +1248,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             foreach (var key in dict.Keys)
             {
                 List<string> value = dict[key];
-                sb.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", key);
+                sb.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", System.Security.SecurityElement.Escape(key));
                 foreach (string v in value)
                 {
-                    sb.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", v.Trim()
+                    sb.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", System.Security.SecurityElement.Escape(v.Trim())
                         , Utility.EscapeXmlContent(escapeProps(v.Trim())));
                 }
                 sb.Append("</Prop>");

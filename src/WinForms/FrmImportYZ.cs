@@ -163,8 +163,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 		}
 
 		private string status = string.Empty;
+		[ThreadStatic]
+		private static BackgroundWorker currentListWorker;
 		private void requestListWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
+			currentListWorker = sender as BackgroundWorker;
 			e.Result = RequestAllPublishOfferList(this.CurrentNick, Utility.GetSessionKey(this.CurrentNick));
 		}
 		private string RequestAllPublishOfferList(string sellerNick, string sessionKey)
@@ -180,6 +183,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			// 45 after the third.
 			for (int i = 1; i < 250; i++)
 			{
+				if (currentListWorker != null && currentListWorker.CancellationPending) break;
 				string errorMsg = null;
 				int taobaoTotalResults = 0;
 				// Only the exact value "onsale" requests on-sale items; any other status,
@@ -210,7 +214,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                     // Each page goes to the UI thread through ProgressChanged, so the grid and
                     // allItems are only touched there.
-                    requestListWorker.ReportProgress(pageIndex, productList);
+                    currentListWorker.ReportProgress(pageIndex, productList);
 
 					if (pageIndex >= totalResults) break;
 					if (productList.Count >= pageSize) continue;
@@ -227,6 +231,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
 		private void requestListWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
 		{
+			if (((BackgroundWorker)sender).CancellationPending) return;
 			List<Top.Api.Domain.Item> allProductList = e.UserState as List<Top.Api.Domain.Item>;
 
 			// allItems keeps every fetched item before the keyword and existing-product filters,
@@ -349,9 +354,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				// Each image gets 15 seconds. Any failure yields a null result and the row keeps
 				// its default icon.
 				webReq.Timeout = 15000;
-				Stream stream = webReq.GetResponse().GetResponseStream();
-				// The 90x90 thumbnail matches the 90-pixel row height and picture column width.
-				itemImg.Image = ImageLoader.CutForCustom(Image.FromStream(stream), 90, 90, 80);
+				using (WebResponse webResp = webReq.GetResponse())
+				using (Stream stream = webResp.GetResponseStream())
+				{
+					// The 90x90 thumbnail matches the 90-pixel row height and picture column width.
+					itemImg.Image = ImageLoader.CutForCustom(Image.FromStream(stream), 90, 90, 80);
+				}
 				e.Result = itemImg;
 			}
 			catch (Exception) { e.Result = null; }
@@ -790,12 +798,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			foreach (string propName in dicProps.Keys)
 			{
 				List<string> values = dicProps[propName];
-				sb.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", propName);
+				sb.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", System.Security.SecurityElement.Escape(propName));
 				foreach (string value in values)
 				{
 					// escapeProps runs before EscapeXmlContent, so characters it decodes, such as
 					// "<", are still escaped in the option text.
-					sb.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", value.Trim(), Utility.EscapeXmlContent(escapeProps(value.Trim())));
+					sb.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>", System.Security.SecurityElement.Escape(value.Trim()), Utility.EscapeXmlContent(escapeProps(value.Trim())));
 				}
 				sb.Append("</Prop>");
 			}
@@ -855,6 +863,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
 		private void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (e.Error != null)
+			{
+				Utility.CancelProgressBar(this);
+				MessageBox.Show(e.Error.Message);
+				return;
+			}
 			if (e.Result != null)
 			{
 				Utility.CancelProgressBar(this);
