@@ -565,7 +565,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 // Rebinds only when the selection moves to a different category above 2.
                 // Reselecting the current one keeps the properties already entered.
-                if ((int)cmbCatetory.Tag != category.CategoryId
+                if ((category == null || (int)cmbCatetory.Tag != category.CategoryId)
                     && (int)cmbCatetory.Tag > 2)
                 {
                     category = AppCache.GetProductCategory((int)cmbCatetory.Tag);
