@@ -61,15 +61,21 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Utility.ShowWait(this);
 
                 // Set before serialising, because the request body is built from this object.
+                // The previous values are put back afterwards, so a failed save can be retried.
+                string oldName = category.CategoryName;
+                var oldTemplateId = category.TemplateId;
                 category.CategoryName = txtName.Text;
                 category.TemplateId = templateId;
+                string json = category.ToJSONString();
+                category.CategoryName = oldName;
+                category.TemplateId = oldTemplateId;
 
                 BackgroundWorker requestListWorker = new BackgroundWorker();
                 requestListWorker.DoWork += new DoWorkEventHandler(requestListWorker_DoWork);
                 requestListWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(requestListWorker_RunWorkerCompleted);
                 // The JSON is built here on the UI thread, so DoWork only receives a string and
                 // never reads form controls.
-                requestListWorker.RunWorkerAsync(category.ToJSONString());
+                requestListWorker.RunWorkerAsync(json);
             }
         }
 
