@@ -84,6 +84,26 @@ namespace Tests
             main.Dispose();
         }
     
+        // J43: a sales return (退货入库) opened with a VAT rate of 13 set starts untaxed, its rate box at 0.
+        [Fact]
+        public void SalesReturnStartsUntaxed()
+        {
+            WareHouse wareHouse;
+            Setup("退货伞", out wareHouse);
+            AppCache.SystemSettingList.Insert(0, new SystemSetting { SettingKey = "VATRate", SettingValue = "13" });
+            try
+            {
+                FrmPutInBasic form = new FrmPutInBasic(FormType.SR, null, false);
+                form.Show();
+                Assert.Equal("0", Find<Control>(form, "txtTaxRate").Text);
+                form.Dispose();
+            }
+            finally
+            {
+                AppCache.RemoveSystemSetting("VATRate");
+            }
+        }
+
         // J44, J47: with 自动审核 off a sale-out from FrmTakeOut waits in FrmStockForm (单据管理); ticked and audited
         // there it takes the stock; the purchase-in ticked and deleted there leaves the list.
         [Fact]

@@ -269,7 +269,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // VATRate is kept as percent text. The tax parts are shown when it exceeds 0.000001 or
             // the loaded receipt has a tax rate. BindData later replaces the text with the
             // receipt's own rate.
-            txtTaxRate.Text = AppCache.GetSystemSettingValue("VATRate", "0");
+            txtTaxRate.Text = formType.Equals(FormType.SR) ? "0" : AppCache.GetSystemSettingValue("VATRate", "0");
             if (Utility.ParseDouble(txtTaxRate.Text) > 0.000001
                 || ( stockForm != null && stockForm.TaxRate > 0 ) )
             {
