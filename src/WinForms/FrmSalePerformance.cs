@@ -719,6 +719,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
+            if (e.Error != null)
+            {
+                Utility.CancelWait(this);
+                MessageBox.Show("加载数据失败：" + e.Error.Message);
+                return;
+            }
             ResponseResult result = (ResponseResult)e.Result;
             Utility.CancelWait(this);
             ResponseError error = null;
