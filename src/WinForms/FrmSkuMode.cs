@@ -121,6 +121,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             string rc4 = Utility.TaobaoMainNick;
             if (string.IsNullOrEmpty(rc4))
             {
+                Utility.CancelProgressBar(this);
+                btnReady.Enabled = true;
                 MessageBox.Show("缺少主店昵称，无法检测");
                 return;
             }
@@ -163,11 +165,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
 
-            // With no codes to look up, no worker runs, so BeforeSwitch is never reached and btnOK
-            // stays disabled.
+            // With no codes to look up, no worker runs, so BeforeSwitch is called directly.
             if (codes.Count > 0)
             {//批量到淘宝检查是否可切换
                 PreSwitchMode(codes, rc4);
+            }
+            else
+            {
+                BeforeSwitch();
             }
         }
 
@@ -501,7 +506,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 codeDic[ckey] = true;
             }
 
-            if (codeDic.Count == 1 && skus.Count > 1)
+            if (codeDic.Count < skus.Count)
             {//重复SKU编码
                 return false;
             }
@@ -522,7 +527,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 SetSetting("SkuMode", (Utility.EnableSkuMode ? "0" : "1"));
                 MessageBox.Show("切换模式成功");
-                this.Close();
                 return;
             }
 
@@ -910,6 +914,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     Finished = true;
                     labToMode.Text = "已切成功切换为<" + toMode + ">";
                     MessageBox.Show(labToMode.Text);
+                    if (grdProductRows.Rows.Count <= 0)
+                    {
+                        this.Close();
+                    }
                     return;
                 }
 
