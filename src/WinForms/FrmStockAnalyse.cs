@@ -968,12 +968,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
         /// Nothing is reloaded, so it must run after BindSaleData.
         /// </summary>
         private void RefreshUnsalable(decimal unsalableOnDay) {
-            decimal day = (decimal)(int)(txtDateEnd.Value - txtDateBeign.Value).TotalDays;
+            decimal day = decimal.Parse((this.txtDateEnd.Value - Utility.ParseDateTime(this.txtDateBeign.Value.ToString("yyyy-MM-dd 00:00:00"))).TotalDays.ToString());
             for (int i = 0; i < treeListView1.Items.Count; i++) {
                 Product product = treeListView1.Items[i].Tag as Product;
                 if (product.SpecProps == null && product.SkuItems == null) {
                     decimal myNum = decimal.Parse(treeListView1.Items[i].SubItems[3].Text);
-                    if (myNum < unsalableOnDay * day) {
+                    if (decimal.Parse(treeListView1.Items[i].SubItems[9].Text) > 0 && myNum < unsalableOnDay * day) {
                         treeListView1.Items[i].SubItems[12].Text = "滞销";
                         treeListView1.Items[i].SubItems[12].ForeColor = Color.FromArgb(202, 9, 177);
                     } else {
@@ -984,7 +984,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                     bool onlyUnsalable = true;//除出现了部分滞销就是全部滞销
                     foreach (TreeListViewItem subItem in treeListView1.Items[i].Items) {
                         decimal myNum = decimal.Parse(subItem.SubItems[3].Text);
-                        if (myNum < unsalableOnDay * day) {
+                        if (decimal.Parse(subItem.SubItems[9].Text) > 0 && myNum < unsalableOnDay * day) {
                             subItem.SubItems[12].Text = "滞销";
                             subItem.SubItems[12].ForeColor = Color.FromArgb(202, 9, 177);
                             showPartUnsalable = true;
