@@ -430,11 +430,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
 
         private BackgroundWorker requestStockWorker;// 开启线程，查询库存
+        private int stockRequestItemId;// 正在查询库存的ItemId
 
         // 根据ItemId加载库存数据
         private void LoadStockList(int itemId)
         {
-            // A request made while one is still running is dropped, not queued.
+            // A request made while one is still running is not started here. The completion
+            // handler then requests the current product instead.
             if (this.requestStockWorker != null && this.requestStockWorker.IsBusy)
             {
                 return;
@@ -448,6 +450,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 requestStockWorker.DoWork += new DoWorkEventHandler(requestStockWorker_DoWork);
                 requestStockWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(requestStockWorker_RunWorkerCompleted);
             }
+            this.stockRequestItemId = itemId;
             requestStockWorker.RunWorkerAsync(itemId);
         }
 
@@ -481,8 +484,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
+            if (this.product.IsComponent == 0 && this.product.ItemId != this.stockRequestItemId)
+            {
+                this.stockRequestItemId = this.product.ItemId;
+                this.requestStockWorker.RunWorkerAsync(this.stockRequestItemId);
+                return;
+            }
             ResponseResult rr = e.Result as ResponseResult;
             Utility.CancelWait(this);
+            if (this.product.IsComponent != 0)
+            {
+                return;
+            }
             ResponseError error = null;
             if (rr.Status.Equals(HttpStatusCode.OK))
             {
