@@ -1118,9 +1118,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // Products with SKU items give one row per SKU, and products with spec
                             // props outside SKU mode give one row per combination. All other rows
                             // copy their grid cells.
-                            if (pt != null && ((!showSku && !string.IsNullOrEmpty(pt.SpecProps)) || pt.SkuItems != null))
+                            if (pt != null && ((!showSku && !string.IsNullOrEmpty(pt.SpecProps)) || (pt.SkuItems != null && pt.SkuItems.Count > 0)))
                             {
-                                if (pt.SkuItems != null)
+                                if (pt.SkuItems != null && pt.SkuItems.Count > 0)
                                 {
                                     foreach (SkuItem item in pt.SkuItems)
                                     {
@@ -1175,7 +1175,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     if (!showSku)
                                     {
                                         List<string> childs = Utility.TileSaleProps(pt, 1);
-                                        foreach (string item in childs)
+                                        foreach (string item in childs ?? new List<string>())
                                         {
                                             List<object> objs = new List<object>();
                                             objs.Add(this.grdProduct.Rows[i].Cells[0].Value);
