@@ -465,12 +465,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
         // 请求库存数据线程工作方法
         private void requestStockWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            BackgroundWorker worker = requestStockWorker;
+            BackgroundWorker worker = sender as BackgroundWorker;
             if (worker != null
                 && worker.CancellationPending)
             {
                 e.Cancel = true;
                 Utility.WriteLine("requestStockWorker Canceled on DoWork");
+                return;
             }
             MyWebClient client = new MyWebClient();
             client.Encoding = System.Text.Encoding.UTF8;
@@ -490,6 +491,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void requestStockWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (this.IsDisposed)
+                return;
+            // A cancelled or superseded request leaves the grid to the latest request.
+            if (e.Cancelled || sender != requestStockWorker)
                 return;
             ResponseResult result = e.Result as ResponseResult;
             ResponseError error = null;	// API错误信息对象
