@@ -320,6 +320,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         for (int j = 0; j < grdProducts.ColumnCount; j++)
                         {
                             dataRow[j] = grdProducts.Rows[i].Cells[j].Value;
+                            double diff;
+                            if (j == 6 && !double.TryParse(Convert.ToString(dataRow[j]), out diff))
+                            {
+                                dataRow[j] = DBNull.Value;
+                            }
                         }
                         ds.Tables[0].Rows.Add(dataRow);
                     }
@@ -370,15 +375,23 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 p = grdProducts.Rows[i].Tag as Product;
                 detail = new StockFormDetailPlus();
-                detail.ItemId = p.ItemId;
-                detail.ItemName = p.Name;
-                detail.ProductCode = p.Code;
-                detail.Model = p.Model;
-                detail.IsComponent = p.IsComponent;
+                if (p != null)
+                {
+                    detail.ItemId = p.ItemId;
+                    detail.ItemName = p.Name;
+                    detail.ProductCode = p.Code;
+                    detail.Model = p.Model;
+                    detail.IsComponent = p.IsComponent;
+                    detail.Shelf = p.Shelf;
+                }
+                else
+                {
+                    detail.ItemName = Convert.ToString(grdProducts.Rows[i].Cells[1].Value);
+                    detail.ProductCode = Convert.ToString(grdProducts.Rows[i].Cells[0].Value);
+                }
                 detail.SpecProps = grdProducts.Rows[i].Cells[2].Value.ToString() ;
                 detail.Unit = grdProducts.Rows[i].Cells[3].Value.ToString();
 
-                detail.Shelf = p.Shelf;
                 detail.Note1 = grdProducts.Rows[i].Cells[4].Value.ToString();
                 detail.Note = grdProducts.Rows[i].Cells[5].Value.ToString();
                 detail.Num = Utility.ParseDouble(grdProducts.Rows[i].Cells[6].Value.ToString());
