@@ -80,9 +80,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     else
                     {
                         // Plain-text order properties, without a leading "[" and with a full-width
-                        // colon and comma after the first character, are compared fragment by
+                        // colon after the first character, are compared fragment by
                         // fragment. Anything else is parsed as a JSON array of property strings.
-                        if (!o.SpecProps.StartsWith("[") && o.SpecProps.IndexOf("：") > 0 && o.SpecProps.IndexOf("，") > 0)
+                        if (!o.SpecProps.StartsWith("[") && o.SpecProps.IndexOf("：") > 0)
                         {
 
                             bool same = true;
@@ -193,7 +193,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                     else
                     {
-                        if (!o.SpecProps.StartsWith("[") && o.SpecProps.IndexOf("：") > 0 && o.SpecProps.IndexOf("，") > 0)
+                        if (!o.SpecProps.StartsWith("[") && o.SpecProps.IndexOf("：") > 0)
                         {
 
                             bool same = true;
