@@ -673,7 +673,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         if (approveStatus == null)
                         {
                             Item item = RequestTaobaoItem(topAppData, numiid);
-                            approveStatus = item.ApproveStatus;
+                            approveStatus = item != null ? item.ApproveStatus : null;
                         }
                         if ("instock".Equals(approveStatus))
                         {
@@ -764,7 +764,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         if (approveStatus == null)
                         {
                             Item item = RequestTaobaoItem(topAppData, numiid);
-                            approveStatus = item.ApproveStatus;
+                            approveStatus = item != null ? item.ApproveStatus : null;
                         }
                         if ("instock".Equals(approveStatus))
                         {
@@ -816,7 +816,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         if (approveStatus == null)
                         {
                             Item item = RequestTaobaoItem(topAppData, numiid);
-                            approveStatus = item.ApproveStatus;
+                            approveStatus = item != null ? item.ApproveStatus : null;
                         }
                         if ("instock".Equals(approveStatus))
                         {
