@@ -555,6 +555,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                        pid, properties, req.Quantity));
                 }
             }
+            else
+            {
+                ret = "网络繁忙，稍后再试";
+            }
             return ret;
         }
 
