@@ -509,7 +509,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             sfd.DiscountRate,
                             Math.Round(totalDisMoney,2),
                             txtTaxRate.Visible && txtTaxRate.Validate() 
-                                ? Math.Round(Utility.ParseDouble(txtTaxRate.Text) * totalDisMoney, 3)
+                                ? Math.Round(Utility.ParseDouble(txtTaxRate.Text) / 100 * totalDisMoney, 3)
                                 : 0d,
                             "删除"};
         }
@@ -1479,7 +1479,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 grdProducts.CurrentRow.Cells[7].Value = defaultPrice; // 折后金额
                 if (txtTaxRate.Visible && txtTaxRate.Validate())
                 {
-                    grdProducts.CurrentRow.Cells[8].Value = Math.Round(defaultPrice * Utility.ParseDouble(txtTaxRate.Text) , 3);
+                    grdProducts.CurrentRow.Cells[8].Value = Math.Round(defaultPrice * Utility.ParseDouble(txtTaxRate.Text) * 0.01, 3);
                 }
                 else
                 {

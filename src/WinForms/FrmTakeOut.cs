@@ -537,7 +537,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 money,
                                 sfd.DiscountRate,     
                                 Math.Round(totalDisMoney,2),
-                                this.txtTaxRate.Visible && this.txtTaxRate.Validate() ? Math.Round(Utility.ParseDouble(this.txtTaxRate.Text) * totalDisMoney,3) : 0,
+                                this.txtTaxRate.Visible && this.txtTaxRate.Validate() ? Math.Round(Utility.ParseDouble(this.txtTaxRate.Text) / 100 * totalDisMoney,3) : 0,
                                 "删除"
                             };        
         }
