@@ -406,6 +406,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             Utility.CancelWait(this);
 
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+                return;
+            }
             string s = e.Result as string;
             if (s == null)
             {
