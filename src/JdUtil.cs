@@ -386,7 +386,7 @@ namespace Evmenia.DranoNo.Windows
                 }
                 List<JDOrderSensitiveInfo> infos = ParseOrderSensitiveInfos(result.Result, out error);
                 // Only the first entry is used, since one order number was sent.
-                if (error == null && infos.Count > 0)
+                if (error == null && infos != null && infos.Count > 0)
                 {
                     return infos[0];
                 }
@@ -2854,10 +2854,9 @@ namespace Evmenia.DranoNo.Windows
                 foreach (string nick in sessionTidMap.Keys)
                 {
                     TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(nick); ;
-                    // A shop with no known status ends the whole loop, so shops after it in key
-                    // order are skipped.
+                    // A shop with no known status is skipped; the shops after it are still done.
                     if (taobaoStatus == null)
-                        break;
+                        continue;
                     List<long> tidss = sessionTidMap[nick];
                     int pageSize = 50;
                     List<List<long>> tidPackages = new List<List<long>>();
@@ -2957,9 +2956,9 @@ namespace Evmenia.DranoNo.Windows
             {
                 if (trade.SellerNick.StartsWith("JD:"))
                 {
-                    // Both fields must be non-null here. ParseTradeFromJdV2 ensures this only for
-                    // ReceiverMobile.
-                    if (trade.ReceiverMobile.Contains("*") || trade.ReceiverPhone.Contains("*"))
+                    // ReceiverMobile must be non-null here, which ParseTradeFromJdV2 ensures. A
+                    // null ReceiverPhone counts as not masked.
+                    if (trade.ReceiverMobile.Contains("*") || (trade.ReceiverPhone != null && trade.ReceiverPhone.Contains("*")))
                     {
                         if (!sessionTidMap.ContainsKey(trade.SellerNick))
                         {
@@ -2977,7 +2976,7 @@ namespace Evmenia.DranoNo.Windows
                 {
                     TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(nick); ;
                     if (taobaoStatus == null)
-                        break;
+                        continue;
                     List<long> tidss = sessionTidMap[nick];
                     int pageSize = 10;
                     List<List<long>> tidPackages = new List<List<long>>();

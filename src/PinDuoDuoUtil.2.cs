@@ -40,7 +40,10 @@ namespace Evmenia.DranoNo.Windows
                         return null;
                     }
                     pageCode = RequestPageCode(mallIdList, Utility.Ticket.UserId);
-                    pageCodeExpiry = DateTime.Now.AddMinutes(715);
+                    if (!string.IsNullOrEmpty(pageCode))
+                    {
+                        pageCodeExpiry = DateTime.Now.AddMinutes(715);
+                    }
                     return pageCode;
                 }
                 return pageCode;
@@ -590,7 +593,7 @@ namespace Evmenia.DranoNo.Windows
                                     // 更新拼多多SessionKey
                                     UpdatePDSessionKey(ts.UserId, ts.SessionKey, ts.RefreshToken, ts.R2Expires, ts.RefreshExpires);
                                     accessToken = pddToken.access_token;
-                                    return RequestTrade(nick, ref accessToken, tid, out refreshErrorMsg);
+                                    return RequestTrade(nick, ref accessToken, tid, out errorMsg);
                                 }
                             }
                         }

@@ -314,6 +314,30 @@ namespace Tests
             });
         }
 
+        // J110: DlgPrintDY on one trade copied into two packages (复制 2份, which draws their waybills): 取消 with both rows
+        // checked cancels both packages' waybills.
+        [Fact]
+        public void DouyinPackagesOfOneTradeAreBothCancelled()
+        {
+            TaobaoStatus shop = Shop("DY", "dyc", 11, "zhongtong");
+            WithPrintHost(printed =>
+            {
+                using (DlgPrintDY dialog = new DlgPrintDY(Evmenia.DranoNo.Windows.Reports.DY.DYBase.CreateInstance("ZTO"), Trades(shop)))
+                {
+                    System.Windows.Forms.ComboBox templates = BasicDataTests.Find<System.Windows.Forms.ComboBox>(dialog, "cmbTemplate");
+                    System.Windows.Forms.DataGridView grid = BasicDataTests.Find<System.Windows.Forms.DataGridView>(dialog, "grdTrades");
+                    System.Func<string[]> codes = () => grid.Rows.Cast<System.Windows.Forms.DataGridViewRow>().Select(r => (string)r.Cells["colMainNo"].Value).ToArray();
+                    BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1 && grid.Rows.Count > 0);
+                    BasicDataTests.Run(() => BasicDataTests.Item(dialog, "menuCopy2").PerformClick(), () => codes().Length == 2 && codes().All(c => !string.IsNullOrEmpty(c)));
+                    string[] drawn = codes();
+                    Assert.NotEqual(drawn[0], drawn[1]);
+                    BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCancel"), () => codes().All(string.IsNullOrEmpty));
+                    JObject held = platforms.Get("DY", "dyc");
+                    Assert.All(drawn, c => Assert.Equal("cancelled", (string)held["waybills"][c]["status"]));
+                }
+            });
+        }
+
         // J109: DlgPrintPDDV2 finds the print component current (no notice to update it), so it asks PDD for encrypted print
         // data and prints each waybill with the data PDD gives for it.
         [Fact]
@@ -346,6 +370,29 @@ namespace Tests
                 {
                     PDDPrinterManager.Dispose();
                     PDDPrinterManager.Version = "0.1.0.0";
+                }
+            });
+        }
+
+        // J111: DlgPrintKS on a Kuaishou trade whose receiver gives a landline and no mobile: 生成面单 draws its waybill and
+        // keeps it with the landline.
+        [Fact]
+        public void KuaishouLandlineOnlyTradeGetsItsWaybill()
+        {
+            TaobaoStatus shop = Shop("KS", "ksm", 12, "ZTO");
+            List<ExpressMessage> list = Trades(shop);
+            list[0].Trade.ReceiverPhone = list[0].ReceiverTel = "0571-88886666";
+            list[0].Trade.ReceiverMobile = list[0].ReceiverMobile = null;
+            WithPrintHost(printed =>
+            {
+                using (DlgPrintKS dialog = new DlgPrintKS(Evmenia.DranoNo.Windows.Reports.KS.KSBase.CreateInstance("ZTO"), list))
+                {
+                    System.Windows.Forms.ComboBox templates = BasicDataTests.Find<System.Windows.Forms.ComboBox>(dialog, "cmbTemplate");
+                    System.Windows.Forms.DataGridView grid = BasicDataTests.Find<System.Windows.Forms.DataGridView>(dialog, "grdTrades");
+                    string code = null;
+                    BasicDataTests.Run(dialog.Show, () => templates.Items.Count > 1 && grid.Rows.Count > 0);
+                    BasicDataTests.Run(() => BasicDataTests.Click(dialog, "btnCreate"), () => !string.IsNullOrEmpty(code = (string)grid.Rows[0].Cells["colMainNo"].Value));
+                    Assert.Equal("0571-88886666", (string)platforms.Get("KS", "ksm")["waybills"][code]["recipient"]["telephone"]);
                 }
             });
         }

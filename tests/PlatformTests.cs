@@ -112,6 +112,10 @@ namespace Tests
             Assert.Equal("WAIT_SELLER_SEND_GOODS", trade.Status);
             Assert.Equal(2, Assert.Single(trade.Orders).Num);
             Assert.Equal(7201, DouYinUtil.RequestTradeV2(shop.Nick, shop.SessionKey, 7201, out error).Tid);
+            // An amount of 1999 cents comes through as 19.99, the order's line too.
+            platforms.Put("DY", "dy1", new { trades = new[] { new { tid = "7204", orders = new[] { new { num_iid = "501", price = "19.99" } } } } });
+            Trade odd = DouYinUtil.RequestTradeV2(shop.Nick, shop.SessionKey, 7204, out error);
+            Assert.Equal(new[] { "19.99", "19.99" }, new[] { odd.Payment, Assert.Single(odd.Orders).Payment });
             Assert.False(DouYinUtil.HasWaitProcessRefundV2(shop.Nick, shop.SessionKey, 7201, out status, out error));
             Assert.Equal("WAIT_SELLER_SEND_GOODS", status);
             Assert.Null(DouYinUtil.PostLogisticsAdd(shop.SessionKey, 7201, "YTO", "YT300"));
@@ -144,6 +148,12 @@ namespace Tests
             Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
             Assert.Equal("ZT400", (string)held["out_sid"]);
             Assert.Equal("加急", (string)held["seller_memo"]);
+            // A price of 1999 fen reads back as 19.99.
+            JObject priced = JObject.FromObject(Trade("7302"));
+            priced["trades"][0]["orders"][0]["price"] = "19.99";
+            platforms.Put("KS", "ks2", priced);
+            TaobaoStatus shop2 = platforms.Shop("KS", "ks2", 12);
+            Assert.Equal("19.99", Assert.Single(KuaiShouUtil.RequestTradeV2(shop2.Nick, shop2.SessionKey, 7302, out error).Orders).Price);
         }
 
         [Fact]
@@ -312,6 +322,11 @@ namespace Tests
             Assert.Equal("ZT900", (string)held["out_sid"]);
             Assert.Equal("李四", (string)held["receiver_name"]);
             Assert.Equal("滨江区", (string)held["receiver_district"]);
+            // Three lines and 5.00 post, no discount: the trade's discount stays 0.
+            platforms.Put("PD", "pd3", Trade("231213-0000007903", "WAIT_SELLER_SEND_GOODS", 3));
+            TaobaoStatus shop3 = platforms.Shop("PD", "pd3", 8);
+            string key = shop3.SessionKey, error;
+            Assert.Equal(0d, Utility.ParseDouble(PinDuoDuoUtil.RequestTrade(shop3.Nick, ref key, "231213-0000007903", out error).DiscountFee));
         }
 
         // J81: DlgRefundMessage's list and post requests through the program's TOP client.

@@ -172,7 +172,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 JsonObject json = new JsonObject();
                 try
                 {
-                    if (!string.IsNullOrEmpty(UserSetting.ALELogisticsOption))
+                    if (!string.IsNullOrEmpty(this.alELogisticsOption))
                     {
                         // Keys from the earlier options survive the import; Put replaces only the
                         // keys it writes. When sharing is off, OtherShop and OwnerId stay as they
@@ -271,11 +271,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult rr = e.Result as ResponseResult;
+            ResponseResult rr = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
             ResponseError re = null;
             // The cache is updated only for an HTTP OK reply that parses without an error.
-            if (rr.Status.Equals(HttpStatusCode.OK))
+            if (rr != null && rr.Status.Equals(HttpStatusCode.OK))
             {
                 re = Utility.ParseError(rr.Text);
                 if (re == null)

@@ -177,7 +177,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Jayrock.Json.JsonObject jsonObj = new Jayrock.Json.JsonObject();
                 try
                 {
-                    if (!string.IsNullOrEmpty(UserSetting.JdAlphaELogisticsOption))
+                    if (!string.IsNullOrEmpty(jdAlphaELogisticsOption))
                     {
                         // Keys already in the option are kept and only the keys below are
                         // overwritten. With sharing off, an earlier OtherShop and VenderCode stay
@@ -296,12 +296,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult rr = e.Result as ResponseResult;
+            ResponseResult rr = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
             ResponseError re = null;
             // A status other than OK, or an error body, leaves the cache unchanged with no
             // message.
-            if (rr.Status.Equals(HttpStatusCode.OK))
+            if (rr != null && rr.Status.Equals(HttpStatusCode.OK))
             {
                 re = Utility.ParseError(rr.Text);
                 if (re == null)

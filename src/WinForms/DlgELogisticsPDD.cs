@@ -832,7 +832,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     // Existing keys are imported first, so keys this dialog does not set survive
                     // the save.
-                    if (!string.IsNullOrEmpty(UserSetting.PDDELogisticsOption))
+                    if (!string.IsNullOrEmpty(pddELogisticsOption))
                     {
                         pddELogisticsOptionJson.Import(new JsonTextReader(new StringReader(pddELogisticsOption)));
                     }
@@ -983,8 +983,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult result = e.Result as ResponseResult;
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                return;
+            }
+            ResponseResult result = e.Result as ResponseResult;
 
             ResponseError error = null;
 

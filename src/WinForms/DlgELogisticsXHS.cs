@@ -689,7 +689,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 try
                 {
                     if (!string.IsNullOrEmpty(UserSetting.HSELogisticsOption))
-                        jsonObject.Import(new JsonTextReader(new System.IO.StringReader(hsELogisticsOption)));
+                        jsonObject.Import(new JsonTextReader(new System.IO.StringReader(UserSetting.HSELogisticsOption)));
 
                     // Put overwrites keys. When sharing is off, the OtherShop and OwnerId keys
                     // imported above are kept.
@@ -772,10 +772,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // The dialog may already be closed by the time the worker finishes.
             if (IsDisposed) return;
-            var result = e.Result as ResponseResult;
+            var result = e.Error == null ? e.Result as ResponseResult : null;
             Utility.CancelWait(this);
             ResponseError error = null;
-            if (result.Status.Equals(System.Net.HttpStatusCode.OK))
+            if (result != null && result.Status.Equals(System.Net.HttpStatusCode.OK))
             {
                 error = Utility.ParseError(result.Text);
                 if (error == null)

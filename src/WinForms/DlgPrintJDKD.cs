@@ -684,7 +684,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						orderResponse.error = "数据解析错误:" + response.receiveorderinfoResult;
 					}
 				}
-				else if (response == null)
+				else
 				{
 					orderResponse.error = "无法访问京东服务";
 				}
@@ -855,7 +855,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 								// Merged orders keep their trade ids comma-separated in BuyerMemo.
 								// Each id is created if unknown and gets the waybill number.
 								// long.Parse throws on a non-numeric entry.
-								string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
+								string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 								long tid;
 								foreach (string s in tids)
 								{
@@ -1034,7 +1034,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						//合并订单，要保存所有订单到主订单编号对应表
 						if (!string.IsNullOrEmpty(msg.Trade.BuyerMemo))
 						{
-							string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
+							string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 							long tid;
 							foreach (string s in tids)
 							{
@@ -1356,7 +1356,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 						string[] tids = msg.Trade.BuyerMemo.Split(new char[] { ',' });
 						foreach (string tid in tids)
 						{
-							tNickMap[trade.SellerNick].Add(long.Parse(tid));
+							if (tid.Length > 0) tNickMap[trade.SellerNick].Add(long.Parse(tid));
 						}
 					}
 					else

@@ -73,12 +73,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                     }
 
                     // BuyerMemo holds a comma-separated list of trade ids. When it is present, the
-                    // list replaces Tid in the queue. Each entry must parse as a long, otherwise
-                    // FormatException ends the update.
+                    // list replaces Tid in the queue. Empty entries are skipped; any other entry must
+                    // parse as a long, otherwise FormatException ends the update.
                     if (msg.Trade.BuyerMemo != null && msg.Trade.BuyerMemo.Length >0) {
                         string[] sTids = msg.Trade.BuyerMemo.Split(',');
                         foreach (string s in sTids) {
-                             tradeMaps[trade.SellerNick].Add(long.Parse(s));
+                             if (s.Length > 0) tradeMaps[trade.SellerNick].Add(long.Parse(s));
                         }
                     } else {
                         tradeMaps[trade.SellerNick].Add(trade.Tid);
@@ -368,6 +368,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 					JsonObject doc = new JsonObject();
 					doc.Put("documentID", child.ExpressCode);
 					bills.Add(child.ExpressCode);
+					int tidStart = tids.Count;
 					if(child.Trade != null && child.Trade.Tid>0) {
 						tids.Add(child.Trade.Tid.ToString());
 						if(child.Trade.BuyerMemo!=null && child.Trade.BuyerMemo.Length>0) {
@@ -460,6 +461,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 						documents.Add(doc);
 					} catch(Exception oError) {
 						Utility.WriteLine(oError.ToString());
+						bills.Remove(child.ExpressCode);
+						tids.RemoveRange(tidStart, tids.Count - tidStart);
+						MessageBox.Show("面单 " + child.ExpressCode + " 打印数据生成失败，未加入打印任务：" + oError.Message);
 					}
 
 					// docId advances even when building this document threw, so PageNo and the

@@ -162,7 +162,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // through to applying for a new waybill below.
                             if (updateRsp != null && updateRsp.IsError &&
                                  "waybillcode is invalid or not exist".Equals(updateRsp.SubErrCode)
-                                || "LE10576340".Equals(WlbServer.CpCode) &&
+                                || updateRsp != null && "LE10576340".Equals(WlbServer.CpCode) &&
                                 "CP UPDATE NOT ALLOW".Equals(updateRsp.SubErrCode))
                             {
                                 hasWaybillCode = true;
@@ -250,8 +250,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                             new CainiaoWaybillIiGetRequest.WaybillCloudPrintApplyNewRequestDomain
                                             ();
                                     ppirIndividual.CpCode = req.ParamWaybillCloudPrintApplyNewRequest_.CpCode;
-                                    req.ParamWaybillCloudPrintApplyNewRequest_.BrandCode = applyNewRequestData.BrandCode;
-                                    req.ParamWaybillCloudPrintApplyNewRequest_.CustomerCode = applyNewRequestData.CustomerCode;
+                                    ppirIndividual.BrandCode = applyNewRequestData.BrandCode;
+                                    ppirIndividual.CustomerCode = applyNewRequestData.CustomerCode;
                                     ppirIndividual.ProductCode = req.ParamWaybillCloudPrintApplyNewRequest_.ProductCode;
                                     ppirIndividual.Sender = req.ParamWaybillCloudPrintApplyNewRequest_.Sender;
                                     ppirIndividual.NeedEncrypt = req.ParamWaybillCloudPrintApplyNewRequest_.NeedEncrypt;
@@ -298,7 +298,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                             }
                                             else
                                             {
-                                                errMsg = !string.IsNullOrEmpty(cwiigr.SubErrMsg) ? cwiigr.SubErrMsg : cwiigr.SubErrCode;
+                                                errMsg = cwiigr == null ? "无法访问淘宝服务" : (!string.IsNullOrEmpty(cwiigr.SubErrMsg) ? cwiigr.SubErrMsg : cwiigr.SubErrCode);
                                                 if (string.IsNullOrEmpty(errMsg)) errMsg = cainiaoWaybillIiGetResponse.ErrMsg;
                                             }
                                             // Individual failures are reported as soon as they
@@ -498,13 +498,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // seller nick.
                             if (em.Trade != null && em.Trade.Tid > 0L && !string.IsNullOrEmpty(em.Trade.SellerNick))
                             {
-                                // BuyerMemo is split on commas, and each part is parsed with
+                                // BuyerMemo is split on commas, and each non-empty part is parsed with
                                 // long.Parse. A part that is not a number throws here on the UI
                                 // thread.
                                 if (!String.IsNullOrEmpty(em.Trade.BuyerMemo))
                                 {
                                     //表示这是蛇形件
-                                    string[] arr = em.Trade.BuyerMemo.Split(',');
+                                    string[] arr = em.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (var tid in arr)
                                     {
                                         long itid = long.Parse(tid);

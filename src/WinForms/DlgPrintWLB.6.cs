@@ -82,9 +82,9 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                                 !string.IsNullOrEmpty(frm1.Trade.SellerNick)) {
                                 if (!string.IsNullOrEmpty(frm1.Trade.BuyerMemo)) {
                                     // BuyerMemo holds comma-separated trade ids for a merged
-                                    // trade. Each entry must parse as a long, or long.Parse throws
+                                    // trade. Each non-empty entry must parse as a long, or long.Parse throws
                                     // here.
-                                    string[] sss = frm1.Trade.BuyerMemo.Split(',');
+                                    string[] sss = frm1.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (string s in sss) {
                                         long tid = long.Parse(s);
                                         if (TradeStatusManager.FindTrade(tid) <= 0) {
@@ -559,6 +559,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             }
 
             Utility.CancelProgressBar(this);
+            if (e.Error != null) {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("打印校验失败：" + e.Error.Message);
+                return;
+            }
+
             object[] objs = e.Result as object[];
             Dictionary<string, string> orders = objs[0] as Dictionary<string, string>;
             bool preview = (bool)objs[1];

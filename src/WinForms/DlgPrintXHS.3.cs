@@ -72,7 +72,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                         recipientElement.Put("name", form.Trade.ShopPick);
                     }
-                    if (form.ReceiverMobile.Contains("*") && !string.IsNullOrEmpty(form.Trade.Sid))
+                    if (!string.IsNullOrEmpty(form.ReceiverMobile) && form.ReceiverMobile.Contains("*") && !string.IsNullOrEmpty(form.Trade.Sid))
                     {
                         if (extend != null)
                         {
@@ -451,6 +451,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             int count = 1;
             string waybill;
             bool newWaybill;
+            try
+            {
             foreach (Jayrock.Json.JsonObject item in orders)
             {
                 waybill = null;
@@ -584,9 +586,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 count++;
             }
-
-            // Labels are saved together only after the loop, so nothing from this run is stored
-            // locally until every request has returned.
+            }
+            finally
+            {
+            // Labels are saved together only after the loop ends or stops, so nothing from this
+            // run is stored locally before then.
             if (newResult.Count > 0)
             {
                 Evmenia.DranoNo.Windows.Dbase.WlbWaybillCodeV2Manager.SaveWlbWaybillCode(newResult);
@@ -594,6 +598,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     DouYinUtil.TraceBatchRecord(newResult, "PRINT");
                 }
+            }
             }
 
             e.Result = true;
@@ -703,10 +708,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 if (!string.IsNullOrEmpty(form.Trade.BuyerMemo))
                                 {
                                     // BuyerMemo holds a comma-separated list of trade ids, and
-                                    // every entry must parse as a long. Each trade is created
+                                    // every non-empty entry must parse as a long. Each trade is created
                                     // locally if missing and then gets the carrier code and
                                     // tracking number.
-                                    string[] tids = form.Trade.BuyerMemo.Split(',');
+                                    string[] tids = form.Trade.BuyerMemo.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (string item in tids)
                                     {
                                         long tradeId = long.Parse(item);
@@ -773,6 +778,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
 
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message);
+            }
         }
 
         /// <summary>
