@@ -254,5 +254,27 @@ namespace Tests
                 SignIn("admin", "Admin@123");
             }
         }
+
+        // The stock refresh a saved document asks for (Main.RefreshStocks) of a product whose id ends with another's
+        // (e.g. 11 and 1) leaves the other's cached stock as it is.
+        [Fact]
+        public void StockRefreshKeepsTheStockOfAnIdItEndsWith()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("尾号杯", out wareHouse);
+            int id = 0;
+            while (!id.ToString().EndsWith(product.ItemId.ToString()))
+            {
+                id = int.Parse(Post("ProductService", "Create", new Product { Name = "尾号碟" + id, Code = "尾号碟" + id, Unit = "件", Cost = 10, Price1 = 30, Enable = "1" }.ToJSONString()));
+            }
+            SignIn("admin", "Admin@123");
+            product = ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == product.ItemId);
+            Product other = ((List<Product>)Cache("ProductList")).Single(p => p.ItemId == id);
+            SaveForm(FormType.PI, 1, wareHouse, product, 10, 10);
+            Run(() => Main.RefreshStocks(product.ItemId.ToString()), () => product.CurrStock == 10);
+            SaveForm(FormType.PI, 1, wareHouse, other, 5, 10);
+            Run(() => Main.RefreshStocks(other.ItemId.ToString()), () => other.CurrStock == 5);
+            Assert.Equal(10, product.CurrStock);
+        }
     }
 }

@@ -3016,7 +3016,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// <summary>
         /// Sets CurrStock, StockDetail and, in SKU mode, Cost from the stock rows. itemIds == null
         /// refreshes every product. Otherwise itemIds must be a list where every id is followed by
-        /// a comma, because the match searches for "id,".
+        /// a comma, because the match searches for ",id," with a comma put before the list.
         /// </summary>
         static void AssignStocks(List<Stock> list, string itemIds)
         {
@@ -3027,7 +3027,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     // A partial refresh skips kit products here; all kits are rebuilt from their
                     // components in the second loop below.
-                    if (itemIds == null || (itemIds.IndexOf((product.ItemId + ",")) >= 0 && product.IsComponent == 0))
+                    if (itemIds == null || (("," + itemIds).IndexOf(("," + product.ItemId + ",")) >= 0 && product.IsComponent == 0))
                     {
                         double stock = 0;
                         double cost = 0;
@@ -3325,7 +3325,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 // For a kit in the list, its component ids are added so the server returns their
                 // rows too. Example: "5,9", where kit 9 is made of 3 and 4, becomes "5,9,3,4".
-                if (itemIds != null && product.IsComponent == 1 && ids.IndexOf(product.ItemId + ",") >= 0 && product.ComponentList != null)
+                if (itemIds != null && product.IsComponent == 1 && ("," + ids).IndexOf("," + product.ItemId + ",") >= 0 && product.ComponentList != null)
                 {
                     foreach (Component comp in product.ComponentList)
                     {
