@@ -52,12 +52,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
 		public new  long Get(string key)
 		{
-			if (map.ContainsKey(key))
+			lock (this.lockObj)
 			{
-				return map[key];
+				if (map.ContainsKey(key))
+				{
+					return map[key];
+				}
+				// A missing key returns 0 instead of throwing.
+				return 0;
 			}
-			// A missing key returns 0 instead of throwing.
-			return 0;
 		}
 
 		/// <summary>
