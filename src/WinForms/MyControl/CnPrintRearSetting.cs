@@ -315,6 +315,11 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
         {
             // The request can finish after the control has been closed.
             if (IsDisposed) return;
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                return;
+            }
             // Each refresh starts its own worker, so whichever worker completes last sets the
             // list.
             templates = e.Result as List<CainiaoTemplate>;
