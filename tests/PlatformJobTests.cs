@@ -196,6 +196,43 @@ namespace Tests
                 UserSetting.SaveSettingValue("ScanPrintRearSetting", UserSetting.ScanPrintRearSetting = saved);
             }
         }
+        // J128 on the Douyin tab: the template drop-down of a carrier the shop has no templates for offers none, also
+        // right after another carrier's drop-down was opened, so no other carrier's template can be picked for it.
+        [Fact]
+        public void RearPrintSettingsOfferADouyinCarrierOnlyItsOwnTemplates()
+        {
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            string carriers = UserSetting.DYELogistics;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus>();
+            platforms.Put("DY", "dyrear", new { waybill_accounts = new[] { new { cp_code = "zhongtong", branch_code = "B1", branch_name = "杭州网点", quantity = 10 } } });
+            platforms.Shop("DY", "dyrear", 11);
+            UserSetting.DYELogistics = "ZTO,YTO";
+            try
+            {
+                using (DlgPrintRearSetting dialog = new DlgPrintRearSetting())
+                {
+                    object dy = typeof(DlgPrintRearSetting).GetField("dyPrintRearSetting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
+                    Func<string, object> field = name => dy.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dy);
+                    Run(dialog.Show, () => ((System.Collections.IDictionary)field("templateMap")).Contains("zhongtong"));
+                    XPTable.Models.Row[] rows = ((XPTable.Models.TableModel)field("tbCpTemplateRows")).Rows.Cast<XPTable.Models.Row>().ToArray();
+                    XPTable.Editors.ComboBoxCellEditor editor = (XPTable.Editors.ComboBoxCellEditor)((XPTable.Models.ColumnModel)field("tbCpTemplateCols")).Columns[2].Editor;
+                    // Editing a row's template cell (Ctrl+E) fills the column's one drop-down for that row's carrier.
+                    Func<int, int> open = r =>
+                    {
+                        dy.GetType().GetMethod("grdCpTemplate_BeginEditing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dy, new object[] { null, new XPTable.Events.CellEditEventArgs(rows[r].Cells[2], editor, 2, r) });
+                        return editor.Items.Count;
+                    };
+                    Assert.Equal(new[] { "ZTO", "YTO" }, rows.Select(r => (string)r.Cells[0].Tag));
+                    Assert.NotEqual(0, open(0));
+                    Assert.Equal(0, open(1));
+                }
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+                UserSetting.SaveSettingValue("DYELogistics", UserSetting.DYELogistics = carriers);
+            }
+        }
         // J130: 分享网点管理's 新增 opens DlgPublishBranchAdd, which refuses to publish before a branch is found, then
         // lists the chosen shop's Cainiao branches and publishes one with its contact; FrmPublishBranch lists it.
         [Fact]

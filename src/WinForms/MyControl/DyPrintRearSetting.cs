@@ -263,6 +263,12 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
             }
 
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                this.labError.Visible = true;
+                this.labError.Text = "错误：" + e.Error.Message;
+                return;
+            }
             object[] result = e.Result as object[];
             string wpCode = result[0] as string;
             List<DouYinUtil.DyTemplate> templates = result[1] as List<DouYinUtil.DyTemplate>;
@@ -296,9 +302,9 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                 ComboBoxCellEditor editor = (ComboBoxCellEditor)e.Editor;
                 string cpCode = this.tbCpTemplateRows.Rows[e.Row].Cells[0].Tag as string;
                 DYBase dyBase = DYBase.CreateInstance(cpCode);
+                editor.Items.Clear();
                 if (dyBase != null && this.templateMap.ContainsKey(dyBase.WpCode))
                 {
-                    editor.Items.Clear();
                     editor.Items.AddRange(this.templateMap[dyBase.WpCode]);
                 }
             }

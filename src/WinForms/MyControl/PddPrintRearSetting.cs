@@ -253,6 +253,12 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                 return;
             }
             Utility.CancelWait(this);
+            if (e.Error != null)
+            {
+                this.labError.Visible = true;
+                this.labError.Text = "错误：" + e.Error.Message;
+                return;
+            }
             object[] state = e.Result as object[];
             string wpCode = state[0] as string;
             List<PinDuoDuoUtil.PddTemplate> items = state[1] as List<PinDuoDuoUtil.PddTemplate>;
@@ -282,9 +288,9 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                 ComboBoxCellEditor editor = (ComboBoxCellEditor)e.Editor;
                 string cpCode = this.tbCpTemplateRows.Rows[e.Row].Cells[0].Tag as string;
                 PDDBase pdd = PDDBase.CreateInstance(cpCode);
+                editor.Items.Clear();
                 if (pdd != null && templateMap.ContainsKey(pdd.WpCode))
                 {
-                    editor.Items.Clear();
                     editor.Items.AddRange(templateMap[pdd.WpCode]);
                 }
             }
