@@ -557,7 +557,7 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                 return;
             }
             grdCompany.Enabled = true;               
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 Dictionary<long, int> result = e.Result as Dictionary<long, int>;
                 for (int i = 0; i < grdCompany.Rows.Count; i++)
