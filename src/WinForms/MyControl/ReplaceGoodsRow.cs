@@ -126,6 +126,7 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                 labRefundNum.Visible = false;
                 //前台如果不存在 退货商品，使其无法换货。
                 btnReplace.Enabled = false;
+                btnEdit.Enabled = false;
             }
             else//已绑定商品
             {
@@ -135,6 +136,7 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
 
                 //存在 退货商品，允许换货。
                 btnReplace.Enabled = true;
+                btnEdit.Enabled = true;
 
                 labRefundName.Text = RefundItem.Name;
                 string sku = RefundItem.SkuName;
