@@ -1553,7 +1553,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     // Each returned id is removed from the cache. Ids that are no longer cached
                     // find nothing to remove.
-                    string[] ids = rr.Text.Split(new char[] { ',' });
+                    string[] ids = rr.Text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string id in ids)
                     {
                         AppCache.ProductList.Remove(AppCache.GetProduct(int.Parse(id)));
@@ -1610,7 +1610,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
             Product item = new Product();
-            item.CategoryId = categoryId;
+            item.CategoryId = category.CategoryId;
             item.Unit = "组合";
             FrmComponentAdd dlg = new FrmComponentAdd(this, item);
             dlg.ShowDialog(this);

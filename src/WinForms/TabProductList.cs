@@ -1136,7 +1136,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     // The server answers with the comma-separated ids it deleted. Only those
                     // products are removed from the cache.
-                    string[] ids = result.Text.Split(new char[] { ',' });
+                    string[] ids = result.Text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string id in ids)
                     {
                         AppCache.ProductList.Remove(AppCache.GetProduct(int.Parse(id)));
