@@ -668,6 +668,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Utility.CancelProgressBar(this);
+                MessageBox.Show("导入类别失败:" + e.Error.Message);
+                return;
+            }
+
             if (e.Result != null)
             {
                 Utility.CancelProgressBar(this);
