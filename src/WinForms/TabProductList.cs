@@ -1187,9 +1187,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }
             Product product = new Product();
-            // The new product takes the current categoryId, which is 1 at the root or -1 after a
-            // search.
-            product.CategoryId = this.categoryId;
+            // The new product takes the resolved category, which falls back to the first cached
+            // category when the current id is not in the list.
+            product.CategoryId = proudctCategory.CategoryId;
             FrmProductAdd dialog = new FrmProductAdd(this, product);
             dialog.ShowDialog(this);
         }
