@@ -88,7 +88,16 @@ namespace Evmenia.DranoNo.Windows.WinForms {
         private void requestLoadAreaLogisticsWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
             if (this.IsDisposed) return;
             Utility.CancelWait(this);
+            if (e.Error != null) {
+                Utility.WriteLine(e.Error.ToString());
+                this.DialogResult = DialogResult.Cancel;
+                return;
+            }
             Entities.ResponseResult reals = e.Result as Entities.ResponseResult;
+            if (reals == null) {
+                this.DialogResult = DialogResult.Cancel;
+                return;
+            }
             Entities.ResponseError re = null;
             if (reals.Status.Equals(HttpStatusCode.OK)) {
                 re = Utility.ParseError(reals.Text);
