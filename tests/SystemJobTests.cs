@@ -78,6 +78,33 @@ namespace Tests
             }
         }
 
+        // J69: a default shop no longer enabled shows no shop selected; OK still closes and keeps it.
+        [Fact]
+        public void TradeSearchSettingsConfirmWithADefaultShopNoLongerEnabled()
+        {
+            SignIn("admin", "Admin@123");
+            List<TaobaoStatus> shops = AppCache.TaobaoStatusList;
+            string shop = UserSetting.DefaultShop, filter = UserSetting.TradeSearchUIFilter1;
+            AppCache.TaobaoStatusList = new List<TaobaoStatus> { new TaobaoStatus { Nick = "缓存店", Permission = "" } };
+            UserSetting.DefaultShop = "停用店";
+            try
+            {
+                dlgTradeSearchFilter dialog = new dlgTradeSearchFilter();
+                dialog.Show();
+                Assert.Null(Find<ComboBox>(dialog, "cmbShop").SelectedItem);
+                Click(dialog, "btnOK");
+                Assert.NotEqual(DialogResult.None, dialog.DialogResult);
+                Assert.Equal("停用店", UserSetting.DefaultShop);
+                dialog.Dispose();
+            }
+            finally
+            {
+                AppCache.TaobaoStatusList = shops;
+                UserSetting.SaveSettingValue("DefaultShop", UserSetting.DefaultShop = shop);
+                UserSetting.SaveSettingValue("TradeSearchUIFilter1", UserSetting.TradeSearchUIFilter1 = filter);
+            }
+        }
+
         // J133: 电子面单对账表 lists the waybills drawn on this computer that are in use, or the cancelled ones only,
         // and by number.
         [Fact]

@@ -160,10 +160,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void btnOK_Click(object sender, EventArgs e)
         {
             Option option = cmbMergeTradesOption.SelectedItem as Option;
-            UserSetting.MergeTradesOption = option.Value;
+            UserSetting.MergeTradesOption = option == null ? UserSetting.MergeTradesOption : option.Value;
             UserSetting.SaveSettingValue("MergeTradesOption", UserSetting.MergeTradesOption);
 
-            string shop = cmbShop.SelectedItem.ToString();
+            string shop = cmbShop.SelectedItem == null ? UserSetting.DefaultShop : cmbShop.SelectedItem.ToString();
             if ("默认主店".Equals(shop))
             {
                 // The main shop is stored as an empty string. BindShops maps it back on the next
