@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Security;
 using System.Text;
 
 namespace Evmenia.DranoNo.Windows
@@ -115,11 +117,11 @@ namespace Evmenia.DranoNo.Windows
             StringBuilder xml = new StringBuilder("<RequestOrder>");
             // clientID fills both clientID and customerId. The logisticProviderID field is not
             // read, and a fixed literal is always sent instead.
-            xml.AppendFormat("<clientID>{0}</clientID><logisticProviderID>YTO</logisticProviderID><customerId>{1}</customerId><txLogisticID>{2}</txLogisticID><tradeNo>{3}</tradeNo>", clientID, clientID, txLogisticID, tradeNo);
+            xml.AppendFormat("<clientID>{0}</clientID><logisticProviderID>YTO</logisticProviderID><customerId>{1}</customerId><txLogisticID>{2}</txLogisticID><tradeNo>{3}</tradeNo>", SecurityElement.Escape(clientID), SecurityElement.Escape(clientID), SecurityElement.Escape(txLogisticID), SecurityElement.Escape(tradeNo));
             // Format argument index 2 (the literal 1) is never referenced, so placeholders jump
             // from {1} to {3}. Removing that argument without renumbering would shift orderType
             // and serviceType.
-            xml.AppendFormat("<totalServiceFee>{0}</totalServiceFee><codSplitFee>{1}</codSplitFee><orderType>{3}</orderType><serviceType>{4}</serviceType><flag>0</flag>", totalServiceFee, codSplitFee, 1, orderType, serviceType);
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<totalServiceFee>{0}</totalServiceFee><codSplitFee>{1}</codSplitFee><orderType>{3}</orderType><serviceType>{4}</serviceType><flag>0</flag>", totalServiceFee, codSplitFee, 1, orderType, serviceType);
             // A null sender or receiver omits its element entirely.
             if (sender != null) xml.Append(sender.ToSenderXml());
             if (receiver != null) xml.Append(receiver.ToReceiverXml());
@@ -127,17 +129,16 @@ namespace Evmenia.DranoNo.Windows
             // equal.
             xml.AppendFormat("<sendStartTime>{0}</sendStartTime>", this.sendStartTime.ToString("yyyy-MM-dd HH:mm:ss"));
             xml.AppendFormat("<sendEndTime>{0}</sendEndTime>", this.sendEndTime.ToString("yyyy-MM-dd HH:mm:ss"));
-            // Doubles use the current culture, so under a comma-decimal culture 1.5 is written as
-            // "1,5".
-            xml.AppendFormat("<goodsValue>{0}</goodsValue>", this.goodsValue);
-            xml.AppendFormat("<itemsValue>{0}</itemsValue>", this.itemsValue);
-            xml.AppendFormat("<insuranceValue>{0}</insuranceValue>", this.insuranceValue);
+            // Doubles use the invariant culture, so 1.5 is always written as "1.5".
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<goodsValue>{0}</goodsValue>", this.goodsValue);
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<itemsValue>{0}</itemsValue>", this.itemsValue);
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<insuranceValue>{0}</insuranceValue>", this.insuranceValue);
             xml.AppendFormat("<special>{0}</special>", this.special);
             // A null remark yields an empty element.
-            xml.AppendFormat("<remark>{0}</remark>", this.remark);
+            xml.AppendFormat("<remark>{0}</remark>", SecurityElement.Escape(this.remark));
             xml.AppendFormat("<type>{0}</type>", this.type);
-            xml.AppendFormat("<totalValue>{0}</totalValue>", this.totalValue);
-            xml.AppendFormat("<itemsWeight>{0}</itemsWeight>", this.itemsWeight);
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<totalValue>{0}</totalValue>", this.totalValue);
+            xml.AppendFormat(CultureInfo.InvariantCulture, "<itemsWeight>{0}</itemsWeight>", this.itemsWeight);
             // A null list omits <items>. An empty list yields "<items></items>".
             if (items != null)
             {
