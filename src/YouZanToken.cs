@@ -38,7 +38,7 @@ namespace Evmenia.DranoNo.Windows
                 //refresh_token有效期为28天,根据有赞文档：如果超出了refresh_token有效期，授权关系将无法继续
                 token.refresh_expires = token.expires.AddDays(28);
             }
-            else if (json.Contains("token_type")) {
+            if (json.Contains("token_type")) {
                 token.token_type = json["token_type"].ToString();
             }
 	    if (json.Contains("refresh_token")) {
