@@ -495,16 +495,16 @@ namespace Evmenia.DranoNo.Windows
                             // Modified time of the last collected trade, and paging restarts.
                             // pageIndex is set to 0 and the loop increment makes it 1. ExistsTid
                             // drops the trades that the restart fetches again. With nothing
-                            // collected yet, the same window is simply requested again from page
-                            // 1.
+                            // collected yet, or when end_update would not change, the error is
+                            // returned instead.
                             if ("50000".Equals(error.Error) || "5000".Equals(error.Error))
                             {
-                                if (tradesResult.Count > 0)
+                                if (tradesResult.Count > 0 && !string.Equals(endUpdate, tradesResult[tradesResult.Count - 1].Modified))
                                 {
                                     endUpdate = tradesResult[tradesResult.Count - 1].Modified;
+                                    pageIndex = 0;
+                                    continue;
                                 }
-                                pageIndex = 0;
-                                continue;
                             }
                             errorMsg = error.Message;
                             break;
