@@ -1,7 +1,7 @@
 namespace Evmenia.DranoNo.Windows
 {
     /// <summary>
-    /// One line item. Its values are formatted straight into the XML without CDATA wrapping.
+    /// One line item. Its values are formatted into the XML without CDATA wrapping, with the name escaped.
     /// </summary>
     public class YtoItem
     {
@@ -11,7 +11,7 @@ namespace Evmenia.DranoNo.Windows
 
         public string ToXml()
         {
-            return string.Format("<item><itemName>{0}</itemName><number>{1}</number><itemValue>{2}</itemValue></item>",itemName,number,itemValue);
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "<item><itemName>{0}</itemName><number>{1}</number><itemValue>{2}</itemValue></item>",System.Security.SecurityElement.Escape(itemName),number,itemValue);
         }
     }
 }
