@@ -1,5 +1,6 @@
 using Evmenia.DranoNo.Windows.Trans;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -80,7 +81,7 @@ namespace Evmenia.DranoNo.Windows
         public YundaOrderReceiver receiver;
 
         /// <summary>
-        /// Builds one order element in a fixed field order. Only party fields, item fields and
+        /// Builds one order element in a fixed field order. Only party fields, item fields, remark and
         /// cus_area values go through FormatXmlCDATA. The other strings are inserted as-is and must
         /// not contain XML markup characters.
         /// </summary>
@@ -102,9 +103,8 @@ namespace Evmenia.DranoNo.Windows
                 builder.Append(receiver.ToXml());
             }
 
-            // weight and value are formatted with the current culture. Under a comma-decimal
-            // culture, 0.5 becomes "0,5".
-            builder.AppendFormat(
+            // weight and value are formatted with the invariant culture, so 0.5 is always "0.5".
+            builder.AppendFormat(CultureInfo.InvariantCulture,
                 "<weight>{0}</weight><size>{1}</size><value>{2}</value><collection_value>{3}</collection_value><special>{4}</special>"
                 , weight
                 , size
@@ -126,7 +126,7 @@ namespace Evmenia.DranoNo.Windows
 
             builder.AppendFormat(
                 "<remark>{0}</remark><callback_id>{1}</callback_id><wave_no>{2}</wave_no>"
-                , remark
+                , Utility.FormatXmlCDATA(remark)
                 , callback_id
                 , wave_no);
 

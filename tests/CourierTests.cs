@@ -530,6 +530,32 @@ namespace Tests
             Assert.Equal("订单已取消", YundaApi.RequestOrders(new List<string> { "Y9001" }, "partner", "secret")["Y9001"].Message);
         }
 
+        // DlgPrintYunda under a comma-decimal culture, with a memo holding an ampersand: the order is taken, and its label
+        // data keeps the weight with a decimal point and the memo as typed.
+        [Fact]
+        public void YundaOrderKeepsWeightAndMemoUnderACommaCulture()
+        {
+            System.Globalization.CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                YundaOrder order = new YundaOrder
+                {
+                    order_serial_no = "Y9101", khddh = "Y9101", weight = 0.5, remark = "易碎 & 轻放",
+                    receiver = new YundaOrderReceiver { name = "李四", city = "浙江省,杭州市,西湖区", address = "文三路1号", mobile = "13900000000" }
+                };
+                YundaOrderResponse created = YundaApi.PostOrders(new List<YundaOrder> { order }, "partner", "secret")["Y9101"];
+                Assert.Equal(1, created.Status);
+                System.Xml.Linq.XElement label = System.Xml.Linq.XElement.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(created.PdfInfo)));
+                Assert.Equal("0.5", (string)label.Element("weight"));
+                Assert.Equal("易碎 & 轻放", (string)label.Element("remark"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
         // DlgPrintHTKY: the BEST print request gives the number; its feedback cancel succeeds once.
         [Fact]
         public void HtkyOrderIsNumberedAndCancelledOnce()
