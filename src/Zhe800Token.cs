@@ -49,7 +49,7 @@ namespace Evmenia.DranoNo.Windows
             {
                 token.expires_in = int.Parse(json["expires_in"].ToString());
             }
-            else if (json.Contains("token_type"))
+            if (json.Contains("token_type"))
             {
                 token.token_type = json["token_type"].ToString();
             }
