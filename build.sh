@@ -49,10 +49,6 @@ run_tests() {
 
 run_program() {
     build
-    if grep -q '<HeldOut Include="Program.cs" />' src/Program.csproj; then
-        echo "src/Program.cs is not in the build yet (see README.md): there is no program to start." >&2
-        exit 1
-    fi
     pids=()
     trap 'for p in "${pids[@]}"; do kill "$p" 2>/dev/null || true; done' EXIT
     state="$root/.run"
