@@ -1,4 +1,4 @@
-// The ZTO (中通) signing helper ZTOApi calls and the first commit lacks: the content goes Base64-encoded, and the
+// The ZTO (中通) signing helper ZTOApi calls: the content goes Base64-encoded, and the
 // verify field is the MD5 of the signed text in hex.
 using System;
 using System.Security.Cryptography;

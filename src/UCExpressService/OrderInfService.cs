@@ -1,5 +1,5 @@
 // The web-service proxy for the UC (优速) e-waybill service OrderInfService, generated from its WSDL as the Web
-// Reference "UCExpressService" and missing from the first commit: each call is a SOAP request to the URL in
+// Reference "UCExpressService": each call is a SOAP request to the URL in
 // the setting 银狐库存管理_UCExpressService_OrderInfService and returns the service's answer text.
 using System.Web.Services;
 using System.Web.Services.Protocols;
