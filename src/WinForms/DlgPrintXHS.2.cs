@@ -16,7 +16,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         private void wlbWaybillSearchWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            string str2;
+            string errorMessage;
             if (!this.IsDisposed)
             {
                 if (e.Result == null)
@@ -55,8 +55,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 else
                 {
-                    str2 = e.Result as string;
-                    this.waybillSearchError = "检测电子面单服务时出错：" + str2;
+                    errorMessage = e.Result as string;
+                    this.waybillSearchError = "检测电子面单服务时出错：" + errorMessage;
                 }
                 if (!string.IsNullOrEmpty(this.waybillSearchError))
                 {
@@ -86,7 +86,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void BindProductType()
         {
-            int num;
+            int index;
             this.pnlServiceType.Visible = true;
             List<Option> dataSource = new List<Option>();
             foreach (string str in this.XhsServer.ServiceTypes.Keys)
@@ -106,19 +106,19 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             if (defaultServiceType != null)
             {
-                num = 0;
+                index = 0;
                 while (true)
                 {
-                    if (num >= this.cmbServiceType.Items.Count)
+                    if (index >= this.cmbServiceType.Items.Count)
                     {
                         break;
                     }
-                    if (((Option) this.cmbServiceType.Items[num]).Value.Equals(defaultServiceType))
+                    if (((Option) this.cmbServiceType.Items[index]).Value.Equals(defaultServiceType))
                     {
-                        this.cmbServiceType.SelectedIndex = num;
+                        this.cmbServiceType.SelectedIndex = index;
                         break;
                     }
-                    num++;
+                    index++;
                 }
             }
         }
@@ -139,20 +139,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // leaves the first entry selected.
             if (UserSetting.ExpressTemplate.ContainsKey("H-PM-" + this.XhsServer.Code))
             {
-                string str2 = UserSetting.ExpressTemplate["H-PM-" + this.XhsServer.Code];
-                int num = 0;
+                string savedPayMethod = UserSetting.ExpressTemplate["H-PM-" + this.XhsServer.Code];
+                int index = 0;
                 while (true)
                 {
-                    if (num >= this.cmbPayMethod.Items.Count)
+                    if (index >= this.cmbPayMethod.Items.Count)
                     {
                         break;
                     }
-                    if (((Option) this.cmbPayMethod.Items[num]).Value.Equals(str2))
+                    if (((Option) this.cmbPayMethod.Items[index]).Value.Equals(savedPayMethod))
                     {
-                        this.cmbPayMethod.SelectedIndex = num;
+                        this.cmbPayMethod.SelectedIndex = index;
                         break;
                     }
-                    num++;
+                    index++;
                 }
             }
         }
@@ -167,27 +167,27 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestXhsTemplateWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            int num;
+            int index;
             string errorMsg = null;
             List<DlgPrintWLB.CainiaoTemplate> list = new List<DlgPrintWLB.CainiaoTemplate>();
             string taobaoNick = null;
             // This instance is used only for its identity settings. They decide whose TOP session
             // key fetches the templates: the other shop if it is configured and known, otherwise
             // the main nick.
-            Evmenia.DranoNo.Windows.Reports.WLB.WlbBase base2 = Evmenia.DranoNo.Windows.Reports.WLB.WlbBase.CreateInstance("YTO");
-            if (!base2.UniformIdentity)
+            Evmenia.DranoNo.Windows.Reports.WLB.WlbBase wlbBase = Evmenia.DranoNo.Windows.Reports.WLB.WlbBase.CreateInstance("YTO");
+            if (!wlbBase.UniformIdentity)
             {
                 taobaoNick = Utility.TaobaoMainNick;
             }
-            else if (!string.IsNullOrEmpty(base2.UniformIdentityOtherShop) && (AppCache.FindTaobaoStatus(base2.UniformIdentityOtherShop) != null))
+            else if (!string.IsNullOrEmpty(wlbBase.UniformIdentityOtherShop) && (AppCache.FindTaobaoStatus(wlbBase.UniformIdentityOtherShop) != null))
             {
-                taobaoNick = base2.UniformIdentityOtherShop;
+                taobaoNick = wlbBase.UniformIdentityOtherShop;
             }
             else
             {
                 taobaoNick = Utility.TaobaoMainNick;
             }
-            List<DlgPrintWLB.CainiaoTemplate> list2 = new List<DlgPrintWLB.CainiaoTemplate>();
+            List<DlgPrintWLB.CainiaoTemplate> topTemplates = new List<DlgPrintWLB.CainiaoTemplate>();
             Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus status = AppCache.FindTaobaoStatus(taobaoNick);
             // Without a usable session key the TOP lookup is skipped and only the marketplace's
             // own templates are loaded.
@@ -205,12 +205,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Top.Api.Response.CainiaoCloudprintMystdtemplatesGetResponse response = client.Request<Top.Api.Response.CainiaoCloudprintMystdtemplatesGetResponse>(request);
                 if (((response != null) && !response.IsError) && ((response.Result != null) && (response.Result.Datas != null)))
                 {
-                    num = 0;
-                    while (num < response.Result.Datas.Count)
+                    index = 0;
+                    while (index < response.Result.Datas.Count)
                     {
-                        if (cpCode.Equals(response.Result.Datas[num].CpCode))
+                        if (cpCode.Equals(response.Result.Datas[index].CpCode))
                         {
-                            foreach (Top.Api.Response.CainiaoCloudprintMystdtemplatesGetResponse.UserTemplateDoDomain userTemplateDoDomain in response.Result.Datas[num].UserStdTemplates)
+                            foreach (Top.Api.Response.CainiaoCloudprintMystdtemplatesGetResponse.UserTemplateDoDomain userTemplateDoDomain in response.Result.Datas[index].UserStdTemplates)
                             {
                                 Top.Api.Request.CainiaoCloudprintCustomaresGetRequest request2 = new Top.Api.Request.CainiaoCloudprintCustomaresGetRequest {
                                     TemplateId = new long?(userTemplateDoDomain.UserStdTemplateId)
@@ -230,9 +230,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     };
                                     if (response2.Result.Datas[0].Keys != null)
                                     {
-                                        foreach (Top.Api.Response.CainiaoCloudprintCustomaresGetResponse.KeyResultDomain domain3 in response2.Result.Datas[0].Keys)
+                                        foreach (Top.Api.Response.CainiaoCloudprintCustomaresGetResponse.KeyResultDomain keyResult in response2.Result.Datas[0].Keys)
                                         {
-                                            if (domain3.KeyName.StartsWith("_data.CP_OrderWareExplain_"))
+                                            if (keyResult.KeyName.StartsWith("_data.CP_OrderWareExplain_"))
                                             {
                                                 // "_data.CP_" is 9 characters, so Substring(9) keeps
                                                 // only the field name. For example,
@@ -241,12 +241,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                                 // "OrderWareExplainX". This check must come before
                                                 // the one below, because the shorter prefix also
                                                 // matches these keys.
-                                                item.WareExplain = domain3.KeyName.Replace("CP_OrderWareExplain_", "CP_OrderWareExplain").Substring(9);
+                                                item.WareExplain = keyResult.KeyName.Replace("CP_OrderWareExplain_", "CP_OrderWareExplain").Substring(9);
                                                 break;
                                             }
-                                            if (domain3.KeyName.StartsWith("_data.CP_OrderWareExplain"))
+                                            if (keyResult.KeyName.StartsWith("_data.CP_OrderWareExplain"))
                                             {
-                                                item.WareExplain = domain3.KeyName.Substring(9);
+                                                item.WareExplain = keyResult.KeyName.Substring(9);
                                                 break;
                                             }
                                         }
@@ -255,27 +255,27 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     {
                                         item.WareExplain = "OrderWareExplain";
                                     }
-                                    list2.Add(item);
+                                    topTemplates.Add(item);
                                 }
                             }
                         }
-                        num++;
+                        index++;
                     }
                 }
             }
-            if (list2.Count > 0)
+            if (topTemplates.Count > 0)
             {
-                list.AddRange(list2);
+                list.AddRange(topTemplates);
                 // hasCnTemplate is set only when the TOP lookup produced at least one template.
                 this.hasCnTemplate = true;
             }
             List<DlgPrintWLB.CainiaoTemplate> collection = XiaoHongShuUtil.RequestStandardTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, BillVersion, out errorMsg);
             if (collection != null)
             {
-                List<DlgPrintWLB.CainiaoTemplate> list4 = (BillVersion == 2 ? XiaoHongShuUtil.RequestCustomTemplatesV2(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg) : XiaoHongShuUtil.RequestCustomTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg));
-                if ((list4 != null) && (list4.Count > 0))
+                List<DlgPrintWLB.CainiaoTemplate> customTemplates = (BillVersion == 2 ? XiaoHongShuUtil.RequestCustomTemplatesV2(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg) : XiaoHongShuUtil.RequestCustomTemplates(this.accessTokenInit, this.XhsServer.WpCode, this.XhsServer.BrandCode, out errorMsg));
+                if ((customTemplates != null) && (customTemplates.Count > 0))
                 {
-                    foreach (DlgPrintWLB.CainiaoTemplate template in list4)
+                    foreach (DlgPrintWLB.CainiaoTemplate template in customTemplates)
                     {
                         // A custom template whose id equals a standard one is skipped, so the
                         // standard copy is kept. The list ends up ordered TOP templates, then
@@ -370,8 +370,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // entry is chosen.
                     if (UserSetting.ExpressTemplate.ContainsKey("H-" + this.XhsServer.Code))
                     {
-                        int num = this.SelectedTemplate(UserSetting.ExpressTemplate["H-" + this.XhsServer.Code]);
-                        if (num < 0)
+                        int index = this.SelectedTemplate(UserSetting.ExpressTemplate["H-" + this.XhsServer.Code]);
+                        if (index < 0)
                         {
                             this.cmbTemplate.SelectedIndex = 0;
                         }
@@ -402,7 +402,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private bool checkData()
         {
-            bool flag = false;
+            bool hasError = false;
             List<DataGridViewRow> checkedRows = this.GetCheckedRows(this.grdTrades);
             // Each row stops at its first failing field but the loop continues. All faulty rows
             // show their ErrorText together, and the method returns false if any failed.
@@ -411,25 +411,25 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 if (this.IsEmptyCell(checkedRows[i].Cells["colOrderId"]))
                 {
                     checkedRows[i].ErrorText = "订单编号为空";
-                    flag = true;
+                    hasError = true;
                     continue;
                 }
                 if (this.IsEmptyCell(checkedRows[i].Cells["colName"]))
                 {
                     checkedRows[i].ErrorText = "收件人为空";
-                    flag = true;
+                    hasError = true;
                     continue;
                 }
                 if (this.IsEmptyCell(checkedRows[i].Cells["colState"]))
                 {
                     checkedRows[i].ErrorText = "省份/直辖市为空";
-                    flag = true;
+                    hasError = true;
                     continue;
                 }
                 if (this.IsEmptyCell(checkedRows[i].Cells["colCity"]))
                 {
                     checkedRows[i].ErrorText = "城市为空";
-                    flag = true;
+                    hasError = true;
                     continue;
                 }
                 if (this.IsEmptyCell(checkedRows[i].Cells["colDistrict"]))
@@ -443,20 +443,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     else
                     {
                         checkedRows[i].ErrorText = "城区/县为空";
-                        flag = true;
+                        hasError = true;
                         continue;
                     }
                 }
                 if (this.IsEmptyCell(checkedRows[i].Cells["colAddress"]))
                 {
                     checkedRows[i].ErrorText = "街道地址为空";
-                    flag = true;
+                    hasError = true;
                     continue;
                 }
                 if (this.IsEmptyCell(checkedRows[i].Cells["colPhone"]) && this.IsEmptyCell(checkedRows[i].Cells["colMobile"]))
                 {
                     checkedRows[i].ErrorText = "电话和手机号需提供一项";
-                    flag = true;
+                    hasError = true;
                     continue;
                 }
                 ExpressMessage tag = checkedRows[i].Tag as ExpressMessage;
@@ -467,11 +467,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 if ((!this.IsEmptyCell(checkedRows[i].Cells["colMobile"]) && (checkedRows[i].Cells["colMobile"].Value.ToString().IndexOf("**") >= 0)) && (((trade == null) || (trade.BuyerNick == null)) || (!XiaoHongShuUtil.IsEncryptData(trade.Sid) && !trade.BuyerNick.StartsWith("hs:"))))
                 {
                     checkedRows[i].ErrorText = Utility.AlterEncryptError(trade);
-                    flag = true;
-                    return !flag;
+                    hasError = true;
+                    return !hasError;
                 }
             }
-            return !flag;
+            return !hasError;
         }
 
         private bool IsEmptyCell(DataGridViewCell cell)
@@ -506,7 +506,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 else
                 {
-                    Dictionary<string, List<ExpressMessage>> dictionary2 = new Dictionary<string, List<ExpressMessage>>();
+                    Dictionary<string, List<ExpressMessage>> senderGroups = new Dictionary<string, List<ExpressMessage>>();
                     for (int i = 0; i < checkedRows.Count; i++)
                     {
                         ExpressMessage tag = checkedRows[i].Tag as ExpressMessage;
@@ -520,34 +520,34 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         // only orders with identical sender data share a new request. The trailing
                         // "-" is part of the key.
                         string key = tag.SellerNick + "-" + tag.SenderName + "-" + tag.SenderMobile + "-" + tag.SenderTel + "-";
-                        if (!dictionary2.ContainsKey(key))
+                        if (!senderGroups.ContainsKey(key))
                         {
-                            dictionary2[key] = new List<ExpressMessage>();
+                            senderGroups[key] = new List<ExpressMessage>();
                         }
-                        dictionary2[key].Add(tag);
+                        senderGroups[key].Add(tag);
                     }
-                    List<Jayrock.Json.JsonObject> list = new List<Jayrock.Json.JsonObject>();
-                    List<Jayrock.Json.JsonObject> list2 = new List<Jayrock.Json.JsonObject>();
-                    foreach (string str3 in dictionary2.Keys)
+                    List<Jayrock.Json.JsonObject> newRequests = new List<Jayrock.Json.JsonObject>();
+                    List<Jayrock.Json.JsonObject> updateRequests = new List<Jayrock.Json.JsonObject>();
+                    foreach (string groupKey in senderGroups.Keys)
                     {
-                        list.Add(new Jayrock.Json.JsonObject());
-                        foreach (ExpressMessage message2 in dictionary2[str3])
+                        newRequests.Add(new Jayrock.Json.JsonObject());
+                        foreach (ExpressMessage message in senderGroups[groupKey])
                         {
                             // An empty or null package id becomes "", so keys and results never
                             // carry null.
-                            string str4 = message2.ExpressCode;
-                            string str5 = string.IsNullOrEmpty(message2.PackageId) ? string.Empty : message2.PackageId;
-                            Jayrock.Json.JsonObject obj2 = this.BuildOrderData(selectedItem, message2);
+                            string expressCode = message.ExpressCode;
+                            string packageId = string.IsNullOrEmpty(message.PackageId) ? string.Empty : message.PackageId;
+                            Jayrock.Json.JsonObject orderData = this.BuildOrderData(selectedItem, message);
                             // A main number longer than 2 characters means the order already has a
                             // waybill. It goes out alone as an update request; every other order
                             // is batched into a new request.
-                            if ((str4 != null) && (str4.Length > 2))
+                            if ((expressCode != null) && (expressCode.Length > 2))
                             {
                                 Jayrock.Json.JsonObject item = new Jayrock.Json.JsonObject();
-                                item.Put("objectId", BuildWaybillKey(message2.OrderId, str5));
+                                item.Put("objectId", BuildWaybillKey(message.OrderId, packageId));
                                 item.Put("cpCode", this.XhsServer.WpCode);
-                                item.Put("order_id", message2.OrderId);
-                                item.Put("waybillCode", str4);
+                                item.Put("order_id", message.OrderId);
+                                item.Put("waybillCode", expressCode);
                                 if (this.XhsServer.BrandCode != null)
                                 {
                                     item.Put("brandCode", this.XhsServer.BrandCode);
@@ -562,7 +562,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 {
                                     item.Put("customerCode", customerCode);
                                 }
-                                string sellerNick = message2.SellerNick;
+                                string sellerNick = message.SellerNick;
                                 // Seller names that begin with this prefix followed by "(" are
                                 // sent as the bare prefix without the bracketed part.
                                 if (sellerNick.StartsWith("EX:微商打单助手("))
@@ -573,125 +573,125 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 // The "hs:" prefix is removed only in the request. The stored
                                 // result keeps the full BranchCode.
                                 item.Put("branchCode", selectedItem.BranchCode.Replace("hs:", string.Empty));
-                                item.Put("sender", BuildSender(selectedItem, message2));
-                                item.Put("recipient", obj2["recipient"]);
-                                item.Put("orderInfo", obj2["orderInfo"]);
-                                item.Put("packageInfo", obj2["packageInfo"]);
-                                if (obj2.Contains("logisticsServices"))
+                                item.Put("sender", BuildSender(selectedItem, message));
+                                item.Put("recipient", orderData["recipient"]);
+                                item.Put("orderInfo", orderData["orderInfo"]);
+                                item.Put("packageInfo", orderData["packageInfo"]);
+                                if (orderData.Contains("logisticsServices"))
                                 {
-                                    item.Put("logisticsServices", obj2["logisticsServices"]);
+                                    item.Put("logisticsServices", orderData["logisticsServices"]);
                                 }
                                 item.Put("templateId", this.stdtemplateId);
-                                list2.Add(item);
+                                updateRequests.Add(item);
                             }
                             else
                             {
-                                Jayrock.Json.JsonArray array = null;
+                                Jayrock.Json.JsonArray orderInfoList = null;
                                 // Each sender group starts with an empty placeholder object added
                                 // above, so the last element always exists. The placeholder has no
                                 // "tradeOrderInfoList", so the group's first new order always
                                 // opens a fresh request. Placeholders never reach Submit, because
                                 // the loop below keeps only objects with that list.
-                                Jayrock.Json.JsonObject obj3 = list[list.Count - 1];
-                                if (obj3.Contains("tradeOrderInfoList"))
+                                Jayrock.Json.JsonObject lastRequest = newRequests[newRequests.Count - 1];
+                                if (lastRequest.Contains("tradeOrderInfoList"))
                                 {
-                                    array = obj3["tradeOrderInfoList"] as Jayrock.Json.JsonArray;
+                                    orderInfoList = lastRequest["tradeOrderInfoList"] as Jayrock.Json.JsonArray;
                                 }
                                 // A new request holds at most 10 orders. Once the current batch
                                 // reaches 10, the next order starts another request. For the "SF"
                                 // server code or that CpCode, every order gets a request of its
                                 // own.
-                                if (((array == null) || (array.Count >= 10)) || ("SF".Equals(this.XhsServer.Code) || "CP570969".Equals(this.XhsServer.CpCode)))
+                                if (((orderInfoList == null) || (orderInfoList.Count >= 10)) || ("SF".Equals(this.XhsServer.Code) || "CP570969".Equals(this.XhsServer.CpCode)))
                                 {
-                                    Jayrock.Json.JsonObject obj4 = new Jayrock.Json.JsonObject();
-                                    obj4.Put("cpCode", this.XhsServer.WpCode);
+                                    Jayrock.Json.JsonObject newRequest = new Jayrock.Json.JsonObject();
+                                    newRequest.Put("cpCode", this.XhsServer.WpCode);
                                     if (this.XhsServer.BrandCode != null)
                                     {
-                                        obj4.Put("brandCode", this.XhsServer.BrandCode);
+                                        newRequest.Put("brandCode", this.XhsServer.BrandCode);
                                     }
-                                    string str9 = this.GetProductTypeCode();
-                                    if (!string.IsNullOrEmpty(str9))
+                                    string productTypeCode = this.GetProductTypeCode();
+                                    if (!string.IsNullOrEmpty(productTypeCode))
                                     {
-                                        obj4.Put("productCode", str9);
+                                        newRequest.Put("productCode", productTypeCode);
                                     }
-                                    string str10 = selectedItem.CustomerCode;
-                                    if (!string.IsNullOrEmpty(str10))
+                                    string customerCode = selectedItem.CustomerCode;
+                                    if (!string.IsNullOrEmpty(customerCode))
                                     {
-                                        obj4.Put("customerCode", str10);
+                                        newRequest.Put("customerCode", customerCode);
                                     }
-                                    string str11 = message2.SellerNick;
-                                    if (str11.StartsWith("EX:微商打单助手("))
+                                    string sellerNick = message.SellerNick;
+                                    if (sellerNick.StartsWith("EX:微商打单助手("))
                                     {
-                                        str11 = "EX:微商打单助手";
+                                        sellerNick = "EX:微商打单助手";
                                     }
-                                    obj4.Put("sellerName", str11);
-                                    obj4.Put("branchCode", selectedItem.BranchCode.Replace("hs:", string.Empty));
-                                    obj4.Put("sender", BuildSender(selectedItem, message2));
-                                    array = new Jayrock.Json.JsonArray();
-                                    array.Add(obj2);
-                                    obj4.Put("tradeOrderInfoList", array);
-                                    list.Add(obj4);
+                                    newRequest.Put("sellerName", sellerNick);
+                                    newRequest.Put("branchCode", selectedItem.BranchCode.Replace("hs:", string.Empty));
+                                    newRequest.Put("sender", BuildSender(selectedItem, message));
+                                    orderInfoList = new Jayrock.Json.JsonArray();
+                                    orderInfoList.Add(orderData);
+                                    newRequest.Put("tradeOrderInfoList", orderInfoList);
+                                    newRequests.Add(newRequest);
                                 }
                                 else
                                 {
-                                    array.Add(obj2);
+                                    orderInfoList.Add(orderData);
                                 }
                             }
                             // This is the same key used as objectId in update requests, so results
                             // can be matched back to orders. A later row with the same order and
                             // package id overwrites the earlier entry.
-                            string str12 = BuildWaybillKey(message2.OrderId, str5);
+                            string waybillKey = BuildWaybillKey(message.OrderId, packageId);
                             WlbWaybillCodeV2 result = new WlbWaybillCodeV2 {
                                 Branch = selectedItem.BranchCode,
                                 ProductType = this.GetProductTypeName(),
-                                SellerNick = message2.SellerNick,
-                                OrderId = message2.OrderId,
-                                PackageId = str5,
+                                SellerNick = message.SellerNick,
+                                OrderId = message.OrderId,
+                                PackageId = packageId,
                                 CP = this.XhsServer.CpCode,
-                                Province = message2.ReceiverProvince,
-                                City = message2.ReceiverCity,
-                                Town = message2.ReceiverTown,
-                                Address = message2.ReceiverAddress,
-                                Mobile = message2.ReceiverMobile
+                                Province = message.ReceiverProvince,
+                                City = message.ReceiverCity,
+                                Town = message.ReceiverTown,
+                                Address = message.ReceiverAddress,
+                                Mobile = message.ReceiverMobile
                             };
                             // When the receiver mobile is empty, the phone number is stored in
                             // Mobile instead.
                             if (string.IsNullOrEmpty(result.Mobile))
                             {
-                                result.Mobile = message2.ReceiverTel;
+                                result.Mobile = message.ReceiverTel;
                             }
-                            result.Name = message2.ReceiverName;
-                            if (!string.IsNullOrEmpty(message2.Weight))
+                            result.Name = message.ReceiverName;
+                            if (!string.IsNullOrEmpty(message.Weight))
                             {
                                 // A unit suffix is stripped before parsing, so "1.5KG" becomes
                                 // 1.5.
-                                result.Weight = Utility.ParseDecimal(message2.Weight.Replace("KG", string.Empty).Trim());
+                                result.Weight = Utility.ParseDecimal(message.Weight.Replace("KG", string.Empty).Trim());
                             }
-                            result.PrintConfig = message2[this.wareExplainFormat].ToString();
-                            result.Memo = message2.OrderNote;
-                            this.wlbWaybillCodeV2Result[str12] = result;
+                            result.PrintConfig = message[this.wareExplainFormat].ToString();
+                            result.Memo = message.OrderNote;
+                            this.wlbWaybillCodeV2Result[waybillKey] = result;
                         }
                     }
                     // New requests are queued before update requests. If neither kind exists,
                     // nothing is submitted.
                     List<Jayrock.Json.JsonObject> args = new List<Jayrock.Json.JsonObject>();
-                    foreach (Jayrock.Json.JsonObject obj6 in list)
+                    foreach (Jayrock.Json.JsonObject request in newRequests)
                     {
-                        if (obj6.Contains("tradeOrderInfoList"))
+                        if (request.Contains("tradeOrderInfoList"))
                         {
                             Jayrock.Json.JsonObject item = new Jayrock.Json.JsonObject();
-                            item.Put("newRequest", obj6);
+                            item.Put("newRequest", request);
                             args.Add(item);
-                            Jayrock.Json.JsonArray array2 = obj6["tradeOrderInfoList"] as Jayrock.Json.JsonArray;
-                            Utility.WriteLine("group " + args.Count + " new,order count=" + array2.Count);
+                            Jayrock.Json.JsonArray orderInfoList = request["tradeOrderInfoList"] as Jayrock.Json.JsonArray;
+                            Utility.WriteLine("group " + args.Count + " new,order count=" + orderInfoList.Count);
                         }
                     }
-                    foreach (Jayrock.Json.JsonObject obj7 in list2)
+                    foreach (Jayrock.Json.JsonObject updateRequest in updateRequests)
                     {
-                        Jayrock.Json.JsonObject obj8 = new Jayrock.Json.JsonObject();
-                        obj8.Put("updateRequest", obj7);
-                        args.Add(obj8);
-                        Utility.WriteLine("group " + args.Count + "update,waybillCode=" + obj7["waybillCode"]);
+                        Jayrock.Json.JsonObject item = new Jayrock.Json.JsonObject();
+                        item.Put("updateRequest", updateRequest);
+                        args.Add(item);
+                        Utility.WriteLine("group " + args.Count + "update,waybillCode=" + updateRequest["waybillCode"]);
                     }
                     if (args.Count <= 0)
                     {
