@@ -413,17 +413,17 @@ namespace Evmenia.DranoNo.Windows
                 if (text.Contains("\"error_msg\":"))
                 {
                     ResponseError er = new ResponseError();
-                    JsonObject obj = new JsonObject();
+                    JsonObject json = new JsonObject();
                     try
                     {
-                        obj.Import(new JsonTextReader(new StringReader(text)));
-                        if (obj.Contains("error_code"))
+                        json.Import(new JsonTextReader(new StringReader(text)));
+                        if (json.Contains("error_code"))
                         {
-                            er.Error = GetStringValue(obj["error_code"]);
+                            er.Error = GetStringValue(json["error_code"]);
                         }
-                        if (obj.Contains("error_msg"))
+                        if (json.Contains("error_msg"))
                         {
-                            er.Message = GetStringValue(obj["error_msg"]);
+                            er.Message = GetStringValue(json["error_msg"]);
                             if (er.Message == null)
                             {
                                 return null;
@@ -2324,12 +2324,12 @@ namespace Evmenia.DranoNo.Windows
             trade.SellerMemo = GetStringValue(json["sellerRemark"]);
             if (json.Contains("sellerRemarkFlag"))
             {
-                int flag = GetIntValue(json["sellerRemarkFlag"]);//小红书专属标记颜色为0; 普通标记灰红橙黄绿蓝紫为1 2 3 4 5 6 7
-                if (flag > 0)
+                int remarkFlag = GetIntValue(json["sellerRemarkFlag"]);//小红书专属标记颜色为0; 普通标记灰红橙黄绿蓝紫为1 2 3 4 5 6 7
+                if (remarkFlag > 0)
                 {
                     // Platform flags 1 to 7 become 0 to 6 here, and ModifySellerMarkInfo adds 1
                     // back when writing. Flag 0 leaves SellerFlag at its default.
-                    trade.SellerFlag = flag - 1;
+                    trade.SellerFlag = remarkFlag - 1;
                 }
             }
             trade.BuyerMessage = GetStringValue(json["customerRemark"]);
@@ -3570,14 +3570,14 @@ namespace Evmenia.DranoNo.Windows
                                     int customerType = GetIntValue(one["templateCustomerType"]);
                                     if (customerType == 0)//0-标准
                                     {
-                                        DlgPrintWLB.CainiaoTemplate obj = new DlgPrintWLB.CainiaoTemplate();
-                                        obj.TemplateId = GetIntValue(one["id"]);
-                                        obj.TemplateName = GetStringValue(one["templateName"]);
-                                        obj.TemplateUrl = GetStringValue(one["standardTemplateUrl"]);
-                                        obj.CustomAreaUrl = GetStringValue(one["customerTemplateUrl"]);
-                                        obj.Type = 0;//0标准1自定义
-                                        obj.WareExplain = "OrderWareExplain";
-                                        list.Add(obj);
+                                        DlgPrintWLB.CainiaoTemplate template = new DlgPrintWLB.CainiaoTemplate();
+                                        template.TemplateId = GetIntValue(one["id"]);
+                                        template.TemplateName = GetStringValue(one["templateName"]);
+                                        template.TemplateUrl = GetStringValue(one["standardTemplateUrl"]);
+                                        template.CustomAreaUrl = GetStringValue(one["customerTemplateUrl"]);
+                                        template.Type = 0;//0标准1自定义
+                                        template.WareExplain = "OrderWareExplain";
+                                        list.Add(template);
                                     }
                                 }
                             }
@@ -3686,14 +3686,14 @@ namespace Evmenia.DranoNo.Windows
                                     {
                                         continue;
                                     }
-                                    DlgPrintWLB.CainiaoTemplate obj = new DlgPrintWLB.CainiaoTemplate();
-                                    obj.TemplateId = GetIntValue(one["id"]);
-                                    obj.TemplateName = GetStringValue(one["templateName"]);
-                                    obj.TemplateUrl = GetStringValue(one["standardTemplateUrl"]);
-                                    obj.CustomAreaUrl = GetStringValue(one["customerTemplateUrl"]);
-                                    obj.Type = 1;//0标准1自定义
-                                    obj.WareExplain = "OrderWareExplain";
-                                    list.Add(obj);
+                                    DlgPrintWLB.CainiaoTemplate template = new DlgPrintWLB.CainiaoTemplate();
+                                    template.TemplateId = GetIntValue(one["id"]);
+                                    template.TemplateName = GetStringValue(one["templateName"]);
+                                    template.TemplateUrl = GetStringValue(one["standardTemplateUrl"]);
+                                    template.CustomAreaUrl = GetStringValue(one["customerTemplateUrl"]);
+                                    template.Type = 1;//0标准1自定义
+                                    template.WareExplain = "OrderWareExplain";
+                                    list.Add(template);
                                 }
                             }
                         }
@@ -3809,14 +3809,14 @@ namespace Evmenia.DranoNo.Windows
                                     JsonObject one = jItems.GetObject(i);
                                     int customerType = GetIntValue(one["templateCustomerType"]);
                                     string templateDesc = GetStringValue(one["templateDesc"]);
-                                    DlgPrintWLB.CainiaoTemplate obj = new DlgPrintWLB.CainiaoTemplate();
-                                    obj.TemplateId = GetIntValue(one["id"]);
-                                    obj.TemplateName = GetStringValue(one["templateName"]);
-                                    obj.TemplateUrl = GetStringValue(one["standardTemplateUrl"]);
-                                    obj.CustomAreaUrl = GetStringValue(one["customerTemplateUrl"]);
-                                    obj.Type = 1;//0标准1自定义
-                                    obj.WareExplain = "OrderWareExplain";
-                                    list.Add(obj);
+                                    DlgPrintWLB.CainiaoTemplate template = new DlgPrintWLB.CainiaoTemplate();
+                                    template.TemplateId = GetIntValue(one["id"]);
+                                    template.TemplateName = GetStringValue(one["templateName"]);
+                                    template.TemplateUrl = GetStringValue(one["standardTemplateUrl"]);
+                                    template.CustomAreaUrl = GetStringValue(one["customerTemplateUrl"]);
+                                    template.Type = 1;//0标准1自定义
+                                    template.WareExplain = "OrderWareExplain";
+                                    list.Add(template);
                                 }
                             }
                         }
