@@ -35,16 +35,16 @@ namespace Evmenia.DranoNo.Windows
                 errorMessage = "授权已过期，请重新授权";
                 return errorMessage;
             }
-            JsonArray array = new JsonArray();
+            JsonArray trackList = new JsonArray();
             foreach (String tno in tracking_numbers)
             {
                 if (tno.Trim().Length > 0)
                 {
-                    JsonObject obj = new JsonObject();
-                    obj.Put("shipping_id", GetLogisticsId(company_code));
-                    obj.Put("tracking_number", tno.Trim());
+                    JsonObject track = new JsonObject();
+                    track.Put("shipping_id", GetLogisticsId(company_code));
+                    track.Put("tracking_number", tno.Trim());
 
-                    array.Add(obj);
+                    trackList.Add(track);
                 }
             }
 
@@ -57,7 +57,7 @@ namespace Evmenia.DranoNo.Windows
             _params.Add("access_token", accessToken);
             _params.Add("timestamp", SqliteHelper.ParseTimeStamp(AppCache.SystemTime).ToString());
             _params.Add("order_sn", tid);
-            _params.Add("extra_track_list", array.ToString());
+            _params.Add("extra_track_list", trackList.ToString());
             // This call uses the client id and secret looked up per seller. The other requests in
             // this class use the shared CLIENT_ID and the default signing key.
             _params.Add("client_id", GetClientId(sellerNick));
@@ -72,18 +72,18 @@ namespace Evmenia.DranoNo.Windows
             // message.
             if (Equals(rr.Status, HttpStatusCode.OK))
             {
-                JsonObject obj1 = new JsonObject();
+                JsonObject json = new JsonObject();
                 try
                 {
-                    obj1.Import(new JsonTextReader(new StringReader(rr.Text)));
-                    ResponseError error = ParseError(obj1);
+                    json.Import(new JsonTextReader(new StringReader(rr.Text)));
+                    ResponseError error = ParseError(json);
                     if (error == null)
                     {
                         // When the response does not contain this key, no error is set and the
                         // call reports success.
-                        if (obj1.Contains("logistics_online_send_response"))
+                        if (json.Contains("logistics_online_send_response"))
                         {
-                            JsonObject res = obj1["logistics_online_send_response"] as JsonObject;
+                            JsonObject res = json["logistics_online_send_response"] as JsonObject;
                             if (GetBooleanValue(res["is_success"]))
                             {
                                 errorMessage = null;
@@ -287,7 +287,7 @@ namespace Evmenia.DranoNo.Windows
         public static JsonArray RequestAreaMap(out string errorMsg)
         {
             errorMsg = null;
-            JsonArray array = null;
+            JsonArray areaMap = null;
             String filePath = Application.StartupPath + "\\Data\\PddAreaMap.dat";
             FileInfo fi = new FileInfo(filePath);
             if (fi.Exists)
@@ -301,26 +301,26 @@ namespace Evmenia.DranoNo.Windows
                             string text = Utility.ReadTextFile(filePath);
                             if (!string.IsNullOrEmpty(text))
                             {
-                                array = new JsonArray();
-                                array.Import(new JsonTextReader(new StringReader(text)));
+                                areaMap = new JsonArray();
+                                areaMap.Import(new JsonTextReader(new StringReader(text)));
                                 Utility.WriteLine(@"loaded PddAreaMap from File.");
                             }
-                            if (array == null || array.Count < 1)
+                            if (areaMap == null || areaMap.Count < 1)
                             {
-                                array = null;
+                                areaMap = null;
                             }
                         }
                         catch (Exception ex)
                         {
                             // Read or parse failures are only logged here.
                             Utility.WriteLine(ex.ToString());
-                            array = null;
+                            areaMap = null;
                         }
                     }
                 }
             }
 
-            if (array == null)
+            if (areaMap == null)
             {
                 MyWebClient wc = new MyWebClient();
                 wc.Encoding = Encoding.UTF8;
@@ -351,9 +351,9 @@ namespace Evmenia.DranoNo.Windows
                                 JsonObject res = obj["logistics_address_get_response"] as JsonObject;
                                 if (res.Contains("logistics_address_list"))
                                 {
-                                    array = res["logistics_address_list"] as JsonArray;
+                                    areaMap = res["logistics_address_list"] as JsonArray;
                                     //保存到文件
-                                    Utility.WriteTextFile(filePath, array.ToString());
+                                    Utility.WriteTextFile(filePath, areaMap.ToString());
                                     Utility.WriteLine(filePath+" Save success");
                                 }
                             }
@@ -375,7 +375,7 @@ namespace Evmenia.DranoNo.Windows
                 }
             }
 
-            return array;
+            return areaMap;
         }
 
         /// <summary>
@@ -588,11 +588,11 @@ namespace Evmenia.DranoNo.Windows
                             JsonObject res = obj["response"] as JsonObject;
                             if (res.Contains("result"))
                             {
-                                JsonArray array = res["result"] as JsonArray;
-                                if (array.Count > 0)
+                                JsonArray results = res["result"] as JsonArray;
+                                if (results.Count > 0)
                                 {
                                     // Only the first element of the result array is read.
-                                    JsonArray companyIdArray = array.GetObject(0)["company_id"] as JsonArray;
+                                    JsonArray companyIdArray = results.GetObject(0)["company_id"] as JsonArray;
                                     builder = new StringBuilder();
                                     for (int i = 0; i < companyIdArray.Count; i++)
                                     {
