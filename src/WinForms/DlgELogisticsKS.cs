@@ -100,8 +100,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			{
 				// Only shops whose Platform is 12 are listed, so the combo box holds nicks of
 				// those shops alone.
-				bool flag = taobaoStatus.Platform != 12;
-				if (!flag)
+				bool otherPlatform = taobaoStatus.Platform != 12;
+				if (!otherPlatform)
 				{
 					this.cmbShop.Items.Add(taobaoStatus.Nick);
 				}
@@ -134,16 +134,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             for (int i = 0; i < this.grpCompany.Controls.Count; i++)
             {
-                bool flag = this.grpCompany.Controls[i] is CheckBox;
-                if (flag)
+                if (this.grpCompany.Controls[i] is CheckBox)
                 {
                     CheckBox checkBox = this.grpCompany.Controls[i] as CheckBox;
                     // The stored courier code is the control name without "chk", e.g.
                     // "chkCP570969" gives "CP570969". Renaming a checkbox changes its code and
                     // drops earlier saved selections.
-                    string value = checkBox.Name.Replace("chk", string.Empty);
-                    bool flag2 = Utility.ExistsString(this.ksELogistics, value);
-                    if (flag2)
+                    string code = checkBox.Name.Replace("chk", string.Empty);
+                    if (Utility.ExistsString(this.ksELogistics, code))
                     {
                         // Disabled boxes are checked too, so a saved code for a disabled courier
                         // survives the next OK.
@@ -157,38 +155,33 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 try
                 {
                     jsonObject.Import(new Jayrock.Json.JsonTextReader(new StringReader(this.ksELogisticsOption)));
-                    bool flag3 = jsonObject.Contains("UniformIdentity");
-                    if (flag3)
+                    if (jsonObject.Contains("UniformIdentity"))
                     {
                         // The value must parse as a bool. Otherwise the exception is logged and
                         // the shop selection stays at the first item.
                         this.chkUniformIdentity.Checked = bool.Parse(jsonObject["UniformIdentity"].ToString());
-                        bool flag4 = this.chkUniformIdentity.Checked && jsonObject.Contains("OtherShop");
-                        if (flag4)
+                        if (this.chkUniformIdentity.Checked && jsonObject.Contains("OtherShop"))
                         {
-                            string text = jsonObject["OtherShop"].ToString();
-                            bool flag5 = string.IsNullOrEmpty(text);
-                            if (flag5)
+                            string otherShop = jsonObject["OtherShop"].ToString();
+                            if (string.IsNullOrEmpty(otherShop))
                             {
                                 this.cmbShop.SelectedIndex = 0;
                             }
                             else
                             {
-                                bool flag6 = false;
+                                bool found = false;
                                 for (int j = 0; j < this.cmbShop.Items.Count; j++)
                                 {
                                     // This is an exact, case-sensitive match on the nick. A shop
                                     // that is no longer linked falls back to the first item.
-                                    bool flag7 = text.Equals(this.cmbShop.Items[j]);
-                                    if (flag7)
+                                    if (otherShop.Equals(this.cmbShop.Items[j]))
                                     {
                                         this.cmbShop.SelectedIndex = j;
-                                        flag6 = true;
+                                        found = true;
                                         break;
                                     }
                                 }
-                                bool flag8 = !flag6;
-                                if (flag8)
+                                if (!found)
                                 {
                                     this.cmbShop.SelectedIndex = 0;
                                 }
@@ -200,52 +193,47 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         this.chkUniformIdentity.Checked = false;
                     }
                 }
-                catch (Exception value2)
+                catch (Exception ex)
                 {
-                    Utility.WriteLine(value2.ToString());
+                    Utility.WriteLine(ex.ToString());
                 }
             }
         }
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            bool flag = this.checkData();
-            if (flag)
+            if (this.checkData())
             {
                 StringBuilder stringBuilder = new StringBuilder();
-                List<string> list = new List<string>();
+                List<string> companyNames = new List<string>();
                 for (int i = 0; i < this.grpCompany.Controls.Count; i++)
                 {
-                    bool flag2 = this.grpCompany.Controls[i] is CheckBox;
-                    if (flag2)
+                    if (this.grpCompany.Controls[i] is CheckBox)
                     {
                         CheckBox checkBox = this.grpCompany.Controls[i] as CheckBox;
-                        bool checked2 = checkBox.Checked;
-                        if (checked2)
+                        if (checkBox.Checked)
                         {
-                            string str = checkBox.Name.Replace("chk", string.Empty);
+                            string code = checkBox.Name.Replace("chk", string.Empty);
                             // Codes keep the order of grpCompany.Controls, each followed by a
                             // comma. With STO and YTO checked, the result is "STO,YTO,".
-                            stringBuilder.Append(str);
+                            stringBuilder.Append(code);
                             stringBuilder.Append(",");
-                            string item = AppCache.ToStdTopCompanyName(checkBox.Text);
-                            list.Add(item);
+                            string companyName = AppCache.ToStdTopCompanyName(checkBox.Text);
+                            companyNames.Add(companyName);
                         }
                     }
                 }
                 Evmenia.DranoNo.Windows.UserSetting.KSELogistics = stringBuilder.ToString();
                 Evmenia.DranoNo.Windows.UserSetting.SaveSettingValue("KSELogistics", Evmenia.DranoNo.Windows.UserSetting.KSELogistics);
                 // Values of 500 characters or more are kept only locally and are never posted.
-                bool flag3 = Evmenia.DranoNo.Windows.UserSetting.KSELogistics.Length < 500;
-                if (flag3)
+                if (Evmenia.DranoNo.Windows.UserSetting.KSELogistics.Length < 500)
                 {
                     this.SetSetting("KSELogistics", Evmenia.DranoNo.Windows.UserSetting.KSELogistics);
                 }
                 Jayrock.Json.JsonObject jsonObject = new Jayrock.Json.JsonObject();
                 try
                 {
-                    bool flag4 = !string.IsNullOrEmpty(this.ksELogisticsOption);
-                    if (flag4)
+                    if (!string.IsNullOrEmpty(this.ksELogisticsOption))
                     {
                         // Keys from the option string read at load are kept. Unchecking sharing
                         // writes UniformIdentity false but leaves any earlier OtherShop and
@@ -253,37 +241,32 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         jsonObject.Import(new Jayrock.Json.JsonTextReader(new StringReader(this.ksELogisticsOption)));
                     }
                     jsonObject.Put("UniformIdentity", this.chkUniformIdentity.Checked);
-                    bool flag5 = this.chkUniformIdentity.Checked;
-                    if (flag5)
+                    if (this.chkUniformIdentity.Checked)
                     {
-                        string text = this.cmbShop.SelectedItem.ToString();
-                        jsonObject.Put("OtherShop", text);
-                        TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(text);
+                        string otherShop = this.cmbShop.SelectedItem.ToString();
+                        jsonObject.Put("OtherShop", otherShop);
+                        TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(otherShop);
                         jsonObject.Put("OwnerId", taobaoStatus.UserId);
                     }
                     Evmenia.DranoNo.Windows.UserSetting.KSELogisticsOption = jsonObject.ToString();
                     Evmenia.DranoNo.Windows.UserSetting.SaveSettingValue("KSELogisticsOption", Evmenia.DranoNo.Windows.UserSetting.KSELogisticsOption);
-                    bool flag6 = Evmenia.DranoNo.Windows.UserSetting.KSELogisticsOption.Length < 500;
-                    if (flag6)
+                    if (Evmenia.DranoNo.Windows.UserSetting.KSELogisticsOption.Length < 500)
                     {
                         this.SetSetting("KSELogisticsOption", Evmenia.DranoNo.Windows.UserSetting.KSELogisticsOption);
                     }
-                    bool flag7 = list.Count > 0;
-                    if (flag7)
+                    if (companyNames.Count > 0)
                     {
-                        foreach (string current in list)
+                        foreach (string companyName in companyNames)
                         {
-                            bool flag8 = !Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompany(current);
-                            if (flag8)
+                            if (!Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompany(companyName))
                             {
                                 // A separator is added only between entries. "A" plus "B" gives
                                 // "A,B", and "A," plus "B" also gives "A,B".
-                                bool flag9 = Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList.Length > 0 && !Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList.EndsWith(",");
-                                if (flag9)
+                                if (Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList.Length > 0 && !Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList.EndsWith(","))
                                 {
                                     Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList += ",";
                                 }
-                                Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList += current;
+                                Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList += companyName;
                             }
                         }
                         // The list is saved only when at least one courier is checked. Clearing
@@ -291,9 +274,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         Evmenia.DranoNo.Windows.UserSetting.SaveSettingValue("EnableLogisticeCompanyList", Evmenia.DranoNo.Windows.UserSetting.EnableLogisticeCompanyList);
                     }
                 }
-                catch (Exception value)
+                catch (Exception ex)
                 {
-                    Utility.WriteLine(value.ToString());
+                    Utility.WriteLine(ex.ToString());
                 }
                 MessageBox.Show("设置成功，需重启【订单管理】窗口后生效\n\n使用说明：\n在订单管理窗口，点击【批量打单】按钮，\n将出现所钩选的物流公司电子面单");
                 // The dialog can close before the posts started by SetSetting finish. Their
@@ -328,9 +311,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             nameValueCollection.Add("service", "SecurityService");
             nameValueCollection.Add("action", "SetSettingValue");
             // The argument is the two-element array built in SetSetting: the key, then the value.
-            string[] array = e.Argument as string[];
-            nameValueCollection.Add("param1", array[0]);
-            nameValueCollection.Add("param2", array[1]);
+            string[] args = e.Argument as string[];
+            nameValueCollection.Add("param1", args[0]);
+            nameValueCollection.Add("param2", args[1]);
             ResponseResult result = new ResponseResult
             {
                 Text = myWebClient.Post(Utility.GetHttpServerAddress(), nameValueCollection),
@@ -344,24 +327,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // Once the form is disposed, the result is dropped and the cached setting is not
             // updated.
-            bool isDisposed = base.IsDisposed;
-            if (!isDisposed)
+            if (!base.IsDisposed)
             {
                 ResponseResult responseResult = e.Error == null ? e.Result as ResponseResult : null;
                 Utility.CancelWait(this);
                 ResponseError responseError = null;
                 // Only an HTTP 200 response is parsed. Any other status is ignored without a
                 // message.
-                bool flag = responseResult != null && responseResult.Status.Equals(HttpStatusCode.OK);
-                if (flag)
+                if (responseResult != null && responseResult.Status.Equals(HttpStatusCode.OK))
                 {
                     responseError = Utility.ParseError(responseResult.Text);
-                    bool flag2 = responseError == null;
-                    if (flag2)
+                    if (responseError == null)
                     {
                         Evmenia.DranoNo.DataProviders.Entities.SystemSetting systemSetting = Evmenia.DranoNo.DataProviders.Entities.SystemSetting.ParseJSON(responseResult.Text);
-                        bool flag3 = systemSetting != null;
-                        if (flag3)
+                        if (systemSetting != null)
                         {
                             // Removing before adding keeps a single cached entry per setting key.
                             AppCache.RemoveSystemSetting(systemSetting.SettingKey);
@@ -388,8 +367,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
