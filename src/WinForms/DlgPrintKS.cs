@@ -939,11 +939,11 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 				}
 				Utility.WriteLine("group " + result.Count + " new,order count=" + jsonOrders3.Count);
 			}
-			foreach (JsonObject obj2 in jsonOrders2) {
+			foreach (JsonObject updateRequest in jsonOrders2) {
 				JsonObject obj = new JsonObject();
-				obj.Put("updateRequest", obj2);
+				obj.Put("updateRequest", updateRequest);
 				result.Add(obj);
-				Utility.WriteLine("group " + result.Count + "update,waybillCode=" + obj2["waybillCode"]);
+				Utility.WriteLine("group " + result.Count + "update,waybillCode=" + updateRequest["waybillCode"]);
 			}
 
 			if (result.Count <= 0) {
@@ -1347,22 +1347,22 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                         wl, extend, out error);
                     if (error == null && ja != null && ja.Count > 0) {
                         for (int j = 0; j < ja.Count; j++) {
-                            JsonObject obj2 = ja.GetObject(j);
-                            string reqId = obj2["requestId"].ToString();
+                            JsonObject entry = ja.GetObject(j);
+                            string reqId = entry["requestId"].ToString();
 
                             // Each element of the create response carries its own requestId and
                             // baseResponse, so one batch can partly succeed. Only the first entry
                             // of data is used.
-                            if (obj2.Contains("baseResponse")) {
-                                JsonObject baseResponse = obj2["baseResponse"] as JsonObject;
+                            if (entry.Contains("baseResponse")) {
+                                JsonObject baseResponse = entry["baseResponse"] as JsonObject;
                                 bool success = bool.Parse(baseResponse["success"].ToString());
                                 if (success) {
-                                    JsonArray data = obj2["data"] as JsonArray;
+                                    JsonArray data = entry["data"] as JsonArray;
                                     if (data.Count > 0) {
-                                        JsonObject val3 = data.GetObject(0);
-                                        waybillResponses[reqId] = val3;
+                                        JsonObject waybill = data.GetObject(0);
+                                        waybillResponses[reqId] = waybill;
 
-                                        waybillCode = Utility.GetStringValue(val3["waybillCode"]);
+                                        waybillCode = Utility.GetStringValue(waybill["waybillCode"]);
 
                                         WlbWaybillCodeV2 searchKey = wlbWaybillCodeV2Result[reqId];
                                         searchKey.WaybillCode = waybillCode;
@@ -1377,7 +1377,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                                     if (string.IsNullOrEmpty(msg)) {
                                         // Falls back to the outer message when baseResponse has
                                         // none.
-                                        msg = (string)obj2["message"];
+                                        msg = (string)entry["message"];
                                     }
                                     worker.ReportProgress(i * 100 / orders.Count, new object[] { reqId, msg, null });
                                 }
@@ -2451,13 +2451,13 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 					// With a custom template each document gets a second content entry whose
 					// customData is filled from the order.
 					if (cusTemplateUrl != null) {
-						JsonObject item2 = new JsonObject();
+						JsonObject customContent = new JsonObject();
 						JsonObject customData = new JsonObject();
 						PushCustomPrintData(form, customData);
 
-						item2.Put("customData", customData);
-						item2.Put("templateURL", cusTemplateUrl);
-						contents.Add(item2);
+						customContent.Put("customData", customData);
+						customContent.Put("templateURL", cusTemplateUrl);
+						contents.Add(customContent);
 					}
 
 					group.Put("contents", contents);
