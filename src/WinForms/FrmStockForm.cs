@@ -661,15 +661,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                         TradeStatusManager.SetTakedOut(orderId, true, sf.SBID);
                                     }
                                     //自动取出合并订单里的订单号
-                                    int num = sf.Note.IndexOf("订单号:");
-                                    if (num >= 0)
+                                    int markerIndex = sf.Note.IndexOf("订单号:");
+                                    if (markerIndex >= 0)
                                     {
                                         // The note from the marker on is scanned for the first run
                                         // of digits and commas. When that run holds more than one
                                         // number, it is passed on without this form's own order
                                         // id, so the other merged orders are marked as taken out
                                         // too.
-                                        string reMem = sf.Note.Substring(num + 1);
+                                        string reMem = sf.Note.Substring(markerIndex + 1);
                                         Regex reg1 = new Regex("[\\d,]+");
                                         Match m1 = reg1.Match(reMem);
                                         if (m1.Success)
