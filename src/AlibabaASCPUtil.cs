@@ -2145,9 +2145,9 @@ namespace Evmenia.DranoNo.Windows
                             // without exactly one colon is dropped.
                             string[] specificationDescArray = AlibabaUtil.GetStringValue(skuInfo["specificationDesc"]).Split(';');
                             JsonObject specificationDesc = new JsonObject();
-                            foreach (string item1 in specificationDescArray)
+                            foreach (string part in specificationDescArray)
                             {
-                                string[] kv = item1.Split(':');
+                                string[] kv = part.Split(':');
                                 if (kv.Length == 2)
                                 {
                                     specificationDesc.Put(kv[0], kv[1]);
