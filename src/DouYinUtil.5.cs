@@ -29,7 +29,7 @@ namespace Evmenia.DranoNo.Windows
 		{
 			string errMsg = null;
 			Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus status = AppCache.FindTaobaoStatus(nick);
-			JsonArray array = new JsonArray();
+			JsonArray cipherInfos = new JsonArray();
 			// Only fields that are still encrypted are sent, so an already decrypted trade yields
 			// an empty cipher_infos list. Every entry uses the trade id as auth_id, which is how
 			// the answers are matched back below.
@@ -38,25 +38,25 @@ namespace Evmenia.DranoNo.Windows
 				JsonObject cipherInfo = new JsonObject();
 				cipherInfo.Put("auth_id", trade.Tid.ToString());
 				cipherInfo.Put("cipher_text", trade.ShopPick);
-				array.Add(cipherInfo);
+				cipherInfos.Add(cipherInfo);
 			}
 			if (IsEncryptData(trade.Sid))
 			{
 				JsonObject cipherInfo = new JsonObject();
 				cipherInfo.Put("auth_id", trade.Tid.ToString());
 				cipherInfo.Put("cipher_text", trade.Sid);
-				array.Add(cipherInfo);
+				cipherInfos.Add(cipherInfo);
 			}
 			if (IsEncryptData(trade.Snapshot))
 			{
 				JsonObject cipherInfo = new JsonObject();
 				cipherInfo.Put("auth_id", trade.Tid.ToString());
 				cipherInfo.Put("cipher_text", trade.Snapshot);
-				array.Add(cipherInfo);
+				cipherInfos.Add(cipherInfo);
 			}
 
 			JsonObject param = new JsonObject();
-			param.Put("cipher_infos", array);
+			param.Put("cipher_infos", cipherInfos);
 
 			Dictionary<string, string> customHeaders = new Dictionary<string, string>();
 			// The same event id goes into this header and into the security event report after
@@ -484,23 +484,23 @@ namespace Evmenia.DranoNo.Windows
 		{
 			errMsg = null;
 			string[] values = new string[2];
-			JsonArray array = new JsonArray();
+			JsonArray plainTexts = new JsonArray();
 			if (!string.IsNullOrEmpty(name))
 			{
 				JsonObject cipherInfo = new JsonObject();
 				cipherInfo.Put("plain_text", name);
 				cipherInfo.Put("encrypt_type", 2);
-				array.Add(cipherInfo);
+				plainTexts.Add(cipherInfo);
 			}
 			if (!string.IsNullOrEmpty(mobile))
 			{
 				JsonObject cipherInfo = new JsonObject();
 				cipherInfo.Put("plain_text", mobile);
 				cipherInfo.Put("encrypt_type", 3);
-				array.Add(cipherInfo);
+				plainTexts.Add(cipherInfo);
 			}
 			JsonObject param = new JsonObject();
-			param.Put("plain_text_list", array);
+			param.Put("plain_text_list", plainTexts);
 
 			ResponseResult result = RequestApi(param, "order.BatchSearchIndex", accessToken);
 			if (result.Status.Equals(HttpStatusCode.OK))
@@ -789,14 +789,14 @@ namespace Evmenia.DranoNo.Windows
 							// list.
 							if (jo2.Contains("err_infos"))
 							{
-								JsonArray list2 = jo2["err_infos"] as JsonArray;
-								for (int i = 0; i < list2.Count; i++)
+								JsonArray errInfos = jo2["err_infos"] as JsonArray;
+								for (int i = 0; i < errInfos.Count; i++)
 								{
 									if (list == null)
 									{
 										list = new JsonArray();
 									}
-									list.Add(list2.GetObject(i));
+									list.Add(errInfos.GetObject(i));
 								}
 							}
 
