@@ -754,18 +754,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             // The copy count comes from the menu item name: "menuCopy3" gives 3 (the text after
             // the 8 characters "menuCopy"). "menuCopyMore" reads it from Tag instead.
-            int num = 0;
+            int copies = 0;
             ToolStripMenuItem item = sender as ToolStripMenuItem;
             if (item.Name.Equals("menuCopyMore"))
             {
-                num = int.Parse((string)item.Tag);
+                copies = int.Parse((string)item.Tag);
             }
             else if (item.Name.StartsWith("menuCopy"))
             {
-                num = int.Parse(item.Name.Substring(8));
+                copies = int.Parse(item.Name.Substring(8));
             }
 
-            if (num > 0)
+            if (copies > 0)
             {
                 for (int i = 0; i < rows.Count; i++)
                 {
@@ -775,7 +775,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     PushRowDataToForm(rows[i], form);
                     // CopyRows reads row.Index at each call, so rows inserted for earlier orders
                     // do not shift where later copies go.
-                    CopyRows(rows[i], num);
+                    CopyRows(rows[i], copies);
                 }
                 btnCreate_Click(sender, e);
             }
@@ -825,10 +825,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             if (frm.ShowDialog(this).Equals(DialogResult.OK))
             {
-                int num = Utility.ParseInt(frm.Value);
-                if (num > 1)
+                int copies = Utility.ParseInt(frm.Value);
+                if (copies > 1)
                 {
-                    this.menuCopyMore.Tag = num.ToString();
+                    this.menuCopyMore.Tag = copies.ToString();
                     this.menuCopy2_Click(this.menuCopyMore, e);
                 }
             }
