@@ -946,41 +946,41 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // Exports are shown as negative quantities. For an allocation, the sign depends on the
             // selected warehouse. Moving 5 out of warehouse 3 shows -5 when warehouse 3 is
             // selected. With the placeholder "0" selected, it shows 5.
-            double num = data.Num;
+            double quantity = data.Num;
             if (data.IOType == (int)StorageIO.Out)
             {
-                num = -num;
+                quantity = -quantity;
             }
             else
             {
                 if (data.SBCID == (int)FormType.AllocateForm && data.OldWAID == int.Parse(warehouseId))
                 {
-                    num = -num;
+                    quantity = -quantity;
                 }
             }
 
             // Subitem order must match the ten columns. The Excel export reads the quantity by
             // position 4.
-            ListViewItem item2 = new ListViewItem(new string[] { data.CreateDate.ToString("yyyy-MM-dd HH:mm:ss"), data.SBCName, data.Code,  sku,
-                num.ToString(), AppCache.GetWareHouseName(data.TargetWAID),AppCache.GetWareHouseName(data.OldWAID), data.Master, data.Company, AppCache.GetUserName(data.OperatorId) });
-            item2.Tag = data;
+            ListViewItem listItem = new ListViewItem(new string[] { data.CreateDate.ToString("yyyy-MM-dd HH:mm:ss"), data.SBCName, data.Code,  sku,
+                quantity.ToString(), AppCache.GetWareHouseName(data.TargetWAID),AppCache.GetWareHouseName(data.OldWAID), data.Master, data.Company, AppCache.GetUserName(data.OperatorId) });
+            listItem.Tag = data;
 
             // Stocktake entries are not coloured as imports even when their IOType is Import.
             if (data.IOType == (int)StorageIO.In && data.SBCID != (int)FormType.IA)
             {
-                item2.BackColor = Color.FromArgb(218, 255, 212);
+                listItem.BackColor = Color.FromArgb(218, 255, 212);
             }
             else if (data.IOType == (int)StorageIO.Out)
             {
-                item2.BackColor = Color.FromArgb(255, 255, 195);
+                listItem.BackColor = Color.FromArgb(255, 255, 195);
             }
             // Stocktake entries whose OrganId starts with "DEL" are shown struck through.
             if (data.SBCID == (int)FormType.IA && data.OrganId.StartsWith("DEL"))
             {
-                item2.Font = new Font("宋体", 9F, FontStyle.Strikeout, GraphicsUnit.Point, ((byte)(134)));
+                listItem.Font = new Font("宋体", 9F, FontStyle.Strikeout, GraphicsUnit.Point, ((byte)(134)));
             }
 
-            return item2;
+            return listItem;
         }
 
         void listview1_CacheVirtualItems(object sender, CacheVirtualItemsEventArgs e)
