@@ -678,19 +678,19 @@ namespace Evmenia.DranoNo.Windows.WinForms
 								// In SKU mode, SKUs without an OuterId are not imported.
 								if (!string.IsNullOrEmpty(sku.OuterId))
 								{
-									SkuItem item2 = new SkuItem();
-									item2.SkuCode = sku.OuterId.Trim();
+									SkuItem skuItem = new SkuItem();
+									skuItem.SkuCode = sku.OuterId.Trim();
 									if (!string.IsNullOrEmpty(sku.Price))
 									{
-										item2.Price1 = double.Parse(sku.Price);
+										skuItem.Price1 = double.Parse(sku.Price);
 									}
-									item2.SkuName = GetSkuText(sku);
+									skuItem.SkuName = GetSkuText(sku);
 									if (this.importNum)
 									{
-										item2.Stock = sku.Quantity;
+										skuItem.Stock = sku.Quantity;
 									}
 									newProduct.TaobaoId = AppCache.WareHouseList[0].WareHouseId;//存仓库ID
-									newProduct.SkuItems.Add(item2);
+									newProduct.SkuItems.Add(skuItem);
 								}
 							}
 						}
