@@ -1324,10 +1324,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				error = "出错了：" + ex.Message;
 				return null;
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Console.WriteLine(ex2.ToString());
-				error = "出错了：" + ex2.Message;
+				Console.WriteLine(ex.ToString());
+				error = "出错了：" + ex.Message;
 				return null;
 			}
 		}
