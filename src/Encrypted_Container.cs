@@ -41,11 +41,11 @@ namespace Evmenia.DranoNo.Windows
         }
 
         public string ToJson() {
-            Jayrock.Json.JsonArray array = new Jayrock.Json.JsonArray();
+            Jayrock.Json.JsonArray domains = new Jayrock.Json.JsonArray();
             foreach(string shop in DataSet.Keys){
-                array.Add(DataSet[shop].ToJsonObject());
+                domains.Add(DataSet[shop].ToJsonObject());
             }
-            return array.ToString();
+            return domains.ToString();
         }
 
         public override string ToString()
@@ -124,11 +124,11 @@ namespace Evmenia.DranoNo.Windows
         public Jayrock.Json.JsonObject ToJsonObject() {
             Jayrock.Json.JsonObject json = new Jayrock.Json.JsonObject();
             json.Put("sp", Shop);
-            Jayrock.Json.JsonArray array = new Jayrock.Json.JsonArray();
+            Jayrock.Json.JsonArray records = new Jayrock.Json.JsonArray();
             foreach (long tid in DataList.Keys) {
-                array.Add(DataList[tid].ToJsonObject());
+                records.Add(DataList[tid].ToJsonObject());
             }
-            json.Put("lt", array);
+            json.Put("lt", records);
             return json;
         }
 
