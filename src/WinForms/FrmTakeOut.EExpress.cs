@@ -185,7 +185,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // stands in for both organisation and contact.
             if (string.IsNullOrEmpty(message.ReceiverOrgan)) message.ReceiverOrgan = cmbCompany.Text;
             if (string.IsNullOrEmpty(message.ReceiverName)) message.ReceiverName = cmbCompany.Text;
-            double num = 0;
+            double quantity = 0;
             double weight = 0;
             // Each builder holds one layout of the goods list, copied into OrderWareExplain
             // through OrderWareExplain11 so a label template can pick a layout. Every item or
@@ -283,7 +283,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // For example, 2 bundles with 3 of a component print "(6件)" for that
                             // component.
                             double comNum = detail.Num * com.Count;
-                            num += (long)comNum;
+                            quantity += (long)comNum;
                             Product cpd = AppCache.GetProduct(com.CompItemId);
                             // Tree glyphs: every component but the last gets ├ and the last gets
                             // └. Without the bundle header line the first gets ┌ instead. With a
@@ -380,7 +380,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         sb10.AppendLine(string.Format("{0} {1}({2}件){3}", code2, name, detail.Num, shelf));
                         
                         sb11.AppendLine(string.Format("{3}:{0} {1}({2}件)", code2, comboModel, detail.Num, shelf));
-                        num += detail.Num;
+                        quantity += detail.Num;
                     }
                     // Weight always uses the bundle's own weight (or its SKU weight) times the
                     // ordered count, even when the bundle is expanded; component weights are never
@@ -403,7 +403,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             message.OrderWareExplain11 = sb11.ToString().TrimEnd();
             // This assumes the type combo has a selected Option.
             message.TradeType = (cmbType.SelectedItem as Option).Text;
-            message.OrderNum = num.ToString();
+            message.OrderNum = quantity.ToString();
             message.Weight = weight.ToString();
             message.LogisticsCompany = cmbLogisticsCompany.Text;
             message.OrderPostFee = txtFreight.Text;
