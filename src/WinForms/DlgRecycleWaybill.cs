@@ -288,13 +288,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 for (int i = 0; i < allCodes.Count; i += 100)
                 {
-                    int num = 100;
+                    int count = 100;
                     if (allCodes.Count - i < 100)
                     {
-                        num = allCodes.Count - i;
+                        count = allCodes.Count - i;
                     }
                     List<string> group = new List<string>();
-                    group.AddRange(allCodes.GetRange(i, num));
+                    group.AddRange(allCodes.GetRange(i, count));
                     groups.Add(group);
                 }
             }
