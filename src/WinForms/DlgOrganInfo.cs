@@ -172,13 +172,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     json.Import(new Jayrock.Json.JsonTextReader(new System.IO.StringReader(response.returnAddressResult)));
                     if (json != null && json.Contains("ship_address_s"))
                     {
-                        Jayrock.Json.JsonArray array = json["ship_address_s"] as Jayrock.Json.JsonArray;
+                        Jayrock.Json.JsonArray addresses = json["ship_address_s"] as Jayrock.Json.JsonArray;
 
                         // Each entry flagged "1" overwrites the boxes and can start its own save,
                         // so with several default entries the last one wins.
-                        for (int i = 0; i < array.Count; i++)
+                        for (int i = 0; i < addresses.Count; i++)
                         {
-                            Jayrock.Json.JsonObject item = array.GetObject(i);
+                            Jayrock.Json.JsonObject item = addresses.GetObject(i);
                             string def = JdUtil.GetStringValue(item["default_address_flag"]);
                             if ("1".Equals(def))
                             {
