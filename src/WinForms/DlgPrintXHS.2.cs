@@ -287,15 +287,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                 }
                 list.AddRange(collection);
-                foreach (DlgPrintWLB.CainiaoTemplate template2 in collection)
+                foreach (DlgPrintWLB.CainiaoTemplate template in collection)
                 {
                     // The first standard template with Type below 1 supplies stdtemplateId and
                     // stdtemplateUrl. Update requests use that id, and the local template uses
                     // that URL. The null check keeps later matches from replacing it.
-                    if ((this.stdtemplateUrl == null) && (template2.Type < 1))
+                    if ((this.stdtemplateUrl == null) && (template.Type < 1))
                     {
-                        this.stdtemplateId = template2.TemplateId;
-                        this.stdtemplateUrl = template2.TemplateUrl;
+                        this.stdtemplateId = template.TemplateId;
+                        this.stdtemplateUrl = template.TemplateUrl;
                     }
                 }
             }
@@ -353,18 +353,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         };
                         this.cmbTemplate.Items.Add(item);
                     }
-                    foreach (DlgPrintWLB.CainiaoTemplate template2 in result)
+                    foreach (DlgPrintWLB.CainiaoTemplate template in result)
                     {
-                        this.cmbTemplate.Items.Add(template2);
+                        this.cmbTemplate.Items.Add(template);
                     }
                     // A trailing entry with id -1 and Type 40 stands for designing a cloud
                     // template rather than printing with one.
-                    DlgPrintWLB.CainiaoTemplate template3 = new DlgPrintWLB.CainiaoTemplate {
+                    DlgPrintWLB.CainiaoTemplate designTemplate = new DlgPrintWLB.CainiaoTemplate {
                         TemplateId = -1L,
                         TemplateName = "[设计小红书云模板]",
                         Type = 40
                     };
-                    this.cmbTemplate.Items.Add(template3);
+                    this.cmbTemplate.Items.Add(designTemplate);
                     // The saved setting may hold either a template id or a name, and
                     // SelectedTemplate accepts both. With no match, or no saved setting, the first
                     // entry is chosen.
