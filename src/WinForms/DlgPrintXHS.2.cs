@@ -89,9 +89,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             int index;
             this.pnlServiceType.Visible = true;
             List<Option> dataSource = new List<Option>();
-            foreach (string str in this.XhsServer.ServiceTypes.Keys)
+            foreach (string key in this.XhsServer.ServiceTypes.Keys)
             {
-                dataSource.Add(new Option(str, this.XhsServer.ServiceTypes[str]));
+                dataSource.Add(new Option(key, this.XhsServer.ServiceTypes[key]));
             }
             this.cmbServiceType.DisplayMember = "Text";
             this.cmbServiceType.ValueMember = "Value";
@@ -127,9 +127,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             this.pnlPayMethod.Visible = true;
             List<Option> dataSource = new List<Option>();
-            foreach (string str in this.XhsServer.PayMethods.Keys)
+            foreach (string key in this.XhsServer.PayMethods.Keys)
             {
-                dataSource.Add(new Option(str, this.XhsServer.PayMethods[str]));
+                dataSource.Add(new Option(key, this.XhsServer.PayMethods[key]));
             }
             this.cmbPayMethod.DataSource = dataSource;
             this.cmbPayMethod.DisplayMember = "Text";
