@@ -30,9 +30,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // Computed once for the whole batch. When true, it picks the template below and
             // replaces CpCode with a fixed code while dropping BrandCode, but only where BrandCode
             // is not "default".
-            bool flag = selectedItem.CpCode.StartsWith("[新丰网]") || (selectedItem.CpCode.StartsWith("[超享]") && "FWSY".Equals(this.WlbServer.CpCode));
-            int num = 0;
-            Dictionary<string, List<ExpressMessage>> dictionary = new Dictionary<string, List<ExpressMessage>>();
+            bool useFixedCpCode = selectedItem.CpCode.StartsWith("[新丰网]") || (selectedItem.CpCode.StartsWith("[超享]") && "FWSY".Equals(this.WlbServer.CpCode));
+            int packageCount = 0;
+            Dictionary<string, List<ExpressMessage>> groups = new Dictionary<string, List<ExpressMessage>>();
             for (int j = 0; j < rows.Count; j++)
             {
                 ExpressMessage tag = rows[j].Tag as ExpressMessage;
@@ -48,43 +48,43 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 string key = tag.SenderName + "-" + tag.SenderMobile + "-" + tag.SenderTel;
                 if (tag.PackageId.Length > 0)
                 {
-                    num++;
-                    key = key + "-" + num;
+                    packageCount++;
+                    key = key + "-" + packageCount;
                 }
                 // A fresh Guid makes every key unique, so for these carriers each row becomes its
                 // own request and nothing is batched.
-                if (("SF".Equals(this.WlbServer.ParentCpCode) && !flag) || "CP570969".Equals(this.WlbServer.CpCode))
+                if (("SF".Equals(this.WlbServer.ParentCpCode) && !useFixedCpCode) || "CP570969".Equals(this.WlbServer.CpCode))
                 {
                     key = key + "-" + Guid.NewGuid().ToString("N");
                 }
-                if (!dictionary.ContainsKey(key))
+                if (!groups.ContainsKey(key))
                 {
-                    dictionary[key] = new List<ExpressMessage>();
+                    groups[key] = new List<ExpressMessage>();
                 }
-                dictionary[key].Add(tag);
+                groups[key].Add(tag);
             }
             // Every request uses the first shipping address of the selected branch, with only the
             // contact taken per order. Requires a selected branch with at least one address.
             WaybillAddress address = selectedItem.ShippAddressCols[0];
             List<ApplyNewRequestData> orders = new List<ApplyNewRequestData>();
-            List<ApplyNewRequestData> list3 = new List<ApplyNewRequestData>();
-            foreach (string str2 in dictionary.Keys)
+            List<ApplyNewRequestData> numberedOrders = new List<ApplyNewRequestData>();
+            foreach (string groupKey in groups.Keys)
             {
                 orders.Add(new ApplyNewRequestData());
-                foreach (ExpressMessage message2 in dictionary[str2])
+                foreach (ExpressMessage message in groups[groupKey])
                 {
-                    string str3 = message2.OrderId;
-                    string expressCode = message2.ExpressCode;
+                    string orderId = message.OrderId;
+                    string expressCode = message.ExpressCode;
                     TradeOrderInfoDtoDomain item = new TradeOrderInfoDtoDomain();
                     JsonObject root = new JsonObject();
                     // Entries are copied into a new object so that adding SVC-COD does not modify
                     // the row's ExtendData.
-                    if ((message2.ExtendData != null) && (message2.ExtendData is JsonObject))
+                    if ((message.ExtendData != null) && (message.ExtendData is JsonObject))
                     {
-                        JsonObject object3 = message2.ExtendData as JsonObject;
-                        foreach (string str4 in object3.Names)
+                        JsonObject extendData = message.ExtendData as JsonObject;
+                        foreach (string name in extendData.Names)
                         {
-                            root.Put(str4, object3[str4]);
+                            root.Put(name, extendData[name]);
                         }
                     }
                     string productCode = this.BuildProductType();
@@ -92,67 +92,67 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // "COD" or any "COD:" variant.
                     if ("COD".Equals(productCode) || productCode.StartsWith("COD:"))
                     {
-                        if (!string.IsNullOrEmpty(message2.OrderPayment))
+                        if (!string.IsNullOrEmpty(message.OrderPayment))
                         {
-                            JsonObject obj3 = new JsonObject();
-                            obj3.Put("value", message2.OrderPayment);
-                            root.Put("SVC-COD", obj3);
+                            JsonObject codService = new JsonObject();
+                            codService.Put("value", message.OrderPayment);
+                            root.Put("SVC-COD", codService);
                         }
                     }
                     if (root.Count > 0)
                     {
                         item.LogisticsServices = root.ToString();
                     }
-                    item.ObjectId = str3;
+                    item.ObjectId = orderId;
                     // The request id must be at most 40 characters with no comma after the first
                     // position, so longer or merged ids are replaced by their MD5 hash. OrderId
                     // below keeps the raw value.
                     if ((item.ObjectId.Length > 40) || (item.ObjectId.IndexOf(",") > 0))
                     {
-                        item.ObjectId = Utility.MD5Encode(str3, Encoding.UTF8);
+                        item.ObjectId = Utility.MD5Encode(orderId, Encoding.UTF8);
                     }
-                    item.OrderId = str3;
-                    item.ShopName = message2.SellerNick;
+                    item.OrderId = orderId;
+                    item.ShopName = message.SellerNick;
                     if (item.ShopName.StartsWith("EX:微商打单助手("))
                     {
                         item.ShopName = "EX:微商打单助手";
                     }
-                    WaybillRequest.OrderInfoDtoDomain domain5 = new WaybillRequest.OrderInfoDtoDomain();
+                    WaybillRequest.OrderInfoDtoDomain orderInfo = new WaybillRequest.OrderInfoDtoDomain();
                     string chanel = "TB";
-                    TaobaoStatus status = AppCache.FindTaobaoStatus(message2.SellerNick);
+                    TaobaoStatus status = AppCache.FindTaobaoStatus(message.SellerNick);
                     // A real channel is reported only when this row's order id equals the full
                     // order id list and the trade has a positive Tid. Everything else is OTHERS.
                     // An unknown prefix with a colon is OTHERS, and a plain nick falls back to TB
                     // unless the status says platform 1.
-                    if (str3.Equals(message2.AllOrderIds) && (message2.Trade != null) && (message2.Trade.Tid > 0L))
+                    if (orderId.Equals(message.AllOrderIds) && (message.Trade != null) && (message.Trade.Tid > 0L))
                     {
-                        if (!string.IsNullOrEmpty(message2.SellerNick))
+                        if (!string.IsNullOrEmpty(message.SellerNick))
                         {
-                            if (message2.SellerNick.StartsWith("JD:"))
+                            if (message.SellerNick.StartsWith("JD:"))
                             {
                                 chanel = "JD";
                             }
-                            else if (message2.SellerNick.StartsWith("AL:"))
+                            else if (message.SellerNick.StartsWith("AL:"))
                             {
                                 chanel = "1688";
                             }
-                            else if (message2.SellerNick.StartsWith("AS:"))
+                            else if (message.SellerNick.StartsWith("AS:"))
                             {
                                 chanel = "1688";
                             }
-                            else if (message2.SellerNick.StartsWith("PD:"))
+                            else if (message.SellerNick.StartsWith("PD:"))
                             {
                                 chanel = "PIN_DUO_DUO";
                             }
-                            else if (message2.SellerNick.StartsWith("DY:"))
+                            else if (message.SellerNick.StartsWith("DY:"))
                             {
                                 chanel = "DOU_YIN";
                             }
-                            else if (message2.SellerNick.StartsWith("KS:"))
+                            else if (message.SellerNick.StartsWith("KS:"))
                             {
                                 chanel = "KUAI_SHOU";
                             }
-                            else if (message2.SellerNick.IndexOf(":") > 0)
+                            else if (message.SellerNick.IndexOf(":") > 0)
                             {
                                 chanel = "OTHERS";
                             }
@@ -166,118 +166,118 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         chanel = "OTHERS";
                     }
-                    domain5.OrderChannelsType = chanel;
-                    domain5.TradeOrderList = BuildFullOrderIdList(str3);
-                    item.OrderInfo = domain5;
-                    WaybillRequest.PackageInfoDtoDomain domain6 = new WaybillRequest.PackageInfoDtoDomain();
-                    string packageId = message2.PackageId;
+                    orderInfo.OrderChannelsType = chanel;
+                    orderInfo.TradeOrderList = BuildFullOrderIdList(orderId);
+                    item.OrderInfo = orderInfo;
+                    WaybillRequest.PackageInfoDtoDomain packageInfo = new WaybillRequest.PackageInfoDtoDomain();
+                    string packageId = message.PackageId;
                     // The request needs a package id, so "-1" stands in when there is none.
                     // item.PackageId keeps the raw, possibly empty value.
-                    domain6.Id = string.IsNullOrEmpty(packageId) ? "-1" : packageId;
-                    item.PackageId = message2.PackageId;
-                    List<WaybillRequest.ItemDomain> list5 = new List<WaybillRequest.ItemDomain>();
+                    packageInfo.Id = string.IsNullOrEmpty(packageId) ? "-1" : packageId;
+                    item.PackageId = message.PackageId;
+                    List<WaybillRequest.ItemDomain> items = new List<WaybillRequest.ItemDomain>();
                     // One item per non-blank line, each with count 1. Names are cut to 128
                     // characters and at most 100 items are sent. With no lines, a single
                     // placeholder item is used.
-                    string[] strArray2 = message2[this.wareExplainFormat].ToString().Split(new char[] { '\n' });
-                    foreach (string str8 in strArray2)
+                    string[] lines = message[this.wareExplainFormat].ToString().Split(new char[] { '\n' });
+                    foreach (string line in lines)
                     {
-                        if (str8.Trim().Length > 0)
+                        if (line.Trim().Length > 0)
                         {
-                            WaybillRequest.ItemDomain domain9 = new WaybillRequest.ItemDomain {
+                            WaybillRequest.ItemDomain packageItem = new WaybillRequest.ItemDomain {
                                 Count = 1L,
-                                Name = str8.Trim()
+                                Name = line.Trim()
                             };
-                            if (domain9.Name.Length > 128)
+                            if (packageItem.Name.Length > 128)
                             {
-                                domain9.Name = domain9.Name.Substring(0, 128);
+                                packageItem.Name = packageItem.Name.Substring(0, 128);
                             }
-                            list5.Add(domain9);
-                            if (list5.Count >= 100)
+                            items.Add(packageItem);
+                            if (items.Count >= 100)
                             {
                                 break;
                             }
                         }
                     }
-                    if (list5.Count <= 0)
+                    if (items.Count <= 0)
                     {
-                        list5.Add(new WaybillRequest.ItemDomain {
+                        items.Add(new WaybillRequest.ItemDomain {
                             Count = 1L,
                             Name = "其他货品"
                         });
                     }
-                    domain6.Items = list5;
-                    if (!string.IsNullOrEmpty(message2.Weight))
+                    packageInfo.Items = items;
+                    if (!string.IsNullOrEmpty(message.Weight))
                     {
                         // "1.25KG" becomes 1250. The cast truncates, so anything under 0.001 gives
                         // 0 and no weight is sent.
-                        long num2 = (long) (Utility.ParseDecimal(message2.Weight.Replace("KG", string.Empty).Trim()) * 1000M);
-                        if (num2 > 0L)
+                        long grams = (long) (Utility.ParseDecimal(message.Weight.Replace("KG", string.Empty).Trim()) * 1000M);
+                        if (grams > 0L)
                         {
-                            domain6.Weight = new long?(num2);
+                            packageInfo.Weight = new long?(grams);
                         }
                     }
                     if ("SF".Equals(this.WlbServer.ParentCpCode))
                     {
-                        domain6.GoodsDescription = "普通货品";
+                        packageInfo.GoodsDescription = "普通货品";
                         if (!string.IsNullOrEmpty(UserSetting.GoodsDescription))
                         {
-                            domain6.GoodsDescription = UserSetting.GoodsDescription;
+                            packageInfo.GoodsDescription = UserSetting.GoodsDescription;
                         }
                     }
-                    item.PackageInfo = domain6;
-                    WaybillRequest.RecipientInfoDtoDomain domain7 = new WaybillRequest.RecipientInfoDtoDomain();
-                    WaybillRequest.AddressDtoDomain domain8 = new WaybillRequest.AddressDtoDomain {
-                        Province = message2.ReceiverProvince,
-                        City = message2.ReceiverCity,
-                        District = message2.ReceiverTown,
-                        Detail = message2.ReceiverAddress
+                    item.PackageInfo = packageInfo;
+                    WaybillRequest.RecipientInfoDtoDomain recipient = new WaybillRequest.RecipientInfoDtoDomain();
+                    WaybillRequest.AddressDtoDomain recipientAddress = new WaybillRequest.AddressDtoDomain {
+                        Province = message.ReceiverProvince,
+                        City = message.ReceiverCity,
+                        District = message.ReceiverTown,
+                        Detail = message.ReceiverAddress
                     };
-                    domain7.Address = domain8;
-                    domain7.Mobile = message2.ReceiverMobile;
-                    domain7.Name = message2.ReceiverName;
-                    domain7.Phone = message2.ReceiverTel;
-                    item.Recipient = domain7;
+                    recipient.Address = recipientAddress;
+                    recipient.Mobile = message.ReceiverMobile;
+                    recipient.Name = message.ReceiverName;
+                    recipient.Phone = message.ReceiverTel;
+                    item.Recipient = recipient;
                     // Masked contact details (containing '*') cannot be used directly. Passing
                     // oaid or caid plus the trade id lets the platform resolve the real recipient.
                     // Without an oaid, nothing is added.
-                    if ((message2.Trade != null) && (((domain7.Mobile != null) && domain7.Mobile.Contains("*")) || ((domain7.Phone != null) && domain7.Phone.Contains("*"))))
+                    if ((message.Trade != null) && (((recipient.Mobile != null) && recipient.Mobile.Contains("*")) || ((recipient.Phone != null) && recipient.Phone.Contains("*"))))
                     {
-                        if (!string.IsNullOrEmpty(message2.Trade.Oaid))
+                        if (!string.IsNullOrEmpty(message.Trade.Oaid))
                         {
                             // For these seller prefixes the stored id may be either kind, and
                             // IsCaid decides which field it goes in. Sellers with any other prefix
                             // get no oaid, only the trade id.
-                            if (message2.Trade.SellerNick.StartsWith("AS:") || message2.Trade.SellerNick.StartsWith("AL:"))
+                            if (message.Trade.SellerNick.StartsWith("AS:") || message.Trade.SellerNick.StartsWith("AL:"))
                             {
-                                if (AlibabaUtil.IsCaid(message2.Trade.Oaid))
+                                if (AlibabaUtil.IsCaid(message.Trade.Oaid))
                                 {
-                                    domain7.Caid = message2.Trade.Oaid;
+                                    recipient.Caid = message.Trade.Oaid;
                                 }
                                 else
                                 {
-                                    domain7.Oaid = message2.Trade.Oaid;
+                                    recipient.Oaid = message.Trade.Oaid;
                                 }
                             }
-                            else if (!message2.Trade.SellerNick.Contains(":"))
+                            else if (!message.Trade.SellerNick.Contains(":"))
                             {
-                                domain7.Oaid = message2.Trade.Oaid;
+                                recipient.Oaid = message.Trade.Oaid;
                             }
-                            domain7.Tid = message2.Trade.Tid.ToString();
-                            string receiverTown = message2.Trade.ReceiverTown;
-                            // Town is set only for township-level names ending in 镇 or 乡. domain8
-                            // is the same object as domain7.Address, so setting it here still
+                            recipient.Tid = message.Trade.Tid.ToString();
+                            string receiverTown = message.Trade.ReceiverTown;
+                            // Town is set only for township-level names ending in 镇 or 乡. recipientAddress
+                            // is the same object as recipient.Address, so setting it here still
                             // reaches the request.
                             if (!string.IsNullOrEmpty(receiverTown) && (receiverTown.Trim().EndsWith("镇") || receiverTown.Trim().EndsWith("乡")))
                             {
-                                domain8.Town = receiverTown;
+                                recipientAddress.Town = receiverTown;
                             }
                         }
                     }
                     if (this.cainiaoStdtemplateUrl != null)
                     {
                         item.TemplateUrl = this.cainiaoStdtemplateUrl;
-                        if (this.WlbServer.CpCode.Equals("FWSY") && !flag)
+                        if (this.WlbServer.CpCode.Equals("FWSY") && !useFixedCpCode)
                         {
                             item.TemplateUrl = "http://cloudprint.cainiao.com/template/standard/490207/7";
                         }
@@ -307,30 +307,30 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // These distribution orders carry the real upstream order in TradeAttr. Its
                     // oaid replaces any caid, its order number becomes the Tid, and its channel
                     // overrides the one chosen above.
-                    if ((((message2.Trade != null) && (message2.Trade.SellerNick != null)) && (message2.Trade.BuyerNick != null)) && ((message2.Trade.SellerNick.StartsWith("AL:") && message2.Trade.BuyerNick.StartsWith("tb:")) && !string.IsNullOrEmpty(message2.Trade.TradeAttr)))
+                    if ((((message.Trade != null) && (message.Trade.SellerNick != null)) && (message.Trade.BuyerNick != null)) && ((message.Trade.SellerNick.StartsWith("AL:") && message.Trade.BuyerNick.StartsWith("tb:")) && !string.IsNullOrEmpty(message.Trade.TradeAttr)))
                     {
-                        JsonObject obj5 = new JsonObject();
+                        JsonObject tradeAttr = new JsonObject();
                         try
                         {
-                            obj5.Import(new JsonTextReader(new StringReader(message2.Trade.TradeAttr)));
-                            if (obj5.Contains("encryptOutOrderInfo"))
+                            tradeAttr.Import(new JsonTextReader(new StringReader(message.Trade.TradeAttr)));
+                            if (tradeAttr.Contains("encryptOutOrderInfo"))
                             {
-                                JsonObject obj6 = obj5["encryptOutOrderInfo"] as JsonObject;
-                                if (obj6.Contains("oaid"))
+                                JsonObject outOrderInfo = tradeAttr["encryptOutOrderInfo"] as JsonObject;
+                                if (outOrderInfo.Contains("oaid"))
                                 {
-                                    domain7.Caid = null;
-                                    domain7.Oaid = (string) obj6["oaid"];
+                                    recipient.Caid = null;
+                                    recipient.Oaid = (string) outOrderInfo["oaid"];
                                 }
-                                tidXML = (string) obj6["outPlatformOrderNo"];
-                                domain7.Tid = tidXML;
-                                string str11 = (string) obj6["outChannel"];
-                                if ("tm".Equals(str11))
+                                tidXML = (string) outOrderInfo["outPlatformOrderNo"];
+                                recipient.Tid = tidXML;
+                                string outChannel = (string) outOrderInfo["outChannel"];
+                                if ("tm".Equals(outChannel))
                                 {
-                                    domain5.OrderChannelsType = "TM";
+                                    orderInfo.OrderChannelsType = "TM";
                                 }
                                 else
                                 {
-                                    domain5.OrderChannelsType = "TB";
+                                    orderInfo.OrderChannelsType = "TB";
                                 }
                             }
                         }
@@ -344,132 +344,132 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // group's current request.
                     if ((expressCode != null) && (expressCode.Length > 2))
                     {
-                        ApplyNewRequestData data2 = new ApplyNewRequestData();
-                        data2.CpCode = this.WlbServer.ParentCpCode;
-                        data2.ProductCode = productCode;
+                        ApplyNewRequestData numberedOrder = new ApplyNewRequestData();
+                        numberedOrder.CpCode = this.WlbServer.ParentCpCode;
+                        numberedOrder.ProductCode = productCode;
                         if (!"default".Equals(this.WlbServer.BrandCode))
                         {
-                            data2.BrandCode = this.WlbServer.BrandCode;
-                            if (flag)
+                            numberedOrder.BrandCode = this.WlbServer.BrandCode;
+                            if (useFixedCpCode)
                             {
-                                data2.CpCode = "LE09252050";
-                                data2.BrandCode = null;
+                                numberedOrder.CpCode = "LE09252050";
+                                numberedOrder.BrandCode = null;
                             }
                         }
-                        data2.CustomerCode = selectedItem.CustomerCode;
-                        data2.Sender = BuildSenderInfo(address, message2.SenderName, message2.SenderMobile, message2.SenderTel);
+                        numberedOrder.CustomerCode = selectedItem.CustomerCode;
+                        numberedOrder.Sender = BuildSenderInfo(address, message.SenderName, message.SenderMobile, message.SenderTel);
                         item.MailNo = expressCode;
-                        data2.TradeOrderInfoDtos.Add(item);
-                        data2.NeedEncrypt = CainiaoPrinterManager.IsEncryptVersion;
-                        list3.Add(data2);
+                        numberedOrder.TradeOrderInfoDtos.Add(item);
+                        numberedOrder.NeedEncrypt = CainiaoPrinterManager.IsEncryptVersion;
+                        numberedOrders.Add(numberedOrder);
                     }
                     else
                     {
                         // The last entry is always the current group's request, because one is
                         // added per group above and overflow requests are appended after it. For
                         // example, 23 rows in one group become requests of 10, 10 and 3.
-                        ApplyNewRequestData data3 = orders[orders.Count - 1];
-                        if (data3.TradeOrderInfoDtos.Count >= 10)
+                        ApplyNewRequestData groupOrder = orders[orders.Count - 1];
+                        if (groupOrder.TradeOrderInfoDtos.Count >= 10)
                         {
-                            data3 = new ApplyNewRequestData();
-                            orders.Add(data3);
+                            groupOrder = new ApplyNewRequestData();
+                            orders.Add(groupOrder);
                         }
                         // A new request starts without a Sender, so carrier, brand and product
                         // settings are filled in only by the first order added to it.
-                        if (data3.Sender == null)
+                        if (groupOrder.Sender == null)
                         {
-                            data3.Sender = BuildSenderInfo(address, message2.SenderName, message2.SenderMobile, message2.SenderTel);
-                            data3.CustomerCode = selectedItem.CustomerCode;
-                            data3.CpCode = this.WlbServer.ParentCpCode;
+                            groupOrder.Sender = BuildSenderInfo(address, message.SenderName, message.SenderMobile, message.SenderTel);
+                            groupOrder.CustomerCode = selectedItem.CustomerCode;
+                            groupOrder.CpCode = this.WlbServer.ParentCpCode;
                             if (!"default".Equals(this.WlbServer.BrandCode))
                             {
-                                data3.BrandCode = this.WlbServer.BrandCode;
-                                if (flag)
+                                groupOrder.BrandCode = this.WlbServer.BrandCode;
+                                if (useFixedCpCode)
                                 {
-                                    data3.CpCode = "LE09252050";
-                                    data3.BrandCode = null;
+                                    groupOrder.CpCode = "LE09252050";
+                                    groupOrder.BrandCode = null;
                                 }
                             }
                             // Batched requests get a ProductCode only on these branches, while
                             // pre-numbered requests always get one. For DBKD, STANDARD_EXPRESS is
                             // cleared and no product code is sent.
-                            if ("SF".Equals(data3.BrandCode) || "LE04284890".Equals(data3.CpCode))
+                            if ("SF".Equals(groupOrder.BrandCode) || "LE04284890".Equals(groupOrder.CpCode))
                             {
-                                data3.ProductCode = productCode;
+                                groupOrder.ProductCode = productCode;
                                 // int.Parse needs a numeric value in the pay method list. It is
                                 // read only while the panel is shown.
                                 if (this.pnlPayMethod.Visible && !string.IsNullOrEmpty(this.cmbPayMethod.SelectedValue.ToString()))
                                 {
                                     JsonObject payMethodInfo = new JsonObject();
                                     payMethodInfo.Put("payMethod", int.Parse(this.cmbPayMethod.SelectedValue.ToString()));
-                                    data3.ExtraInfo = payMethodInfo.ToString();
+                                    groupOrder.ExtraInfo = payMethodInfo.ToString();
                                 }
                             }
-                            else if (!"JDKD".Equals(data3.BrandCode) && "DBKD".Equals(data3.CpCode))
+                            else if (!"JDKD".Equals(groupOrder.BrandCode) && "DBKD".Equals(groupOrder.CpCode))
                             {
-                                data3.ProductCode = productCode;
-                                if ("STANDARD_EXPRESS".Equals(data3.ProductCode))
+                                groupOrder.ProductCode = productCode;
+                                if ("STANDARD_EXPRESS".Equals(groupOrder.ProductCode))
                                 {
-                                    data3.ProductCode = null;
+                                    groupOrder.ProductCode = null;
                                 }
                             }
-                            data3.NeedEncrypt = CainiaoPrinterManager.IsEncryptVersion;
+                            groupOrder.NeedEncrypt = CainiaoPrinterManager.IsEncryptVersion;
                         }
-                        data3.TradeOrderInfoDtos.Add(item);
+                        groupOrder.TradeOrderInfoDtos.Add(item);
                     }
                     // Results are keyed by order and package. A repeated key overwrites the
                     // earlier entry.
-                    string key = BuildWaybillKey(str3, packageId);
-                    WlbWaybillCodeV2 v2 = new WlbWaybillCodeV2();
-                    v2.Branch = selectedItem.BranchCode;
-                    v2.ProductType = this.GetProductTypeName();
-                    v2.SellerNick = message2.SellerNick;
-                    v2.OrderId = str3;
-                    v2.PackageId = packageId;
-                    v2.CP = this.WlbServer.CpCode;
-                    v2.Province = message2.ReceiverProvince;
-                    v2.City = message2.ReceiverCity;
-                    v2.Town = message2.ReceiverTown;
-                    v2.Address = message2.ReceiverAddress;
-                    v2.Mobile = message2.ReceiverMobile;
-                    if (string.IsNullOrEmpty(v2.Mobile))
+                    string key = BuildWaybillKey(orderId, packageId);
+                    WlbWaybillCodeV2 waybillCode = new WlbWaybillCodeV2();
+                    waybillCode.Branch = selectedItem.BranchCode;
+                    waybillCode.ProductType = this.GetProductTypeName();
+                    waybillCode.SellerNick = message.SellerNick;
+                    waybillCode.OrderId = orderId;
+                    waybillCode.PackageId = packageId;
+                    waybillCode.CP = this.WlbServer.CpCode;
+                    waybillCode.Province = message.ReceiverProvince;
+                    waybillCode.City = message.ReceiverCity;
+                    waybillCode.Town = message.ReceiverTown;
+                    waybillCode.Address = message.ReceiverAddress;
+                    waybillCode.Mobile = message.ReceiverMobile;
+                    if (string.IsNullOrEmpty(waybillCode.Mobile))
                     {
-                        v2.Mobile = message2.ReceiverTel;
+                        waybillCode.Mobile = message.ReceiverTel;
                     }
-                    v2.Name = message2.ReceiverName;
-                    if (!string.IsNullOrEmpty(message2.Weight))
+                    waybillCode.Name = message.ReceiverName;
+                    if (!string.IsNullOrEmpty(message.Weight))
                     {
                         // Stored in the unit entered, not multiplied by 1000 as in the request.
-                        v2.Weight = Utility.ParseDecimal(message2.Weight.Replace("KG", string.Empty).Trim());
+                        waybillCode.Weight = Utility.ParseDecimal(message.Weight.Replace("KG", string.Empty).Trim());
                     }
-                    v2.PrintConfig = message2[this.wareExplainFormat].ToString();
-                    v2.Memo = message2.OrderNote;
+                    waybillCode.PrintConfig = message[this.wareExplainFormat].ToString();
+                    waybillCode.Memo = message.OrderNote;
                     if (!string.IsNullOrEmpty(tidXML))
                     {
-                        v2.Memo = v2.Memo + ",淘宝加密分销" + tidXML;
+                        waybillCode.Memo = waybillCode.Memo + ",淘宝加密分销" + tidXML;
                     }
-                    this.wlbWaybillCodeV2Result[key] = v2;
+                    this.wlbWaybillCodeV2Result[key] = waybillCode;
                 }
             }
             // Requests left empty are dropped; this happens when every row of a group had a mail
             // number. Batched requests are submitted before the pre-numbered ones.
-            List<ApplyNewRequestData> list6 = new List<ApplyNewRequestData>();
-            foreach (ApplyNewRequestData data4 in orders)
+            List<ApplyNewRequestData> submitOrders = new List<ApplyNewRequestData>();
+            foreach (ApplyNewRequestData order in orders)
             {
-                if (data4.TradeOrderInfoDtos.Count > 0)
+                if (order.TradeOrderInfoDtos.Count > 0)
                 {
-                    list6.Add(data4);
-                    Utility.WriteLine("group " + list6.Count + ",count=" + data4.TradeOrderInfoDtos.Count);
+                    submitOrders.Add(order);
+                    Utility.WriteLine("group " + submitOrders.Count + ",count=" + order.TradeOrderInfoDtos.Count);
                 }
             }
-            list6.AddRange(list3);
-            if (list6.Count <= 0)
+            submitOrders.AddRange(numberedOrders);
+            if (submitOrders.Count <= 0)
             {
                 MessageBox.Show("没有可打印的订单数据");
             }
             else
             {
-                this.Submit(list6);
+                this.Submit(submitOrders);
                 if (Utility.IsJoinInDY())
                 {
                     DouYinUtil.ReportOrderSend(this.ExpressList, "菜鸟电子面单", "https://global.link.cainiao.com/");
@@ -518,24 +518,24 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return "\"0\"";
             }
-            string[] strArray = orderIds.Split(new char[] { ',' });
-            if (strArray.Length > 1)
+            string[] ids = orderIds.Split(new char[] { ',' });
+            if (ids.Length > 1)
             {
                 StringBuilder builder = new StringBuilder();
-                foreach (string str in strArray)
+                foreach (string id in ids)
                 {
-                    if (str.Trim().Length > 0)
+                    if (id.Trim().Length > 0)
                     {
                         if (builder.Length > 0)
                         {
                             builder.Append(",");
                         }
-                        builder.Append("\"" + str + "\"");
+                        builder.Append("\"" + id + "\"");
                     }
                 }
                 return builder.ToString();
             }
-            return ("\"" + strArray[0] + "\"");
+            return ("\"" + ids[0] + "\"");
         }
 
         /// <summary>
@@ -550,19 +550,19 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 list.Add("0");
                 return list;
             }
-            string[] strArray = orderIds.Split(new char[] { ',' });
-            if (strArray.Length > 1)
+            string[] ids = orderIds.Split(new char[] { ',' });
+            if (ids.Length > 1)
             {
-                foreach (string str in strArray)
+                foreach (string id in ids)
                 {
-                    if (str.Trim().Length > 0)
+                    if (id.Trim().Length > 0)
                     {
-                        list.Add(str);
+                        list.Add(id);
                     }
                 }
                 return list;
             }
-            list.Add(strArray[0]);
+            list.Add(ids[0]);
             return list;
         }
 
@@ -600,7 +600,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         public static object[] GetThreePlTimingAttr(Trade trade)
         {
-            object[] objArray = null;
+            object[] result = null;
             if ((trade != null) && (trade.TradeAttr != null))
             {
                 string tradeAttrValue = TopUtil.GetTradeAttrValue(trade.TradeAttr, "3plTiming");
@@ -609,7 +609,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     return new object[] { bool.Parse(tradeAttrValue), TopUtil.GetTradeAttrValue(trade.TradeAttr, "deliveryCps"), TopUtil.GetTradeAttrValue(trade.TradeAttr, "deliveryTime") };
                 }
             }
-            return objArray;
+            return result;
         }
 
         /// <summary>
