@@ -149,14 +149,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void btnOpen_Click(object sender, EventArgs e)
         {
-            OpenFileDialog dialog1 = new OpenFileDialog();
-            dialog1.Filter = "Excel文件|*.xls;*.xlsx;";
-            dialog1.CheckPathExists = true;
-            dialog1.CheckFileExists = true;
-            dialog1.Multiselect = false;
-            if (dialog1.ShowDialog(this).Equals(DialogResult.OK))
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Filter = "Excel文件|*.xls;*.xlsx;";
+            dialog.CheckPathExists = true;
+            dialog.CheckFileExists = true;
+            dialog.Multiselect = false;
+            if (dialog.ShowDialog(this).Equals(DialogResult.OK))
             {
-                this.txtFile.Text = dialog1.FileName;
+                this.txtFile.Text = dialog.FileName;
             }
         }
 
@@ -222,8 +222,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // btnNext2_Click index DestFields by grid row and rely on this.
                             // MatchColumn returns string.Empty when there is no match, and that
                             // value exists in the combo list through the "do not import" entry.
-                            int num5 = this.grdColumns.Rows.Add(new object[] { this.DestFields[k].MustRequest ? "*" : null, this.DestFields[k].Caption, this.MatchColumn(sourceFields, this.DestFields[k].Caption) });
-                            this.grdColumns.Rows[num5].Cells[1].Tag = this.DestFields[k];
+                            int rowIndex = this.grdColumns.Rows.Add(new object[] { this.DestFields[k].MustRequest ? "*" : null, this.DestFields[k].Caption, this.MatchColumn(sourceFields, this.DestFields[k].Caption) });
+                            this.grdColumns.Rows[rowIndex].Cells[1].Tag = this.DestFields[k];
                         }
                         this.step++;
                         this.OnStepChanged();
@@ -265,16 +265,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 control.Visible = false;
             }
-            Control control2 = this.Controls["pnlStep" + this.step];
-            if (control2 != null)
+            Control stepPanel = this.Controls["pnlStep" + this.step];
+            if (stepPanel != null)
             {
-                control2.Visible = true;
+                stepPanel.Visible = true;
                 // The designer places each step panel at a different spot. Every shown panel is
                 // moved to step 1's position, and the form is resized to fit it, with 60 and 80
                 // pixels of margin.
-                control2.Location = this.pnlStep1.Location;
-                this.Width = control2.Width + 60;
-                this.Height = control2.Height + 80;
+                stepPanel.Location = this.pnlStep1.Location;
+                this.Width = stepPanel.Width + 60;
+                this.Height = stepPanel.Height + 80;
             }
         }
 
@@ -285,10 +285,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void btnNext2_Click(object sender, EventArgs e)
         {
-            string str = this.CheckFieldBind();
-            if (str.Length > 0)
+            string unboundFields = this.CheckFieldBind();
+            if (unboundFields.Length > 0)
             {
-                MessageBox.Show("以下数据列必需绑定数据源：\n" + str);
+                MessageBox.Show("以下数据列必需绑定数据源：\n" + unboundFields);
             }
             else
             {
@@ -297,10 +297,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 this.fieldBoundMap = new Dictionary<int, string>();
                 for (int i = 0; i < this.grdColumns.Rows.Count; i++)
                 {
-                    string str2 = this.grdColumns.Rows[i].Cells[2].Value.ToString();
-                    if (str2.Length > 0)
+                    string sourceColumn = this.grdColumns.Rows[i].Cells[2].Value.ToString();
+                    if (sourceColumn.Length > 0)
                     {
-                        this.fieldBoundMap.Add(i, str2);
+                        this.fieldBoundMap.Add(i, sourceColumn);
                     }
                 }
                 if (this.fieldBoundMap.Count <= 0)
@@ -315,16 +315,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     this.grdPreview.ReadOnly = false;
                     this.btnOK.Visible = false;
                     this.grdPreview.Columns.Clear();
-                    foreach (int num2 in this.fieldBoundMap.Keys)
+                    foreach (int fieldIndex in this.fieldBoundMap.Keys)
                     {
                         DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
-                        column.HeaderText = this.DestFields[num2].Caption;
+                        column.HeaderText = this.DestFields[fieldIndex].Caption;
                         // Name and Tag carry the destination field name, and DataPropertyName the
                         // source column. The import table built in btnNext3_Click takes its column
                         // names from Tag.
-                        column.Name = this.DestFields[num2].Name;
-                        column.DataPropertyName = this.fieldBoundMap[num2];
-                        column.Tag = this.DestFields[num2].Name;
+                        column.Name = this.DestFields[fieldIndex].Name;
+                        column.DataPropertyName = this.fieldBoundMap[fieldIndex];
+                        column.Tag = this.DestFields[fieldIndex].Name;
                         this.grdPreview.Columns.Add(column);
                     }
                     // Walks backwards so that RemoveAt does not shift rows that have not been
@@ -394,10 +394,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             using (SolidBrush brush = new SolidBrush(Color.Black))
             {
                 string s = e.RowIndex.ToString();
-                int num = 0;
-                num = Convert.ToInt32(s) + 1;
-                string str2 = num.ToString();
-                e.Graphics.DrawString(str2, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
+                int rowNumber = 0;
+                rowNumber = Convert.ToInt32(s) + 1;
+                string rowNumberText = rowNumber.ToString();
+                e.Graphics.DrawString(rowNumberText, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
             }
         }
 
@@ -444,22 +444,22 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void btnNext3_Click(object sender, EventArgs e)
         {
-            int num2;
+            int index;
             if (this.grdPreview.Rows.Count <= 0)
             {
                 MessageBox.Show("没有可导入的数据行");
             }
             else
             {
-                int num = 0;
-                for (num2 = 0; num2 < this.grdPreview.Rows.Count; num2++)
+                int errorRowCount = 0;
+                for (index = 0; index < this.grdPreview.Rows.Count; index++)
                 {
-                    if ((this.grdPreview.Rows[num2].ErrorText != null) && (this.grdPreview.Rows[num2].ErrorText.Length > 0))
+                    if ((this.grdPreview.Rows[index].ErrorText != null) && (this.grdPreview.Rows[index].ErrorText.Length > 0))
                     {
-                        num++;
+                        errorRowCount++;
                     }
                 }
-                if (((num <= 0) || Utility.ShowConfirmDialog(string.Format("有 {0} 行数据有异常，可能在导入时被忽略，是否继续？", num))))
+                if (((errorRowCount <= 0) || Utility.ShowConfirmDialog(string.Format("有 {0} 行数据有异常，可能在导入时被忽略，是否继续？", errorRowCount))))
                 {
                     // Import table layout: column 0 is "Error" ("1" if the row had a validation
                     // error, else "0"). It is followed by one string column per preview column,
@@ -467,18 +467,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // values.
                     DataTable table = new DataTable();
                     table.Columns.Add("Error", typeof(string));
-                    for (num2 = 0; num2 < this.grdPreview.Columns.Count; num2++)
+                    for (index = 0; index < this.grdPreview.Columns.Count; index++)
                     {
-                        if (this.grdPreview.Columns[num2].Tag != null)
+                        if (this.grdPreview.Columns[index].Tag != null)
                         {
-                            table.Columns.Add(this.grdPreview.Columns[num2].Tag.ToString(), typeof(string));
-                            Utility.WriteLine("Column:" + this.grdPreview.Columns[num2].Tag.ToString());
+                            table.Columns.Add(this.grdPreview.Columns[index].Tag.ToString(), typeof(string));
+                            Utility.WriteLine("Column:" + this.grdPreview.Columns[index].Tag.ToString());
                         }
                     }
-                    for (num2 = 0; num2 < this.grdPreview.Rows.Count; num2++)
+                    for (index = 0; index < this.grdPreview.Rows.Count; index++)
                     {
                         string[] values = new string[this.grdPreview.Columns.Count + 1];
-                        if (!string.IsNullOrEmpty(this.grdPreview.Rows[num2].ErrorText))
+                        if (!string.IsNullOrEmpty(this.grdPreview.Rows[index].ErrorText))
                         {
                             values[0] = "1";
                         }
@@ -490,7 +490,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         {
                             // The trailing comma of toString means DBNull cells become an empty
                             // string here, so handlers see strings only.
-                            values[i + 1] = this.grdPreview.Rows[num2].Cells[i].Value.ToString().Trim();
+                            values[i + 1] = this.grdPreview.Rows[index].Cells[i].Value.ToString().Trim();
                         }
                         table.Rows.Add(values);
                     }
@@ -537,55 +537,55 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void requestImportWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            int num = 0;
-            int num2 = 0;
+            int processedCount = 0;
+            int successCount = 0;
             DataTable argument = e.Argument as DataTable;
             for (int i = 0; i < argument.Rows.Count; i++)
             {
-                num++;
+                processedCount++;
                 // A three-element state with a null third item marks the row as "importing". The
                 // final report for a row has four elements: success count, row index, error flag
                 // and message.
-                this.requestImportWorker.ReportProgress(num, new object[] { num2, i, null });
+                this.requestImportWorker.ReportProgress(processedCount, new object[] { successCount, i, null });
                 // Without an import handler, every row counts as failed.
                 bool isError = true;
                 string errorMsg = null;
                 int rowIndex = i;
                 if (this.importHandler != null)
                 {
-                    ImportEventArgs e2 = new ImportEventArgs();
-                    e2.DataRow = argument.Rows[i];
-                    e2.RowIndex = i;
-                    this.importHandler(this.requestImportWorker, e2);
-                    isError = e2.IsError;
-                    errorMsg = e2.ErrorMsg;
+                    ImportEventArgs importArgs = new ImportEventArgs();
+                    importArgs.DataRow = argument.Rows[i];
+                    importArgs.RowIndex = i;
+                    this.importHandler(this.requestImportWorker, importArgs);
+                    isError = importArgs.IsError;
+                    errorMsg = importArgs.ErrorMsg;
                     // The handler may redirect the status to another row. A negative RowIndex
                     // keeps row i.
-                    if (e2.RowIndex >= 0)
+                    if (importArgs.RowIndex >= 0)
                     {
-                        rowIndex = e2.RowIndex;
+                        rowIndex = importArgs.RowIndex;
                     }
                     // OtherRowsArgs lets one handler call report results for other rows. These are
                     // shown but not added to the success count.
-                    if (e2.OtherRowsArgs.Count > 0)
+                    if (importArgs.OtherRowsArgs.Count > 0)
                     {
-                        foreach (ImportEventArgs args2 in e2.OtherRowsArgs)
+                        foreach (ImportEventArgs otherArgs in importArgs.OtherRowsArgs)
                         {
-                            this.requestImportWorker.ReportProgress(num, new object[] { num2, args2.RowIndex, args2.IsError, args2.ErrorMsg });
+                            this.requestImportWorker.ReportProgress(processedCount, new object[] { successCount, otherArgs.RowIndex, otherArgs.IsError, otherArgs.ErrorMsg });
                         }
                     }
                 }
                 if (!isError)
                 {
-                    num2++;
+                    successCount++;
                 }
-                // num counts processed rows from 1 to N, matching the progress bar maximum set to
+                // processedCount counts processed rows from 1 to N, matching the progress bar maximum set to
                 // the row count in ImportData.
-                this.requestImportWorker.ReportProgress(num, new object[] { num2, rowIndex, isError, errorMsg });
+                this.requestImportWorker.ReportProgress(processedCount, new object[] { successCount, rowIndex, isError, errorMsg });
             }
             argument.Dispose();
             // Result is {total rows, successful rows}. For example, {10, 7} means 3 rows failed.
-            e.Result = new int[] { argument.Rows.Count, num2 };
+            e.Result = new int[] { argument.Rows.Count, successCount };
         }
 
         /// <summary>
@@ -601,22 +601,22 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             else
             {
-                bool flag = (bool)userState[2];
-                if (!flag)
+                bool isError = (bool)userState[2];
+                if (!isError)
                 {
                     this.grdPreview.Rows[index].Cells[0].Value = "成功";
                     this.grdPreview.Rows[index].Cells[0].Style.ForeColor = Color.Blue;
                 }
                 else
                 {
-                    string str = (string)userState[3];
-                    if (string.IsNullOrEmpty(str))
+                    string errorMsg = (string)userState[3];
+                    if (string.IsNullOrEmpty(errorMsg))
                     {
                         this.grdPreview.Rows[index].Cells[0].Value = "失败";
                     }
                     else
                     {
-                        this.grdPreview.Rows[index].Cells[0].Value = "失败:" + str;
+                        this.grdPreview.Rows[index].Cells[0].Value = "失败:" + errorMsg;
                     }
                     this.grdPreview.Rows[index].Cells[0].Style.ForeColor = Color.Red;
                 }
@@ -637,18 +637,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 int[] result = e.Result as int[];
                 this.SuccessRows = result[1];
-                int num = result[0];
+                int total = result[0];
                 // Without a completion handler, a summary is shown here. With one, the handler
                 // reports the result and decides through CloseDialog whether the dialog closes.
                 if (this.importCompletedHandler == null)
                 {
-                    if (this.SuccessRows == num)
+                    if (this.SuccessRows == total)
                     {
                         MessageBox.Show("成功导入 " + this.SuccessRows + " 行数据！");
                     }
                     else if (this.SuccessRows > 0)
                     {
-                        MessageBox.Show("成功导入 " + this.SuccessRows + " 行数据，有 " + (num - this.SuccessRows) + " 行失败了！");
+                        MessageBox.Show("成功导入 " + this.SuccessRows + " 行数据，有 " + (total - this.SuccessRows) + " 行失败了！");
                     }
                     else
                     {
@@ -658,7 +658,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 else
                 {
                     ImportCompletedEventArgs args = new ImportCompletedEventArgs();
-                    args.Total = num;
+                    args.Total = total;
                     args.Success = this.SuccessRows;
                     this.importCompletedHandler(this, args);
                     if (args.CloseDialog)
@@ -701,17 +701,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         public static bool IsEmptyRow(DataRow row)
         {
-            bool flag = true;
+            bool isEmpty = true;
             for (int i = 0; i < row.Table.Columns.Count; i++)
             {
-                object obj2 = row[i];
-                if (((obj2 != null) && !obj2.Equals(DBNull.Value)) && (obj2.ToString().Trim().Length > 0))
+                object value = row[i];
+                if (((value != null) && !value.Equals(DBNull.Value)) && (value.ToString().Trim().Length > 0))
                 {
-                    flag = false;
+                    isEmpty = false;
                     break;
                 }
             }
-            return flag;
+            return isEmpty;
         }
 
         public static bool ContainColumn(DataRow row, string columnName)
@@ -721,12 +721,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         public static List<string> GetColumnNames(DataRow row)
         {
-            List<string> list = new List<string>();
+            List<string> names = new List<string>();
             for (int i = 0; i < row.Table.Columns.Count; i++)
             {
-                list.Add(row.Table.Columns[i].ColumnName);
+                names.Add(row.Table.Columns[i].ColumnName);
             }
-            return list;
+            return names;
         }
 
         private void btnTemplate_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -759,17 +759,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 byte[] result = e.Result as byte[];
                 if (result != null)
                 {
-                    SaveFileDialog dialog1 = new SaveFileDialog();
-                    dialog1.Filter = "Excel文件|*.xls;*.xlsx";
-                    dialog1.AddExtension = true;
+                    SaveFileDialog dialog = new SaveFileDialog();
+                    dialog.Filter = "Excel文件|*.xls;*.xlsx";
+                    dialog.AddExtension = true;
                     // Takes the extension from the URL, e.g. ".xls" for a URL ending in
                     // "template.xls".
-                    dialog1.DefaultExt = Path.GetExtension(this.TemplateUrl);
-                    dialog1.CheckPathExists = true;
-                    dialog1.FileName = "模板文件";
-                    if (dialog1.ShowDialog(this).Equals(DialogResult.OK))
+                    dialog.DefaultExt = Path.GetExtension(this.TemplateUrl);
+                    dialog.CheckPathExists = true;
+                    dialog.FileName = "模板文件";
+                    if (dialog.ShowDialog(this).Equals(DialogResult.OK))
                     {
-                        string fileName = dialog1.FileName;
+                        string fileName = dialog.FileName;
                         try
                         {
                             // FileMode.Create overwrites an existing file of the same name.
