@@ -187,53 +187,53 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                             if (skuMode) {
                                 if (product.SkuItems != null) {
                                     foreach (SkuItem sku in product.SkuItems) {
-                                        TreeListViewItem item2 = new TreeListViewItem(sku.SkuCode, 1);
-                                        item2.SubItems.Add(sku.SkuName);  //产品名称
-                                        item2.SubItems.Add(sku.SkuName);  //规格属性
-                                        item2.SubItems.Add("0");//销售数量
-                                        item2.SubItems.Add("0");//销售金额
-                                        item2.SubItems.Add("0");//商品成本
-                                        item2.SubItems.Add("0");//税金
-                                        item2.SubItems.Add("0");//利润
-                                        item2.SubItems.Add("0");//日均销量
-                                        item2.SubItems.Add(sku.Stock.ToString());//现有库存
-                                        item2.SubItems.Add("0");//可销天数
-                                        item2.SubItems.Add("0");//补货建议
-                                        item2.SubItems.Add(string.Empty);//滞销
+                                        TreeListViewItem childItem = new TreeListViewItem(sku.SkuCode, 1);
+                                        childItem.SubItems.Add(sku.SkuName);  //产品名称
+                                        childItem.SubItems.Add(sku.SkuName);  //规格属性
+                                        childItem.SubItems.Add("0");//销售数量
+                                        childItem.SubItems.Add("0");//销售金额
+                                        childItem.SubItems.Add("0");//商品成本
+                                        childItem.SubItems.Add("0");//税金
+                                        childItem.SubItems.Add("0");//利润
+                                        childItem.SubItems.Add("0");//日均销量
+                                        childItem.SubItems.Add(sku.Stock.ToString());//现有库存
+                                        childItem.SubItems.Add("0");//可销天数
+                                        childItem.SubItems.Add("0");//补货建议
+                                        childItem.SubItems.Add(string.Empty);//滞销
                                         // A SKU without its own shelf shows the product's shelf.
-                                        item2.SubItems.Add(string.IsNullOrEmpty(sku.Shelf)? product.Shelf:sku.Shelf);//货架编号
+                                        childItem.SubItems.Add(string.IsNullOrEmpty(sku.Shelf)? product.Shelf:sku.Shelf);//货架编号
                                         
                                         // In SKU mode a child's Tag is its SKU code, which
                                         // GetStockNum and FindSaleProfit compare against SkuCode
                                         // and Product.
-                                        item2.Tag = sku.SkuCode;
-                                        item.Items.Add(item2);
+                                        childItem.Tag = sku.SkuCode;
+                                        item.Items.Add(childItem);
                                     }
                                 }
                             } else {
                                 List<string> list = Utility.TileSaleProps(product, 1);
                                 if (list != null) {
                                     for (int i = 0; i < list.Count; i++) {
-                                        TreeListViewItem item2 = new TreeListViewItem(product.Code, 1);
-                                        item2.SubItems.Add(list[i]);  //产品名称
-                                        item2.SubItems.Add(list[i]);  //规格属性
-                                        item2.SubItems.Add("0");//销售数量
-                                        item2.SubItems.Add("0");//销售金额
-                                        item2.SubItems.Add("0");//商品成本
-                                        item2.SubItems.Add("0");//税金
-                                        item2.SubItems.Add("0");//利润
-                                        item2.SubItems.Add("0");//日均销量
-                                        item2.SubItems.Add(product.CurrStock.ToString());//现有库存
-                                        item2.SubItems.Add("0");//可销天数
-                                        item2.SubItems.Add("0");//补货建议
-                                        item2.SubItems.Add(string.Empty);//滞销
-                                        item2.SubItems.Add(product.Shelf);//货架编号
+                                        TreeListViewItem childItem = new TreeListViewItem(product.Code, 1);
+                                        childItem.SubItems.Add(list[i]);  //产品名称
+                                        childItem.SubItems.Add(list[i]);  //规格属性
+                                        childItem.SubItems.Add("0");//销售数量
+                                        childItem.SubItems.Add("0");//销售金额
+                                        childItem.SubItems.Add("0");//商品成本
+                                        childItem.SubItems.Add("0");//税金
+                                        childItem.SubItems.Add("0");//利润
+                                        childItem.SubItems.Add("0");//日均销量
+                                        childItem.SubItems.Add(product.CurrStock.ToString());//现有库存
+                                        childItem.SubItems.Add("0");//可销天数
+                                        childItem.SubItems.Add("0");//补货建议
+                                        childItem.SubItems.Add(string.Empty);//滞销
+                                        childItem.SubItems.Add(product.Shelf);//货架编号
                                         
                                         // Outside SKU mode a child's Tag is the spec text from
                                         // TileSaleProps. It is matched against BuildSpecPropsText
                                         // output, so both must produce the same text.
-                                        item2.Tag = list[i];
-                                        item.Items.Add(item2);
+                                        childItem.Tag = list[i];
+                                        item.Items.Add(childItem);
                                     }
                                 }
                             }
@@ -366,16 +366,16 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 if(product.SpecProps == null && product.SkuItems == null) {
                     totalNum = GetStockNum(myStocks, wareHouses, null, null);
                 } else {
-                    double num;
+                    double subItemNum;
                     foreach(TreeListViewItem subItem in treeListView1.Items[i].Items) {
-                        num = 0;
+                        subItemNum = 0;
                         if(skuMode) {
-                            num = GetStockNum(myStocks, wareHouses, null, ((TreeListViewItem)subItem).Tag as string);
+                            subItemNum = GetStockNum(myStocks, wareHouses, null, subItem.Tag as string);
                         } else {
-                            num = GetStockNum(myStocks, wareHouses, ((TreeListViewItem)subItem).Tag as string, null);
+                            subItemNum = GetStockNum(myStocks, wareHouses, subItem.Tag as string, null);
                         }
-                        totalNum += num;
-                        ((TreeListViewItem)subItem).SubItems[9].Text = num.ToString();
+                        totalNum += subItemNum;
+                        subItem.SubItems[9].Text = subItemNum.ToString();
                     }
                 }
                 // Product comes from AppCache.ProductList as a reference type, so the filtered
