@@ -258,8 +258,8 @@ namespace Evmenia.DranoNo.Windows
             }
 
             byte[] bytes = encoding.GetBytes(str);
-            int num = 0;
-            int num2 = 0;
+            int spaceCount = 0;
+            int unsafeCount = 0;
             for (int i = 0; i < bytes.Length; i++)
             {
                 // Each UTF-8 byte is tested on its own, so every byte of a multi-byte character
@@ -267,40 +267,40 @@ namespace Evmenia.DranoNo.Windows
                 char ch = (char)bytes[i];
                 if (ch == ' ')
                 {
-                    num++;
+                    spaceCount++;
                 }
                 else if (!IsUrlSafeChar(ch))
                 {
-                    num2++;
+                    unsafeCount++;
                 }
             }
             // Nothing needs encoding, so the original string is returned as is.
-            if ((num == 0) && (num2 == 0))
+            if ((spaceCount == 0) && (unsafeCount == 0))
             {
                 return str;
             }
             // Spaces become a single '+', so they need no extra room. Each other unsafe byte
             // becomes "%XX" and needs two more bytes. Example: "a b" stays three bytes as "a+b",
             // while "é" is the two UTF-8 bytes C3 A9 and becomes the six bytes "%C3%A9".
-            byte[] buffer = new byte[bytes.Length + (num2 * 2)];
-            int num4 = 0;
+            byte[] buffer = new byte[bytes.Length + (unsafeCount * 2)];
+            int pos = 0;
             for (int j = 0; j < bytes.Length; j++)
             {
-                byte num6 = bytes[j];
-                char ch2 = (char)num6;
-                if (IsUrlSafeChar(ch2))
+                byte b = bytes[j];
+                char ch = (char)b;
+                if (IsUrlSafeChar(ch))
                 {
-                    buffer[num4++] = num6;
+                    buffer[pos++] = b;
                 }
-                else if (ch2 == ' ')
+                else if (ch == ' ')
                 {
-                    buffer[num4++] = 0x2b;
+                    buffer[pos++] = 0x2b;
                 }
                 else
                 {
-                    buffer[num4++] = 0x25;
-                    buffer[num4++] = (byte)IntToHex((num6 >> 4) & 15);
-                    buffer[num4++] = (byte)IntToHex(num6 & 15);
+                    buffer[pos++] = 0x25;
+                    buffer[pos++] = (byte)IntToHex((b >> 4) & 15);
+                    buffer[pos++] = (byte)IntToHex(b & 15);
                 }
             }
             // The buffer holds only ASCII here, so decoding it gives back the escaped text
