@@ -228,31 +228,31 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             else if (Nick.StartsWith("PD:"))
             {
-                string str = PinDuoDuoUtil.UpdateNote(Utility.GetSessionKey(Nick), args[0].ToString(), (int)args[1], args[2].ToString());
-                e.Result = str;
+                string errMsg = PinDuoDuoUtil.UpdateNote(Utility.GetSessionKey(Nick), args[0].ToString(), (int)args[1], args[2].ToString());
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("YZ:"))
             {
-                string str = YouZanUtil.UpdateMemo(args[0].ToString(), Utility.GetSessionKey(Nick), (int)args[1], args[2].ToString());
-                e.Result = str;
+                string errMsg = YouZanUtil.UpdateMemo(args[0].ToString(), Utility.GetSessionKey(Nick), (int)args[1], args[2].ToString());
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("WD:"))
             {
-                string str = WeiDianUtil.ModifyNote(Utility.GetSessionKey(Nick), args[0].ToString(), (int)args[1], args[2].ToString());
-                e.Result = str;
+                string errMsg = WeiDianUtil.ModifyNote(Utility.GetSessionKey(Nick), args[0].ToString(), (int)args[1], args[2].ToString());
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("DY:"))
             {
-                string str = DouYinUtil.PostOrderRemarkAdd(Utility.GetSessionKey(Nick), long.Parse(args[0].ToString()), (int)args[1], args[2].ToString());
-                e.Result = str;
+                string errMsg = DouYinUtil.PostOrderRemarkAdd(Utility.GetSessionKey(Nick), long.Parse(args[0].ToString()), (int)args[1], args[2].ToString());
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("AL:"))
             {
-                string str = string.Empty;
+                string errMsg = string.Empty;
                 int flag = 0;
                 switch ((int)args[1])
                 {
@@ -273,20 +273,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     default:
                         break;
                 }
-                str = AlibabaUtil.UpdateMemo(Utility.GetSessionKey(Nick), long.Parse((string)args[0]), flag, (string)args[2]);
-                e.Result = str;
+                errMsg = AlibabaUtil.UpdateMemo(Utility.GetSessionKey(Nick), long.Parse((string)args[0]), flag, (string)args[2]);
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("KS:"))
             {
-                string str = KuaiShouUtil.AddNote(Nick, Utility.GetSessionKey(Nick), long.Parse((string)args[0]), (int)args[1], args[2].ToString());
-                e.Result = str;
+                string errMsg = KuaiShouUtil.AddNote(Nick, Utility.GetSessionKey(Nick), long.Parse((string)args[0]), (int)args[1], args[2].ToString());
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("HS:"))
             {
-                string str = XiaoHongShuUtil.ModifySellerMarkInfo(Utility.GetSessionKey(Nick), args[0].ToString(), (int)args[1], args[2].ToString());
-                e.Result = str;
+                string errMsg = XiaoHongShuUtil.ModifySellerMarkInfo(Utility.GetSessionKey(Nick), args[0].ToString(), (int)args[1], args[2].ToString());
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("WX:"))
@@ -297,8 +297,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     e.Result = "店铺" + Nick + "未授权，请重新授权！";
                     return;
                 }
-                string str = WXUtil.UpdateMerchantNote(wxStatus.UserId.ToString(), args[0].ToString(), args[2].ToString());
-                e.Result = str;
+                string errMsg = WXUtil.UpdateMerchantNote(wxStatus.UserId.ToString(), args[0].ToString(), args[2].ToString());
+                e.Result = errMsg;
                 return;
             }
             else if (Nick.StartsWith("DW:"))
@@ -309,13 +309,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     e.Result = "店铺" + Nick + "未授权，请重新授权！";
                     return;
                 }
-                string str = DeWuUtil.PostOrderTag(wxStatus.Nick, wxStatus.SessionKey, args[0].ToString(), (int)args[1]);
+                string errMsg = DeWuUtil.PostOrderTag(wxStatus.Nick, wxStatus.SessionKey, args[0].ToString(), (int)args[1]);
                 string remark = args[2].ToString();
                 if (remark.Length > 0)
                 {
-                    str = DeWuUtil.PostOrderRemark(wxStatus.Nick, wxStatus.SessionKey, args[0].ToString(), remark);
+                    errMsg = DeWuUtil.PostOrderRemark(wxStatus.Nick, wxStatus.SessionKey, args[0].ToString(), remark);
                 }
-                e.Result = str;
+                e.Result = errMsg;
                 return;
             }
             else //淘宝
