@@ -488,16 +488,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// Returns null on success and the error text otherwise. Quantity is truncated, so 12.9
         /// sends 12.
         /// </summary>
-        private static string SubmitFXProductStockNum(string[] topAppData, long pid, double num)
+        private static string SubmitFXProductStockNum(string[] topAppData, long pid, double quantity)
         {
             string ret = null;
             topsdk.Request.FenxiaoProductUpdateRequest req = new topsdk.Request.FenxiaoProductUpdateRequest();
             req.Pid = pid;
-            req.Quantity = (long)num;
+            req.Quantity = (long)quantity;
 
             // With autoOnsale the product is also put on shelf, but only for a positive quantity.
             // Zero leaves its status unchanged.
-            if (autoOnsale && num > 0)
+            if (autoOnsale && quantity > 0)
             {
                 req.Status = "up";
             }
@@ -530,13 +530,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// <summary>
         /// properties picks the SKU within product pid. No shelf status is sent here.
         /// </summary>
-        private static string SubmitFXProductStockNum(string[] topAppData, long pid, string properties, double num)
+        private static string SubmitFXProductStockNum(string[] topAppData, long pid, string properties, double quantity)
         {
             string ret = null;
             topsdk.Request.FenxiaoProductSkuUpdateRequest req = new topsdk.Request.FenxiaoProductSkuUpdateRequest();
             req.ProductId = pid;
             req.Properties = properties;
-            req.Quantity = (long)num;
+            req.Quantity = (long)quantity;
 
             TopClient client = new TopClient(topAppData[0], topAppData[1], topAppData[2]);
 
@@ -568,7 +568,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// Returns null on success. The quantity is sent as text of the truncated value, 7.6
         /// becoming "7".
         /// </summary>
-        private static string SubmitJDStockNum(string sessionKey, string skuCode, double num)
+        private static string SubmitJDStockNum(string sessionKey, string skuCode, double quantity)
         {
             string ret = null;
 
@@ -576,7 +576,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             jdsdk.Request.SkuStockUpdateRequest sr = new jdsdk.Request.SkuStockUpdateRequest();
             sr.outerId = skuCode;
-            sr.quantity = ((long)num).ToString();
+            sr.quantity = ((long)quantity).ToString();
 
             jdsdk.Response.SkuStockUpdateResponse response = jdClient.Request<jdsdk.Response.SkuStockUpdateResponse>(sr);
             if (response != null)
@@ -609,7 +609,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// <summary>
         /// Same update addressed by JD SKU id. Error text is passed through unchanged.
         /// </summary>
-        private static string SubmitJDStockNum(string sessionKey, long skuId, double num)
+        private static string SubmitJDStockNum(string sessionKey, long skuId, double quantity)
         {
             string ret = null;
 
@@ -617,7 +617,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             jdsdk.Request.SkuStockUpdateRequest sr = new jdsdk.Request.SkuStockUpdateRequest();
             sr.skuId = skuId.ToString();
-            sr.quantity = ((long)num).ToString();
+            sr.quantity = ((long)quantity).ToString();
 
             jdsdk.Response.SkuStockUpdateResponse response = jdClient.Request<jdsdk.Response.SkuStockUpdateResponse>(sr);
             if (response != null)
@@ -649,7 +649,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// gives a single failure segment. Quantities at or below zero send 0 and fractions are
         /// truncated, so -3 sends 0 and 5.8 sends 5.
         /// </summary>
-        private static string SubmitPDDStockNum(string sessionKey, List<topsdk.Domain.Item> items, string outerId, string skuCode, double num)
+        private static string SubmitPDDStockNum(string sessionKey, List<topsdk.Domain.Item> items, string outerId, string skuCode, double quantity)
         {
             StringBuilder report = new StringBuilder();
             if (items.Count > 0)
@@ -659,7 +659,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 foreach (topsdk.Domain.Item it in items)
                 {
-                    vNum = num <= 0 ? 0 : (long)num;
+                    vNum = quantity <= 0 ? 0 : (long)quantity;
                     string err = null;
                     // An empty SKU code falls back to the item outer id.
                     List<topsdk.Domain.Sku> matchSkus = FindSkuWithSkuCode(it, string.IsNullOrEmpty(skuCode) ? outerId : skuCode);
