@@ -420,18 +420,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
             StringBuilder tip = new StringBuilder();
             if (item.StockDetail != null && item.StockDetail.Count > 0)
             {
-                foreach (Stock s1 in item.StockDetail)
+                foreach (Stock stock in item.StockDetail)
                 {
-                    if (s1.ItemId == item.ItemId
-                        && s1.WareHouseId == whId)
+                    if (stock.ItemId == item.ItemId
+                        && stock.WareHouseId == whId)
                     {
-                        List<Prop> specList = Prop.ParseXml(s1.SpecProps);
+                        List<Prop> specList = Prop.ParseXml(stock.SpecProps);
                         foreach (Prop prop in specList)
                         {
                             tip.Append(prop.Value);
                             tip.Append(" ");
                         }
-                        tip.AppendFormat("({0}{1})", s1.EndNum, item.Unit);
+                        tip.AppendFormat("({0}{1})", stock.EndNum, item.Unit);
                         tip.AppendLine();
                     }
                 }
@@ -556,14 +556,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 double stockSum = 0;
                 for (int j = 0; j < AppCache.WareHouseList.Count; j++)
                 {
-                    double num = 0;
+                    double warehouseStock = 0;
                     StringBuilder tooltips = new StringBuilder();
                     if (skuMode)
                     {
                         if (item.SkuItems == null || item.SkuItems.Count <= 0)
                         {
-                            num = GetStockByWH(stocks, AppCache.WareHouseList[j].WareHouseId, null);
-                            stockSum += num;
+                            warehouseStock = GetStockByWH(stocks, AppCache.WareHouseList[j].WareHouseId, null);
+                            stockSum += warehouseStock;
                             grdProduct.Rows[i].Cells[8 + j].ReadOnly = false;
                         }
                         else
@@ -571,10 +571,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             foreach (SkuItem skuItem in item.SkuItems)
                             {
                                 double skuValue = GetStockByWH(stocks, AppCache.WareHouseList[j].WareHouseId, skuItem.SkuCode);
-                                num += skuValue;
+                                warehouseStock += skuValue;
                                 tooltips.AppendLine(string.Format("{0} ({1}{2})", skuItem.SkuName, skuValue, item.Unit));
                             }
-                            stockSum += num;
+                            stockSum += warehouseStock;
                         }
                     }
                     else
@@ -582,8 +582,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         // Outside SKU mode a product counts as plain only when SpecProps is null.
                         if (item.SpecProps == null)
                         {
-                            num = GetStockByWH(stocks, AppCache.WareHouseList[j].WareHouseId, null);
-                            stockSum += num;
+                            warehouseStock = GetStockByWH(stocks, AppCache.WareHouseList[j].WareHouseId, null);
+                            stockSum += warehouseStock;
                             grdProduct.Rows[i].Cells[8 + j].ReadOnly = false;
                         }
                         else
@@ -599,14 +599,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 for (int jj = 0; jj < dictProps.Count; jj++)
                                 {
                                     double skuValue = GetStockByWH(stocks, AppCache.WareHouseList[j].WareHouseId, dictProps[jj]);
-                                    num += skuValue;
+                                    warehouseStock += skuValue;
                                     tooltips.AppendLine(string.Format("{0} ({1}{2})", strProps[jj], skuValue, item.Unit));
                                 }
-                                stockSum += num;
+                                stockSum += warehouseStock;
                             }
                         }
                     }
-                    grdProduct.Rows[i].Cells[8 + j].Value = num;
+                    grdProduct.Rows[i].Cells[8 + j].Value = warehouseStock;
                     if (tooltips.Length > 0)
                     {
                         grdProduct.Rows[i].Cells[8 + j].ToolTipText = tooltips.ToString();
@@ -1466,15 +1466,15 @@ void dialog_OnImportCompleted(object sender, ImportCompletedEventArgs e)
 
 void dialog_OnRowValidate(DataGridView sender, System.Windows.Forms.DataGridViewRowEventArgs e)
 {
-            DataGridView dataGridView1 = (DataGridView)sender;
+            DataGridView grid = sender;
 
             // Validate the Code entries in the row that has changed.
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                if (dataGridView1.Columns[i].Tag != null)
+                if (grid.Columns[i].Tag != null)
                 {
                     string value = e.Row.Cells[i].Value.ToString().Trim();
-                    switch (dataGridView1.Columns[i].Tag.ToString())
+                    switch (grid.Columns[i].Tag.ToString())
                     {
                         case "Code":
                             if (value.Length <= 0)
@@ -1680,14 +1680,14 @@ void dialog_OnImport(BackgroundWorker sender, ImportEventArgs e)
         // 導入數據時每行數據有效性校驗
         void dialogPDJ_OnRowValidate(DataGridView sender, System.Windows.Forms.DataGridViewRowEventArgs e)
         {
-            DataGridView dataGridView1 = (DataGridView)sender;
+            DataGridView grid = sender;
             // Validate the Code entries in the row that has changed.
             for (int i = 0; i < e.Row.Cells.Count; i++)
             {
-                if (dataGridView1.Columns[i].Tag != null)
+                if (grid.Columns[i].Tag != null)
                 {
                     string value = e.Row.Cells[i].Value.ToString().Trim();
-                    switch (dataGridView1.Columns[i].Tag.ToString())
+                    switch (grid.Columns[i].Tag.ToString())
                     {
                         case "Barcode":
                             if (value.Length <= 0)
