@@ -319,16 +319,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
 					// A child's Tag holds spec text outside SKU mode and a SKU code in SKU mode.
 					// The parent totals are sums over its children.
 					foreach (TreeListViewItem item in treeListView1.Items[r].Items) {
-						double num = 0.0;
+						double childNum = 0.0;
 						if (skuMode) {
-							num = GetStockNum(productStock, warehouseIds, null, item.Tag as string);
+							childNum = GetStockNum(productStock, warehouseIds, null, item.Tag as string);
 						}
 						else {
-							num = GetStockNum(productStock, warehouseIds, item.Tag as string, null);
+							childNum = GetStockNum(productStock, warehouseIds, item.Tag as string, null);
 						}
 
-						totalNum += num;
-						item.SubItems[3].Text = num.ToString();
+						totalNum += childNum;
+						item.SubItems[3].Text = childNum.ToString();
 
 						int lk = 0;
                         if (skuMode)
@@ -366,8 +366,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                     for (int i = treeListView1.Items[r].Items.Count - 1; i >= 0; i--)
                     {
-                        double num = Utility.ParseDouble(treeListView1.Items[r].Items[i].SubItems[3].Text);
-                        if (num <= 0)
+                        double childNum = Utility.ParseDouble(treeListView1.Items[r].Items[i].SubItems[3].Text);
+                        if (childNum <= 0)
                         {
                             treeListView1.Items[r].Items.RemoveAt(i);
                         }
@@ -389,7 +389,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 		}
 
 		private double GetStockNum(List<Stock> stocks, List<int> warehouseIds, string specProps, string skuCode) {
-			double num = 0.0;
+			double totalNum = 0.0;
 			if (stocks == null) return 0.0;
 
 			// At most one stock row counts per warehouse, because each match breaks out of the
@@ -403,7 +403,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 					if (string.IsNullOrEmpty(specProps) && string.IsNullOrEmpty(skuCode)) {
 						if (!string.IsNullOrEmpty(s.SpecProps) || !string.IsNullOrEmpty(s.SkuCode)) continue;
 
-						num += s.EndNum;
+						totalNum += s.EndNum;
 						break;
 					}
 
@@ -412,17 +412,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
 					if (!string.IsNullOrEmpty(specProps)) {
 						if (!specProps.Equals(FrmStockQuery.BuildSpecPropsText(s.SpecProps))) continue;
 
-						num += s.EndNum;
+						totalNum += s.EndNum;
 						break;
 					}
 
 					if (!string.IsNullOrEmpty(skuCode) && skuCode.Equals(s.SkuCode)) {
-						num += s.EndNum;
+						totalNum += s.EndNum;
 						break;
 					}
 				}
 			}
-			return num;
+			return totalNum;
 		}
 
         private TreeListViewItem FindItemByItemId(int productId)
