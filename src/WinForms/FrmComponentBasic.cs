@@ -1695,13 +1695,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// retail price replace the product's. The row Tag is set after EndEdit, and totals count
         /// only rows with a Tag.
         /// </summary>
-        private void PushStockFormItem(Product product, string key, string propsText, double num)
+        private void PushStockFormItem(Product product, string key, string propsText, double quantity)
         {
 				grdProducts.CurrentRow.Cells[0].Value = "[" + product.Code + "]" + product.Name;
 				grdProducts.CurrentRow.Cells[1].Value = propsText;
 				grdProducts.CurrentRow.Cells[1].Tag = key;
 				grdProducts.CurrentRow.Cells[2].Value = product.Unit;
-				grdProducts.CurrentRow.Cells[3].Value = num;
+				grdProducts.CurrentRow.Cells[3].Value = quantity;
 				grdProducts.CurrentRow.Cells[4].Value = product.Cost;
 				grdProducts.CurrentRow.Cells[5].Value = product.Price1;
 
