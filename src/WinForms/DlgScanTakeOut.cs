@@ -207,7 +207,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             Utility.PlayWarningSound();
         }
 
-        private void PushStockFormItem(Product product, double num, double price, Object sku, string spec)
+        private void PushStockFormItem(Product product, double quantity, double price, Object sku, string spec)
         {
             labMessage.Text = "扫描成功，请继续扫描下一个商品";
             labMessage.BackColor = System.Drawing.Color.PaleGreen;
@@ -224,7 +224,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             row.Cells[1].Tag = sku;
             row.Cells[2].Value = product.Unit;
             // Quantity accumulates on the row FindRow returned, e.g. "2" + 1 = "3".
-            row.Cells[3].Value = ((Utility.ParseDouble(row.Cells[3].Value.ToString())) + num).ToString();
+            row.Cells[3].Value = ((Utility.ParseDouble(row.Cells[3].Value.ToString())) + quantity).ToString();
             row.Cells[3].ToolTipText = spec;
 
             // Price is written only while the row's price is zero. A repeat scan keeps the price
