@@ -457,7 +457,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private Object[] BuildRowDataFromDetail(Product product, StockFormDetail sfd, ref Dictionary<string, double> props, ref double totalDisMoney)
         {
             double money = sfd.Money;
-            double num = sfd.Num;
+            double quantity = sfd.Num;
             totalDisMoney += sfd.DiscountMoney;
             // A product missing from the cache is shown with the "[已删]" prefix and the stored item
             // name, and its unit falls back to "件".
@@ -501,15 +501,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             // With specs, the count is the sum of all spec quantities in the group, and money is
             // recomputed from the current detail's price rather than summed. Example: props {A: 2,
-            // B: 3} at price 9.99 gives num 5 and money 49.95.
+            // B: 3} at price 9.99 gives quantity 5 and money 49.95.
             if (props.Count > 0)
             {                
-                num = 0;
+                quantity = 0;
                 foreach (string k in props.Keys)
                 {
-                    num += props[k];
+                    quantity += props[k];
                 }
-                money = Math.Round(num * sfd.Price, 2);
+                money = Math.Round(quantity * sfd.Price, 2);
             }
             double price = sfd.Price;
             // For PR forms owned by another operator, price, money and the
@@ -532,7 +532,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 code,
                                 salePropsText,
                                 unit,
-                                num,
+                                quantity,
                                 price,
                                 money,
                                 sfd.DiscountRate,     
