@@ -161,10 +161,10 @@ namespace Evmenia.DranoNo.Windows
                                     // Assigned before the array is read, so a reply without
                                     // "printers" leaves an empty list and the exception is logged.
                                     printers = new List<string>();
-                                    JsonArray array = jsonData["printers"] as JsonArray;
-                                    for (int i = 0; i < array.Count; i++)
+                                    JsonArray printerArray = jsonData["printers"] as JsonArray;
+                                    for (int i = 0; i < printerArray.Count; i++)
                                     {
-                                        JsonObject item = array.GetObject(i);
+                                        JsonObject item = printerArray.GetObject(i);
                                         string itemStatus = Utility.GetStringValue(item["status"]);
                                         if ("enable".Equals(itemStatus))
                                         {
@@ -295,12 +295,12 @@ namespace Evmenia.DranoNo.Windows
         {
 
             //查询一批任务ID
-            JsonArray array = new JsonArray();
+            JsonArray taskIdArray = new JsonArray();
             foreach (string taskID in taskIDs)
             {
                 if (waybillCodeMap != null && waybillCodeMap.ContainsKey(taskID))
                 {
-                    array.Add(taskID);
+                    taskIdArray.Add(taskID);
                 }
             }
             //发送消息
@@ -308,9 +308,9 @@ namespace Evmenia.DranoNo.Windows
             res.Put("cmd", "getTaskStatus");
             res.Put("requestID", Guid.NewGuid().ToString("N"));
             res.Put("version", "1.0");
-            res.Put("taskID", array);
+            res.Put("taskID", taskIdArray);
             Send(res.ToString());
-            return array.Count;
+            return taskIdArray.Count;
         }
         /// <summary>
         /// Creates the socket and attaches the handlers only once, so repeated calls don't
