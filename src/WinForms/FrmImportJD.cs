@@ -586,10 +586,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             if (results.Contains("data"))
                             {
                                 List<Top.Api.Domain.Item> pageItems = new List<Top.Api.Domain.Item>();
-                                JsonArray array = results["data"] as JsonArray;
-                                for (int j = 0; j < array.Count; j++)
+                                JsonArray wares = results["data"] as JsonArray;
+                                for (int j = 0; j < wares.Count; j++)
                                 {
-                                    JsonObject item = array.GetObject(j);
+                                    JsonObject item = wares.GetObject(j);
                                     long wareId = JdUtil.GetLongValue(item["wareId"]);
                                     Utility.WriteLine(wareId + "");
                                     // A ware already seen on an earlier page is skipped, so each
@@ -640,7 +640,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 {
                                     break;
                                 }
-                                else if (array.Count >= pageSize)
+                                else if (wares.Count >= pageSize)
                                 {
                                     continue;
                                 }
