@@ -42,18 +42,18 @@ namespace Evmenia.DranoNo.Windows
             string xml = Convert.ToBase64String(Encoding.UTF8.GetBytes(YundaOrder.ArrayToXml(orders))); ;
             MyWebClient client = new MyWebClient();
             client.Encoding = Encoding.UTF8;
-            NameValueCollection dictionary = new NameValueCollection();
-            dictionary.Add("partnerid", partnerId);
-            dictionary.Add("version", "1.2");
-            dictionary.Add("request", "data");
-            dictionary.Add("xmldata", xml);
+            NameValueCollection fields = new NameValueCollection();
+            fields.Add("partnerid", partnerId);
+            fields.Add("version", "1.2");
+            fields.Add("request", "data");
+            fields.Add("xmldata", xml);
             // This must be computed after xmldata is final. Any change to the encoded payload
             // after this line invalidates it.
-            dictionary.Add("validation", Sign(xml, partnerId, pwd));
+            fields.Add("validation", Sign(xml, partnerId, pwd));
 
             Entities.ResponseResult result = new Entities.ResponseResult
             {
-                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "order_interface/interface_receive_order__mailno.php", dictionary),
+                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "order_interface/interface_receive_order__mailno.php", fields),
                 Status = client.StatusCode
             };
             client = null;
@@ -184,16 +184,16 @@ namespace Evmenia.DranoNo.Windows
             string xml = Convert.ToBase64String(Encoding.UTF8.GetBytes(orderBuilder.ToString()));
             MyWebClient client = new MyWebClient();
             client.Encoding = Encoding.UTF8;
-            NameValueCollection dictionary = new NameValueCollection();
-            dictionary.Add("partnerid", partnerId);
-            dictionary.Add("version", "1.2");
-            dictionary.Add("request", "cancel_order");
-            dictionary.Add("xmldata", xml);
-            dictionary.Add("validation", Sign(xml, partnerId, pwd));
+            NameValueCollection fields = new NameValueCollection();
+            fields.Add("partnerid", partnerId);
+            fields.Add("version", "1.2");
+            fields.Add("request", "cancel_order");
+            fields.Add("xmldata", xml);
+            fields.Add("validation", Sign(xml, partnerId, pwd));
 
             Entities.ResponseResult result = new Entities.ResponseResult
             {
-                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "order_interface/interface_cancel_order.php", dictionary),
+                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "order_interface/interface_cancel_order.php", fields),
                 Status = client.StatusCode
             };
             client = null;
@@ -294,16 +294,16 @@ namespace Evmenia.DranoNo.Windows
             string xml = Convert.ToBase64String(Encoding.UTF8.GetBytes(orderBuilder.ToString()));
             MyWebClient client = new MyWebClient();
             client.Encoding = Encoding.UTF8;
-            NameValueCollection dictionary = new NameValueCollection();
-            dictionary.Add("partnerid", partnerId);
-            dictionary.Add("version", "1.2");
-            dictionary.Add("request", "data");
-            dictionary.Add("xmldata", xml);
-            dictionary.Add("validation", Sign(xml, partnerId, pwd));
+            NameValueCollection fields = new NameValueCollection();
+            fields.Add("partnerid", partnerId);
+            fields.Add("version", "1.2");
+            fields.Add("request", "data");
+            fields.Add("xmldata", xml);
+            fields.Add("validation", Sign(xml, partnerId, pwd));
 
             Entities.ResponseResult result = new Entities.ResponseResult
             {
-                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "order_interface/interface_order_info.php", dictionary),
+                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "order_interface/interface_order_info.php", fields),
                 Status = client.StatusCode
             };
             client = null;
@@ -400,17 +400,17 @@ namespace Evmenia.DranoNo.Windows
             string xml = Convert.ToBase64String(Encoding.UTF8.GetBytes(ReachOrder.ArrayToXml(orders)));
             MyWebClient client = new MyWebClient();
             client.Encoding = Encoding.UTF8;
-            NameValueCollection dictionary = new NameValueCollection();
-            dictionary.Add("partnerid", partnerId);
+            NameValueCollection fields = new NameValueCollection();
+            fields.Add("partnerid", partnerId);
             // This endpoint is sent version 1.0, while the order calls send 1.2.
-            dictionary.Add("version", "1.0");
-            dictionary.Add("request", "data");
-            dictionary.Add("xmldata", xml);
-            dictionary.Add("validation", Sign(xml, partnerId, pwd));
+            fields.Add("version", "1.0");
+            fields.Add("request", "data");
+            fields.Add("xmldata", xml);
+            fields.Add("validation", Sign(xml, partnerId, pwd));
 
             Entities.ResponseResult result = new Entities.ResponseResult
             {
-                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "pub_crontab/order_select_reach.php", dictionary),
+                Text = client.Post((DEV_USER.Equals(partnerId) ? DEV_SERVER_URL : SERVER_URL) + "pub_crontab/order_select_reach.php", fields),
                 Status = client.StatusCode
             };
             client = null;
@@ -576,11 +576,11 @@ namespace Evmenia.DranoNo.Windows
             order.receiver.mobile = "13800000002";
             order.receiver.phone = "02000000000";
             order.items = new List<YundaOrderItem>();
-            YundaOrderItem item2 = new YundaOrderItem();
-            item2.name = "拖鞋";
-            item2.number = 1;
-            item2.remark = "黑色";
-            order.items.Add(item2);
+            YundaOrderItem secondItem = new YundaOrderItem();
+            secondItem.name = "拖鞋";
+            secondItem.number = 1;
+            secondItem.remark = "黑色";
+            order.items.Add(secondItem);
             orders.Add(order);
 
             YundaApi.PostOrders(orders, DEV_USER,DEV_PWD);
@@ -592,15 +592,15 @@ namespace Evmenia.DranoNo.Windows
         /// </summary>
         public static string Print(string pdfInfos, int port)
         {
-            NameValueCollection dictionary = new NameValueCollection();
-            dictionary.Add("value", pdfInfos);
-            dictionary.Add("docname", "mailpdfm1");
+            NameValueCollection fields = new NameValueCollection();
+            fields.Add("value", pdfInfos);
+            fields.Add("docname", "mailpdfm1");
 
             HttpProc.WebClient client = new HttpProc.WebClient();
             try
             {
                 client.Encoding = Encoding.UTF8;
-                string response = client.DoPost("http://127.0.0.1:" + port + "/ydecx/service/mailpx/printDirect.pdf", dictionary);
+                string response = client.DoPost("http://127.0.0.1:" + port + "/ydecx/service/mailpx/printDirect.pdf", fields);
                 // An exact "success" means success. A reply of 20 characters or fewer also counts
                 // as success if it contains "success" anywhere. For example, "success\r\n" (9
                 // chars) returns null, while a 30-character text containing "success" is returned
@@ -633,15 +633,15 @@ namespace Evmenia.DranoNo.Windows
             // Posts a fixed sample payload to port 9090 and only logs the reply.
             string pdfInfos = "tpr9Rwyil5fCGQdwFiVfrhhaV2R2w+LZMzdZnG7WTHAesbysAY6wgMaVuwaDQtCV2Le53z481oZWFN4Ihv9+WBtQ19K84wz+BfUE4Be4Pe9k94XN0lMqTH+zVwyv7PdXJyiJac3fxJyhntpDC1hmA8Nq2l11q9ycLWWW9q1NneAu3khYCVTZHCbgUY0xCg4DMddibKLbmczhGuB8XU+8SzWgC813M0yp4DHtBPue9TcwFwDstKT4ARKQNybGTVyzg26TOL3c1EM49V/aJJd32Ma/xOUCs+XhkCIkX79rWY5kS560f9ly3cAczOB2jtjFyERoXMmFv3welL7kPhOqpdYmf/YqnNFtvQ8DWUeV6X+HTDKpVmDq/rTn5p/ayI7tUMbtDQ/hfM9Z2/LWUuIay7+a1D9ViUWt/uYWVKC06XKBl1sURRod492Qx3bejWYte/oN+z9bepRwWrvX9n5CYUhwI93nDLCrlkXyWiL1gR3dto9DDOjcqlSH0p0X6XOlzp0qvAh5FdGFYcvzyNBjEZqpqZvEFrU+C56kB2IHrFVovUzkCV60fiLDe2kXmlcuCB7o/UUf5VB0TIveOKhQ581u0lrYmTetg0ct++SmNL24XkIQFGftpO5ic6ZPW/5QdgcvyjEqTJSPwb6tsK8yS8kFH2DAcMZT2xQZpc1Y78A7UA7qzMYVbobpaou92waBl7xSAw7TtBuMFRbQ00CUBRDShp6/3FxbntBYjjrEAihkDcEgE9KnIWQ4QrBdD4zAApsUvnqdeI19QSAJmsRu6maBK2DTewxVwlztLjPLML9yNIuL/uPvg86vMDOeIdsOcYHlJyp9+Prs2mMq/xSyUdFbn5t2U2xMBok2Md/K048iLDXefD+mNEAisxlL+lrCQ4mqdCks0ZwavtaBpRKUZ7Es7SpChXj+3qpe3ltOhqUBH/lDzRMBiS3h5x+0Jb+BFS4r8tqv2Gl8deHG9lmBGFpJitjvrFP4OtSLqG/VgCJUIDRw0cGv07TYkLMTqvdXpHUXNNSIhu0wSAXed1AUBoKfeqv7bnwYURGVNvXSpTgKnBUXMUQqNoMzDO/R8xeiIFX9sy7bcqqoNAAKFc49ycaW2wwwLoDjnhihagaSy4chDIwt7BhTfhcZYz+eS0UpudusGbftFNiXvxSEKnEBpjbr8RpeNoGyh8VMK/dIGG81tAXTIjTObg4iJyA1yOvlUv6+SwP0PtxPrK/aBKrssQ8ZQJcc6JxARMVRMdbD3svmDIZzegieoqJV1HC9MT6bbGwP238x2gSW2wwJ2SoBFt3YTpxFC2II0qN8yneVVd2HO5Ebw5/0S1sMMizuBzwZAHFtsDiFhLTBP4Q3dQbsQtHzb29ARdiEgtm2m+7W3IPi1Qqfv+17Ob+eEo1AhbGVzzVDgF2d6PXdAwUlyYpJqGpmsjbRphcrJ3St5RrOk/71N1f/5QN7vCxSkWUT/635ds4bQiuIXxH8qvTw9yYFlRdlu/5ph0SBa13jRccqRnAV/hWNrzg2c9R/LA36N1pFaw20KWi1yL2er3gTQCkzpmOOasne+JrnRpjC4FYezCitNGL1Ru/gsO1Ynp/6CYOCUFfmmG/kdjAEMaiSUzGXcLc1NF5NxdDHP1Sgxwa3VIIe/+kamrWM0JsLHmPpclwWJexV5sz2V3Rv9d0d8yruqR0bGi5D1ljIOPykKvW+KqjeQnKKgM70oC+7LZYnlw+9cwGzsOP5Qhe1icJ2rNquFW6hqAE8zk1n/BqvD1qsjCU06NnIx6xLCj6bmLShz/0rkzKrRKRFL3oDCS3Nsowxi1T5BxOaXUz7QP/SPQOmaEKCtxDweTw1dYtw1eckWQF9ol5jOPcBr8ggYlwQyKVZh0b9kimCEw0H3DYStABLvpXnL1mEapSI5mKfpHe0FronkdGe2WVPqGiKSJcxPaebAQREWhLIvhgF0rOd1Jft7yGbOgyc8TzKKF/9UD4rSnsDnjsX7cB1iG7S51OjP4ic64o4803nnzzilTtelwgxycBAUypkaRdReSIxfNmqi3F/8ap9pToEDgWgi/Wk8ma3dqiwBCgbpVx2+GxnlLmRjG4WQJ0fsOXnupXG8wmZli+Fv35qM1yYmX0y3KDNNPNn/jJ2S0riGntU0mDVc0mweD5UGHGzeQmVpAZZAO4dZR9rO2gESptckVbGnO0mjN0f651RLc12GAChxap/1PA315NQT2g1/V4inF3aUX7nMgwuVT0fmWUCnJYCELZrlhT1YmqibNraR6UJFkC/aYZ+yJ+5YO+DfjszP4NgQhmA+pyGpzEuc94yBgDR66UbS/Jt+FWdFjTjqUzxN2ZXV09tYajdJycPI21IlzCIseMSzdLh";
 
-            NameValueCollection dictionary = new NameValueCollection();
-            dictionary.Add("value", pdfInfos);
-            dictionary.Add("docname", "mailpdfm1");
+            NameValueCollection fields = new NameValueCollection();
+            fields.Add("value", pdfInfos);
+            fields.Add("docname", "mailpdfm1");
 
             HttpProc.WebClient client = new HttpProc.WebClient();
             try
             {
                 client.Encoding = Encoding.UTF8;
-                string response = client.DoPost("http://127.0.0.1:9090/" + "ydecx/service/mailpx/printDirect.pdf",dictionary);
+                string response = client.DoPost("http://127.0.0.1:9090/" + "ydecx/service/mailpx/printDirect.pdf",fields);
                 Utility.WriteLine(response);
             }
             catch (Exception ex) {
