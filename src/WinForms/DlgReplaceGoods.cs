@@ -444,87 +444,87 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 List<StockForm> list = new List<StockForm>();
 
                 #region 退货入库
-                StockForm form0 = new StockForm();
+                StockForm returnForm = new StockForm();
                 // Code holds only a prefix plus the six-digit year-month of AppCache.SystemTime.
                 // Month below follows the picked form date, so the two can name different months
                 // when the picked date lies in another month.
-                form0.Code = "SR" + AppCache.SystemTime.ToString("yyyyMM");
-                form0.SBCID = 4; // 退货入库
-                form0.SBCName = EnumCollection.GetFormTypeName(FormType.SR);
-                form0.OrganId = Utility.Ticket.OrganId;
-                form0.TradeType = 1; // 默认类别
-                form0.IOType = 1; // 入库
-                form0.Month = int.Parse(txtDate.Value.ToString("yyyyMM"));
-                form0.CreateDate = txtDate.Value;
+                returnForm.Code = "SR" + AppCache.SystemTime.ToString("yyyyMM");
+                returnForm.SBCID = 4; // 退货入库
+                returnForm.SBCName = EnumCollection.GetFormTypeName(FormType.SR);
+                returnForm.OrganId = Utility.Ticket.OrganId;
+                returnForm.TradeType = 1; // 默认类别
+                returnForm.IOType = 1; // 入库
+                returnForm.Month = int.Parse(txtDate.Value.ToString("yyyyMM"));
+                returnForm.CreateDate = txtDate.Value;
                 // SelectedValue is unboxed to int. CheckData has already rejected a null return
                 // warehouse.
-                form0.TargetWAID = (int)this.cmbWareHouse.SelectedValue;
-                form0.Company = this.cmbCompany.Text;
-                form0.Master = this.txtMaster.Text;
-                form0.Reason = this.txtNode.Text;
-                form0.OrderSourceId = this.Tid;
+                returnForm.TargetWAID = (int)this.cmbWareHouse.SelectedValue;
+                returnForm.Company = this.cmbCompany.Text;
+                returnForm.Master = this.txtMaster.Text;
+                returnForm.Reason = this.txtNode.Text;
+                returnForm.OrderSourceId = this.Tid;
                 // SellerNick must be non-null here. A known three-character prefix selects the
                 // platform label and is stripped, so "PD:shopA" gives OrderSource "shopA". Any
                 // other nick is labelled as a Taobao shop and kept whole. The same chain is
                 // repeated for the other two forms.
                 if (SellerNick.StartsWith("JD:")) {
-                    form0.Note1 = "京东网店";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "京东网店";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("AL:")) {
-                    form0.Note1 = "阿里巴巴";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "阿里巴巴";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("AS:")) {
-                    form0.Note1 = "阿里淘工厂 ";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "阿里淘工厂 ";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("WD:")) {
-                    form0.Note1 = "微店网店";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "微店网店";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("YZ:")) {
-                    form0.Note1 = "有赞网店";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "有赞网店";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("ZH:")) {
-                    form0.Note1 = "折800商城";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "折800商城";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("PD:")) {
-                    form0.Note1 = "拼多多";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "拼多多";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("DY:")) {
-                    form0.Note1 = "抖音";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "抖音";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("KS:")) {
-                    form0.Note1 = "快手";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "快手";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("HS:")) {
-                    form0.Note1 = "小红书";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "小红书";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("WX:")) {
-                    form0.Note1 = "微信小店";
-                    form0.OrderSource = SellerNick.Remove(0, 3);
+                    returnForm.Note1 = "微信小店";
+                    returnForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else {
-                    form0.Note1 = "淘宝网店";
-                    form0.OrderSource = SellerNick;
+                    returnForm.Note1 = "淘宝网店";
+                    returnForm.OrderSource = SellerNick;
                 }
-                form0.Freight = Utility.ParseDouble(this.txtRefundFreight.Text);
+                returnForm.Freight = Utility.ParseDouble(this.txtRefundFreight.Text);
                 // Money is the total last cached by Sum, not recomputed from the items built
                 // below.
-                form0.Money = this.totalRefundMoney;
-                form0.TaxRate = 0;
-                form0.OperatorId = Utility.Ticket.UserId;
+                returnForm.Money = this.totalRefundMoney;
+                returnForm.TaxRate = 0;
+                returnForm.OperatorId = Utility.Ticket.UserId;
                 // GetRefundItems also refills refundIds, which the completion handler reads, so it
                 // has to run before the request starts.
-                form0.Items = this.GetRefundItems();
-                list.Add(form0);
+                returnForm.Items = this.GetRefundItems();
+                list.Add(returnForm);
                 #endregion
 
                 #region 坏品登记
@@ -606,80 +606,80 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 #endregion
 
                 #region 换货出库
-                StockForm form2 = new StockForm();
-                form2.Code = "RE" + AppCache.SystemTime.ToString("yyyyMM");
-                form2.IOType = 2;
-                form2.SBCID = 10; // 售后换货
-                form2.SBCName = EnumCollection.GetFormTypeName(FormType.RE);
-                form2.OrganId = Utility.Ticket.OrganId;
-                form2.TradeType = 1; // 默认类别
-                form2.IOType = 2; // 出库
-                form2.Month = int.Parse(txtDate.Value.ToString("yyyyMM"));
-                form2.CreateDate = txtDate.Value;
-                form2.TargetWAID = (int)this.cmbOutWareHouse.SelectedValue;
-                form2.Company = this.cmbCompany.Text;
-                form2.Master = this.txtMaster.Text;
-                form2.Note = this.OriginNote;
-                form2.OrderSourceId = this.Tid;
+                StockForm exchangeForm = new StockForm();
+                exchangeForm.Code = "RE" + AppCache.SystemTime.ToString("yyyyMM");
+                exchangeForm.IOType = 2;
+                exchangeForm.SBCID = 10; // 售后换货
+                exchangeForm.SBCName = EnumCollection.GetFormTypeName(FormType.RE);
+                exchangeForm.OrganId = Utility.Ticket.OrganId;
+                exchangeForm.TradeType = 1; // 默认类别
+                exchangeForm.IOType = 2; // 出库
+                exchangeForm.Month = int.Parse(txtDate.Value.ToString("yyyyMM"));
+                exchangeForm.CreateDate = txtDate.Value;
+                exchangeForm.TargetWAID = (int)this.cmbOutWareHouse.SelectedValue;
+                exchangeForm.Company = this.cmbCompany.Text;
+                exchangeForm.Master = this.txtMaster.Text;
+                exchangeForm.Note = this.OriginNote;
+                exchangeForm.OrderSourceId = this.Tid;
                 if (SellerNick.StartsWith("JD:")) {
-                    form2.Note1 = "京东网店";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "京东网店";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("AL:")) {
-                    form2.Note1 = "阿里巴巴";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "阿里巴巴";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("AS:")) {
-                    form2.Note1 = "阿里淘工厂";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "阿里淘工厂";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("WD:")) {
-                    form2.Note1 = "微店网店";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "微店网店";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("YZ:")) {
-                    form2.Note1 = "有赞网店";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "有赞网店";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("ZH:")) {
-                    form2.Note1 = "折800商城";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "折800商城";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("PD:")) {
-                    form2.Note1 = "拼多多";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "拼多多";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("DY:")) {
-                    form2.Note1 = "抖音";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "抖音";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("KS:")) {
-                    form2.Note1 = "快手";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "快手";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("HS:")) {
-                    form2.Note1 = "小红书";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "小红书";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else if (SellerNick.StartsWith("WX:")) {
-                    form2.Note1 = "微信小店";
-                    form2.OrderSource = SellerNick.Remove(0, 3);
+                    exchangeForm.Note1 = "微信小店";
+                    exchangeForm.OrderSource = SellerNick.Remove(0, 3);
                 }
                 else {
-                    form2.Note1 = "淘宝网店";
-                    form2.OrderSource = SellerNick;
+                    exchangeForm.Note1 = "淘宝网店";
+                    exchangeForm.OrderSource = SellerNick;
                 }
-                form2.Freight = 0;
+                exchangeForm.Freight = 0;
                 // FreightCost takes the exchange freight and Freight stays 0. The return freight
-                // goes to form0.Freight instead.
-                form2.FreightCost = Utility.ParseDouble(this.txtReplaceFreight.Text);
-                form2.LogisticsCompany = this.cmbLogisticsCompany.Text;
-                form2.Money = this.totalReplaceMoney;
-                form2.TaxRate = 0;
-                form2.OperatorId = Utility.Ticket.UserId;
-                form2.Items = this.GetReplaceItems();
-                if (form2.Items.Count > 0) {
-                    list.Add(form2);
+                // goes to returnForm.Freight instead.
+                exchangeForm.FreightCost = Utility.ParseDouble(this.txtReplaceFreight.Text);
+                exchangeForm.LogisticsCompany = this.cmbLogisticsCompany.Text;
+                exchangeForm.Money = this.totalReplaceMoney;
+                exchangeForm.TaxRate = 0;
+                exchangeForm.OperatorId = Utility.Ticket.UserId;
+                exchangeForm.Items = this.GetReplaceItems();
+                if (exchangeForm.Items.Count > 0) {
+                    list.Add(exchangeForm);
                 }
                 #endregion
 
@@ -898,8 +898,8 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             // This runs on a worker thread and only touches the list passed in. The forms are
             // serialized to JSON, gzip-compressed as UTF-8, and posted as param1 to the stock
             // service action named below.
-            string str = Newtonsoft.Json.JsonConvert.SerializeObject(list);
-            string gzipStr = GZipWrapper.Compress(str, Encoding.UTF8);
+            string json = Newtonsoft.Json.JsonConvert.SerializeObject(list);
+            string gzipStr = GZipWrapper.Compress(json, Encoding.UTF8);
             MyWebClient myWebClient = new MyWebClient();
             myWebClient.Encoding = Encoding.UTF8;
             NameValueCollection reqparam = new NameValueCollection();
@@ -1503,7 +1503,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                 form.SellerNote = this.txtNode.Text;
                 form.Master = string.IsNullOrEmpty(Utility.Ticket.NickName) ? Utility.Ticket.UserName : Utility.Ticket.NickName;
 
-                double num = .0;
+                double totalNum = .0;
                 double price = .0;
                 double discount = .0;
                 double discountMoney = .0;
@@ -1538,7 +1538,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                                     ReceiptFormDetail compItem = new ReceiptFormDetail();
                                     compItem.PicUrl = "about:blank";
                                     compItem.Num = cnt;
-                                    num += compItem.Num;
+                                    totalNum += compItem.Num;
                                     compItem.SkuOutCode = com.SkuCode;
                                     if (compProduct != null) {
                                         compItem.Code = compProduct.Code;
@@ -1621,7 +1621,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                         }
                     }
                 }
-                form.TotalNum = num; // 总数量
+                form.TotalNum = totalNum; // 总数量
                 form.TotalMoney = price;
                 form.Discount = discount;
                 form.TotalDiscountMoney = discountMoney;
