@@ -733,8 +733,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Product item = (Product)grdProduct.Rows[i].Tag;
                 if (lastCheckedTimes.ContainsKey(item.ItemId))
                 {
-                    string str = lastCheckedTimes[item.ItemId].ToString("yyyy-MM-dd");
-                    grdProduct.Rows[i].Cells["colCheckedTime"].Value = str;
+                    string checkedDate = lastCheckedTimes[item.ItemId].ToString("yyyy-MM-dd");
+                    grdProduct.Rows[i].Cells["colCheckedTime"].Value = checkedDate;
                     TimeSpan delta = AppCache.SystemTime - lastCheckedTimes[item.ItemId];
                     // Dates within 7 days of AppCache.SystemTime are shown in blue.
                     if (delta.TotalDays <= 7)
@@ -743,8 +743,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                     // Fixed-width yyyy-MM-dd text sorts in date order, so string comparison finds
                     // the latest date.
-                    if (str.CompareTo(lastDate) > 0)
-                        lastDate = str;
+                    if (checkedDate.CompareTo(lastDate) > 0)
+                        lastDate = checkedDate;
                 }
             }
         }
