@@ -615,8 +615,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             DialogResult answer = DialogResult.No;
             bool soOn = false;
-            DialogResult answer2 = DialogResult.No;
-            bool soOn2 = false;
+            DialogResult repeatAnswer = DialogResult.No;
+            bool repeatSoOn = false;
             // Items with no seller code skip both checks. A later item that repeats a code already
             // in this selection asks whether to import it again; declined items are noted by
             // NumIid and removed after the loop. Once SoOn is set, the last answer is reused
@@ -627,13 +627,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 if (assertList.ContainsKey(item.OuterId))
                 {
-                    if (!soOn2)
+                    if (!repeatSoOn)
                     {
-                        DlgQuestion question2 = new DlgQuestion("货号为“" + item.OuterId + "”的宝贝已导过，是否重复导入？\n\n前宝贝标题：" + assertList[item.OuterId] + "\n\n本宝贝标题：" + item.Title + "\n");
-                        answer2 = question2.ShowDialog(this);
-                        soOn2 = question2.SoOn;
+                        DlgQuestion repeatQuestion = new DlgQuestion("货号为“" + item.OuterId + "”的宝贝已导过，是否重复导入？\n\n前宝贝标题：" + assertList[item.OuterId] + "\n\n本宝贝标题：" + item.Title + "\n");
+                        repeatAnswer = repeatQuestion.ShowDialog(this);
+                        repeatSoOn = repeatQuestion.SoOn;
                     }
-                    if (!answer2.Equals(DialogResult.Yes))
+                    if (!repeatAnswer.Equals(DialogResult.Yes))
                     {
                         removeList.Add(item.NumIid);
                         continue;
@@ -944,12 +944,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 List<string> memberList = propDic[key];
                 xml.AppendFormat("<Prop id=\"0\" Name=\"{0}\" InputMode=\"2\" MustInput=\"False\" Control=\"normal\">", System.Security.SecurityElement.Escape(key));
-                foreach (string str1 in memberList)
+                foreach (string member in memberList)
                 {
                     // The text is decoded by escapeProps first and XML-escaped afterwards, because
                     // decoding can produce < and >.
                     xml.AppendFormat("<Option Selected=\"True\" Value=\"{0}\">{1}</Option>",
-                        System.Security.SecurityElement.Escape(str1.Trim()), Utility.EscapeXmlContent(escapeProps(str1.Trim())));                   
+                        System.Security.SecurityElement.Escape(member.Trim()), Utility.EscapeXmlContent(escapeProps(member.Trim())));                   
                 }
                 xml.Append("</Prop>");
             }
