@@ -100,7 +100,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             }
                             else
                             {
-                                bool flag = false;
+                                bool found = false;
                                 for (int i = 0; i < this.cmbShop.Items.Count; i++)
                                 {
                                     // This is an ordinal, case-sensitive match against the shop
@@ -108,11 +108,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     if (shop.Equals(this.cmbShop.Items[i]))
                                     {
                                         this.cmbShop.SelectedIndex = i;
-                                        flag = true;
+                                        found = true;
                                         break;
                                     }
                                 }
-                                if (!flag)
+                                if (!found)
                                 {
                                     this.cmbShop.SelectedIndex = 0;
                                 }
