@@ -141,15 +141,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             list = SaleStats.ParseJSONArray(result.Text);
             listview1.Items.Clear();
-            decimal num = 0, money = 0, taxes = 0;
+            decimal totalNum = 0, money = 0, taxes = 0;
             foreach (SaleStats data in list)
             {
                 listview1.Items.Add(new ListViewItem(new string[] { data.DateRate, data.TotalNum.ToString("0.###"), data.TotalMoney.ToString("0.##"), data.Taxes.ToString("0.##") }));
-                num += data.TotalNum;
+                totalNum += data.TotalNum;
                 money += data.TotalMoney;
                 taxes += data.Taxes;
             }
-            listview1.Items.Add(new ListViewItem(new string[] { "合计", num.ToString("0.###"), money.ToString("0.##"), taxes.ToString("0.##") }));
+            listview1.Items.Add(new ListViewItem(new string[] { "合计", totalNum.ToString("0.###"), money.ToString("0.##"), taxes.ToString("0.##") }));
             parent.SetFormStatus(string.Format("共 {0} 条记录", list.Count));
         }
 
