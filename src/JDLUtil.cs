@@ -58,11 +58,11 @@ namespace Evmenia.DranoNo.Windows
             System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
             byte[] buffer = md5.ComputeHash(Encoding.UTF8.GetBytes(param.ToString()));
 
-            StringBuilder str = new StringBuilder();
+            StringBuilder hex = new StringBuilder();
             for (int i = 0; i < buffer.Length; i++)
-                str.Append(buffer[i].ToString("X2"));
+                hex.Append(buffer[i].ToString("X2"));
 
-            return str.ToString();
+            return hex.ToString();
         }
 
         /// <summary>
