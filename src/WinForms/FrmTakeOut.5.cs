@@ -38,12 +38,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 
                 // Probe pass into a scratch message with all ordinary spaces removed. em is only
                 // written if this pass finds both a province and an address.
-                ExpressMessage em0 = new ExpressMessage();
-                WSHelper.Parser.AddressParser p1 = new WSHelper.Parser.AddressParser(em0, txtNode.Text.Trim().Replace(" ", string.Empty)) { OnlyAddress = true, ParserMatchs = map.Maps["AddressParser"] };
-                p1.Do();
+                ExpressMessage probe = new ExpressMessage();
+                WSHelper.Parser.AddressParser probeParser = new WSHelper.Parser.AddressParser(probe, txtNode.Text.Trim().Replace(" ", string.Empty)) { OnlyAddress = true, ParserMatchs = map.Maps["AddressParser"] };
+                probeParser.Do();
 
                 
-                if (!string.IsNullOrEmpty(em0.ReceiverProvince) && !string.IsNullOrEmpty(em0.ReceiverAddress))
+                if (!string.IsNullOrEmpty(probe.ReceiverProvince) && !string.IsNullOrEmpty(probe.ReceiverAddress))
                 {
                     Boolean failed = false;
 
