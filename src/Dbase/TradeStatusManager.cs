@@ -324,12 +324,12 @@ namespace Evmenia.DranoNo.Windows.Dbase
             // queued for upload.
             if (!yes) return false;
 
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsExpress=?, ExpressTime=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                 yes ? 1 : 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -339,11 +339,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
         public static bool SetPrintedExpress(string tradeIds, bool yes)
         {
             if (!yes) return false;
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsExpress=?, ExpressTime=?, LastUpdate=?,Changed=1 WHERE TradeId IN (" + ToIdList(tradeIds) + ")",
                 yes ? 1 : 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime));
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -355,12 +355,12 @@ namespace Evmenia.DranoNo.Windows.Dbase
         /// </summary>
         public static bool SetUnPrintedExpress(long tradeId)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsExpress=?, ExpressTime=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -369,11 +369,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
 
         public static bool SetUnPrintedExpress(string tradeIds)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsExpress=?, ExpressTime=?, LastUpdate=?,Changed=1 WHERE TradeId IN (" + ToIdList(tradeIds) + ")",
                 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime));
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -388,12 +388,12 @@ namespace Evmenia.DranoNo.Windows.Dbase
         {
             // Only setting the flag is handled here; clearing goes through SetUnPrintedReceipt.
             if (!yes) return false;
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsReceipt=?, ReceiptTime=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                 yes ? 1 : 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -403,11 +403,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
         public static bool SetPrintedReceipt(string tradeIds, bool yes)
         {
             if (!yes) return false;
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsReceipt=?, ReceiptTime=?, LastUpdate=?,Changed=1 WHERE TradeId IN (" + ToIdList(tradeIds) + ")",
                 yes ? 1 : 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime));
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -416,12 +416,12 @@ namespace Evmenia.DranoNo.Windows.Dbase
 
         public static bool SetUnPrintedReceipt(long tradeId)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsReceipt=?, ReceiptTime=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -430,11 +430,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
 
         public static bool SetUnPrintedReceipt(string tradeIds)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsReceipt=?, ReceiptTime=?, LastUpdate=?,Changed=1 WHERE TradeId IN (" + ToIdList(tradeIds) + ")",
                 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime));
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -449,12 +449,12 @@ namespace Evmenia.DranoNo.Windows.Dbase
         {
             // Only setting the flag is handled here; false returns false without touching the row.
             if (!yes) return false;
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsSendWare=?, SendWareTime=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                 yes ? 1 : 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -474,26 +474,26 @@ namespace Evmenia.DranoNo.Windows.Dbase
             }
             Utility.WriteLine("SaveExpressInfo(tradeId={0}, companyCode={1}, expressCode={2})",
                 tradeId, companyCode, expressCode);
-            int num = 0;
+            int rows = 0;
             if (!string.IsNullOrEmpty(companyCode) && !string.IsNullOrEmpty(expressCode))
             {
-                num = SqliteHelper.ExecuteNonQuery(
+                rows = SqliteHelper.ExecuteNonQuery(
                     "UPDATE TopTrade SET ExpressCompany=?, ExpressCode=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                     companyCode, expressCode, SqliteHelper.ParseTimeStamp(AppCache.SystemTime), tradeId);
             }
             else if (!string.IsNullOrEmpty(companyCode))
             {
-                num = SqliteHelper.ExecuteNonQuery(
+                rows = SqliteHelper.ExecuteNonQuery(
                     "UPDATE TopTrade SET ExpressCompany=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                     companyCode, SqliteHelper.ParseTimeStamp(AppCache.SystemTime), tradeId);
             }
             else if (!string.IsNullOrEmpty(expressCode))
             {
-                num = SqliteHelper.ExecuteNonQuery(
+                rows = SqliteHelper.ExecuteNonQuery(
                     "UPDATE TopTrade SET ExpressCode=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                     expressCode, SqliteHelper.ParseTimeStamp(AppCache.SystemTime), tradeId);
             }
-            if (num > 0) return true;
+            if (rows > 0) return true;
             return false;
         }
 
@@ -502,11 +502,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
             if (string.IsNullOrEmpty(companyCode)) return false;
             Utility.WriteLine("SaveExpressInfo(tradeId={0}, companyCode={1})",
                 tradeId, companyCode);
-            int num = 0;
-            num = SqliteHelper.ExecuteNonQuery(
+            int rows = 0;
+            rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET ExpressCompany=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                 companyCode, SqliteHelper.ParseTimeStamp(AppCache.SystemTime), tradeId);
-            if (num > 0) return true;
+            if (rows > 0) return true;
             return false;
         }
 
@@ -580,11 +580,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
             if (string.IsNullOrEmpty(expressCode)) return false;
             Utility.WriteLine("SaveExpressInfo(tradeId={0}, expressCode={1})",
                 tradeId, expressCode);
-            int num = 0;
-            num = SqliteHelper.ExecuteNonQuery(
+            int rows = 0;
+            rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET ExpressCode=?, LastUpdate=?,Changed=1 WHERE TradeId=?",
                 expressCode, SqliteHelper.ParseTimeStamp(AppCache.SystemTime), tradeId);
-            if (num > 0) return true;
+            if (rows > 0) return true;
             return false;
         }
 
@@ -596,21 +596,21 @@ namespace Evmenia.DranoNo.Windows.Dbase
             // Only marking as picked is handled here; clearing goes through SetUnTakedOut, which
             // also resets StockFormId.
             if (!yes) return false;
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsTakeOut=?,StockFormId=?,TakeOutTime=?,LastUpdate=?,Changed=1 WHERE TradeId=?",
                 yes ? 1 : 0, stockformId, SqliteHelper.ParseTimeStamp(AppCache.SystemTime), SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 tradeId);
-            if (num > 0) return true;
+            if (rows > 0) return true;
             return false;
         }
 
         public static bool SetTakedOut(string tradeIds, bool yes, int stockformId)
         {
             if (!yes) return false;
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsTakeOut=?,StockFormId=?,TakeOutTime=?,LastUpdate=?,Changed=1 WHERE TradeId IN (" + ToIdList(tradeIds) + ")",
                 yes ? 1 : 0, stockformId, SqliteHelper.ParseTimeStamp(AppCache.SystemTime), SqliteHelper.ParseTimeStamp(AppCache.SystemTime));
-            if (num > 0) return true;
+            if (rows > 0) return true;
             return false;
         }
 
@@ -622,7 +622,7 @@ namespace Evmenia.DranoNo.Windows.Dbase
             // Each item is marked picked with its StockFormId, stamped with the current time and
             // given Changed=1. A new row gets every other flag set to 0. Of the item's own times
             // only CreateTime and ModifyTime are used.
-            int num = 0;
+            int rows = 0;
             lock (TradeStatusManager.locker)
             {
                 List<string> listSql = new List<string>();
@@ -666,12 +666,12 @@ namespace Evmenia.DranoNo.Windows.Dbase
                                 });
                             }
                         }//end foreach
-                        num = SqliteHelper.ExecuteNonQueryBatch(connection, listSql, listSqlArgs);
-                        Utility.WriteLine("SaveTakedOutStatus success:" + num);
+                        rows = SqliteHelper.ExecuteNonQueryBatch(connection, listSql, listSqlArgs);
+                        Utility.WriteLine("SaveTakedOutStatus success:" + rows);
                     }//end of using connection
                 }//end of lock(SqliteHelper.locker)
             }
-            return num;
+            return rows;
         }
 
         /// <summary>
@@ -680,12 +680,12 @@ namespace Evmenia.DranoNo.Windows.Dbase
         /// </summary>
         public static bool SetUnTakedOut(long tradeId)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsTakeOut=?, StockFormId=?, TakeOutTime=?,LastUpdate=?,Changed=1 WHERE TradeId=?",
                 0, 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -694,11 +694,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
 
         public static bool SetUnTakedOut(string tradeIds)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET IsTakeOut=?, StockFormId=?, TakeOutTime=?,LastUpdate=?,Changed=1 WHERE TradeId IN (" + ToIdList(tradeIds) + ")",
                 0, 0, SqliteHelper.ParseTimeStamp(AppCache.SystemTime),
                 SqliteHelper.ParseTimeStamp(AppCache.SystemTime));
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -740,10 +740,10 @@ namespace Evmenia.DranoNo.Windows.Dbase
             buyerNick = jo.ToString();
             // LastUpdate is not touched here, unlike the other setters. Only Changed marks the row
             // for upload.
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET BuyerNick=?,Changed=1 WHERE TradeId=?",
                 buyerNick, tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -755,10 +755,10 @@ namespace Evmenia.DranoNo.Windows.Dbase
         /// </summary>
         public static bool SetLastUpdate(long tradeId, DateTime lastUpdate)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET LastUpdate=?,Changed=1 WHERE TradeId=?",
                 SqliteHelper.ParseTimeStamp(lastUpdate), tradeId);
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -772,10 +772,10 @@ namespace Evmenia.DranoNo.Windows.Dbase
         /// </summary>
         public static bool SetChangedHadUploaded(DateTime lastUpdate)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET Changed=0 WHERE LastUpdate<=? AND Changed=1", 
                 SqliteHelper.ParseTimeStamp(lastUpdate));
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -788,11 +788,11 @@ namespace Evmenia.DranoNo.Windows.Dbase
         /// </summary>
         public static bool SetChangedHadUploaded(string recordIds, DateTime lastUpdate)
         {
-            int num = SqliteHelper.ExecuteNonQuery(
+            int rows = SqliteHelper.ExecuteNonQuery(
                 "UPDATE TopTrade SET Changed=0 WHERE RecordId IN (" + ToIdList(recordIds) + 
                 ") AND LastUpdate<=?", 
                 SqliteHelper.ParseTimeStamp(lastUpdate));
-            if (num > 0)
+            if (rows > 0)
             {
                 return true;
             }
@@ -930,10 +930,10 @@ namespace Evmenia.DranoNo.Windows.Dbase
         {
             lock (SqliteHelper.locker)
             {
-                int num = SqliteHelper.ExecuteNonQuery("UPDATE TopTradeLastTime SET LastTradeCreated=?"
+                int rows = SqliteHelper.ExecuteNonQuery("UPDATE TopTradeLastTime SET LastTradeCreated=?"
                     + " WHERE Nick=?",
                     SqliteHelper.ParseTimeStamp(lastTradeCreated), nick);
-                if (num > 0)
+                if (rows > 0)
                 {
                     return true;
                 }
@@ -946,10 +946,10 @@ namespace Evmenia.DranoNo.Windows.Dbase
         {
             lock (SqliteHelper.locker)
             {
-                int num = SqliteHelper.ExecuteNonQuery("UPDATE TopTradeLastTime SET LastTradeModified=?"
+                int rows = SqliteHelper.ExecuteNonQuery("UPDATE TopTradeLastTime SET LastTradeModified=?"
                     + " WHERE Nick=?",
                     SqliteHelper.ParseTimeStamp(lastTradeModified), nick);
-                if (num > 0)
+                if (rows > 0)
                 {
                     return true;
                 }
@@ -966,10 +966,10 @@ namespace Evmenia.DranoNo.Windows.Dbase
             Utility.WriteLine(nick +" set statusModified:" + topTradeStatusLastUpdated.ToString("yyyy-MM-dd HH:mm:ss"));
             lock (SqliteHelper.locker)
             {
-                int num = SqliteHelper.ExecuteNonQuery("UPDATE TopTradeLastTime SET TopTradeStatusLastUpdated=?"
+                int rows = SqliteHelper.ExecuteNonQuery("UPDATE TopTradeLastTime SET TopTradeStatusLastUpdated=?"
                     + " WHERE Nick=?",
                     SqliteHelper.ParseTimeStamp(topTradeStatusLastUpdated), nick);
-                if (num > 0)
+                if (rows > 0)
                 {
                     return true;
                 }
