@@ -68,9 +68,9 @@ public partial class FrmTakeOut : BasicForm
             // whole text then goes to both fields.
             if (this.cmbOrigin.SelectedItem.ToString().IndexOf(":") > 0)
             {
-                string[] strArray = this.cmbOrigin.SelectedItem.ToString().Split(new char[] { ':' });
-                form.Note1 = strArray[0];
-                form.OrderSource = strArray[1];
+                string[] originParts = this.cmbOrigin.SelectedItem.ToString().Split(new char[] { ':' });
+                form.Note1 = originParts[0];
+                form.OrderSource = originParts[1];
             }
             else
             {
@@ -116,16 +116,16 @@ public partial class FrmTakeOut : BasicForm
         item.Note = form.SBCID.Equals(2) ? form.Reason : form.Note;
         item.TaxRate = form.TaxRate;
         item.Items = new List<Evmenia.DranoNo.Windows.Entities.StockFormDetailPlus>();
-        double num = 0.0;
+        double totalNum = 0.0;
         double discountMoney = 0.0;
-        foreach (StockFormDetail detail2 in form.Items)
+        foreach (StockFormDetail detail in form.Items)
         {
             Evmenia.DranoNo.Windows.Entities.StockFormDetailPlus plus = new Evmenia.DranoNo.Windows.Entities.StockFormDetailPlus();
-            Product product = AppCache.GetProduct(detail2.ItemId);
+            Product product = AppCache.GetProduct(detail.ItemId);
             // A product missing from the cache prints with only the name stored in the detail.
             if (product == null)
             {
-                plus.ItemName = detail2.ItemName;
+                plus.ItemName = detail.ItemName;
             }
             else
             {
@@ -136,44 +136,44 @@ public partial class FrmTakeOut : BasicForm
                 plus.Shelf = product.Shelf;
                 plus.Note = product.Note;
             }
-            plus.Num = detail2.Num;
-            plus.Price = detail2.Price;
-            plus.Money = detail2.Money;
-            plus.DiscountMoney = detail2.DiscountMoney;
-            plus.DiscountPM = detail2.DiscountPM;
+            plus.Num = detail.Num;
+            plus.Price = detail.Price;
+            plus.Money = detail.Money;
+            plus.DiscountMoney = detail.DiscountMoney;
+            plus.DiscountPM = detail.DiscountPM;
             if (Utility.EnableSkuMode)
             {
-                SkuItem item2 = null;
+                SkuItem skuItem = null;
                 // A SKU lookup needs both a cached product and a SKU code. Without a match the raw
                 // SKU code is printed as the spec.
-                if ((product != null) && !string.IsNullOrEmpty(detail2.SkuCode))
+                if ((product != null) && !string.IsNullOrEmpty(detail.SkuCode))
                 {
-                    item2 = AppCache.FindSkuItem(product.SkuItems, detail2.SkuCode);
+                    skuItem = AppCache.FindSkuItem(product.SkuItems, detail.SkuCode);
                 }
-                plus.SkuCode = detail2.SkuCode;
-                if (item2 != null)
+                plus.SkuCode = detail.SkuCode;
+                if (skuItem != null)
                 {
-                    plus.SpecProps = item2.SkuName;
+                    plus.SpecProps = skuItem.SkuName;
                     // A SKU's own shelf replaces the product shelf only when it is not empty.
-                    if (!string.IsNullOrEmpty(item2.Shelf))
+                    if (!string.IsNullOrEmpty(skuItem.Shelf))
                     {
-                        plus.Shelf = item2.Shelf;
+                        plus.Shelf = skuItem.Shelf;
                     }
                 }
                 else
                 {
-                    plus.SpecProps = detail2.SkuCode;
+                    plus.SpecProps = detail.SkuCode;
                 }
             }
             else
             {
-                plus.SpecProps = FrmStockForm.BuildSpecPropsText(detail2.SpecProps);
+                plus.SpecProps = FrmStockForm.BuildSpecPropsText(detail.SpecProps);
             }
             item.Items.Add(plus);
-            num += plus.Num;
+            totalNum += plus.Num;
             discountMoney += plus.DiscountMoney;
         }
-        item.Num = num;
+        item.Num = totalNum;
         // Total payable = discounted goods + freight - slip discount. For example, 200 + 15 - 5 =
         // 210.
         item.Money = (discountMoney + form.Freight) - form.Discount;
@@ -288,12 +288,12 @@ public partial class FrmTakeOut : BasicForm
         using (SolidBrush brush = new SolidBrush(Color.Black))
         {
             string s = e.RowIndex.ToString();
-            int num = 0;
+            int rowNumber = 0;
             // Row numbers are shown 1-based, drawn 12 pixels right and 5 down from the row's
             // corner.
-            num = Convert.ToInt32(s) + 1;
-            string str2 = num.ToString();
-            e.Graphics.DrawString(str2, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, (float) (e.RowBounds.Location.X + 12), (float) (e.RowBounds.Location.Y + 5));
+            rowNumber = Convert.ToInt32(s) + 1;
+            string rowNumberText = rowNumber.ToString();
+            e.Graphics.DrawString(rowNumberText, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, (float) (e.RowBounds.Location.X + 12), (float) (e.RowBounds.Location.Y + 5));
         }
     }
 
@@ -332,31 +332,31 @@ public partial class FrmTakeOut : BasicForm
             // discount. The discounted amount then equals the price.
             this.grdProducts.CurrentRow.Cells[3].Value = 1.0;
             this.grdProducts.CurrentRow.Cells[3].ReadOnly = false;
-            double num2 = 0.0;
+            double price = 0.0;
             // Scrapping and disassembly are priced at cost. When CheckOperation(1901) holds, the
             // price stays 0. Other types use the wholesale or retail price.
             if (this.formType.Equals(FormType.IU))
             {
                 if (!Utility.CheckOperation(1901))
                 {
-                    num2 = product.Cost;
+                    price = product.Cost;
                 }
             }
             else if (this.chkWholesale.Checked)
             {
-                num2 = product.Price2;
+                price = product.Price2;
             }
             else
             {
-                num2 = product.Price1;
+                price = product.Price1;
             }
-            this.grdProducts.CurrentRow.Cells[4].Value = num2;
+            this.grdProducts.CurrentRow.Cells[4].Value = price;
             this.grdProducts.CurrentRow.Cells[6].Value = 1.0;
-            this.grdProducts.CurrentRow.Cells[7].Value = num2;
+            this.grdProducts.CurrentRow.Cells[7].Value = price;
             if (this.txtTaxRate.Visible && this.txtTaxRate.Validate())
             {
                 // Tax per unit, rounded to 3 places. A price of 50 at a rate of 13 gives 6.5.
-                this.grdProducts.CurrentRow.Cells[8].Value = Math.Round((double) (num2 * Utility.ParseDouble(this.txtTaxRate.Text) * 0.01), 3);
+                this.grdProducts.CurrentRow.Cells[8].Value = Math.Round(price * Utility.ParseDouble(this.txtTaxRate.Text) * 0.01, 3);
             }
             else
             {
@@ -393,10 +393,10 @@ public partial class FrmTakeOut : BasicForm
             {
                 this.addItemToList(product);
             }
-            int num = (list.Count > 8) ? 8 : list.Count;
+            int visibleRows = (list.Count > 8) ? 8 : list.Count;
             // 25 pixels of header plus 17 per row, showing at most 8 rows. For example, 3 results
             // give 25 + 51 = 76. A horizontal scrollbar adds 20 more.
-            this.pnlSearchBox.Height = 0x19 + (num * 0x11);
+            this.pnlSearchBox.Height = 0x19 + (visibleRows * 0x11);
             if (FrmPutInBasic.HasHorizontalScroll(this.listView1))
             {
                 this.pnlSearchBox.Height += 20;
@@ -406,11 +406,11 @@ public partial class FrmTakeOut : BasicForm
 
     private void addItemToList(Product item)
     {
-        ListViewItem item2 = new ListViewItem(new string[] { item.Code, item.Name, item.Model, item.CurrStock.ToString() }) {
+        ListViewItem listItem = new ListViewItem(new string[] { item.Code, item.Name, item.Model, item.CurrStock.ToString() }) {
             Name = "item_" + item.ItemId,
             Tag = item
         };
-        this.listView1.Items.Add(item2);
+        this.listView1.Items.Add(listItem);
     }
 
     private int AddRow()
@@ -494,33 +494,33 @@ public partial class FrmTakeOut : BasicForm
         {
             skus.TotalNum = Utility.ParseDouble(this.grdProducts.CurrentRow.Cells[3].Value.ToString());
         }
-        double num = 0.0;
+        double price = 0.0;
         if ((this.grdProducts.CurrentRow.Cells[4].Value != null) && Regex.IsMatch(this.grdProducts.CurrentRow.Cells[4].Value.ToString(), FormatTextBox.matchExpSet["num+"]))
         {
-            num = Utility.ParseDouble(this.grdProducts.CurrentRow.Cells[4].Value.ToString());
+            price = Utility.ParseDouble(this.grdProducts.CurrentRow.Cells[4].Value.ToString());
         }
         if (this.formType.Equals(FormType.IU))
         {
-            if (!Utility.CheckOperation(1901) && (num <= 0.0))
+            if (!Utility.CheckOperation(1901) && (price <= 0.0))
             {
-                num = product.Cost;
+                price = product.Cost;
             }
             skus.PriceType = 0;
             skus.HiddenPrice = Utility.CheckOperation(1901);
         }
         else if (this.chkWholesale.Checked)
         {
-            if (num <= 0.0)
+            if (price <= 0.0)
             {
-                num = product.Price2;
+                price = product.Price2;
             }
             skus.PriceType = 2;
         }
         else
         {
-            if (num <= 0.0)
+            if (price <= 0.0)
             {
-                num = product.Price1;
+                price = product.Price1;
             }
             skus.PriceType = 1;
         }
@@ -529,12 +529,12 @@ public partial class FrmTakeOut : BasicForm
         {
             // The SKU dialog takes a pair per key, quantity and then price. Every SKU already on
             // the row gets the same row price here.
-            Dictionary<string, double[]> dictionary2 = new Dictionary<string, double[]>();
-            foreach (string str in tag.Keys)
+            Dictionary<string, double[]> skuValues = new Dictionary<string, double[]>();
+            foreach (string key in tag.Keys)
             {
-                dictionary2[str] = new double[] { tag[str], num };
+                skuValues[key] = new double[] { tag[key], price };
             }
-            skus.Result = dictionary2;
+            skus.Result = skuValues;
         }
         if (this.cmbWareHouse.SelectedValue != null)
         {
@@ -551,13 +551,13 @@ public partial class FrmTakeOut : BasicForm
             // Each SKU with a nonzero quantity gets its own grid row. PushStockFormItem moves to
             // the next row after each call, so the SKUs land on consecutive rows, each with a
             // one-entry dictionary.
-            foreach (string text in skus.Result.Keys)
+            foreach (string skuKey in skus.Result.Keys)
             {
                 tag = new Dictionary<string, double>();
-                tag[text] = skus.Result[text][0];
-                if (Math.Abs(tag[text]) > 1E-06)
+                tag[skuKey] = skus.Result[skuKey][0];
+                if (Math.Abs(tag[skuKey]) > 1E-06)
                 {
-                    this.PushStockFormItem(product, skus.Result[text][0], skus.Result[text][1], Math.Round((double)(skus.Result[text][0] * skus.Result[text][1]), 2), tag, BuildSalePropsText(product.SkuItems, tag, product.Unit));
+                    this.PushStockFormItem(product, skus.Result[skuKey][0], skus.Result[skuKey][1], Math.Round(skus.Result[skuKey][0] * skus.Result[skuKey][1], 2), tag, BuildSalePropsText(product.SkuItems, tag, product.Unit));
                 }
             }
             return true;
@@ -565,7 +565,7 @@ public partial class FrmTakeOut : BasicForm
         return false;
     }
 
-    private void PushStockFormItem(Product product, double num, double price, double money, Dictionary<string, double> options, string spec)
+    private void PushStockFormItem(Product product, double quantity, double price, double money, Dictionary<string, double> options, string spec)
     {
         // Detached while the row is filled in, and attached again at the end.
         this.grdProducts.CellValueChanged -= new DataGridViewCellEventHandler(this.grdProducts_CellValueChanged);
@@ -574,19 +574,19 @@ public partial class FrmTakeOut : BasicForm
         this.grdProducts.CurrentRow.Cells[1].ToolTipText = spec;
         this.grdProducts.CurrentRow.Cells[1].Tag = options;
         this.grdProducts.CurrentRow.Cells[2].Value = product.Unit;
-        this.grdProducts.CurrentRow.Cells[3].Value = num;
+        this.grdProducts.CurrentRow.Cells[3].Value = quantity;
         this.grdProducts.CurrentRow.Cells[3].ToolTipText = spec;
         // This quantity is the sum of the chosen options, so it may only change by reopening the
         // dialog.
         this.grdProducts.CurrentRow.Cells[3].ReadOnly = true;
         this.grdProducts.CurrentRow.Cells[4].Value = price;
-        this.grdProducts.CurrentRow.Cells[5].Value = Math.Round((double) money, 2);
+        this.grdProducts.CurrentRow.Cells[5].Value = Math.Round(money, 2);
         // Discounted amount = amount × discount rate in cell 6. For example, 100 × 0.9 = 90.
-        this.grdProducts.CurrentRow.Cells[7].Value = Math.Round((double) money, 2) * Utility.ParseDouble(this.grdProducts.CurrentRow.Cells[6].Value.ToString());
+        this.grdProducts.CurrentRow.Cells[7].Value = Math.Round(money, 2) * Utility.ParseDouble(this.grdProducts.CurrentRow.Cells[6].Value.ToString());
         if (this.txtTaxRate.Visible && this.txtTaxRate.Validate())
         {
             // Tax is computed on the undiscounted amount, rounded to 3 places.
-            this.grdProducts.CurrentRow.Cells[8].Value = Math.Round((double) ((money * Utility.ParseDouble(this.txtTaxRate.Text)) * 0.01), 3);
+            this.grdProducts.CurrentRow.Cells[8].Value = Math.Round((money * Utility.ParseDouble(this.txtTaxRate.Text)) * 0.01, 3);
         }
         else
         {
@@ -596,12 +596,12 @@ public partial class FrmTakeOut : BasicForm
         this.grdProducts.CurrentRow.Tag = product;
         this.ActiveControl = this.grdProducts;
         // Moves to the next row, appending an empty one when the current row is the last.
-        int num2 = this.grdProducts.CurrentRow.Cells[0].RowIndex + 1;
-        if (num2 >= this.grdProducts.Rows.Count)
+        int nextRow = this.grdProducts.CurrentRow.Cells[0].RowIndex + 1;
+        if (nextRow >= this.grdProducts.Rows.Count)
         {
-            num2 = this.AddRow();
+            nextRow = this.AddRow();
         }
-        this.grdProducts.CurrentCell = this.grdProducts.Rows[num2].Cells[0];
+        this.grdProducts.CurrentCell = this.grdProducts.Rows[nextRow].Cells[0];
         this.grdProducts.BeginEdit(true);
         this.SumMoney();
         this.changedItems = true;
@@ -673,12 +673,12 @@ public partial class FrmTakeOut : BasicForm
         return list;
     }
 
-    private StockFormDetail BuildDetailItem(Product product, int group, int row, string key, double num)
+    private StockFormDetail BuildDetailItem(Product product, int group, int row, string key, double quantity)
     {
         StockFormDetail detail = new StockFormDetail();
         detail.ItemId = product.ItemId;
         detail.ItemName = product.Name;
-        detail.Num = num;
+        detail.Num = quantity;
         if (Utility.EnableSkuMode)
         {
             detail.SkuCode = key;
@@ -757,13 +757,13 @@ public partial class FrmTakeOut : BasicForm
                 ResponseError error = Utility.ParseError(result.Text);
                 if (error == null)
                 {
-                    StockError error2 = StockError.ParseJSON(result.Text);
-                    if (error2 != null)
+                    StockError stockError = StockError.ParseJSON(result.Text);
+                    if (stockError != null)
                     {
                         // Placeholder {6} is current stock minus requested, rounded to 2 places.
                         // With 10 in stock and 12 requested it shows 10-12=-2. The placeholders
                         // follow the array order, not their order in the text.
-                        string text = string.Format("出库单已提交，但审核失败，原因是：{1}\n---------------------------------------\n出库产品：{2}\n当前库存：{4}\n请求出库：{5}\n库存底限：{3}\n{4}-{5}={6}，少于{3}导致库存不足。\n---------------------------------------\n请进入“单据管理”修改后再手工审核\n", new object[] { error2.StockFormCode, error2.Message, error2.ProductName, error2.MinStock, error2.CurrSock, error2.Request, Math.Round((double)(error2.CurrSock - error2.Request), 2) });
+                        string text = string.Format("出库单已提交，但审核失败，原因是：{1}\n---------------------------------------\n出库产品：{2}\n当前库存：{4}\n请求出库：{5}\n库存底限：{3}\n{4}-{5}={6}，少于{3}导致库存不足。\n---------------------------------------\n请进入“单据管理”修改后再手工审核\n", new object[] { stockError.StockFormCode, stockError.Message, stockError.ProductName, stockError.MinStock, stockError.CurrSock, stockError.Request, Math.Round(stockError.CurrSock - stockError.Request, 2) });
                         MessageBox.Show(text);
                         // The server accepted the slip but its audit failed, so the dialog closes
                         // with Cancel rather than OK, and the stock refresh below is skipped.
