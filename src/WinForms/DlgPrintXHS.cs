@@ -389,20 +389,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void bindPrinterList()
         {
-            string text = UserSetting.DefaultPrinter;
-            if (text.Length <= 0)
+            string defaultPrinter = UserSetting.DefaultPrinter;
+            if (defaultPrinter.Length <= 0)
             {
                 PrintDocument printDocument = new PrintDocument();
-                text = printDocument.PrinterSettings.PrinterName;
+                defaultPrinter = printDocument.PrinterSettings.PrinterName;
             }
             this.lstPrinter.Items.Clear();
             try
             {
                 for (int i = 0; i < PrinterSettings.InstalledPrinters.Count; i++)
                 {
-                    string text2 = PrinterSettings.InstalledPrinters[i];
-                    this.lstPrinter.Items.Add(text2);
-                    if (text2.Equals(text))
+                    string printerName = PrinterSettings.InstalledPrinters[i];
+                    this.lstPrinter.Items.Add(printerName);
+                    if (printerName.Equals(defaultPrinter))
                     {
                         this.lstPrinter.SelectedIndex = i;
                     }
@@ -457,7 +457,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 if (item.Trade != null && item.Trade.SellerNick != null)
                 {
-                    bool flag = false;
+                    bool needsDecrypt = false;
                     // Only orders whose receiver mobile still contains "*" (masked) are collected
                     // for decryption. For "AL:" shops, orders whose buyer nick starts with "hs:"
                     // are left out.
@@ -465,28 +465,28 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         if (!string.IsNullOrEmpty(item.Trade.ReceiverMobile) && item.Trade.ReceiverMobile.Contains("*"))
                         {
-                            flag = true;
+                            needsDecrypt = true;
                         }
                     }
                     else if (item.Trade.SellerNick.StartsWith("KS:"))
                     {
                         if (!string.IsNullOrEmpty(item.Trade.ReceiverMobile) && item.Trade.ReceiverMobile.Contains("*"))
                         {
-                            flag = true;
+                            needsDecrypt = true;
                         }
                     }
                     else if (item.Trade.SellerNick.StartsWith("WX:"))
                     {
                         if (!string.IsNullOrEmpty(item.Trade.ReceiverMobile) && item.Trade.ReceiverMobile.Contains("*"))
                         {
-                            flag = true;
+                            needsDecrypt = true;
                         }
                     }
                     else if (item.Trade.SellerNick.StartsWith("AL:") && !string.IsNullOrEmpty(item.Trade.ReceiverMobile) && item.Trade.ReceiverMobile.Contains("*") && !item.Trade.BuyerNick.StartsWith("hs:"))
                     {
-                        flag = true;
+                        needsDecrypt = true;
                     }
-                    if (flag)
+                    if (needsDecrypt)
                     {
                         list.Add(item.Trade);
                     }
@@ -530,13 +530,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                     if (key.StartsWith("KS:"))
                     {
-                        List<Trade> trades2 = dictionary[key];
-                        KuaiShouUtil.DecryptTrades(ref trades2);
+                        List<Trade> kuaishouTrades = dictionary[key];
+                        KuaiShouUtil.DecryptTrades(ref kuaishouTrades);
                     }
                     else if (key.StartsWith("WX:"))
                     {
-                        List<Trade> trades3 = dictionary[key];
-                        WXUtil.DecryptTrades(ref trades3);
+                        List<Trade> weixinTrades = dictionary[key];
+                        WXUtil.DecryptTrades(ref weixinTrades);
                     }
                     else if (key.StartsWith("AL:"))
                     {
@@ -594,18 +594,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // The organization-specific setting is tried first. For example, report file
             // "xhs.xml", CpCode "SF" and organ 7 give "xhsSF_7.cnt". The fallback is "xhsSF.cnt",
             // and then default settings.
-            string value = xhsServer.GetReportFile().Replace(".xml", xhsServer.CpCode + "_" + Utility.Ticket.OrganId + ".cnt");
-            string text = Application.StartupPath + "/Reports/" + value;
-            if (File.Exists(text))
+            string settingFile = xhsServer.GetReportFile().Replace(".xml", xhsServer.CpCode + "_" + Utility.Ticket.OrganId + ".cnt");
+            string settingPath = Application.StartupPath + "/Reports/" + settingFile;
+            if (File.Exists(settingPath))
             {
-                templateSetting = CaiNiaoPrintSetting.ImportFrom(text);
+                templateSetting = CaiNiaoPrintSetting.ImportFrom(settingPath);
                 return;
             }
-            value = xhsServer.GetReportFile().Replace(".xml", xhsServer.CpCode + ".cnt");
-            text = Application.StartupPath + "/Reports/" + value;
-            if (File.Exists(text))
+            settingFile = xhsServer.GetReportFile().Replace(".xml", xhsServer.CpCode + ".cnt");
+            settingPath = Application.StartupPath + "/Reports/" + settingFile;
+            if (File.Exists(settingPath))
             {
-                templateSetting = CaiNiaoPrintSetting.ImportFrom(text);
+                templateSetting = CaiNiaoPrintSetting.ImportFrom(settingPath);
             }
             else
             {
@@ -618,10 +618,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // allCODs stays true only if every row is "货到付款". With no rows it remains true.
             allCODs = true;
             this.grdTrades.Rows.Clear();
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
-            int num4 = 0;
+            int taobaoCount = 0;
+            int pinduoduoCount = 0;
+            int douyinCount = 0;
+            int kuaishouCount = 0;
             foreach (ExpressMessage item in ExpressList)
             {
                 int index = this.grdTrades.Rows.Add(this.BuildListItem(item));
@@ -630,14 +630,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     allCODs = false;
                 }
-                // The counters track orders from other platforms. num counts unprefixed nicks and
-                // plain "AL:" buyers, num2 counts Pinduoduo, num3 counts Douyin and num4 counts
+                // The counters track orders from other platforms. taobaoCount counts unprefixed nicks and
+                // plain "AL:" buyers, pinduoduoCount counts Pinduoduo, douyinCount counts Douyin and kuaishouCount counts
                 // Kuaishou. "AL:" orders with an "hs:" buyer are not counted.
                 if (item.Trade != null && item.Trade.SellerNick != null)
                 {
                     if (!item.Trade.SellerNick.Contains(":"))
                     {
-                        num++;
+                        taobaoCount++;
                     }
                     else if (item.Trade.SellerNick.StartsWith("AL:"))
                     {
@@ -645,33 +645,33 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         {
                             if (item.Trade.BuyerNick.StartsWith("dy:"))
                             {
-                                num3++;
+                                douyinCount++;
                             }
                             else if (item.Trade.BuyerNick.StartsWith("pd:"))
                             {
-                                num2++;
+                                pinduoduoCount++;
                             }
                             else if (item.Trade.BuyerNick.StartsWith("ks:"))
                             {
-                                num4++;
+                                kuaishouCount++;
                             }
                             else
                             {
-                                num++;
+                                taobaoCount++;
                             }
                         }
                     }
                     else if (item.Trade.SellerNick.StartsWith("PD:"))
                     {
-                        num2++;
+                        pinduoduoCount++;
                     }
                     else if (item.Trade.SellerNick.StartsWith("DY:"))
                     {
-                        num3++;
+                        douyinCount++;
                     }
                     else if (item.Trade.SellerNick.StartsWith("KS:"))
                     {
-                        num4++;
+                        kuaishouCount++;
                     }
                 }
             }
@@ -680,38 +680,38 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // The handler is attached only after the rows are filled and the header box is set, so
             // changes made while filling do not reach the package handler.
             grdTrades.CellValueChanged += grdTrades_CellValueChanged;
-            if (num + num2 + num3 + num4 > 0)
+            if (taobaoCount + pinduoduoCount + douyinCount + kuaishouCount > 0)
             {
-                int num5 = 0;
-                string text = string.Empty;
+                int warnCount = 0;
+                string platformNames = string.Empty;
                 // A platform is named in the warning only when this carrier code has a waybill
                 // class for that platform.
-                if (num > 0 && WlbBase.CreateInstance(XhsServer.Code) != null)
+                if (taobaoCount > 0 && WlbBase.CreateInstance(XhsServer.Code) != null)
                 {
-                    num5 += num;
-                    text += "淘系/";
+                    warnCount += taobaoCount;
+                    platformNames += "淘系/";
                 }
-                if (num2 > 0 && PDDBase.CreateInstance(XhsServer.Code) != null)
+                if (pinduoduoCount > 0 && PDDBase.CreateInstance(XhsServer.Code) != null)
                 {
-                    num5 += num2;
-                    text += "拼多多/";
+                    warnCount += pinduoduoCount;
+                    platformNames += "拼多多/";
                 }
-                else if (num3 > 0 && DYBase.CreateInstance(XhsServer.Code) != null)
+                else if (douyinCount > 0 && DYBase.CreateInstance(XhsServer.Code) != null)
                 {
-                    num5 += num3;
-                    text += "抖店/";
+                    warnCount += douyinCount;
+                    platformNames += "抖店/";
                 }
-                if (num4 > 0 && KSBase.CreateInstance(XhsServer.Code) != null)
+                if (kuaishouCount > 0 && KSBase.CreateInstance(XhsServer.Code) != null)
                 {
-                    num5 += num4;
-                    text += "快手/";
+                    warnCount += kuaishouCount;
+                    platformNames += "快手/";
                 }
                 // The trailing separator is trimmed, so "淘系/拼多多/" becomes "淘系/拼多多".
-                if (text.EndsWith("/"))
+                if (platformNames.EndsWith("/"))
                 {
-                    text = text.Remove(text.Length - 1);
+                    platformNames = platformNames.Remove(platformNames.Length - 1);
                 }
-                DlgQuestionS1 dlgQuestionS = new DlgQuestionS1("发现" + num5 + "个" + text + "订单，是否继续打印小红书面单？");
+                DlgQuestionS1 dlgQuestionS = new DlgQuestionS1("发现" + warnCount + "个" + platformNames + "订单，是否继续打印小红书面单？");
                 dlgQuestionS.BtnOneText = "继续打印";
                 dlgQuestionS.BtnTowText = "取消打印";
                 DialogResult dialogResult = dlgQuestionS.ShowDialog(this);
@@ -777,12 +777,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             using (SolidBrush brush = new SolidBrush(Color.Black))
             {
-                string text = e.RowIndex.ToString();
-                int num = 0;
+                string rowIndexText = e.RowIndex.ToString();
+                int rowNumber = 0;
                 // Row indexes are zero-based and the drawn number is one-based: index 0 is shown
                 // as "1".
-                num = Convert.ToInt32(text) + 1;
-                string s = num.ToString();
+                rowNumber = Convert.ToInt32(rowIndexText) + 1;
+                string s = rowNumber.ToString();
                 // The number is drawn 12 pixels right of and 5 pixels below the row's top-left
                 // corner.
                 e.Graphics.DrawString(s, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, brush, (float)(e.RowBounds.Location.X + 12), (float)(e.RowBounds.Location.Y + 5));
@@ -798,9 +798,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // waybill number for that order and package pair.
                 if (4 == columnIndex)
                 {
-                    string text = grdTrades.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
+                    string packageChoice = grdTrades.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString();
                     string tid = grdTrades.Rows[e.RowIndex].Cells["colOrderId"].Value.ToString();
-                    if ("自定义".Equals(text))
+                    if ("自定义".Equals(packageChoice))
                     {
                         DlgPackageDefine dlgPackageDefine = new DlgPackageDefine();
                         dlgPackageDefine.ApplyAll = packageApplyAll;
@@ -843,10 +843,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             else
                             {
                                 grdTrades.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = dlgPackageDefine.PackageId;
-                                string key2 = BuildWaybillKey(tid, PackageIdFilter(dlgPackageDefine.PackageId));
-                                if (wlbWaybillCodeV2Result.ContainsKey(key2))
+                                string key = BuildWaybillKey(tid, PackageIdFilter(dlgPackageDefine.PackageId));
+                                if (wlbWaybillCodeV2Result.ContainsKey(key))
                                 {
-                                    grdTrades.Rows[e.RowIndex].Cells["colMainNo"].Value = wlbWaybillCodeV2Result[key2].WaybillCode;
+                                    grdTrades.Rows[e.RowIndex].Cells["colMainNo"].Value = wlbWaybillCodeV2Result[key].WaybillCode;
                                 }
                                 else
                                 {
@@ -859,10 +859,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             // Cancelling the custom dialog clears the package. The waybill is then
                             // looked up under an empty package id.
                             grdTrades.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = string.Empty;
-                            string key3 = BuildWaybillKey(tid, string.Empty);
-                            if (wlbWaybillCodeV2Result.ContainsKey(key3))
+                            string key = BuildWaybillKey(tid, string.Empty);
+                            if (wlbWaybillCodeV2Result.ContainsKey(key))
                             {
-                                grdTrades.Rows[e.RowIndex].Cells["colMainNo"].Value = wlbWaybillCodeV2Result[key3].WaybillCode;
+                                grdTrades.Rows[e.RowIndex].Cells["colMainNo"].Value = wlbWaybillCodeV2Result[key].WaybillCode;
                             }
                             else
                             {
@@ -877,10 +877,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         // Every other choice passes through PackageIdFilter before the key is
                         // built, as in the custom branch.
-                        string key4 = BuildWaybillKey(tid, PackageIdFilter(text));
-                        if (wlbWaybillCodeV2Result.ContainsKey(key4))
+                        string key = BuildWaybillKey(tid, PackageIdFilter(packageChoice));
+                        if (wlbWaybillCodeV2Result.ContainsKey(key))
                         {
-                            grdTrades.Rows[e.RowIndex].Cells["colMainNo"].Value = wlbWaybillCodeV2Result[key4].WaybillCode;
+                            grdTrades.Rows[e.RowIndex].Cells["colMainNo"].Value = wlbWaybillCodeV2Result[key].WaybillCode;
                         }
                         else
                         {
