@@ -440,7 +440,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private object[] BuildRowDataFromDetail(Product product, StockFormDetail sfd, ref Dictionary<string, double> props, ref double totalDisMoney)
         {
             double money = sfd.Money;
-            double num = sfd.Num;
+            double quantity = sfd.Num;
             totalDisMoney += sfd.DiscountMoney;
             // A product no longer in the cache is shown with a [已删] prefix and the saved item
             // name, and gets the unit 件.
@@ -474,12 +474,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // price 10 give quantity 5 and amount 50.
             if (props.Count > 0)
             {
-                num = 0;
+                quantity = 0;
                 foreach (string key in props.Keys)
                 {
-                    num += props[key];
+                    quantity += props[key];
                 }
-                money = (Math.Round(num * sfd.Price, 2));
+                money = (Math.Round(quantity * sfd.Price, 2));
             }
 
             double price = sfd.Price;
@@ -503,7 +503,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             name,
                             specText,
                             unit,
-                            num,
+                            quantity,
                             price,
                             money,
                             sfd.DiscountRate,
@@ -788,8 +788,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         for (int i = 0; i < grdProducts.Rows.Count; i++)
                         {
-                            Product p2 = grdProducts.Rows[i].Tag as Product;
-                            if (p2 != null && p2.ItemId == p.ItemId)
+                            Product rowProduct = grdProducts.Rows[i].Tag as Product;
+                            if (rowProduct != null && rowProduct.ItemId == p.ItemId)
                             {
                                 // Setting the quantity fires CellValueChanged, which recomputes
                                 // the amount and the totals.
@@ -820,8 +820,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         // 1, so they stay equal.
                         for (int i = 0; i < grdProducts.Rows.Count; i++)
                         {
-                            Product p2 = grdProducts.Rows[i].Tag as Product;
-                            if (p2 != null && p2.ItemId == p.ItemId)
+                            Product rowProduct = grdProducts.Rows[i].Tag as Product;
+                            if (rowProduct != null && rowProduct.ItemId == p.ItemId)
                             {
                                 Dictionary<string, double> props = grdProducts.Rows[i].Cells[1].Tag as Dictionary<string, double>;
                                 if (props != null && props.ContainsKey(sku.SkuCode))
@@ -905,11 +905,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // ErrorText.
                 CheckCellNum(grdProducts.Rows[e.RowIndex].Cells[e.ColumnIndex]);
 
-                double num = Utility.ParseDouble(grdProducts.Rows[e.RowIndex].Cells[3].Value.ToString());           // 数量
+                double quantity = Utility.ParseDouble(grdProducts.Rows[e.RowIndex].Cells[3].Value.ToString());           // 数量
                 double price = Utility.ParseDouble(grdProducts.Rows[e.RowIndex].Cells[4].Value.ToString());         // 单价
                 // Left unrounded here; SumMoney below rounds it to 2 places and overwrites the
                 // amount cell.
-                double money = num * price;//单行金额
+                double money = quantity * price;//单行金额
 
                 grdProducts.Rows[e.RowIndex].Cells[5].Value = money; //金额
                 
@@ -989,11 +989,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     && grdProducts.Rows[i].Cells[3].ErrorText == string.Empty
                     && grdProducts.Rows[i].Cells[4].ErrorText == string.Empty)            //判断"数量"、"单价"不为空
                 {
-                    double num = Utility.ParseDouble(grdProducts.Rows[i].Cells[3].Value.ToString());           // 数量
+                    double quantity = Utility.ParseDouble(grdProducts.Rows[i].Cells[3].Value.ToString());           // 数量
                     double price = Utility.ParseDouble(grdProducts.Rows[i].Cells[4].Value.ToString());         // 单价
                     // The amount is rounded to 2 places and written back. The total adds the
                     // discounted amount, not this amount.
-                    double money = Math.Round(num * price,2);//单行金额
+                    double money = Math.Round(quantity * price,2);//单行金额
 
                     grdProducts.Rows[i].Cells[5].Value = money; //金额
 
@@ -1008,7 +1008,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         grdProducts.Rows[i].Cells[8].Value = 0d;
                     }
                     
-                    total += num;
+                    total += quantity;
                     allmoney += discountMoney;
                 }
             }
@@ -1668,7 +1668,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// Writes a product with variants into the current row, then moves on to the next row,
         /// adding one at the end if needed.
         /// </summary>
-        private void PushStockFormItem(Product product, double num, double price, double money, Dictionary<string, double> options, string spec)
+        private void PushStockFormItem(Product product, double quantity, double price, double money, Dictionary<string, double> options, string spec)
         {
             grdProducts.CellValueChanged -= grdProducts_CellValueChanged;
             grdProducts.CurrentRow.Cells[0].Value = "[" + product.Code + "]" + product.Name;
@@ -1676,7 +1676,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             grdProducts.CurrentRow.Cells[1].ToolTipText = spec;
             grdProducts.CurrentRow.Cells[1].Tag = options;
             grdProducts.CurrentRow.Cells[2].Value = product.Unit;
-            grdProducts.CurrentRow.Cells[3].Value = num;
+            grdProducts.CurrentRow.Cells[3].Value = quantity;
             grdProducts.CurrentRow.Cells[3].ToolTipText = spec;
             // The quantity is the sum of the variant counts kept in the cell Tag, so it can only
             // be changed through the dialog.
@@ -1787,9 +1787,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// <param name="group"></param>
         /// <param name="row"></param>
         /// <param name="key"></param>
-        /// <param name="num"></param>
+        /// <param name="quantity"></param>
         /// <returns></returns>
-        private StockFormDetail BuildDetailItem(Product product, int group, int row, string key, double num)
+        private StockFormDetail BuildDetailItem(Product product, int group, int row, string key, double quantity)
         {
             // Builds the detail for one variant of a row. The row's discounted amount is shared
             // out by quantity: in a row of 5 units discounted to 45, a variant of 2 gets 18. A row
@@ -1797,7 +1797,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             StockFormDetail item = new StockFormDetail();
             item.ItemId = product.ItemId;
             item.ItemName = product.Name;
-            item.Num = num;
+            item.Num = quantity;
             // In SKU mode the key is the SKU code; otherwise it is the props key string, turned
             // back into XML for storage.
             if (Utility.EnableSkuMode)
@@ -1889,11 +1889,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             nvc["service"] = "StockService";
             nvc["action"] = "CreateStockFormWithGzipV2";
             nvc["param1"] = GZipWrapper.Compress(sf.ToJSONString(), Encoding.UTF8);
-            ResponseResult result2 = new ResponseResult();
-            result2.Text = client.Post(Utility.GetHttpServerAddress(), nvc);
-            result2.Status = client.StatusCode;
+            ResponseResult result = new ResponseResult();
+            result.Text = client.Post(Utility.GetHttpServerAddress(), nvc);
+            result.Status = client.StatusCode;
             client = null;
-            e.Result = result2;
+            e.Result = result;
         }
 
         private void requestAddWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -1903,19 +1903,19 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 return;
             }
-            ResponseResult result2 = e.Result as ResponseResult;
+            ResponseResult result = e.Result as ResponseResult;
             Utility.CancelWait(this);
             ResponseError error = null;
             // A 200 reply can still carry an error body, so it is parsed first.
-            if (result2.Status.Equals(HttpStatusCode.OK))
+            if (result.Status.Equals(HttpStatusCode.OK))
             {
-                error = Utility.ParseError(result2.Text);
+                error = Utility.ParseError(result.Text);
                 if (error == null)
                 {
                     // A stock error means the receipt was saved but failed audit because the stock
                     // would exceed its cap. The message shows current plus requested stock against
                     // the cap, and the form closes with Cancel.
-                    StockError stockError = StockError.ParseJSON(result2.Text);
+                    StockError stockError = StockError.ParseJSON(result.Text);
                     if (stockError != null)
                     {
                         var msg = string.Format(@"入库单已提交，但审核失败，原因是：{1}
@@ -1955,7 +1955,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             else
             {
-                Utility.ShowError(Utility.ParseError(result2.Status));
+                Utility.ShowError(Utility.ParseError(result.Status));
             }
         }
         #endregion requestAddWorker
