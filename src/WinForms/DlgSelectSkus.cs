@@ -137,11 +137,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             foreach (SkuItem item in product.SkuItems)
             {
-                double num = 0;
+                double quantity = 0;
                 double price = 0;
                 if (this.Result != null && this.Result.ContainsKey(item.SkuCode))
                 {
-                    num = this.Result[item.SkuCode][0];
+                    quantity = this.Result[item.SkuCode][0];
                     // A stored price above int.MinValue is used as it is. An int.MinValue slot
                     // means "no price yet", so the price is taken from PriceType as for a new row.
                     if (this.Result[item.SkuCode][1] > int.MinValue)
@@ -184,9 +184,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // Values follow the column order colCode, colName, colStock, colPrice, colNum.
                 // Stock stays 0 until BindStocks runs. The Tag holds the SkuItem that later code
                 // reads back.
-                int row = dataGridView1.Rows.Add(item.SkuCode, item.SkuName, 0, price, num);
+                int row = dataGridView1.Rows.Add(item.SkuCode, item.SkuName, 0, price, quantity);
                 dataGridView1.Rows[row].Tag = item;
-                if (num > 0)
+                if (quantity > 0)
                     dataGridView1.Rows[row].DefaultCellStyle.Font = hasNumFont;
                 else
                     dataGridView1.Rows[row].DefaultCellStyle.Font = noNumFont;
@@ -217,20 +217,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
             Money = 0;
             for (int i = 0; i < dataGridView1.Rows.Count; i++)
             {
-                object num = dataGridView1.Rows[i].Cells["colNum"].Value;
-                if (num == null)
+                object quantity = dataGridView1.Rows[i].Cells["colNum"].Value;
+                if (quantity == null)
                 {
-                    num = 0;
+                    quantity = 0;
                 }
                 object price = dataGridView1.Rows[i].Cells["colPrice"].Value;
                 if (price == null)
                 {
                     price = 0;
                 }
-                TotalNum += Utility.ParseDouble(num.ToString());
+                TotalNum += Utility.ParseDouble(quantity.ToString());
                 // Empty cells count as 0. Money keeps full precision, and only the label is
                 // rounded: 3×2.5 + 2×1.333 = 10.166, shown as 10.17.
-                Money += Utility.ParseDouble(num.ToString()) * Utility.ParseDouble(price.ToString());
+                Money += Utility.ParseDouble(quantity.ToString()) * Utility.ParseDouble(price.ToString());
             }
             Utility.WriteLine("SumMoney Total=" + TotalNum);
             // With prices hidden, the amount is still computed but not shown.
@@ -262,14 +262,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             if (!IoType.Equals(StorageIO.盘点))
             {
-                //检查num是否都为空
+                //检查quantity是否都为空
                 bool hasValue = false;
                 for (int i = 0; i < dataGridView1.Rows.Count; i++)
                 {
-                    object num = dataGridView1.Rows[i].Cells["colNum"].Value;
+                    object quantity = dataGridView1.Rows[i].Cells["colNum"].Value;
                     // The 1e-6 tolerance treats near-zero values as empty. Negative quantities
                     // count as entered.
-                    if (num != null && Math.Abs(Utility.ParseDouble(num.ToString())) > 1e-6)
+                    if (quantity != null && Math.Abs(Utility.ParseDouble(quantity.ToString())) > 1e-6)
                     {
                         hasValue = true;
                     }
@@ -309,18 +309,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
             Dictionary<string, double[]> rtn = new Dictionary<string, double[]>();
             for (int i = 0; i < dataGridView1.Rows.Count; i++)
             {
-                object num = dataGridView1.Rows[i].Cells["colNum"].Value;
-                double n1 = 0, n2 = 0;
-                if (num != null)
+                object quantityValue = dataGridView1.Rows[i].Cells["colNum"].Value;
+                double quantity = 0, price = 0;
+                if (quantityValue != null)
                 {
-                    n1 = Utility.ParseDouble(num.ToString());
+                    quantity = Utility.ParseDouble(quantityValue.ToString());
                     if (dataGridView1.Rows[i].Cells["colPrice"].Value != null)
                     {
-                        n2 = Utility.ParseDouble(dataGridView1.Rows[i].Cells["colPrice"].Value.ToString());
+                        price = Utility.ParseDouble(dataGridView1.Rows[i].Cells["colPrice"].Value.ToString());
                     }
                 }
                 SkuItem item = dataGridView1.Rows[i].Tag as SkuItem;
-                rtn[item.SkuCode] = new double[] { n1, n2 };
+                rtn[item.SkuCode] = new double[] { quantity, price };
             }
             return rtn;
         }
@@ -405,7 +405,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             for (int r = 0; r < dataGridView1.Rows.Count; r++)
             {
                 SkuItem sku = (SkuItem)dataGridView1.Rows[r].Tag;
-                double num = 0;
+                double stockNum = 0;
                 foreach (var item in product.StockDetail)
                 {
                     if (sku.SkuCode.Equals(item.SkuCode))
@@ -421,17 +421,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             }
                             else
                             {
-                                num = item.EndNum;
+                                stockNum = item.EndNum;
                                 break;
                             }
                         }
                         else
                         {
-                            num += item.EndNum;
+                            stockNum += item.EndNum;
                         }
                     }
                 }
-                dataGridView1.Rows[r].Cells["colStock"].Value = num;
+                dataGridView1.Rows[r].Cells["colStock"].Value = stockNum;
             }
             {
                 // CurrStock is the total over every SKU and warehouse, whatever WareHouseId is
@@ -457,9 +457,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 for (int i = 0; i < dataGridView1.Rows.Count; i++)
                 {
-                    double num = Utility.ParseDouble(dataGridView1.Rows[i].Cells["colStock"].Value.ToString());
+                    double stockNum = Utility.ParseDouble(dataGridView1.Rows[i].Cells["colStock"].Value.ToString());
                     var item = dataGridView1.Rows[i].Tag as SkuItem;
-                    if (item.MaxStock != null && num >= item.MaxStock.GetValueOrDefault() && item.MaxStock != null)
+                    if (item.MaxStock != null && stockNum >= item.MaxStock.GetValueOrDefault() && item.MaxStock != null)
                     {
                         SetColor(dataGridView1.Rows[i], System.Drawing.Color.BlueViolet);
                         dataGridView1.Rows[i].Cells["colStock"].ToolTipText = "高至警戒线:" + item.MaxStock.Value;
@@ -467,9 +467,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // The minimum check runs after the maximum check. When both limits are hit,
                     // the low-stock colour and tooltip replace the high-stock ones. Both limits
                     // are inclusive.
-                    if (item.MinStock != null && num <= item.MinStock.GetValueOrDefault() && item.MinStock != null)
+                    if (item.MinStock != null && stockNum <= item.MinStock.GetValueOrDefault() && item.MinStock != null)
                     {
-                        if (num <= 0)
+                        if (stockNum <= 0)
                         {
                             SetColor(dataGridView1.Rows[i], System.Drawing.Color.Red);
                             dataGridView1.Rows[i].Cells["colStock"].ToolTipText = "缺货警报";
