@@ -108,30 +108,30 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             if (!string.IsNullOrEmpty(UserSetting.DistributionOption))
             {
-                JsonObject obj = new JsonObject();
+                JsonObject settings = new JsonObject();
                 try
                 {
-                    obj.Import(new JsonTextReader(new StringReader(UserSetting.DistributionOption)));
-                    if (obj.Contains("Size"))
+                    settings.Import(new JsonTextReader(new StringReader(UserSetting.DistributionOption)));
+                    if (settings.Contains("Size"))
                     {
                         // The size box is editable, so any saved number is restored as text. It is
                         // validated again only on OK.
-                        this.cmbSize.Text = obj["Size"].ToString();
+                        this.cmbSize.Text = settings["Size"].ToString();
                     }
-                    if (obj.Contains("ShowMemo"))
+                    if (settings.Contains("ShowMemo"))
                     {
-                        ShowMemo = (bool)obj["ShowMemo"];
+                        ShowMemo = (bool)settings["ShowMemo"];
                     }
                     // Runs after the optional read, so the default of true applies when the key is
                     // absent.
                     chkMemo.Checked = ShowMemo;
-                    if (obj.Contains("Explode"))
+                    if (settings.Contains("Explode"))
                     {
-                        this.chkExplode.Checked = (bool)obj["Explode"];
+                        this.chkExplode.Checked = (bool)settings["Explode"];
                     }
-                    if (obj.Contains("TitleFormat"))
+                    if (settings.Contains("TitleFormat"))
                     {
-                        TitleFormat = obj["TitleFormat"].ToString();
+                        TitleFormat = settings["TitleFormat"].ToString();
                         for (int i = 0; i < cmbTitleFormat.Items.Count; i++)
                         {
                             Option t = cmbTitleFormat.Items[i] as Option;
@@ -144,9 +144,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             }
                         }
                     }
-                    if (obj.Contains("Printer"))
+                    if (settings.Contains("Printer"))
                     {
-                        this.SelectedPrinter(obj["Printer"].ToString());
+                        this.SelectedPrinter(settings["Printer"].ToString());
                     }
                 }
                 catch (Exception exp)
@@ -213,14 +213,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 Option option = cmbTitleFormat.SelectedItem as Option;
                 TitleFormat = option.Value;
                 ShowMemo = this.chkMemo.Checked;
-                JsonObject obj = new JsonObject();
-                obj.Put("Size", GroupSize);
-                obj.Put("TitleFormat", TitleFormat);
-                obj.Put("ShowMemo", ShowMemo);
-                obj.Put("Explode", this.chkExplode.Checked);
+                JsonObject settings = new JsonObject();
+                settings.Put("Size", GroupSize);
+                settings.Put("TitleFormat", TitleFormat);
+                settings.Put("ShowMemo", ShowMemo);
+                settings.Put("Explode", this.chkExplode.Checked);
                 // SelectedItem is non-null here because CheckData rejected SelectedIndex < 0.
-                obj.Put("Printer", this.lstPrinter.SelectedItem.ToString());
-                UserSetting.DistributionOption = obj.ToString();
+                settings.Put("Printer", this.lstPrinter.SelectedItem.ToString());
+                UserSetting.DistributionOption = settings.ToString();
                 Utility.WriteLine("UserSetting.DistributionOption=" + UserSetting.DistributionOption);
 
                 // 保存到用户设置
@@ -425,8 +425,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         StringBuilder sb = new StringBuilder();
                         for (int j = 0; j < items.Count; j++)
                         {
-                            int num = GetSkuNum(key, items[j]);
-                            if (num > 0)
+                            int skuNum = GetSkuNum(key, items[j]);
+                            if (skuNum > 0)
                             {
                                 if (sb.Length > 0)
                                 {
@@ -434,7 +434,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 }
                                 // Positions are 1-based within this group, not across all forms.
                                 // Example: receivers 1 and 3 taking 2 and 1 give "(1)*2 (3)*1".
-                                sb.AppendFormat("({0})*{1}", j + 1, num);
+                                sb.AppendFormat("({0})*{1}", j + 1, skuNum);
                             }
                         }
                         skuMap[key].SkuMap = sb.ToString();
@@ -462,7 +462,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// Returns an empty list when there is no component list or none of the parts are found.
         /// Parts whose product is missing are left out. Every part keeps the bundle's NumIid.
         /// </summary>
-        List<DistributionSku> ExplodeComponent(Product product, long numIid, int num)
+        List<DistributionSku> ExplodeComponent(Product product, long numIid, int bundleCount)
         {
             List<DistributionSku> skus = new List<DistributionSku>();
             if (product.ComponentList != null)
@@ -496,7 +496,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                         // Quantity is bundles ordered times parts per bundle, e.g. 2 bundles with
                         // a Count of 3 give 6.
-                        sku.Num = (int)(num * component.Count);
+                        sku.Num = (int)(bundleCount * component.Count);
                         sku.Title = TitleFormat.Replace("{OuterId}", sku.OuterId)
                             .Replace("{SkuOuterId}", sku.SkuOuterId)
                             .Replace("{ItemName}", sku.ItemName)
@@ -515,15 +515,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /// </summary>
         int GetSkuNum(string key, DistributionForm form)
         {
-            int num = 0;
+            int total = 0;
             foreach (DistributionSku sku in form.Skus)
             {
                 if (key.Equals(GetSkuKey(sku)))
                 {
-                    num += sku.Num;
+                    total += sku.Num;
                 }
             }
-            return num;
+            return total;
         }
 
         /// <summary>
