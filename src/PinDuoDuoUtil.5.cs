@@ -25,7 +25,7 @@ namespace Evmenia.DranoNo.Windows
             // token is known expired, when the HTTP status is not OK, or when the service reports
             // an error. Returns null without an error when the expected response keys are missing.
             error = null;
-            List<PddBranchAccount> array = null;
+            List<PddBranchAccount> branches = null;
 
             // The cached expired-token check runs before any network call. It reports the same
             // code 10019 that the service uses for an expired access_token, so callers can handle
@@ -33,7 +33,7 @@ namespace Evmenia.DranoNo.Windows
             if (AppCache.IsExpiredSessionKey(accessToken))
             {
                 error = new ResponseError { Error = "10019", Message = "access_token已过期" };
-                return array;
+                return branches;
             }
 
             MyWebClient client = new MyWebClient();
@@ -83,7 +83,7 @@ namespace Evmenia.DranoNo.Windows
                                     // throws part way, the rows already added are still returned
                                     // together with the "Exception" error, so callers should check
                                     // error before trusting the list.
-                                    array = new List<PddBranchAccount>();
+                                    branches = new List<PddBranchAccount>();
                                     JsonObject jo3 = rArray.GetObject(0);
                                     int wpType = GetIntValue(jo3["wp_type"]);
                                     if (jo3.Contains("branch_account_cols"))
@@ -188,7 +188,7 @@ namespace Evmenia.DranoNo.Windows
                                                     branch.District = GetStringValue(jo7["district"]);
                                                     branch.Detail = GetStringValue(jo7["detail"]);
                                                     branch.ServiceInfoCols = colls;
-                                                    array.Add(branch);
+                                                    branches.Add(branch);
                                                 }
                                             }
                                         }
@@ -224,7 +224,7 @@ namespace Evmenia.DranoNo.Windows
                 error = new ResponseError { Error = "BadRequest", Message = "无法访问拼多多服务" };
             }
 
-            return array;
+            return branches;
         }
 
         /// <summary>
@@ -233,14 +233,14 @@ namespace Evmenia.DranoNo.Windows
         public static List<PddTemplate> RequestStdTemplates(string sellerNick, string accessToken, string wpCode, out string errMsg)
         {
             errMsg = null;
-            List<PddTemplate> array = null;
+            List<PddTemplate> templates = null;
 
             // This method reports failures as a message that includes the seller nick, not as a
             // ResponseError. The caller cannot tell an expired token from other failures by code.
             if (AppCache.IsExpiredSessionKey(accessToken))
             {
                 errMsg = sellerNick + " 授权已过期，请重新授权";
-                return array;
+                return templates;
             }
 
             MyWebClient client = new MyWebClient();
@@ -280,7 +280,7 @@ namespace Evmenia.DranoNo.Windows
                                     // therefore means the service answered with no usable
                                     // templates, while null means an expired token, an HTTP
                                     // failure, a service error or a missing key.
-                                    array = new List<PddTemplate>();
+                                    templates = new List<PddTemplate>();
                                     JsonArray jArray2 = jo2["datas"] as JsonArray;
                                     if (jArray2.Count > 0)
                                     {
@@ -299,7 +299,7 @@ namespace Evmenia.DranoNo.Windows
                                             {
                                                 temp.TemplateUrl = GetStringValue(jo3["standard_template_url"]);
                                                 temp.Type = GetIntValue(jo3["standard_waybill_type"]);
-                                                array.Add(temp);
+                                                templates.Add(temp);
                                             }
                                         }
                                     }
@@ -328,7 +328,7 @@ namespace Evmenia.DranoNo.Windows
                 errMsg = "无法访问拼多多服务";
             }
             
-            return array;
+            return templates;
         }
 
         /// <summary>
@@ -337,14 +337,14 @@ namespace Evmenia.DranoNo.Windows
         public static List<PddTemplate> RequestCustomaresTemplates(string sellerNick, string accessToken, string wpCode, string stdTemplateId, out string errMsg)
         {
             errMsg = null;
-            List<PddTemplate> array = null;
+            List<PddTemplate> templates = null;
 
             // The same cached expired-token check as the other requests runs before the template
             // id is read.
             if (AppCache.IsExpiredSessionKey(accessToken))
             {
                 errMsg = sellerNick + " 授权已过期，请重新授权";
-                return array;
+                return templates;
             }
 
             MyWebClient client = new MyWebClient();
@@ -384,7 +384,7 @@ namespace Evmenia.DranoNo.Windows
                                 {
                                     // As with standard templates, an empty list means "datas" was
                                     // present but empty; null means no usable answer.
-                                    array = new List<PddTemplate>();
+                                    templates = new List<PddTemplate>();
                                     JsonArray jArray3 = jo2["datas"] as JsonArray;
                                     if (jArray3.Count > 0)
                                     {
@@ -412,14 +412,14 @@ namespace Evmenia.DranoNo.Windows
                                                     JsonObject jo4 = jArray4.GetObject(k);
                                                     if (jo4.Contains("key_name"))
                                                     {
-                                                        string temp2 = jo4["key_name"].ToString().Trim();
-                                                        if (temp2.StartsWith("data.CP_OrderWareExplain"))
+                                                        string keyName = jo4["key_name"].ToString().Trim();
+                                                        if (keyName.StartsWith("data.CP_OrderWareExplain"))
                                                         {
                                                             // Substring(8) drops the "data.CP_" prefix. For
                                                             // example, "data.CP_OrderWareExplain3" becomes
                                                             // "OrderWareExplain3", which is then accepted only
                                                             // if it is one of the listed names.
-                                                            string key = temp2.Substring(8);
+                                                            string key = keyName.Substring(8);
                                                             if (Utility.ExistsString("OrderWareExplain1,OrderWareExplain2,OrderWareExplain3,OrderWareExplain4,OrderWareExplain5,OrderWareExplain6,OrderWareExplain7,OrderWareExplain8,OrderWareExplain9,OrderWareExplain10,OrderWareExplain11", key))
                                                             {
                                                                 // If several keys match, the last one in the "keys"
@@ -430,7 +430,7 @@ namespace Evmenia.DranoNo.Windows
                                                     }
                                                 }
                                             }
-                                            array.Add(temp);
+                                            templates.Add(temp);
                                         }
                                     }
                                 }
@@ -458,7 +458,7 @@ namespace Evmenia.DranoNo.Windows
                 errMsg = "无法访问拼多多服务";
             }
 
-            return array;
+            return templates;
         }
 
         private static string GetClientId(string sellerNick)
