@@ -229,10 +229,10 @@ namespace Evmenia.DranoNo.Windows
                     JsonArray logistics = json["logistics_info"] as JsonArray;
                     for (var j = 0; j < logistics.Count; j++)
                     {
-                        JsonObject obj = logistics.GetObject(j);
-                        string company = DouYinUtil.GetStringValue(obj["company"]);
-                        string companyName = DouYinUtil.GetStringValue(obj["company_name"]);
-                        string invoiceNo = DouYinUtil.GetStringValue(obj["tracking_no"]);
+                        JsonObject parcel = logistics.GetObject(j);
+                        string company = DouYinUtil.GetStringValue(parcel["company"]);
+                        string companyName = DouYinUtil.GetStringValue(parcel["company_name"]);
+                        string invoiceNo = DouYinUtil.GetStringValue(parcel["tracking_no"]);
                         //主订单发货时间
                         string consignTime = null;
                         // The ship time stored per parcel is the trade-level ship_time, not a
@@ -243,9 +243,9 @@ namespace Evmenia.DranoNo.Windows
                             consignTime = Utility.ParseDateTime(shipTime).ToString("yyyy-MM-dd HH:mm:ss");
                         }
 
-                        if (obj.Contains("product_info"))
+                        if (parcel.Contains("product_info"))
                         {
-                            JsonArray productInfo = obj["product_info"] as JsonArray;
+                            JsonArray productInfo = parcel["product_info"] as JsonArray;
                             for (var k = 0; k < productInfo.Count; k++)
                             {
                                 JsonObject info = productInfo.GetObject(k);
@@ -927,10 +927,10 @@ namespace Evmenia.DranoNo.Windows
             foreach (string od in orders)
             {
                 string[] info = od.Split(':');
-                JsonObject obj = new JsonObject();
-                obj.Put("shipped_num", int.Parse(info[1]));
-                obj.Put("shipped_order_id", info[0]);
-                shipped_order_info.Add(obj);
+                JsonObject shippedOrder = new JsonObject();
+                shippedOrder.Put("shipped_num", int.Parse(info[1]));
+                shippedOrder.Put("shipped_order_id", info[0]);
+                shipped_order_info.Add(shippedOrder);
             }
             pack.Put("shipped_order_info", shipped_order_info);
 
@@ -1023,10 +1023,10 @@ namespace Evmenia.DranoNo.Windows
             foreach (string od in orders)
             {
                 string[] info = od.Split(':');
-                JsonObject obj = new JsonObject();
-                obj.Put("shipped_num", int.Parse(info[1]));
-                obj.Put("shipped_order_id", info[0]);
-                shipped_order_info.Add(obj);
+                JsonObject shippedOrder = new JsonObject();
+                shippedOrder.Put("shipped_num", int.Parse(info[1]));
+                shippedOrder.Put("shipped_order_id", info[0]);
+                shipped_order_info.Add(shippedOrder);
             }
             param.Put("shipped_order_info", shipped_order_info);
 
