@@ -644,32 +644,32 @@ namespace Evmenia.DranoNo.Windows.Dbase
                     reader.Close();
 
                     //---填充订单到关联的Trade里	
-                    Trade trade2 = new Trade();
-                    trade2.Orders = new List<Order>();
+                    Trade ownerTrade = new Trade();
+                    ownerTrade.Orders = new List<Order>();
                     foreach (Order order in orders)
                     {
                         if (order.Tid <= 0)
                         {
                             continue;//订单没有关联的trade，无需处理
                         }
-                        if (order.Tid != trade2.Tid)
-                        {//找trade2
-                            trade2 = FindTrade(trades, order.Tid);
-                            if (trade2 == null)
+                        if (order.Tid != ownerTrade.Tid)
+                        {//找ownerTrade
+                            ownerTrade = FindTrade(trades, order.Tid);
+                            if (ownerTrade == null)
                             {//没找到,则使用一个tid一样的空的trade
-                                trade2 = new Trade();
-                                trade2.Tid = order.Tid;
+                                ownerTrade = new Trade();
+                                ownerTrade.Tid = order.Tid;
                             }
-                            trade2.Orders = new List<Order>();
+                            ownerTrade.Orders = new List<Order>();
                         }
                         // Fenxiao sku names are converted on read as well. Running
                         // ParseFenxiaoSkuName on text already converted returns it unchanged,
                         // since no full-width colon remains.
-                        if ("fenxiao".Equals(trade2.Type))
+                        if ("fenxiao".Equals(ownerTrade.Type))
                         {
                             order.SkuPropertiesName = ParseFenxiaoSkuName(order.SkuPropertiesName);
                         }
-                        trade2.Orders.Add(order);
+                        ownerTrade.Orders.Add(order);
                     }
 
                     //---获取促销列表
@@ -683,24 +683,24 @@ namespace Evmenia.DranoNo.Windows.Dbase
                     reader.Close();
 
                     //---填充促销到trade里
-                    trade2 = new Trade();
+                    ownerTrade = new Trade();
                     foreach (PromotionDetail pd in promotionDetails)
                     {
                         if (pd.Tid <= 0)
                         {
                             continue;//促销没有关联的trade，无需处理
                         }
-                        if (pd.Tid != trade2.Tid)
-                        {//找trade2
-                            trade2 = FindTrade(trades, pd.Tid);
-                            if (trade2 == null)
+                        if (pd.Tid != ownerTrade.Tid)
+                        {//找ownerTrade
+                            ownerTrade = FindTrade(trades, pd.Tid);
+                            if (ownerTrade == null)
                             {//没找到,则使用一个tid一样的空的trade
-                                trade2 = new Trade();
-                                trade2.Tid = pd.Tid;
+                                ownerTrade = new Trade();
+                                ownerTrade.Tid = pd.Tid;
                             }
-                            trade2.PromotionDetails = new List<PromotionDetail>();
+                            ownerTrade.PromotionDetails = new List<PromotionDetail>();
                         }
-                        trade2.PromotionDetails.Add(pd);
+                        ownerTrade.PromotionDetails.Add(pd);
                     }
                     connection.Close();
                     return trades;
@@ -1175,7 +1175,7 @@ namespace Evmenia.DranoNo.Windows.Dbase
                 if (po.SubPurchaseOrders != null)
                 {
                     trade.Orders = new List<Order>();
-                    long num = 0;
+                    long totalNum = 0;
                     foreach (SubPurchaseOrder spo in po.SubPurchaseOrders)
                     {
                         Order order = new Order();
@@ -1184,7 +1184,7 @@ namespace Evmenia.DranoNo.Windows.Dbase
                         order.Title = spo.Title;
                         order.Price = spo.Price;
                         order.Num = spo.Num;
-                        num += order.Num;
+                        totalNum += order.Num;
                         order.TotalFee = spo.DistributorPayment;
                         // The difference between the two fees, e.g. TotalFee "100" and
                         // DistributorPayment "85" give "15". The order's own TotalFee holds the
@@ -1225,7 +1225,7 @@ namespace Evmenia.DranoNo.Windows.Dbase
                     }
                     // Num is the sum of line quantities. When SubPurchaseOrders is null, Orders
                     // stays null, and SaveTrades then inserts no order rows.
-                    trade.Num = num;
+                    trade.Num = totalNum;
                 }
                 trades.Add(trade);
             }
@@ -1549,14 +1549,14 @@ namespace Evmenia.DranoNo.Windows.Dbase
                 {
                     if (tag.LogisticServiceTagList != null)
                     {
-                        foreach (LogisticServiceTag tag1 in tag.LogisticServiceTagList)
+                        foreach (LogisticServiceTag serviceTag in tag.LogisticServiceTagList)
                         {
                             //{"logisticType":-4,"serviceTag":"companyCode=STO;","title":"指定快递发货","info":""}
                             //"{"logisticServiceTagList":[{"logisticType":"PARTNER_SELECT","serviceTag":"companyCode=BESTQJT;","title":"指定快递发货","info":""}
-                            if ("-4".Equals(tag1.ServiceType) || "PARTNER_SELECT".Equals(tag1.ServiceType) || "FAST".Equals(tag1.ServiceType))
+                            if ("-4".Equals(serviceTag.ServiceType) || "PARTNER_SELECT".Equals(serviceTag.ServiceType) || "FAST".Equals(serviceTag.ServiceType))
                             {
                                 Regex regex = new Regex(@"companyCode=(\w+)");
-                                Match match = regex.Match(tag1.ServiceTag);
+                                Match match = regex.Match(serviceTag.ServiceTag);
                                 if (match.Success)
                                 {
                                     return match.Groups[1].Value;
@@ -1585,10 +1585,10 @@ namespace Evmenia.DranoNo.Windows.Dbase
                 LogisticsTag tag = new LogisticsTag();
                 tags.Add(tag);
                 tag.LogisticServiceTagList = new List<LogisticServiceTag>();
-                LogisticServiceTag tag1 = new LogisticServiceTag();
-                tag.LogisticServiceTagList.Add(tag1);
-                tag1.ServiceType = "-4";
-                tag1.ServiceTag = string.Format("companyCode={0};", serviceTags);
+                LogisticServiceTag serviceTag = new LogisticServiceTag();
+                tag.LogisticServiceTagList.Add(serviceTag);
+                serviceTag.ServiceType = "-4";
+                serviceTag.ServiceTag = string.Format("companyCode={0};", serviceTags);
             }
             return tags;
         }
