@@ -177,12 +177,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             orderInfoElement.Put("tradeOrderList", list);
 
-            Jayrock.Json.JsonArray ary = new Jayrock.Json.JsonArray();
-            ary.Add(form.BuyerMessage);
-            orderInfoElement.Put("buyerMemo", ary);
-            Jayrock.Json.JsonArray ary2 = new Jayrock.Json.JsonArray();
-            ary2.Add(form.OrderNote);
-            orderInfoElement.Put("sellerMemo", ary2);
+            Jayrock.Json.JsonArray buyerMemoAry = new Jayrock.Json.JsonArray();
+            buyerMemoAry.Add(form.BuyerMessage);
+            orderInfoElement.Put("buyerMemo", buyerMemoAry);
+            Jayrock.Json.JsonArray sellerMemoAry = new Jayrock.Json.JsonArray();
+            sellerMemoAry.Add(form.OrderNote);
+            orderInfoElement.Put("sellerMemo", sellerMemoAry);
             jsonObj.Put("orderInfo", orderInfoElement);
 
             Jayrock.Json.JsonObject pkgInfoElement = new Jayrock.Json.JsonObject();
@@ -219,15 +219,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 if (itemStr.Trim().Length > 0)
                 {
-                    Jayrock.Json.JsonObject obj1 = new Jayrock.Json.JsonObject();
+                    Jayrock.Json.JsonObject wareItem = new Jayrock.Json.JsonObject();
                     string name = itemStr.Trim();
                     if (name.Length > 64)
                     {
                         name = name.Substring(0, 64);
                     }
-                    obj1.Put("name", name);
-                    obj1.Put("count", 1);
-                    wareAry.Add(obj1);
+                    wareItem.Put("name", name);
+                    wareItem.Put("count", 1);
+                    wareAry.Add(wareItem);
                     if (wareAry.Count >= 100) break;
                 }
             }
@@ -235,10 +235,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             // lines.
             if (wareAry.Count <= 0)
             {
-                Jayrock.Json.JsonObject obj1 = new Jayrock.Json.JsonObject();
-                obj1.Put("name", "货品名");
-                obj1.Put("count", 1);
-                wareAry.Add(obj1);
+                Jayrock.Json.JsonObject wareItem = new Jayrock.Json.JsonObject();
+                wareItem.Put("name", "货品名");
+                wareItem.Put("count", 1);
+                wareAry.Add(wareItem);
             }
             pkgInfoElement.Put("items", wareAry);
             jsonObj.Put("packageInfo", pkgInfoElement);
@@ -248,24 +248,24 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (form.ExtendData != null && form.ExtendData is Jayrock.Json.JsonObject)
             {
                 Jayrock.Json.JsonObject allData = form.ExtendData as Jayrock.Json.JsonObject;
-                Jayrock.Json.JsonObject obj = new Jayrock.Json.JsonObject();
+                Jayrock.Json.JsonObject services = new Jayrock.Json.JsonObject();
                 foreach (string itemName in allData.Names)
                 {
                     Jayrock.Json.JsonObject item = allData[itemName] as Jayrock.Json.JsonObject;
-                    Jayrock.Json.JsonObject item1 = new Jayrock.Json.JsonObject();
+                    Jayrock.Json.JsonObject filteredService = new Jayrock.Json.JsonObject();
                     foreach (string iName in item.Names)
                     {
                         if (item[iName] is bool)
                         {
                             continue;
                         }
-                        item1.Put(iName, item[iName]);
+                        filteredService.Put(iName, item[iName]);
                     }
 
-                    obj.Put(itemName, item1);
+                    services.Put(itemName, filteredService);
                 }
 
-                jsonObj.Put("logisticsServices", obj.ToString());
+                jsonObj.Put("logisticsServices", services.ToString());
             }
 
             // This block runs after the recipient and order info are built and overrides them, so
@@ -295,9 +295,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         orderInfoElement.Put("orderChannelsType", "XIAO_HONG_SHU");
                     }
                 }
-                catch (Exception exp1)
+                catch (Exception ex)
                 {
-                    Utility.WriteLine(exp1.ToString());
+                    Utility.WriteLine(ex.ToString());
                 }
             }
             return jsonObj;
@@ -372,15 +372,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (tlist.Length > 1)
             {
                 StringBuilder sb = new StringBuilder();
-                foreach (string str in tlist)
+                foreach (string orderId in tlist)
                 {
-                    if (str.Trim().Length > 0)
+                    if (orderId.Trim().Length > 0)
                     {
                         if (sb.Length > 0)
                         {
                             sb.Append(",");
                         }
-                        sb.Append("\"" + str + "\"");
+                        sb.Append("\"" + orderId + "\"");
                     }
                 }
 
@@ -406,11 +406,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             string[] tlist = orderIds.Split(',');
             if (tlist.Length > 1)
             {
-                foreach (string str in tlist)
+                foreach (string orderId in tlist)
                 {
-                    if (str.Trim().Length > 0)
+                    if (orderId.Trim().Length > 0)
                     {
-                        ret.Add(str);
+                        ret.Add(orderId);
                     }
                 }
 
@@ -811,8 +811,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     // The key is rebuilt from the row's order id and filtered package id. If it
                     // differs from the key sent in the request, no row is found and the progress
                     // update for that order is dropped without any message.
-                    string key2 = BuildWaybillKey(grdTrades.Rows[i].Cells["colOrderId"].Value.ToString().Trim(), PackageIdFilter(GetCellValue(grdTrades.Rows[i].Cells["colPackageId"])));
-                    if (key2.Equals(key))
+                    string rowKey = BuildWaybillKey(grdTrades.Rows[i].Cells["colOrderId"].Value.ToString().Trim(), PackageIdFilter(GetCellValue(grdTrades.Rows[i].Cells["colPackageId"])));
+                    if (rowKey.Equals(key))
                     {
                         return grdTrades.Rows[i];
                     }
