@@ -1129,12 +1129,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
         ///     填充选中的商品行
         /// </summary>
         /// <param name="product">选中商品</param>
-        /// <param name="num">数量</param>
+        /// <param name="quantity">数量</param>
         /// <param name="price">单价</param>
         /// <param name="money">金额</param>
         /// <param name="options">选项</param>
         /// <param name="spec">规格</param>
-        private void PushStockFormItem(Product product, double num, double price, double money,
+        private void PushStockFormItem(Product product, double quantity, double price, double money,
                                        Dictionary<string, double> options, string spec)
         {
             // CellValueChanged is unhooked while the row is written, so the per-cell check and
@@ -1146,7 +1146,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             grdProducts.CurrentRow.Cells[1].ToolTipText = spec;
             grdProducts.CurrentRow.Cells[1].Tag = options;
             grdProducts.CurrentRow.Cells[2].Value = product.Unit;
-            grdProducts.CurrentRow.Cells[3].Value = num;
+            grdProducts.CurrentRow.Cells[3].Value = quantity;
             grdProducts.CurrentRow.Cells[3].ToolTipText = spec;
             // The quantity is the sum of the option counts kept in the cell 1 Tag, so it is locked
             // and can only be changed through the option dialog.
@@ -1230,14 +1230,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
         ///     构造调拨明细实体
         /// </summary>
         /// <param name="key">属性组合字符串</param>
-        /// <param name="num">调拨数量</param>
+        /// <param name="quantity">调拨数量</param>
         /// <returns></returns>
-        private StockFormDetail BuildDetailItem(Product product, int group, int row, string key, double num)
+        private StockFormDetail BuildDetailItem(Product product, int group, int row, string key, double quantity)
         {
             StockFormDetail detailItem = new StockFormDetail();
             detailItem.ItemId = product.ItemId;
             detailItem.ItemName = product.Name;
-            detailItem.Num = num;
+            detailItem.Num = quantity;
             if (Utility.EnableSkuMode)
             {
                 detailItem.SkuCode = key;
