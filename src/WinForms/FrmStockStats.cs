@@ -695,9 +695,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // Row numbers are 1-based and drawn over the row header, including on the totals
                 // row.
                 string strRowNumber = (e.RowIndex).ToString();
-                int num = 0;
-                num = Convert.ToInt32(strRowNumber) + 1;
-                string showNumber = num.ToString();
+                int rowNumber = 0;
+                rowNumber = Convert.ToInt32(strRowNumber) + 1;
+                string showNumber = rowNumber.ToString();
                 
                 e.Graphics.DrawString(showNumber, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, solidBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
@@ -1721,11 +1721,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     si.SpecProps = FrmTakeOut.BuildFullSpecProp(DlgImportExcel.GetCellData(e.DataRow, "SpecProps"));
                 }
 
-                string num = DlgImportExcel.GetCellData(e.DataRow, "Num");
+                string numText = DlgImportExcel.GetCellData(e.DataRow, "Num");
                 // An empty quantity leaves EndNum at its default.
-                if (num.Length > 0)
+                if (numText.Length > 0)
                 {
-                    si.EndNum = Utility.ParseDouble(num);
+                    si.EndNum = Utility.ParseDouble(numText);
                 }
 
                 ImportItems.Add(si);
