@@ -57,10 +57,10 @@ namespace Evmenia.DranoNo.Windows {
                                     string failureReasonMsg = null;
                                     JsonArray resultsArr = response["results"] as JsonArray;
                                     for (int i = 0; i < resultsArr.Count; i++) {
-                                        JsonObject result1 = resultsArr.GetObject(i);
-                                        bool success = Utility.GetBooleanValue(result1["success"]);
+                                        JsonObject taskResult = resultsArr.GetObject(i);
+                                        bool success = Utility.GetBooleanValue(taskResult["success"]);
                                         if (success) {
-                                            string taskID = Utility.GetStringValue(result1["taskID"]);
+                                            string taskID = Utility.GetStringValue(taskResult["taskID"]);
                                             // IDs that are not registered are skipped, such as
                                             // ones already saved and removed. This makes a
                                             // repeated success notice for the same task harmless.
@@ -68,7 +68,7 @@ namespace Evmenia.DranoNo.Windows {
                                                 SavePrintStatus(taskID);
                                             }
                                         } else {
-                                            failureReasonMsg = Utility.GetStringValue(result1["failureReason"]);
+                                            failureReasonMsg = Utility.GetStringValue(taskResult["failureReason"]);
                                         }
                                     }
                                     if (failureReasonMsg != null) {
@@ -120,19 +120,19 @@ namespace Evmenia.DranoNo.Windows {
             if (match.Success) {
                 page = int.Parse(match.Groups[1].Value);
             }
-            WaybillCodeGroup array;
+            WaybillCodeGroup group;
             lock (lockObj) {
-                array = waybillCodeMap[taskID];
+                group = waybillCodeMap[taskID];
             }
             // Keys are the carrier codes given to RegisterPrintTask. Each key is passed with its
             // own list of waybill codes, and all of them get the same page number.
-            foreach (var mediaCode in array.WaybillCodes.Keys) {
-                Dbase.WlbWaybillCodeV2Manager.UpdatePrinted(mediaCode, array.WaybillCodes[mediaCode], page);
+            foreach (var mediaCode in group.WaybillCodes.Keys) {
+                Dbase.WlbWaybillCodeV2Manager.UpdatePrinted(mediaCode, group.WaybillCodes[mediaCode], page);
             }
             // TradeIds is the comma-joined list built at registration. Null or empty means there
             // are no orders to mark.
-            if (!String.IsNullOrEmpty(array.TradeIds)) {
-                Dbase.TradeStatusManager.SetPrintedExpress(array.TradeIds, true);
+            if (!String.IsNullOrEmpty(group.TradeIds)) {
+                Dbase.TradeStatusManager.SetPrintedExpress(group.TradeIds, true);
             }
             // The entry is removed only after the database updates. If one of them throws, the
             // entry remains and a later success notice for this task runs the save again.
@@ -255,12 +255,12 @@ namespace Evmenia.DranoNo.Windows {
             try {
                 // This only probes the component. True means the request was sent, not that the
                 // component answered.
-                String str = "{\"command\":\"getAppInfo\",\"requestID\":\"" + Guid.NewGuid().ToString("N") + "\"}";
+                String request = "{\"command\":\"getAppInfo\",\"requestID\":\"" + Guid.NewGuid().ToString("N") + "\"}";
                 if (!webSocket.IsAlive) {
                     webSocket.Connect();
                 }
                 if (webSocket.IsAlive) {
-                    webSocket.Send(str);
+                    webSocket.Send(request);
                     return true;
                 }
                 Console.WriteLine("微信小店打印组件未启动");
