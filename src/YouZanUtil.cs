@@ -1830,10 +1830,10 @@ namespace Evmenia.DranoNo.Windows
             // Empty text becomes null, so callers only need to test for null.
             if (val != null)
             {
-                string str = val.ToString();
-                if (str.Length > 0)
+                string text = val.ToString();
+                if (text.Length > 0)
                 {
-                    return str;
+                    return text;
                 }
             }
             return null;
