@@ -473,11 +473,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             if (targetProportion == widthProportion)
             {
                 Image bit = new Bitmap(maxWidth, maxHeight);
-                Graphics g1 = Graphics.FromImage(bit);
-                g1.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
-                g1.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                g1.Clear(Color.White);
-                g1.DrawImage(initImage, new Rectangle(0, 0, maxWidth, maxHeight), new Rectangle(0, 0, initImage.Width, initImage.Height), GraphicsUnit.Pixel);
+                Graphics graphics = Graphics.FromImage(bit);
+                graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
+                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+                graphics.Clear(Color.White);
+                graphics.DrawImage(initImage, new Rectangle(0, 0, maxWidth, maxHeight), new Rectangle(0, 0, initImage.Width, initImage.Height), GraphicsUnit.Pixel);
 
                 rtnImage = bit;
             }
@@ -532,11 +532,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                 //外接画布;
                 Image bitImg = new Bitmap(maxWidth, maxHeight);
-                Graphics g1 = Graphics.FromImage(bitImg);
-                g1.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
-                g1.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                g1.Clear(Color.White);
-                g1.DrawImage(MdyImg, new Rectangle(0, 0, maxWidth, maxHeight), new Rectangle(0, 0, MdyImg.Width, MdyImg.Height), GraphicsUnit.Pixel);
+                Graphics graphics = Graphics.FromImage(bitImg);
+                graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.High;
+                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+                graphics.Clear(Color.White);
+                graphics.DrawImage(MdyImg, new Rectangle(0, 0, maxWidth, maxHeight), new Rectangle(0, 0, MdyImg.Width, MdyImg.Height), GraphicsUnit.Pixel);
 
                 //设置 JPEG 参数；
                 System.Drawing.Imaging.ImageCodecInfo[] codecs = System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders();
@@ -549,7 +549,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 ps.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
 
                 rtnImage = bitImg;
-                g1.Dispose();
+                graphics.Dispose();
                 AdjuImg.Dispose();
                 MdyImg.Dispose();
             }
@@ -640,12 +640,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     categoryList.Clear();
                     foreach (SellerCat cat in response.SellerCats)
                     {
-                        Evmenia.DranoNo.DataProviders.Entities.ProductCategory obj = new Evmenia.DranoNo.DataProviders.Entities.ProductCategory();
+                        Evmenia.DranoNo.DataProviders.Entities.ProductCategory category = new Evmenia.DranoNo.DataProviders.Entities.ProductCategory();
                         // These casts are unchecked, so ids above int.MaxValue would wrap.
-                        obj.CategoryId = (int)cat.Cid;
-                        obj.ParentId = (int)cat.ParentCid;
-                        obj.CategoryName = cat.Name;
-                        categoryList.Add(obj);
+                        category.CategoryId = (int)cat.Cid;
+                        category.ParentId = (int)cat.ParentCid;
+                        category.CategoryName = cat.Name;
+                        categoryList.Add(category);
                     }
                     this.BindCategorys();
                 }
