@@ -152,13 +152,13 @@ namespace Evmenia.DranoNo.Windows
                                         // into the outer catch and the list stays empty.
                                         for (int i = 0; i < printerList.Count; i++)
                                         {
-                                            JsonObject obj = printerList.GetObject(i);
-                                            string status1 = Utility.GetStringValue(obj["status"]);
+                                            JsonObject printer = printerList.GetObject(i);
+                                            string printerStatus = Utility.GetStringValue(printer["status"]);
                                             // Printers with any status other than "enable" are
                                             // left out.
-                                            if ("enable".Equals(status1))
+                                            if ("enable".Equals(printerStatus))
                                             {
-                                                printers.Add(Utility.GetStringValue(obj["name"]));
+                                                printers.Add(Utility.GetStringValue(printer["name"]));
                                             }
                                         }
                                     }
