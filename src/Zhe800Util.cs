@@ -178,13 +178,13 @@ namespace Evmenia.DranoNo.Windows
                         }
                         if (json.Contains("orders"))
                         {
-                            JsonArray array = json["orders"] as JsonArray;
-                            for (int i = 0; i < array.Count; i++)
+                            JsonArray orders = json["orders"] as JsonArray;
+                            for (int i = 0; i < orders.Count; i++)
                             {
                                 // A trade that fails to parse comes back null and is dropped
                                 // without an error. A tid already collected from an earlier page
                                 // is kept only once.
-                                Trade t = ParseTbTrade(nick, array.GetObject(i));
+                                Trade t = ParseTbTrade(nick, orders.GetObject(i));
                                 if (t != null && !ExistsTid(tradesResult, t.Tid))
                                 {
                                     tradesResult.Add(t);
@@ -196,7 +196,7 @@ namespace Evmenia.DranoNo.Windows
                             }
                             // A short page ends the download. If total_num never arrived, total
                             // stays -1 and the download ends after the first page.
-                            if (array.Count < pageSize || array.Count >= total)
+                            if (orders.Count < pageSize || orders.Count >= total)
                             {
                                 break;
                             }
