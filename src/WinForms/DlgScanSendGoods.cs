@@ -1208,13 +1208,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                         List<Top.Api.Domain.Trade> itemList = new List<Top.Api.Domain.Trade>();
                                         for (int i = 0; i < statusList.Count; i++)
                                         {
-                                            object obj = DlgScanExamineGoods.RequestFenxiaoAsTrade(statusList[i].TradeId, mainNick);
-                                            if (obj == null || obj is ResponseError)
+                                            object fenxiaoResult = DlgScanExamineGoods.RequestFenxiaoAsTrade(statusList[i].TradeId, mainNick);
+                                            if (fenxiaoResult == null || fenxiaoResult is ResponseError)
                                             {
-                                                e.Result = obj;
+                                                e.Result = fenxiaoResult;
                                                 break;
                                             }
-                                            itemList.AddRange(obj as List<Top.Api.Domain.Trade>);
+                                            itemList.AddRange(fenxiaoResult as List<Top.Api.Domain.Trade>);
                                         }
 
                                         if (itemList.Count > 0)
@@ -1242,9 +1242,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                     {
                                         try
                                         {
-                                            string text = m.Groups[1].Value;
+                                            string tradeJson = m.Groups[1].Value;
 
-                                            Top.Api.Domain.Trade trade = DlgScanExamineGoods.ParseTradeJson(text);
+                                            Top.Api.Domain.Trade trade = DlgScanExamineGoods.ParseTradeJson(tradeJson);
                                             if (trade != null)
                                             {
                                                 tradeList.Add(trade);
