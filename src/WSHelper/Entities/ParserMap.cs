@@ -172,8 +172,8 @@ namespace WSHelper.Entities {
                     // below handles it.
                     JsonArray jsonArr = jsonObj[key] as JsonArray;
                     for (int i = 0; i < jsonArr.Count; i++) {
-                        JsonObject obj = jsonArr.GetObject(i);
-                        match.Add(ParserMatch.Parse(obj));
+                        JsonObject matchJson = jsonArr.GetObject(i);
+                        match.Add(ParserMatch.Parse(matchJson));
                     }
                     maps[key] = match;
                 }
