@@ -986,12 +986,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 
         private void grdTrades_RowPostPaint(object sender, DataGridViewRowPostPaintEventArgs e) {
             using(SolidBrush v_SolidBrush = new SolidBrush(Color.Black)) {
-                String str1 = e.RowIndex.ToString();
-                int str2 = 0;
+                String rowIndexText = e.RowIndex.ToString();
+                int rowNumber = 0;
                 // The row header shows 1-based row numbers.
-                str2 = System.Convert.ToInt32(str1) + 1;
-                string str = str2.ToString();
-                e.Graphics.DrawString(str, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, v_SolidBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
+                rowNumber = System.Convert.ToInt32(rowIndexText) + 1;
+                string rowNumberText = rowNumber.ToString();
+                e.Graphics.DrawString(rowNumberText, e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, v_SolidBrush, e.RowBounds.Location.X + 12, e.RowBounds.Location.Y + 5);
             }
         }
     }
