@@ -485,18 +485,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private List<Product> GetProducts(List<Product> list)
         {
-            List<Product> list1 = new List<Product>();
+            List<Product> products = new List<Product>();
             // The placeholder with ItemId 0 is always first. After it come only products whose
             // Enable is "1".
             Product p = new Product();
             p.ItemId = 0;
             p.Name = "--请选择--";
-            list1.Add(p);
-            foreach (Product p1 in list)
+            products.Add(p);
+            foreach (Product product in list)
             {
-                if (p1.Enable.Equals("1")) list1.Add(p1);
+                if (product.Enable.Equals("1")) products.Add(product);
             }
-            return list1;
+            return products;
         }
 
         private void FrmSalePerformance_Load(object sender, EventArgs e)
