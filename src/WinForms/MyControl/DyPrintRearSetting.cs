@@ -205,10 +205,10 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                     }
                 }
                 //取自定义模版
-                List<DouYinUtil.DyTemplate> templates2 = DouYinUtil.RequestCustomTemplateListV2(sessionKey, wpCode, out errMsg);
-                if (templates2 != null && templates2.Count > 0)
+                List<DouYinUtil.DyTemplate> customTemplates = DouYinUtil.RequestCustomTemplateListV2(sessionKey, wpCode, out errMsg);
+                if (customTemplates != null && customTemplates.Count > 0)
                 {
-                    foreach (DouYinUtil.DyTemplate t in templates2)
+                    foreach (DouYinUtil.DyTemplate t in customTemplates)
                     {//从标准模版中找到标准url
                         // A custom template takes the URL of the standard template whose
                         // TemplateId equals its ParentId. The lookup scans only the standard list
@@ -220,7 +220,7 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                 // Custom templates go in front of the standard ones, and the local template is
                 // then put at index 0. With 3 standard and 2 custom templates the list becomes
                 // [local, custom1, custom2, std1, std2, std3].
-                templates.InsertRange(0, templates2);
+                templates.InsertRange(0, customTemplates);
 
                 if (localTemplateUrl != null)
                 {//本地打印模版
@@ -338,8 +338,8 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
             {
                 logistics = AppCache.GetSystemSettingValue("DYELogistics", string.Empty);
             }
-            string[] list2 = logistics.Split(',');
-            foreach (string cpCode in list2)
+            string[] cpCodes = logistics.Split(',');
+            foreach (string cpCode in cpCodes)
             {
                 // Codes for which no instance is created get no row.
                 DYBase dyInstance = DYBase.CreateInstance(cpCode);
@@ -352,10 +352,10 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                     }
 
                     // [代仓快递名称]
-                    Cell cell1 = new Cell(dyInstance.Name);
+                    Cell nameCell = new Cell(dyInstance.Name);
                     // RefreshEditor, BeginEditing and SaveSetting read this Tag. It is also the
                     // key in the saved JSON.
-                    cell1.Tag = dyInstance.CpCode;      //用 Tag 属性保存物流编码
+                    nameCell.Tag = dyInstance.CpCode;      //用 Tag 属性保存物流编码
 
                     //  [打印机]
                     string printerName = defaultPrinter;  //默认是本机默认打印机
@@ -386,10 +386,10 @@ namespace Evmenia.DranoNo.Windows.WinForms.MyControl
                         templateItem.Type = int.Parse(template["type"].ToString());
                         templateItem.WareExplain = (string)(template["wareExplain"]);
                     }
-                    Cell cell3 = new Cell((templateItem != null) ? templateItem.TemplateName : string.Empty);
-                    cell3.Tag = templateItem;
+                    Cell templateCell = new Cell((templateItem != null) ? templateItem.TemplateName : string.Empty);
+                    templateCell.Tag = templateItem;
 
-                    Row row = new Row(new Cell[] { cell1, new Cell(printerName), cell3, new Cell("刷新") });
+                    Row row = new Row(new Cell[] { nameCell, new Cell(printerName), templateCell, new Cell("刷新") });
                     this.tbCpTemplateRows.Rows.Add(row);
                 }
             }
