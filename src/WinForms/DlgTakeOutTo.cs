@@ -759,7 +759,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             item[2] = trade.ReceiverName;
 
             StringBuilder explainBuilder = new StringBuilder();
-            long num = 0;
+            long totalNum = 0;
             for (int j = 0; j < trade.Orders.Count; j++)
             {
                 Top.Api.Domain.Order order = trade.Orders[j];
@@ -788,10 +788,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 explainBuilder.Append(string.Format("{0} {1} {2}件;", FrmImportTaobaoOrder.GetProductNameForPrint(order.NumIid, order.Title, order.Snapshot, order.OuterIid, order.OuterSkuId), 
                     skuName, order.Num));
-                num += order.Num;
+                totalNum += order.Num;
             }
             item[3] = explainBuilder.ToString();
-            item[4] = num;
+            item[4] = totalNum;
             item[5] = GetTradeLogisticsCompany(trade);
             // The company comes from the orders first, then from the status cache. A company found
             // on the orders is written back into the cache as a code, so AutoFreightCost can price
