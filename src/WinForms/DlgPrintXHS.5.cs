@@ -391,10 +391,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void UpdateRowWareExplain() {
             for (int r = 0; r < grdTrades.Rows.Count; r++) {
-                ExpressMessage form1 = grdTrades.Rows[r].Tag as ExpressMessage;
+                ExpressMessage form = grdTrades.Rows[r].Tag as ExpressMessage;
                 // Rows without an ExpressMessage Tag keep their current explanation.
-                if (form1 != null) {
-                    grdTrades.Rows[r].Cells["colExplain1"].Value = form1[wareExplainFormat];
+                if (form != null) {
+                    grdTrades.Rows[r].Cells["colExplain1"].Value = form[wareExplainFormat];
                 }
             }
         }
@@ -488,8 +488,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     colPackageId.Items.Insert(colPackageId.Items.Count - 1, pkgName);
                 }
-                ExpressMessage item1 = item.Clone();
-                object[] listItem = BuildListItem(item1);
+                ExpressMessage packageCopy = item.Clone();
+                object[] listItem = BuildListItem(packageCopy);
                 //复制不复制快递单号
                 listItem[2] = string.Empty;
                 listItem[4] = pkgName;
@@ -498,7 +498,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // places copy i right after copy i-1.
                 int index = row.Index + i;
                 grdTrades.Rows.Insert(index, listItem);
-                grdTrades.Rows[index].Tag = item1;
+                grdTrades.Rows[index].Tag = packageCopy;
                 // Copies share the source row's service cell Tag, along with its displayed value
                 // set on listItem[18].
                 grdTrades.Rows[index].Cells["colService"].Tag = row.Cells["colService"].Tag;
