@@ -666,7 +666,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         {
             // The order must match the grid's column order. The first value is the checkbox string
             // and the second is the initial result text.
-            object[] obj = new object[] {
+            return new object[] {
                 "True",                    
                 "等待处理",
                 form.ExpressCode,
@@ -685,7 +685,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 form.BuyerMessage,
                 form.OrderNote
             };
-            return obj;
         }
 
 
