@@ -169,11 +169,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private List<Product> GetProducts(List<Product> list)
         {
             List<Product> l = new List<Product>();
-            Product entity1 = new Product();
+            Product placeholder = new Product();
             // Id 0 at index 0 means no product filter, and LoadData sends it as "0". Only products
             // whose Enable is "1" are listed.
-            entity1.ItemId = 0; entity1.Name = "--请选择--";
-            l.Add(entity1);
+            placeholder.ItemId = 0; placeholder.Name = "--请选择--";
+            l.Add(placeholder);
             foreach (Product entity in list)
             {
                 if (entity.Enable.Equals("1"))
@@ -187,10 +187,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private List<WareHouse> GetWareHouses(List<WareHouse> list)
         {
             List<WareHouse> l = new List<WareHouse>();
-            WareHouse entity1 = new WareHouse();
+            WareHouse placeholder = new WareHouse();
             // Same placeholder with id 0; unlike products, every warehouse is listed.
-            entity1.WareHouseId = 0; entity1.Name = "--请选择--";
-            l.Add(entity1);
+            placeholder.WareHouseId = 0; placeholder.Name = "--请选择--";
+            l.Add(placeholder);
             foreach (WareHouse entity in list)
             {
                 l.Add(entity);
@@ -323,11 +323,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
             PointPairList pcurveItemList = new PointPairList();
             PointPairList scurveItemList = new PointPairList();
 
-            double yMax1 = 0;
-            double yMax2 = 0;
+            double maxNum = 0;
+            double maxMoney = 0;
             for (int i = 0; i < this.list.Count; i++)
             {
-                SaleStats entity = (SaleStats)this.list[i];
+                SaleStats entity = this.list[i];
                 if (dateRate == 30)
                 {
                     // Monthly labels drop the four-digit year; daily labels drop the "yyyy-" part.
@@ -339,22 +339,22 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 pcurveItemList.Add((double)i, double.Parse(entity.TotalNum.ToString()));
                 scurveItemList.Add((double)i, double.Parse(entity.TotalMoney.ToString()));
-                if (double.Parse(entity.TotalNum.ToString()) > yMax1)
+                if (double.Parse(entity.TotalNum.ToString()) > maxNum)
                 {
-                    yMax1 = double.Parse(entity.TotalNum.ToString());
+                    maxNum = double.Parse(entity.TotalNum.ToString());
                 }
-                if (double.Parse(entity.TotalMoney.ToString()) > yMax2)
+                if (double.Parse(entity.TotalMoney.ToString()) > maxMoney)
                 {
-                    yMax2 = double.Parse(entity.TotalMoney.ToString());
+                    maxMoney = double.Parse(entity.TotalMoney.ToString());
                 }
             }
             // The labels are kept on the pane so the axis format handler can reach them.
             myPane.Tag = labels;
-            LineItem myCurve1 = myPane.AddCurve("数量", pcurveItemList, System.Drawing.Color.Blue, SymbolType.None);     //横坐标键值数组,数量
-            myCurve1.Symbol.Fill = new Fill(Color.White);
-            LineItem myCurve2 = myPane.AddCurve("金额", scurveItemList, System.Drawing.Color.Red, SymbolType.None);       //横坐标键值数组，金额
-            myCurve2.Symbol.Fill = new Fill(Color.White);
-            myCurve2.IsY2Axis = true;
+            LineItem numCurve = myPane.AddCurve("数量", pcurveItemList, System.Drawing.Color.Blue, SymbolType.None);     //横坐标键值数组,数量
+            numCurve.Symbol.Fill = new Fill(Color.White);
+            LineItem moneyCurve = myPane.AddCurve("金额", scurveItemList, System.Drawing.Color.Red, SymbolType.None);       //横坐标键值数组，金额
+            moneyCurve.Symbol.Fill = new Fill(Color.White);
+            moneyCurve.IsY2Axis = true;
 
             myPane.XAxis.MajorGrid.IsVisible = true;
             myPane.XAxis.ScaleFormatEvent += new Axis.ScaleFormatHandler(XAxis_ScaleFormatEvent);
@@ -369,7 +369,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             myPane.YAxis.Scale.Min = 0;
             // Both Y axes start at 0 and end 10% above the largest value: a peak of 200 gives a
             // maximum of 220.
-            myPane.YAxis.Scale.Max = yMax1 + yMax1 * 0.1;
+            myPane.YAxis.Scale.Max = maxNum + maxNum * 0.1;
 
             //副纵坐标
             myPane.Y2Axis.IsVisible = true;
@@ -380,7 +380,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             myPane.Y2Axis.MajorGrid.IsVisible = true;
             myPane.Y2Axis.Scale.Align = AlignP.Inside;
             myPane.Y2Axis.Scale.Min = 0;
-            myPane.Y2Axis.Scale.Max = yMax2 + yMax2 * 0.1;
+            myPane.Y2Axis.Scale.Max = maxMoney + maxMoney * 0.1;
 
             myPane.Chart.Fill = new Fill(Color.White, Color.LightGray, 45.0f);
 
@@ -635,9 +635,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         ExcelManager.ExportExcelWithMyXls(ds, filename);
                         MessageBox.Show("导出成功！");
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        MessageBox.Show("导出失败：" + e2.Message);
+                        MessageBox.Show("导出失败：" + ex.Message);
                     }
                     finally
                     {
