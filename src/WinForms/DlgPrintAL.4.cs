@@ -200,9 +200,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             List<string> canceledCodes = new List<string>();
             int count = 0;
 
-            foreach (string o1 in orders.Keys)
+            foreach (string waybillKey in orders.Keys)
             {
-                JsonObject o = orders[o1];
+                JsonObject o = orders[waybillKey];
                 string waybillNo = (string)o["waybillCode"];
 
                 string theCancelError = null;
@@ -215,7 +215,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
 
                 count = count + 1;
-                string[] keys = ParseWaybillKey(o1);
+                string[] keys = ParseWaybillKey(waybillKey);
                 worker.ReportProgress(count, new object[] { keys[0], waybillNo, theCancelError });
             }
 
