@@ -585,10 +585,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 							int iWidth = columnsWidth != null && columnsWidth.Length > k ? columnsWidth[k] : defaultColumnWidth;
 
 							// The row takes the height of its tallest cell.
-							int rowHeight1 = GetXmlRowHeight(val, iWidth, rowHeight);	// 本单元格所占行高
-							if (rowHeight1 > maxRowHeight)
+							int cellRowHeight = GetXmlRowHeight(val, iWidth, rowHeight);	// 本单元格所占行高
+							if (cellRowHeight > maxRowHeight)
 							{
-								maxRowHeight = rowHeight1;
+								maxRowHeight = cellRowHeight;
 							}
 						}
 						#endregion
@@ -642,10 +642,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 			// width / 12 is taken as characters per line, so width must be at least 12 or this
 			// divides by zero. Example: 20 characters at width 53 give 4 per line, 5 lines and
 			// height 75. An empty value gives one line.
-			int len1 = (val.Length - 1) / (width / 12) + 1;
-			if (len1 > 1)
+			int lineCount = (val.Length - 1) / (width / 12) + 1;
+			if (lineCount > 1)
 			{
-				return len1 * lineHeight;
+				return lineCount * lineHeight;
 			}
 			else
 			{
