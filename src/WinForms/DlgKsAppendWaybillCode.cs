@@ -351,17 +351,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             Utility.CancelWait(this);
 
-            string str = e.Error != null ? e.Error.Message : e.Result as string;
+            string errorText = e.Error != null ? e.Error.Message : e.Result as string;
             // A null Result counts as success and closes the dialog with OK. Any string is shown
             // as the error, and the dialog stays open.
-            if (str == null)
+            if (errorText == null)
             {
                 MessageBox.Show("运单号上传成功.");
                 DialogResult = DialogResult.OK;
             }
             else
             {
-                MessageBox.Show(str);
+                MessageBox.Show(errorText);
             }
         }
     }
