@@ -128,8 +128,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         // A Sender that is not a JSON object yields null through "as", so the
                         // button's Tag ends up null.
-                        var json2 = json["Sender"] as JsonObject;
-                        btnSFSenderAddress.Tag = json2;
+                        var senderJson = json["Sender"] as JsonObject;
+                        btnSFSenderAddress.Tag = senderJson;
                     }
                 }
                 catch (Exception ex)
