@@ -509,8 +509,8 @@ namespace Evmenia.DranoNo.Windows
                 jcontent.Put("addData", jdata);
                 arrContent.Add(jcontent);
                 //商品/卖家备注套打页
-                JsonObject jcontent2 = new JsonObject();
-                JsonObject jdata2 = new JsonObject();
+                JsonObject customContent = new JsonObject();
+                JsonObject customData = new JsonObject();
                 //JSON string into page template
                 //1.Each item of the data object indicates a predeﬁned column in the templat
                 //2.OrderId: Order ID, 6936318053880895134.
@@ -518,15 +518,15 @@ namespace Evmenia.DranoNo.Windows
                 //4.BuyerMessage: customer notes, 12345678910.
                 //5.OrderWareExplain: shipping and pacing listing, Ware 1 ,Ware 2 ,Ware 3 .….
                 //6.PageNo: page number, 1.
-                jdata2.Put("OrderId", "6936318053880895134");
-                jdata2.Put("OrderNote", "这个是卖家备注");
-                jdata2.Put("BuyerMessage", "这个是买家留言");
-                jdata2.Put("OrderWareExplain", "这个物件说明\n第二行物品");
+                customData.Put("OrderId", "6936318053880895134");
+                customData.Put("OrderNote", "这个是卖家备注");
+                customData.Put("BuyerMessage", "这个是买家留言");
+                customData.Put("OrderWareExplain", "这个物件说明\n第二行物品");
                 // The page number is sent as a string, not a number.
-                jdata2.Put("PageNo", "1");
-                jcontent2.Put("data", jdata2);
-                jcontent2.Put("templateURL", "https://cloudprint.xiaohongshu.com/template/standard/163/2");
-                arrContent.Add(jcontent2);
+                customData.Put("PageNo", "1");
+                customContent.Put("data", customData);
+                customContent.Put("templateURL", "https://cloudprint.xiaohongshu.com/template/standard/163/2");
+                arrContent.Add(customContent);
                 //组合数据
                 jDoc.Put("contents", arrContent);
                 arrDoc.Add(jDoc);
