@@ -161,7 +161,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                     
                     JsonArray contents = new JsonArray();
-                    JsonObject content1 = new JsonObject();
+                    JsonObject waybillContent = new JsonObject();
                     JsonObject templateContentJsonObject = new JsonObject();
                     // If Extend10 is not valid JSON, the error is only logged and the document is
                     // still built from whatever was imported.
@@ -173,10 +173,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         Utility.WriteLine(err.ToString());
                     }
-                    content1.Put("ver", templateContentJsonObject["ver"]);
-                    content1.Put("encryptedData", templateContentJsonObject["encryptedData"]);
-                    content1.Put("signature", templateContentJsonObject["signature"]);
-                    content1.Put("templateURL", templateContentJsonObject["templateURL"]);
+                    waybillContent.Put("ver", templateContentJsonObject["ver"]);
+                    waybillContent.Put("encryptedData", templateContentJsonObject["encryptedData"]);
+                    waybillContent.Put("signature", templateContentJsonObject["signature"]);
+                    waybillContent.Put("templateURL", templateContentJsonObject["templateURL"]);
 
                     if (UserSetting.UseLocalSenderInfoForCaiNiao)
                     {
@@ -194,14 +194,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         senderObject.Put("mobile", row.SenderMobile);
 
                         addDataObject.Put("sender", senderObject);
-                        content1.Put("addData", addDataObject);
+                        waybillContent.Put("addData", addDataObject);
                     }
-                    contents.Add(content1);
+                    contents.Add(waybillContent);
 
                     #region 订单要素
                     if (!string.IsNullOrEmpty(CustomAreaURL))
                     {
-                        JsonObject content2 = new JsonObject();
+                        JsonObject customContent = new JsonObject();
                         //自定义区
                         JsonObject dataObject = new JsonObject();
                         JsonArray itemArray = new JsonArray();
@@ -236,9 +236,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         PushCustomPrintData(row, dataObject);
 
                         //自定义区            
-                        content2.Put("data", dataObject);
-                        content2.Put("templateURL", CustomAreaURL);
-                        contents.Add(content2);
+                        customContent.Put("data", dataObject);
+                        customContent.Put("templateURL", CustomAreaURL);
+                        contents.Add(customContent);
                     }
                     #endregion
 
