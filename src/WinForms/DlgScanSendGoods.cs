@@ -2453,10 +2453,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             JsonArray contents = new JsonArray();
 
-            JsonObject content1 = new JsonObject();
+            JsonObject waybillContent = new JsonObject();
             form.PageNo = (firstDocumentNumber).ToString();
-            content1.Import(new JsonTextReader(new StringReader(form.Extend10)));
-            content1.Put("templateURL", template.TemplateUrl);
+            waybillContent.Import(new JsonTextReader(new StringReader(form.Extend10)));
+            waybillContent.Put("templateURL", template.TemplateUrl);
 
             // 强制使用本地发件人信息
             if (CainiaoPrinterManager.IsEncryptVersion && UserSetting.UseLocalSenderInfoForCaiNiao)
@@ -2470,30 +2470,30 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 jsonAddress.Put("detail", form.SenderAddress);
                 jsonSender.Put("address", jsonAddress);
                 jsonAdd.Put("sender", jsonSender);
-                content1.Put("addData", jsonAdd);
+                waybillContent.Put("addData", jsonAdd);
             }
 
-            contents.Add(content1);
+            contents.Add(waybillContent);
 
             //customArea模板必须和面单模板一起存在
             if (template.Type == 0 || template.Type == 2)
             {
                 if (!string.IsNullOrEmpty(template.CustomAreaUrl))
                 {
-                    JsonObject content2 = new JsonObject();
-                    content2.Put("templateURL", template.CustomAreaUrl);
+                    JsonObject customContent = new JsonObject();
+                    customContent.Put("templateURL", template.CustomAreaUrl);
 
-                    JsonObject data2 = new JsonObject();
-                    DlgPrintWLB.PushCustomPrintData(form, data2, true);
-                    content2.Put("data", data2);
+                    JsonObject customData = new JsonObject();
+                    DlgPrintWLB.PushCustomPrintData(form, customData, true);
+                    customContent.Put("data", customData);
 
-                    contents.Add(content2);
+                    contents.Add(customContent);
                 }
             }
             else if (template.Type == 1)
             {
                 //自定义区域内嵌
-                JsonObject data = content1["data"] as JsonObject;
+                JsonObject data = waybillContent["data"] as JsonObject;
                 DlgPrintWLB.PushCustomPrintData(form, data, true);
             }
             document.Put("contents", contents);
@@ -2622,7 +2622,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             JsonArray contents = new JsonArray();
 
-            JsonObject content1 = new JsonObject();
+            JsonObject waybillContent = new JsonObject();
             {
                 long userId = 0;
                 Evmenia.DranoNo.DataProviders.Entities.TaobaoStatus authStatus;
@@ -2634,20 +2634,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         userId = authStatus.UserId;
                     }
                 }
-                content1.Put("userid", userId.ToString());
+                waybillContent.Put("userid", userId.ToString());
 
-                JsonObject content1Data = new JsonObject();
-                content1.Put("data", content1Data);
+                JsonObject waybillData = new JsonObject();
+                waybillContent.Put("data", waybillData);
                 form.PageNo = (firstDocumentNumber).ToString();
                 try
                 {
-                    content1Data.Import(new JsonTextReader(new StringReader(form.Extend10)));
-                    content1Data.Put("templateUrl", template.TemplateUrl);
+                    waybillData.Import(new JsonTextReader(new StringReader(form.Extend10)));
+                    waybillData.Put("templateUrl", template.TemplateUrl);
 
                     // 强制使用本地发件人信息
                     if (UserSetting.UseLocalSenderInfoForCaiNiao)
                     {
-                        if (content1Data.Contains("encryptedData"))
+                        if (waybillData.Contains("encryptedData"))
                         {
                             JsonObject jsonAdd = new JsonObject();
                             JsonObject jsonSender = new JsonObject();
@@ -2658,12 +2658,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
                             jsonAddress.Put("detail", form.SenderAddress);
                             jsonSender.Put("address", jsonAddress);
                             jsonAdd.Put("sender", jsonSender);
-                            content1Data.Put("addData", jsonAdd);
+                            waybillData.Put("addData", jsonAdd);
                         }
                         else
                         {
-                            JsonObject jsonData1 = content1Data["sender"] as JsonObject;
-                            JsonObject jsonAddress = jsonData1["address"] as JsonObject;
+                            JsonObject senderData = waybillData["sender"] as JsonObject;
+                            JsonObject jsonAddress = senderData["address"] as JsonObject;
                             jsonAddress.Put("province", form.SenderProvince);
                             jsonAddress.Put("city", form.SenderCity);
                             jsonAddress.Put("district", form.SenderTown);
@@ -2671,26 +2671,26 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                     }
 
-                    if (content1Data.Contains("encryptedData"))
+                    if (waybillData.Contains("encryptedData"))
                     {
-                        JsonObject encryptedContent = content1["data"] as JsonObject;
+                        JsonObject encryptedContent = waybillContent["data"] as JsonObject;
                         encryptedContent.Put("userid", userId.ToString());
                         contents.Add(encryptedContent);
                     }
                     else
                     {
-                        contents.Add(content1);
+                        contents.Add(waybillContent);
                     }
 
                     if (template.Type >= 100)
                     {
                         //自定义区域内嵌
-                        JsonObject content2 = new JsonObject();
-                        JsonObject data2 = new JsonObject();
-                        DlgPrintPDDV2.PushCustomPrintData(form, data2, true);
-                        content2.Put("data", data2);
-                        content2.Put("templateUrl", template.CustomAreaUrl);
-                        contents.Add(content2);
+                        JsonObject customContent = new JsonObject();
+                        JsonObject customData = new JsonObject();
+                        DlgPrintPDDV2.PushCustomPrintData(form, customData, true);
+                        customContent.Put("data", customData);
+                        customContent.Put("templateUrl", template.CustomAreaUrl);
+                        contents.Add(customContent);
                     }
 
                     document.Put("contents", contents);
@@ -2751,18 +2751,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             if(jsonData != null && jsonData.Count == 1)
             {
-                JsonObject jsonData0 = jsonData.GetObject(0);
-                if(jsonData0.Contains("err_code") && !jsonData0["err_code"].ToString().Equals("0"))
+                JsonObject printData = jsonData.GetObject(0);
+                if(printData.Contains("err_code") && !printData["err_code"].ToString().Equals("0"))
                 {
-                    return (string)jsonData0["err_msg"];
+                    return (string)printData["err_msg"];
                 }
 
                 ExpressMessage form = new ExpressMessage();
                 form = FrmImportTaobaoOrder.ExportToPrint(trade, status);
                 form.ExpressCode = waybillCode;
                 form.PageNo = "1";
-                form.Extend9 = (string)jsonData0["sign"];
-                form.Extend10 = (string)jsonData0["print_data"];
+                form.Extend9 = (string)printData["sign"];
+                form.Extend10 = (string)printData["print_data"];
 
                 JsonObject wlbTpl = setting["template"] as JsonObject;
 
@@ -2826,12 +2826,12 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             JsonArray contents = new JsonArray();
 
-            JsonObject content1 = new JsonObject();
+            JsonObject waybillContent = new JsonObject();
             string param = DouYinUtil.BindRequestParamsAsString(new JsonObject(), "logistics.getShopKey", Utility.GetSessionKey(sellerNick));
-            content1.Put("params", param);
-            content1.Put("signature", form.Extend9);
-            content1.Put("encryptedData", form.Extend10);
-            content1.Put("templateURL", template.TemplateUrl);
+            waybillContent.Put("params", param);
+            waybillContent.Put("signature", form.Extend9);
+            waybillContent.Put("encryptedData", form.Extend10);
+            waybillContent.Put("templateURL", template.TemplateUrl);
 
             // 强制使用本地发件人信息
             if (UserSetting.UseLocalSenderInfoForCaiNiao)
@@ -2850,21 +2850,21 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 jsonSenderName.Put("mobile", form.SenderMobile);
                 jsonSender.Put("contact", jsonSenderName);
                 jsonAdd.Put("senderInfo", jsonSender);
-                content1.Put("addData", jsonAdd);
+                waybillContent.Put("addData", jsonAdd);
             }
 
-            contents.Add(content1);
+            contents.Add(waybillContent);
 
             //customArea模板必须和面单模板一起存在
             if (template.CustomAreaUrl != null)
             {
-                JsonObject content2 = new JsonObject();
-                JsonObject content2_data = new JsonObject();
-                DlgPrintDY.PushCustomPrintData(form, content2_data, true);
-                content2.Put("data", content2_data);
-                content2.Put("templateURL", template.CustomAreaUrl);
+                JsonObject customContent = new JsonObject();
+                JsonObject customData = new JsonObject();
+                DlgPrintDY.PushCustomPrintData(form, customData, true);
+                customContent.Put("data", customData);
+                customContent.Put("templateURL", template.CustomAreaUrl);
 
-                contents.Add(content2);
+                contents.Add(customContent);
             }
             document.Put("contents", contents);
             documents.Add(document);
