@@ -447,22 +447,22 @@ namespace Evmenia.DranoNo.Windows
 
                 JsonArray docs = new JsonArray();
                 // 第一个document
-                JsonObject doc1 = new JsonObject();
-                doc1.Put("documentID", "YT3201981645771");
+                JsonObject doc = new JsonObject();
+                doc.Put("documentID", "YT3201981645771");
                 // 一个document中的contents 可以有多面
-                JsonArray contents1 = new JsonArray();
+                JsonArray contents = new JsonArray();
                 // 快递面单
-                JsonObject content1 = new JsonObject();
+                JsonObject waybillContent = new JsonObject();
                 // 获取shopKey 参考文档https://op.jinritemai.com/docs/guide-docs/131/56 获取 请使用自己的AppKey AppSecret
                 string shopKeyParamStr = DouYinUtil.BindRequestParamsAsString(new JsonObject(), "logistics.getShopKey", "YOUR_APP_SECRET");
                 // 以下参数为抖店平台提供的接口中返回的参数
-                content1.Put("params", shopKeyParamStr);
-                content1.Put("signature", "OEgFXimur3WX/HYtgR1IorQnK636oc5Syz1n/WxjmrrzobZB/IyusEU8g5nTcmrVPQwTj96et1ycc7yWipHrQ8H90H/xFRkolXDq50gSydU85A/+oZ3duSdt+4sHUm5zIFpHLis4cXdQ3o9F3FJwaMPMGawyn11noBe5t/XIXPg1ZbZ5Gs75D/aavTISXOSuuxj4eydv4x1E7lf5JqdBSaF5SrB8d9PKPXCQIazyQUk6jDJWKoURWGAR1rkcy9zqZp3doiCI93gSqzRNNUUH8NPa9ex9Zf1qwnELLeS+2UvbcJWw3jnFT+EtqpKvZfuab8Ft1bOYMdNZQDl1r1SV6A==");
-                content1.Put("encryptedData", "7/PiudN25xWTVADJoVuNz7NmmeQjujEEZNQnw/8cfRrc5iTfzoq3wcKfUJOg++dS0fYtOI7mvNKt88jn2JYfCW4WGp7shnTYHfUsC8VrWhmYHn+QH7dJgFCiawsLy7nhET73Kbgxoxb9Gpos09+jWuZZbWWIITEhrEDNY9ZVD1M09XYEUqH1fuhnJzUNycGI8ZEnmO6K2SVjzLiZXlZ1JIn8laqb8ZrjJMQKkt9ZpJSQYRWYOAzJAL/QLnoxSvmJEbkevLI3XCDOKKDeO1/PrZsBLoxpOuWjGi563p8eVmVTSJbiGLzbMip6NGgy1dabSMbjzLmiKuQHe/Jhv5SrlMdQTd9qMuScgVA9JEoi8+ki4ie5k8cY7/Cq2hLEBjOjq/evbrkPVkKehcS8OUkXNszEXRK/ge9uBsmAv6asTnaOLdEAGGYk+xKRJM6lrslEVB1o4okDTBeBTBG9gDEM6U7/cLwNUXL1Ekzd6chmURA2ynMVrNWjuffbZrY/vXXr8hLGQXs+PBARGCglGjLKDm6bC5Nk98kLs2L+ml54NaYDe5ut9bdnpV/Wc8MjceeZ2tniAnFJY7Zs3ARpEGYImJ7qnsmBDJ5G4vp61tID0T0m/SwVrequp19Tvo/xk7ZMi6lhew0Rbrtoonx21yRxJX+epJVkyKHftxpo+G4rsPakMbMsPlqiLuWWZYy+NOYSywPtnV1jMoqBPEEf1Kr/x4tNcW9vnHViq3QGtjRDhXAGKuQlWoo47GCd3GU2TeP3Mh+JxPwfsaPDQNtbGuWpVw5MB32bJIUeTa7D15WNRgc77r91qDVWkNar4tgjrU/9IPgItlD9wQdzh9uCg2Eas8hB6z7dbuPomUVLt08dtkRjyrMaAq8/7WJXA3WyaEgCWrr0VN/8HnVHW47gnvOlkELdtg9jsP1+M7yR3VZMbpRCiGVhUhhqWT6IHR17OKgkY29QjTKv7ZtCmWs8+6o2KQA0Yb/BQLcQL6WIpbE6qOlLVEd2wDFR2g2nUtYs3ynFLwZ34LOD6ciRVHROb7RZ5DsISGK+VoG1JdoNF47oLkuAIwghWnWie67COJQNQZk6ln3WRi+bg+egnsoHoPZRmRvsIHVOwV4wsiAHlpZawUVz7mnwgH6JPRMIq3chBX4lIrRs3ftmXLReU9a6/GyAKa1qswCzSmtQpGbU01vGuqssE56pq4DM9E8pw2fbk6I1TAom1s1vk40cptCBoJiXte8P7Iot+Xh2ojj9QL9tQtKro+vs8NgNRDglWChUTMLLVAbpki4qAU7fadbdtd8PbsunhMJW1UfedPI8AKQTT1uAOae4YOnME53seUB84kMA8ZnPzkmLNAvLCRE+K+OtFly4x1TSXP6TarnDJpo49mQdct3d+ioJkVPW1QSRQEdwJn6fS4fd0SSdbKBhdweu+H6xPiCTDhszPEQ91sVa6LOoOHjK5TGdXXvssQZvWZucaPm/bBx6PzYTDY2v4Kg96gPrUu/ihSb9PwNU6Byca7srzll4PZZqM6GX+b7wPGUh2Uig9dE89EEDjs8o7eLuKrDvD4SoTMjKlq953Sj/r/joFXNhSSKORv89zcJfcbvHgGgKqw+n5jclrQS3Y4wziUIQj6QA/YWqnEdObdEyBUoEiAH9HNLujwxNQSixPqvSXcj5DUvyI0z+bn11C8tbcZ0ogzl1remNYuNipu3xHqv0JOuwEm7sjvm5YlnrpnRZHkATU1HGEq5EkDaiSm1gHRuG30poTHzdJDOmyBXNDbwcVzdtuNBpEFSVQRzAtGEv+P5X6lTuIMFLU1HYYOuB8NeZUfNB4p5pPURGnqniQ3eU43k+p/SeFzXwd/0xXgT1O33v4ruIkB2w1r7DI8+R7BYnE+GhCMIVk5q8ULd8Adujq3gLetYbyos8rhS1uyK8Pi7l5+Cj5fXBdAA+Yl4arBaX+hcUdikyRiWsyIHwyGk=");
-                content1.Put("templateURL", "https://sf3-ttcdn-tos.pstatp.com/obj/logistics-davinci/template/template_76.xml");//注意：此模板号跟具体请求接口有关
+                waybillContent.Put("params", shopKeyParamStr);
+                waybillContent.Put("signature", "OEgFXimur3WX/HYtgR1IorQnK636oc5Syz1n/WxjmrrzobZB/IyusEU8g5nTcmrVPQwTj96et1ycc7yWipHrQ8H90H/xFRkolXDq50gSydU85A/+oZ3duSdt+4sHUm5zIFpHLis4cXdQ3o9F3FJwaMPMGawyn11noBe5t/XIXPg1ZbZ5Gs75D/aavTISXOSuuxj4eydv4x1E7lf5JqdBSaF5SrB8d9PKPXCQIazyQUk6jDJWKoURWGAR1rkcy9zqZp3doiCI93gSqzRNNUUH8NPa9ex9Zf1qwnELLeS+2UvbcJWw3jnFT+EtqpKvZfuab8Ft1bOYMdNZQDl1r1SV6A==");
+                waybillContent.Put("encryptedData", "7/PiudN25xWTVADJoVuNz7NmmeQjujEEZNQnw/8cfRrc5iTfzoq3wcKfUJOg++dS0fYtOI7mvNKt88jn2JYfCW4WGp7shnTYHfUsC8VrWhmYHn+QH7dJgFCiawsLy7nhET73Kbgxoxb9Gpos09+jWuZZbWWIITEhrEDNY9ZVD1M09XYEUqH1fuhnJzUNycGI8ZEnmO6K2SVjzLiZXlZ1JIn8laqb8ZrjJMQKkt9ZpJSQYRWYOAzJAL/QLnoxSvmJEbkevLI3XCDOKKDeO1/PrZsBLoxpOuWjGi563p8eVmVTSJbiGLzbMip6NGgy1dabSMbjzLmiKuQHe/Jhv5SrlMdQTd9qMuScgVA9JEoi8+ki4ie5k8cY7/Cq2hLEBjOjq/evbrkPVkKehcS8OUkXNszEXRK/ge9uBsmAv6asTnaOLdEAGGYk+xKRJM6lrslEVB1o4okDTBeBTBG9gDEM6U7/cLwNUXL1Ekzd6chmURA2ynMVrNWjuffbZrY/vXXr8hLGQXs+PBARGCglGjLKDm6bC5Nk98kLs2L+ml54NaYDe5ut9bdnpV/Wc8MjceeZ2tniAnFJY7Zs3ARpEGYImJ7qnsmBDJ5G4vp61tID0T0m/SwVrequp19Tvo/xk7ZMi6lhew0Rbrtoonx21yRxJX+epJVkyKHftxpo+G4rsPakMbMsPlqiLuWWZYy+NOYSywPtnV1jMoqBPEEf1Kr/x4tNcW9vnHViq3QGtjRDhXAGKuQlWoo47GCd3GU2TeP3Mh+JxPwfsaPDQNtbGuWpVw5MB32bJIUeTa7D15WNRgc77r91qDVWkNar4tgjrU/9IPgItlD9wQdzh9uCg2Eas8hB6z7dbuPomUVLt08dtkRjyrMaAq8/7WJXA3WyaEgCWrr0VN/8HnVHW47gnvOlkELdtg9jsP1+M7yR3VZMbpRCiGVhUhhqWT6IHR17OKgkY29QjTKv7ZtCmWs8+6o2KQA0Yb/BQLcQL6WIpbE6qOlLVEd2wDFR2g2nUtYs3ynFLwZ34LOD6ciRVHROb7RZ5DsISGK+VoG1JdoNF47oLkuAIwghWnWie67COJQNQZk6ln3WRi+bg+egnsoHoPZRmRvsIHVOwV4wsiAHlpZawUVz7mnwgH6JPRMIq3chBX4lIrRs3ftmXLReU9a6/GyAKa1qswCzSmtQpGbU01vGuqssE56pq4DM9E8pw2fbk6I1TAom1s1vk40cptCBoJiXte8P7Iot+Xh2ojj9QL9tQtKro+vs8NgNRDglWChUTMLLVAbpki4qAU7fadbdtd8PbsunhMJW1UfedPI8AKQTT1uAOae4YOnME53seUB84kMA8ZnPzkmLNAvLCRE+K+OtFly4x1TSXP6TarnDJpo49mQdct3d+ioJkVPW1QSRQEdwJn6fS4fd0SSdbKBhdweu+H6xPiCTDhszPEQ91sVa6LOoOHjK5TGdXXvssQZvWZucaPm/bBx6PzYTDY2v4Kg96gPrUu/ihSb9PwNU6Byca7srzll4PZZqM6GX+b7wPGUh2Uig9dE89EEDjs8o7eLuKrDvD4SoTMjKlq953Sj/r/joFXNhSSKORv89zcJfcbvHgGgKqw+n5jclrQS3Y4wziUIQj6QA/YWqnEdObdEyBUoEiAH9HNLujwxNQSixPqvSXcj5DUvyI0z+bn11C8tbcZ0ogzl1remNYuNipu3xHqv0JOuwEm7sjvm5YlnrpnRZHkATU1HGEq5EkDaiSm1gHRuG30poTHzdJDOmyBXNDbwcVzdtuNBpEFSVQRzAtGEv+P5X6lTuIMFLU1HYYOuB8NeZUfNB4p5pPURGnqniQ3eU43k+p/SeFzXwd/0xXgT1O33v4ruIkB2w1r7DI8+R7BYnE+GhCMIVk5q8ULd8Adujq3gLetYbyos8rhS1uyK8Pi7l5+Cj5fXBdAA+Yl4arBaX+hcUdikyRiWsyIHwyGk=");
+                waybillContent.Put("templateURL", "https://sf3-ttcdn-tos.pstatp.com/obj/logistics-davinci/template/template_76.xml");//注意：此模板号跟具体请求接口有关
                 JsonObject extConfig = new JsonObject();
                 extConfig.Put("printlogo", "true");
-                content1.Put("config", extConfig);
+                waybillContent.Put("config", extConfig);
 
                 JsonObject addData = new JsonObject();
                 JsonObject senderInfo = new JsonObject();
@@ -480,23 +480,23 @@ namespace Evmenia.DranoNo.Windows
                 senderInfo.Put("contact", senderInfoContact);
 
                 addData.Put("senderInfo", senderInfo);
-                content1.Put("addData", addData);
-                contents1.Add(content1);
+                waybillContent.Put("addData", addData);
+                contents.Add(waybillContent);
 
                 // 打印自定义信息
-                JsonObject content2 = new JsonObject();
+                JsonObject customContent = new JsonObject();
                 JsonObject data = new JsonObject();
                 data.Put("orderId", "4815139710175518220");
                 data.Put("remark", "备注测试");
                 data.Put("productInfo", "女装A90 灰38 (1件)");
-                content2.Put("data", data);
-                content2.Put("templateURL", "https://sf3-ttcdn-tos.pstatp.com/obj/logistics-davinci/customerElements/C1gtvxygklr0ny_1624964747.xml");
-                contents1.Add(content2);
+                customContent.Put("data", data);
+                customContent.Put("templateURL", "https://sf3-ttcdn-tos.pstatp.com/obj/logistics-davinci/customerElements/C1gtvxygklr0ny_1624964747.xml");
+                contents.Add(customContent);
 
-                doc1.Put("contents", contents1);
+                doc.Put("contents", contents);
 
-                ///// doc1加入docs
-                docs.Add(doc1);
+                ///// doc加入docs
+                docs.Add(doc);
 
                 task.Put("documents", docs);
 
