@@ -37,13 +37,13 @@ namespace Evmenia.DranoNo.Windows
 				trade.SellerNick = "PD:" + nick;
 			}
 			trade.Type = "fixed";
-			string text = GetStringValue(json["order_sn"]);
-			trade.Tid = ParseShortTid(text);
+			string orderSn = GetStringValue(json["order_sn"]);
+			trade.Tid = ParseShortTid(orderSn);
 			if (trade.Tid == 1220526857029192660L)
 			{
 				Utility.WriteLine(json);
 			}
-			trade.TradeMemo = text;
+			trade.TradeMemo = orderSn;
 			trade.SellerMemo = GetStringValue(json["remark"]);
 			if (json.Contains("remark_tag"))
 			{
@@ -88,10 +88,10 @@ namespace Evmenia.DranoNo.Windows
 				trade.ReceiverAddress = GetStringValue(json["address"]);
 				if (trade.ReceiverAddress != null)
 				{
-					string text2 = trade.ReceiverState + trade.ReceiverCity + trade.ReceiverDistrict;
-					if (trade.ReceiverAddress.StartsWith(text2))
+					string regionPrefix = trade.ReceiverState + trade.ReceiverCity + trade.ReceiverDistrict;
+					if (trade.ReceiverAddress.StartsWith(regionPrefix))
 					{
-						trade.ReceiverAddress = trade.ReceiverAddress.Substring(text2.Length).Trim();
+						trade.ReceiverAddress = trade.ReceiverAddress.Substring(regionPrefix.Length).Trim();
 					}
 				}
 			}
@@ -117,11 +117,11 @@ namespace Evmenia.DranoNo.Windows
 			trade.AlipayNo = GetReceiverIndex(trade.ReceiverName) + "|" + GetReceiverIndex(trade.ReceiverAddress);
 			// Masked name, phone and address are joined with newlines, one per line. Newlines are
 			// stripped from the address first so the three parts stay separable.
-			string text3 = GetStringValue(json["receiver_address_mask"]);
-			if (!string.IsNullOrEmpty(text3))
+			string maskedAddress = GetStringValue(json["receiver_address_mask"]);
+			if (!string.IsNullOrEmpty(maskedAddress))
 			{
-				text3 = text3.Replace("\n", string.Empty);
-				trade.AreaId = GetStringValue(json["receiver_name_mask"]) + "\n" + GetStringValue(json["receiver_phone_mask"]) + "\n" + text3;
+				maskedAddress = maskedAddress.Replace("\n", string.Empty);
+				trade.AreaId = GetStringValue(json["receiver_name_mask"]) + "\n" + GetStringValue(json["receiver_phone_mask"]) + "\n" + maskedAddress;
 			}
 			trade.Oaid = GetStringValue(json["open_address_id"]);
 			trade.PostFee = GetStringValue(json["postage"]);
@@ -142,20 +142,20 @@ namespace Evmenia.DranoNo.Windows
 			// example, pay 90, discount 15 and platform 5 give Payment 95 and DiscountFee 10.
 			if (json.Contains("platform_discount"))
 			{
-				double num = Utility.ParseDouble(GetStringValue(json["platform_discount"]));
-				trade.Payment = (Utility.ParseDouble(trade.Payment) + num).ToString();
-				trade.DiscountFee = (Utility.ParseDouble(trade.DiscountFee) - num).ToString();
+				double platformDiscount = Utility.ParseDouble(GetStringValue(json["platform_discount"]));
+				trade.Payment = (Utility.ParseDouble(trade.Payment) + platformDiscount).ToString();
+				trade.DiscountFee = (Utility.ParseDouble(trade.DiscountFee) - platformDiscount).ToString();
 			}
 			trade.Created = GetStringValue(json["created_time"]);
 			trade.Modified = GetStringValue(json["updated_at"]);
 			trade.PayTime = GetStringValue(json["confirm_time"]);
 			trade.ConsignTime = GetStringValue(json["shipping_time"]);
-			long longValue = GetLongValue(json["logistics_id"]);
-			string stringValue = GetStringValue(json["tracking_number"]);
-			string stringValue2 = GetStringValue(json["order_status"]);
+			long logisticsId = GetLongValue(json["logistics_id"]);
+			string trackingNumber = GetStringValue(json["tracking_number"]);
+			string orderStatus = GetStringValue(json["order_status"]);
 			// Marketplace codes 1–3 map to the Taobao-style status names used elsewhere. Any other
 			// code is kept as its raw value.
-			switch (stringValue2)
+			switch (orderStatus)
 			{
 				case "1":
 					trade.Status = "WAIT_SELLER_SEND_GOODS";
@@ -167,26 +167,26 @@ namespace Evmenia.DranoNo.Windows
 					trade.Status = "TRADE_FINISHED";
 					break;
 				default:
-					trade.Status = stringValue2;
+					trade.Status = orderStatus;
 					break;
 			}
-			string stringValue3 = GetStringValue(json["refund_status"]);
+			string refundStatus = GetStringValue(json["refund_status"]);
 			// Refund code "1" means no refund and is stored as null. Unknown codes pass through
 			// unchanged. Code "4" also overrides the trade status: closed if it never shipped,
 			// finished if it did.
-			switch (stringValue3)
+			switch (refundStatus)
 			{
 				case "1":
-					stringValue3 = null;
+					refundStatus = null;
 					break;
 				case "2":
-					stringValue3 = "WAIT_SELLER_AGREE";
+					refundStatus = "WAIT_SELLER_AGREE";
 					break;
 				case "3":
-					stringValue3 = "FULL_REFUNDING";
+					refundStatus = "FULL_REFUNDING";
 					break;
 				case "4":
-					stringValue3 = "SUCCESS";
+					refundStatus = "SUCCESS";
 					if (trade.ConsignTime == null)
 					{
 						trade.Status = "TRADE_CLOSED";
@@ -195,30 +195,30 @@ namespace Evmenia.DranoNo.Windows
 					trade.Status = "TRADE_FINISHED";
 					break;
 			}
-			bool flag = false;
+			bool isGift = false;
 			if (json.Contains("related_order_list"))
 			{
-				JsonArray jsonArray = json["related_order_list"] as JsonArray;
-				if (jsonArray.Count > 0 && "4".Equals(GetStringValue(jsonArray.GetObject(0)["relation_type"])))
+				JsonArray relatedOrders = json["related_order_list"] as JsonArray;
+				if (relatedOrders.Count > 0 && "4".Equals(GetStringValue(relatedOrders.GetObject(0)["relation_type"])))
 				{
-					flag = true;
+					isGift = true;
 				}
 			}
 			// Gift orders, where the first related order has relation_type "4", get their creation
 			// time moved 2 seconds earlier. This happens only for the exact 19-character
 			// "yyyy-MM-dd HH:mm:ss" form, because ParseExact would throw on any other shape.
-			if (flag && !string.IsNullOrEmpty(trade.Created) && trade.Created.Length == 19)
+			if (isGift && !string.IsNullOrEmpty(trade.Created) && trade.Created.Length == 19)
 			{
 				trade.Created = DateTime.ParseExact(trade.Created, "yyyy-MM-dd HH:mm:ss", null).AddSeconds(-2.0).ToString("yyyy-MM-dd HH:mm:ss");
 			}
-			double num2 = 0.0;
+			double itemsTotal = 0.0;
 			if (json.Contains("item_list"))
 			{
 				trade.Orders = new List<Order>();
-				JsonArray jsonArray2 = json["item_list"] as JsonArray;
-				for (int i = 0; i < jsonArray2.Count; i++)
+				JsonArray items = json["item_list"] as JsonArray;
+				for (int i = 0; i < items.Count; i++)
 				{
-					JsonObject jsonObject = jsonArray2.GetObject(i);
+					JsonObject item = items.GetObject(i);
 					Order order = new Order();
 					order.Tid = trade.Tid;
 					// Item ids are numbered upward from the trade id, so the first item gets Tid +
@@ -228,72 +228,72 @@ namespace Evmenia.DranoNo.Windows
 					order.SellerNick = trade.SellerNick;
 					order.Status = trade.Status;
 					order.OrderFrom = trade.TradeFrom;
-					order.NumIid = GetLongValue(jsonObject["goods_id"]);
-					order.SkuId = GetStringValue(jsonObject["sku_id"]);
-					order.OuterIid = GetStringValue(jsonObject["outer_goods_id"]);
+					order.NumIid = GetLongValue(item["goods_id"]);
+					order.SkuId = GetStringValue(item["sku_id"]);
+					order.OuterIid = GetStringValue(item["outer_goods_id"]);
 					// Empty outer codes become null, so missing and blank codes are treated alike.
 					if (string.IsNullOrEmpty(order.OuterIid))
 					{
 						order.OuterIid = null;
 					}
-					order.OuterSkuId = GetStringValue(jsonObject["outer_id"]);
+					order.OuterSkuId = GetStringValue(item["outer_id"]);
 					if (string.IsNullOrEmpty(order.OuterSkuId))
 					{
 						order.OuterSkuId = null;
 					}
-					string stringValue4 = GetStringValue(jsonObject["goods_spec"]);
-					if (!string.IsNullOrEmpty(stringValue4))
+					string goodsSpec = GetStringValue(item["goods_spec"]);
+					if (!string.IsNullOrEmpty(goodsSpec))
 					{
 						StringBuilder stringBuilder = new StringBuilder();
 						// Spec parts are numbered by their position in the original list, even
 						// when blank parts are skipped. For example "red, ,XL" gives
 						// "规格1:red;规格3:XL".
-						string[] array = stringValue4.Split(new char[] { ',' });
-						for (int j = 0; j < array.Length; j++)
+						string[] specParts = goodsSpec.Split(new char[] { ',' });
+						for (int j = 0; j < specParts.Length; j++)
 						{
-							string text4 = array[j].Trim();
-							if (!string.IsNullOrEmpty(text4))
+							string specPart = specParts[j].Trim();
+							if (!string.IsNullOrEmpty(specPart))
 							{
 								if (stringBuilder.Length > 0)
 								{
 									stringBuilder.Append(";");
 								}
-								stringBuilder.AppendFormat("规格{0}:{1}", j + 1, text4);
+								stringBuilder.AppendFormat("规格{0}:{1}", j + 1, specPart);
 							}
 						}
 						order.SkuPropertiesName = stringBuilder.ToString();
 					}
-					order.Title = GetStringValue(jsonObject["goods_name"]);
+					order.Title = GetStringValue(item["goods_name"]);
 					// On gift orders every item title is marked with the gift tag.
-					if (flag)
+					if (isGift)
 					{
 						order.Title = "[赠品]" + order.Title;
 					}
-					order.Price = GetStringValue(jsonObject["goods_price"]);
-					order.Num = GetLongValue(jsonObject["goods_count"]);
+					order.Price = GetStringValue(item["goods_price"]);
+					order.Num = GetLongValue(item["goods_count"]);
 					order.TotalFee = (Utility.ParseDouble(order.Price) * order.Num).ToString();
 					order.Payment = order.TotalFee;
-					order.PicPath = GetStringValue(jsonObject["goods_img"]);
-					order.RefundStatus = stringValue3;
+					order.PicPath = GetStringValue(item["goods_img"]);
+					order.RefundStatus = refundStatus;
 					order.ConsignTime = trade.ConsignTime;
 					// Every item gets the same carrier and tracking number. This happens only when
 					// a positive logistics id is present.
-					if (longValue > 0)
+					if (logisticsId > 0)
 					{
-						order.LogisticsCompany = GetLogisticsName(longValue);
-						order.InvoiceNo = stringValue;
+						order.LogisticsCompany = GetLogisticsName(logisticsId);
+						order.InvoiceNo = trackingNumber;
 					}
 					// With a single item, the item takes the order-level goods_amount and the
 					// trade payment. The difference from price × count becomes its discount, for
 					// example price 30, count 2 and goods_amount 55 give a DiscountFee of 5.
-					if (jsonArray2.Count == 1)
+					if (items.Count == 1)
 					{
-						double num3 = Utility.ParseDouble(GetStringValue(json["goods_amount"]));
-						order.DiscountFee = (Utility.ParseDouble(order.TotalFee) - num3).ToString();
-						order.TotalFee = num3.ToString();
+						double goodsAmount = Utility.ParseDouble(GetStringValue(json["goods_amount"]));
+						order.DiscountFee = (Utility.ParseDouble(order.TotalFee) - goodsAmount).ToString();
+						order.TotalFee = goodsAmount.ToString();
 						order.Payment = trade.Payment;
 					}
-					num2 += Utility.ParseDouble(order.TotalFee);
+					itemsTotal += Utility.ParseDouble(order.TotalFee);
 					trade.Orders.Add(order);
 					trade.Num += order.Num;
 					// The first item also supplies the trade's summary fields: item id, price,
@@ -305,91 +305,91 @@ namespace Evmenia.DranoNo.Windows
 						trade.Title = order.Title;
 						trade.PicPath = order.PicPath;
 					}
-					else if (trade.Orders.Count > 1 && i == jsonArray2.Count - 1)
+					else if (trade.Orders.Count > 1 && i == items.Count - 1)
 					{
-						double num4 = num2 - Utility.ParseDouble(GetStringValue(json["goods_amount"]));
-						trade.DiscountFee = (Utility.ParseDouble(trade.DiscountFee) + num4).ToString();
+						double extraDiscount = itemsTotal - Utility.ParseDouble(GetStringValue(json["goods_amount"]));
+						trade.DiscountFee = (Utility.ParseDouble(trade.DiscountFee) + extraDiscount).ToString();
 					}
 				}
 			}
-			int intValue = GetIntValue(json["gift_order_status"]);
+			int giftOrderStatus = GetIntValue(json["gift_order_status"]);
 			// Gifts are skipped when gift_order_status is 1.
-			if (json.Contains("gift_list") && intValue != 1)
+			if (json.Contains("gift_list") && giftOrderStatus != 1)
 			{
-				JsonArray jsonArray3 = json["gift_list"] as JsonArray;
-				if (jsonArray3.Count > 0)
+				JsonArray gifts = json["gift_list"] as JsonArray;
+				if (gifts.Count > 0)
 				{
 					trade.PromotionDetails = new List<PromotionDetail>();
-					for (int k = 0; k < jsonArray3.Count; k++)
+					for (int k = 0; k < gifts.Count; k++)
 					{
-						JsonObject jsonObject2 = jsonArray3.GetObject(k);
+						JsonObject gift = gifts.GetObject(k);
 						PromotionDetail promotionDetail = new PromotionDetail();
 						promotionDetail.Tid = trade.Tid;
 						// Gift ids follow the same Tid + index + 1 scheme as item ids.
 						promotionDetail.Id = trade.Tid + k + 1;
-						promotionDetail.GiftItemId = GetStringValue(jsonObject2["goods_id"]);
-						promotionDetail.GiftItemName = GetStringValue(jsonObject2["goods_name"]);
-						string stringValue5 = GetStringValue(jsonObject2["goods_spec"]);
-						if (!string.IsNullOrEmpty(stringValue5))
+						promotionDetail.GiftItemId = GetStringValue(gift["goods_id"]);
+						promotionDetail.GiftItemName = GetStringValue(gift["goods_name"]);
+						string giftSpec = GetStringValue(gift["goods_spec"]);
+						if (!string.IsNullOrEmpty(giftSpec))
 						{
-							promotionDetail.GiftItemName = promotionDetail.GiftItemName + " " + stringValue5;
+							promotionDetail.GiftItemName = promotionDetail.GiftItemName + " " + giftSpec;
 						}
-						promotionDetail.GiftItemNum = GetStringValue(jsonObject2["goods_count"]);
-						promotionDetail.PromotionId = GetStringValue(jsonObject2["outer_goods_id"]);
-						promotionDetail.PromotionName = GetStringValue(jsonObject2["outer_id"]);
+						promotionDetail.GiftItemNum = GetStringValue(gift["goods_count"]);
+						promotionDetail.PromotionId = GetStringValue(gift["outer_goods_id"]);
+						promotionDetail.PromotionName = GetStringValue(gift["outer_id"]);
 						trade.PromotionDetails.Add(promotionDetail);
 					}
 				}
 			}
 			// The risk flag is written before last_ship_time, so that a set flag is merged with it
 			// rather than replaced. IsRiskControl reads the flag from here.
-			string stringValue6 = GetStringValue(json["risk_control_status"]);
-			if ("1".Equals(stringValue6))
+			string riskControlStatus = GetStringValue(json["risk_control_status"]);
+			if ("1".Equals(riskControlStatus))
 			{
 				trade.TradeAttr = "{\"risk_control_status\":\"1\"}";
 			}
 			if (json.Contains("last_ship_time"))
 			{
-				string stringValue7 = GetStringValue(json["last_ship_time"]);
-				if (!string.IsNullOrEmpty(stringValue7))
+				string lastShipTime = GetStringValue(json["last_ship_time"]);
+				if (!string.IsNullOrEmpty(lastShipTime))
 				{
 					if (trade.TradeAttr != null)
 					{
-						trade.TradeAttr = TopUtil.SetTradeAttrValue(trade.TradeAttr, "last_ship_time", stringValue7).ToString();
+						trade.TradeAttr = TopUtil.SetTradeAttrValue(trade.TradeAttr, "last_ship_time", lastShipTime).ToString();
 					}
 					else
 					{
-						trade.TradeAttr = "{\"last_ship_time\":\"" + stringValue7 + "\"}";
+						trade.TradeAttr = "{\"last_ship_time\":\"" + lastShipTime + "\"}";
 					}
 				}
 			}
 			if (json.Contains("order_tag_list"))
 			{
-				JsonArray jsonArray4 = json["order_tag_list"] as JsonArray;
-				if (jsonArray4.Count > 0)
+				JsonArray orderTags = json["order_tag_list"] as JsonArray;
+				if (orderTags.Count > 0)
 				{
-					for (int l = 0; l < jsonArray4.Count; l++)
+					for (int l = 0; l < orderTags.Count; l++)
 					{
-						JsonObject jsonObject3 = jsonArray4.GetObject(l);
-						string text5 = jsonObject3["name"].ToString();
-						string value = jsonObject3["value"].ToString();
+						JsonObject tag = orderTags.GetObject(l);
+						string tagName = tag["name"].ToString();
+						string value = tag["value"].ToString();
 						// Only tags whose value is "1" add a note to the seller memo, each
 						// prefixed with ';'.
 						if ("1".Equals(value))
 						{
-							if ("has_subsidy_postage".Equals(text5))
+							if ("has_subsidy_postage".Equals(tagName))
 							{
 								trade.SellerMemo = trade.SellerMemo + ";补贴运费红包";
 							}
-							else if ("region_black_delay_shipping".Equals(text5))
+							else if ("region_black_delay_shipping".Equals(tagName))
 							{
 								trade.SellerMemo = trade.SellerMemo + ";可延迟发货";
 							}
-							else if ("has_sf_express_service".Equals(text5))
+							else if ("has_sf_express_service".Equals(tagName))
 							{
 								trade.SellerMemo = trade.SellerMemo + ";加运费发顺丰";
 							}
-							else if ("conso_order".Equals(text5))
+							else if ("conso_order".Equals(tagName))
 							{
 								trade.SellerMemo = trade.SellerMemo + ";集运订单";
 							}
@@ -399,18 +399,18 @@ namespace Evmenia.DranoNo.Windows
 			}
 			if (json.Contains("express_memos"))
 			{
-				JsonArray jsonArray5 = json["express_memos"] as JsonArray;
-				if (jsonArray5 != null)
+				JsonArray expressMemos = json["express_memos"] as JsonArray;
+				if (expressMemos != null)
 				{
-					for (int m = 0; m < jsonArray5.Count; m++)
+					for (int m = 0; m < expressMemos.Count; m++)
 					{
-						JsonObject jsonObject4 = jsonArray5.GetObject(m);
-						int intValue2 = GetIntValue(jsonObject4["scene"]);
-						string text6 = jsonObject4["tag"].ToString();
+						JsonObject expressMemo = expressMemos.GetObject(m);
+						int scene = GetIntValue(expressMemo["scene"]);
+						string memoTag = expressMemo["tag"].ToString();
 						// Only scene 1 notes are appended to the buyer message.
-						if (intValue2 == 1)
+						if (scene == 1)
 						{
-							trade.BuyerMessage = trade.BuyerMessage + ";" + text6;
+							trade.BuyerMessage = trade.BuyerMessage + ";" + memoTag;
 						}
 					}
 				}
@@ -426,27 +426,27 @@ namespace Evmenia.DranoNo.Windows
 		/// </summary>
 		internal static long ParseShortTid(string order_sn)
 		{
-			string text = order_sn.Substring(0, 6);
-			long num;
-			if (text.CompareTo("210820") < 0)
+			string prefix = order_sn.Substring(0, 6);
+			long tid;
+			if (prefix.CompareTo("210820") < 0)
 			{
-				num = long.Parse(order_sn.Substring(7));
+				tid = long.Parse(order_sn.Substring(7));
 			}
 			else
 			{
-				string text2;
+				string digits;
 				try
 				{
-					text2 = order_sn.Substring(2).Replace("-", string.Empty);
-					num = long.Parse(text2);
+					digits = order_sn.Substring(2).Replace("-", string.Empty);
+					tid = long.Parse(digits);
 				}
 				catch (Exception ex)
 				{
 					Utility.WriteLine("order_sn:" + order_sn + " error:" + ex.ToString());
-					num = long.Parse(order_sn.Substring(7));
+					tid = long.Parse(order_sn.Substring(7));
 				}
 			}
-			return num;
+			return tid;
 		}
 
 		/// <summary>
@@ -458,13 +458,13 @@ namespace Evmenia.DranoNo.Windows
 		{
 			if (IsEncryptData(data))
 			{
-				char c = data[0];
-				string[] array = data.Split(new char[] { c }, StringSplitOptions.RemoveEmptyEntries);
-				if (c.Equals('~') && array.Length >= 3)
+				char delimiter = data[0];
+				string[] parts = data.Split(new char[] { delimiter }, StringSplitOptions.RemoveEmptyEntries);
+				if (delimiter.Equals('~') && parts.Length >= 3)
 				{
-					return array[1];
+					return parts[1];
 				}
-				return array[0];
+				return parts[0];
 			}
 			return data;
 		}
@@ -488,18 +488,18 @@ namespace Evmenia.DranoNo.Windows
 		/// </summary>
 		public static string LogisticsOnlineSend(string accessToken, string tid, string company_code, string tracking_number, int redelivery_type)
 		{
-			string text = null;
+			string error = null;
 			if (AppCache.IsExpiredSessionKey(accessToken))
 			{
-				text = "授权已过期，请重新授权";
-				return text;
+				error = "授权已过期，请重新授权";
+				return error;
 			}
 			if (redelivery_type == 1)
 			{
-				text = LogisticsPreCheck(ref accessToken, tid, GetLogisticsPddCode(company_code), tracking_number);
-				if (text != null)
+				error = LogisticsPreCheck(ref accessToken, tid, GetLogisticsPddCode(company_code), tracking_number);
+				if (error != null)
 				{
-					return text;
+					return error;
 				}
 			}
 			MyWebClient myWebClient = new MyWebClient();
@@ -530,14 +530,14 @@ namespace Evmenia.DranoNo.Windows
 					{
 						if (jsonObject.Contains("logistics_online_send_response"))
 						{
-							JsonObject jsonObject2 = jsonObject["logistics_online_send_response"] as JsonObject;
-							if (GetBooleanValue(jsonObject2["is_success"]))
+							JsonObject sendResponse = jsonObject["logistics_online_send_response"] as JsonObject;
+							if (GetBooleanValue(sendResponse["is_success"]))
 							{
-								text = null;
+								error = null;
 							}
 							else
 							{
-								text = "发货系统故障，请稍候重试";
+								error = "发货系统故障，请稍候重试";
 							}
 						}
 					}
@@ -553,8 +553,8 @@ namespace Evmenia.DranoNo.Windows
 							TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(8, accessToken);
 							if (taobaoStatus != null && !string.IsNullOrEmpty(taobaoStatus.RefreshToken) && AppCache.SystemTime.CompareTo(taobaoStatus.RefreshExpires) < 0 && ValidRefreshToken(taobaoStatus.Nick))
 							{
-								string text2 = null;
-								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out text2);
+								string refreshError = null;
+								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out refreshError);
 								if (pddToken != null)
 								{
 									taobaoStatus.SessionKey = pddToken.access_token;
@@ -562,33 +562,32 @@ namespace Evmenia.DranoNo.Windows
 									taobaoStatus.RefreshToken = pddToken.refresh_token;
 									UpdatePDSessionKey(taobaoStatus.UserId, taobaoStatus.SessionKey, taobaoStatus.RefreshToken, taobaoStatus.R2Expires, taobaoStatus.RefreshExpires);
 									accessToken = pddToken.access_token;
-									text2 = LogisticsOnlineSend(accessToken, tid, company_code, tracking_number, redelivery_type);
-									return text2;
+									return LogisticsOnlineSend(accessToken, tid, company_code, tracking_number, redelivery_type);
 								}
 							}
 						}
-						text = responseError.Message;
+						error = responseError.Message;
 						// Timeout replies are replaced with advice to print through the
 						// marketplace's electronic waybill instead.
 						Regex regex = new Regex("网络超时异常, 请([0-9]+)秒后重试");
-						Match match = regex.Match(text + string.Empty);
+						Match match = regex.Match(error + string.Empty);
 						if (match.Success)
 						{
-							text = "发货超时，请配置拼多多电子面单打单.";
+							error = "发货超时，请配置拼多多电子面单打单.";
 						}
 					}
 				}
 				catch (Exception ex)
 				{
 					Utility.WriteLine(ex.ToString());
-					text = "服务器响应异常：" + ex.Message;
+					error = "服务器响应异常：" + ex.Message;
 				}
 			}
 			else
 			{
-				text = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
+				error = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
 			}
-			return text;
+			return error;
 		}
 
 		/// <summary>
@@ -597,11 +596,11 @@ namespace Evmenia.DranoNo.Windows
 		/// </summary>
 		private static string LogisticsPreCheck(ref string accessToken, string tid, string ship_code, string tracking_number)
 		{
-			string text = null;
+			string error = null;
 			if (AppCache.IsExpiredSessionKey(accessToken))
 			{
-				text = "授权已过期，请重新授权";
-				return text;
+				error = "授权已过期，请重新授权";
+				return error;
 			}
 			MyWebClient myWebClient = new MyWebClient();
 			myWebClient.Encoding = Encoding.UTF8;
@@ -630,14 +629,14 @@ namespace Evmenia.DranoNo.Windows
 					{
 						if (jsonObject.Contains("logistics_pre_check_response"))
 						{
-							JsonObject jsonObject2 = jsonObject["logistics_pre_check_response"] as JsonObject;
-							if (GetBooleanValue(jsonObject2["allowed"]))
+							JsonObject preCheckResponse = jsonObject["logistics_pre_check_response"] as JsonObject;
+							if (GetBooleanValue(preCheckResponse["allowed"]))
 							{
-								text = null;
+								error = null;
 							}
 							else
 							{
-								text = "发货系统故障，请稍候重试";
+								error = "发货系统故障，请稍候重试";
 							}
 						}
 					}
@@ -649,8 +648,8 @@ namespace Evmenia.DranoNo.Windows
 							TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(8, accessToken);
 							if (taobaoStatus != null && !string.IsNullOrEmpty(taobaoStatus.RefreshToken) && AppCache.SystemTime.CompareTo(taobaoStatus.RefreshExpires) < 0 && ValidRefreshToken(taobaoStatus.Nick))
 							{
-								string text2 = null;
-								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out text2);
+								string refreshError = null;
+								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out refreshError);
 								if (pddToken != null)
 								{
 									taobaoStatus.SessionKey = pddToken.access_token;
@@ -658,31 +657,30 @@ namespace Evmenia.DranoNo.Windows
 									taobaoStatus.RefreshToken = pddToken.refresh_token;
 									UpdatePDSessionKey(taobaoStatus.UserId, taobaoStatus.SessionKey, taobaoStatus.RefreshToken, taobaoStatus.R2Expires, taobaoStatus.RefreshExpires);
 									accessToken = pddToken.access_token;
-									text2 = LogisticsPreCheck(ref accessToken, tid, ship_code, tracking_number);
-									return text2;
+									return LogisticsPreCheck(ref accessToken, tid, ship_code, tracking_number);
 								}
 							}
 						}
-						text = responseError.Message;
+						error = responseError.Message;
 						Regex regex = new Regex("网络超时异常, 请([0-9]+)秒后重试");
-						Match match = regex.Match(text + string.Empty);
+						Match match = regex.Match(error + string.Empty);
 						if (match.Success)
 						{
-							text = "发货超时，请配置拼多多电子面单打单.";
+							error = "发货超时，请配置拼多多电子面单打单.";
 						}
 					}
 				}
 				catch (Exception ex)
 				{
 					Utility.WriteLine(ex.ToString());
-					text = "服务器响应异常：" + ex.Message;
+					error = "服务器响应异常：" + ex.Message;
 				}
 			}
 			else
 			{
-				text = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
+				error = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
 			}
-			return text;
+			return error;
 		}
 
 		/// <summary>
@@ -692,11 +690,11 @@ namespace Evmenia.DranoNo.Windows
 		/// </summary>
 		public static string CheckOrderLogisticsStatus(ref string accessToken, string tid)
 		{
-			string text = null;
+			string error = null;
 			if (AppCache.IsExpiredSessionKey(accessToken))
 			{
-				text = "授权已过期，请重新授权";
-				return text;
+				error = "授权已过期，请重新授权";
+				return error;
 			}
 			MyWebClient myWebClient = new MyWebClient();
 			myWebClient.Encoding = Encoding.UTF8;
@@ -723,22 +721,22 @@ namespace Evmenia.DranoNo.Windows
 					{
 						if (jsonObject.Contains("order_status_get_response"))
 						{
-							JsonObject jsonObject2 = jsonObject["order_status_get_response"] as JsonObject;
-							if (jsonObject2.Contains("order_status_list"))
+							JsonObject statusResponse = jsonObject["order_status_get_response"] as JsonObject;
+							if (statusResponse.Contains("order_status_list"))
 							{
-								JsonArray jsonArray = jsonObject2["order_status_list"] as JsonArray;
-								if (jsonArray.Length == 1)
+								JsonArray statusList = statusResponse["order_status_list"] as JsonArray;
+								if (statusList.Length == 1)
 								{
-									JsonObject jsonObject3 = jsonArray.GetObject(0);
-									string orderStatus = jsonObject3["order_status"].ToString();
-									string refundStatus = jsonObject3["refund_status"].ToString();
+									JsonObject statusEntry = statusList.GetObject(0);
+									string orderStatus = statusEntry["order_status"].ToString();
+									string refundStatus = statusEntry["refund_status"].ToString();
 									if (!"1".Equals(orderStatus))
 									{
-										text = "订单状态不允许发货";
+										error = "订单状态不允许发货";
 									}
 									else if (!"1".Equals(refundStatus))
 									{
-										text = "订单存在退款或售后，请手工排查";
+										error = "订单存在退款或售后，请手工排查";
 									}
 								}
 							}
@@ -752,8 +750,8 @@ namespace Evmenia.DranoNo.Windows
 							TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(8, accessToken);
 							if (taobaoStatus != null && !string.IsNullOrEmpty(taobaoStatus.RefreshToken) && AppCache.SystemTime.CompareTo(taobaoStatus.RefreshExpires) < 0 && ValidRefreshToken(taobaoStatus.Nick))
 							{
-								string s = null;
-								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out s);
+								string refreshError = null;
+								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out refreshError);
 								if (pddToken != null)
 								{
 									taobaoStatus.SessionKey = pddToken.access_token;
@@ -761,25 +759,24 @@ namespace Evmenia.DranoNo.Windows
 									taobaoStatus.RefreshToken = pddToken.refresh_token;
 									UpdatePDSessionKey(taobaoStatus.UserId, taobaoStatus.SessionKey, taobaoStatus.RefreshToken, taobaoStatus.R2Expires, taobaoStatus.RefreshExpires);
 									accessToken = pddToken.access_token;
-									s = CheckOrderLogisticsStatus(ref accessToken, tid);
-									return s;
+									return CheckOrderLogisticsStatus(ref accessToken, tid);
 								}
 							}
 						}
-						text = responseError.Message;
+						error = responseError.Message;
 					}
 				}
 				catch (Exception ex)
 				{
 					Utility.WriteLine(ex.ToString());
-					text = "服务器响应异常：" + ex.Message;
+					error = "服务器响应异常：" + ex.Message;
 				}
 			}
 			else
 			{
-				text = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
+				error = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
 			}
-			return text;
+			return error;
 		}
 
 		/// <summary>
@@ -788,11 +785,11 @@ namespace Evmenia.DranoNo.Windows
 		/// </summary>
 		public static string UploadExtraLogistics(string accessToken, string tid, string company_code, List<string> tracking_numbers, string type)
 		{
-			string text = null;
+			string error = null;
 			if (AppCache.IsExpiredSessionKey(accessToken))
 			{
-				text = "授权已过期，请重新授权";
-				return text;
+				error = "授权已过期，请重新授权";
+				return error;
 			}
 			JsonArray jsonArray = new JsonArray();
 			// Blank tracking numbers are skipped. The rest are sent trimmed.
@@ -824,23 +821,23 @@ namespace Evmenia.DranoNo.Windows
 			myWebClient = null;
 			if (responseResult.Status.Equals(HttpStatusCode.OK))
 			{
-				JsonObject jsonObject2 = new JsonObject();
+				JsonObject responseJson = new JsonObject();
 				try
 				{
-					jsonObject2.Import(new JsonTextReader(new global::System.IO.StringReader(responseResult.Text)));
-					ResponseError responseError = ParseError(jsonObject2);
+					responseJson.Import(new JsonTextReader(new global::System.IO.StringReader(responseResult.Text)));
+					ResponseError responseError = ParseError(responseJson);
 					if (responseError == null)
 					{
-						if (jsonObject2.Contains("logistics_online_send_response"))
+						if (responseJson.Contains("logistics_online_send_response"))
 						{
-							JsonObject jsonObject3 = jsonObject2["logistics_online_send_response"] as JsonObject;
-							if (GetBooleanValue(jsonObject3["is_success"]))
+							JsonObject sendResponse = responseJson["logistics_online_send_response"] as JsonObject;
+							if (GetBooleanValue(sendResponse["is_success"]))
 							{
-								text = null;
+								error = null;
 							}
 							else
 							{
-								text = "发货系统故障，请稍候重试";
+								error = "发货系统故障，请稍候重试";
 							}
 						}
 					}
@@ -852,8 +849,8 @@ namespace Evmenia.DranoNo.Windows
 							TaobaoStatus taobaoStatus = AppCache.FindTaobaoStatus(8, accessToken);
 							if (taobaoStatus != null && !string.IsNullOrEmpty(taobaoStatus.RefreshToken) && AppCache.SystemTime.CompareTo(taobaoStatus.RefreshExpires) < 0 && ValidRefreshToken(taobaoStatus.Nick))
 							{
-								string s = null;
-								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out s);
+								string refreshError = null;
+								PddToken pddToken = RefreshToken(taobaoStatus.Nick, taobaoStatus.RefreshToken, out refreshError);
 								if (pddToken != null)
 								{
 									taobaoStatus.SessionKey = pddToken.access_token;
@@ -861,25 +858,24 @@ namespace Evmenia.DranoNo.Windows
 									taobaoStatus.RefreshToken = pddToken.refresh_token;
 									UpdatePDSessionKey(taobaoStatus.UserId, taobaoStatus.SessionKey, taobaoStatus.RefreshToken, taobaoStatus.R2Expires, taobaoStatus.RefreshExpires);
 									accessToken = pddToken.access_token;
-									string text2 = UploadExtraLogistics(accessToken, tid, company_code, tracking_numbers, type);
-									return text2;
+									return UploadExtraLogistics(accessToken, tid, company_code, tracking_numbers, type);
 								}
 							}
 						}
-						text = responseError.Message;
+						error = responseError.Message;
 					}
 				}
 				catch (Exception ex)
 				{
 					Utility.WriteLine(ex.ToString());
-					text = "服务器响应异常：" + ex.Message;
+					error = "服务器响应异常：" + ex.Message;
 				}
 			}
 			else
 			{
-				text = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
+				error = "无法访问拼多多服务：" + Utility.ParseError(responseResult.Status).Message;
 			}
-			return text;
+			return error;
 		}
 	}
 }
