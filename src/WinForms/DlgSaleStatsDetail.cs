@@ -551,34 +551,34 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                         qindex++;
 
-                        TreeListViewItem item2 = new TreeListViewItem(name, 1);
+                        TreeListViewItem detailRow = new TreeListViewItem(name, 1);
 
-                        item2.SubItems.Add(item.SBCName);
-                        item2.SubItems.Add(detail.Num.ToString()); // 数量
-
-                        if (isProfit)
-                        {
-                            item2.SubItems.Add(detail.Price.ToString());
-                            item2.SubItems.Add(detail.DiscountMoney.ToString());
-                        }
-                        else
-                        {
-                            item2.SubItems.Add("*");
-                            item2.SubItems.Add("*");
-                        }
-
-                        item2.SubItems.Add(string.Empty);
+                        detailRow.SubItems.Add(item.SBCName);
+                        detailRow.SubItems.Add(detail.Num.ToString()); // 数量
 
                         if (isProfit)
                         {
-                            item2.SubItems.Add(detail.DiscountPM.ToString());
+                            detailRow.SubItems.Add(detail.Price.ToString());
+                            detailRow.SubItems.Add(detail.DiscountMoney.ToString());
                         }
                         else
                         {
-                            item2.SubItems.Add("*");
+                            detailRow.SubItems.Add("*");
+                            detailRow.SubItems.Add("*");
                         }
 
-                        item2.SubItems.Add(detail.Cost.ToString());
+                        detailRow.SubItems.Add(string.Empty);
+
+                        if (isProfit)
+                        {
+                            detailRow.SubItems.Add(detail.DiscountPM.ToString());
+                        }
+                        else
+                        {
+                            detailRow.SubItems.Add("*");
+                        }
+
+                        detailRow.SubItems.Add(detail.Cost.ToString());
 
                         // Example: DiscountMoney 100, Cost 60 and DiscountPM 13 give 27. Only the
                         // displayed value is rounded; the document sums use the unrounded line
@@ -587,30 +587,30 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
                         if (isProfit)
                         {
-                            item2.SubItems.Add(profit.ToString());
+                            detailRow.SubItems.Add(profit.ToString());
                         }
                         else
                         {
-                            item2.SubItems.Add("*");
+                            detailRow.SubItems.Add("*");
                         }
 
-                        item2.SubItems.Add(item.CreateDate.ToString("yyyy-MM-dd"));
-                        item2.SubItems.Add(string.Empty);
-                        item2.SubItems.Add(string.Empty);
-                        item2.SubItems.Add(string.Empty);
+                        detailRow.SubItems.Add(item.CreateDate.ToString("yyyy-MM-dd"));
+                        detailRow.SubItems.Add(string.Empty);
+                        detailRow.SubItems.Add(string.Empty);
+                        detailRow.SubItems.Add(string.Empty);
 
                         // stopcost overwrites cost (7), profit (8), freight cost (10) and profit
                         // with freight (11) after they are filled, so it wins over permission
                         // 1302.
                         if (stopcost)
                         {
-                            item2.SubItems[10].Text = "****";
-                            item2.SubItems[7].Text = "****";
-                            item2.SubItems[8].Text = "****";
-                            item2.SubItems[11].Text = "****";
+                            detailRow.SubItems[10].Text = "****";
+                            detailRow.SubItems[7].Text = "****";
+                            detailRow.SubItems[8].Text = "****";
+                            detailRow.SubItems[11].Text = "****";
                         }
 
-                        lvi.Items.Add(item2);
+                        lvi.Items.Add(detailRow);
 
                         count += detail.Num;
                         money += detail.DiscountMoney;
@@ -694,49 +694,49 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
             // The totals row has no Tag and no children. It must keep all 13 subitems in column
             // order, because the masking below and the tree export address them by index.
-            TreeListViewItem item1 = new TreeListViewItem("合计:" + list.Count + "个单据");
+            TreeListViewItem totalRow = new TreeListViewItem("合计:" + list.Count + "个单据");
 
-            item1.SubItems.Add(string.Empty);
-            item1.SubItems.Add(total[0].ToString());
-            item1.SubItems.Add(string.Empty);
+            totalRow.SubItems.Add(string.Empty);
+            totalRow.SubItems.Add(total[0].ToString());
+            totalRow.SubItems.Add(string.Empty);
             if (isProfit)
             {
-                item1.SubItems.Add(Math.Round(total[1], 2).ToString());
+                totalRow.SubItems.Add(Math.Round(total[1], 2).ToString());
             }
             else
             {
-                item1.SubItems.Add(string.Empty);
+                totalRow.SubItems.Add(string.Empty);
             }
-            item1.SubItems.Add(Math.Round(total[2], 2).ToString());
+            totalRow.SubItems.Add(Math.Round(total[2], 2).ToString());
             if (isProfit)
             {
-                item1.SubItems.Add(Math.Round(total[4], 2).ToString());
-                item1.SubItems.Add(Math.Round(total[3], 2).ToString());
-                item1.SubItems.Add(Math.Round(total[5], 2).ToString());
-                item1.SubItems.Add(string.Empty);
-                item1.SubItems.Add(Math.Round(total[6], 2).ToString());
-                item1.SubItems.Add(Math.Round(total[7], 2).ToString());
+                totalRow.SubItems.Add(Math.Round(total[4], 2).ToString());
+                totalRow.SubItems.Add(Math.Round(total[3], 2).ToString());
+                totalRow.SubItems.Add(Math.Round(total[5], 2).ToString());
+                totalRow.SubItems.Add(string.Empty);
+                totalRow.SubItems.Add(Math.Round(total[6], 2).ToString());
+                totalRow.SubItems.Add(Math.Round(total[7], 2).ToString());
             }
             else
             {
-                item1.SubItems.Add(string.Empty);
-                item1.SubItems.Add(Math.Round(total[3], 2).ToString());
-                item1.SubItems.Add(string.Empty);
-                item1.SubItems.Add(string.Empty);
-                item1.SubItems.Add(Math.Round(total[6], 2).ToString());
-                item1.SubItems.Add(string.Empty);
+                totalRow.SubItems.Add(string.Empty);
+                totalRow.SubItems.Add(Math.Round(total[3], 2).ToString());
+                totalRow.SubItems.Add(string.Empty);
+                totalRow.SubItems.Add(string.Empty);
+                totalRow.SubItems.Add(Math.Round(total[6], 2).ToString());
+                totalRow.SubItems.Add(string.Empty);
             }
-            item1.SubItems.Add(string.Empty);
+            totalRow.SubItems.Add(string.Empty);
 
             if (stopcost)
             {
-                item1.SubItems[10].Text = "****";
-                item1.SubItems[7].Text = "****";
-                item1.SubItems[8].Text = "****";
-                item1.SubItems[11].Text = "****";
+                totalRow.SubItems[10].Text = "****";
+                totalRow.SubItems[7].Text = "****";
+                totalRow.SubItems[8].Text = "****";
+                totalRow.SubItems[11].Text = "****";
             }
 
-            treeListView1.Items.Add(item1);
+            treeListView1.Items.Add(totalRow);
         }
 
         /// <summary>
@@ -854,19 +854,19 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     ResponseError error = Utility.ParseError(result.Text);
                     if (error == null)
                     {
-                        List<StockForm> list2 = StockForm.ParseJSONArray(result.Text);
+                        List<StockForm> page = StockForm.ParseJSONArray(result.Text);
 
-                        if (list2 != null && list2.Count > 0)
+                        if (page != null && page.Count > 0)
                         {
-                            fustcode = list2[list2.Count - 1].SBID;
-                            if (list2.Count < 100)
+                            fustcode = page[page.Count - 1].SBID;
+                            if (page.Count < 100)
                                 iscontinue = false;
 
-                            alllist.AddRange(list2);
+                            alllist.AddRange(page);
 
-                            foreach (var item2 in list2)
+                            foreach (var pageForm in page)
                             {
-                                sumnum += item2.Num;
+                                sumnum += pageForm.Num;
                             }
 
                             int ss = 0;
@@ -886,7 +886,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         else
                         {
                             // An empty page is a normal end; only a null parse counts as an error.
-                            if (list2 == null)
+                            if (page == null)
                             {
                                 err = "数据格式错误";
                             }
