@@ -353,18 +353,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                 }
             }
-            int num = 0;
+            int finalStock = 0;
             // Example with real 10, virtual 5 and locked 3: mode 0 gives 10, mode 1 gives 15, mode
             // 2 gives 12, mode 3 gives 7, and unknown modes give 0. The int cast truncates
             // fractions, so 10.7 becomes 10. Modes 2 and 3 can go negative, and callers clamp that
             // to 0.
             switch (sotckExpress)
             {
-                case 0: num = (int)(realNum); break;//仓库实物库存
-                case 1: num = (int)(realNum + virtualNum); break;//系统虚拟库存(实物+虚库存)
-                case 2: num = (int)(realNum + virtualNum - lockedNum); break;//仅前台虚拟库存(实物+虚拟-锁定);
-                case 3: num = (int)(realNum - lockedNum); break;//系统冻结库存(实物-锁定);
-                default: num = 0; break;
+                case 0: finalStock = (int)(realNum); break;//仓库实物库存
+                case 1: finalStock = (int)(realNum + virtualNum); break;//系统虚拟库存(实物+虚库存)
+                case 2: finalStock = (int)(realNum + virtualNum - lockedNum); break;//仅前台虚拟库存(实物+虚拟-锁定);
+                case 3: finalStock = (int)(realNum - lockedNum); break;//系统冻结库存(实物-锁定);
+                default: finalStock = 0; break;
             }
 
             // 如果需要按库存比例同步库存
@@ -373,11 +373,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // The share is taken after the mode calculation, and only for shops present in
                 // ratioMap. Looking up nick is safe because Proration returns every key of
                 // ratioMap.
-                Dictionary<String, int> prorationMap = FrmSynctotaobao.Proration(ratioMap, num);
-                num = prorationMap[nick];
+                Dictionary<String, int> prorationMap = FrmSynctotaobao.Proration(ratioMap, finalStock);
+                finalStock = prorationMap[nick];
             }
 
-            return num;
+            return finalStock;
         }
 
         /**
@@ -584,7 +584,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
          * 
          * 增加skuId的判断，如果传入该参数，则修改该SKU的库存
          */
-        private static string SubmitItemStockNum(string[] topAppData, long numiid, long skuId, double num, string approveStatus)
+        private static string SubmitItemStockNum(string[] topAppData, long numiid, long skuId, double quantity, string approveStatus)
         {
             string tbSubmitError = null;
             Top.Api.Request.ItemQuantityUpdateRequest itemQtyUpReq = new Top.Api.Request.ItemQuantityUpdateRequest();
@@ -597,9 +597,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             }
             // Zero or negative amounts are sent as 0, and fractional amounts are truncated, so 4.9
             // becomes 4.
-            if (num > 0)
+            if (quantity > 0)
             {
-                itemQtyUpReq.Quantity = (long)num;
+                itemQtyUpReq.Quantity = (long)quantity;
             }
             else
             {
@@ -665,7 +665,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     Utility.WriteLine(String.Format("ItemQuantityUpdateResponse success [numiid:{0}\tquantity={1}\tSkuId={2}]", numiid, itemQtyUpReq.Quantity, skuId));
                     // 下架后自动上架
-                    if (autoOnsale && num > 0)
+                    if (autoOnsale && quantity > 0)
                     {
                         // Auto-listing runs only after a successful update with a positive
                         // quantity. When the caller passed no listing status, it is first fetched
@@ -677,7 +677,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                         if ("instock".Equals(approveStatus))
                         {
-                            RequestAutoUpdate(topAppData, numiid, (long)num);
+                            RequestAutoUpdate(topAppData, numiid, (long)quantity);
                         }
                     }
                 }
@@ -692,20 +692,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
         /**
          * 调用淘宝SKU库存接口修改数字,返回"失败描述",如果成功,则返回null
          */
-        private static string SubmitItemStockNum21169(string[] topAppData, long numiid,long skuId, double num,string approveStatus)
+        private static string SubmitItemStockNum21169(string[] topAppData, long numiid,long skuId, double quantity,string approveStatus)
         {
             string tbSubmitError = null;
             // Negative amounts are clamped before the request string is built, so the API never
             // gets a negative quantity.
-            if (num < 0)
+            if (quantity < 0)
             {
-                num = 0;
+                quantity = 0;
             }
 
             Top.Api.Request.SkusQuantityUpdateRequest skusQtyUpReq = new Top.Api.Request.SkusQuantityUpdateRequest();
             skusQtyUpReq.NumIid = numiid;
             // The format is "skuId:quantity"; for example, SKU 123 with 5 units gives "123:5".
-            skusQtyUpReq.SkuidQuantities = skuId + ":" + ((long)num);
+            skusQtyUpReq.SkuidQuantities = skuId + ":" + ((long)quantity);
             skusQtyUpReq.Type = 1L;
             TopClient topClient = new TopClient(topAppData[0], topAppData[1], topAppData[2]);
             Top.Api.Response.SkusQuantityUpdateResponse response = null;
@@ -749,7 +749,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         // On error code 7 the item quantity API is retried with the same SKU and
                         // amount. That call runs its own throttle and promotion checks under its
                         // own throttle key.
-                        return SubmitItemStockNum(topAppData, numiid, skuId, num,approveStatus);
+                        return SubmitItemStockNum(topAppData, numiid, skuId, quantity,approveStatus);
                     }
                     else
                     {
@@ -759,7 +759,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 else
                 {
                     // 下架后自动上架
-                    if (autoOnsale && num > 0)
+                    if (autoOnsale && quantity > 0)
                     {
                         if (approveStatus == null)
                         {
@@ -768,7 +768,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                         if ("instock".Equals(approveStatus))
                         {
-                            RequestAutoUpdate(topAppData, numiid, (long)num);
+                            RequestAutoUpdate(topAppData, numiid, (long)quantity);
                         }
                     }
                 }
@@ -785,16 +785,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
          * 不支持多SKU商品的库存调整
          */
         [Obsolete]
-        private static string SubmitItemStockNum(string[] topAppData, long numiid, double num, string approveStatus)
+        private static string SubmitItemStockNum(string[] topAppData, long numiid, double quantity, string approveStatus)
         {
             string tbSubmitError = null;
             // Sets the whole item's quantity through the item update API. It takes no SKU and
             // bypasses the throttle and promotion caches.
             Top.Api.Request.ItemUpdateRequest itemUpReq = new Top.Api.Request.ItemUpdateRequest();
             itemUpReq.NumIid = numiid;
-            if (num > 0)
+            if (quantity > 0)
             {
-                itemUpReq.Num = (long)num;
+                itemUpReq.Num = (long)quantity;
             }
             else
             {
@@ -811,7 +811,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 else
                 {
                     // 下架后自动上架
-                    if (autoOnsale && num > 0)
+                    if (autoOnsale && quantity > 0)
                     {
                         if (approveStatus == null)
                         {
@@ -820,7 +820,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         }
                         if ("instock".Equals(approveStatus))
                         {
-                            RequestAutoUpdate(topAppData, numiid, (long)num);
+                            RequestAutoUpdate(topAppData, numiid, (long)quantity);
                         }
                     }
                 }
