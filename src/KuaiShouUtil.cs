@@ -3349,10 +3349,10 @@ namespace Evmenia.DranoNo.Windows
             {
                 return false;
             }
-            char flag = data[0];
+            char delimiter = data[0];
             // Empty pieces between doubled delimiters are removed before counting, and the last
             // piece must parse as a long.
-            string[] infos = data.Split(new char[] { flag }, StringSplitOptions.RemoveEmptyEntries);
+            string[] infos = data.Split(new char[] { delimiter }, StringSplitOptions.RemoveEmptyEntries);
             long idx;
             if (infos == null
                 || infos.Length < 2
@@ -3361,8 +3361,8 @@ namespace Evmenia.DranoNo.Windows
                 return false;
             }
             //检查格式
-            if (flag == enh1
-                || flag == enh2)
+            if (delimiter == enh1
+                || delimiter == enh2)
             {
                 // Strings using '#' or '$' need exactly three pieces.
                 if (infos.Length != 3)
@@ -3371,7 +3371,7 @@ namespace Evmenia.DranoNo.Windows
                 }
                 return true;
             }
-            else if (flag == enh3)
+            else if (delimiter == enh3)
             {
                 // For '~', a doubled closing delimiter requires three pieces; otherwise two are
                 // required.
@@ -3404,8 +3404,8 @@ namespace Evmenia.DranoNo.Windows
             // included) when it is not in the encrypted format.
             if (IsEncryptData(data))
             {
-                char flag = data[0];
-                string[] infos = data.Split(new char[] { flag }, StringSplitOptions.RemoveEmptyEntries);
+                char delimiter = data[0];
+                string[] infos = data.Split(new char[] { delimiter }, StringSplitOptions.RemoveEmptyEntries);
                 return infos[0];
             }
             else
@@ -3883,12 +3883,12 @@ namespace Evmenia.DranoNo.Windows
             {
                 JsonObject json = new JsonObject();
                 json.Put("sellerId", sellerId);
-                JsonArray array = new JsonArray();
+                JsonArray orderIdArray = new JsonArray();
                 foreach (long oid in batchJob)
                 {
-                    array.Add(oid);
+                    orderIdArray.Add(oid);
                 }
-                json.Put("orderIds", array);
+                json.Put("orderIds", orderIdArray);
                 json.Put("operation", operation);
 
                 json.Put("userIp", ipAddress);
@@ -4010,12 +4010,12 @@ namespace Evmenia.DranoNo.Windows
                 {
                     json.Put("userId", Utility.Ticket.UserId);
                 }
-                JsonArray array = new JsonArray();
+                JsonArray orderIdArray = new JsonArray();
                 foreach (long oid in batchJob)
                 {
-                    array.Add(oid);
+                    orderIdArray.Add(oid);
                 }
-                json.Put("orderIds", array);
+                json.Put("orderIds", orderIdArray);
                 json.Put("clientIp", ipAddress);
                 json.Put("url", "https://www.erp-service.example/orderprint?sid=" + sid);
                 json.Put("sendToUrl", sendToUrl);
