@@ -3100,13 +3100,13 @@ namespace Evmenia.DranoNo.Windows
                 // The first byte must equal one of the CipherType values (0, 1 or 2). Any other
                 // value means the data is not in this format. An empty array throws here, and the
                 // catch turns that into false.
-                byte flag = ct[0];
+                byte cipherType = ct[0];
                 bool isStrong = false;
-                if (flag == (byte)CipherType.LARGE || flag == (byte)CipherType.REGULAR)
+                if (cipherType == (byte)CipherType.LARGE || cipherType == (byte)CipherType.REGULAR)
                 {
                     isStrong = true;
                 }
-                else if (flag != (byte)CipherType.WEAK)
+                else if (cipherType != (byte)CipherType.WEAK)
                 {
                     return false;
                 }
