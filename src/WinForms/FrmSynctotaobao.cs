@@ -299,7 +299,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                     }
                 }
                 if (!string.IsNullOrEmpty(this.keyword)) {
-                    bool flag = false;
+                    bool matched = false;
                     // Fields are lowercased but the keyword is not, so the keyword is expected to
                     // be lowercase already. Shelf must match exactly, not as a substring.
                     if (     product.Name.ToLower().IndexOf(this.keyword) >= 0
@@ -308,7 +308,7 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                         || product.Brand.ToLower().IndexOf(this.keyword) >= 0
                         || Utility.MatchBarcode(product.Barcode.ToLower(), this.keyword)
                         || product.Shelf.ToLower().Equals(this.keyword)) {
-                        flag = true;
+                        matched = true;
                     }
                     else if (product.SkuItems != null) {
                         foreach (SkuItem skuItem in product.SkuItems) {
@@ -316,12 +316,12 @@ namespace Evmenia.DranoNo.Windows.WinForms {
                                 || skuItem.SkuName.ToLower().IndexOf(this.keyword) >= 0
                                 || Utility.MatchBarcode(skuItem.Barcode.ToLower(), this.keyword)
                                 || (skuItem.Shelf != null && skuItem.Shelf.ToLower().Equals(this.keyword))) {
-                                flag = true;
+                                matched = true;
                                 break;
                             }
                         }
                     }
-                    if (!flag) continue;
+                    if (!matched) continue;
                 }
                 if (this.currentCategoryId == 1 || product.CategoryId == this.currentCategoryId || AppCache.IsChildCategory(product.CategoryId, this.currentCategoryId)) {
                     // Disabled products, blank codes and the placeholder code "暂缺" are not listed.
@@ -610,18 +610,18 @@ namespace Evmenia.DranoNo.Windows.WinForms {
             string end = AppCache.SystemTime.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss");
 
             //获取等待发货或部分发货的订单
-            List<Trade> list2 = TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "WAIT_SELLER_SEND_GOODS");
+            List<Trade> trades = TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "WAIT_SELLER_SEND_GOODS");
             // Partly shipped trades are included, but the order-status test below keeps only their
             // lines that are still waiting to ship or to be paid.
-            list2.AddRange(TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "SELLER_CONSIGNED_PART"));
+            trades.AddRange(TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "SELLER_CONSIGNED_PART"));
             if (this.chkLockWaitPay.Checked) {
                 // Unpaid and pending-payment trades lock stock only while the matching checkbox is
                 // ticked. The setting is read at fetch time, on the worker thread.
-                list2.AddRange(TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "WAIT_BUYER_PAY"));
-                list2.AddRange(TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "PAY_PENDING"));
+                trades.AddRange(TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "WAIT_BUYER_PAY"));
+                trades.AddRange(TBTradeManager.GetTradeList(taobaoStatus.Nick, start, end, false, "PAY_PENDING"));
             }
             bool enableSku = Utility.EnableSkuMode;
-            foreach (Trade trade in list2) {
+            foreach (Trade trade in trades) {
                 if (trade.Orders != null) {
                     foreach (Order order in trade.Orders) {
                         if ("WAIT_SELLER_SEND_GOODS".Equals(order.Status) || "WAIT_BUYER_PAY".Equals(order.Status) || "PAY_PENDING".Equals(order.Status)) {
