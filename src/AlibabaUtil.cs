@@ -1241,9 +1241,9 @@ namespace Evmenia.DranoNo.Windows {
                     t.PostFee = GetStringValue(baseInfo["shippingFee"]);
                     t.Payment = GetStringValue(baseInfo["totalAmount"]);
                 }
-                // Across all items, num adds up the quantities and lastTime keeps the earliest
+                // Across all items, totalNum adds up the quantities and lastTime keeps the earliest
                 // promised-shipment deadline.
-                long num = 0;
+                long totalNum = 0;
                 double totalFee = 0;
                 DateTime? lastTime = null;
                 //订单列表
@@ -1301,7 +1301,7 @@ namespace Evmenia.DranoNo.Windows {
                         o.Title = GetStringValue(entry["name"]);
                         // A decimal quantity is cut down to a whole number: 2.9 becomes 2.
                         o.Num = (long)GetDoubleValue(entry["quantity"]);
-                        num += o.Num;
+                        totalNum += o.Num;
                         o.Price = GetStringValue(entry["price"]);
                         double partFee = o.Num * Utility.ParseDouble(o.Price);
                         // Only entryDiscount is divided by 100. price and itemAmount are used as
@@ -1405,7 +1405,7 @@ namespace Evmenia.DranoNo.Windows {
                         }
                     }
                 }
-                t.Num = num;
+                t.Num = totalNum;
                 // TotalFee is the sum of quantity × price alone. Payment above is the total amount
                 // reported by the server.
                 t.TotalFee = totalFee.ToString();
@@ -3838,7 +3838,7 @@ namespace Evmenia.DranoNo.Windows {
                 t.ShippingType = "express";
                 string status = GetStringValue(json["status"]);
                 t.Status = ParseStatus(status, t.PayTime, 0);
-                long num = 0;
+                long totalNum = 0;
                 double totalFee = 0;
                 //订单列表
                 if (json.Contains("orderEntries")) {
@@ -3874,7 +3874,7 @@ namespace Evmenia.DranoNo.Windows {
                         }
                         o.Title = GetStringValue(entry["productName"]);
                         o.Num = (long)GetDoubleValue(entry["quantity"]);
-                        num += o.Num;
+                        totalNum += o.Num;
                         o.Price = (GetDoubleValue(entry["price"]) / 100).ToString();
                         double partFee = o.Num * Utility.ParseDouble(o.Price);
                         o.AdjustFee = (GetDoubleValue(entry["entryDiscount"]) / 100).ToString();
@@ -3899,7 +3899,7 @@ namespace Evmenia.DranoNo.Windows {
                         }
                     }
                 }
-                t.Num = num;
+                t.Num = totalNum;
                 t.TotalFee = totalFee.ToString();
                 return t;
             } catch (Exception e) {
