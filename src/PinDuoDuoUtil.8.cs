@@ -45,14 +45,14 @@ namespace Evmenia.DranoNo.Windows
             {
                 for (int i = 0; i < tids.Count; i += 100)
                 {
-                    int num = 100;
+                    int batchSize = 100;
                     if (tids.Count - i < 100)
                     {
-                        num = tids.Count - i;
+                        batchSize = tids.Count - i;
                     }
-                    List<string> array = new List<string>();
-                    array.AddRange(tids.GetRange(i, num));
-                    tidList.Add(array);
+                    List<string> batch = new List<string>();
+                    batch.AddRange(tids.GetRange(i, batchSize));
+                    tidList.Add(batch);
                 }
             }
             // errorMsg is only ever overwritten, never cleared. The method returns the error of
@@ -63,10 +63,10 @@ namespace Evmenia.DranoNo.Windows
             wc.Encoding = System.Text.Encoding.UTF8;
             foreach (var list in tidList)
             {
-                JsonArray array = new JsonArray();
+                JsonArray orderSnArray = new JsonArray();
                 foreach (var item in list)
                 {
-                    array.Add(item);
+                    orderSnArray.Add(item);
                 }
                 NameValueCollection parameters = new NameValueCollection()
                 {
@@ -75,7 +75,7 @@ namespace Evmenia.DranoNo.Windows
                     { "access_token", accessToken },
                     { "client_id", CLIENT_ID },
                     { "timestamp", SqliteHelper.ParseTimeStamp(AppCache.SystemTime).ToString() },
-                    { "order_sn_list", array.ToString() },
+                    { "order_sn_list", orderSnArray.ToString() },
                     { "waybill_type", type.ToString() },
                 };
                 parameters.Add("sign", SignRequest(parameters));
@@ -126,8 +126,7 @@ namespace Evmenia.DranoNo.Windows
                                                     // batches sent before the failure. Because
                                                     // accessToken is passed by ref, the caller receives
                                                     // the new token.
-                                                    string errorMsg2 = WaybillTypeReport(ref accessToken, tids, type);
-                                                    return errorMsg2;
+                                                    return WaybillTypeReport(ref accessToken, tids, type);
                                                 }
                                             }
                                         }
