@@ -201,18 +201,18 @@ namespace Evmenia.DranoNo.Windows.WinForms {
 				if(svc.ServiceAttributes != null) {
 					item.ServiceAttributes = new List<CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain>();
 					foreach(PinDuoDuoUtil.ServiceAttribute attr in svc.ServiceAttributes) {
-						CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain item2 = new CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain();
-						item2.AttributeCode = attr.AttributeCode;
-						item2.AttributeName = attr.AttributeName;
-						item2.AttributeType = attr.AttributeType;
-						item2.TypeDesc = attr.TypeDesc;
+						CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain attributeDto = new CainiaoWaybillIiSearchResponse.ServiceAttributeDtoDomain();
+						attributeDto.AttributeCode = attr.AttributeCode;
+						attributeDto.AttributeName = attr.AttributeName;
+						attributeDto.AttributeType = attr.AttributeType;
+						attributeDto.TypeDesc = attr.TypeDesc;
 						// A bare JSON object description is wrapped under a "desc" key. For
 						// example, {"a":1} becomes {"desc":{"a":1}}. Text that already contains
 						// {"desc": is left as is.
-						if (!String.IsNullOrEmpty(item2.TypeDesc) && item2.TypeDesc.StartsWith("{") && !item2.TypeDesc.Contains("{\"desc\":")) {
-							item2.TypeDesc = "{\"desc\":" + item2.TypeDesc + "}";
+						if (!String.IsNullOrEmpty(attributeDto.TypeDesc) && attributeDto.TypeDesc.StartsWith("{") && !attributeDto.TypeDesc.Contains("{\"desc\":")) {
+							attributeDto.TypeDesc = "{\"desc\":" + attributeDto.TypeDesc + "}";
 						}
-						item.ServiceAttributes.Add(item2);
+						item.ServiceAttributes.Add(attributeDto);
 					}
 				}
 				cols.Add(item);
