@@ -797,14 +797,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return "店铺未授权，请重新授权！";
             }
             string error = null;
-            bool flag = false;
+            bool firstLoad = false;
             string tradeModified = TBTradeManager.GetLastModified(SellerNick, false);
             // The threshold here is 48 hours. A missing mark, or one older than 48 hours, restarts
-            // 30 days back and sets flag; a mark three days old still restarts from 30 days back.
+            // 30 days back and sets firstLoad; a mark three days old still restarts from 30 days back.
             if (string.IsNullOrEmpty(tradeModified) || tradeModified.CompareTo(AppCache.SystemTime.AddHours(-48.0).ToString("yyyy-MM-dd HH:mm:ss")) < 0)
             {
                 tradeModified = AppCache.SystemTime.AddDays(-30.0).ToString("yyyy-MM-dd HH:mm:ss");
-                flag = true;
+                firstLoad = true;
             }
             XiaoHongShuUtil.ReportRequestTradeProgress onReport;
             onReport = delegate (int total, int index)
@@ -813,7 +813,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 backgroundWorker.ReportProgress(progress);
             };
             List<Trade> tradeList = null;
-            tradeList = XiaoHongShuUtil.RequestTrades(SellerNick, taobaoStatus.SessionKey, DateTime.ParseExact(tradeModified, "yyyy-MM-dd HH:mm:ss", null), flag, onReport, out error);
+            tradeList = XiaoHongShuUtil.RequestTrades(SellerNick, taobaoStatus.SessionKey, DateTime.ParseExact(tradeModified, "yyyy-MM-dd HH:mm:ss", null), firstLoad, onReport, out error);
             if (tradeList.Count > 0)
             {
                 TBTradeManager.SaveTrades(tradeList);
