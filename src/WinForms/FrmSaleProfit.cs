@@ -966,7 +966,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private bool findProducts(string keyword)
         {
-            bool flag = false;
+            bool found = false;
             for (int i = 0; i < listview1.Items.Count; i++)
             {
                 if (listview1.Items[i].Tag != null)
@@ -993,7 +993,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                 listview1.Items[i].Selected = true;
                                 listview1.HideSelection = false;
                                 listview1.EnsureVisible(i);
-                                flag = true;
+                                found = true;
                                 break;
                             }
                             else if (product.SkuItems != null)
@@ -1008,20 +1008,20 @@ namespace Evmenia.DranoNo.Windows.WinForms
                                         listview1.Items[i].Selected = true;
                                         listview1.HideSelection = false;
                                         listview1.EnsureVisible(i);
-                                        flag = true;
+                                        found = true;
                                         break;
                                     }
                                 }
                                 // This leaves the row loop once a SKU has matched, since the inner
                                 // break only exits the SKU loop.
-                                if (flag) break;
+                                if (found) break;
                             }
                         }
                         catch (Exception) { }
                     }
                 }
             }
-            return flag;
+            return found;
         }
     }
 }
