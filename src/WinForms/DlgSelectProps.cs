@@ -634,10 +634,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
             using (SolidBrush b = new SolidBrush(Color.Black))
             {
                 string strRowNumber = (e.RowIndex).ToString();
-                int num = 0;
+                int rowNumber = 0;
                 // Draws a 1-based row number in the row header.
-                num = Convert.ToInt32(strRowNumber) + 1;
-                string sNum = num.ToString();
+                rowNumber = Convert.ToInt32(strRowNumber) + 1;
+                string sNum = rowNumber.ToString();
                 e.Graphics.DrawString(sNum,
                     e.InheritedRowStyle.Font ?? ((DataGridView)sender).DefaultCellStyle.Font, b, e.RowBounds.Location.X + 12,
                       e.RowBounds.Location.Y + 5);
