@@ -1484,39 +1484,39 @@ public partial class DlgPrintDY : BasicForm
 				if (!string.IsNullOrEmpty(expressCode) && expressCode.Length > 2)
 				{
 					// 单个派发
-					JsonObject dictionary = new JsonObject();
-					dictionary.Put("order_id", orderId);
-					dictionary.Put("order_id_list", form.OrderId);
+					JsonObject singleRequest = new JsonObject();
+					singleRequest.Put("order_id", orderId);
+					singleRequest.Put("order_id_list", form.OrderId);
 					if (!string.IsNullOrEmpty(packageId))
 					{
-						dictionary.Put("pack_id", packageId);
+						singleRequest.Put("pack_id", packageId);
 					}
-					dictionary.Put("shop_name", shopName);
-					dictionary.Put("sender_info", BuildSenderInfo(account, form));
-					dictionary.Put("logistics_code", this.DyServer.WpCode);
-					dictionary.Put("track_no", expressCode);
-					dictionary.Put("receiver_info", receiverInfo);
-					dictionary.Put("items", itemArr);
-					dictionary.Put("user_id", userId);
-					dictionary.Put("order_channel", orderChannel);
+					singleRequest.Put("shop_name", shopName);
+					singleRequest.Put("sender_info", BuildSenderInfo(account, form));
+					singleRequest.Put("logistics_code", this.DyServer.WpCode);
+					singleRequest.Put("track_no", expressCode);
+					singleRequest.Put("receiver_info", receiverInfo);
+					singleRequest.Put("items", itemArr);
+					singleRequest.Put("user_id", userId);
+					singleRequest.Put("order_channel", orderChannel);
 					if (!string.IsNullOrEmpty(form.Weight))
 					{
 						long weight = (long)(Utility.ParseDecimal(form.Weight.Replace("KG", string.Empty).Trim()) * 1000);
 						if (weight > 0)
 						{
-							dictionary.Put("weight", weight.ToString());
+							singleRequest.Put("weight", weight.ToString());
 						}
 					}
 					JsonArray sings = new JsonArray();   // 订单列表
 					sings.Add(dic);          // 容量只有 1 个
-					dictionary.Put("order_infos", sings);
-					orders.Add(dictionary);
+					singleRequest.Put("order_infos", sings);
+					orders.Add(singleRequest);
 				}
 				else
 				{
 					// 合并派发
-					JsonObject dictionary = dics[dics.Count - 1];
-					JsonArray arr = dictionary["order_infos"] as JsonArray;
+					JsonObject mergedRequest = dics[dics.Count - 1];
+					JsonArray arr = mergedRequest["order_infos"] as JsonArray;
 					// 数量超了就新构建一个
 					if (arr == null)
 					{
@@ -1524,19 +1524,19 @@ public partial class DlgPrintDY : BasicForm
 					}
 					if (arr.Count >= 10)
 					{
-						dictionary = new JsonObject();
+						mergedRequest = new JsonObject();
 						arr = new JsonArray();
-						dics.Add(dictionary);
+						dics.Add(mergedRequest);
 					}
 					// 加入订单
 					arr.Add(dic);
-					dictionary.Put("order_infos", arr);
-					if (!dictionary.Contains("sender_info"))
+					mergedRequest.Put("order_infos", arr);
+					if (!mergedRequest.Contains("sender_info"))
 					{
-						dictionary.Put("sender_info", BuildSenderInfo(account, form));
-						dictionary.Put("logistics_code", this.DyServer.WpCode);
-						dictionary.Put("user_id", userId);
-						dictionary.Put("order_channel", orderChannel);
+						mergedRequest.Put("sender_info", BuildSenderInfo(account, form));
+						mergedRequest.Put("logistics_code", this.DyServer.WpCode);
+						mergedRequest.Put("user_id", userId);
+						mergedRequest.Put("order_channel", orderChannel);
 					}
 
 				}
@@ -3025,7 +3025,7 @@ public partial class DlgPrintDY : BasicForm
 					JsonObject jo = new JsonObject();
 					jo.Put("data", dlg.ServiceConfig);
 					jo.Put("text", dlg.ServiceText);
-					string text = string.IsNullOrEmpty(dlg.ServiceText) ? "(点击添加)" : dlg.ServiceText;
+					string displayText = string.IsNullOrEmpty(dlg.ServiceText) ? "(点击添加)" : dlg.ServiceText;
 					// Apply-to-all also saves the service under "DY:" plus the code.
 					if (dlg.ApplyToAllLine)
 					{
@@ -3034,12 +3034,12 @@ public partial class DlgPrintDY : BasicForm
 						for (int i = 0; i < this.grdTrades.Rows.Count; i++)
 						{
 							this.grdTrades.Rows[i].Cells["colService"].Tag = dlg.ServiceConfig;
-							this.grdTrades.Rows[i].Cells["colService"].Value = text;
+							this.grdTrades.Rows[i].Cells["colService"].Value = displayText;
 						}
 					}
 					else
 					{
-						this.grdTrades.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = text;
+						this.grdTrades.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = displayText;
 						this.grdTrades.Rows[e.RowIndex].Cells[e.ColumnIndex].Tag = dlg.ServiceConfig;
 					}
 				}
