@@ -166,12 +166,12 @@ namespace Evmenia.DranoNo.Windows
                                 if ("success".Equals(status))
                                 {
                                     printers=new List<string>();
-                                    JsonArray array = obj["printers"] as JsonArray;
-                                    for (int i = 0; i < array.Count; i++)
+                                    JsonArray printerArray = obj["printers"] as JsonArray;
+                                    for (int i = 0; i < printerArray.Count; i++)
                                     {
-                                        JsonObject printer = array.GetObject(i);
-                                        string status2 = Utility.GetStringValue(printer["status"]);
-                                        if ("enable".Equals(status2))
+                                        JsonObject printer = printerArray.GetObject(i);
+                                        string printerStatus = Utility.GetStringValue(printer["status"]);
+                                        if ("enable".Equals(printerStatus))
                                         {
                                             printers.Add(Utility.GetStringValue(printer["name"]));
                                         }
