@@ -147,8 +147,8 @@ advance_status=?,good_return_time=?,reason=?,desc=?,alipay_no=? WHERE refund_id=
                 connection,
                 "SELECT refund_id FROM TbRefund WHERE refund_id=?",
                 new object[] { rid });
-            object obj = cmd.ExecuteScalar();
-            return (obj != null);
+            object foundId = cmd.ExecuteScalar();
+            return (foundId != null);
         }
         #endregion
 
@@ -158,12 +158,12 @@ advance_status=?,good_return_time=?,reason=?,desc=?,alipay_no=? WHERE refund_id=
         /// </summary>
         public static string GetLastModified(string nick)
         {
-            object obj = SqliteHelper.ExecuteScalar("SELECT modified FROM TBRefund WHERE seller_nick=? Order by modified desc limit 1", new object[] { nick });
-            if (obj == null)
+            object lastModified = SqliteHelper.ExecuteScalar("SELECT modified FROM TBRefund WHERE seller_nick=? Order by modified desc limit 1", new object[] { nick });
+            if (lastModified == null)
             {
                 return null;
             }
-            return obj.ToString();
+            return lastModified.ToString();
         }
         #region Query
 
