@@ -445,11 +445,11 @@ namespace Evmenia.DranoNo.Windows
                 JsonObject docJson = new JsonObject();
                 docJson.Put("documentID", "YT7437351458976");
                 JsonArray contentJsonArray = new JsonArray();
-                JsonObject jsonObject = new JsonObject();
-                jsonObject.Put("ver", "waybill_print_xiaohongshu_secret");
-                jsonObject.Put("encryptedData", "AES:DTqwa4Jcu6uPlUpnjBJ0PXI59KFw16QDENY6G8e27nuu1N9ovmjmqKkxZVFO/nxpI/qUQHUcR6AA8u3kxiDIn39m3Cote2og2AM8EHqigfUTzlli3Pzpc5ErH3MTJSbUk8B7R80s9lHQjKQK45O4IH2dYbLdMbkSK3tJVTsKixJlYhpy7L8E8pWogC7zvCWUx0iC/an66nObqeTPEAjUUYpgNw0APhKHrp72d40KIn4RrIBofWRpZLRz4Uotk2oiesIgWek27Gn+Ejhk3lmcesN/HLskNDFpTfFWDlr5ALeMnPW7vBpBK6PWe2nZ+BXZKrvBHDdN0T68B3BjxjI5yLK9/ykco/i5kJeQF0YFfYg8oAQw8oZc+SooMj/X7Hpb7LYctGuxrMrDYMvgKrZNcBUMM9u+YMY5wdSBka3d1IDnyCId7Icixo2u/O2ADERsTtclMlnDTfX8I9dMkOftC3WSxUc2a3IWQ1YfY2IliGIFIZeeVftpJ8i4nW+ou8NToJYZk056bGK7N2TsM8HRfHmXifJHfxr+ZXGvLh2rflBZUQ6J4G+Et652DIvtFNfcLLkk2BenIKb+55mQjGx/y0yaW9Xxzx/fjXyuUILfukJu/7niPurpLmFSkgHl7JBcz69cGSGAO4e/sTsTVzIeULngHoQcHXqEOF4CVLAkxaupD58Tgau3yoXpqe/gNQGVbOhNxMLoJcDUwdZCDQHQH3o/r6MQN0afAGQVuwfBK+EYI7a9hsYXbThfoV4l9aH78PTpWzOeK6Fmr1SY8lOGAf2WhEvaTZqihlnWUqMow5t/jA4v+t91mcukyyU5aJj6J4GmomaQjImuX3sYq4ptNktPVGi/ejn7LMzvV3SN3ctr5eFkMS/QIzI/pTCpGlQ/+HZ/5iOskjstMicu94UvOJFAc0LdHSb9md5s+QRAM/ZAfTYkxxFFiJrUY4MlRkmywochESv+a6s5boHYB4D+xEUyaYvRq7TWWfBoK8T+qEyBqVGpoT0s5qO8QSw2q1+HIPMTYl+Fk5rPWMrf7IYkKp7WTXiZJrhOyZgwNDUHxDldM5dTwOnLlllRkuWZgDMtRFwVYvfnux8Rm2DaChulp6OSamp3+zA8lwHXzxLujmO+nTagy9gvFbGTAtsDLaUM6GYu4OVk+AI3mSiXnR8D+/MioQPUzEn6QDYvQ0AGWJQuRNLdvpVi0CgzJi3BBTEHXsaLxm6GAxEOIrzsfsKWoNSjMALHgz9LRRQ47qyF5xKu2Cj4oiaLPmQAN2tuGCO4IcRvLWpC6nZSWkYpluAblMdJXY5rY6ZHFQyghBfWwKAlyV/VsTVO98aLF0fbu20I/YmkX80yDCCaERT57bBj9vwu5mY5clpQAlg2eT/co2lXhJNhiPSoSFxb5LEhYD5diCVeYIfUU3uoNpVRruK7VYdv6EIxy1AFpOgQdfeNS+L+MszV5DXG+30SM5/F7+ondf3ks5AISnKkdxTuOufhhGJLG5scH1eaXxPHqrHi/L0fckXqMRUrLOsosK2bJEXsL/C11K9YkMpHXlzu5dI6H92oFasUj+6hY9DjPOdGO26X1FHRbWdZH85OpAJTuIFLxoD1yxWnXsaIRsvB9/1KFszEdpvpbx/kAsXOdbnraIGHKzWB/cwEm1y16AvL607de+b9NjkaYWOZNZoyeJ23GhuhlkScGBxMnzxNs8DwaSh1aXZZnv/Pi7pra6WHBLx2SFc+Ph86wGeN8fe7kHL65D4MZ8JjgsJxSzKyEr0fwgoj0JG1wsNHnvVSnJfuQ8pByaUQOtHa6DsGRneL4DjkHLujJFc2hhOAOIueHtibKT8D21P5orU4SrV2hmspod0SLmICl6OWNxaVzkHotoRTmA==");
-                jsonObject.Put("signature", "MD:HHbPIl9El58eIqshJwMUnQ==");
-                jsonObject.Put("templateURL", "https://cloudprint.cainiao.com/template/standard/644703/24");
+                JsonObject waybillContentJson = new JsonObject();
+                waybillContentJson.Put("ver", "waybill_print_xiaohongshu_secret");
+                waybillContentJson.Put("encryptedData", "AES:DTqwa4Jcu6uPlUpnjBJ0PXI59KFw16QDENY6G8e27nuu1N9ovmjmqKkxZVFO/nxpI/qUQHUcR6AA8u3kxiDIn39m3Cote2og2AM8EHqigfUTzlli3Pzpc5ErH3MTJSbUk8B7R80s9lHQjKQK45O4IH2dYbLdMbkSK3tJVTsKixJlYhpy7L8E8pWogC7zvCWUx0iC/an66nObqeTPEAjUUYpgNw0APhKHrp72d40KIn4RrIBofWRpZLRz4Uotk2oiesIgWek27Gn+Ejhk3lmcesN/HLskNDFpTfFWDlr5ALeMnPW7vBpBK6PWe2nZ+BXZKrvBHDdN0T68B3BjxjI5yLK9/ykco/i5kJeQF0YFfYg8oAQw8oZc+SooMj/X7Hpb7LYctGuxrMrDYMvgKrZNcBUMM9u+YMY5wdSBka3d1IDnyCId7Icixo2u/O2ADERsTtclMlnDTfX8I9dMkOftC3WSxUc2a3IWQ1YfY2IliGIFIZeeVftpJ8i4nW+ou8NToJYZk056bGK7N2TsM8HRfHmXifJHfxr+ZXGvLh2rflBZUQ6J4G+Et652DIvtFNfcLLkk2BenIKb+55mQjGx/y0yaW9Xxzx/fjXyuUILfukJu/7niPurpLmFSkgHl7JBcz69cGSGAO4e/sTsTVzIeULngHoQcHXqEOF4CVLAkxaupD58Tgau3yoXpqe/gNQGVbOhNxMLoJcDUwdZCDQHQH3o/r6MQN0afAGQVuwfBK+EYI7a9hsYXbThfoV4l9aH78PTpWzOeK6Fmr1SY8lOGAf2WhEvaTZqihlnWUqMow5t/jA4v+t91mcukyyU5aJj6J4GmomaQjImuX3sYq4ptNktPVGi/ejn7LMzvV3SN3ctr5eFkMS/QIzI/pTCpGlQ/+HZ/5iOskjstMicu94UvOJFAc0LdHSb9md5s+QRAM/ZAfTYkxxFFiJrUY4MlRkmywochESv+a6s5boHYB4D+xEUyaYvRq7TWWfBoK8T+qEyBqVGpoT0s5qO8QSw2q1+HIPMTYl+Fk5rPWMrf7IYkKp7WTXiZJrhOyZgwNDUHxDldM5dTwOnLlllRkuWZgDMtRFwVYvfnux8Rm2DaChulp6OSamp3+zA8lwHXzxLujmO+nTagy9gvFbGTAtsDLaUM6GYu4OVk+AI3mSiXnR8D+/MioQPUzEn6QDYvQ0AGWJQuRNLdvpVi0CgzJi3BBTEHXsaLxm6GAxEOIrzsfsKWoNSjMALHgz9LRRQ47qyF5xKu2Cj4oiaLPmQAN2tuGCO4IcRvLWpC6nZSWkYpluAblMdJXY5rY6ZHFQyghBfWwKAlyV/VsTVO98aLF0fbu20I/YmkX80yDCCaERT57bBj9vwu5mY5clpQAlg2eT/co2lXhJNhiPSoSFxb5LEhYD5diCVeYIfUU3uoNpVRruK7VYdv6EIxy1AFpOgQdfeNS+L+MszV5DXG+30SM5/F7+ondf3ks5AISnKkdxTuOufhhGJLG5scH1eaXxPHqrHi/L0fckXqMRUrLOsosK2bJEXsL/C11K9YkMpHXlzu5dI6H92oFasUj+6hY9DjPOdGO26X1FHRbWdZH85OpAJTuIFLxoD1yxWnXsaIRsvB9/1KFszEdpvpbx/kAsXOdbnraIGHKzWB/cwEm1y16AvL607de+b9NjkaYWOZNZoyeJ23GhuhlkScGBxMnzxNs8DwaSh1aXZZnv/Pi7pra6WHBLx2SFc+Ph86wGeN8fe7kHL65D4MZ8JjgsJxSzKyEr0fwgoj0JG1wsNHnvVSnJfuQ8pByaUQOtHa6DsGRneL4DjkHLujJFc2hhOAOIueHtibKT8D21P5orU4SrV2hmspod0SLmICl6OWNxaVzkHotoRTmA==");
+                waybillContentJson.Put("signature", "MD:HHbPIl9El58eIqshJwMUnQ==");
+                waybillContentJson.Put("templateURL", "https://cloudprint.cainiao.com/template/standard/644703/24");
                 JsonObject addDataJson = new JsonObject();
                 JsonObject senderJson = new JsonObject();
                 JsonObject addrJson = new JsonObject();
@@ -461,10 +461,10 @@ namespace Evmenia.DranoNo.Windows
                 senderJson.Put("name", "示例店铺");
                 senderJson.Put("mobile", "13800000000");
                 addDataJson.Put("sender", senderJson);
-                jsonObject.Put("addData", addDataJson);
-                contentJsonArray.Add(jsonObject);
+                waybillContentJson.Put("addData", addDataJson);
+                contentJsonArray.Add(waybillContentJson);
 
-                JsonObject jsonObject2 = new JsonObject();
+                JsonObject customContentJson = new JsonObject();
                 JsonObject dataJson = new JsonObject();
                 JsonArray item = new JsonArray();
                 item.Add("iphone14 红色 256G/1");
@@ -479,9 +479,9 @@ namespace Evmenia.DranoNo.Windows
                 JsonArray sellerMemo = new JsonArray();
                 sellerMemo.Add("卖家：请及时签收");
                 dataJson.Put("sellerMemo", sellerMemo);
-                jsonObject2.Put("data", dataJson);
-                jsonObject2.Put("templateURL", "https://cloudprint.cainiao.com/template/standard/630003/4");
-                contentJsonArray.Add(jsonObject2);
+                customContentJson.Put("data", dataJson);
+                customContentJson.Put("templateURL", "https://cloudprint.cainiao.com/template/standard/630003/4");
+                contentJsonArray.Add(customContentJson);
 
                 docJson.Put("contents", contentJsonArray);
                 documentJsonArray.Add(docJson);
