@@ -238,8 +238,8 @@ namespace Evmenia.DranoNo.Windows
         public static String Hmac(String plainText, String appSecret)
         {
             var encoding = new System.Text.UTF8Encoding();
-            HMACSHA256 hmacMd5 = new HMACSHA256(encoding.GetBytes(appSecret));
-            byte[] signBytes = hmacMd5.ComputeHash(encoding.GetBytes(plainText));
+            HMACSHA256 hmacSha256 = new HMACSHA256(encoding.GetBytes(appSecret));
+            byte[] signBytes = hmacSha256.ComputeHash(encoding.GetBytes(plainText));
             StringBuilder sign = new StringBuilder();
             foreach (byte b in signBytes)
             {
