@@ -161,7 +161,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     }
                     
                     JsonArray contents = new JsonArray();
-                    JsonObject content1 = new JsonObject();
+                    JsonObject waybillContent = new JsonObject();
                     JsonObject templateContentJsonObject = new JsonObject();
                     // If Extend10 is not valid JSON, the error is only logged and the document is
                     // still built from whatever was imported.
@@ -173,10 +173,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
                     {
                         Utility.WriteLine(err.ToString());
                     }
-                    content1.Put("ver", templateContentJsonObject["ver"]);
-                    content1.Put("encryptedData", templateContentJsonObject["encryptedData"]);
-                    content1.Put("signature", templateContentJsonObject["signature"]);
-                    content1.Put("templateURL", templateContentJsonObject["templateURL"]);
+                    waybillContent.Put("ver", templateContentJsonObject["ver"]);
+                    waybillContent.Put("encryptedData", templateContentJsonObject["encryptedData"]);
+                    waybillContent.Put("signature", templateContentJsonObject["signature"]);
+                    waybillContent.Put("templateURL", templateContentJsonObject["templateURL"]);
 
                     if (UserSetting.UseLocalSenderInfoForCaiNiao)
                     {
@@ -194,14 +194,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         senderObject.Put("mobile", row.SenderMobile);
 
                         addDataObject.Put("sender", senderObject);
-                        content1.Put("addData", addDataObject);
+                        waybillContent.Put("addData", addDataObject);
                     }
-                    contents.Add(content1);
+                    contents.Add(waybillContent);
 
                     #region 订单要素
                     if (!string.IsNullOrEmpty(CustomAreaURL))
                     {
-                        JsonObject content2 = new JsonObject();
+                        JsonObject customContent = new JsonObject();
                         //自定义区
                         JsonObject dataObject = new JsonObject();
                         JsonArray itemArray = new JsonArray();
@@ -236,9 +236,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         PushCustomPrintData(row, dataObject);
 
                         //自定义区            
-                        content2.Put("data", dataObject);
-                        content2.Put("templateURL", CustomAreaURL);
-                        contents.Add(content2);
+                        customContent.Put("data", dataObject);
+                        customContent.Put("templateURL", CustomAreaURL);
+                        contents.Add(customContent);
                     }
                     #endregion
 
@@ -391,10 +391,10 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void UpdateRowWareExplain() {
             for (int r = 0; r < grdTrades.Rows.Count; r++) {
-                ExpressMessage form1 = grdTrades.Rows[r].Tag as ExpressMessage;
+                ExpressMessage form = grdTrades.Rows[r].Tag as ExpressMessage;
                 // Rows without an ExpressMessage Tag keep their current explanation.
-                if (form1 != null) {
-                    grdTrades.Rows[r].Cells["colExplain1"].Value = form1[wareExplainFormat];
+                if (form != null) {
+                    grdTrades.Rows[r].Cells["colExplain1"].Value = form[wareExplainFormat];
                 }
             }
         }
@@ -488,8 +488,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 {
                     colPackageId.Items.Insert(colPackageId.Items.Count - 1, pkgName);
                 }
-                ExpressMessage item1 = item.Clone();
-                object[] listItem = BuildListItem(item1);
+                ExpressMessage packageCopy = item.Clone();
+                object[] listItem = BuildListItem(packageCopy);
                 //复制不复制快递单号
                 listItem[2] = string.Empty;
                 listItem[4] = pkgName;
@@ -498,7 +498,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // places copy i right after copy i-1.
                 int index = row.Index + i;
                 grdTrades.Rows.Insert(index, listItem);
-                grdTrades.Rows[index].Tag = item1;
+                grdTrades.Rows[index].Tag = packageCopy;
                 // Copies share the source row's service cell Tag, along with its displayed value
                 // set on listItem[18].
                 grdTrades.Rows[index].Cells["colService"].Tag = row.Cells["colService"].Tag;
