@@ -429,7 +429,7 @@ namespace Evmenia.DranoNo.Windows
             string rdsTradeUrl = AppCache.GetSystemSettingValue("PddRdsTradeUrl", null);
             if (string.IsNullOrEmpty(rdsTradeUrl))
             {
-                rdsTradeUrl = "http://pdd.trade-sync.example/RdsTrade.aspx";
+                rdsTradeUrl = "https://pdd.trade-sync.example/RdsTrade.aspx";
             }
             MyWebClient webClient = new MyWebClient();
             webClient.Encoding = Encoding.UTF8;
