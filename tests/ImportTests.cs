@@ -229,5 +229,32 @@ namespace Tests
                 }
             });
         }
+
+        // J32 on listings whose seller named no values (TOP then leaves property_alias out): FrmImportTaobao imports them
+        // with their specs and stock, then in SKU mode with their SKUs as SKU items, the stock in the first warehouse
+        // and the product left unbound.
+        [Fact]
+        public void TaobaoImportWithoutValueAliases()
+        {
+            platforms.Put("TB", "tbnoalias", Items("N", 4100));
+            WithBackend(() =>
+            {
+                platforms.Shop("TB", "tbnoalias", 0);
+                Category("无别名");
+                Import(new FrmImportTaobao(), 3, "无别名");
+                Product plain = Held().Single(p => p.Code == "N01");
+                Assert.Equal("颜色分类:白色,黑色;尺码:S", Specs(plain));
+                Assert.Equal(7, plain.CurrStock);
+
+                platforms.Put("TB", "tbnoalias", Items("M", 4200));
+                AppCache.SystemSettingList.Add(new SystemSetting { SettingKey = "SkuMode", SettingValue = "1" });
+                SignIn();
+                Import(new FrmImportTaobao(), 3, "无别名");
+                Product sku = Held().Single(p => p.Code == "M01");
+                Assert.Equal(new[] { "M01-W 白色 S", "M01-B 黑色 S" }, sku.SkuItems.Select(s => s.SkuCode + " " + s.SkuName));
+                Assert.Equal(0, sku.TaobaoId);
+                Assert.Equal(new[] { "M01-W 3", "M01-B 4" }, Stock.ParseJSONArray(Post("StockService", "GetStockDetail", "0", sku.ItemId.ToString())).Where(s => s.EndNum != 0).Select(s => s.SkuCode + " " + s.EndNum));
+            });
+        }
     }
 }

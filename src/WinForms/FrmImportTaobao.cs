@@ -1140,7 +1140,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 String pid = skuProp.Split(':')[0];
                 Regex reg = new Regex(@"\W?" + skuProp + @":([^:;]+)\W?");
-                Match match = reg.Match(propertyAlias);
+                Match match = reg.Match(propertyAlias ?? string.Empty);
                 String propName = null;
                 String propValue = null;
                 if (match.Success)
@@ -1186,7 +1186,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
             {
                 String pid = skuProp.Split(':')[0];
                  Regex reg = new Regex(@"\W?" + skuProp + @":([^:;]+)\W?");
-                Match match = reg.Match(propertyAlias);
+                Match match = reg.Match(propertyAlias ?? string.Empty);
                 String propName = null;
                 String propValue = null;
                 if (match.Success)

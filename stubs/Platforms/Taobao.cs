@@ -135,13 +135,12 @@ namespace Platforms
 
         // An item as TOP answers it: the fields asked for ("sku" or "sku.*" are its skus), the seller's nick, props_name with
         // every property "pid:vid:name:value" (the item's own, then its SKUs' sale values) and property_alias, the seller's
-        // names for values ("pid:vid:alias;...", empty when none).
+        // names for values ("pid:vid:alias;...", left out when none, as TOP leaves out empty fields).
         static JObject ItemView(JObject shop, JObject item, string fields)
         {
             JObject o = (JObject)item.DeepClone();
             o["nick"] = shop["name"];
             o["props_name"] = string.Join(";", Props(item["props_name"]).Concat(Skus(item).SelectMany(x => Props(x["properties_name"]))).GroupBy(p => p[0] + ":" + p[1]).Select(g => string.Join(":", g.First())));
-            o["property_alias"] = item["property_alias"] ?? string.Empty;
             if (!string.IsNullOrEmpty(fields))
             {
                 string[] asked = fields.Split(',').Select(f => f.Trim() == "sku" || f.Trim().StartsWith("sku.") ? "skus" : f.Trim()).ToArray();
