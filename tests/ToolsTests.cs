@@ -571,5 +571,30 @@ namespace Tests
             }
             return done();
         }
+
+        // An .xls header whose first cell is blank: each value is read under the header of its own sheet column.
+        [Fact]
+        public void XlsImportKeepsValuesUnderTheirHeaderPastABlankOne()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "blank-" + Guid.NewGuid().ToString("N") + ".xls");
+            DataTable table = new DataTable("客户");
+            table.Columns.Add(" ");
+            table.Columns.Add("名称");
+            table.Columns.Add("电话");
+            table.Rows.Add("备注", "张三", "13800000000");
+            DataSet ds = new DataSet();
+            ds.Tables.Add(table);
+            try
+            {
+                ExcelManager.ExportExcelWithMyXls(ds, file);
+                DataTable read = ExcelManager.ImportExcel(file).Tables[0];
+                Assert.Equal(new[] { "名称", "电话" }, read.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Equal(new object[] { "张三", "13800000000" }, read.Rows[0].ItemArray);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -86,6 +86,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				if (sheet.Rows.Count > 0)
 				{
 					DataTable dt = new System.Data.DataTable();
+					// The sheet column each table column was read from.
+					System.Collections.Generic.List<ushort> sheetColumns = new System.Collections.Generic.List<ushort>();
 					try
 					{
 						// MyXls numbers rows and cells from 1, and row 1 is the header. Blank
@@ -97,6 +99,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 							{
 								DataColumn dc = new DataColumn(colon.ToString());
 								dt.Columns.Add(dc);
+								sheetColumns.Add((ushort)(j + 1));
 							}
 						}
 					}
@@ -114,12 +117,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 							try
 							{
 								object cell = null;
-								// Data is read by position: table column t takes sheet column t +
-								// 1.
-								bool checkCell = sheet.Rows[(ushort)(j + 1)].CellExists((ushort)(t + 1));
+								// Table column t takes the sheet column its header came from.
+								bool checkCell = sheet.Rows[(ushort)(j + 1)].CellExists(sheetColumns[t]);
 								if (checkCell)
 								{
-									cell = sheet.Rows[(ushort)(j + 1)].CellAtCol((ushort)(t + 1)).Value;
+									cell = sheet.Rows[(ushort)(j + 1)].CellAtCol(sheetColumns[t]).Value;
 									if (cell != null)
 									{
 										if (cell is Double)
