@@ -596,5 +596,35 @@ namespace Tests
                 File.Delete(file);
             }
         }
+
+        // An .xlsx header with a blank cell and a name written three times: every named column is read, the repeats
+        // numbered, each value under the header of its own sheet column.
+        [Fact]
+        public void XlsxImportKeepsRepeatedHeadersAndSkipsABlankOne()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "repeat-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            try
+            {
+                using (OfficeOpenXml.ExcelPackage excel = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
+                {
+                    OfficeOpenXml.ExcelWorksheet sheet = excel.Workbook.Worksheets.Add("商品");
+                    string[] header = { "名称", null, "颜色", "颜色", "颜色" };
+                    string[] row = { "T恤", "备注", "红", "蓝", "白" };
+                    for (int i = 0; i < header.Length; i++)
+                    {
+                        sheet.Cells[1, i + 1].Value = header[i];
+                        sheet.Cells[2, i + 1].Value = row[i];
+                    }
+                    excel.Save();
+                }
+                DataTable read = ExcelManager.ImportExcel(file).Tables[0];
+                Assert.Equal(new[] { "名称", "颜色", "颜色1", "颜色2" }, read.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Equal(new object[] { "T恤", "红", "蓝", "白" }, read.Rows[0].ItemArray);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

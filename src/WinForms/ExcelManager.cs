@@ -186,6 +186,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 							{
 								// 定义数据源
 								DataTable dt = new System.Data.DataTable();
+								// The sheet column each table column was read from.
+								System.Collections.Generic.List<int> sheetColumns = new System.Collections.Generic.List<int>();
 								try
 								{
 									// 遍历表头
@@ -195,16 +197,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
 										if (colon != null && colon.ToString().Trim().Length > 0)
 										{
 											// DataColumnCollection rejects a repeated name, so a
-											// repeat gets the count of earlier exact matches
-											// appended, e.g. "Qty", "Qty" become "Qty", "Qty1".
-											int SameNameCount = GetSameNameCount(dt.Columns, colon.ToString());
-											if (SameNameCount > 0)
+											// repeat gets the first number appended that no
+											// column has yet, e.g. "Qty", "Qty", "Qty" become
+											// "Qty", "Qty1", "Qty2".
+											string name = colon.ToString();
+											for (int SameNameCount = 1; GetSameNameCount(dt.Columns, colon.ToString()) > 0; SameNameCount++)
 											{
-												colon += SameNameCount.ToString();
+												colon = name + SameNameCount.ToString();
 											}
 
 											DataColumn dc = new DataColumn(colon.ToString());
 											dt.Columns.Add(dc);
+											sheetColumns.Add(j + 1);
 										}
 									}
 								}
@@ -226,7 +230,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 										{
 											try
 											{
-												object cell = workSheet.GetValue(j + 1, t + 1);
+												object cell = workSheet.GetValue(j + 1, sheetColumns[t]);
 												if (cell != null)
 												{
 													if (cell is Double)
