@@ -626,5 +626,37 @@ namespace Tests
                 File.Delete(file);
             }
         }
+
+        // An .xlsx sheet of more than 65535 data rows is read to its last row.
+        [Fact]
+        public void XlsxImportReadsPastRow65536()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "rows-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            try
+            {
+                using (OfficeOpenXml.ExcelPackage excel = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
+                {
+                    OfficeOpenXml.ExcelWorksheet sheet = excel.Workbook.Worksheets.Add("订单");
+                    sheet.Cells[1, 1].Value = "单号";
+                    sheet.Cells[70001, 1].Value = "T70000";
+                    excel.Save();
+                }
+                DataSet ds = null;
+                Thread reader = new Thread(() => ds = ExcelManager.ImportExcel(file)) { IsBackground = true };
+                reader.Start();
+                bool ended = reader.Join(60000);
+                if (!ended)
+                {
+                    reader.Abort();
+                }
+                Assert.True(ended);
+                Assert.Equal(70000, ds.Tables[0].Rows.Count);
+                Assert.Equal("T70000", ds.Tables[0].Rows[69999][0]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

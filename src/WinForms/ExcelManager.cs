@@ -223,7 +223,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 								{
 									// Reads sheet rows 2 to End.Row; with End.Row = 10 that gives
 									// nine data rows.
-									for (ushort j = 1; j < workSheet.Dimension.End.Row; j++)
+									for (int j = 1; j < workSheet.Dimension.End.Row; j++)
 									{
 										DataRow dr = dt.NewRow();
 										for (ushort t = 0; t < dt.Columns.Count; t++)
