@@ -86,6 +86,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				if (sheet.Rows.Count > 0)
 				{
 					DataTable dt = new System.Data.DataTable();
+					// The sheet column each table column was read from.
+					System.Collections.Generic.List<ushort> sheetColumns = new System.Collections.Generic.List<ushort>();
 					try
 					{
 						// MyXls numbers rows and cells from 1, and row 1 is the header. Blank
@@ -97,6 +99,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
 							{
 								DataColumn dc = new DataColumn(colon.ToString());
 								dt.Columns.Add(dc);
+								sheetColumns.Add((ushort)(j + 1));
 							}
 						}
 					}
@@ -114,12 +117,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
 							try
 							{
 								object cell = null;
-								// Data is read by position: table column t takes sheet column t +
-								// 1.
-								bool checkCell = sheet.Rows[(ushort)(j + 1)].CellExists((ushort)(t + 1));
+								// Table column t takes the sheet column its header came from.
+								bool checkCell = sheet.Rows[(ushort)(j + 1)].CellExists(sheetColumns[t]);
 								if (checkCell)
 								{
-									cell = sheet.Rows[(ushort)(j + 1)].CellAtCol((ushort)(t + 1)).Value;
+									cell = sheet.Rows[(ushort)(j + 1)].CellAtCol(sheetColumns[t]).Value;
 									if (cell != null)
 									{
 										if (cell is Double)
@@ -184,6 +186,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 							{
 								// 定义数据源
 								DataTable dt = new System.Data.DataTable();
+								// The sheet column each table column was read from.
+								System.Collections.Generic.List<int> sheetColumns = new System.Collections.Generic.List<int>();
 								try
 								{
 									// 遍历表头
@@ -193,16 +197,18 @@ namespace Evmenia.DranoNo.Windows.WinForms
 										if (colon != null && colon.ToString().Trim().Length > 0)
 										{
 											// DataColumnCollection rejects a repeated name, so a
-											// repeat gets the count of earlier exact matches
-											// appended, e.g. "Qty", "Qty" become "Qty", "Qty1".
-											int SameNameCount = GetSameNameCount(dt.Columns, colon.ToString());
-											if (SameNameCount > 0)
+											// repeat gets the first number appended that no
+											// column has yet, e.g. "Qty", "Qty", "Qty" become
+											// "Qty", "Qty1", "Qty2".
+											string name = colon.ToString();
+											for (int SameNameCount = 1; GetSameNameCount(dt.Columns, colon.ToString()) > 0; SameNameCount++)
 											{
-												colon += SameNameCount.ToString();
+												colon = name + SameNameCount.ToString();
 											}
 
 											DataColumn dc = new DataColumn(colon.ToString());
 											dt.Columns.Add(dc);
+											sheetColumns.Add(j + 1);
 										}
 									}
 								}
@@ -217,14 +223,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
 								{
 									// Reads sheet rows 2 to End.Row; with End.Row = 10 that gives
 									// nine data rows.
-									for (ushort j = 1; j < workSheet.Dimension.End.Row; j++)
+									for (int j = 1; j < workSheet.Dimension.End.Row; j++)
 									{
 										DataRow dr = dt.NewRow();
 										for (ushort t = 0; t < dt.Columns.Count; t++)
 										{
 											try
 											{
-												object cell = workSheet.GetValue(j + 1, t + 1);
+												object cell = workSheet.GetValue(j + 1, sheetColumns[t]);
 												if (cell != null)
 												{
 													if (cell is Double)
