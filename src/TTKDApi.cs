@@ -42,7 +42,7 @@ namespace Evmenia.DranoNo.Windows
         {
             // This string is both posted and signed. The two copies must be identical or the
             // service rejects the digest.
-            string serviceCode = "Waybill_GetBigMark";
+            string serviceCode = "InterfacePlatform.Waybill_GetBigMark";
             string data = request.ToJson();
             // The timestamp is computed once so that the posted value and the signed value are the
             // same number.

@@ -385,7 +385,7 @@ namespace Couriers
         // TTKD Waybill_GetBigMark: params is {"data":[{"key","prov","city","area"}]}.
         static string Ttkd(NameValueCollection f, string raw)
         {
-            if (f["serviceCode"] != "Waybill_GetBigMark")
+            if (f["serviceCode"] != "InterfacePlatform.Waybill_GetBigMark")
             {
                 return Json(new JObject { ["code"] = "2001", ["message"] = "无效的服务代码:" + f["serviceCode"] });
             }
