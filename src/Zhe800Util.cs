@@ -214,12 +214,11 @@ namespace Evmenia.DranoNo.Windows
                     if (!string.IsNullOrEmpty(result.Text))
                     {
                         ResponseError err = ParseError(result.Text);
-                        // An error after the first page is taken as the end of the list and
-                        // reported as success. On page 1, the server's description becomes
-                        // errorMsg.
+                        // On any page, the server's description becomes errorMsg, returned
+                        // with the trades gathered so far.
                         if (page > 1)
                         {
-                            errorMsg = null;
+                            errorMsg = err.Message;
                             break;
                         }
                         errorMsg = err.Message;

@@ -472,5 +472,25 @@ namespace Tests
             Assert.NotNull(WeiDianUtil.PostDeliver(platforms.Shop("WD", "closed", 5).SessionKey, "7902", WeiDianUtil.GetLogisticsId("YTO").ToString(), "YT1", null));
             Assert.NotNull(Zhe800Util.PostDeliver(platforms.Shop("ZH", "closed", 7).SessionKey, "7902", Zhe800Util.GetLogisticsName("YTO"), "YT1"));
         }
+
+        // J66/J67: a Zhe800 download whose second page can't be had reports an error (so the shop's download mark stays).
+        [Fact]
+        public void Zhe800DownloadFailingOnALaterPageReportsAnError()
+        {
+            platforms.Put("ZH", "zh51", new { trades = Enumerable.Range(7711, 51).Select(i => JObject.FromObject(Trade(i.ToString()))["trades"][0]) });
+            TaobaoStatus shop = platforms.Shop("ZH", "zh51", 7);
+            string api = Zhe800Util.API_URL, error;
+            try
+            {
+                // The service goes away once the first page of 50 is in.
+                List<Trade> trades = Zhe800Util.RequestTrades(shop.Nick, shop.SessionKey, Since, Now, (total, index) => { if (index == 50) Zhe800Util.API_URL = "http://127.0.0.1:1"; }, out error);
+                Assert.Equal(50, trades.Count);
+            }
+            finally
+            {
+                Zhe800Util.API_URL = api;
+            }
+            Assert.NotNull(error);
+        }
     }
 }
