@@ -1904,12 +1904,16 @@ namespace Evmenia.DranoNo.Windows
                         if (json.Contains("data"))
                         {
                             string val = (string)json["data"];
-                            // A missing or empty decrypted value is reported as not decryptable. A
-                            // data value that is not a string throws and is reported as a server
-                            // response error.
+                            // A missing or empty decrypted value is reported as not decryptable;
+                            // otherwise it becomes the receiver address. A data value that is not
+                            // a string throws and is reported as a server response error.
                             if (string.IsNullOrEmpty(val))
                             {
                                 errMsg = "该订单无法解密";
+                            }
+                            else
+                            {
+                                trade.ReceiverAddress = val;
                             }
                         }
                     }
@@ -2162,6 +2166,7 @@ namespace Evmenia.DranoNo.Windows
             var paraRecords = new JsonObject();
             var list = new JsonArray();
             list.Add(wpCode);
+            paraRecords.Put("carrier_list", list);
             var result = RequestApi("/dop/api/v1/order/brand_deliver/query_electronic_sheet_carriers",
                 paraRecords, accessToken);
             if (result.Status.Equals(HttpStatusCode.OK))
