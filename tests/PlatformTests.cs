@@ -472,5 +472,30 @@ namespace Tests
             Assert.NotNull(WeiDianUtil.PostDeliver(platforms.Shop("WD", "closed", 5).SessionKey, "7902", WeiDianUtil.GetLogisticsId("YTO").ToString(), "YT1", null));
             Assert.NotNull(Zhe800Util.PostDeliver(platforms.Shop("ZH", "closed", 7).SessionKey, "7902", Zhe800Util.GetLogisticsName("YTO"), "YT1"));
         }
+
+        // Dewu shows the receiver address masked; decrypting the order's delivery_address puts the address into the trade.
+        [Fact]
+        public void DewuDecryptWritesTheAddress()
+        {
+            platforms.Put("DW", "dwdecrypt", Trade("7811"));
+            TaobaoStatus shop = platforms.Shop("DW", "dwdecrypt", 15);
+            string error;
+            Trade trade = Assert.Single(DeWuUtil.RequestTrades(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), true, null, out error));
+            Assert.NotEqual("文三路100号", trade.ReceiverAddress);
+            Assert.Null(DeWuUtil.DecryptTradeDo(shop.Nick, shop.SessionKey, ref trade));
+            Assert.Equal("文三路100号", trade.ReceiverAddress);
+        }
+
+        // Dewu's e-waybill check answers for the carrier asked about, not for any carrier the shop has.
+        [Fact]
+        public void DewuWaybillSubscribeIsByCarrier()
+        {
+            platforms.Put("DW", "dwsheet", new { waybill_accounts = new[] { new { cp_code = "SF", branch_code = "B1", quantity = 10 } } });
+            TaobaoStatus shop = platforms.Shop("DW", "dwsheet", 15);
+            string error;
+            Assert.True(DeWuUtil.RequestWaybillSubscribe(shop.Nick, shop.SessionKey, "SF", out error));
+            Assert.False(DeWuUtil.RequestWaybillSubscribe(shop.Nick, shop.SessionKey, "YT", out error));
+            Assert.Null(error);
+        }
     }
 }

@@ -64,13 +64,13 @@ namespace Platforms
             JObject addr = new JObject
             {
                 ["province"] = t["receiver_state"], ["city"] = t["receiver_city"], ["district"] = t["receiver_district"], ["street"] = t["receiver_town"],
-                ["detail_address"] = t["receiver_address"], ["name"] = t["receiver_name"], ["mobile"] = t["receiver_mobile"]
+                ["detail_address"] = Trades.Mask((string)t["receiver_address"], "address"), ["name"] = t["receiver_name"], ["mobile"] = t["receiver_mobile"]
             };
             JObject o = (JObject)t["orders"].First();
             return new JObject
             {
                 ["order_no"] = t["tid"], ["order_status"] = codes[Math.Max(0, Array.IndexOf(states, (string)t["status"]))], ["create_time"] = t["created"], ["modify_time"] = t["modified"],
-                ["pay_time"] = t["pay_time"], ["buyer_address"] = addr,
+                ["pay_time"] = t["pay_time"], ["buyer_address"] = addr, ["delivery_address"] = Trades.Seal((string)t["receiver_address"]),
                 ["buyer_only_address_id"] = (string)t["oaid"] ?? Util.Md5((string)t["receiver_name"] + "|" + t["receiver_mobile"] + "|" + t["receiver_address"], false), ["remark_content"] = t["seller_memo"], ["tag"] = t["seller_flag"],
                 ["express_to_platform"] = t["out_sid"] == null ? null : new JObject { ["carrier"] = t["company_code"], ["express_no"] = t["out_sid"], ["delivery_time"] = t["consign_time"] },
                 ["spu_id"] = o["num_iid"], ["sku_id"] = o["sku_id"], ["title"] = o["title"], ["qty"] = o["num"], ["sku_price"] = Util.Fen(o["price"]), ["logo_url"] = o["pic_path"],
@@ -95,6 +95,14 @@ namespace Platforms
             ["/dop/api/v1/order/brand_deliver/query_seller_address"] = (q, s) => new JObject { ["list"] = s["addresses"] ?? new JArray() },
             ["/dop/api/v1/order/add_remark"] = (q, s) => { Trades.Memo(Trades.Get(s, (string)q["order_no"]), (string)q["remark"], null); return new JObject(); },
             ["/dop/api/v1/order/operate_tag"] = (q, s) => { Trades.Memo(Trades.Get(s, (string)q["order_no"]), null, (long)Util.N(q["tag"])); return new JObject(); },
+            // The address behind an order's delivery_address (biz_no the order).
+            ["/dop/api/v1/common/decrypt"] = (q, s) => Trades.Plain(s, (string)q["biz_no"], (string)q["cipher_text"]),
+            // The requested carriers (carrier_list) the shop has waybill accounts of.
+            ["/dop/api/v1/order/brand_deliver/query_electronic_sheet_carriers"] = (q, s) => new JObject
+            {
+                ["carrier_info_list"] = new JArray(((JArray)s["waybill_accounts"]).OfType<JObject>().Where(a => (q["carrier_list"] ?? new JArray()).Any(c => (string)c == (string)a["cp_code"]))
+                    .Select(a => new JObject { ["carrier"] = a["cp_code"] }))
+            },
             ["/dop/api/v1/order/brand_deliver/delivery"] = (q, s) => { Trades.Ship(Trades.Get(s, (string)q["order_no"]), (string)q["express_type"], (string)q["express_no"]); return new JObject(); },
         };
 
