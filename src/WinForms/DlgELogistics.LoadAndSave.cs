@@ -653,7 +653,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         }
         void loadJDTownWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            e.Result = JdUtil.GetCountys((int)e.Argument);
+            e.Result = JdUtil.GetTowns((int)e.Argument);
         }
         void loadJDTownWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
