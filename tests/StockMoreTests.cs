@@ -276,5 +276,36 @@ namespace Tests
             Run(() => Main.RefreshStocks(other.ItemId.ToString()), () => other.CurrStock == 5);
             Assert.Equal(10, product.CurrStock);
         }
+
+        // J63 by month: with a query from mid-month, the first month's 查看明细 runs to the end of that month, not on into
+        // the next.
+        [Fact]
+        public void MonthlySaleStatsDetailEndsWithItsMonth()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("月明细杯", out wareHouse);
+            SaveForm(FormType.PI, 1, wareHouse, product, 10, 10);
+            SaveForm(FormType.SO, 2, wareHouse, product, 3, 30, "月明细商行");
+            Main main = new Main();
+            FrmSaleStats stats = new FrmSaleStats(main, 30);
+            Find<DateTimePicker>(stats, "txtDateBeign").Value = DateTime.Today.AddSeconds(1);
+            Find<DateTimePicker>(stats, "txtDateEnd").Value = DateTime.Today.AddMonths(2);
+            ListView list = Find<ListView>(stats, "listview1");
+            string month = DateTime.Now.ToString("yyyyMM");
+            Func<ListViewItem> line = () => list.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == month);
+            Run(stats.Show, () => line() != null);
+            line().Selected = true;
+            DateTime? end = null;
+            Run(() => Item(stats, "toolStripButton1").PerformClick(), () => end != null, dialog =>
+            {
+                TreeListView tree = Find<TreeListView>(dialog, "treeListView1");
+                Run(() => { }, () => tree.Items.Count > 0);
+                end = ((DlgSaleStatsDetail)dialog).DateEnd;
+                dialog.Close();
+            });
+            Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1).AddSeconds(-1), end);
+            stats.Dispose();
+            main.Dispose();
+        }
     }
 }

@@ -677,14 +677,14 @@ namespace Evmenia.DranoNo.Windows.WinForms
                         string year = Text.Substring(0, 4);
                         string month = Text.Substring(4, Text.Length - 4);
                         dlg.DateBegin = Utility.ParseDateTime(string.Format("{0}-{1}-01 00:00:00", year, month));
-                        // The first and last months can be partial. The start is clamped to the
-                        // query start; the end is one second before a month after that start, then
-                        // clamped to the query end.
+                        // The first and last months can be partial. The end is one second before
+                        // the next month, then clamped to the query end; the start is clamped to
+                        // the query start.
+                        dlg.DateEnd = dlg.DateBegin.AddMonths(1).AddSeconds(-1);
                         if ((dlg.DateBegin).CompareTo(dateBeign) < 0)
                         {
                             dlg.DateBegin = dateBeign;
                         }
-                        dlg.DateEnd = dlg.DateBegin.AddMonths(1).AddSeconds(-1);
                         if ((dlg.DateEnd).CompareTo(dateEnd) > 0)
                         {
                             dlg.DateEnd = dateEnd;
