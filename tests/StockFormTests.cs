@@ -305,5 +305,25 @@ namespace Tests
             form.Dispose();
             main.Dispose();
         }
+
+        // J47: 重置 after a search of other dates puts the last week back and lists its documents again.
+        [Fact]
+        public void ResetListsTheLastWeekAgain()
+        {
+            WareHouse wareHouse;
+            Product product = Setup("重置杯", out wareHouse);
+            Save(new FrmPutInBasic(FormType.PI, null, false), wareHouse, product, 2, 12);
+            Main main = new Main();
+            FrmStockForm list = Open(new FrmStockForm(main, -1, null), f => Status(main).StartsWith("共"));
+            XPTable.Models.TableModel rows = Find<XPTable.Models.Table>(list, "grdForm").TableModel;
+            Func<bool> listed = () => rows.Rows.Cast<XPTable.Models.Row>().Any(r => ((StockForm)r.Tag).TargetWAID == wareHouse.WareHouseId);
+            Assert.True(listed());
+            Find<DateTimePicker>(list, "txtDateBeign").Value = new DateTime(2001, 1, 1);
+            Find<DateTimePicker>(list, "txtDateEnd").Value = new DateTime(2001, 1, 10);
+            Run(() => Click(list, "btnSearch"), () => Status(main).StartsWith("共") && !listed());
+            Run(() => typeof(FrmStockForm).GetMethod("btnReset_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { null, EventArgs.Empty }), () => Status(main).StartsWith("共") && listed());
+            list.Dispose();
+            main.Dispose();
+        }
 }
 }

@@ -1079,9 +1079,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void btnReset_Click(object sender, EventArgs e)
         {
             pageIndex = 1;
-            buildQuery();
             this.txtDateBeign.Value = AppCache.SystemTime.AddDays(-7);
             this.txtDateEnd.Value = AppCache.SystemTime;
+            buildQuery();
             LoadData();
         }
 
