@@ -472,5 +472,50 @@ namespace Tests
             Assert.NotNull(WeiDianUtil.PostDeliver(platforms.Shop("WD", "closed", 5).SessionKey, "7902", WeiDianUtil.GetLogisticsId("YTO").ToString(), "YT1", null));
             Assert.NotNull(Zhe800Util.PostDeliver(platforms.Shop("ZH", "closed", 7).SessionKey, "7902", Zhe800Util.GetLogisticsName("YTO"), "YT1"));
         }
+
+        // J66/J67: a Zhe800 download whose second page can't be had reports an error (so the shop's download mark stays).
+        [Fact]
+        public void Zhe800DownloadFailingOnALaterPageReportsAnError()
+        {
+            platforms.Put("ZH", "zh51", new { trades = Enumerable.Range(7711, 51).Select(i => JObject.FromObject(Trade(i.ToString()))["trades"][0]) });
+            TaobaoStatus shop = platforms.Shop("ZH", "zh51", 7);
+            string api = Zhe800Util.API_URL, error;
+            try
+            {
+                // The service goes away once the first page of 50 is in.
+                List<Trade> trades = Zhe800Util.RequestTrades(shop.Nick, shop.SessionKey, Since, Now, (total, index) => { if (index == 50) Zhe800Util.API_URL = "http://127.0.0.1:1"; }, out error);
+                Assert.Equal(50, trades.Count);
+            }
+            finally
+            {
+                Zhe800Util.API_URL = api;
+            }
+            Assert.NotNull(error);
+        }
+
+        // Dewu shows the receiver address masked; decrypting the order's delivery_address puts the address into the trade.
+        [Fact]
+        public void DewuDecryptWritesTheAddress()
+        {
+            platforms.Put("DW", "dwdecrypt", Trade("7811"));
+            TaobaoStatus shop = platforms.Shop("DW", "dwdecrypt", 15);
+            string error;
+            Trade trade = Assert.Single(DeWuUtil.RequestTrades(shop.Nick, shop.SessionKey, DateTime.Now.AddHours(-1), true, null, out error));
+            Assert.NotEqual("文三路100号", trade.ReceiverAddress);
+            Assert.Null(DeWuUtil.DecryptTradeDo(shop.Nick, shop.SessionKey, ref trade));
+            Assert.Equal("文三路100号", trade.ReceiverAddress);
+        }
+
+        // Dewu's e-waybill check answers for the carrier asked about, not for any carrier the shop has.
+        [Fact]
+        public void DewuWaybillSubscribeIsByCarrier()
+        {
+            platforms.Put("DW", "dwsheet", new { waybill_accounts = new[] { new { cp_code = "SF", branch_code = "B1", quantity = 10 } } });
+            TaobaoStatus shop = platforms.Shop("DW", "dwsheet", 15);
+            string error;
+            Assert.True(DeWuUtil.RequestWaybillSubscribe(shop.Nick, shop.SessionKey, "SF", out error));
+            Assert.False(DeWuUtil.RequestWaybillSubscribe(shop.Nick, shop.SessionKey, "YT", out error));
+            Assert.Null(error);
+        }
     }
 }

@@ -571,5 +571,92 @@ namespace Tests
             }
             return done();
         }
+
+        // An .xls header whose first cell is blank: each value is read under the header of its own sheet column.
+        [Fact]
+        public void XlsImportKeepsValuesUnderTheirHeaderPastABlankOne()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "blank-" + Guid.NewGuid().ToString("N") + ".xls");
+            DataTable table = new DataTable("客户");
+            table.Columns.Add(" ");
+            table.Columns.Add("名称");
+            table.Columns.Add("电话");
+            table.Rows.Add("备注", "张三", "13800000000");
+            DataSet ds = new DataSet();
+            ds.Tables.Add(table);
+            try
+            {
+                ExcelManager.ExportExcelWithMyXls(ds, file);
+                DataTable read = ExcelManager.ImportExcel(file).Tables[0];
+                Assert.Equal(new[] { "名称", "电话" }, read.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Equal(new object[] { "张三", "13800000000" }, read.Rows[0].ItemArray);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        // An .xlsx header with a blank cell and a name written three times: every named column is read, the repeats
+        // numbered, each value under the header of its own sheet column.
+        [Fact]
+        public void XlsxImportKeepsRepeatedHeadersAndSkipsABlankOne()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "repeat-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            try
+            {
+                using (OfficeOpenXml.ExcelPackage excel = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
+                {
+                    OfficeOpenXml.ExcelWorksheet sheet = excel.Workbook.Worksheets.Add("商品");
+                    string[] header = { "名称", null, "颜色", "颜色", "颜色" };
+                    string[] row = { "T恤", "备注", "红", "蓝", "白" };
+                    for (int i = 0; i < header.Length; i++)
+                    {
+                        sheet.Cells[1, i + 1].Value = header[i];
+                        sheet.Cells[2, i + 1].Value = row[i];
+                    }
+                    excel.Save();
+                }
+                DataTable read = ExcelManager.ImportExcel(file).Tables[0];
+                Assert.Equal(new[] { "名称", "颜色", "颜色1", "颜色2" }, read.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Equal(new object[] { "T恤", "红", "蓝", "白" }, read.Rows[0].ItemArray);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        // An .xlsx sheet of more than 65535 data rows is read to its last row.
+        [Fact]
+        public void XlsxImportReadsPastRow65536()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "rows-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            try
+            {
+                using (OfficeOpenXml.ExcelPackage excel = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
+                {
+                    OfficeOpenXml.ExcelWorksheet sheet = excel.Workbook.Worksheets.Add("订单");
+                    sheet.Cells[1, 1].Value = "单号";
+                    sheet.Cells[70001, 1].Value = "T70000";
+                    excel.Save();
+                }
+                DataSet ds = null;
+                Thread reader = new Thread(() => ds = ExcelManager.ImportExcel(file)) { IsBackground = true };
+                reader.Start();
+                bool ended = reader.Join(60000);
+                if (!ended)
+                {
+                    reader.Abort();
+                }
+                Assert.True(ended);
+                Assert.Equal(70000, ds.Tables[0].Rows.Count);
+                Assert.Equal("T70000", ds.Tables[0].Rows[69999][0]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }
