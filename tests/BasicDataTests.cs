@@ -151,8 +151,12 @@ namespace Tests
             Main main = new Main();
             FrmWareHouse list = Open(new FrmWareHouse(main), f => Status(main).StartsWith("共"));
             ListView view = Find<ListView>(list, "listview1");
-            string file = Path.Combine(Path.GetTempPath(), "warehouse-" + Guid.NewGuid().ToString("N") + ".xlsx");
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "warehouse-" + Guid.NewGuid().ToString("N"))).FullName;
+            string file = Path.Combine(folder, "模板文件.xlsx");
             boxes.Clear();
+            // Mono's save dialog opens in the folder it last showed (~/.mono/mwf_config), which may be a desktop folder
+            // that this machine lacks and that then refuses the save: it opens in the file's own empty folder instead.
+            typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue").Invoke(null, new object[] { "FileDialog", "LastFolder", folder });
             Run(() => Item(list, "itemFromExcel").PerformClick(), () => view.Items.Cast<ListViewItem>().Count(i => i.Text.StartsWith("模板仓")) == 2, dialog =>
             {
                 if (dialog is DlgImportExcel)
@@ -186,7 +190,7 @@ namespace Tests
                     ((Button)typeof(FileDialog).GetField("openSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(save)).PerformClick();
                 }
             });
-            File.Delete(file);
+            Directory.Delete(folder, true);
             Assert.Equal("南京路2号", view.Items.Cast<ListViewItem>().Single(i => i.Text == "模板仓二").SubItems[2].Text);
             list.Dispose();
             main.Dispose();
