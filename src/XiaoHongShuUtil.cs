@@ -987,7 +987,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        DecryptMaskTradeDo(nick, accessToken, ref trades);//循环调用
+                                        DecryptMaskTradeDo(nick, ts0.SessionKey, ref trades);//循环调用
                                     }
                                 }
                             }
@@ -1141,7 +1141,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        DecryptTradeDo(nick, accessToken, ref trades, actionType);//循环调用
+                                        DecryptTradeDo(nick, ts0.SessionKey, ref trades, actionType);//循环调用
                                     }
                                 }
                             }
@@ -1248,7 +1248,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return DecryptTradeDo(nick, accessToken, ref trade, actionType);//循环调用
+                                        return DecryptTradeDo(nick, ts0.SessionKey, ref trade, actionType);//循环调用
                                     }
                                 }
                             }
@@ -1471,7 +1471,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestSearchIndex(accessToken, name, mobile, out errMsg);//递归
+                                        return RequestSearchIndex(ts0.SessionKey, name, mobile, out errMsg);//递归
                                     }
                                 }
                             }
@@ -1938,7 +1938,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestTrade(nick, accessToken, orderId, out errorMsg);
+                                        return RequestTrade(nick, ts0.SessionKey, orderId, out errorMsg);
                                     }
                                 }
                             }
@@ -2008,7 +2008,7 @@ namespace Evmenia.DranoNo.Windows
 								        ts0.RefreshToken = token.refreshToken;
 								        ts0.RefreshExpires = token.refreshTokenExpiresAt;
 								        UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-								        return ModifySellerMarkInfo(accessToken, tid, flag, note);
+								        return ModifySellerMarkInfo(ts0.SessionKey, tid, flag, note);
 							        }
 						        }
 					        }
@@ -2044,7 +2044,12 @@ namespace Evmenia.DranoNo.Windows
 		        return "授权已过期，请重新授权";
 	        }
 	        //判断订单状态
+	        TaobaoStatus status = AppCache.FindTaobaoStatus(13, accessToken);
 	        Trade trade = RequestTrade(string.Empty, accessToken, tid, out errMsg);
+	        if (status != null)
+	        {
+		        accessToken = status.SessionKey;
+	        }
 	        if (trade != null)
 	        {
 		        if (!("WAIT_SELLER_SEND_GOODS".Equals(trade.Status) || "SELLER_CONSIGNED_PART".Equals(trade.Status)))
@@ -2099,7 +2104,7 @@ namespace Evmenia.DranoNo.Windows
 								        ts0.RefreshToken = token.refreshToken;
 								        ts0.RefreshExpires = token.refreshTokenExpiresAt;
 								        UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-								        return PostDeliver(accessToken, tid, itemIds, expressCompanyCode, expressNo);
+								        return PostDeliver(ts0.SessionKey, tid, itemIds, expressCompanyCode, expressNo);
 							        }
 						        }
 					        }
@@ -2167,7 +2172,7 @@ namespace Evmenia.DranoNo.Windows
 								        ts0.RefreshToken = token.refreshToken;
 								        ts0.RefreshExpires = token.refreshTokenExpiresAt;
 								        UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-								        return ModifyExpressInfo(accessToken, tid, expressCompanyCode, expressNo);
+								        return ModifyExpressInfo(ts0.SessionKey, tid, expressCompanyCode, expressNo);
 							        }
 						        }
 					        }
@@ -2277,7 +2282,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestLogisticsTracking(accessToken, tid);
+                                        return RequestLogisticsTracking(ts0.SessionKey, tid);
                                     }
                                 }
                             }
@@ -3061,7 +3066,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestRefund(nick, accessToken, refundId, out errorMsg);
+                                        return RequestRefund(nick, ts0.SessionKey, refundId, out errorMsg);
                                     }
                                 }
                             }
@@ -3293,7 +3298,7 @@ namespace Evmenia.DranoNo.Windows
     								    ts0.RefreshToken = token.refreshToken;
     								    ts0.RefreshExpires = token.refreshTokenExpiresAt;
     								    UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-    								    return AgreeRefund(accessToken, refundId, refundOnly, operatorName);
+    								    return AgreeRefund(ts0.SessionKey, refundId, refundOnly, operatorName);
     							    }
     						    }
     					    }
@@ -3603,7 +3608,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestStandardTemplates(accessToken, cpCode, brandCode, billVersion, out errorMsg);
+                                        return RequestStandardTemplates(ts0.SessionKey, cpCode, brandCode, billVersion, out errorMsg);
                                     }
                                 }
                             }
@@ -3718,7 +3723,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestCustomTemplates(accessToken, cpCode, brandCode, out errorMsg);
+                                        return RequestCustomTemplates(ts0.SessionKey, cpCode, brandCode, out errorMsg);
                                     }
                                 }
                             }
@@ -3841,7 +3846,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestCustomTemplates(accessToken, cpCode, brandCode, out errorMsg);
+                                        return RequestCustomTemplates(ts0.SessionKey, cpCode, brandCode, out errorMsg);
                                     }
                                 }
                             }
@@ -3957,7 +3962,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestWaybillSubscribe(accessToken, cpCode, brandCode, billVersion, out errorMsg);
+                                        return RequestWaybillSubscribe(ts0.SessionKey, cpCode, brandCode, billVersion, out errorMsg);
                                     }
                                 }
                             }
@@ -4055,7 +4060,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return WaybillCreate(accessToken, requestData, extend, out errorMsg);
+                                        return WaybillCreate(ts0.SessionKey, requestData, extend, out errorMsg);
                                     }
                                 }
                             }
@@ -4160,7 +4165,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return WaybillCreateV2(accessToken, requestData, extend, out errorMsg);
+                                        return WaybillCreateV2(ts0.SessionKey, requestData, extend, out errorMsg);
                                     }
                                 }
                             }
@@ -4258,7 +4263,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return WaybillUpdate(accessToken, requestData, billVersion, extend, out errorMsg);
+                                        return WaybillUpdate(ts0.SessionKey, requestData, billVersion, extend, out errorMsg);
                                     }
 
                                 }
@@ -4355,7 +4360,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return WaybillQuery(accessToken, cpCode, waybillCode, billVersion, out errorMsg);
+                                        return WaybillQuery(ts0.SessionKey, cpCode, waybillCode, billVersion, out errorMsg);
                                     }
                                 }
                             }
@@ -4441,7 +4446,7 @@ namespace Evmenia.DranoNo.Windows
 								        ts0.RefreshToken = token.refreshToken;
 								        ts0.RefreshExpires = token.refreshTokenExpiresAt;
 								        UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-								        return WaybillCancel(accessToken, cpCode, waybillCode, billVersion, extend);
+								        return WaybillCancel(ts0.SessionKey, cpCode, waybillCode, billVersion, extend);
 							        }
 						        }
 					        }

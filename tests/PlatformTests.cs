@@ -176,6 +176,30 @@ namespace Tests
             Assert.Equal("加急", (string)held["seller_memo"]);
         }
 
+        // J73/J72/J70 and the receiver decrypt: a Xiaohongshu call refused for an access token the platform no longer
+        // knows renews it with the shop's refresh token and is made again with the new one.
+        [Fact]
+        public void XiaohongshuCallsGoThroughAfterRenewingALapsedToken()
+        {
+            platforms.Put("HS", "hs-renew", Trade("P7403"));
+            TaobaoStatus shop = platforms.Shop("HS", "hs-renew", 13);
+            Func<string> lapse = () => shop.SessionKey = "lapsed" + Guid.NewGuid().ToString("N");
+            string error;
+            Assert.Equal("P7403", XiaoHongShuUtil.RequestTrade(shop.Nick, lapse(), "P7403", out error)?.TradeMemo);
+            Assert.Null(XiaoHongShuUtil.ModifySellerMarkInfo(lapse(), "P7403", 2, "加急"));
+            Assert.Null(XiaoHongShuUtil.PostDeliver(lapse(), "P7403", null, "YTO", "YT510"));
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)Held("HS", "hs-renew", "P7403")["status"]);
+            // A downloaded receiver name in the platform's ciphertext, masked first and then decrypted.
+            string cipher = "~" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("张三")) + "~" + Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") + "~1~~";
+            List<Trade> trades = new List<Trade> { new Trade { SellerNick = shop.Nick, TradeMemo = "P7403", ReceiverName = cipher, ReceiverMobile = "138****8000" } };
+            lapse();
+            XiaoHongShuUtil.DecryptMaskTrades(ref trades);
+            Assert.Equal("张*", trades[0].ReceiverName);
+            lapse();
+            XiaoHongShuUtil.DecryptTrades(ref trades, "2");
+            Assert.Equal("张三", trades[0].ReceiverName);
+        }
+
         [Fact]
         public void YouzanOrdersShipAndMemo()
         {

@@ -177,6 +177,14 @@ namespace Platforms
                     ["dataTag"] = x["dataTag"], ["encryptedData"] = x["encryptedData"], ["decryptedData"] = Trades.Plain(s, ((string)x["dataTag"])?.Split(',')[0], (string)x["encryptedData"])
                 }))
             },
+            // The masked form of each ciphertext, as the order list shows receivers.
+            ["data.batchDesensitise"] = (q, s) => new JObject
+            {
+                ["desensitiseInfoList"] = new JArray((q["baseInfos"] ?? new JArray()).Select(x => new JObject
+                {
+                    ["dataTag"] = x["dataTag"], ["encryptedData"] = x["encryptedData"], ["desensitisedData"] = Trades.Mask(Trades.Plain(s, ((string)x["dataTag"])?.Split(',')[0], (string)x["encryptedData"]), null)
+                }))
+            },
             ["afterSale.listAfterSaleInfos"] = (q, s) =>
             {
                 List<JObject> list = Refunds(s).Where(r => q["orderId"] != null ? (string)r["tid"] == (string)q["orderId"]
