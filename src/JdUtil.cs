@@ -2598,6 +2598,8 @@ namespace Evmenia.DranoNo.Windows
             req.josAppKey = "YOUR_JD_APP_KEY";
             req.deviceId = HardwareInfo.GetSID();
             req.userId = Utility.Ticket.UserId;
+            req.db = db;
+            req.sql = sql;
             req.timeStamp = (SqliteHelper.ParseTimeStamp(AppCache.SystemTime) * 1000).ToString();
             System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(ThreadAsyncUploadIsvLogExcute<Jd.Api.Response.IsvUploadDBOperationLogResponse>), req);
         }

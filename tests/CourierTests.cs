@@ -424,6 +424,47 @@ namespace Tests
             Assert.Equal("订单已取消，不能再下单", ZTOApi.PostOrder(order, token).ErrorMessage);
         }
 
+        // DlgPrintZTO: when the numbers ZTO gave can't be kept (another connection holds the local database), 生成 says
+        // so once its worker ends instead of ending silently.
+        [Fact]
+        public void ZtoDialogSaysWhenItsNumbersCannotBeKept()
+        {
+            new SqliteHelper();
+            string option = UserSetting.ZTOELogisticsOption;
+            UserSetting.ZTOELogisticsOption = "{\"PartnerId\":\"p\",\"Password\":\"s\"}";
+            Evmenia.DranoNo.DataProviders.Entities.Users ticket = Utility.Ticket;
+            Utility.Ticket = new Evmenia.DranoNo.DataProviders.Entities.Users { UserName = "admin", OrganId = "1" };
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            DlgPrintZTO dlg = new DlgPrintZTO(new List<ExpressMessage> { new ExpressMessage
+            {
+                OrderId = DateTime.Now.Ticks.ToString(), SellerNick = "测试店", SenderName = "张三", SenderMobile = "13800000000", SenderProvince = "上海市", SenderCity = "上海市",
+                SenderTown = "青浦区", SenderAddress = "示例路1号", ReceiverName = "李四", ReceiverMobile = "13900000000", ReceiverProvince = "浙江省", ReceiverCity = "杭州市",
+                ReceiverTown = "西湖区", ReceiverAddress = "文三路1号"
+            } });
+            System.Data.SQLite.SQLiteConnection other = SqliteHelper.GetSQLiteConnection();
+            try
+            {
+                dlg.Show();
+                CheckBox all = BasicDataTests.Find<CheckBox>(dlg, "chkHeader1");
+                all.Checked = false;
+                all.Checked = true;
+                other.Open();
+                new System.Data.SQLite.SQLiteCommand("BEGIN IMMEDIATE", other).ExecuteNonQuery();
+                BasicDataTests.boxes.Clear();
+                BasicDataTests.Run(() => BasicDataTests.Click(dlg, "btnCreate"), () => BasicDataTests.boxes.Count > 0);
+                Assert.Equal("下单成功", BasicDataTests.Find<DataGridView>(dlg, "grdTrades").Rows[0].Cells["colResult"].Value);
+            }
+            finally
+            {
+                other.Dispose();
+                dlg.Close();
+                UserSetting.ZTOELogisticsOption = option;
+                Utility.Ticket = ticket;
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
         // DlgPrintSTO: a number is drawn from the pool and the order posted on it; posting on it again, or on a number
         // never handed out, is refused with STO's codes read into the program's messages.
         [Fact]

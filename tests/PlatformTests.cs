@@ -284,6 +284,15 @@ namespace Tests
             Assert.Equal("YT810", (string)held["out_sid"]);
         }
 
+        // JD's ISV audit log of a database operation names the database and the statement run on it.
+        [Fact]
+        public void JdDbOperationLogCarriesDbAndSql()
+        {
+            JdUtil.AsyncISVDBOperationLog("db1", "select 1");
+            WaybillServiceTests.Wait(() => (JObject.Parse(new System.Net.WebClient().DownloadString(platforms.Base + "/admin/JD"))["isv_logs"] ?? new JArray())
+                .Any(l => (string)l["db"] == "db1" && (string)l["sql"] == "select 1"));
+        }
+
         [Fact]
         public void WeChatShopOrdersShipChangeWaybillAndMemo()
         {

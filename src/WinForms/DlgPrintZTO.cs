@@ -884,6 +884,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             List<WlbWaybillCodeV2> logsiticsOrders = new List<WlbWaybillCodeV2>();
             List<string> orderIdList = new List<string>();
 
+            try
+            {
             for (int c = 0; c < data.Count; c++)
             {
                 ZTOOrderResponse result = ZTOApi.PostOrder(data[c], token);
@@ -922,14 +924,17 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
             }//~for
             YchSDK.SendOrder(Utility.FirstTaobaoNick, AppCache.IpAddress, HardwareInfo.GetSID(), "http://customerewms.yto.net.cn/", orderIdList, "中通");
-
-            // Waybills are saved in one call after the loop. An exception thrown inside the loop
-            // ends DoWork before anything is stored.
+            }
+            finally
+            {
+            // Waybills are saved in one call after the loop, also when the loop throws, so the
+            // ones already created are stored.
             if (logsiticsOrders.Count > 0)
             {
                 WlbWaybillCodeV2Manager.SaveWlbWaybillCode(logsiticsOrders);
                 Utility.ReportUserLog("14", "非菜鸟面单", "1438",
                     "中通直联", "生成中通电子面单(" + logsiticsOrders.Count + "单)");
+            }
             }
             e.Result = true;
         }
@@ -1021,6 +1026,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("下单失败：" + e.Error.Message);
+            }
         }
 
         private DataGridViewRow FindRow(string orderNo)
@@ -1107,6 +1117,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
             List<string[]> data = e.Argument as List<string[]>;
             BackgroundWorker back = sender as BackgroundWorker;
             List<string> cancelOderNos = new List<string>();
+            try
+            {
             for (int c = 0; c < data.Count; c++)
             {
                 ZTOCancelResponse result = ZTOApi.CancelOrder(data[c][0], token);
@@ -1120,11 +1132,15 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 back.ReportProgress(c + 1, result);
             }
+            }
+            finally
+            {
             if (cancelOderNos.Count > 0)
             {
                 // Cancellation is by order id, but the stored records are updated by the waybill
                 // numbers collected from successful cancels.
                 WlbWaybillCodeV2Manager.UpdateCanceled("ZTO", cancelOderNos);
+            }
             }
             e.Result = true;
         }
@@ -1204,6 +1220,11 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 return;
             }
             Utility.CancelProgressBar(this);
+            if (e.Error != null)
+            {
+                Utility.WriteLine(e.Error.ToString());
+                MessageBox.Show("取消运单失败：" + e.Error.Message);
+            }
         }
 
         private Dictionary<string, byte[]> shopMailQRCodeList = new Dictionary<string, byte[]>();

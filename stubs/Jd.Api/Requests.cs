@@ -287,6 +287,8 @@ namespace Jd.Api.Request
         public string josAppKey { get; set; }
         public string deviceId { get; set; }
         public string userId { get; set; }
+        public string db { get; set; }
+        public string sql { get; set; }
         public string timeStamp { get; set; }
     }
 
