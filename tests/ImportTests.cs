@@ -176,6 +176,31 @@ namespace Tests
             });
         }
 
+        // J39 with a save refused: of two products, one was deleted on the server after the cache was loaded. The cache
+        // keeps that one as it was, in simple mode, and takes the other as saved, in SKU mode with its SKU items.
+        [Fact]
+        public void SkuModeSwitchLeavesTheCacheOfAFailedSave()
+        {
+            platforms.Put("TB", "tbrefused", Items("R", 4300));
+            WithBackend(() =>
+            {
+                platforms.Shop("TB", "tbrefused", 0);
+                int category = Category("切换");
+                int[] ids = new[] { "R01", "R02" }.Select(c => int.Parse(Post("ProductService", "Create", JsonConvert.SerializeObject(new { Name = c, Code = c, CategoryId = category, Unit = "件", Enable = "1" })))).ToArray();
+                SignIn();
+                Post("ProductService", "Delete", ids[1].ToString());
+
+                FrmSkuMode mode = new FrmSkuMode();
+                mode.Show();
+                boxes.Clear();
+                Run(() => Click(mode, "btnReady"), () => boxes.Count > 0);
+                Run(() => Click(mode, "btnOK"), () => mode.Finished);
+                mode.Dispose();
+                Assert.Equal(new[] { 1, 0 }, ids.Select(id => AppCache.GetProduct(id).SkuMode));
+                Assert.Equal(new[] { "R01-W", "R01-B" }, AppCache.GetProduct(ids[0]).SkuItems.Select(s => s.SkuCode));
+            });
+        }
+
         // J33, J35, J37, J38 and J34, J36: each platform's import window lists its shop's three listings and imports them
         // with their specs as the platform names them (PDD gives one spec of the values) and their stock.
         [Fact]

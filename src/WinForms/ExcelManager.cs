@@ -386,8 +386,8 @@ namespace Evmenia.DranoNo.Windows.WinForms
 				{
 					for (i = 0; i < ds.Tables[0].Columns.Count; i++)
 					{
-						// Every value is sent as text, and DBNull becomes an empty string.
-						myCommand.Parameters[i].Value = ds.Tables[0].Rows[j][i].ToString();
+						// Every value is sent as text, except DBNull, which is sent as NULL.
+						myCommand.Parameters[i].Value = ds.Tables[0].Rows[j].IsNull(i) ? (object)DBNull.Value : ds.Tables[0].Rows[j][i].ToString();
 					}
 					myCommand.ExecuteNonQuery();
 				}

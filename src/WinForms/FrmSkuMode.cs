@@ -544,9 +544,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             List<Product> products = new List<Product>();
             for (int i = 0; i < grdProductRows.Rows.Count; i++)
             {                
-                // The Product is the instance from AppCache.ProductList. The changes below alter
-                // the cached data before any save succeeds.
-                Product product = grdProductRows.Rows[i].Tag as Product;
+                // A copy of the cached Product is changed and saved. The cache takes it only once
+                // its save succeeds.
+                Product product = (grdProductRows.Rows[i].Tag as Product).Clone();
                 // The target mode is always the opposite of the current one: 1 for SKU mode, 0 for
                 // simple mode.
                 product.SkuMode = (currentIsSkuMode ? 0 : 1);//切换模式
@@ -788,7 +788,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
 
                 // ProgressPercentage carries the product index, not a percentage.
-                requestImportWorker.ReportProgress(i, new object[] { items[i].Code, successful });
+                requestImportWorker.ReportProgress(i, new object[] { items[i].Code, successful, items[i] });
             }
             // The setting is flipped if at least one product saved. For example, with 10 products
             // and 1 success the mode still switches.
@@ -800,6 +800,13 @@ namespace Evmenia.DranoNo.Windows.WinForms
             object[] results = e.UserState as object[];
             string code = (string)results[0];
             bool successful = (bool)results[1];
+            for (int k = 0; successful && k < AppCache.ProductList.Count; k++)
+            {
+                if (AppCache.ProductList[k].ItemId == ((Product)results[2]).ItemId)
+                {
+                    AppCache.ProductList[k] = (Product)results[2];
+                }
+            }
 
             for (int i = 0; i < grdProductRows.Rows.Count; i++)
             {
