@@ -3846,7 +3846,7 @@ namespace Evmenia.DranoNo.Windows
                                         ts0.RefreshToken = token.refreshToken;
                                         ts0.RefreshExpires = token.refreshTokenExpiresAt;
                                         UpdateHSSessionKey(ts0.UserId, ts0.SessionKey, ts0.RefreshToken, ts0.R2Expires, ts0.RefreshExpires);
-                                        return RequestCustomTemplates(ts0.SessionKey, cpCode, brandCode, out errorMsg);
+                                        return RequestCustomTemplatesV2(ts0.SessionKey, cpCode, brandCode, out errorMsg);
                                     }
                                 }
                             }

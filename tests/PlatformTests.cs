@@ -198,6 +198,9 @@ namespace Tests
             lapse();
             XiaoHongShuUtil.DecryptTrades(ref trades, "2");
             Assert.Equal("张三", trades[0].ReceiverName);
+            // The version-2 custom templates keep a design described "订单号", which the version-1 list leaves out.
+            platforms.Put("HS", "hs-renew", new { waybill_accounts = new[] { new { cp_code = "zto", branch_code = "B1" } }, custom_templates = new[] { new { cpCode = "zto", id = 7, templateName = "单号模板", templateDesc = "订单号" } } });
+            Assert.Equal("单号模板", Assert.Single(XiaoHongShuUtil.RequestCustomTemplatesV2(lapse(), "zto", null, out error)).TemplateName);
         }
 
         [Fact]
