@@ -256,5 +256,73 @@ namespace Tests
                 Assert.Equal(new[] { "M01-W 3", "M01-B 4" }, Stock.ParseJSONArray(Post("StockService", "GetStockDetail", "0", sku.ItemId.ToString())).Where(s => s.EndNum != 0).Select(s => s.SkuCode + " " + s.EndNum));
             });
         }
+
+        // The list a FrmImportTaobao shows (its rows) and the list query it last started.
+        static XPTable.Models.TableModel Listed(FrmImportTaobao form)
+        {
+            return (XPTable.Models.TableModel)typeof(FrmImportTaobao).GetField("grdItemsRows", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+        }
+
+        static System.ComponentModel.BackgroundWorker ListQuery(FrmImportTaobao form)
+        {
+            return (System.ComponentModel.BackgroundWorker)typeof(FrmImportTaobao).GetField("requestListWorker", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+        }
+
+        // J32 searched while the shop's categories still load, the tree's 正在加载... (a node of no category) picked:
+        // all the shop's listings, without a category.
+        [Fact]
+        public void TaobaoSearchInTheLoadingCategoryNode()
+        {
+            platforms.Put("TB", "tbcatload", Items("C", 4300));
+            WithBackend(() =>
+            {
+                platforms.Shop("TB", "tbcatload", 0);
+                FrmImportTaobao form = new FrmImportTaobao();
+                boxes.Clear();
+                Run(() =>
+                {
+                    form.Show();
+                    TreeView tree = ((Evmenia.DranoNo.Windows.WinForms.MyControl.ComboBoxTreeView)Find<Control>(form, "cmbCatetory")).TreeView;
+                    Assert.Equal("正在加载...", tree.Nodes[0].Text);
+                    tree.SelectedNode = tree.Nodes[0];
+                    Click(form, "btnSearch");
+                }, () => !ListQuery(form).IsBusy);
+                Assert.Empty(boxes);
+                Assert.Equal(new[] { "纯棉T恤", "帆布鞋", "保温杯" }, Listed(form).Rows.Cast<XPTable.Models.Row>().Select(r => r.Cells[2].Text));
+                form.Dispose();
+            });
+        }
+
+        // J32 searched again (所有宝贝) while the opening list (on sale) still loads: the wait mask stays until the new
+        // list is whole, which holds each listing once.
+        [Fact]
+        public void TaobaoSearchAgainWhileTheListLoads()
+        {
+            platforms.Put("TB", "tbresearch", Items("R", 4400));
+            platforms.Put("TB", "tbresearch", new { items = new[] { new { num_iid = "4404", title = "草帽", outer_id = "R04", price = "20.00", num = 5, approve_status = "instock" }, new { num_iid = "4405", title = "围巾", outer_id = "R05", price = "30.00", num = 0, approve_status = "instock" } } });
+            WithBackend(() =>
+            {
+                platforms.Shop("TB", "tbresearch", 0);
+                FrmImportTaobao form = new FrmImportTaobao();
+                System.ComponentModel.BackgroundWorker first = null, second = null;
+                // The rows listed each time the wait mask goes.
+                List<int> ready = new List<int>();
+                boxes.Clear();
+                Run(() =>
+                {
+                    form.Show();
+                    first = ListQuery(form);
+                    Control mask = Find<Control>(form, "waitPanel");
+                    mask.VisibleChanged += delegate { if (!mask.Visible) ready.Add(Listed(form).Rows.Count); };
+                    Find<ComboBox>(form, "ddlStatus").SelectedIndex = 0;
+                    Click(form, "btnSearch");
+                    second = ListQuery(form);
+                }, () => !first.IsBusy && !second.IsBusy);
+                Assert.Empty(boxes);
+                Assert.Equal(new[] { 5 }, ready);
+                Assert.Equal(new[] { "纯棉T恤", "帆布鞋", "保温杯", "围巾", "草帽" }, Listed(form).Rows.Cast<XPTable.Models.Row>().Select(r => r.Cells[2].Text));
+                form.Dispose();
+            });
+        }
     }
 }

@@ -86,14 +86,16 @@ namespace Evmenia.DranoNo.Windows.WinForms
         int categoryId;
         string currentNick;
         List<Top.Api.Domain.Item> allItems = new List<Top.Api.Domain.Item>();
-        int totalCount;
+        [ThreadStatic]
+        static int totalCount;
         BackgroundWorker requestListWorker;
         [ThreadStatic]
         static BackgroundWorker currentListWorker;
         private static int PAGE_SIZE = 100;
 
         int status;
-        bool overflow5000;
+        [ThreadStatic]
+        static bool overflow5000;
 
         List<BackgroundWorker> loadImageThreadList;
         List<ProductCategory> categoryList = new List<ProductCategory>();
@@ -106,7 +108,6 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         private void btnSearch_Click(object sender, EventArgs e)
         {
-            totalCount = 0;
             grdItemsRows.Rows.Clear();
             allItems.Clear();
 
@@ -144,9 +145,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
             requestListWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(requestListWorker_RunWorkerCompleted);
 
             string[] args = new string[2];
-            // The root node's Tag is 0, which becomes "0" and means no category filter in the
-            // requests.
-            args[0] = cmbCatetory.TreeView != null && cmbCatetory.TreeView.SelectedNode != null ?
+            // The root node's Tag is 0, which becomes "0", and a placeholder node has no Tag, which
+            // gives null. Both mean no category filter in the requests.
+            args[0] = cmbCatetory.TreeView != null && cmbCatetory.TreeView.SelectedNode != null && cmbCatetory.TreeView.SelectedNode.Tag != null ?
                 cmbCatetory.TreeView.SelectedNode.Tag.ToString() : null;
             args[1] = txtKeyword.Text.Trim();
 
@@ -157,6 +158,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
         private void requestListWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             overflow5000 = false;
+            totalCount = 0;
             currentListWorker = sender as BackgroundWorker;
             string[] args = e.Argument as string[];
             // A status of 0 (or no selection) fetches both on-sale and warehouse items, 1 fetches
@@ -205,7 +207,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 // results is dropped and the whole query stops.
                 if (totalCount > 5000)
                 {
-                    this.overflow5000 = true;
+                    overflow5000 = true;
                     return;
                 }
                 if (items == null)
@@ -262,7 +264,7 @@ namespace Evmenia.DranoNo.Windows.WinForms
                 }
                 if (totalCount > 5000)
                 {
-                    this.overflow5000 = true;
+                    overflow5000 = true;
                     return;
                 }
                 if (items == null)
@@ -322,8 +324,9 @@ namespace Evmenia.DranoNo.Windows.WinForms
 
         void requestListWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // The form may have been closed while the worker was still running.
-            if (this.IsDisposed)
+            // The form may have been closed while the worker was still running, or a newer search
+            // may have replaced it.
+            if (this.IsDisposed || sender != requestListWorker)
             {
                 return;
             }
