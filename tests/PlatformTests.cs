@@ -176,6 +176,33 @@ namespace Tests
             Assert.Equal("加急", (string)held["seller_memo"]);
         }
 
+        // J73/J72/J70 and the receiver decrypt: a Xiaohongshu call refused for an access token the platform no longer
+        // knows renews it with the shop's refresh token and is made again with the new one.
+        [Fact]
+        public void XiaohongshuCallsGoThroughAfterRenewingALapsedToken()
+        {
+            platforms.Put("HS", "hs-renew", Trade("P7403"));
+            TaobaoStatus shop = platforms.Shop("HS", "hs-renew", 13);
+            Func<string> lapse = () => shop.SessionKey = "lapsed" + Guid.NewGuid().ToString("N");
+            string error;
+            Assert.Equal("P7403", XiaoHongShuUtil.RequestTrade(shop.Nick, lapse(), "P7403", out error)?.TradeMemo);
+            Assert.Null(XiaoHongShuUtil.ModifySellerMarkInfo(lapse(), "P7403", 2, "加急"));
+            Assert.Null(XiaoHongShuUtil.PostDeliver(lapse(), "P7403", null, "YTO", "YT510"));
+            Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)Held("HS", "hs-renew", "P7403")["status"]);
+            // A downloaded receiver name in the platform's ciphertext, masked first and then decrypted.
+            string cipher = "~" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("张三")) + "~" + Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N") + "~1~~";
+            List<Trade> trades = new List<Trade> { new Trade { SellerNick = shop.Nick, TradeMemo = "P7403", ReceiverName = cipher, ReceiverMobile = "138****8000" } };
+            lapse();
+            XiaoHongShuUtil.DecryptMaskTrades(ref trades);
+            Assert.Equal("张*", trades[0].ReceiverName);
+            lapse();
+            XiaoHongShuUtil.DecryptTrades(ref trades, "2");
+            Assert.Equal("张三", trades[0].ReceiverName);
+            // The version-2 custom templates keep a design described "订单号", which the version-1 list leaves out.
+            platforms.Put("HS", "hs-renew", new { waybill_accounts = new[] { new { cp_code = "zto", branch_code = "B1" } }, custom_templates = new[] { new { cpCode = "zto", id = 7, templateName = "单号模板", templateDesc = "订单号" } } });
+            Assert.Equal("单号模板", Assert.Single(XiaoHongShuUtil.RequestCustomTemplatesV2(lapse(), "zto", null, out error)).TemplateName);
+        }
+
         [Fact]
         public void YouzanOrdersShipAndMemo()
         {
@@ -282,6 +309,15 @@ namespace Tests
             JToken held = Held("JD", "jd1", 8101);
             Assert.Equal("WAIT_BUYER_CONFIRM_GOODS", (string)held["status"]);
             Assert.Equal("YT810", (string)held["out_sid"]);
+        }
+
+        // JD's ISV audit log of a database operation names the database and the statement run on it.
+        [Fact]
+        public void JdDbOperationLogCarriesDbAndSql()
+        {
+            JdUtil.AsyncISVDBOperationLog("db1", "select 1");
+            WaybillServiceTests.Wait(() => (JObject.Parse(new System.Net.WebClient().DownloadString(platforms.Base + "/admin/JD"))["isv_logs"] ?? new JArray())
+                .Any(l => (string)l["db"] == "db1" && (string)l["sql"] == "select 1"));
         }
 
         [Fact]
